@@ -1,0 +1,98 @@
+namespace Agilent.SA.MAC
+{
+	/// <summary>
+	/// The PVT codes run from 0 in order; only UNKNOWN_ERROR is pinned, at 30000.
+	/// </summary>
+	public enum EvdoPvtBebopReturnErrors
+	{
+		PVT_ERROR_NO_ACTIVE_SLOT_FOUND,
+		PVT_ERROR_NO_IDLE_SLOT_FOUND,
+		PVT_ERROR_NO_BURST_FOUND,
+
+		// Extra error code(s)
+		UNKNOWN_ERROR					= 30000
+	}
+
+	public enum EvdoPvtErrorLevel
+	{
+		ERROR,
+		WARNING,
+		INFO
+	};
+
+
+	/// <summary>
+	/// The first codes take their values from their order, so BEBOP_RESULT_NO_ERROR is 0; insert
+	/// new ones only at the end of this run.
+	/// </summary>
+	public enum EvdoBebopReturnErrors
+	{
+		BEBOP_RESULT_NO_ERROR,
+		/// <summary>
+		/// The NO_ERROR codes after zero are success results that carry what was found, not
+		/// failures.
+		/// </summary>
+		BEBOP_NO_ERROR_DOWNLINK_PILOT,
+		BEBOP_NO_ERROR_UPLINK_PILOT,
+		BEBOP_NO_ERROR_ONE_SLOT_FOUND,
+		BEBOP_NO_ERROR_TWO_SLOT_FOUND,
+		BEBOP_NO_ERROR_THREE_SLOT_FOUND,
+		BEBOP_NO_ERROR_FOUR_SLOT_FOUND,
+		BEBOP_NO_ERROR_FIVE_SLOT_FOUND,
+		BEBOP_NO_ERROR_SIX_SLOT_FOUND,
+		BEBOP_ERROR_ONLY_UPLINKSLOT_NOT_FOUND,
+		BEBOP_ERROR_INPUT_VECTOR_TOO_SHORT,
+		BEBOP_ERROR_NO_ACTIVE_CHANNEL_FOUND,
+		BEBOP_ERROR_NO_PILOT_BURST_FOUND,
+		BEBOP_ERROR_NOT_AN_ACTIVE_SLOT,
+		BEBOP_ERROR_SUB_FRAME_INDEX_OUT_OF_BOUND,
+		BEBOP_ERROR_NO_FULL_SUB_FRAME_FOUND,
+		BEBOP_ERROR_MEMORY_FAILURE,
+		BEBOP_ERROR_NO_SYNC_CODE_FOUND,
+		BEBOP_ERROR_PARM,
+		BEBOP_ERROR_GENERIC,
+		BEBOP_ERROR_MORE_THAN_ONE_MIDAMBLE_SHIFT_DETECTED,
+		BEBOP_ERROR_FREQUENCY_REFERENCE_PILOT_BUSRT_NOT_ACTIVE,
+		BEBOP_ERROR_PLL_FAILURE,
+		BEBOP_ERROR_ZERO_DATA_LENGTH,
+		BEBOP_ERROR_INCOMPLETE_BURST,
+		BEBOP_ERROR_NOT_IMPLEMENTED,
+
+		/// <summary>
+		/// Facade, mediator and parameter failures start at 10000, well above the run of codes
+		/// numbered by order.
+		/// </summary>
+		BEBOP_RESULT_SET_MEDIATOR_FAIL = 10000,
+		BEBOP_RESULT_SET_FACADE_FAIL = 10001,
+		BEBOP_RESULT_GET_PARA_FAIL = 10002,
+		BEBOP_RESULT_SET_PARA_FAIL = 10003,
+		BEBOP_RESULT_INIT_FAIL = 10004,
+		BEBOP_RESULT_GET_OUTPUT_FAIL = 10005,
+		BEBOP_RESULT_SET_INPUT_FAIL = 10006,
+		BEBOP_RESULT_SET_CAU_FACADE_FAIL = 10007,
+		BEBOP_RESULT_GET_CAU_PARA_FAIL = 10008,
+		BEBOP_RESULT_SET_CAU_PARA_FAIL = 10009,
+		BEBOP_RESULT_INIT_CAU_FAIL = 10010,
+		BEBOP_RESULT_GET_CAU_OUTPUT_FAIL = 10011,
+		BEBOP_RESULT_SET_CAU_INPUT_FAIL = 10012,
+
+		MUX_BITS_NOT_FOUND = 10013,
+
+        // Demod specific errors
+        CDP_MUX_DATA_DEMOD_BITS_NO_FOUND = 2000,
+
+		// Calculate Result specific errors:
+		CALCULATE_RESULT_PILOT_FOR_TIME_REF_NOT_ACTIVE = 20000,
+
+		// Extra error code(s)
+		UNKNOWN_ERROR						= 30000
+	}
+
+	public enum EvdoErrorLevel
+	{
+		ERROR,
+		WARNING,
+		INFO
+	};
+
+}

@@ -1,0 +1,19 @@
+using System;
+using NoiseFigureApplications.NoiseFigureApplications.Common;
+using Agilent.TMF;
+using Agilent.SA.NoiseFigure;
+using Agilent.SA.Physics;
+using Agilent.SA.MAC;
+using Agilent.SA.DashboardCameras;
+using Agilent.Common.MemoryManager;
+
+namespace Agilent.SA.MAC
+{
+    /// <summary>
+    /// Observer callback with the source object and event arguments.
+    /// </summary>
+    public interface IObserver
+    {
+        void Update(Object source, EventArgs args);
+    }
+}
