@@ -197,11 +197,12 @@ namespace Agilent.SA.MAC
             // Create RRC Filter Engine
             if (rrcFilterEngine == null)
             {
-                rrcFilterEngine = new FreqDomainFilterEngine(33011);
+                FreqDomainFilterEngine newFilterEngine = new FreqDomainFilterEngine(33011);
+                rrcFilterEngine = newFilterEngine;
                 // Registered with the array manager observer once, at creation only, so reused
                 // engines are not added twice.
-                rrcFilterEngine.AddParentArrayManagerObserver(ArrayManagerObserver);
-                rrcFilterEngine.Name = channelParameters.Name;
+                newFilterEngine.AddParentArrayManagerObserver(ArrayManagerObserver);
+                newFilterEngine.Name = channelParameters.Name;
 
                 m_RrcFilterEngines.Add(channelParameters.Name, rrcFilterEngine);
             }

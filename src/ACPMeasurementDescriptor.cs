@@ -2,18 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Agilent.Licensing.Plugin.SA.GUI;
-using Agilent.SA.Common;
 using Agilent.SA.GPSA;
 using Agilent.SA.MAC;
-using Agilent.SA.Trace;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Agilent.TMFrameworkInternal;
-using Agilent.SA.Marker;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.SA.ComplexMath;
-using Agilent.Symbology.SA;
 
 namespace Agilent.SA.MAC
 {
@@ -1162,7 +1156,7 @@ namespace Agilent.SA.MAC
 
             bool isLeftShift = false;
             bool isRightShift = false;
-            if (mMeasurementType == AclrMeasurementType.TotalPower)
+            if (mMeasurementType == AclrMeasurementType.TPRef)
             {
                 isLeftShift = false;
                 isRightShift = false;
@@ -1232,7 +1226,7 @@ namespace Agilent.SA.MAC
 
             bool isLeftShift = false;
             bool isRightShift = false;
-            if (mMeasurementType == AclrMeasurementType.TotalPower)
+            if (mMeasurementType == AclrMeasurementType.TPRef)
             {
                 isLeftShift = false;
                 isRightShift = false;

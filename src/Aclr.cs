@@ -6,12 +6,10 @@ using System.ComponentModel;
 using System.Diagnostics;
 
 using Agilent.SA.GPSA;
-using Agilent.SA.License;
 using Agilent.SA.RathMath;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Agilent.Physics;
-using Agilent.SA.MAC.Physics;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.MAC.Acp;
 
@@ -23,6 +21,15 @@ using Keysight.Physics;
 using ArrayDescriptorEx = Agilent.Common.MemoryManager.ArraySegmentDescriptorEx;
 using Agilent.SA.GPSA.Physics;
 using Agilent.Common.MemoryManager;
+using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
+using GateSource = Agilent.SA.MAC.PhysicsEnums.GateSource;
+using LOMode = Agilent.SA.MAC.PhysicsEnums.LOMode;
+using PreAmpMode = Agilent.SA.MAC.PhysicsEnums.PreAmpMode;
+using TriggerSlope = Agilent.SA.MAC.PhysicsEnums.TriggerSlope;
+using GateControl = Agilent.SA.MAC.PhysicsEnums.GateControl;
+using GateMethod = Agilent.SA.MAC.PhysicsEnums.GateMethod;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 
 
@@ -809,12 +816,12 @@ namespace Agilent.SA.MAC
                 // release resource for IQ FFT data
                 if (_measurementMethodStrategyServer != null)
                 {
-                    _measurementMethodStrategyServer.Dispose();
+                    (_measurementMethodStrategyServer as IDisposable)?.Dispose();
                 }
                 _noiseCorrectionEngine?.Dispose();
 
                
-                _acpArraySegmentVariables?.Dispose();
+                (_acpArraySegmentVariables as IDisposable)?.Dispose();
 
                 // Settings are removed from the replicate list before the references are nulled,
                 // so a disposed measurement no longer takes part in replication.

@@ -88,7 +88,7 @@ namespace Agilent.SA.MAC
                             channelPowerEngine.TraceDataArraySegmentFloat = User.AcquisitionTrace.InnerObject;
                         }
 
-                        channelPowerEngine.Execute(typeof(Common.MemoryManager.ArraySegmentEx<float>));
+                        channelPowerEngine.Execute(typeof(Agilent.Common.MemoryManager.ArraySegmentEx<float>));
                     }
                 }
             }

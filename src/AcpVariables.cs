@@ -5,11 +5,8 @@ using System;
 using Agilent.SA.GPSA;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using InstConfiguration;
-using Agilent.SA.ComponentAreas;
 using Keysight.Physics;
 using Keysight.SA.InstConfInterfaces;
-using static Agilent.SA.MAC.PhysicsEnums;
 
 namespace Agilent.SA.MAC
 {

@@ -1,7 +1,5 @@
-using Agilent.SA.ConfigType;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Types;
-using Keysight.Ccl.GpsaTypes;
 
 namespace Agilent.SA.MAC
 {

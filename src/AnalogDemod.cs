@@ -6,32 +6,24 @@ using System.Diagnostics;
 using System.Drawing.Design;
 using System.IO;
 using System.Linq;
-using Agilent.Common.Display.Script4;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.MemoryManager.Bb.BlockProcessing;
 using Agilent.Physics;
-using Agilent.SA.ComplexMath;
 using Agilent.SA.GPSA;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.InstrumentDefinition;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.MacUtilities.ComponentModel;
 using Agilent.SA.MAC;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.Scpi.Database;
-using Agilent.SA.Scpi.Remote;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
-using Agilent.SA.UI.Scpi;
-using Agilent.SA.UI.Scpi.Control;
 using Agilent.TMFrameworkInternal;
 
 using Agilent.SA.BackusDsp;
 
 namespace Agilent.SA.MAC
 {
+    using AverageType = Agilent.SA.GPSA.AverageType;
+
     [MacEngineAttribute("Analog Demod Measurement Class", "Measurement")]
     public class AnalogDemod : MacIQMeasBase
     {
@@ -1699,7 +1691,7 @@ namespace Agilent.SA.MAC
 
             // The FFT width has to cover both the RF span and the channel, so the acquisition
             // bandwidth is at least ChannelBW.
-            SpecAnaParameterSetter.SetFftWidth(m_sweepSpec, m_PlatformDatabase, Math.Max(RFSpectrumSpan, ChannelBW));
+            SpecAnaParameterSetter.SetFftWidth(m_sweepSpec, PlatformDatabase, Math.Max(RFSpectrumSpan, ChannelBW));
             m_origSpec = new FftSweepSpec();
             m_fftDirective.Configure(m_sweepSpec, neededRbw, samplingRate);
             // Save the freshly configured FFT spec so GenerateRFSpectrum can restore it after
@@ -1728,13 +1720,13 @@ namespace Agilent.SA.MAC
 
             switch (m_fftDirective.SelectedIF)
             {
-                case Physics.IFTypes.Narrow:
+                case Agilent.Physics.IFTypes.Narrow:
                     IFType = PhysicsEnums.IFTypes.Narrow;
                     break;
-                case Physics.IFTypes.Medium:
+                case Agilent.Physics.IFTypes.Medium:
                     IFType = PhysicsEnums.IFTypes.Medium;
                     break;
-                case Physics.IFTypes.Wide:
+                case Agilent.Physics.IFTypes.Wide:
                     IFType = PhysicsEnums.IFTypes.Wide;
                     break;
                 default:
@@ -1760,7 +1752,7 @@ namespace Agilent.SA.MAC
                 }
 
                 m_LOMode = ((ILoMapping)PlatformDatabase["LOMapping"]).Mapping(script, AcquisitionTech.Time, 0.0,
-                    double.NaN, PNOMappingTable.SA);
+                    double.NaN, PNOMappingTable.SA).ToMacEnum();
             }
 
             LOMode = m_LOMode;
@@ -1907,7 +1899,7 @@ namespace Agilent.SA.MAC
 
             m_sweepSpec.VideoBW1 = 50e6; // this only for not to effect the spec sweep.
 
-            SpecAnaParameterSetter.SetFftWidth(m_sweepSpec, m_PlatformDatabase, Math.Max(RFSpectrumSpan, ChannelBW));
+            SpecAnaParameterSetter.SetFftWidth(m_sweepSpec, PlatformDatabase, Math.Max(RFSpectrumSpan, ChannelBW));
 
             // Here the channel BW, not the span filter rate, is passed as the sampling argument.
             m_fftDirective.Configure(m_sweepSpec, neededRbw, channelBW);
@@ -1949,7 +1941,7 @@ namespace Agilent.SA.MAC
                 }
 
                 m_LOMode = ((ILoMapping)PlatformDatabase["LOMapping"]).Mapping(script, AcquisitionTech.Time, 0.0,
-                    double.NaN, PNOMappingTable.SA);
+                    double.NaN, PNOMappingTable.SA).ToMacEnum();
             }
 
             LOMode = m_LOMode;

@@ -1,23 +1,10 @@
 using System;
 using System.ComponentModel;
 
-using Aclr=Agilent.SA.Dsp.Aclr;
-using CCLInP=Agilent.CommandModules.SAInput;
-using DI=Agilent.SA.Dsp.Interface;
-using ET=Agilent.TMFramework.InstrumentIo.EventTiming;
 using GPSA=Agilent.SA.GPSA;
-using IX=Agilent.SA.MAC.QmxService;
-using MC=Agilent.SA.Dsp.MacCore;
-using MUX=Agilent.SA.Dsp.MAC.UtilX;
-using OCXI=Agilent.SA.Dsp.OCX.Interface;
-using OTF=Agilent.TMFramework.InstrumentIo.Ag8n5970;
-using OTI=Agilent.TMFramework.InstrumentIo.Interfaces;
-using PT=Agilent.Physics.Tools;
-using SA=Agilent.SA.Data;
 using Agilent.Common.MemoryManager;
 
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MAC.MacServices;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Physics.Shared.PhysicsCapabilities;

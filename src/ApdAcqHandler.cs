@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 
-using Agilent.InstConfiguration;
 using Agilent.SA.GPSA.Rules;
 using Agilent.SA.MAC.ListInfo;
 using Agilent.SA.MAC.MiscEnums;
@@ -23,10 +22,14 @@ using Agilent.SAPhysics.DataMarshalling;
 using Agilent.SAPhysics.IQPairs;
 using Agilent.SAPhysics.Shared;
 
-using Common.MemoryManager;
+using Agilent.Common.MemoryManager;
 
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
+using GateControl = Agilent.SA.MAC.PhysicsEnums.GateControl;
+using OnOff = Agilent.SA.MAC.PhysicsEnums.OnOff;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 namespace Agilent.SA.MAC
 {

@@ -138,7 +138,7 @@ namespace Agilent.SA.MAC
         #region Mac lifecycle methods
 
         /// <param name="handler">If null is passed physics will run under its own server</param>
-        public override void Initialize(Agilent.SA.Physics.IMac handler)
+        public override void Initialize(IMac handler)
         {
             // The handler argument is cast, so it must be an AudioAcqHandler or null.
             _audioAcqHandler = (handler == null) ? new AudioAcqHandler(PhysicsServerLocation) : (AudioAcqHandler)handler;

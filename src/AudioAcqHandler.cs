@@ -11,6 +11,7 @@ namespace Agilent.SA.MAC
     using Agilent.SA.Utils;
     using Agilent.Physics;
     using Agilent.SAPhysics.MMRXInputDigitizer;
+    using DataSource = Agilent.Physics.DataSource;
     using Keysight.Ccl.Api.UI.Scpi;
 
     //------------------------------------------------------------------------------
@@ -435,7 +436,7 @@ namespace Agilent.SA.MAC
 
             // The handler from PhysicsResultShim.Create is kept so it stays referenced while
             // subscribed to BaseComplete. Dispose does not remove it.
-            m_BaseCompleteEventHandler = PhysicsResultShim.Create(OnBaseCompleted);
+            m_BaseCompleteEventHandler = PhysicsResultShim.Create(new BaseCompleteEventHandler(OnBaseCompleted));
             _request.BaseComplete += m_BaseCompleteEventHandler;
         }
 

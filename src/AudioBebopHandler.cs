@@ -1,6 +1,5 @@
 using System;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.AppInfra;
 
 namespace Agilent.SA.MAC
 {
@@ -37,7 +36,7 @@ namespace Agilent.SA.MAC
             return;
         }
 		
-        public override void Initialize(Agilent.SA.Physics.IMac handler)
+        public override void Initialize(IMac handler)
         {
         }
 

@@ -336,7 +336,8 @@ namespace Agilent.SA.MAC
 			/// <summary>Logarithmic conversion of the magnitude squared.</summary>
 			Log = 2,
 			/// <summary>Retrieves the Magnitude squared (Power * Resistance) of the data.</summary>
-			MagSquared = 3
+			MagSquared = 3,
+			VIDEOinLIN = 4
 		};
 
 		#endregion // Constants and Enumerations and Name Strings
@@ -1286,7 +1287,7 @@ namespace Agilent.SA.MAC
 			if(m_Inputs == null)
 				return nval;
 
-			m_Inputs.DataSourceLocationType = (Physics.DataSource.LocationType)nval;
+			m_Inputs.DataSourceLocationType = (Agilent.Physics.DataSource.LocationType)nval;
 			return m_Inputs.DataSourceLocationType;
 		}
 
@@ -1299,7 +1300,7 @@ namespace Agilent.SA.MAC
 			if(m_Inputs == null)
 				return nval;
 
-			m_Inputs.DataSourceSimulationType = (Physics.DataSource.SimulationType)nval;
+			m_Inputs.DataSourceSimulationType = (Agilent.Physics.DataSource.SimulationType)nval;
 			return m_Inputs.DataSourceSimulationType;
 		}
 
@@ -1476,17 +1477,17 @@ namespace Agilent.SA.MAC
 			switch((PhysicsEnums.OffLowMedHigh)nval)
 			{
 				case PhysicsEnums.OffLowMedHigh.Off:
-					m_Inputs.RecycleData = Physics.OffLowMedHigh.Off;
+					m_Inputs.RecycleData = Agilent.Physics.OffLowMedHigh.Off;
 					break;
 				case PhysicsEnums.OffLowMedHigh.Low:
-					m_Inputs.RecycleData = Physics.OffLowMedHigh.Low;
+					m_Inputs.RecycleData = Agilent.Physics.OffLowMedHigh.Low;
 					break;
 				case PhysicsEnums.OffLowMedHigh.Med:
-					m_Inputs.RecycleData = Physics.OffLowMedHigh.Med;
+					m_Inputs.RecycleData = Agilent.Physics.OffLowMedHigh.Med;
 					break;
 				case PhysicsEnums.OffLowMedHigh.High:
 				default:
-					m_Inputs.RecycleData = Physics.OffLowMedHigh.High;
+					m_Inputs.RecycleData = Agilent.Physics.OffLowMedHigh.High;
 					break;
 			}
 
@@ -1635,11 +1636,11 @@ namespace Agilent.SA.MAC
 			// value is still returned and stored.
 			if (slope == PhysicsEnums.TriggerSlope.Positive)
 			{
-				m_Inputs.TriggerSlope = Physics.TriggerSlope.Positive;
+				m_Inputs.TriggerSlope = Agilent.Physics.TriggerSlope.Positive;
 			}
 			else if (slope == PhysicsEnums.TriggerSlope.Negative)
 			{
-				m_Inputs.TriggerSlope = Physics.TriggerSlope.Negative;
+				m_Inputs.TriggerSlope = Agilent.Physics.TriggerSlope.Negative;
 			}
 
 			return nval;
@@ -1659,7 +1660,7 @@ namespace Agilent.SA.MAC
 			if(m_Inputs == null)
 				return nval;
 
-			m_Inputs.TriggerSource =(Physics.TriggerSource) nval;
+			m_Inputs.TriggerSource =(Agilent.Physics.TriggerSource) nval;
 			// The trigger source is passed to the request by value cast, so the two TriggerSource
 			// enums must match numerically.
 			return m_Inputs.TriggerSource; // value the physics system returns to us.
@@ -2064,8 +2065,8 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("ChannelFilterMode", m_Inputs != null ? m_Inputs.ChannelFilterMode : new ChannelFilterTapMode[2]);
 			m_Variables.Add(NameStrings.DataFormat, (PhysicsEnums.DataFormat)(m_Inputs != null ? ConvertFromSAPhysicEnum(m_Inputs.DataFormat) : PhysicsEnums.DataFormat.Float));
 			m_Variables.Add(NameStrings.DataSourceLocation, m_Inputs != null ? m_Inputs.DataSourceLocation : string.Empty );		// initial value: string.Empty
-			m_Variables.Add(NameStrings.DataSourceLocationType, m_Inputs != null ? m_Inputs.DataSourceLocationType : Physics.DataSource.LocationType.None);		// initial value: Physics.DataSource.LocationType.None
-			m_Variables.Add(NameStrings.DataSourceSimulationType, m_Inputs != null ? m_Inputs.DataSourceSimulationType : Physics.DataSource.SimulationType.Mixed);		// initial value: Physics.DataSource.SimulationType.Mixed
+			m_Variables.Add(NameStrings.DataSourceLocationType, m_Inputs != null ? m_Inputs.DataSourceLocationType : Agilent.Physics.DataSource.LocationType.None);		// initial value: Agilent.Physics.DataSource.LocationType.None
+			m_Variables.Add(NameStrings.DataSourceSimulationType, m_Inputs != null ? m_Inputs.DataSourceSimulationType : Agilent.Physics.DataSource.SimulationType.Mixed);		// initial value: Agilent.Physics.DataSource.SimulationType.Mixed
 			m_Variables.Add(NameStrings.GainRange, m_Inputs != null ? m_Inputs.GainRange : new double[2] { 1.0, 1.0 });
 			m_Variables.Add(NameStrings.AccumulationMode, new Agilent.Physics.AccumulationModeEnum[2]);
 			m_Variables.Add(NameStrings.AccumulationCount, new int[2] { 0, 0 });
@@ -2080,7 +2081,7 @@ namespace Agilent.SA.MAC
 			m_Variables.Add(NameStrings.QExternalAttenCoupled, false);
 			m_Variables.Add(NameStrings.OutputDataType, m_Inputs != null ? m_Inputs.OutputDataType : new Agilent.Physics.OutputDataTypeEnum[2]);
 			m_Variables.Add(NameStrings.PhaseShift, m_Inputs != null ? m_Inputs.PhaseShift : new double[2] { 0.0, 0.0 });
-			m_Variables.Add(NameStrings.RecycleData, m_Inputs != null ? m_Inputs.RecycleData : Physics.OffLowMedHigh.High);
+			m_Variables.Add(NameStrings.RecycleData, m_Inputs != null ? m_Inputs.RecycleData : Agilent.Physics.OffLowMedHigh.High);
 			m_Variables.Add(NameStrings.SampleRate, m_Inputs != null ? m_Inputs.SampleRate : new double[2] { 50e6, 50e6 });
 			m_Variables.Add(NameStrings.TriggerDelay, m_Inputs != null ? m_Inputs.TriggerDelay : 0.0);
 			m_Variables.Add(NameStrings.TriggerDelayState, true);
@@ -2089,15 +2090,15 @@ namespace Agilent.SA.MAC
 			m_Variables.Add(NameStrings.TriggerLevelStable, m_Inputs != null ? m_Inputs.TriggerLevelStable : 0.0);
 			m_Variables.Add(NameStrings.TriggerPeriod, m_Inputs != null ? m_Inputs.TriggerPeriod : 0);
 			m_Variables.Add(NameStrings.TriggerPeriodTimeShiftIncrement, m_Inputs != null ? m_Inputs.TriggerPeriodTimeShiftIncrement : 0.0);
-			m_Variables.Add(NameStrings.TriggerSlope, m_Inputs != null ? m_Inputs.TriggerSlope : Physics.TriggerSlope.Positive);
-			m_Variables.Add(NameStrings.TriggerSource, m_Inputs != null ? m_Inputs.TriggerSource : Physics.TriggerSource.Immediate);
+			m_Variables.Add(NameStrings.TriggerSlope, m_Inputs != null ? m_Inputs.TriggerSlope : Agilent.Physics.TriggerSlope.Positive);
+			m_Variables.Add(NameStrings.TriggerSource, m_Inputs != null ? m_Inputs.TriggerSource : Agilent.Physics.TriggerSource.Immediate);
             m_Variables.Add(NameStrings.AutoTriggerTime, m_Inputs != null ? m_Inputs.TriggerTimeout : 0.0);
             m_Variables.Add(NameStrings.AutoTrigger, false);
             // This variable gets no setter, so values written to it never reach the request.
             m_Variables.Add(NameStrings.TriggerTimeout, 0.0);
             m_Variables.Add(NameStrings.FastCaptureActivated, false);
             m_Variables.Add(NameStrings.FastCaptureLength, 0L);
-            m_Variables.Add(NameStrings.FastCaptureDataFormat, Physics.CaptureBitPackingEnum.Pack32BitLittleEndian);
+            m_Variables.Add(NameStrings.FastCaptureDataFormat, Agilent.Physics.CaptureBitPackingEnum.Pack32BitLittleEndian);
 			m_Variables.Add(NameStrings.ResourceLock, System.Guid.Empty);
 			m_Variables.Add(NameStrings.PipelinedAcqEnabled, m_AcqBuffer != null ? m_AcqBuffer.PipelinedAcqEnabled : false);
             m_Variables.Add(NameStrings.ActualAcquisitionPoints, null);
@@ -2801,7 +2802,7 @@ namespace Agilent.SA.MAC
 			if ((m_Inputs.BlocksPerCapture[0] > 1) || (m_Inputs.BlocksPerCapture[1] > 1))
 			{
 			}
-			if (m_Inputs.TriggerSource != Physics.TriggerSource.Immediate)
+			if (m_Inputs.TriggerSource != Agilent.Physics.TriggerSource.Immediate)
 			{
 			}
 		}//-------------------------------------------------------------------------

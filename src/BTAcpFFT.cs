@@ -578,7 +578,7 @@ namespace Agilent.SA.MAC
                 output.Resize(inputLen);
 
             // Normal mode overwrites output with the current sweep and ignores averageCount.
-            if (m_averageType == AverageTypeSelection.Normal)
+            if (m_averageType == AverageTypeSelection.NonAverage)
             {
                 for (int i = 0; i < inputLen; i++)
                     output[i] = input[i];

@@ -743,7 +743,7 @@ namespace Agilent.SA.MAC
         {
             int length = input.Length / 2;
             float powerReadingDb = -999.0f;
-            if (averageType == FftAverageType.AverageSquare)
+            if (averageType == FftAverageType.RmsSquare)
             {
                 for (int i = 0; i < length; i++)
                 {

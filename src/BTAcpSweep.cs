@@ -2,7 +2,6 @@ namespace Agilent.SA.MAC
 {
     using Agilent.Common.MemoryManager;
     using Agilent.Physics;
-    using Agilent.SA.GpsaEngine;
     using Agilent.SA.InstInterfaces;
     using Agilent.SA.MAC.BTAcpEnums;
     using Agilent.SA.MAC.PhysicsEnums;
@@ -10,6 +9,7 @@ namespace Agilent.SA.MAC
     using System;
     using System.Collections;
     using System.Runtime.CompilerServices;
+    using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 
     /// <summary>
     /// Steps zero-span sweeps across channels: each channel is split into 10 sub-bins 100 kHz
@@ -312,7 +312,7 @@ namespace Agilent.SA.MAC
             // The count is tied to m_holdNum, so an average or hold always restarts at the first
             // acquisition of every sub-bin.
             this.m_averageCount = this.m_holdNum + 1;
-            if (!this.m_averageState || (this.m_averageType == AverageTypeSelection.Off))
+            if (!this.m_averageState || (this.m_averageType == AverageTypeSelection.NonAverage))
             {
                 return this.m_currentBinPower;
             }
@@ -529,7 +529,7 @@ namespace Agilent.SA.MAC
                     // bandwidth, and the gate view sees the whole band-power span at once.
                     base.m_AcqHandler.ResolutionBW = Math.Min(this.BandPowersStopFreq - this.BandPowersStartFreq, (double) this.PlatformDatabase["MaxIFBW"]);
                     base.m_AcqHandler.ResolutionBWType = "Flattop";
-                    base.m_AcqHandler.DetectorMode = DetectorMode.Peak;
+                    base.m_AcqHandler.DetectorMode = PhysicsEnums.DetectorMode.Peak;
                 }
             }
             else

@@ -1,7 +1,6 @@
 using System;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using Agilent.SA.InstLib;
 using Agilent.Common.MemoryManager;
 
 

@@ -3,12 +3,10 @@ using System.Diagnostics;
 
 using Agilent.Common.MemoryManager;
 using Agilent.SA.MAC.FFT;
-using Agilent.SA.Complex;
 using Agilent.SA.Utils;
 using Agilent.SA.Types;
 using Agilent.SA.Dsp;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.MAC.Utilities.Constants;
 
 namespace Agilent.SA.MAC
 {

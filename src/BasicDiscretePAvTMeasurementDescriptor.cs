@@ -177,7 +177,7 @@ namespace Agilent.SA.MAC
         protected override void PostProcess()
         {
             // Results are corrected and limit-checked only when no acquisition error bit is set.
-            if ((mMeasurementIntegrity & IntegrityResult.ACQ_ERROR_MASK) == IntegrityResult.OK)
+            if ((mMeasurementIntegrity & IntegrityResult.ACQ_ERROR_MASK) == IntegrityResult.INTEGRITY_OK)
             {
                 // Apply the amplitude correction to the results
                 CalculateAmplitudeCorrectedResults(mAnalysisStep.AcqAmpCorr);

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using Agilent.TMFramework;
 using Agilent.TMFrameworkInternal;
 using Agilent.SA.Types;
-using Agilent.SA.MacUtilities;
-using MeasurementCatalog = Agilent.SA.MAC.Sequencer.MeasurementCatalogHelpers.MeasurementCatalogList;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
 using System.Globalization;
-using Agilent.SA.MAC.Sequencer.MeasurementCatalogHelpers;
 
 namespace Agilent.SA.MAC
 {
@@ -124,7 +120,7 @@ namespace Agilent.SA.MAC
 
             // Only this engine's integrity is checked, so earlier integrity errors are kept but do
             // not clear these results.
-            if (measEngine.Integrity == ListSequencerMeasErrors.noError)
+            if (measEngine.Integrity == IntegrityResult.INTEGRITY_OK)
             {
                 mSymbolRmsEvmRes = ConverResultFromBebop(measEngine.SymbolRmsEvmRes);
                 mSymbolPeakEvmRes = ConverResultFromBebop(measEngine.SymbolPeakEvmRes);

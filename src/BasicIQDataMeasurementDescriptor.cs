@@ -2,7 +2,7 @@ using System;
 using Agilent.SA.GPSA;
 using Agilent.SA.Types;
 using System.Collections.Generic;
-using AverageMaster = Agilent.SA.GPSA.AveragingRemove;
+using AverageMaster = Agilent.SA.MAC.AveragingRemove;
 
 namespace Agilent.SA.MAC
 {

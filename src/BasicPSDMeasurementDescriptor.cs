@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Agilent.SA.MAC.Properties;
 using System.Collections;
 using Agilent.SA.GPSA.RBW;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.MAC.DataAccess;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Physics.Displays;
 using Agilent.Physics;
-using Agilent.SA.MAC.Interfaces;
 using Agilent.TMFrameworkInternal;
 using Agilent.SA.Types;
+using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
 
 namespace Agilent.SA.MAC
 {

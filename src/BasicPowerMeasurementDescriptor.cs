@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Agilent.SA.MAC;
-using Agilent.SA.RemoteExecutive;
 using Agilent.SA.Types;
 
 namespace Agilent.SA.MAC

@@ -4,11 +4,9 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 
-using Agilent.Common.InstrumentControl.SCPI;
 using Agilent.Common.MemoryManager;
 using Agilent.Physics;
 using Agilent.SA.Types;
-using Agilent.SA.MAC.GenericInstrumentFactory;
 using Agilent.TMFrameworkInternal;
 using Bebop;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Data.DataItem;
 using Agilent.SA.Dsp;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.InstInterfaces;

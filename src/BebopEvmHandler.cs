@@ -1,19 +1,16 @@
 using System;
 using System.ComponentModel;
 
-using Agilent.SA.Common;
 using Agilent.SA.Instrument;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Physics;
 
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Types;
 
 using Agilent.Common.MemoryManager;
 
 using Agilent.SA.MAC;
-using Agilent.SA.ReplayInterfaces;
 
 //---------------------------------------------------------------------------------
 namespace Agilent.SA.MAC

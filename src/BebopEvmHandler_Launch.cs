@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 
-using Agilent.SA.Common;
 using Agilent.SA.Instrument;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Physics;

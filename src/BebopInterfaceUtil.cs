@@ -1,7 +1,6 @@
 using Agilent.SA.InstInterfaces;
 using Bebop;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.Data;
 
 namespace Agilent.SA.MAC
 {

@@ -1,22 +1,12 @@
 using System;
 using System.Collections;
 
-using Agilent.Common.Licensing;
 using Agilent.Common.MemoryManager;
 
-using Agilent.SA.AgtBbApi;
 
-using Agilent.SA.Data;
-using Agilent.SA.Hw.GpNbFofdm44;
 using Agilent.SA.MAC.Common;
-using Agilent.SA.Plugin.Common.TaskUtility.Constants;
-using Agilent.SA.Plugin.MacPhysics.Instruments.FrontEnd;
-using Agilent.SA.Vsa.Interface;
 using Agilent.SAPhysics.Common;
-using Agilent.TM.MACLibrary;
-using Agilent.TMFramework.Measurements.Data.DataObjects;
 using Keysight.NativeMemory.Arrays;
-using Bebop = Agilent.SA.Vsa.Interface.Hardbop;
 
 namespace Agilent.SA.MAC
 {

@@ -1,19 +1,5 @@
 using Agilent.SA.Types;
-using Agilent.SA.Vsa;
-using Agilent.SA.Vsa.VectorType;
-using Agilent.SA.Localization;
-using Agilent.SA.DebugSupport;
-using Agilent.SA.Shared.MeasDataServices;
-using Agilent.EE.Bebop.Lib;
-using Agilent.SA.GpsaControl;
-using ExternalHandler;
-using Keysight_Bebop_Lib.SupportDSP;
-using Keysight_Bebop_Lib.BebopLte;
-using Agilent.SA.Common.GpsaStubs;
-using Agilent.SA.TraceVar;
-using InstConfInterface;
 using Keysight.NativeMemory.Arrays;
-using Agilent.SA.DataFormat;
 namespace Agilent.SA.MAC
 {
     public partial class BebopLteHandler

@@ -1,7 +1,5 @@
 using Agilent.SA.Instrument;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.Complex;
-using Keysight_Bebop.NET;
 using Keysight.NativeMemory.Arrays;
 using System;
 

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Dsp;
-using Agilent.SA.Interface;
 using Agilent.SAPhysics;
 using Agilent.SA.InstrumentAliases;
 
@@ -521,11 +520,11 @@ namespace Agilent.SA.MAC
 
             if (m_isRestarted || this.IsInitNeeded())
             {
-                base.ApplyBebopInputs();
-                base.ApplyBebopOutputs();
+                this.ApplyBebopInputs();
+                this.ApplyBebopOutputs();
                 // The snapshot is updated last, so it records exactly the values that were just
                 // applied and the next comparison starts from them.
-                base.UpdateSnapshot();
+                this.UpdateSnapshot();
                 isExecutedTask = true;
             }
 

@@ -3,10 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Types;
-using Agilent.TMFramework.MeasHardware.CommonInResMgmtInterface;
-using Agilent.TMFramework.MeasHardware.MeasEngineOperations;
 using Bebop;
-using Agilent.SA.Mac.Shared.SpeedUp;
 
 namespace Agilent.SA.MAC
 {
@@ -244,7 +241,7 @@ namespace Agilent.SA.MAC
 				var chanTypePerRB = m_outputData["lteChanTypePerRBLayer0V"] as ManagedVector;
 				if (pwrPerRB != null && inBandEmissionLimit != null && chanTypePerRB != null)
 				{
-					InBandEmissionPassFail = this.CalcInBandEmissionsResult(pwrPerRB, inBandEmissionLimit, chanTypePerRB, LteTransmissionBW, LtePRACHActive, m_isTDD, LteMeasOffsetInSlots, LteAnalysisStartSlotIdx, out InBandEmissionMargin, out InBandEmissionSlot, out InBandEmissionRB) ? (int)LteScpiEnums.BebopLteLimitFailPass.Pass : (int)LteScpiEnums.BebopLteLimitFailPass.Fail;
+					InBandEmissionPassFail = CalcInBandEmissionsResult(pwrPerRB, inBandEmissionLimit, chanTypePerRB, LteTransmissionBW, LtePRACHActive, m_isTDD, LteMeasOffsetInSlots, LteAnalysisStartSlotIdx, out InBandEmissionMargin, out InBandEmissionSlot, out InBandEmissionRB) ? (int)LteScpiEnums.BebopLteLimitFailPass.Pass : (int)LteScpiEnums.BebopLteLimitFailPass.Fail;
 				}
 				// Flatness is skipped with PRACH active; its results keep their defaults.
 				if (!LtePRACHActive) // If LtePRACHActive = true, None of the additional requirements are defined [3GPP TS36.104 Section 6.5.2.3]
@@ -252,7 +249,7 @@ namespace Agilent.SA.MAC
 					var testlimitV = m_outputData["lteSpectrumFlatnessTestLimitV"] as ManagedVector;
 					if (lteEqFreqPerSlotV2D != null && testlimitV != null)
 					{
-						SpectralFlatnessPassFail = this.CalcSpectrumFlatnessResult(lteEqFreqPerSlotV2D, testlimitV, LteTransmissionBW, LteMeasOffsetInSlots, LteAnalysisStartSlotIdx, out SpectralFlatnessMargin, out SpectralFlatnessSlot, out SpectralFlatnessSC) ? (int)LteScpiEnums.BebopLteLimitFailPass.Pass : (int)LteScpiEnums.BebopLteLimitFailPass.Fail;
+						SpectralFlatnessPassFail = CalcSpectrumFlatnessResult(lteEqFreqPerSlotV2D, testlimitV, LteTransmissionBW, LteMeasOffsetInSlots, LteAnalysisStartSlotIdx, out SpectralFlatnessMargin, out SpectralFlatnessSlot, out SpectralFlatnessSC) ? (int)LteScpiEnums.BebopLteLimitFailPass.Pass : (int)LteScpiEnums.BebopLteLimitFailPass.Fail;
 					}
 				}
 			}

@@ -5,16 +5,8 @@ using System.Collections.Generic;
 using Agilent.Common.MemoryManager;
 using Agilent.Physics;
 using Agilent.SA.MAC;
-using Agilent.SA.FPTypes;
 using Agilent.SA.RathMath;
-using Agilent.SA.Real;
-using Agilent.SA.Complex;
-using Agilent.SA.MeasScience.Properties;
 using Agilent.SA.Types;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.Data.TraceData;
-using Agilent.SA.MeasScience.Csp;
-using Agilent.SA.UnitConverter;
 
 namespace Agilent.SA.MAC
 {
@@ -22,7 +14,9 @@ namespace Agilent.SA.MAC
 
     public partial class BebopLteHandler : Agilent.SA.MAC.BebopHandlerBase, System.IDisposable
     {
+#if REPEATED_DECLARATIONS // repeat of LteMeasType in BebopLteHandler.12.cs: left out of the build
         enum LteMeasType : int { EVM = 0, BER, };
+#endif
 
         #region Bebop Interface
 

@@ -3,33 +3,13 @@ using System.Linq;
 using System.Runtime.InteropServices;  //needed for unmanaged DLL support
 using System.Windows.Forms;
 
-using Agilent.SA.Vision;
-using Agilent.SA.Vision.ApplicationFramework;
-using Agilent.SA.Vision.ApplicationFramework.DataConnector;
-using Agilent.SA.Vision.ApplicationFramework.Licensing;
-using Agilent.SA.Vision.ApplicationFramework.MeasurementControllers;
-using Agilent.SA.Vision.ApplicationFramework.Plugins;
-using Agilent.SA.Vision.ApplicationFramework.UndoRedo;
-using Agilent.SA.Vision.Data;
-using Agilent.SA.Vision.Data.Value;
-using Agilent.SA.UI.FormBuilder; //referenced Agilent.MeasurementControlUI.FormBuilder.dll for this
-using Agilent.SA.UI.FormBuilder.Controls; //referenced Agilent.MeasurementControlUI.FormBuilder.dll for this
-using MacUtilities;
-using BackusDsp;
-using SaDispAgentLib; //for IApp and other interfaces provided to created the ValueConsumers, ValueProducers, PropertyGroups, etc
-using Agilent.SA.UI.Annotations;
 using Agilent.SA.Dsp;
-using Agilent.SA.Rsa5G.Dsp;
-using Agilent.SA.UI.FormBuilder.Annotations;
-using Agilent.SA.Vision.ApplicationFramework.License;
-using GenericMeasScience;
-using Agilent.SA.InternalFunctions;
 
 namespace Agilent.SA.MAC
 {
     #region BebopLteHandler
 
-    public class BebopLteHandler : BebopHandlerBase, IDisposable
+    public partial class BebopLteHandler : BebopHandlerBase, IDisposable
     {
         /// <summary>
         /// Updates the snapshot of input data for the current acquisition.
@@ -416,7 +396,7 @@ namespace Agilent.SA.MAC
             // The in-band emission and flatness vectors are expected only for uplink EVM, which is
             // the only case that feeds CalcInBandEmissionsResult. In every other case they are
             // removed, so no stale limits from a previous measurement remain.
-            if (LteLinkDirection == 2 && m_currentMeas == Meas.EVMMeas)  //2 = Uplink.  Currently only the EVM measurement computes UL InbandTestLimit
+            if (LteLinkDirection == 2 && m_currentMeas == LteMeasType.EVM)  //2 = Uplink.  Currently only the EVM measurement computes UL InbandTestLimit
             {
                 AddManagedVectorIfNotExist(m_outputData, "ltePwrPerRBLayer0V");
                 AddManagedVectorIfNotExist(m_outputData, "lteInbandEmissionsTestLimitPerRBLayer0V");

@@ -5,8 +5,6 @@ using System.IO;
 
 using Agilent.SA.Utils;
 using Bebop;
-using Bebop.Exceptions;
-using Bebop.Objects;
 
 namespace Agilent.SA.MAC
 {
@@ -40,8 +38,8 @@ namespace Agilent.SA.MAC
             int transmissionBW,
             out double minPwrMarginIndexAvg,
             out double allocatedRbPowerAverage,
-            Common.MemoryManager.ArraySegmentEx<float> pwrPerRbAvg,
-            Common.MemoryManager.ArraySegmentEx<float> pwrMarginPerRbAvg,
+            Agilent.Common.MemoryManager.ArraySegmentEx<float> pwrPerRbAvg,
+            Agilent.Common.MemoryManager.ArraySegmentEx<float> pwrMarginPerRbAvg,
             out int numRbPerSlot,
             out double inBandEmissionGeneral,
             out double inBandEmissionIqImage,
@@ -507,9 +505,9 @@ namespace Agilent.SA.MAC
         internal static void CalcSpectrumFlatnessRippleResult(ManagedVector aveEqFreqVector,
             ManagedVector aveRippleVector, 
             int transmissionBW,
-            Common.MemoryManager.ArraySegmentEx<float> rippleResults,
-            Common.MemoryManager.ArraySegmentEx<float> EqFreqResults, 
-            Common.MemoryManager.ArraySegmentEx<float> EqFreqPerSlotAvg)
+            Agilent.Common.MemoryManager.ArraySegmentEx<float> rippleResults,
+            Agilent.Common.MemoryManager.ArraySegmentEx<float> EqFreqResults, 
+            Agilent.Common.MemoryManager.ArraySegmentEx<float> EqFreqPerSlotAvg)
         {
             // The per-subcarrier average equaliser response is converted from interleaved I,Q to
             // power in dB. It is skipped when the vector is null, and EqFreqPerSlotAvg is then
@@ -763,7 +761,7 @@ namespace Agilent.SA.MAC
         /// new data; its array is replaced only when the length changes. Any other entry type is
         /// replaced only if its type matches the source.
         /// </summary>
-        private void SetManagedVector(Hashtable table, string name, bool createVectorIfNotExist)
+        private void SetManagedVector(Hashtable table, string name, bool createVectorIfNotExist = true)
         {
             bool lenMismatch = true;
             //Try to get the same size vector then set directly

@@ -3,17 +3,9 @@ using System.ComponentModel;
 
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Types;
-using Agilent.SA.DspAlg;
-using Agilent.SA.Tlss;  
-using Agilent.SA.Tlss.Track1;
-using Agilent.SA.Tlss.Track;
-using Agilent.SA.ThingLib;
-using Agilent.SA.ThingLib.Track;
-using Agilent.SA.Complex;
 using Agilent.SA.PhysicsApi;
 using Agilent.SA.InstInterfaces;
 
-using Bebop = Keysight.Bebop.Multimode;
 
 namespace Agilent.SA.MAC
 {

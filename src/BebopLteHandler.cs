@@ -4,13 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Agilent.Common.MemoryManager;
 using Agilent.Physics.Utility;
-using Agilent.SA.FW.SAPhysics.Interfaces;
-using Agilent.SA.FW.SAPhysics.Interfaces.CommandConstantsLte;
-using Agilent.SA.FW.SAPhysics.Interfaces.Configuration;
-using Agilent.SA.FW.SAPhysics.Interfaces.DataOut;
 using Agilent.SA.InstInterfaces;
-using Agilent.TM.Utility.Trace;
-using Agilent.TMFramework.InstrumentProto_Core.Hardware;
 
 namespace Agilent.SA.MAC
 {
@@ -182,6 +176,7 @@ namespace Agilent.SA.MAC
     #endregion
 
     #region ===== SUBCLASSES AND ENUMS =====
+#if REPEATED_DECLARATIONS // repeat of LteHwAccModeType in BebopLteHandler.12.cs (its values 1-3 match the engine codes LseqLteEvmBebopHandler uses): left out of the build
     /// <summary>Bebop Hardware Accelerator Modes</summary>
     public enum LteHwAccModeType
     {
@@ -200,6 +195,7 @@ namespace Agilent.SA.MAC
       /// <summary>Frame Polar</summary>
       HW_ACC_FRAME_POLAR
     }
+#endif
 
     /// <summary>
     /// Sync Modes

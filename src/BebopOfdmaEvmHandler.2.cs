@@ -8,13 +8,8 @@ using Agilent.SA.InstInterfaces;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.MemoryManager.Physics;
-using Agilent.Common.MemoryManager.Physics.Factories;
 using Agilent.SA.RathMath;
-using Agilent.SA.Complex;
-using Agilent.SA.MacUtilities;
 
-using Agilent.TM.Framework;
 
 namespace Agilent.SA.MAC
 {

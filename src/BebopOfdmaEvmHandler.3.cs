@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 
-using Agilent.SA.Status;
 using Keysight.NativeMemory.Arrays;
 using Agilent.SA.GpsaTypes;
 

@@ -1,14 +1,12 @@
 using System;
 
 using Bebop;
-using Agilent.SA.Vsa;
 using Keysight.SA.Data;
 using System.Diagnostics;
 
 
 namespace Agilent.SA.MAC
 {
-    using Agilent.TMFramework;
 
     /// <summary>
     /// This class is the handler of the WiMAX OFDMA Bebop
@@ -279,9 +277,9 @@ namespace Agilent.SA.MAC
                 // Cell ID and segment are both derived from the preamble index and overwrite their
                 // variables. The preamble index therefore decides them, whatever was stored there
                 // before.
-                m_Variables["wmanOfdmaCellID"].Value = this.GetIdCell(
+                m_Variables["wmanOfdmaCellID"].Value = GetIdCell(
                     (int)m_Variables["wmanOfdmaPmblIndx"].Value);
-                m_Variables["wmanOfdmaSegNum"].Value = this.GetSegment(
+                m_Variables["wmanOfdmaSegNum"].Value = GetSegment(
                     (int)m_Variables["wmanOfdmaPmblIndx"].Value);
 
                 this.parameterChanged |= this.ApplyBebopParameter(this.m_BebopParameters, "wmanOfdmaCellID",

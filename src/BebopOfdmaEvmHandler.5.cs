@@ -70,7 +70,7 @@ namespace Agilent.SA.MAC
 
             // Subchannel rotation is only sent for full PUSC uplink zones; other zone types leave
             // the engine's previous value.
-            if (oUZ.ZoneType == WiMaxVsaOFDMAUplinkZoneType.vsaUlFullPUSC)
+            if (oUZ.ZoneType == WiMaxVsaOFDMAUplinkZoneType.vsaOFDMAUplinkZoneTypePUSC)
             {
                 changedParams |= ApplyBebopParameter(m_BebopParameters, "ofdmaZoneUseSubchRotation", oUZ.UseSubchRotation);
             }
@@ -283,7 +283,7 @@ namespace Agilent.SA.MAC
             changedParams |= ApplyBebopParameter(parameters, "fofdmResLenSel", 0);
 
             // The D3 PRBS is used for every standard except Mobile.
-            bool useD3Prbs = (wmanOFDMAstd != WiMaxVsaOFDMAStandards.vsaOFDMAStandardsMobile);
+            bool useD3Prbs = (wmanOFDMAstd != WiMaxVsaOFDMAStandards.vsaOFDMASta80216e);
             changedParams |= ApplyBebopParameter(parameters, "wmanOfdmaUseD3Prbs", useD3Prbs);
             changedParams |= ApplyBebopParameter(parameters, "wmanOfdmaULSyncMode", 2);
 
@@ -785,7 +785,7 @@ namespace Agilent.SA.MAC
                 {
                     // Only rectangular bursts add to the collision flag; wrapped bursts are placed
                     // without reporting collisions.
-                    if (burst.AllocType == WiMaxVsaOFDMABurstAllocType.Rectangular)
+                    if (burst.AllocType == WiMaxVsaOFDMABurstAllocType.vsaOFDMABurstAllocTypeRect)
                     {
                         bCollision |= ParseGeometry(
                             burst.Active, false, burst, oZ, m_gridV,

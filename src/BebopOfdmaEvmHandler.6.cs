@@ -2,17 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Agilent.Common.Instrument.MarkerDictionary;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Dictionary.Instrument;
-using Agilent.SA.FFT;
 using Agilent.SA.InstrumentBase;
-using Agilent.SA.MacUtilities;
-using Bebop.Math;
-using Agilent.SA.Equal;
 using Bebop;
-using Agilent.Common.MemoryManager.Data;
-using InstConf.DataTransform;
 
 namespace Agilent.SA.MAC
 {
@@ -221,7 +213,7 @@ namespace Agilent.SA.MAC
             {
                 WiMaxOfdmaDownlinkBurst dlBurst = (WiMaxOfdmaDownlinkBurst)oZ[i];
                 dlBurst.Index = i;
-                if (dlBurst.DownlinkBurstType == WiMaxVsaOFDMADownlinkBurstType.vsaOFDMADownlinkBurstTypeData)
+                if (dlBurst.DownlinkBurstType == WiMaxVsaOFDMADownlinkBurstType.vsaOFDMADownlinkBurstTypeNormal)
                 {
                     bCollision = bCollision | ParseGeometry(dlBurst.Active, false, dlBurst, oZ, m_gridV, symList, subchList, burstNumber, pairCountV, dataModFmtV, boostingV, activeBurstIndex,
                         m_gridAllV, symListAll, subchListAll, burstNumberAll, pairCountAllV, i, null,
@@ -380,7 +372,7 @@ namespace Agilent.SA.MAC
             {
                 WiMaxOfdmaUplinkBurst ulBurst = (WiMaxOfdmaUplinkBurst)oZ[i];
                 ulBurst.Index = i;
-                if (ulBurst.UplinkBurstType == WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeData)
+                if (ulBurst.UplinkBurstType == WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeNormal)
                 {
                     switch ((WiMaxVsaOFDMADefinition)(m_Variables["Definition"].Value))
                     {

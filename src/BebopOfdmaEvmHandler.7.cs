@@ -3,10 +3,7 @@ using System.Collections;
 using System.Linq;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.Logging;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
-using Agilent.SA.Units;
 using Bebop;
 
 namespace Agilent.SA.MAC
@@ -118,9 +115,7 @@ namespace Agilent.SA.MAC
 
             switch (eUlZone)
             {
-                case WiMaxVsaOFDMAUplinkZoneType.Amc3x1:
-                case WiMaxVsaOFDMAUplinkZoneType.Amc3x2:
-                case WiMaxVsaOFDMAUplinkZoneType.NotSpecified:
+                case WiMaxVsaOFDMAUplinkZoneType.vsaOFDMAUplinkZoneTypeAMC:
                 // NotSpecified and any unlisted zone type share the AMC bin counts.
                 default:
                     {
@@ -143,8 +138,8 @@ namespace Agilent.SA.MAC
                         }
                         break;
                     }
-                case WiMaxVsaOFDMAUplinkZoneType.Normal:
-                case WiMaxVsaOFDMAUplinkZoneType.NormalWithGroupPermutation:
+                case WiMaxVsaOFDMAUplinkZoneType.vsaOFDMAUplinkZoneTypePUSC:
+                case WiMaxVsaOFDMAUplinkZoneType.vsaOFDMAUplinkZoneTypeOPUSC:
 
                     switch (eFft)
                     {

@@ -1,13 +1,5 @@
 using System;
-using Agilent.Common.Licensing;
 
-using Keysight.Counters.Instrument;
-using Keysight.SA.Bebop;
-using Agilent.SA.Bebop;
-using Agilent.SA.Vsa;
-using Agilent.SA.Vsa.HardwareInterfaces;
-using Keysight.SA.DataInterfaces;
-using Agilent.SA.Dpx;
 
 
 

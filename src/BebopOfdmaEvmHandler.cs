@@ -1,12 +1,7 @@
 using System;
 using System.Data;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Common.Interop;
-using AvailAnyTrace;
 using Bebop;
-using MathematicalInterface;
-using MeasApplication;
-using Return = MeasApplication.Return;
 
 namespace Agilent.SA.MAC
 {

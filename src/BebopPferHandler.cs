@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
-using Agilent.SA.Utilities;
 using Agilent.SA.InstInterfaces;
 using System.Collections;
 using Bebop;

@@ -5,7 +5,6 @@ namespace Agilent.SA.MAC
   using Agilent.SA;
   using Agilent.SA.Dsp;
   using Agilent.SA.MAC.EVDO;
-  using Agilent.SA.MacUtilities;
   using Agilent.SA.Types;
   /// <summary>
   /// Drives one reverse-link rho measurement on the external engine. A composite (CDE) pass

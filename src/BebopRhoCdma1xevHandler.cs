@@ -2,7 +2,6 @@ using Agilent.Common.MemoryManager;
 using Agilent.SA.Physics;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC.EVDO;
-using Agilent.SA.MacCde;
 using Bebop;
 using System.Collections;
 using System.Diagnostics;

@@ -7,7 +7,6 @@ namespace Agilent.SA.MAC
     using Agilent.Common.MemoryManager;
 
     using Bebop;
-    using Agilent.SA.Plugin;
 
     /// <summary>
     /// MAC Handler to control the Cdma2k Modaluation Accuracy Correction MAC module

@@ -17,6 +17,92 @@ namespace Agilent.SA.MAC
         {
             public const string RunSCHProjection = "runSCHProjection";
             public const string SttdDiffResultValid = "STTD Diff Result Valid";
+
+            // This file writes the names in camel case; they stand for the same variables as the common names.
+            public const string activeChannelListV = ActiveChannelListV;
+            public const string activeChannelTauV = ActiveChannelTauV;
+            public const string activeChannelThetaV = ActiveChannelThetaV;
+            public const string burstedChannelFlag = BurstedChannelFlag;
+            public const string channelAnalysisDemodulatedSymbolBV = ChannelAnalysisDemodulatedSymbolBV;
+            public const string channelAnalysisDemodulatedSymbolBVCwl = ChannelAnalysisDemodulatedSymbolBVCwl;
+            public const string channelAnalysisDespreadSymbolPowerV = ChannelAnalysisDespreadSymbolPowerV;
+            public const string channelAnalysisDespreadSymbolV = ChannelAnalysisDespreadSymbolV;
+            public const string channelAnalysisModFormat = ChannelAnalysisModFormat;
+            public const string detectedPreambleSignature = DetectedPreambleSignature;
+            public const string enableMultiChannelTimingCompensation = EnableMultiChannelTimingCompensation;
+            public const string evmSlotIndex = WcdmaDemodCommon.NameStrings.EvmSlotIndex;
+            public const string firstPcgIndex = FirstPcgIndex;
+            public const string globalDecisionPointV = GlobalDecisionPointV;
+            public const string globalEVMPointsPerDecision = GlobalEVMPointsPerDecision;
+            public const string globalEVMV = GlobalEVMV;
+            public const string globalErrorV = GlobalErrorV;
+            public const string globalGainImbalance = GlobalGainImbalance;
+            public const string globalIQOffset = GlobalIQOffset;
+            public const string globalMagnitudeErrorV = GlobalMagnitudeErrorV;
+            public const string globalPeakEVM = GlobalPeakEVM;
+            public const string globalPeakEVMIndex = GlobalPeakEVMIndex;
+            public const string globalPeakMagErrorIndex = GlobalPeakMagErrorIndex;
+            public const string globalPeakMagnitudeError = GlobalPeakMagnitudeError;
+            public const string globalPeakPhaseError = GlobalPeakPhaseError;
+            public const string globalPeakPhaseErrorIndex = GlobalPeakPhaseErrorIndex;
+            public const string globalPhaseErrorV = GlobalPhaseErrorV;
+            public const string globalPhaseOffsetInDegs = GlobalPhaseOffsetInDegs;
+            public const string globalQuadratureError = GlobalQuadratureError;
+            public const string globalReferenceV = GlobalReferenceV;
+            public const string globalRho = GlobalRho;
+            public const string globalRmsEVM = GlobalRmsEVM;
+            public const string globalRmsFrequencyError = GlobalRmsFrequencyError;
+            public const string globalRmsMagnitudeError = GlobalRmsMagnitudeError;
+            public const string globalRmsPhaseError = GlobalRmsPhaseError;
+            public const string modFormatListV = ModFormatListV;
+            public const string normalizedCDEV = NormalizedCDEV;
+            public const string normalizedCDPV = NormalizedCDPV;
+            public const string normalizedPSCHPowerInDB = NormalizedPSCHPowerInDB;
+            public const string normalizedSSCHPowerInDB = NormalizedSSCHPowerInDB;
+            public const string numActiveChannels = NumActiveChannels;
+            public const string peakActiveCdeCodeIndex = PeakActiveCdeCodeIndex;
+            public const string peakActiveCdeCodeLevel = PeakActiveCdeCodeLevel;
+            public const string peakActiveCdeIQPart = PeakActiveCdeIQPart;
+            public const string peakActiveCdeValue = PeakActiveCdeValue;
+            public const string peakCdeCodeIndex = PeakCdeCodeIndex;
+            public const string peakCdeCodeLevel = PeakCdeCodeLevel;
+            public const string peakCdeIQPart = PeakCdeIQPart;
+            public const string peakCdeValue = PeakCdeValue;
+            public const string pschIsInverted = PschIsInverted;
+            public const string relativeCDEV = RelativeCDEV;
+            public const string skipSynchronization = WcdmaDemodCommon.NameStrings.SkipSynchronization;
+            public const string sschIsInverted = SschIsInverted;
+            public const string symbolDecisionPointV = SymbolDecisionPointV;
+            public const string symbolEVMV = SymbolEVMV;
+            public const string symbolErrorV = SymbolErrorV;
+            public const string symbolMagnitudeErrorV = SymbolMagnitudeErrorV;
+            public const string symbolPeakEVM = SymbolPeakEVM;
+            public const string symbolPeakEVMIndex = SymbolPeakEVMIndex;
+            public const string symbolPeakMagErrorIndex = SymbolPeakMagErrorIndex;
+            public const string symbolPeakMagnitudeError = SymbolPeakMagnitudeError;
+            public const string symbolPeakPhaseError = SymbolPeakPhaseError;
+            public const string symbolPeakPhaseErrorIndex = SymbolPeakPhaseErrorIndex;
+            public const string symbolPhaseErrorV = SymbolPhaseErrorV;
+            public const string symbolPowerOnOffBV = SymbolPowerOnOffBV;
+            public const string symbolPowerOnOffBVCwl = SymbolPowerOnOffBVCwl;
+            public const string symbolReferenceV = SymbolReferenceV;
+            public const string symbolRho = SymbolRho;
+            public const string symbolRmsEVM = SymbolRmsEVM;
+            public const string symbolRmsMagnitudeError = SymbolRmsMagnitudeError;
+            public const string symbolRmsPhaseError = SymbolRmsPhaseError;
+            public const string syncFrequencyErrorInHz = SyncFrequencyErrorInHz;
+            public const string syncModeSelection = SyncModeSelection;
+            public const string syncModeSelectionDownlink = SyncModeSelectionDownlink;
+            public const string syncSlotFormatUsed = SyncSlotFormatUsed;
+            public const string timeOffset = TimeOffset;
+            public const string totalNumSlots = TotalNumSlots;
+            public const string totalPowerFullLengthInDBm = TotalPowerFullLengthInDBm;
+            public const string totalPowerInThisSlotInDBm = TotalPowerInThisSlotInDBm;
+            public const string unnormalizedCDEV = UnnormalizedCDEV;
+            public const string unnormalizedCDPV = UnnormalizedCDPV;
+            public const string unnormalizedPSCHPowerInDBm = UnnormalizedPSCHPowerInDBm;
+            public const string unnormalizedSSCHPowerInDBm = UnnormalizedSSCHPowerInDBm;
+            public const string useMultiChannelEstimator = UseMultiChannelEstimator;
         }      
 
         public const int CPICH_CODE_LEVEL = 8;
@@ -425,7 +511,7 @@ namespace Agilent.SA.MAC
 
             // The second pass changes the sync mode back to all channels. This must happen before
             // init, or the pass reuses mode 4.
-            int value_ = /*0*/(int)WCDMACommon.SyncModeSelection.ALL_CHANNELS;
+            int value_ = /*0*/(int)WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH_SYNCFLOW;
             BebopInterface.setParameterData(NameStrings.syncModeSelection, value_);
             BebopInterface.init();
 
@@ -474,7 +560,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private double TimeOffsetInMultiChanEst()
         {
-            int value_ = /*0*/(int)WCDMACommon.SyncModeSelection.ALL_CHANNELS;
+            int value_ = /*0*/(int)WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH_SYNCFLOW;
             BebopInterface.setParameterData(NameStrings.syncModeSelection, value_);
             BebopInterface.setParameterData(NameStrings.useMultiChannelEstimator, true);
             BebopInterface.setParameterData(NameStrings.enableMultiChannelTimingCompensation, true);

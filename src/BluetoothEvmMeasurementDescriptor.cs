@@ -1,46 +1,14 @@
 using System;
-using Agilent.TMFramework.MeasApplications.MeasurementEngines;
-using Agilent.TMFramework.Instrument.ReceiverModel;
 using System.Globalization;
 using System.Collections.Generic;
-using Agilent.TMFramework.Datamodels;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
-using Agilent.TMFramework.Measurements.AnalysisSteps;
-using Agilent.TMFramework.Measurements.Diagnostics;
-using Agilent.TMFramework.InstrumentIO.Remoting;
-using Agilent.TMFramework.Measurements.CommonUI;
-using Agilent.TMFramework.InstrumentIO.SCPI;
-using Agilent.TMFramework.InstrumentIO.ResourceFramework;
-using Agilent.TMFramework.InstrumentIO;
-using Agilent.TMFramework.Instrument;
-using Agilent.TMFramework.InternalIO;
-using Agilent.TMFramework.InstrumentIO.ResourceFramework.Analog;
-using Agilent.TMFramework.InstrumentIO.ResourceFramework.Digital;
-using Agilent.TMFramework.InstrumentIO.ResourceFramework.RF;
-using Agilent.TMFramework.InstrumentIO.ResourceFramework.Switching;
-using Agilent.TMFramework.Measurements.Reporting;
-using Agilent.TMFramework.UtilityServices.DataManagement;
-using Agilent.TMFramework.UtilityServices.Messaging;
-using Agilent.TMFramework.Physics.BasicMeasurements;
-using Agilent.TMFramework.ASPUserInterface;
-using Agilent.TMFramework.Communications;
-using Agilent.TMFramework.Datamodels.StandardPackage;
-using Agilent.TMFramework.MeasurementServer.DataObjects.Standards;
-using Agilent.TMFramework.Communications.Security;
-using Agilent.TMFramework.Measurements.StepCache;
-using Agilent.TMFramework.Physics.RF;
-using Agilent.TMFramework.Measurements.UserInterface;
-using Agilent.TMFramework.MeasurementsUser;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
 using Agilent.SA.MAC.Sequencer;
 using Agilent.SA.Types;
 using Agilent.SA.Instrument.Measurement;
-using Agilent.TMFramework.Physics.Measurement;
 using Agilent.SA.Instrument.InstrumentConfiguration.CaliCheckup;
-using Agilent.TMFramework.Physics.Diagnostics;
-using Agilent.TMFramework.MeasApplications.UserInterface.CalCheckup;
 using Agilent.SA.MAC;
 
 namespace Agilent.SA.MAC
@@ -794,7 +762,7 @@ namespace Agilent.SA.MAC
             // Integrity is ORed into the accumulated value so that a problem from any step is
             // kept. A non-Ok run leaves all results cleared.
             mMeasurementIntegrity |= me.Integrity;
-            if (me.Integrity != Agilent.SA.Types.RunResult.Ok)
+            if (me.Integrity != IntegrityResult.INTEGRITY_OK)
             {
                 DoClearMeasurementResults();
                 return;

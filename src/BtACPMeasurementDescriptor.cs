@@ -1,7 +1,6 @@
 namespace Agilent.SA.MAC
 {
     using System;
-    using Agilent.EMD.RemoteUtilities;
     using Agilent.SA.Types;
     using System.Collections.Generic;
     using System.Globalization;
@@ -179,7 +178,7 @@ namespace Agilent.SA.MAC
             // cleared by a later good acquisition.
             this.mMeasurementIntegrity |= engine.Integrity;
 
-            if (this.mMeasurementIntegrity == MeasurementIntegrity.IntegrityOK)
+            if (this.mMeasurementIntegrity == IntegrityResult.INTEGRITY_OK)
             {
                 this.mSpecTraceBucketsStartFreq = engine.SpecTraceBucketsStartFreq;
                 this.mSpecTraceBucketsStopFreq = engine.SpecTraceBucketsStopFreq;
@@ -491,7 +490,7 @@ namespace Agilent.SA.MAC
             // equals the Tx frequency exactly.
             this.mTxRefIndex = (int)((this.mTxFrequency-start)/1e6);
 
-            double volts2Dbm = this.ActiveInput.GetVoltsSqToDbm();
+            double volts2Dbm = ActiveInput.GetVoltsSqToDbm();
             double bandPower;
 
             // Each channel's power is the linear sum of its ten 100 kHz buckets, then converted to

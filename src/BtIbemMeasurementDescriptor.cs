@@ -2,10 +2,7 @@ using System;
 
 using Agilent.TMFrameworkInternal;
 using Agilent.SA.Types;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using MeasurementCatalog = Agilent.SA.MAC.Sequencer.MeasurementCatalogHelpers.MeasurementCatalogList;
-using TraceIndex = Agilent.SA.MAC.Sequencer.MeasurementCatalogHelpers.BtTraceIndex;
 
 namespace Agilent.SA.MAC
 {	

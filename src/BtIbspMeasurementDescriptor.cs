@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-using Agilent.TMFramework;
 using Agilent.TMFrameworkInternal;
 using Agilent.SA.Types;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using MeasurementCatalog = Agilent.SA.MAC.Sequencer.MeasurementCatalogHelpers.MeasurementCatalogList;
-using TraceIndex = Agilent.SA.MAC.Sequencer.MeasurementCatalogHelpers.BtTraceIndex;
 
 namespace Agilent.SA.MAC
 {	
@@ -100,7 +96,7 @@ namespace Agilent.SA.MAC
             // retrieve warnings or errors from MEAS ENGINE
             mMeasurementIntegrity |= measEngine.Integrity;
 
-            if (mMeasurementIntegrity != ListSequencerMeasErrors.noError)
+            if (mMeasurementIntegrity != IntegrityResult.INTEGRITY_OK)
             {
                 DoClearMeasurementResults();
                 return;

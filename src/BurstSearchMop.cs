@@ -1,7 +1,6 @@
  using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Agilent.SA.Vsa;
 using Agilent.SA.Utils;
 using Agilent.Common.MemoryManager;
 using static Agilent.SA.MAC.BurstSearchMop.NameStrings;

@@ -10,7 +10,6 @@ using System.Collections;
 using Bebop;
 
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
 using Agilent.Common.MemoryManager;
 

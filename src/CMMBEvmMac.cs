@@ -8,7 +8,6 @@ namespace Agilent.SA.MAC
 	using Agilent.Common.MemoryManager;
 	using Agilent.SA.Types;
 	using Agilent.SA.Utils;
-	using Agilent.SA.MacUtilities;
 	using Keysight.NativeMemory.Arrays;
 	using CW = System.Diagnostics.ConditionalAttribute;
 

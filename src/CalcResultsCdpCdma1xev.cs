@@ -9,6 +9,15 @@ namespace Agilent.SA.MAC
     /// </summary>
     public class CalcResultsCdpCdma1xev
     {
+        /// <summary>
+        /// Phase state of an active channel entry: 0 I only, 1 Q only, 2 both.
+        /// </summary>
+        private enum Phase
+        {
+            I = 0,
+            Q = 1,
+            IQ = 2
+        }
 
         #region Local Data
 
@@ -620,7 +629,7 @@ namespace Agilent.SA.MAC
                 IQBranch demodPhase = (IQBranch)(calcData["IQBranch"].Value);
 
                 // Set demod phase first
-                if (demodPhase == IQBranch.I)
+                if (demodPhase == IQBranch.IPH)
                 {
                     phaseIsI = true;
                 }
@@ -1994,7 +2003,7 @@ namespace Agilent.SA.MAC
         private static bool IsIPhase(IVariables calcData)
         {
             IQBranch xx = (IQBranch)(calcData["IQBranch"].Value);
-            if (xx == IQBranch.I)
+            if (xx == IQBranch.IPH)
             {
                 return true;
             }
@@ -2922,14 +2931,14 @@ namespace Agilent.SA.MAC
                 calcData["MinActivePow"].Value = Double.PositiveInfinity;
 
                 // reinit data body Scpi command, but availaible
-                ArraySegmentEx<float> macIndexTrace = (ArraySegmentEx<float>)(calcData["MacIndexTrace"].Value);
-                ArraySegmentEx<float> preambleLengthTrace = (ArraySegmentEx<float>)(calcData["PreambleLengthTrace"].Value);
-                ArraySegmentEx<float> modFormatResultList = (ArraySegmentEx<float>)(calcData["ModFormatResultList"].Value);
+                ArraySegmentEx<float> macIndexTraceCleared = (ArraySegmentEx<float>)(calcData["MacIndexTrace"].Value);
+                ArraySegmentEx<float> preambleLengthTraceCleared = (ArraySegmentEx<float>)(calcData["PreambleLengthTrace"].Value);
+                ArraySegmentEx<float> modFormatResultListCleared = (ArraySegmentEx<float>)(calcData["ModFormatResultList"].Value);
 
-                calcData["PreambleLength"].Value = (int)preambleLengthTrace[0];//so far we should get first one, just let composite tell UI.
-                calcData["MacIndex"].Value = (int)macIndexTrace[0];
+                calcData["PreambleLength"].Value = (int)preambleLengthTraceCleared[0];//so far we should get first one, just let composite tell UI.
+                calcData["MacIndex"].Value = (int)macIndexTraceCleared[0];
                 calcData["NofActiveChannel"].Value = 0;
-                calcData["DataModScheme"].Value = (int)modFormatResultList[0];
+                calcData["DataModScheme"].Value = (int)modFormatResultListCleared[0];
 
                 return;
             }

@@ -115,7 +115,7 @@ namespace Agilent.SA.MAC
             // The normalized type reads the normalized power and error vectors and marks every dB
             // conversion as relative. Any other measurement type uses the unnormalized vectors in
             // absolute units.
-            if (measType == Cdp1xEvdoReverselink.RLMeasType.Normalized)
+            if (measType == Cdp1xEvdoReverselink.RLMeasType.Rel)
             {
                 isRelative = true;
                 chit_cdp = calcData["normalizedCDPV"].Value as ArraySegmentEx<float>;
@@ -427,7 +427,7 @@ namespace Agilent.SA.MAC
             avgPower_volt_sqr = avgPower_volt_sqr / symbolMeasLength;
             double avgPower_dB = Utilities.TranslateVoltSqrToDb(avgPower_volt_sqr, false, -powerRefOffsetdAvgChanPower);
 
-            if (measType == Cdp1xEvdoReverselink.RLMeasType.Normalized)
+            if (measType == Cdp1xEvdoReverselink.RLMeasType.Rel)
             {
                 // In normalized mode the channel average is given relative to the mean chip power
                 // in the window.

@@ -1,7 +1,5 @@
 using System;
 using Agilent.SA.SAPhysics;
-using BlockMemoryManager;
-using Agilent.SA.MacUtilities;
 
 
 namespace Agilent.SA.MAC

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.MAC.EVDO;
-using Agilent.SA.MACUtilities;
 using Agilent.SA.Utils;
 
 

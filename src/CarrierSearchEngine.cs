@@ -30,17 +30,17 @@ namespace Agilent.SA.MAC
 
         public CarrierSearchEngine(string hostName, IArrayManagerObserverImpl parentArrManObserver)
         {
-            Physics.PhysicsRequestFactory factory = null;
+            Agilent.Physics.PhysicsRequestFactory factory = null;
 
-            Physics.IPhysicsServer instrumentServer = InstInterfaces.InstrumentServiceProvider.GetService<Physics.IPhysicsServer>();
+            Agilent.Physics.IPhysicsServer instrumentServer = InstInterfaces.InstrumentServiceProvider.GetService<Agilent.Physics.IPhysicsServer>();
 
             if (instrumentServer == null)
             {
-                factory = new Physics.PhysicsRequestFactory(hostName);
+                factory = new Agilent.Physics.PhysicsRequestFactory(hostName);
             }
             else
             {
-                factory = new Physics.PhysicsRequestFactory(instrumentServer);
+                factory = new Agilent.Physics.PhysicsRequestFactory(instrumentServer);
             }
             
             m_ioSettings = new SAInputOutputProperties(m_variables, "CarrierPwrSrch");
@@ -71,7 +71,7 @@ namespace Agilent.SA.MAC
             m_sweepAcqHandler.Initialize(null);
             m_sweepAcqHandler.LowNoiseTuning = OnOffAuto.On;
 
-            m_sweepTimeRule = new SweepTimeRule(factory, Physics.DataSource.LocationType.Local, false);
+            m_sweepTimeRule = new SweepTimeRule(factory, Agilent.Physics.DataSource.LocationType.Local, false);
 
             // Both the sweep parameters and the handler take input/output settings every setup and
             // are kept in the replicate list so later changes reach them.

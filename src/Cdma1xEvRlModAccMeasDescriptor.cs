@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
 using Agilent.TMFrameworkInternal;
 

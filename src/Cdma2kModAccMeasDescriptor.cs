@@ -2,22 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Agilent.SA.Platform;
 using Agilent.SA.Types;
 using Agilent.TMFrameworkInternal;
-using Agilent.TMFramework.InternalClassLibrary;
-using Agilent.TMFramework.MeasApplications.Startup;
-using Agilent.SA.UI;
-using Agilent.SA.RadioUI;
 using Agilent.SA.MAC.Sequencer;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using Agilent.SA.Complex;
 using Agilent.SA.Dsp;
-using Agilent.SA.Test32.Math;
-using Agilent.SA.GpsaEngineV2;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.TMFramework.Description;
 
 namespace Agilent.SA.MAC
 {

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Utils;
 using Agilent.SA.Types;
-using Agilent.SA.MAC.CommonIq;
 using Agilent.SA.MAC.EVDO;
 
 namespace Agilent.SA.MAC
@@ -790,7 +789,7 @@ namespace Agilent.SA.MAC
             {
                 // In AnalysisAndMeasurement mode the work runs on the worker thread and status
                 // bits are cleared first; otherwise Execute only post-processes data already held.
-                if (DemodExecutionMode == FwdDemodMacExecutionMode.AnalysisAndMeasurement)
+                if (DemodExecutionMode == EVDO.DemodExecutionMode.DEMOD_RESTARTING)
                 {
                     this.StatusBits = m_emptyTable;
                     this.StatusBits.Clear();
@@ -818,7 +817,7 @@ namespace Agilent.SA.MAC
         {
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask", "MacQpskevm");
 
-            if (DemodExecutionMode == FwdDemodMacExecutionMode.AnalysisAndMeasurement)
+            if (DemodExecutionMode == EVDO.DemodExecutionMode.DEMOD_RESTARTING)
             {
                 if (DataSource == CaptureBufferEnums.DataSourceType.Inputs)
                 {

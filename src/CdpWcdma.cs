@@ -6,7 +6,6 @@ using Agilent.Common.MemoryManager;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC;
-using Agilent.SA.Platform;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Keysight.NativeMemory.Arrays;
@@ -3301,12 +3300,12 @@ private bool IsParameterChangedForCompositeAnalysis()
     // The power threshold matters only in THRESHOLD_THEN_EVM mode, and the user vector only in
     // MANUAL_BASED_EVM mode. Editing the input of the mode that is not selected causes no rerun. A
     // mode switch is caught by the activeIDMode comparison above.
-    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.THRESHOLD_THEN_EVM
+    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.MANUAL_THRESHOLD
       && (float)m_LastExecutedParameters["activeIDPowerThresholdInDB"].Value != (float)m_Variables["activeIDPowerThresholdInDB"].Value)
     {
       isChanged = true;
     }
-    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.MANUAL_BASED_EVM
+    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.USER_ENTRY
       &&   Utilities.IsVectorChanged( (float[])m_LastExecutedParameters["activeFlagUserEntryV"].Value, (float[]) m_Variables["activeFlagUserEntryV"].Value))
     {
       isChanged = true;
@@ -3894,7 +3893,7 @@ private bool IsParameterChangedForCalcResults()
       // the same capture lengths that the first demodulation accepted. The one difference is that
       // this test is strict: a capture exactly at the minimum passes there but not here.
       int addNumOfSlotInCDEProperties = 0;
-      if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.PERFORMANCE_MEASURE)
+      if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
       {
         addNumOfSlotInCDEProperties = DEFAULT_TOTAL_NUM_SLOTS;
       }
@@ -3976,7 +3975,7 @@ private bool IsParameterChangedForCalcResults()
     }
 
     int addNumOfSlotInCDEProperties = 0;
-    if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.PERFORMANCE_MEASURE)
+    if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
     {
       addNumOfSlotInCDEProperties = DEFAULT_TOTAL_NUM_SLOTS;
     }

@@ -6,7 +6,6 @@ using System.Drawing.Design;
 using System.Design;
 using Agilent.Common.MemoryManager;
 using Agilent.Physics;
-using Agilent.PowerFramework.EngineInterface;
 using Agilent.SA.Dsp;
 using Agilent.SA.Types;
 

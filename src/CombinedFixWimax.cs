@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Collections;
 using System.IO;
 
-using Agilent.SA.Vsa;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Utils;
 using Agilent.SA.Types;
@@ -15,10 +14,7 @@ using Agilent.SA.Dsp;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.UI;
 
-using Agilent.SA.MeasUI.Common;
-using Agilent.TM.FrameworkInternal;
 using Keysight.Ccl.Api.UI;
 
 namespace Agilent.SA.MAC

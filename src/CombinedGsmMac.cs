@@ -910,7 +910,7 @@ namespace Agilent.SA.MAC
             if (ZeroSpanState || HarmonicsState)
             {
                 m_saSweepAcqHandler.DataSourceLocationType = DataSourceLocationType;
-                if (DataSourceLocationType != DataSourceLocationType.Notset)
+                if (DataSourceLocationType == PhysicsEnums.LocationType.File || DataSourceLocationType == PhysicsEnums.LocationType.Simulation)
                 {
                     m_saSweepAcqHandler.DataSourceSimulationType = base.DataSourceSimulationType;
                     // The sweep data file is taken from the same folder as the IQ data source.
@@ -3183,12 +3183,12 @@ namespace Agilent.SA.MAC
             if (infoT.ModSel && infoT.Rbw == measuredRbw && ModulationAverageMethod == ModAverage.PowerAverage)
             {
                 double tempModPwrAbs = infoT.ModPwr[negPosIndex];
-                infoT.ModPwr[negPosIndex] = 10.0 * Math.Log10(tempModPwrAbs) + this.ActiveInput.GetVoltsSqToDbm();
+                infoT.ModPwr[negPosIndex] = 10.0 * Math.Log10(tempModPwrAbs) + ActiveInput.GetVoltsSqToDbm();
             }
             if (infoT.TransSel && infoT.Rbw == measuredRbw && infoT.FreqOffset == 0.0)
             {
                 double tempTransPwrAbs = infoT.TransPwr[negPosIndex];
-                infoT.TransPwr[negPosIndex] = 10.0 * Math.Log10(tempTransPwrAbs) + this.ActiveInput.GetVoltsSqToDbm();
+                infoT.TransPwr[negPosIndex] = 10.0 * Math.Log10(tempTransPwrAbs) + ActiveInput.GetVoltsSqToDbm();
             }
         }
 
@@ -3219,7 +3219,7 @@ namespace Agilent.SA.MAC
                     else
                     {
                         double tempModPwrAbs = DoModMeas(timeVec, modStart1, modStart2, modWidth);
-                        tempModPwr = 10.0 * Math.Log10(tempModPwrAbs) + this.ActiveInput.GetVoltsSqToDbm();
+                        tempModPwr = 10.0 * Math.Log10(tempModPwrAbs) + ActiveInput.GetVoltsSqToDbm();
                     }
                     infoT.ModPwr[negPosIndex] = AverageValue(m_OrfsBurstAverageCount,
                         m_OrfsBurstAverageNumber, infoT.ModPwr[negPosIndex], tempModPwr);
@@ -3349,7 +3349,7 @@ namespace Agilent.SA.MAC
             }
             // No positive sample means no valid power; it reports -999 instead of -infinity.
             if (tempMax <= 0) return INVALID_RESULT_VALUE;
-            double tempPwr = 10.0 * Math.Log10(((double)tempMax)) + this.ActiveInput.GetVoltsSqToDbm();
+            double tempPwr = 10.0 * Math.Log10(((double)tempMax)) + ActiveInput.GetVoltsSqToDbm();
 
             return tempPwr;
         }

@@ -3,28 +3,19 @@ using System.ComponentModel;
 using System.IO;
 using System.Diagnostics;
 using System.Collections;
-using DebugSupport;
 using System.Collections.Generic;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.InstrumentEngine;
 using Agilent.SA.Physics.InputOutput;
 using Agilent.SA.Physics.AgilentInternal;
-using Keysight.SA.Physics.Interfaces;
 
-using Agilent.SA.MAC.CompositionHelper;
 using Agilent.SA.MAC.FFT;
 using Agilent.SA.MAC.CombinedWcdmaMac;
-using BebopGui;
-using Agilent.SA.Mac;
-using Agilent.SA.NetworkInstrumentLibrary;
 
-using Agilent.SA.Application;
 using Agilent.SA.PlatformDatabase;
 using Agilent.SA.Dsp;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Types;
-using Agilent.SA.InstConfiguration;
-using Agilent.SA.InstUtilities;
 using Agilent.SA.RathMath;
 using Agilent.Common.MemoryManager;
 using Keysight.NativeMemory.Arrays;
@@ -3668,7 +3659,7 @@ namespace Agilent.SA.MAC
             {
                 if (m_executionMode == ExecutionModeType.RestartAcquisition)
                 {
-                    m_Thread.SignalEvent(METHOD_EXECUTE);
+                    m_Thread.SignalEvent(Messages.Execute);
                 }
                 else
                 {
@@ -4111,7 +4102,7 @@ namespace Agilent.SA.MAC
                 // ms = 5.07, truncated to 5, minus 4 gives 1 slot.
                 var totalNumSlots = (int)(RhoCalcLength / (2560 / 3.84e6)) - 4;
                 
-                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.TRIGGERED)
+                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
                 {
                     // Triggered mode sets aside a further 15 slots of length.
                     totalNumSlots -= NUM_OF_MAX_SLOTS_RHO;
@@ -4301,7 +4292,7 @@ namespace Agilent.SA.MAC
                 }
 
 				var triggeredModeSlot = 0;
-                if ( AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.TRIGGERED )
+                if ( AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT )
                 {
                     triggeredModeSlot = NUM_OF_MAX_SLOTS_RHO;
                 }
@@ -6305,6 +6296,233 @@ namespace Agilent.SA.MAC
             public const string DataSourceLocationSweep                     = "DataSourceLocationSweep";
             public const string DataSourceLocationTypeSweep                 = "DataSourceLocationTypeSweep";
             public const string DataSourceSimulationTypeSweep               = "DataSourceSimulationTypeSweep";
+
+            // This file writes the names in camel case; they stand for the same variables as the common names.
+            public const string BebopServer = "BebopServer";
+            public const string activeChannelListV = ActiveChannelListV;
+            public const string activeFlagUserEntryV = ActiveFlagUserEntryV;
+            public const string activeIdMode = ActiveIDMode;
+            public const string activeIdPowerThresholdInDB = ActiveIDPowerThresholdInDB;
+            public const string activeStateVr = ActiveStateVr;
+            public const string actualAcquisitionPoints_SR = ActualAcquisitionPointsSr;
+            public const string alpha = Alpha;
+            public const string analysisMode = AnalysisMode;
+            public const string avgActivePowerSr = AvgActivePowerSr;
+            public const string avgChanPowerSr = AvgChanPowerSr;
+            public const string avgInactivePowerSr = AvgInactivePowerSr;
+            public const string burstedChannelFlag = BurstedChannelFlag;
+            public const string calculateEvmWithoutHeadAndTail = CalculateEVMWithoutHeadAndTail;
+            public const string channelAnalysisDemodulatedSymbolBV = ChannelAnalysisDemodulatedSymbolBV;
+            public const string channelAnalysisDemodulatedSymbolBVCwl = ChannelAnalysisDemodulatedSymbolBVCwl;
+            public const string channelAnalysisDespreadSymbolPowerV = ChannelAnalysisDespreadSymbolPowerV;
+            public const string channelAnalysisDespreadSymbolV = ChannelAnalysisDespreadSymbolV;
+            public const string channelAnalysisModFormat = ChannelAnalysisModFormat;
+            public const string channelAnalysisPhaseOffset = ChannelAnalysisPhaseOffset;
+            public const string channelCdeSr = ChannelCdeSr;
+            public const string channelTypeSr = ChannelTypeSr;
+            public const string chipPowerVr = ChipPowerVr;
+            public const string codeDomainErrorVr = CodeDomainErrorVr;
+            public const string codeDomainPowerVr = CodeDomainPowerVr;
+            public const string codeLevelForPkCDE = CodeLevelForPkCDE;
+            public const string codeWordLength = CodeWordLength;
+            public const string compensateIqImpairments = CompensateIQImpairments;
+            public const string correctedIqDispVr = CorrectedIqDispVr;
+            public const string correctedIqVr = CorrectedIqVr;
+            public const string dataSourceType = "DataSourceType";
+            public const string ddwnlinkPrimaryScramblingCodeNumber = DownlinkPrimaryScramblingCodeNumber;
+            public const string demodAnalysisCodeIndex = DemodAnalysisCodeIndex;
+            public const string demodAnalysisCodeLevel = DemodAnalysisCodeLevel;
+            public const string demodAnalysisIqPart = DemodAnalysisIQPart;
+            public const string demodAnalysisPcgInterval = DemodAnalysisPCGInterval;
+            public const string demodAnalysisPcgOffset = DemodAnalysisPCGOffset;
+            public const string demodBitsAllVr = DemodBitsAllVr;
+            public const string demodBitsVr = DemodBitsVr;
+            public const string demodFlowMode = DemodFlowMode;
+            public const string derivedSpecFlag = DerivedSpecFlag;
+            public const string desiredSlotIndex = DesiredSlotIndex;
+            public const string detectedPreambleSignature = DetectedPreambleSignature;
+            public const string detectorMode = "DetectorMode";
+            public const string disableFrequencyCompensation = DisableFrequencyCompensation;
+            public const string disablePhaseCompensation = DisablePhaseCompensation;
+            public const string disableSlotBySlotFreqCompen = DisableSlotBySlotFreqCompen;
+            public const string doPreFrequencyEstimationFlag = DoPreFrequencyEstimationFlag;
+            public const string dpcchBetaMeasuredSr = DpcchBetaMeasuredSr;
+            public const string dpcchBetaNominalSr = DpcchBetaNominalSr;
+            public const string dpcchPowerSr = DpcchPowerSr;
+            public const string dpcchSlotFormatSr = DpcchSlotFormatSr;
+            public const string dpdchBeta1MeasuredSr = DpdchBeta1MeasuredSr;
+            public const string dpdchBeta2MeasuredSr = DpdchBeta2MeasuredSr;
+            public const string dpdchBeta3MeasuredSr = DpdchBeta3MeasuredSr;
+            public const string dpdchBeta4MeasuredSr = DpdchBeta4MeasuredSr;
+            public const string dpdchBeta5MeasuredSr = DpdchBeta5MeasuredSr;
+            public const string dpdchBeta6MeasuredSr = DpdchBeta6MeasuredSr;
+            public const string dpdchBetaNominalSr = DpdchBetaNominalSr;
+            public const string enableDemodOnlyMode = EnableDemodOnlyMode;
+            public const string enableHsdpaFeatures = EnableHSDPAFeatures;
+            public const string enableMultiChannelTimingCompensation = EnableMultiChannelTimingCompensation;
+            public const string errorCompositeAnalysisInSlot = ErrorCompositeAnalysisInSlot;
+            public const string estimateIqImpairments = EstimateIQImpairments;
+            public const string evmIncludingIqOffset = EvmIncludingIQOffset;
+            public const string firstPcgIndex = FirstPcgIndex;
+            public const string firstSlotNumChSr = FirstSlotNumChSr;
+            public const string firstSlotNumSr = FirstSlotNumSr;
+            public const string frameTrigOffsetOnce = "FrameTrigOffsetOnce";
+            public const string frameTriggerSync = "FrameTriggerSync";
+            public const string globalDecisionPointV = GlobalDecisionPointV;
+            public const string globalEVMV = GlobalEVMV;
+            public const string globalErrorV = GlobalErrorV;
+            public const string globalEvmPointsPerDecision = GlobalEVMPointsPerDecision;
+            public const string globalGainImbalance = GlobalGainImbalance;
+            public const string globalIqOffset = GlobalIQOffset;
+            public const string globalMagnitudeErrorV = GlobalMagnitudeErrorV;
+            public const string globalPeakEVM = GlobalPeakEVM;
+            public const string globalPeakEvmIndex = GlobalPeakEVMIndex;
+            public const string globalPeakMagErrorIndex = GlobalPeakMagErrorIndex;
+            public const string globalPeakMagnitudeError = GlobalPeakMagnitudeError;
+            public const string globalPeakPhaseError = GlobalPeakPhaseError;
+            public const string globalPeakPhaseErrorIndex = GlobalPeakPhaseErrorIndex;
+            public const string globalPhaseErrorV = GlobalPhaseErrorV;
+            public const string globalPhaseOffsetInDegs = GlobalPhaseOffsetInDegs;
+            public const string globalQuadratureError = GlobalQuadratureError;
+            public const string globalReferenceV = GlobalReferenceV;
+            public const string globalRho = GlobalRho;
+            public const string globalRmsEVM = GlobalRmsEVM;
+            public const string globalRmsFrequencyError = GlobalRmsFrequencyError;
+            public const string globalRmsMagnitudeError = GlobalRmsMagnitudeError;
+            public const string globalRmsPhaseError = GlobalRmsPhaseError;
+            public const string hsDpcchBetaMeasuredSr = HsDpcchBetaMeasuredSr;
+            public const string hsDpcchBetaNominalSr = HsDpcchBetaNominalSr;
+            public const string hsdpaConstellationVersion = HSDPAConstellationVersion;
+            public const string hsdpcchBurst = HSDPCCHBurst;
+            public const string iChanAvgActivePowerSr = IChanAvgActivePowerSr;
+            public const string iChanAvgInactivePowerSr = IChanAvgInactivePowerSr;
+            public const string iChanMaxActivePowerSr = IChanMaxActivePowerSr;
+            public const string iChanMaxInactivePowerSr = IChanMaxInactivePowerSr;
+            public const string iFBW_VR = IFBWSr;
+            public const string initializeMode = InitializeMode;
+            public const string iorQBurst = IorQBurst;
+            public const string iqAcqTable = "IQAcqTable";
+            public const string iqRawDataVr = IqRawDataVr;
+            public const string iqVectorRatio = IqVectorRatio;
+            public const string isPassOnPostProcess = IsPassOnPostProcess;
+            public const string leastSignificantBitFirst = LeastSignificantBitFirst;
+            public const string mAryModemPhaseOffset = MAryModemPhaseOffset;
+            public const string maxActivePowerSr = MaxActivePowerSr;
+            public const string maxInactivePowerSr = MaxInactivePowerSr;
+            public const string maximumCodeLevel = MaximumCodeLevel;
+            public const string minimumCodeLevelDownlink = MinimumCodeLevelDownlink;
+            public const string minimumCodeLevelUplink = MinimumCodeLevelUplink;
+            public const string modFormatIdMode = ModFormatIDMode;
+            public const string modFormatListV = ModFormatListV;
+            public const string modFormatUserEntryV = ModFormatUserEntryV;
+            public const string modFormatUserEntryValue = ModFormatUserEntryValue;
+            public const string modSchemeSlotVr = ModSchemeSlotVr;
+            public const string modSchemeSr = ModSchemeSr;
+            public const string multiCarrierFilter = MultiCarrierFilter;
+            public const string normalizedCDEV = NormalizedCDEV;
+            public const string normalizedCDPV = NormalizedCDPV;
+            public const string normalizedPschPowerInDb = NormalizedPSCHPowerInDB;
+            public const string normalizedSschPowerInDb = NormalizedSSCHPowerInDB;
+            public const string numActiveChannels = NumActiveChannels;
+            public const string numOfActiveChannelsSr = NumOfActiveChannelsSr;
+            public const string numPilotBitsSr = NumPilotBitsSr;
+            public const string pSchPowerSr = PSchPowerSr;
+            public const string peakActiveCdeCodeIndex = PeakActiveCdeCodeIndex;
+            public const string peakActiveCdeCodeLevel = PeakActiveCdeCodeLevel;
+            public const string peakActiveCdeIqPart = PeakActiveCdeIQPart;
+            public const string peakActiveCdeValue = PeakActiveCdeValue;
+            public const string peakCdeCodeIndex = PeakCdeCodeIndex;
+            public const string peakCdeCodeLevel = PeakCdeCodeLevel;
+            public const string peakCdeIqPart = PeakCdeIQPart;
+            public const string peakCdeValue = PeakCdeValue;
+            public const string pilotPowerSr = PilotPowerSr;
+            public const string pnOffset = PnOffset;
+            public const string powerBurst = PowerBurst;
+            public const string preAmpMode = "PreAmpMode";
+            public const string preambleSignature = PreambleSignature;
+            public const string preambleSignatureSr = PreambleSignatureSr;
+            public const string pschIsInverted = PschIsInverted;
+            public const string qChanAvgActivePowerSr = QChanAvgActivePowerSr;
+            public const string qChanAvgInactivePowerSr = QChanAvgInactivePowerSr;
+            public const string qChanMaxActivePowerSr = QChanMaxActivePowerSr;
+            public const string qChanMaxInactivePowerSr = QChanMaxInactivePowerSr;
+            public const string resolutionBw = "ResolutionBW";
+            public const string resolutionBwType = "ResolutionBwType";
+            public const string rfGain = "RFGain";
+            public const string sSchPowerSr = SSchPowerSr;
+            public const string sampleRateSR = SampleRateSr;
+            public const string samplingFrequency = SamplingFrequency;
+            public const string signalChipRate = SignalChipRate;
+            public const string skipRxFilter = SkipRxFilter;
+            public const string spectralInversion = SpectralInversion;
+            public const string sschIsInverted = SschIsInverted;
+            public const string stateCodeWordBitV = StateCodeWordBitV;
+            public const string stateCodeWordBitVCwl = StateCodeWordBitVCwl;
+            public const string suppressSchFlag = SuppressSCHFlag;
+            public const string sweepTime = "SweepTime";
+            public const string symbolBasedSyncCodeIndex = SymbolBasedSyncCodeIndex;
+            public const string symbolBasedSyncCodeLevel = SymbolBasedSyncCodeLevel;
+            public const string symbolDecisionPointV = SymbolDecisionPointV;
+            public const string symbolEVMV = SymbolEVMV;
+            public const string symbolErrorV = SymbolErrorV;
+            public const string symbolEvmPeakSr = SymbolEvmPeakSr;
+            public const string symbolEvmRmsSr = SymbolEvmRmsSr;
+            public const string symbolEvmVr = SymbolEvmVr;
+            public const string symbolMagErrorSr = SymbolMagErrorSr;
+            public const string symbolMagErrorVr = SymbolMagErrorVr;
+            public const string symbolMagnitudeErrorV = SymbolMagnitudeErrorV;
+            public const string symbolPeakEvm = SymbolPeakEVM;
+            public const string symbolPeakEvmIndex = SymbolPeakEVMIndex;
+            public const string symbolPeakMagErrorIndex = SymbolPeakMagErrorIndex;
+            public const string symbolPeakMagnitudeError = SymbolPeakMagnitudeError;
+            public const string symbolPeakPhaseError = SymbolPeakPhaseError;
+            public const string symbolPeakPhaseErrorIndex = SymbolPeakPhaseErrorIndex;
+            public const string symbolPhaseErrorSr = SymbolPhaseErrorSr;
+            public const string symbolPhaseErrorV = SymbolPhaseErrorV;
+            public const string symbolPhaseErrorVr = SymbolPhaseErrorVr;
+            public const string symbolPowerDispVr = SymbolPowerDispVr;
+            public const string symbolPowerOnOffBV = SymbolPowerOnOffBV;
+            public const string symbolPowerOnOffBVCwl = SymbolPowerOnOffBVCwl;
+            public const string symbolPowerVr = SymbolPowerVr;
+            public const string symbolRateVr = SymbolRateVr;
+            public const string symbolReferenceV = SymbolReferenceV;
+            public const string symbolRho = SymbolRho;
+            public const string symbolRmsEvm = SymbolRmsEVM;
+            public const string symbolRmsMagnitudeError = SymbolRmsMagnitudeError;
+            public const string symbolRmsPhaseError = SymbolRmsPhaseError;
+            public const string symbolWidthVr = SymbolWidthVr;
+            public const string syncFrequencyErrorInHz = SyncFrequencyErrorInHz;
+            public const string syncModeSelectionDownlink = SyncModeSelectionDownlink;
+            public const string syncModeSelectionUplink = SyncModeSelectionUplink;
+            public const string syncSlotFormat = SyncSlotFormat;
+            public const string syncSlotFormatUsed = SyncSlotFormatUsed;
+            public const string syncWithInvertedSch = SyncWithInvertedSCH;
+            public const string tSpan = "Span";
+            public const string tdpchConfidenceLevelInPercent = TDPCHConfidenceLevelInPercent;
+            public const string tdpchDetectionMode = TDPCHDetectionMode;
+            public const string tdpchNumPilotBits = TDPCHNumPilotBits;
+            public const string tdpchSr = TDpchSr;
+            public const string tdpchStatus = TDPCHStatus;
+            public const string tdpchUserEntryValue = TDPCHUserEntryValue;
+            public const string tdpchValue = TDPCHValue;
+            public const string testModelId = TestModelId;
+            public const string timeOffset = TimeOffset;
+            public const string totalActivePowerSr = TotalActivePowerSr;
+            public const string totalNumSlots = TotalNumSlots;
+            public const string totalPowerByCdpSr = TotalPowerByCdpSr;
+            public const string totalPowerByChipSr = TotalPowerByChipSr;
+            public const string totalPowerFullLengthInDBm = TotalPowerFullLengthInDBm;
+            public const string totalPowerInThisSlotInDBm = TotalPowerInThisSlotInDBm;
+            public const string txDiversityMode = TxDiversityMode;
+            public const string unnormalizedCdev = UnnormalizedCDEV;
+            public const string unnormalizedCdpv = UnnormalizedCDPV;
+            public const string unnormalizedPschPowerInDbm = UnnormalizedPSCHPowerInDBm;
+            public const string unnormalizedSschPowerInDbm = UnnormalizedSSCHPowerInDBm;
+            public const string updateParameterName = UpdatedParameterName;
+            public const string uplinkLongScramblingCodeNumber = UplinkLongScramblingCodeNumber;
+            public const string useClientCodeWords = UseClientCodeWords;
+            public const string useMultiChannelEstimator = UseMultiChannelEstimator;
+            public const string videoBw = "VideoBW";
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Agilent.SA.FPGA;
 using Agilent.SA.GPSA;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Types;

@@ -1,17 +1,9 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Agilent.SA.Vsa;
-using Agilent.SA.Vsa.Internal;
-using Agilent.SA.MAC.Ces;
 using Agilent.SA.MAC.Msr;
 using Agilent.SA.RathMath;
-using Agilent.SA.RathMath.Internal;
 using Bebop;
-using MeasScience.TraceMark;
-using Keysight.SA.Vsa;
-using Keysight.SA.MAC.Ces;
-using Keysight.SA.MAC.Msr;
 
 namespace Agilent.SA.MAC
 {

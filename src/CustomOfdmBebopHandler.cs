@@ -1,16 +1,8 @@
 using System.Diagnostics;
 using Bebop;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Vsa;
-using Agilent.SA.Vsa.Internal;
 using Agilent.SA.RathMath;
-using Agilent.SA.RathMath.Internal;
-using Agilent.SA.MAC.Ces;
 using Agilent.SA.MAC.Msr;
-using MeasScience.TraceMark;
-using Keysight.SA.Vsa;
-using Keysight.SA.MAC.Ces;
-using Keysight.SA.MAC.Msr;
 
 namespace Agilent.SA.MAC
 {

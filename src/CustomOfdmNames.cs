@@ -5,9 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using Agilent.SA.Physics;
 using Agilent.SA.Dsp;
-using Agilent.SA.Complex;
-using Agilent.SA.Rath;
-using Agilent.SA.NetTypes;
 
 namespace Agilent.SA.MAC 
 {

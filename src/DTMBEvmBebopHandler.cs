@@ -438,7 +438,7 @@ namespace Agilent.SA.MAC
         }
         #endregion 
         #region Initialize
-        public override void Initialize(Agilent.SA.Dsp.IMac obj)
+        public override void Initialize(IMac obj)
         {
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "Initialize", "BebopEVMDigitalVideoHandler");
         }

@@ -662,42 +662,42 @@ namespace Agilent.SA.MAC
             AllocSegment(m_TruncRefL1DataV, 10280);
             m_TruncRefL1DataV.Resize(0);
 
-            AllocSegment(m_PLPMod_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPMod_AS, MAX_PLPNum);
             // Each PLP array starts with one entry describing a single default PLP, matching
             // NumPLPs = 1. Capacity stays MAX_PLPNum for more.
             m_PLPMod_AS.Resize(1);
             m_PLPMod_AS[0] = 0.0f;
 
-            AllocSegment(m_PLPRotation_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPRotation_AS, MAX_PLPNum);
             m_PLPRotation_AS.Resize(1);
             m_PLPRotation_AS[0] = 0.0f;
 
-            AllocSegment(m_PLPNumBlocks_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPNumBlocks_AS, MAX_PLPNum);
             m_PLPNumBlocks_AS.Resize(1);
             // The default block count of 2 here matches PLPNumBlocksMax below.
             m_PLPNumBlocks_AS[0] = 2.0f;
 
-            AllocSegment(m_PLPNumBlocksMax_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPNumBlocksMax_AS, MAX_PLPNum);
             m_PLPNumBlocksMax_AS.Resize(1);
             m_PLPNumBlocksMax_AS[0] = 2.0f;
 
-            AllocSegment(m_PLPShortFEC_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPShortFEC_AS, MAX_PLPNum);
             m_PLPShortFEC_AS.Resize(1);
             m_PLPShortFEC_AS[0] = 1.0f;
 
-            AllocSegment(m_TimeILLength_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_TimeILLength_AS, MAX_PLPNum);
             m_TimeILLength_AS.Resize(1);
             m_TimeILLength_AS[0] = 1.0f;
 
-            AllocSegment(m_PLPType_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPType_AS, MAX_PLPNum);
             m_PLPType_AS.Resize(1);
             m_PLPType_AS[0] = 1.0f;
 
-            AllocSegment(m_PLPStart_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPStart_AS, MAX_PLPNum);
             m_PLPStart_AS.Resize(1);
             m_PLPStart_AS[0] = 0.0f;
 
-            AllocSegment(m_PLPCodeRate_AS, (uint)MAX_PLPNum);
+            AllocSegment(m_PLPCodeRate_AS, MAX_PLPNum);
             m_PLPCodeRate_AS.Resize(1);
             m_PLPCodeRate_AS[0] = 0.0f;
 

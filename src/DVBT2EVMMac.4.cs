@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using Agilent.SA.Utility;
 using Agilent.SA.Utils;
 using Agilent.SA.Dsp;
-using Agilent.SA.DataTypes;
 
 namespace Agilent.SA.MAC
 {
@@ -254,7 +252,7 @@ namespace Agilent.SA.MAC
         // event handler to trigger Completed event
 		private void OnBebopDone(object source, EventArgs args)
 		{
-			Trace.WriteLineIf(Agilent.SA.Utils.Diagnostics.TraceSwitch.TraceInfo, "OnBebopDone()", "DigitalVideoEvm");
+			Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "OnBebopDone()", "DigitalVideoEvm");
 			// The trigger delay counts as known once the trigger period has been obtained, one
 			// engine run later.
 			if (this.GotTrigPeriod == true && this.GotTrigDelay == false)
@@ -309,7 +307,7 @@ namespace Agilent.SA.MAC
 
         protected override void ExecutePostAcqProcess()
 		{
-			Trace.WriteLineIf(Agilent.SA.Utils.Diagnostics.TraceSwitch.TraceInfo, "ExecutePostAcqProcess", "DigitalVideoEvmMac");
+			Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecutePostAcqProcess", "DigitalVideoEvmMac");
 
 		    // Each of these guards returns without running the engine. The debug assert reports
 		    // which input was missing.

@@ -2,12 +2,9 @@ using System;
 using Keysight.NativeMemory.Arrays;
 
 using Agilent.SA.BackusDsp;
-using Agilent.SA.Data;
 using Agilent.SA.Dsp;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.PlatformDatabase;
 using Agilent.SA.Types;
 using Agilent.SA.Physics.ModulationFormat;
@@ -25,7 +22,6 @@ using Agilent.SAPhysics.Interfaces12;
 using Keysight.SAPhysics.Interfaces30;
 using Keysight.SA.InstConfInterfaces;
 
-using AgMath = Agilent.SA.Math;
 
 namespace Agilent.SA.MAC
 {

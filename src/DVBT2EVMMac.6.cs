@@ -1,5 +1,4 @@
 using System;
-using Agilent.SA.Vision;
 using Agilent.Common.MemoryManager;
 
 namespace Agilent.SA.MAC

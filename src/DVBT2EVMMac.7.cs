@@ -3,27 +3,17 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-using Agilent.SA.Gpsa;
-using Agilent.SA.Vsa;
 
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Types;
 using Agilent.SA.Instrument;
 
-using Agilent.SA.MAC.Framework;
-using Agilent.SA.MAC.Framework.Tracing;
-using Agilent.SA.MAC.MacInterfaces;
  
-using Agilent.SA.MAC.Signal;
 
-using Agilent.BackusDsp;
 using Agilent.SA.Physics2;
 
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Instrument.Shared;
 using Agilent.Common.MemoryManager;
-using Agilent.TMF.General.InternalUtilities;
-using Agilent.SA.MAC.Framework.Catalog;
 
 namespace Agilent.SA.MAC
 {

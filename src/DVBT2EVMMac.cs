@@ -1,32 +1,19 @@
 using System;
 using System.ComponentModel;
 using Agilent.SA.Types;
-using Agilent.SA.Logging;
-using Agilent.SA.RemoteUIInterface;
-using Agilent.SA.Persistence;
-using Agilent.SA.RemoteInstInterface;
 using Agilent.SA.InstInterfaces;
-using Agilent.UXG.InstInterfaces;
-using Agilent.SA.StatusNotification;
 using Agilent.Physics;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Utilities.MacQueryPatterns;
 using Agilent.SA.Dsp;
 using Agilent.SA.Physics;
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.Interfaces11;
 using Agilent.SA.RathMath;
-using Agilent.SA.InternalSource;
 using Agilent.SA.InstInterfaces.Backups;
-using Agilent.SA.GpsaEngine;
 
 using System.Runtime.InteropServices.ComTypes;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.LinkLayer;
-using Agilent.TMFramework.Internal;
 
-using MyMacService.FSQamm.EVM.ComDecodeFcnAPI;
-using MyMacService.FSQamm.EVM;
 
 namespace Agilent.SA.MAC
 {

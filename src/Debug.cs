@@ -14,6 +14,12 @@ namespace Agilent.SA.MAC
     /// </summary>
     public class Debug
     {
+        [Conditional("DEBUG")]
+        public static void Assert(bool condition, string message = null)
+        {
+            System.Diagnostics.Debug.Assert(condition, message);
+        }
+
         /// <summary>
         /// Debug-only sinks for traces, scalars and parameter sets; every writer is compiled in
         /// only when DEBUG_VIEWER is defined, so calls vanish from other builds.

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Diagnostics.CodeAnalysis;
-using Agilent.SA.Complex;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.MacRuntimeBase;
 using Agilent.SA.Types;
 using Agilent.SA.Physics.InternalSource;
 

@@ -1,14 +1,8 @@
 using System;
 using System.Collections;
-using Agilent.SA.Dsp.Meascoms;
 using Agilent.SA.Dsp;
-using Agilent.SA.Dsp.DigitalDemod;
-using Agilent.SA.Dsp.Utilities;
-using Agilent.SA.Dsp.Utilities.PixelPlot;
 using Agilent.SA.Physics;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Complex;
-using Agilent.SA.Utilites;
 using Agilent.SA.Types;
 using Agilent.SA.Physics.InternalSource;
 using System.Diagnostics.CodeAnalysis;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Agilent.SA.GpsaTypes;            // Agilent.SA.GpsaTypes.dll
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;                // Agilent.SA.Types.dll
 using Agilent.SA.Types.Internal.Unified;
 using Keysight.NativeMemory.Arrays;

@@ -5,10 +5,11 @@ using System.Diagnostics;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.InstInterfaces;
 using Bebop;
-using DigitalDemodCommon;
 
 namespace Agilent.SA.MAC
 {
+    using NameStrings = DigitalDemodCommon.NameStrings;
+
     /// <summary>Handler to connect to Bebop DigitalDemod FW</summary>
     public class DigitalDemodBebopHandler : BebopHandlerBase
     {

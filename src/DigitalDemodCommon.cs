@@ -1,9 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Agilent.Common.MemoryManager;
-using Keysight.UI.Scpi;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.Complex;
-using Agilent.SA.MacRuntimeBase;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using Agilent.SA.IO;
 using Agilent.SA.GPSA;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Physics;
@@ -14,12 +13,8 @@ using Agilent.SA.Physics.Agilent;
 using Keysight.NativeMemory.Arrays;
 using Agilent.Common.MemoryManager;
 
-using a89601xa;
-using Keysight.CCL.Runtime;
 
-using a851x;
 
-using EvmBebopAPI;
 
 namespace Agilent.SA.MAC
 {
@@ -607,7 +602,7 @@ namespace Agilent.SA.MAC
             double f2 = CenterFrequency - (Span / 2.0);
 
             // this is IF, no need to have eMMW support
-            m_AcqHandler.LoMode = Utilities.GetLoMode(f1, f2, (Agilent.SA.Types.AcquisitionTech) PhysicsEnums.AcquisitionTech.RF, PlatformDatabase);
+            m_AcqHandler.LoMode = Utilities.GetLoMode(f1, f2, Agilent.SA.Types.AcquisitionTech.Swept, PlatformDatabase);
             // The phase noise option follows from the LO mode chosen above, so this line must stay
             // after it.
             m_AcqHandler.PhaseNoiseOpt = Utilities.GetPhaseNoiseOption(m_AcqHandler.LoMode);

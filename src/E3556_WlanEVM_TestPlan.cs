@@ -4,7 +4,6 @@ using System.Linq;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Dsp;
 
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Types;
 
 

@@ -7,12 +7,8 @@ namespace Agilent.SA.MAC
     using System.Diagnostics;
 
     using Agilent.Common.MemoryManager;
-    using Agilent.SA.DSP;
-    using Agilent.SA.DSP.Functions;
-    using Agilent.SA.GPSATypes;
     using Agilent.SA.InstInterfaces;
     using Agilent.SA.MAC.CaptureBufferEnums;
-    using Agilent.SA.MAC.DataAccessEnums;
     using Agilent.SA.MAC.PhysicsEnums;
     using Agilent.SA.Physics;
     using Keysight.NativeMemory.Arrays;

@@ -2247,7 +2247,7 @@ namespace Agilent.SA.MAC
 			// Groups bits in threes with the first bit as the most significant bit. Any 1 or 2
 			// trailing bits are dropped.
 			int len = binTrace.Length / 3;
-			Agilent.SA.Utils.Utilities.AllocateArray<double>( ref octTrace, len );
+			Utilities.AllocateArray<double>( ref octTrace, len );
 
 			int bi0, bi1, bi2;
 			for (int i = 0; i < len; i++)
@@ -2416,7 +2416,7 @@ namespace Agilent.SA.MAC
 		public void StoreBebopParams( string filePath )
 		{
 			BebopDebug.StoreBebopParams(m_Bebop, filePath);
-            BebopDebug.StoreBebopInputSignal(m_Bebop as Agilent.SA.Plugins.BebopHandler.BebopHandlerBase, filePath);
+            BebopDebug.StoreBebopInputSignal(m_Bebop, filePath);
 		}
 		public void StoreBebopOutputs( string filePath )
 		{

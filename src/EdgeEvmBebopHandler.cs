@@ -4,16 +4,10 @@ using System.Diagnostics;
 using System.ComponentModel;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using Agilent.SA.Complex;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Data;
-using Agilent.SA.MAC.Descriptions;
-using Agilent.SA.Mediation;
 using Agilent.SA.Diagnostics;
-using Agilent.SA.InstConfiguration;
 using Agilent.SA.MAC.EdgeEvmCommon;
-using Agilent.SA.MAC.InstInterfaces;
 
 namespace Agilent.SA.MAC
 {

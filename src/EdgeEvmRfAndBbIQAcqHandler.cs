@@ -1,7 +1,5 @@
-using System;using System.Runtime.InteropServices;using System.Diagnostics;using Agilent.SA.BackusDsp;using Agilent.SA.Types;using Agilent.SA.Complex;using Agilent.SA.RathMath;using Agilent.SA.GpsaTypes;using Agilent.SA.GpsaEngine;using Agilent.TMFrameworkInternal; 
+using System;using System.Runtime.InteropServices;using System.Diagnostics;using Agilent.SA.BackusDsp;using Agilent.SA.Types;using Agilent.SA.RathMath;using Agilent.SA.GpsaTypes;using Agilent.TMFrameworkInternal; 
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MAC.VSA;
-using Agilent.SA.MAC.EdgeEvm;
 using Agilent.SA.MAC.EdgeEvmCommon;
 
 namespace Agilent.SA.MAC

@@ -4,7 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Threading;
 
-using Agilent.SA.UI;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Agilent.SA.Instrument.Shared;
@@ -16,7 +15,6 @@ using Agilent.SA.MAC.EdgeEvmCommon;
 
 using Agilent.SA.BackusDsp;
 
-using Agilent.SA.InstConfInterfaces;
 
 using Bebop;
 

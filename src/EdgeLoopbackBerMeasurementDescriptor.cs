@@ -5,7 +5,6 @@ using Rev = Agilent.SA.MAC.Sequencer.MeasurementEngines.EdgeLoopbackBerMeasEngin
 using Agilent.SA.MAC.Sequencer;
 using Agilent.TMFrameworkInternal;
 using Agilent.SA.Types;
-using Agilent.Bebop;
 
 namespace Agilent.SA.MAC
 {
@@ -36,7 +35,7 @@ namespace Agilent.SA.MAC
             macVariables,
             MeasRadioDeviceSupported.MS_ONLY)
         {
-            this.mMeasEngine = MeasurementEngines.EdgeLoopbackBerMeasEngine.CreateInstance(this.mMeasurementName);
+            this.mMeasEngine = Sequencer.MeasurementEngines.EdgeLoopbackBerMeasEngine.CreateInstance(this.mMeasurementName);
 
             this.DoClearMeasurementResults();
         }
@@ -229,7 +228,7 @@ namespace Agilent.SA.MAC
         {
             Boolean retVar = true;
 
-            MeasurementEngines.EdgeLoopbackBerMeasEngine meas = (MeasurementEngines.EdgeLoopbackBerMeasEngine)this.mMeasEngine;
+            Sequencer.MeasurementEngines.EdgeLoopbackBerMeasEngine meas = (Sequencer.MeasurementEngines.EdgeLoopbackBerMeasEngine)this.mMeasEngine;
             RadioDevice radioDevice = this.RadioDevice;
 
             // Only BBIQ input configures the engine. Any other device flags a measurement error

@@ -1,14 +1,7 @@
 using System;
 using System.ComponentModel;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Complex;
-using Agilent.SA.Dsp.Direct;
-using Agilent.SA.Dsp.Direct.Generic;
-using Agilent.SA.Dsp.FFT;
-using Agilent.SA.Dsp.FIROperator;
-using Agilent.SA.Dsp.FIROperator.Generic;
 using Agilent.SA.MAC.EtcTimingMAC;
-using Agilent.SA.Shared.Vsg;
 using EventArgs = System.EventArgs;
 
 namespace Agilent.SA.MAC

@@ -1,12 +1,5 @@
 using System;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Complex;
-using Agilent.SA.Dsp.Direct;
-using Agilent.SA.Dsp.Direct.Generic;
-using Agilent.SA.Dsp.FFT;
-using Agilent.SA.Dsp.FIROperator;
-using Agilent.SA.Dsp.FIROperator.Generic;
-using Agilent.SA.Shared.Vsg;
 
 namespace Agilent.SA.MAC
 {

@@ -183,8 +183,8 @@ namespace Agilent.SA.MAC {
 		/// <param name="vresCdpCodeActive">Vector of active flags: 0 = Inactive, 1 = Active</param>
 		/// <param name="vresCdpCodeColor">Vector of code colors.</param>
 		/// <param name="vresCdpCodeBarWidth">Vector of widths of the bar corresponding to lines in Code Domain Power Measurement in CDP pattern</param>
-		public void GetLatestDataToTraceVectors(ref double[] vresCdpCodePowers, ref int[] vresCdpCodeActive, ref int[] vresCdpCodeColor,
-			ref int[] vresCdpCodeBarWidth, ref double refPowerInVoltsMagSqr) {
+		public void GetLatestDataToTraceVectors(out double[] vresCdpCodePowers, out int[] vresCdpCodeActive, out int[] vresCdpCodeColor,
+			out int[] vresCdpCodeBarWidth, out double refPowerInVoltsMagSqr) {
 
 			// Obtain the length of the vector for GetCdpResults() call
 			int totalCodes = m_NumCodes[m_MaxOutputCodeLevel - 1];
@@ -339,7 +339,7 @@ namespace Agilent.SA.MAC {
 				DetectOVSFCode(2, 2, phase);
 				DetectOVSFCode(2, 1, phase);
 				DetectOVSFCode(2, 3, phase);
-			} else if (m_SpreadCodeType == CodeOrder.Hadamard) {
+			} else if (m_SpreadCodeType == CodeOrder.Hadmard) {
 				// In Hadamard order each leaf is written at its own code index and not in visit
 				// order. The visit order only affects which ancestor first flags a subtree as
 				// active.
@@ -498,14 +498,14 @@ namespace Agilent.SA.MAC {
 			AssertUtil.DebugAssert("EvdoCdpResultStats",
 				index < vecLen,
 				"index must smaller than vecLen in GetLinearPower()."
-				+ Environment.NewLine + (new List<string>()
+				+ Environment.NewLine + string.Join(Environment.NewLine, new List<string>()
 				{
 					string.Format(" {0} = {1}", "vecLen", vecLen),
 					string.Format(" {0} = {1}", "index", index),
 					string.Format(" {0} = {1}", "indexOffset", offsetIndex),
 					string.Format(" {0} = {1}", "codeIndex", codeIndex),
 					string.Format(" {0} = {1}", "numChanOnOneCode", numChanOnOneCode)
-				}.Join(Environment.NewLine)));
+				}));
 			if (m_InputCdpIqSeparated) {
 				if (phase == PhaseTypeID.IOnly) {
 					power = vec[index]; // [index] is I-phase
@@ -691,7 +691,7 @@ namespace Agilent.SA.MAC {
 				// Each entry is repeated across as many display slots as its bar width, so a
 				// lower-level code fills several leaf positions. With separated output the slots
 				// step by 2 and the phase offset picks I (even) or Q (odd).
-				foreach (int index in 0.To(r.NumberOfMeasDataLatest-1))
+				foreach (int index in System.Linq.Enumerable.Range(0, r.NumberOfMeasDataLatest))
 				{
 					barColor = (r.ActiveFlagLatest[index] < 0.5 ? BarYellow : BarRed);
 					for (int width = TranslateSymbolRateLevelToBarWidth(r.SymbolRateLevelLatest[index]), i = 0; i < width; ++i)
@@ -706,7 +706,7 @@ namespace Agilent.SA.MAC {
 			}
 			else // K-Bit Order
 			{
-				foreach (int index in 0.To(r.NumberOfMeasDataLatest-1))
+				foreach (int index in System.Linq.Enumerable.Range(0, r.NumberOfMeasDataLatest))
 				{
 					vresCdpCodePowers[divIndex*index + threshold] = r.CdpDataLatest[index];
 					vresCdpCodeActive[divIndex*index + threshold] = r.ActiveFlagLatest[index];
@@ -847,8 +847,8 @@ namespace Agilent.SA.MAC {
 		/// <param name="sresPkCDECodeIndex">Output. Index of the maximum power inactive CDP.</param>
 		/// <param name="sresPkCDECodeLevel">Output. Symbol rate of of the maximum power inactive CDP.</param>
 		/// <param name="sresPkCDECodeAxis">Output. Phase which has the maximum inactive CDP.</param>
-		public void GrabMaxInactivePowerFromCDPResultStats(ref double sresPkCDE, ref int sresPkCDECodeIndex, ref int sresPkCDECodeLevel,
-			ref int sresPkCDECodeAxis) {
+		public void GrabMaxInactivePowerFromCDPResultStats(out double sresPkCDE, out int sresPkCDECodeIndex, out int sresPkCDECodeLevel,
+			out int sresPkCDECodeAxis) {
 			CdpResult maxIPower = CdpResultsArray[(int)PhaseTypeID.IOnly].MaxInactiveAbsPowerLatest;
 			CdpResult maxQPower = CdpResultsArray[(int)PhaseTypeID.QOnly].MaxInactiveAbsPowerLatest;
 			// Grab max power inactive CDP
@@ -881,9 +881,9 @@ namespace Agilent.SA.MAC {
 		/// <param name="sresMinCdpCodeIndex">Index of the minimum power active CDP.</param>
 		/// <param name="sresMinCdpCodeLevel">Symbol rate of of the minimum power active CDP.</param>
 		/// <param name="sresMinCdpCodeAxis">Phase which has the minimum active CDP.</param>
-		public void GrabMaxMinActiveCdpFromCDPResultStats(ref double sresMaxCdp, ref int sresMaxCdpCodeIndex, ref int sresMaxCdpCodeLevel,
-			ref int sresMaxCdpCodeAxis, ref double sresMinCdp, ref int sresMinCdpCodeIndex, ref int sresMinCdpCodeLevel, 
-			ref int sresMinCdpCodeAxis) {
+		public void GrabMaxMinActiveCdpFromCDPResultStats(out double sresMaxCdp, out int sresMaxCdpCodeIndex, out int sresMaxCdpCodeLevel,
+			out int sresMaxCdpCodeAxis, out double sresMinCdp, out int sresMinCdpCodeIndex, out int sresMinCdpCodeLevel, 
+			out int sresMinCdpCodeAxis) {
 
 			CdpResult maxIPower = CdpResultsArray[(int)PhaseTypeID.IOnly].MaxActiveAbsPowerLatest;
 			CdpResult maxQPower = CdpResultsArray[(int)PhaseTypeID.QOnly].MaxActiveAbsPowerLatest;

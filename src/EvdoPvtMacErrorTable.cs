@@ -31,6 +31,13 @@ namespace Agilent.SA.MAC {
     }
 
     public class EvdoPvtMacErrorTable {
+        /// <summary>The codes of the table below.</summary>
+        public enum ErrorNumber {
+            PVT_ERROR_NO_ACTIVE_SLOT_FOUND = 0,
+            PVT_ERROR_NO_IDLE_SLOT_FOUND = 1,
+            PVT_ERROR_NO_BURST_FOUND = 2,
+        }
+
         private Hashtable m_ErrorTable = new Hashtable();
         private EvdoPvtMacErrorInfo m_UnknownError;
         

@@ -1,13 +1,9 @@
 using System;
 using System.ComponentModel;
-using Agilent.SA.Vxd;
 using Agilent.SA.Physics;
 using Agilent.SA.Physics.Interfaces;
 using Agilent.SA.InstInterfaces;
-using MathArray = Agilent.SA.Vxa.MathArray;
-using IEventWait = Agilent.SA.Vxa.IEventWait;
 using Agilent.SA.Physics.Interfaces.Impl;
-using Agilent.SA.Vxd.Dsp.Rath;
 using Agilent.Common.MemoryManager;
 using System.Diagnostics;
 

@@ -113,7 +113,7 @@ namespace Agilent.SA.MAC
             Calculate(dataType);
             if (null != Completed)
             {
-                Agilent.Common.EventHelper.SafeInvokeEvent(Completed, this, EventArgs.Empty);
+                EventHelper.SafeInvokeEvent(Completed, this, EventArgs.Empty);
 
             }
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "Exiting  Execute", "FSPSweepEngine");            
@@ -139,7 +139,7 @@ namespace Agilent.SA.MAC
 		{
 			if (null != Aborted)
 			{
-                Agilent.Common.EventHelper.SafeInvokeEvent(Aborted, this, EventArgs.Empty);
+                EventHelper.SafeInvokeEvent(Aborted, this, EventArgs.Empty);
 			}
 		}
 

@@ -3,9 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using Agilent.SA.Data;
 using Agilent.SA.Types;
-using Agilent.SA.GpsaEngine;
 using Agilent.Common.MemoryManager;
 
 namespace Agilent.SA.MAC

@@ -4,15 +4,11 @@ using System.Collections.Generic;
 using System.Threading;
 using Agilent.Physics;
 using Agilent.SA.GPSA;
-using Agilent.SA.InstConfiguration;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InstLib;
 using Agilent.SA.Instrument;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Types;
 using Keysight.NativeMemory.Arrays;
-using SA_APP.SA_App;
-using SA_APP.SA_Math_Helper;
 
 namespace Agilent.SA.MAC
 {

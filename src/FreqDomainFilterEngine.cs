@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.UnitConverter;
 
 namespace Agilent.SA.MAC
 {

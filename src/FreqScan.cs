@@ -5,12 +5,7 @@ using System.ComponentModel;
 using Agilent.SA.MAC;
 using Agilent.SA.Dsp;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.Complex;
 using Agilent.SA.GPSA;
-using Agilent.SA.GpsaProcessor;
-using Agilent.SA.GpsaPost;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Instrument.Shared.GpsaConstants;
 using Agilent.SA.Instrument.Shared.Utils;
 using Agilent.Common.MemoryManager;
@@ -18,7 +13,6 @@ using Keysight.SA.InstConfInterfaces;
 using Agilent.SA.Types;
 using PhysicsEnums = Agilent.SA.MAC.PhysicsEnums;
 using Trace = System.Diagnostics.Trace;
-using Agilent.SA.Common;
 using Agilent.SA.Instrument.Shared;
 
 namespace Agilent.SA.MAC

@@ -1,13 +1,11 @@
 using System;
-using Agilent.SA.Utility;
 using Agilent.SA.Dsp;
 using Agilent.SA.Physics;
 using Agilent.SA.MAC.AverageEnums;
-using Agilent.SA.Vxi;
-using Agilent.Common.Data;
 using Agilent.Common.MemoryManager;
 
 using Agilent.SA.BackusDsp;
+using AverageType = Agilent.SA.MAC.AverageEnums.AverageType;
 
 namespace Agilent.SA.MAC
 {
@@ -741,7 +739,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         public override void Execute()
         {
-            System.Diagnostics.Trace.WriteLineIf(Agilent.SA.Utility.Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask", "FspIqEngine");
+            System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask", "FspIqEngine");
             lock (m_LockValue)
             {
 
@@ -755,7 +753,7 @@ namespace Agilent.SA.MAC
                 FSPIqMac.CurrentMeasCategory currMeas = CurrentMeasurement;
                 switch (currMeas)
                 {
-                    case FSPIqMac.CurrentMeasCategory.IqTrace:
+                    case FSPIqMac.CurrentMeasCategory.WAVeform:
                     default:
 
                         if (IQ_Volts.Length != 2 * ActualAcquisitioPoints)
@@ -973,7 +971,7 @@ namespace Agilent.SA.MAC
             }
 
 
-            System.Diagnostics.Trace.WriteLineIf(Agilent.SA.Utility.Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask exiting", "FspIqEngine");
+            System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask exiting", "FspIqEngine");
         }
 
 
@@ -986,7 +984,7 @@ namespace Agilent.SA.MAC
 
             switch (m)
             {
-                case FSPIqMac.CurrentMeasCategory.IqTrace:
+                case FSPIqMac.CurrentMeasCategory.WAVeform:
                 default:
 
                     m_Variables[NameStrings.MinCurRfEnvPwr].Value = MinCurRfEnvPwr;

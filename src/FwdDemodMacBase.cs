@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
 using System.Drawing.Design;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Drivers;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.MAC.EVDO;
 using Agilent.Physics;

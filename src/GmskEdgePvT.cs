@@ -2,14 +2,8 @@ using Agilent.Common.MemoryManager;
 using Agilent.Physics;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Dsp;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.InfopadInterfaces;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InternalSource.GpsaDataManager;
-using Agilent.SA.MAC.Enums;
-using Agilent.SA.MAC.Tasks;
 using Agilent.SA.RathMath;
-using Agilent.SA.Scpi;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Agilent.SAPhysics.Interfaces1;
@@ -20,9 +14,6 @@ using Agilent.SAPhysics.Interfaces20;
 using Agilent.SAPhysics.Interfaces3;
 using Agilent.SAPhysics.Interfaces30;
 using Agilent.SAPhysics.Interfaces9;
-using Agilent.TMFramework;
-using Agilent.TMFramework.Data;
-using SA_GpsaTypes;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,6 +31,8 @@ namespace Agilent.SA.MAC
     {
         public class NameStrings : PvT.NameStrings
         {
+            public const string BebopServer = "BebopServer";
+            public const string StatusBits = "StatusBits";
             public const string BurstType = "BurstType";
             public const string TimeslotLength = "TimeslotLength";
             public const string RfSyncDelay = "RfSyncDelay";
@@ -2727,9 +2720,9 @@ namespace Agilent.SA.MAC
                 m_Edge2Bebop = new EdgeEvmBebopHandler(isEdge, this.BebopServer);
                 m_Edge2Bebop.AddParentArrayManagerObserver(this.ArrayManagerObserver);
             }
-            (m_Edge2Bebop as IMacEngineActions).Initialize(null);
+            (m_Edge2Bebop as IMacEngine).Initialize(null);
             m_BebopCompletedEventHandler = EventHandlerFactory.Create(new EventHandler(this.OnBebopEdge2DoneNew),true);
-            (m_Edge2Bebop as IMacEngineActions).Completed += m_BebopCompletedEventHandler;
+            (m_Edge2Bebop as IMacEngine).Completed += m_BebopCompletedEventHandler;
 
             // For the previous HW, MC filter state creating was disallowed.
             if (IoUtils.HwRxCFreqAndPwrRangeSettable())
@@ -2758,7 +2751,7 @@ namespace Agilent.SA.MAC
                 // and disposed.
                 if (m_Edge2Bebop != null)
                 {
-                    (m_Edge2Bebop as IMacEngineActions).Completed -= m_BebopCompletedEventHandler;
+                    (m_Edge2Bebop as IMacEngine).Completed -= m_BebopCompletedEventHandler;
                     m_Edge2Bebop.Enabled = false;
                     m_Edge2Bebop.Dispose();
                 }
@@ -3290,7 +3283,7 @@ namespace Agilent.SA.MAC
             int burstStartPoint = -1;
             m_burstSearchMop.Offset = displayMarginPoints;
             m_burstSearchMop.operate(magSqArray, entireCaptureTime);
-            if (m_burstSearchMop.R_error == BurstSearchMop.ErrorsEnum.NO_ERRORS)
+            if (m_burstSearchMop.R_error == BurstSearchMop.ErrorTypeEnum.BurstFound)
             {
                 burstStartPoint = m_burstSearchMop.R_start;
             }
@@ -3490,7 +3483,7 @@ namespace Agilent.SA.MAC
                 m_burstSearchMop.operate(magSqArray, entireCaptureTime);
                 int burstSearchSectionStart = startTrgPoint;
                 int burstSearchSectionEnd = startTrgPoint + expectedBurstSlotPoints;
-                if (m_burstSearchMop.R_error == BurstSearchMop.ErrorsEnum.NO_ERRORS)
+                if (m_burstSearchMop.R_error == BurstSearchMop.ErrorTypeEnum.BurstFound)
                 {
                     // A burst found before the window start or beyond its end does not belong to
                     // this slot. The search then jumps forward by whole slots: by one if the burst

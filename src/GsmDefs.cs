@@ -25,10 +25,43 @@ namespace Agilent.SA.MAC
             public double Tolerance;
         }
 
+        /// <summary>
+        /// Burst format code handed to the demodulation engine for each slot ("burstMode"):
+        /// which training sequence and modulation the slot carries, or no burst detection.
+        /// </summary>
+        public enum BurstMode
+        {
+            burstDetectModeDisable = 0,
+            normalFormatGmsk = 1,
+            accessFormatGmsk = 2,
+            syncFormatGmsk = 3,
+            normalFormatEdge = 4,
+            normalNb8Psk = 5,
+            normalNb16Qam = 6,
+            normalNb32Qam = 7,
+            highRateQpsk = 8,
+            highRateNb16Qam = 9,
+            highRateNb32Qam = 10,
+            normalNbOscDownlink = 11
+        }
+
+        /// <summary>
+        /// How the engine finds the slot to analyse ("slotSyncMode"): on the burst itself, on a
+        /// slot index given by the user (1) or on a slot it picks itself (2).
+        /// </summary>
+        public enum SlotSyncMode
+        {
+            Burst = 0,
+            ManualSlot = 1,
+            AutoSlot = 2
+        }
+
 		// Useful constants
 		public const double FRAMETIME  = .004615384615384616;
 		public const double SLOTTIME   = .000576923076923077;
 		public const double SYMBOLRATE = 270833.3333333333; // on each I and Q
+        public const double NOMINAL_SYMBOL_RATE = SYMBOLRATE;
+        public const double CHANNEL_SYMBOLS_PER_SLOT = 156.25; // SLOTTIME * SYMBOLRATE
         public const int NUMBURSTS = 8;
         public const int NUMSEGMENTS = 9;   // number of Segments, this includes the Guard on TS0, Guard on TS3 (with SACCH) and the MS smoothing segments
         public const int NUMTSCsTCHCCH = 8; // the number of TSCs in TCH/CCH mode.

@@ -1,7 +1,6 @@
 using Agilent.SA.Types;
 
-using PvT = Agilent.SA.MAC.GsmPvTCalc;
-using BurstSyncType = Agilent.SA.MAC.GsmPvTCalc.BurstSyncType;
+using BurstSyncType = Agilent.SA.MAC.PvT.BurstSyncType;
 
 namespace Agilent.SA.MAC
 {
@@ -53,7 +52,7 @@ namespace Agilent.SA.MAC
             int offset;
             switch (sync)
             {
-                case BurstSyncType.Position:
+                case BurstSyncType.Preamble:
                     offset = 1;
                     break;
                 case BurstSyncType.Symbol:

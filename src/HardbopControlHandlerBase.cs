@@ -2,7 +2,6 @@ using System;
 using Bebop;
 using Agilent.SA.MAC;
 using Agilent.SAPhysics.IQPairs;
-using Agilent.Common.InstConfiguration;
 
 namespace Agilent.SA.MAC
 {

@@ -4,7 +4,6 @@ using Bebop;
 using Agilent.SA.MAC;
 using Agilent.SAPhysics.IQPairs;
 using Agilent.Physics;
-using Agilent.Common.InstConfiguration;
 
 namespace Agilent.SA.MAC
 {

@@ -1,5 +1,4 @@
 using Agilent.SAPhysics.IQPairs;
-using InstConfiguration;
 
 namespace Agilent.SA.MAC
 {

@@ -7,7 +7,6 @@ using System.Collections;
 using Agilent.Common.MemoryManager;
 using System.Diagnostics;
 using Agilent.SA.Instrument.Services;
-using Agilent.RC.BlockValues;
 
 namespace Agilent.SA.MAC
 {
@@ -217,7 +216,7 @@ namespace Agilent.SA.MAC
             // two must agree.
             DetectorMode = PeakHarmonics ? PhysicsEnums.DetectorMode.Peak : PhysicsEnums.DetectorMode.Average;
             // Turn on filtering to handle the calculation methods
-            m_AcqHandler.VbwAvgType = AverageType.Filtering;
+            m_AcqHandler.VbwAvgType = Agilent.SA.GPSA.AverageType.Filtering;
 
             m_AcqHandler.ADCDither = true;
             SetPhysicsParams();

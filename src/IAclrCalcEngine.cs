@@ -5,7 +5,7 @@ namespace Agilent.SA.MAC
 	/// <summary>
 	/// Results are exchanged through ChannelResultsTable; total carrier values are read-only.
 	/// </summary>
-	public interface IAclrCalcEngine : IMac, Agilent.Physics.INamedComponent
+	public interface IAclrCalcEngine : IMac, INamedComponent
 	{
 		IAcpReferencePowerKeeper ReferencePowerKeeper { get; }
 

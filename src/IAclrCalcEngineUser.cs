@@ -9,7 +9,7 @@ namespace Agilent.SA.MAC
 	/// The side that feeds the ACLR calculation with engines, parameter tables, the trace and the
 	/// reference settings.
 	/// </summary>
-	public interface IAclrCalcEngineUser : Agilent.Physics.INamedComponent
+	public interface IAclrCalcEngineUser : INamedComponent
 	{
 		Dictionary<string, IChannelPowerEngine> ChannelPowerEngines { get; }
 

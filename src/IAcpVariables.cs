@@ -2,10 +2,13 @@ using System.Collections;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.GPSA;
 using Agilent.SA.MAC.AclrEnum;
-using Agilent.SA.MAC.CommonEnumMap;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
 using Keysight.Physics;
+using GateControl = Agilent.SA.MAC.PhysicsEnums.GateControl;
+using GateMethod = Agilent.SA.MAC.PhysicsEnums.GateMethod;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 namespace Agilent.SA.MAC
 {

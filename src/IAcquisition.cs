@@ -1,5 +1,4 @@
 using Agilent.SA.Types;
-using Agilent.SA.Sequencer;
 using Agilent.SA.MAC.Sequencer;
 using Agilent.SA.MAC;
 

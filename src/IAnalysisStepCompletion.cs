@@ -1,5 +1,4 @@
 using Agilent.SA.MAC;
-using Agilent.SA.Sequencer;
 using Agilent.SA.Types;
 
 namespace Agilent.SA.MAC

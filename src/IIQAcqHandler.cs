@@ -11,7 +11,6 @@ using System.Runtime.Remoting;
 using Agilent.SA.Dsp;
 using Agilent.Common.MemoryManager;
 using Keysight.NativeMemory.Arrays;
-using Keysight.NativeMemory.Core;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.MiscEnums;
 using Agilent.SA.MAC.PhysicsEnums;

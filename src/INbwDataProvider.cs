@@ -1,12 +1,8 @@
-using Agilent.SA.NoiseFigure;
 using Agilent.SA.Physics;
 using Agilent.SA.Physics.Eio;
 using Agilent.SA.RathMath;
 using Agilent.SA.Types;
-using Agilent.SA.Math;
 using Agilent.Common.MemoryManager;
-using NoiseFigureApplications.NoiseFigureApplications.Common;
-using Agilent.TMF;
 
 namespace Agilent.SA.MAC
 {

@@ -6,7 +6,6 @@ using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
 using System.Collections;
-using NoiseFigureApplications.NoiseFigureApplications.Common;
 
     /// <summary>
     /// Swept noise-correction engine; its results are SweptData, with NumberOfValidPoints giving

@@ -1,8 +1,5 @@
-using NoiseFigureApplications.NoiseFigureApplications.Common;
-using Agilent.SA.NoiseFigure;
 using Agilent.SA.Physics;
 using Agilent.SA.MAC;
-using Agilent.SA.DashboardCameras;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Types;
 

@@ -1,10 +1,6 @@
 using System;
-using NoiseFigureApplications.NoiseFigureApplications.Common;
-using Agilent.TMF;
-using Agilent.SA.NoiseFigure;
 using Agilent.SA.Physics;
 using Agilent.SA.MAC;
-using Agilent.SA.DashboardCameras;
 using Agilent.Common.MemoryManager;
 
 namespace Agilent.SA.MAC

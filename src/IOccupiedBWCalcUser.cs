@@ -1,5 +1,4 @@
 using System;
-using Agilent.SA.NoiseFigure;
 using Agilent.SA.MAC;
 using Agilent.SA.Types;
 using Agilent.Common.MemoryManager;

@@ -16,14 +16,9 @@ using Agilent.Physics.Interfaces.RfIqAcq;
 using Agilent.SA.GPSA;
 using Agilent.SA.GPSA.Constants;
 using Agilent.SA.GPSA.Rules;
-using Agilent.SA.InstConfiguration;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.ChannelFilterTaps;
-using Agilent.SA.MAC.Exceptions;
 using Agilent.SA.MAC.ListInfo;
-using Agilent.SA.MAC.MathAlgo;
-using Agilent.SA.MAC.Pipeline;
 using Agilent.SA.Physics.InstConfInterfaces;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
@@ -38,6 +33,8 @@ using Keysight.NativeMemory;
 using Keysight.NativeMemory.Arrays;
 using Keysight.Physics;
 using Keysight.SA.Instrument.Shared.OE;
+using CompleteEventArgs = Agilent.SAPhysics.CapturePlayback.CompleteEventArgs;
+using EventShim = Agilent.SAPhysics.CapturePlayback.EventShim;
 
 namespace Agilent.SA.MAC
 {
@@ -564,6 +561,7 @@ namespace Agilent.SA.MAC
         public PhysicsEnums.OnOff TimeCorrections
         {
             get { return (PhysicsEnums.OnOff)m_Variables["TimeCorrections"].Value; }
+            set { m_Variables["TimeCorrections"].Value = value; }
         }
         [Category("IQAcqHandler Parameters")]
         public ListIqInfo[] HWAccListIqConfig
@@ -3187,9 +3185,9 @@ namespace Agilent.SA.MAC
             m_Inputs.SegmentPreTriggerPoints = SegmentPreTriggerPoints;
             m_Inputs.SegmentPostTrigger = SegmentPostTrigger;
             m_Inputs.SegmentPostTriggerPoints = SegmentPostTriggerPoints;
-            m_Inputs.SegmentTrigger = SegmentTrigger;
+            m_Inputs.SegmentTrigger = (Agilent.Physics.TriggerSource)SegmentTrigger;
             m_Inputs.SegmentTriggerLevel = SegmentTriggerLevel;
-            m_Inputs.SegmentTriggerSlope = SegmentTriggerSlope;
+            m_Inputs.SegmentTriggerSlope = (Agilent.Physics.TriggerSlope)SegmentTriggerSlope;
             m_Inputs.FixedSegmentLength = FixedSegmentLength;
             m_Inputs.SegmentLength = SegmentLength;
             m_Inputs.SegmentLengthPoints = SegmentLengthPoints;

@@ -1,8 +1,6 @@
 using Agilent.SA.Types;
 using Agilent.SA.Dsp;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.Interfaces;
-using SA.Types;
 using Agilent.Physics;
 
 namespace Agilent.SA.MAC

@@ -4,29 +4,32 @@ using System.Collections;
 using System.ComponentModel;
 
 using Agilent.SA.Types;
-using Agilent.SA.Complex;
 using Agilent.SA.Dsp;
 using Agilent.SA.GPSA;
 using Agilent.SA.RathMath;
-using Agilent.SA.Utility;
-using Agilent.Common.NativeMemory;
 using Agilent.Common.MemoryManager;
 using Agilent.SAPhysics.Hardware;
 using Agilent.SAPhysics.Interfaces;
 using AscDsp = Agilent.SA.BackusDsp;
 using IComplex = Agilent.SA.Complex.IComplex;
-using Agilent.SA.MacUtilities;
 using System.Runtime.Remoting;
 using Agilent.SAPhysics.LoFrequencySweep;
 using Keysight.NativeMemory.Arrays;
 using Agilent.Physics;
-using Agilent.SA.InternalSource;
-using LicenseInterfaces;
 using Agilent.SA.PlatformDatabase;
 using Keysight.Physics;
 using Keysight.Physics.Interfaces;
 using Agilent.SAPhysics.Power;
 using Agilent.SA.MAC.PhysicsEnums;
+using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
+using GateSource = Agilent.SA.MAC.PhysicsEnums.GateSource;
+using LOMode = Agilent.SA.MAC.PhysicsEnums.LOMode;
+using PreAmpMode = Agilent.SA.MAC.PhysicsEnums.PreAmpMode;
+using TriggerSlope = Agilent.SA.MAC.PhysicsEnums.TriggerSlope;
+using GateControl = Agilent.SA.MAC.PhysicsEnums.GateControl;
+using GateMethod = Agilent.SA.MAC.PhysicsEnums.GateMethod;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.Types.TriggerSource;
 
 namespace Agilent.SA.MAC
 {
@@ -38,6 +41,9 @@ namespace Agilent.SA.MAC
     /// </summary>
     public interface ISASweepAcqHandler : IMacEngine, INamedComponent, IMac, IDisposable, ISAInputOutput, ISweepFftConfig, IArrayManager
     {		
+        /// <summary>Applies the handler's input/output settings to the instrument now.</summary>
+        void ApplySAInputOutputSettings();
+
         // Extra "public" parameters for the engine.
         [CategoryAttribute("SASweepAcqHandler Parameters")]
         bool ADCDither { get; set; }

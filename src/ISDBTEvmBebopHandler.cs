@@ -1,13 +1,9 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Agilent.Common.Environment;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.Utility;
-using Agilent.Common.Utility.JGrapher;
 
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
 using Bebop;
 

@@ -3,10 +3,8 @@ using System.Diagnostics;
 using System.Collections;
 using System.ComponentModel;
 
-using Agilent.SA.UI.UserInterface;
 using Agilent.Physics.LowLevel;
 using Agilent.Physics.TMMath;
-using Agilent.SA.Vision;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
 

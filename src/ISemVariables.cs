@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using Agilent.SA.GPSA;
 using Agilent.SA.Physics.Hardware;
 using System.Collections;
-using Agilent.SA.Calculations.Processing;
 using Agilent.SA.Types;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MacUtilities;
 
 namespace Agilent.SA.MAC
 {

@@ -1,14 +1,8 @@
 using System.Collections;
 using Agilent.SA.Physics.Hardware;
-using Agilent.SA.Utility;
 using Agilent.SA.GPSA;
 using Agilent.SAPhysics.Hardware;
-using Agilent.SA.Complex;
-using Agilent.SA.Calculations.Pulsed;
-using Agilent.SA.InternalSource;
-using LicenseInterfaces;
 using Agilent.SAPhysics.Interfaces;
-using Agilent.SA.Calculations.Processing;
 using Agilent.SA.RathMath;
 using Agilent.SA.Dsp;
 using Agilent.SA.Types;

@@ -1,11 +1,8 @@
 namespace Agilent.SA.MAC
 {
     using Agilent.SA.Dsp;
-    using Agilent.SA.Dsp.Services;
-    using Agilent.SA.DSP.BlueToothAcp;
     using Agilent.SA.MAC.BTAcpEnums;
     using Agilent.SA.MAC.PhysicsEnums;
-    using Agilent.SA.Plugin;
     using Agilent.SA.Types;
     using Agilent.SA.Utils;
     using System;

@@ -13,6 +13,9 @@ using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
+using GateSource = Agilent.SA.MAC.PhysicsEnums.GateSource;
+using TriggerSlope = Agilent.SA.MAC.PhysicsEnums.TriggerSlope;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 
 namespace Agilent.SA.MAC
 {
@@ -982,7 +985,7 @@ namespace Agilent.SA.MAC
             
             // The first sweep of each bin always starts the trace fresh, so no hold carries across
             // bins. LogAvg takes only the latest sweep on every pass.
-            if(m_holdNum == 0 || m_averageType == IbemEnums.AverageTypeSelection.LogAvg)
+            if(m_holdNum == 0 || m_averageType == IbemEnums.AverageTypeSelection.NonAverage)
             {
                 for (int i = 0; i < tmpDataAmt; i++)
                 {

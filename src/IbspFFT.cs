@@ -742,7 +742,7 @@ namespace Agilent.SA.MAC
             }
 
             //If both averaging state is off then just copy the input to output 
-            if (m_averageType == IbspEnums.AverageTypeSelection.Off)
+            if (m_averageType == IbspEnums.AverageTypeSelection.NonAverage)
             {
                 for (int index = 0; index < inputLen; index++)
                 {

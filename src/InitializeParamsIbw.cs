@@ -6,18 +6,14 @@ using Agilent.SAPhysics.Interfaces5;
 using Agilent.SAPhysics.Interfaces9;
 using Agilent.SAPhysics.Interfaces10;
 
-using Agilent.SA.Vision;
 using Agilent.SA.GpsaTypes;
-using Agilent.SA.SAIFInterfaces;
 using Agilent.SA.Physics.Engines;
 using Agilent.Physics;
 using Agilent.Physics.Interface;
 using Agilent.Physics.Instrument;
 using Agilent.SAPhysics.Interfaces18;
 using Agilent.SAPhysics.Interfaces17;
-using Agilent.SA.CommandLine;
 using Agilent.SA.Physics.Engines.Measure;
-using Agilent.SA.Gpsa.CommandLine;
 
 namespace Agilent.SA.MAC
 {

@@ -1,6 +1,7 @@
 using Agilent.Physics;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.MAC;
+using MiscEnums = Agilent.SA.MAC.MiscEnums;
 
 /// <summary>
 /// Picks the IF path for an acquisition and the oversample ratio that goes with it, from the

@@ -7,12 +7,8 @@ using System.Reflection;
 using System.Threading;
 
 using Agilent.Physics;
-using Agilent.SA.Vsa;
-using Agilent.Common.ArrayOperation;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Comm;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.SA.RfPath.FE;
 using Agilent.SA.Types;
 using Agilent.SAPhysics.CapturePlayback;
 using Agilent.SAPhysics.CRFSPlay;
@@ -23,7 +19,6 @@ using Agilent.SAPhysics.RFAutoRanging;
 using Agilent.SAPhysics.ResourceLock;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.SystemInternal;
-using Agilent.SA.UI.HELP;
 using Agilent.SA.Utils;
 
 namespace Agilent.SA.MAC

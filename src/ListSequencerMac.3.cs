@@ -4,12 +4,9 @@ using System.Diagnostics;
 
 using System.Design;
 using Agilent.Physics;
-using Agilent.SA.Complex;
-using Agilent.SA.Data;
 using Agilent.SA.Dsp;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
@@ -26,14 +23,10 @@ using Agilent.SAPhysics.Acquisition;
 using Agilent.SAPhysics.SAAcquisition;
 using Agilent.SAPhysics.ServiceInfo;
 using Agilent.SAPhysics.RfIoModules;
-using Agilent.SA.InstConfiguration;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.InstInterfaces.Interface;
 
 using Agilent.SA.MAC.Common;
-using Agilent.SA.MAC.Utility;
-using Agilent.SA.MAC.Block;
-using Agilent.SA.MAC.Measurement;
 
 
 
@@ -98,7 +91,7 @@ namespace Agilent.SA.MAC
 
                     }
                     // call the FE-gain-controller in LSEQ to find the best ranging settings for all Acquisitions.
-                    RFAutoRanging.CompleteEventArgs eventArgs = m_LseqAcqHandler.RfAutoRanging(freqs_arr, floor_arr, numAcqs, UseMPAdapter);
+                    Agilent.SAPhysics.RFAutoRanging.CompleteEventArgs eventArgs = m_LseqAcqHandler.RfAutoRanging(freqs_arr, floor_arr, numAcqs, UseMPAdapter);
                     // Turns fe gain mode on before the per-acquisition results are copied out.
                     // This happens whether or not any acquisition succeeded.
                     m_LseqAcqHandler.SetFeGainMode(true);

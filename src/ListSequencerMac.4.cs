@@ -10,7 +10,6 @@ namespace Agilent.SA.MAC
 	using Agilent.SA.Utils;
 	using Agilent.SAPhysics.RF;
 	using Agilent.Common.MemoryManager;
-	using Agilent.SA.MacUtilities;
 
 	/// <summary>
 	/// Represents the MAC class implementation for the ListSequencerDescriptor sequence.
@@ -159,7 +158,7 @@ namespace Agilent.SA.MAC
 				return 0;
 			if (m_DANLTableReloadFlag)
 			{
-				SAPhysics.AlignmentData.AlignmentDataAccess physicsDataAccess = new SAPhysics.AlignmentData.AlignmentDataAccess("localHost");
+				Agilent.SAPhysics.AlignmentData.AlignmentDataAccess physicsDataAccess = new Agilent.SAPhysics.AlignmentData.AlignmentDataAccess("localHost");
 				for (int index = 1; index <= DANL_TABLE_LENGTH; index++)
 				{
 					m_DANLTable[index - 1] = (double)physicsDataAccess.ReadValue(620, index);
@@ -311,7 +310,7 @@ namespace Agilent.SA.MAC
 		{
 			if (m_DANLTableMPAdapterReloadFlag)
 			{
-				SAPhysics.AlignmentData.AlignmentDataAccess physicsDataAccess = new SAPhysics.AlignmentData.AlignmentDataAccess("localHost");
+				Agilent.SAPhysics.AlignmentData.AlignmentDataAccess physicsDataAccess = new Agilent.SAPhysics.AlignmentData.AlignmentDataAccess("localHost");
 				for (int index = 1; index <= DANL_TABLE_LENGTH_MULTIPORTADAPTER; index++)
 				{
 					m_DANLTableMPAdapter[index - 1] = (double)physicsDataAccess.ReadValue(621, index);

@@ -10,13 +10,7 @@ using Agilent.SA.Utils;
 
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.SA.MAC.AnalysisSteps;
-using Agilent.SA.MAC.AcquisitionSteps;
-using Agilent.SA.Mathematics;
-using Agilent.SA.FormsUI;
-using Agilent.SA.AppFramework;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.Api.UI.Controls;
 
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.Interfaces;

@@ -1,5 +1,4 @@
 using System;
-using Agilent.SA.MacUtilities;
 
 namespace Agilent.SA.MAC
 {

@@ -1,6 +1,5 @@
 using System.Xml.Schema;
 using Agilent.SA.Types;
-using Agilent.SA.Complex;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Utils;
 using Agilent.SA.GpsaTypes;

@@ -4,20 +4,14 @@ using System.Collections.Generic;
 using Agilent.SA.Dsp;
 using Agilent.SA.Instrument;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Measurement.PA;
 using Agilent.SA.Physics;
-using Agilent.SA.Mac.Helper;
-using Agilent.SA.MeasUtilities;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using PhysicsEnums = Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.Mac.MPAdapter;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Mac.MPAdapter.Services;
 using Agilent.SA.MAC.Sequencer;
 using Agilent.SA.RathMath;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.MAC.MPAdapter;
 using Agilent.SAPhysics;
 using Agilent.Physics;
 
@@ -77,7 +71,6 @@ namespace Agilent.SA.MAC
         #endregion constants
 
         #region delegates and events
-        public delegate void PostLseqSettingsConflictMessageDelegate(string settingName, double userValue, double systemValue);
         public PostLseqSettingsConflictMessageDelegate PostLseqSettingsConflictMessage;
 
         #endregion delegates and events
@@ -803,7 +796,7 @@ namespace Agilent.SA.MAC
                 }
 
                 // Preview the settings.
-                ListSequence.CompleteEventArgs eventArgs = this.m_LseqAcqHandler.PreviewSettings();
+                Agilent.SAPhysics.ListSequence.CompleteEventArgs eventArgs = this.m_LseqAcqHandler.PreviewSettings();
                 // Preview runs after SetupParameterForLseqAcqHandler so it checks the parameters
                 // that were just pushed to the handler.
                 allColumnsPassed = CheckPreviewSettingResults(eventArgs);

@@ -1,4 +1,3 @@
-using Agilent.Common.InternalSource;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Dsp;
@@ -9,7 +8,6 @@ using Agilent.SA.Physics.Interfaces;
 using Agilent.SA.RathMath;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using Agilent.TMFramework;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +17,9 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using ExtRefLockBwType = Agilent.SA.MAC.PhysicsEnums.ExtRefLockBwType;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 using SizeT = System.UInt32;
 namespace Agilent.SA.MAC
 {

@@ -6,12 +6,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Agilent.SA.MAC.DataBuffers;
-using Agilent.SA.MacUtilities;
 
-using IDataBuffer = Agilent.SA.MAC.DataBuffers.IDataBuffer;
-using LogPlot;
-using IMac = Agilent.SA.MacUtilities.IMac;
+using IMac = Agilent.SA.MAC.IMac;
 
 namespace Agilent.SA.MAC
 {
@@ -189,7 +185,7 @@ namespace Agilent.SA.MAC
 
 
 
-        public void Execute(IQAcqCondition condition)
+        public void Execute(LogPlot.IQAcqCondition condition)
         {
 
            

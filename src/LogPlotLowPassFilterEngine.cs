@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Dsp;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
 
 namespace Agilent.SA.MAC

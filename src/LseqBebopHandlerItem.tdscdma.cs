@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Common.LowLevelUtilities;
 using Agilent.SA.InstInterfaces;
 using Bebop;
 

@@ -3,20 +3,9 @@ using System.Diagnostics;
 using System.Collections;
 using System.Threading;
 
-using Agilent.Common.Visualization;
-using Agilent.Common.Visualization.Datavisualizer;
-using Agilent.Common.Visualization.Resources;
-using Agilent.Common.Licensing;
 
-using Agilent.SA.Common;
-using Agilent.SA.Measure;
 using Agilent.SA.Types;
-using Agilent.SA.Vision;
-using Agilent.SA.Vision.Modulation;
-using Agilent.SA.Vision.Data.Test;
-using Agilent.SA.Vision.Data;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.LSeq;
 
 namespace Agilent.SA.MAC
 {
@@ -440,7 +429,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("activeChannelTauV", floatVector);
             m_Variables.Add("activeChannelThetaV", floatVector);
             m_Variables.Add("activeFlagBV", boolVector);
-            m_Variables.Add("channelAnalysisDespreadSymbolPowerV", InitArraySegF);
+            m_Variables.Add("channelAnalysisDespreadSymbolPowerV", MeasEngineBase.InitArraySegF);
             m_Variables.Add("firstPcgIndex", (int)0);
             m_Variables.Add("globalEVMPointsPerDecision", (int)1);
             m_Variables.Add("globalGainImbalance", (double)0);
@@ -459,8 +448,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add("globalRmsMagnitudeError", (double)0);
             m_Variables.Add("globalRmsPhaseError", (double)0);
             m_Variables.Add("modFormatListV", floatVector);
-            m_Variables.Add("normalizedCDEV", InitArraySegF);
-            m_Variables.Add("normalizedCDPV", InitArraySegF);
+            m_Variables.Add("normalizedCDEV", MeasEngineBase.InitArraySegF);
+            m_Variables.Add("normalizedCDPV", MeasEngineBase.InitArraySegF);
             m_Variables.Add("numActiveChannels", (int)0);
             m_Variables.Add("peakCdeCodeIndex", (int)0);
             m_Variables.Add("peakCdeCodeLevel", (int)0);
@@ -470,8 +459,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add("timeOffset", (double)0);
             m_Variables.Add("totalPowerFullLengthInDBm", (float)0);
             m_Variables.Add("totalPowerInThisSlotInDBm", (float)0);
-            m_Variables.Add("unnormalizedCDEV", InitArraySegF);
-            m_Variables.Add("unnormalizedCDPV", InitArraySegF);
+            m_Variables.Add("unnormalizedCDEV", MeasEngineBase.InitArraySegF);
+            m_Variables.Add("unnormalizedCDPV", MeasEngineBase.InitArraySegF);
             m_Variables.Add("NumOfActiveSlotsSr", (int)0);
             bool[] boolVectorActiveSlot = new bool[2];
             m_Variables.Add("IsActiveSlotVr", boolVectorActiveSlot);
@@ -529,9 +518,9 @@ namespace Agilent.SA.MAC
             traceVariables.Add("globalRmsFrequencyError", (double)0);
             traceVariables.Add("globalRmsMagnitudeError", (double)0);
             traceVariables.Add("globalRmsPhaseError", (double)0);
-            traceVariables.Add("modFormatListV", InitArraySegF);
-            traceVariables.Add("normalizedCDEV", InitArraySegF);
-            traceVariables.Add("normalizedCDPV", InitArraySegF);
+            traceVariables.Add("modFormatListV", MeasEngineBase.InitArraySegF);
+            traceVariables.Add("normalizedCDEV", MeasEngineBase.InitArraySegF);
+            traceVariables.Add("normalizedCDPV", MeasEngineBase.InitArraySegF);
             traceVariables.Add("numActiveChannels", (int)0);
             traceVariables.Add("peakCdeCodeIndex", (int)0);
             traceVariables.Add("peakCdeCodeLevel", (int)0);

@@ -1,8 +1,5 @@
 using System.Diagnostics;
 using Agilent.SA.Utils;
-using Agilent.SA.Utils.Interface;
-using Agilent.SA.Utils.Exceptions;
-using Agilent.SA.Server;
 using Agilent.SA.InstInterfaces;
 
 namespace Agilent.SA.MAC

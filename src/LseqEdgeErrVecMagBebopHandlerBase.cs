@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Agilent.TMFramework.MeasApplication.Interfaces;
 using Agilent.SA.InstInterfaces;
 
 namespace Agilent.SA.MAC

@@ -6,14 +6,10 @@ using Agilent.SA.InstInterfaces;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Instrument.SingleConnector;
 using Agilent.SA.Physics.GMSK;
-using Agilent.SA.Exceptions;
 using Agilent.SA.MAC;
 using Agilent.SA.RathMath;
 using Agilent.SA.Utils;
-using Agilent.SA.Calibration;
 using Agilent.SA.Types;
-using Agilent.SA.MeasurementPlatform;
-using Agilent.SA.MeasurementPlatform.Shared;
 using Bebop;
 
 namespace Agilent.SA.MAC

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Agilent.SA.EmvHandler;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
 using Bebop;

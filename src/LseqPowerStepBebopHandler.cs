@@ -1,10 +1,8 @@
-using Agilent.Common.Licensing;
 using Agilent.Common.MemoryManager;
 using Agilent.Physics;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
 using Bebop;
 using System;

@@ -3,18 +3,13 @@ namespace Agilent.SA.MAC
 	using System;
 	using System.ComponentModel;
 	using System.Diagnostics;
-	using Agilent.SA.ErrInterfaces;
 	using Agilent.SA.InstInterfaces;
 	using Agilent.SA.Instrument.Shared;
 	using Agilent.SA.Instrument.SingleConnector;
-	using Agilent.SA.Exceptions;
 	using Agilent.SA.MAC;
 	using Agilent.SA.RathMath;
 	using Agilent.SA.Utils;
-	using Agilent.SA.Calibration;
 	using Agilent.SA.Types;
-	using Agilent.SA.MeasurementPlatform;
-	using Agilent.SA.MeasurementPlatform.Shared;
 	using Bebop;
 
 	/// <summary> LseqPvtBebopHandler class: derived from LseqEdgeErrVecMagBebopHandlerBase

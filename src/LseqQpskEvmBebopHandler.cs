@@ -1,10 +1,8 @@
-using Pair;
 //This is needed for trace switches
 using System;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Dsp;
 using Agilent.SAPhysics;
-using Agilent.SA.Complex;
 using Agilent.SAPhysics.Interfaces3;
 using System.ComponentModel;
 

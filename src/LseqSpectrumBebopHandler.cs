@@ -2,7 +2,6 @@ namespace Agilent.SA.MAC
 {
     using System;
     using System.Diagnostics;
-    using BlockMemoryManager;
     using Agilent.SA.InstInterfaces;
     using Bebop;
     using System.Collections;

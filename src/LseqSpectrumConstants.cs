@@ -1,6 +1,5 @@
 using Agilent.SA.GPSA;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.MAC.Cooperation;
 using Agilent.SA.Types;
 
 namespace Agilent.SA.MAC

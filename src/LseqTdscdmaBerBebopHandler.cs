@@ -4,7 +4,6 @@ using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.Complex;
 
 using Bebop;
 
@@ -185,7 +184,7 @@ namespace Agilent.SA.MAC {
 		
             // Keep this assignment ahead of the phase-rotate branch further down, which reads the
             // value back out of m_parameterData.
-            m_parameterData["phaseRotateEstimateFlag"] = m_Variables[NameStrings.phaseRotateEstimateFlag].Value;
+            m_parameterData["phaseRotateEstimateFlag"] = m_Variables[NameStrings.PhaseRotateEstimateFlag].Value;
             m_parameterData["tdscdmaSubFrameUnderTest"] = m_Variables[NameStrings.TdscdmaSubFrameUnderTest].Value;
             m_parameterData["tdscdmaMaxUserNum2"] = m_Variables[NameStrings.TdscdmaMaxUserNum2].Value;
             m_parameterData["tdscdmaMaxUserNum6"] = m_Variables[NameStrings.TdscdmaMaxUserNum6].Value;
@@ -287,7 +286,7 @@ namespace Agilent.SA.MAC {
             }
 			
             m_parameterData["tdscdmaMaxUserNum4"] = m_Variables[NameStrings.TdscdmaMaxUserNum4].Value;
-            m_parameterData["TDSCDMAMultiCarrierFilterOn"] = m_Variables[NameStrings.TdscdmaMultiCarrierFilterOn].Value;
+            m_parameterData["TDSCDMAMultiCarrierFilterOn"] = m_Variables[NameStrings.TDSCDMAMultiCarrierFilterOn].Value;
             m_parameterData["MBDFlag"] = m_Variables[NameStrings.MBDFlag].Value;
             m_parameterData["samplingFrequency"] = m_Variables[NameStrings.SamplingFrequencyLocal].Value;  
         }
@@ -301,7 +300,7 @@ namespace Agilent.SA.MAC {
             m_noError = BebopInterface.setMeasurement("BER");
             if (m_noError == false)
             {
-                m_Variables[NameStrings.BebopErrorID].Value = 10001; //returned from dsp error
+                m_Variables[NameStrings.BebopErrorId].Value = 10001; //returned from dsp error
                 int numErrors = BebopInterface.reportError();
                 Trace.WriteLineIf(Agilent.SA.MAC.Diagnostics.TraceSwitch.TraceInfo, "Apply", "LseqTdsdmaBerBebopHandler");
             }

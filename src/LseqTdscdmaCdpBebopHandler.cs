@@ -3,14 +3,11 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using Agilent.TMFramework;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Data;
 using Bebop;
 
 using Agilent.SA.GpsaTypes;
 
-using Agilent.SA.Utility.FontSupport;
 
 
 namespace Agilent.SA.MAC
@@ -302,7 +299,7 @@ namespace Agilent.SA.MAC
             }
             else
             {
-                PutVariableIntoBebopVector(TdscdmaNameStrings.PhaseRotateCodeChannelEntryV, "phaseRotateCodeChannelEntryV");
+                PutVariableIntoBebopVector(NameStrings.PhaseRotateCodeChannelEntryV, "phaseRotateCodeChannelEntryV");
             }
 
             m_parameterData["tdscdmaMaxUserNum6"] = m_Variables["TdscdmaMaxUserNum6"].Value;
@@ -310,20 +307,20 @@ namespace Agilent.SA.MAC
             // modes the engine keeps whatever that vector already held.
             if (this.MidambleShiftPowerMode == 1)
             {
-                PutVariableIntoBebopVector(TdscdmaNameStrings.MidambleShiftsCodeChannelEntryV, "midambleShiftsCodeChannelEntryV");
+                PutVariableIntoBebopVector(NameStrings.MidambleShiftsCodeChannelEntryV, "midambleShiftsCodeChannelEntryV");
             }
             m_parameterData["disableFilterDelayTruncation"] = m_Variables["DisableFilterDelayTruncation"].Value;
             m_parameterData["activeIDMode"] = m_Variables["ActiveIDMode"].Value;
             // The per-user midamble-shift vector is sent only when MidambleShiftMode is 1.
             if (this.MidambleShiftMode == 1)
             {
-                PutVariableIntoBebopVector(TdscdmaNameStrings.MidambleShiftsUserEntryV, "midambleShiftsUserEntryV");
+                PutVariableIntoBebopVector(NameStrings.MidambleShiftsUserEntryV, "midambleShiftsUserEntryV");
             }
             m_parameterData["tdscdmaSubFrameBoundaryStart"] = m_Variables["TdscdmaSubFrameBoundaryStart"].Value;
             // The per-user active flags are sent only when ActiveIDMode is 1.
             if (this.ActiveIDMode == 1)
             {
-                PutVariableIntoBebopVector(TdscdmaNameStrings.ActiveStatusV, "activeFlagUserEntryV");
+                PutVariableIntoBebopVector(NameStrings.ActiveStatusV, "activeFlagUserEntryV");
             }
             m_parameterData["enable8PSKFeatures"] = m_Variables["Enable8PSKFeatures"].Value;
             // ModFormatIDMode is passed only when HSDPA features are enabled. The per-user
@@ -333,7 +330,7 @@ namespace Agilent.SA.MAC
                 m_parameterData["modFormatIDMode"] = m_Variables["ModFormatIDMode"].Value;
                 if (ModFormatIDMode == 9)
                 {
-                    PutVariableIntoBebopVector(TdscdmaNameStrings.ModFormatUserEntryV, "modFormatUserEntryV");
+                    PutVariableIntoBebopVector(NameStrings.ModFormatUserEntryV, "modFormatUserEntryV");
                 }
             }
             m_parameterData["midambleShiftMode"] = m_Variables["MidambleShiftMode"].Value;

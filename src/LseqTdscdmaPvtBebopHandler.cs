@@ -3,7 +3,6 @@ using System.Runtime.Remoting;
 
 using System.Collections;
 
-using BlockMemoryManager;
 using Bebop;
 
 using Agilent.SA.InstInterfaces;
@@ -12,15 +11,10 @@ using Agilent.SA.PlatformDatabase;
 using Agilent.SA.Diagnostics;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.RathMath;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.MAC;
 using Agilent.Common.MemoryManager;
 
-using Agilent.SA.InternalSource;
-using Agilent.Common.MemoryManager.Interfaces;
-using Components;
 
 namespace Agilent	.SA	.MAC				{
 	/// <summary>

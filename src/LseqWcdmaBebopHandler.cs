@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing.Design;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.MacUtilities;
 using Bebop;
 
 namespace Agilent.SA.MAC
@@ -982,7 +981,7 @@ namespace Agilent.SA.MAC
 			// are the ones Execute can signal.
 			if(!isSync)
 			{
-				m_thread = new Agilent.SA.MacUtilities.EngineThread(this.ToString());
+				m_thread = new EngineThread(this.ToString());
 				m_thread.AddMethod("Execute", new EngineThread.EventDelegate(this.ExecuteTask));
 				m_thread.AddMethod("ExecuteCdpMeasure", new EngineThread.EventDelegate(this.ExecuteTaskCdpMeasure));
 				m_thread.AddMethod("ExecuteCompositeAnalysis", new EngineThread.EventDelegate(ExecuteTaskCompositeAnalysis));

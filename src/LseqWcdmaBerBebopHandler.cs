@@ -4,13 +4,9 @@ using System.ComponentModel;
 using System.Diagnostics;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Dsp;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.MoMA;
 using Agilent.SA.Physics;
 using Agilent.SA.Physics.MoMA.Framework;
 using Agilent.SA.RathMath;
-using Agilent.SA.Vision;
-using Agilent.TMFramework;
 
 namespace Agilent.SA.MAC
 {
@@ -113,7 +109,7 @@ namespace Agilent.SA.MAC
                 WcdmaDemodCommon.NextBopSyncModeDownlinkType syncModeSel = (WcdmaDemodCommon.NextBopSyncModeDownlinkType)m_Variables["syncModeSelectionDownlink"].Value;
                 // Only the PSCH and CPICH2_SYNCFLOW downlink modes take the user's syncConfig.
                 // Every other downlink mode, and the uplink, always sends 1.
-                if ((syncModeSel == WcdmaDemodCommon.NextBopSyncModeDownlinkType.PSCH) ||
+                if ((syncModeSel == WcdmaDemodCommon.NextBopSyncModeDownlinkType.SCH_SYNCFLOW) ||
                     (syncModeSel == WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH2_SYNCFLOW))
                 {
                     m_parameterDataCde["syncConfig"] = m_Variables["syncConfig"].Value;

@@ -540,7 +540,7 @@ namespace Agilent.SA.MAC
 			if (!isDownlink)
 			{
 				WcdmaDemodCommon.NextBopSyncModeUplinkType syncModeForFormat = (WcdmaDemodCommon.NextBopSyncModeUplinkType)SyncModeSelectionUplink;
-				if (syncModeForFormat == WcdmaDemodCommon.NextBopSyncModeUplinkType.NORMAL)
+				if (syncModeForFormat == WcdmaDemodCommon.NextBopSyncModeUplinkType.DPCCH_SYNC)
 				{
 					slotFormatUsed = SyncSlotFormatUsed;
 				}

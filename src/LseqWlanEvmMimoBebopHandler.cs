@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;

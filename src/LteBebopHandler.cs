@@ -5,6 +5,7 @@ using Agilent.SA.RathMath;
 using Agilent.Common.MemoryManager;
 using Bebop;
 using Agilent.SA.InstInterfaces;
+using Agilent.SA.MAC.Msr;
 
 namespace Agilent.SA.MAC
 {

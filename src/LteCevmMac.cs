@@ -4,12 +4,9 @@ using System.IO;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC;
-using Agilent.SA.MAC.DspProcessing;
 using Agilent.SA.MAC.LteCevm.CoderLTE;
 using Agilent.SA.MAC.MiscEnums;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MAC.Utilities;
-using Agilent.SA.MAC.Utilities.PostTriggerProcess;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Bebop;
@@ -1764,7 +1761,9 @@ namespace Agilent.SA.MAC
 			[ScpiName("ASCii")][GuiName("ASCII")]ASCII = 0,        /**< Data in file is in normal ASCII format*/
 			[ScpiName("SHORt")][GuiName("Short")]BIN_SHORT,        /**< Binary data in file is in PC's short format (e.g. 32,767) */
 			[ScpiName("FLOat")][GuiName("FLOAT")]BIN_FLOAT,        /**< Binary data in file is in PC's float format (e.g. 32767.000000) */
-			[ScpiName("DOUBle")][GuiName("DOUBLE")]BIN_DOUBLE      /**< Binary data in file is in PC's double format (e.g. 32767.000000000000000) */
+			[ScpiName("DOUBle")][GuiName("DOUBLE")]BIN_DOUBLE,     /**< Binary data in file is in PC's double format (e.g. 32767.000000000000000) */
+			[ScpiName("TXT")][GuiName("TXT")]TXT,                  /**< Text file, read like ASCII */
+			[ScpiName("CSV")][GuiName("CSV")]CSV                   /**< Comma-separated text file, read like ASCII */
 		};
 
 		public enum BerOperationType

@@ -1,6 +1,5 @@
 namespace Agilent.SA.MAC
 {
-    using Agilent.SA.InternalSource;
     using Agilent.SA.MAC.Sequencer;
     using Agilent.SA.MAC.Sequencer.MeasurementEngines;
     using Agilent.SA.Types;

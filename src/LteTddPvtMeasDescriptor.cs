@@ -12,6 +12,7 @@ using Agilent.SA.Physics.Basic;
 using Agilent.SA.Utils;
 using Agilent.TMFrameworkInternal;
 using Agilent.Common.MemoryManager;
+using MeasurementEngines = Agilent.SA.MAC.Sequencer.MeasurementEngines;
 
 namespace Agilent.SA.MAC
 {
@@ -59,7 +60,7 @@ namespace Agilent.SA.MAC
         #endregion
 
         public LteTddPvtMeasDescriptor(IAnalysisStepCompletion analysisStep, IVariables macVariables)
-            : base((Agilent.SA.Types.ListSequencerMeasBitMap)ListSequencerMeasBitMap.LTE_TDD_PVT, analysisStep, macVariables, MeasRadioDeviceSupported.BOTH)
+            : base(Agilent.SA.Types.ListSequencerMeasBitMap.LTE_TDD_PVT, analysisStep, macVariables, MeasRadioDeviceSupported.BOTH)
         {
             // At most two cooperating captures, primary and secondary, are merged by range.
             mSupportedCooperationMethod = CooperationMethod.RANGE;

@@ -9,7 +9,7 @@ using Agilent.SA.Types;
 using Agilent.SA.GPSA;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.HWS;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 
 namespace Agilent.SA.MAC
 {
@@ -309,7 +309,7 @@ namespace Agilent.SA.MAC
                 case RBWType.FlatTop:
                     m_AcqHandler.ResolutionBWType = "Flattop";
                     break;
-                case RBWType.CosTapered:
+                default:
                     break;
             }
 

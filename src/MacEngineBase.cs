@@ -46,17 +46,17 @@ namespace Agilent.SA.MAC
         /// include such things as creating settings classes, accessing hard drive files, etc.
         /// </summary>
         /// <param name="handler"></param>
-        public abstract void Initialize(IMac handler);
+        public virtual void Initialize(IMac handler) { }
 
         /// <summary>
         /// This method actually executes the Mac Engine itself.
         /// </summary>
-        public abstract void Execute();
+        public virtual void Execute() { }
 
         /// <summary>
         /// This method performs single-per execution MAC engine setup. This method is called after Initialize and each time during execute after the end of the last iteration.
         /// </summary>
-        public abstract void Setup();
+        public virtual void Setup() { }
 
         /// <summary>
         /// This method constructs a settings class.

@@ -4,13 +4,14 @@ using Agilent.SA.GPSA.Rules;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
 using Agilent.SAPhysics.CapturePlayback;
+using Slope = Agilent.SA.Types.Slope;
 
 namespace Agilent.SA.MAC
 {
 	/// <summary>
 	/// Converts Physics enums to and from GpsaTypes enums.
 	/// </summary>
-	public class MacEnumConverter
+	public static class MacEnumConverter
 	{
 		#region ToMac Methods
 		/// <summary>
@@ -149,7 +150,7 @@ namespace Agilent.SA.MAC
 		/// </summary>
 		/// <param name="loMode"></param>
 		/// <returns></returns>
-		public static PhysicsEnums.LOMode ToMacEnum(Agilent.Physics.LOMode loMode)
+		public static PhysicsEnums.LOMode ToMacEnum(this Agilent.Physics.LOMode loMode)
 		{
 			// Unlisted physics LO modes map to the MAC Default mode rather than failing; keep the
 			// case list in step with both LOMode enums.
@@ -621,6 +622,10 @@ namespace Agilent.SA.MAC
 					return Agilent.Physics.LOMode.XO;
 				case LOMode.CIA:
 					return Agilent.Physics.LOMode.CIA;
+				case LOMode.Increment:
+					return Agilent.Physics.LOMode.Increment;
+				case LOMode.Offset:
+					return Agilent.Physics.LOMode.Offset;
 				case LOMode.Default:
 				default:
 					return Agilent.Physics.LOMode.Default;

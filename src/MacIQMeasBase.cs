@@ -1,13 +1,9 @@
-using Agilent.Common.Licensing;
 using Agilent.Common.MemoryManager;
 using Agilent.Physics;
 using Agilent.SA.Dsp;
 using Agilent.SA.GPSA;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.Meas.Performance;
 using Agilent.SA.RathMath;
 using Agilent.SA.Types;
-using Agilent.SA.UI.Utilities.AugmentedFile;
 using Agilent.SA.Utils;
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.FrequencyMaskTrigger;

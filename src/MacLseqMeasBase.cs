@@ -7,7 +7,6 @@ using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
 using Agilent.SA.MAC;
 
-using Keysight.SA.MAC.Physics.Lseq;
 
 using static Agilent.SA.MAC.PhysicsEnums.PreFilterEnable;
 

@@ -7,6 +7,16 @@ using Agilent.Physics;
 using System;
 using System.Diagnostics;
 using Agilent.SA.GPSA;
+using AutoManual = Agilent.SA.MAC.PhysicsEnums.AutoManual;
+using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
+using LOMode = Agilent.SA.MAC.PhysicsEnums.LOMode;
+using PreAmpMode = Agilent.SA.MAC.PhysicsEnums.PreAmpMode;
+using RBWType = Agilent.SA.MAC.PhysicsEnums.RBWType;
+using SignalPathOptimizationMode = Agilent.Physics.SignalPathOptimizationMode;
+using TriggerSlope = Agilent.SA.MAC.PhysicsEnums.TriggerSlope;
+using GateControl = Agilent.SA.MAC.PhysicsEnums.GateControl;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 namespace Agilent.SA.MAC
 {

@@ -12,7 +12,12 @@ using Keysight.NativeMemory.Arrays;
 using Keysight.Physics;
 using System;
 using System.Collections;
-using Agilent.SA.IQBlockMemoryOld;
+using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
+using LOMode = Agilent.SA.MAC.PhysicsEnums.LOMode;
+using PreAmpMode = Agilent.SA.MAC.PhysicsEnums.PreAmpMode;
+using SignalPathOptimizationMode = Agilent.Physics.SignalPathOptimizationMode;
+using TriggerSlope = Agilent.SA.MAC.PhysicsEnums.TriggerSlope;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 using TraceType = Agilent.SA.GPSA.TraceType;
 using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
@@ -37,7 +42,7 @@ namespace Agilent.SA.MAC
 
         protected CopyFromSystemOnSetupType m_CopyFromSystemOnSetup = CopyFromSystemOnSetupType.ProcessCopy;
         protected ISAInputOutputSettings m_ioSettings = null;
-        private DataFormatSwept formatType = DataFormatSwept.Doubles;
+        private DataFormatSwept formatType = DataFormatSwept.Double;
 
         private NoiseCorrectionsHelper _noiseCorrectionsHelper = null;
 

@@ -7,7 +7,6 @@ using Agilent.SAPhysics.Interfaces17;
 using Bebop;
 using Agilent.SAPhysics.Interfaces20;
 using Keysight.SA.InstConfInterfaces;
-using Agilent.SA.MacUtilities;
 
 namespace Agilent.SA.MAC
 {

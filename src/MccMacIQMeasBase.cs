@@ -5,7 +5,6 @@ namespace Agilent.SA.MAC
 {
     using System;
     using System.Diagnostics;
-	using Agilent.SA.Common;
 	using Agilent.SA.InstInterfaces;
 	using Agilent.Common.MemoryManager;
 	using Agilent.SA.MAC.Msr;

@@ -6,22 +6,10 @@ using System.Linq;
 using Agilent.SA;
 using Agilent.SA.GPSA;
 using Agilent.SA.GPSA.Sem;
-using Agilent.SA.GPSA.dot11;
 using Agilent.SA.MAC.AverageEnums;
-using Agilent.SA.MAC.DinEn;
-using Agilent.SA.MAC.FreqCal;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MAC.Noise;
-using Agilent.SA.MAC.Response;
-using Agilent.SA.MAC.dot11;
 using Agilent.SA.Physics;
-using Agilent.SA.MAC.Analysis;
-using Agilent.SA.MAC.RFPresel;
-using Agilent.SA.MAC.TD;
-using Agilent.SA.MAC.LTETDD;
 using Agilent.SA.Types;
-using Agilent.SA.MacUtility;
-using Keysight_Bebop.NET;
 using Keysight.NativeMemory.Arrays;
 
 namespace Agilent.SA.MAC

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using Agilent.SA.Types;
-using Agilent.SA.Complex;
 using System.Collections;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Dsp;

@@ -1,13 +1,9 @@
-using Agilent.Common.FormattedException;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GPSA;
 using Agilent.SA.LogicalLicenseInterfaces;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.SA.RegionOfInterest;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using Agilent.TMFramework.InternalMac;
 using System;
 
 namespace Agilent.SA.MAC
@@ -18,7 +14,7 @@ namespace Agilent.SA.MAC
     /// event. It can also share one calculation across several acquisitions, led by a primary
     /// cooperator.
     /// </summary>
-    public abstract class MeasurementDescriptorBase : MacEngineBase, Agilent.SA.Utils.ILseqCooperated
+    public abstract class MeasurementDescriptorBase : MacEngineBase, ILseqCooperated
     {
         /// <summary>
         /// Integrity bits that count as a measurement error. Any of them stops calculation and
@@ -107,7 +103,7 @@ namespace Agilent.SA.MAC
                 MeasIntegrity = this.mMeasurementIntegrity
             };
             this.CooperationType = this.mAnalysisStep.CooperationType;
-            this.PrimaryCooperator = (Agilent.SA.Utils.ILseqCooperated)null;
+            this.PrimaryCooperator = (ILseqCooperated)null;
             this.mSupportedCooperationMethod = CooperationMethod.NONE;
             this.mRemainedCooperatedCount = 0;
             this.mMaxCooperatedCount = 0;
@@ -139,7 +135,7 @@ namespace Agilent.SA.MAC
             this.m_Variables = (Variables)null;
             this.mMeasurementName = (string)null;
             this.mAnalysisStep = (IAnalysisStepCompletion)null;
-            this.PrimaryCooperator = (Agilent.SA.Utils.ILseqCooperated)null;
+            this.PrimaryCooperator = (ILseqCooperated)null;
             this.mRemainedCooperatedCount = 0;
             base.Dispose(disposing);
             this.m_disposed = true;
@@ -356,7 +352,7 @@ namespace Agilent.SA.MAC
         {
             AssertUtil.DebugAssert("ConstructCooperation", this.CooperationType != ListSequencerCooperationType.NO_COOPERATION, "", "", (Exception)null);
             IAnalysisStepCompletion primaryCooperator = (IAnalysisStepCompletion)this.mAnalysisStep.PrimaryCooperator;
-            this.PrimaryCooperator = primaryCooperator.GetMeasurement(this.NumericMeasurementType) as Agilent.SA.Utils.ILseqCooperated;
+            this.PrimaryCooperator = primaryCooperator.GetMeasurement(this.NumericMeasurementType) as ILseqCooperated;
             this.CooperatedIndex = this.mAnalysisStep.CooperatedIndex;
             if ((this.mAnalysisStep.AcqCooperationMethod & this.mSupportedCooperationMethod) != CooperationMethod.NONE)
                 this.mCanCooperated = true;

@@ -5,10 +5,8 @@ using System.Diagnostics;
 using System.Linq;
 using Agilent.SAPhysics.Counts;
 using Agilent.SA.Types;
-using Agilent.SA.MAC.AclrLibrary.RrcFilterEngine;
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.Power;
-using Agilent.SA.MAC.TrigGates;
 
 namespace Agilent.SA.MAC
 {

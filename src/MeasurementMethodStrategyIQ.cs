@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.COMWrapper;
 using Agilent.SA.Dsp;
 using Agilent.SA.GPSA;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.MathLib;
-using Agilent.SA.SAObjectModel;
 using Agilent.SA.Types;
 using Agilent.SAPhysics;
 using Agilent.SA.MAC;
@@ -421,7 +418,7 @@ namespace Agilent.SA.MAC
 
                 // Without averaging, or with max hold, the engine's dB values pass straight
                 // through. Other averages are computed in linear power.
-                if (!AcpVariables.AverageState || AcpVariables.StoredAverageType[0] == AclrEnum.AverageType.MaximumHold)
+                if (!AcpVariables.AverageState || AcpVariables.StoredAverageType[0] == Aclr.AverageTypeSelection.MaxHold)
                 {
                     acpChannelResults.AbsolutePower = channelPowerEngine.ChannelPower;
                     acpChannelResults.AbsolutePsd = channelPowerEngine.PowerSpectralDensity;
@@ -437,7 +434,7 @@ namespace Agilent.SA.MAC
 
                     // Once the count passes AverageNumber, the weight stays fixed at
                     // AverageNumber, which turns the running average into an exponential one.
-                    if (this.AcpVariables.AverageMode == AclrEnum.AverageMode.RmsVideoVoltage &&
+                    if (this.AcpVariables.AverageMode == Aclr.AverageModeSelection.EXP &&
                         this.AcpVariables.AverageCounter > this.AcpVariables.AverageNumber)
                     {
                         AverageChannelPowerWattTable[acpChannelResults.Name] =

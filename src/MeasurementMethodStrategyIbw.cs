@@ -11,6 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 
 
 namespace Agilent.SA.MAC
@@ -599,10 +600,11 @@ namespace Agilent.SA.MAC
             if (rrcFilterEngine == null)
             {
                 // Fixed engine capacity of 20001 points.
-                rrcFilterEngine = new FreqDomainFilterEngine(20001);
-                rrcFilterEngine.AddParentArrayManagerObserver(acpMac.ArrayManagerObserver);
+                var newEngine = new FreqDomainFilterEngine(20001);
+                newEngine.AddParentArrayManagerObserver(acpMac.ArrayManagerObserver);
+                newEngine.Name = channelParameters.Name;
+                rrcFilterEngine = newEngine;
                 rrcFilterEngine.Completed += acpMac.RrcFilterEngineCompletedEventHandler;
-                rrcFilterEngine.Name = channelParameters.Name;
                 rrcFilterEnginesTable.Add(channelParameters.Name, rrcFilterEngine);
             }
             rrcFilterEngine.Enabled = channelParameters.RrcFilterState;
@@ -1114,7 +1116,7 @@ namespace Agilent.SA.MAC
                 rrcFilterEngine.FilterOffset = 0;
                 // The roll-off used for the main-trace calculation is saved before it is
                 // overwritten, so it can be put back after this offset.
-                double dBackupRollOffFactor = (double) rrcFilterEngine.Variables["RollOffFactor"].Value;
+                double dBackupRollOffFactor = (double) ((FreqDomainFilterEngine)rrcFilterEngine).Variables["RollOffFactor"].Value;
                 // The same roll-off reduction as in SetupRrcFilterEngine, but the channel's InfoBW
                 // takes the place of the IBW-speed resolution BW. If the resolution BW reaches or
                 // exceeds the equivalent bandwidth, the roll-off becomes 0.
@@ -1247,10 +1249,10 @@ namespace Agilent.SA.MAC
             AcquisitionHandler.ResolutionBW = ((AcpChannelParameters)ReacqOffsetArray[ReacqOffsetCount]).InfoBW;
             switch (((AcpChannelParameters)ReacqOffsetArray[ReacqOffsetCount]).FilterType)
             {
-                case AclrEnum.FilterType.Gaussian:
+                case Agilent.SA.MAC.FilterType.Gaussian:
                     AcquisitionHandler.ResolutionBWType = "Gaussian";
                     break;
-                case AclrEnum.FilterType.Flattop:
+                case Agilent.SA.MAC.FilterType.Flattop:
                     AcquisitionHandler.ResolutionBWType = "Flattop";
                     break;
                 default:

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Collections;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Types;
-using Agilent.SA.Data;
 using System.Diagnostics;
 
 namespace Agilent.SA.MAC

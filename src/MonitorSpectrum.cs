@@ -1,7 +1,6 @@
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.FrontEndModule;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.PlatformDatabase;
 using Agilent.SA.Types;
@@ -289,7 +288,7 @@ namespace Agilent.SA.MAC
             // not matched below leaves the handler's mode as the base set it.
             if (sysapp.ProductFamily == Keysight.SA.InstConfInterfaces.ProductFamilyEnum.Analyzer && !IoUtils.IsSteppedBucketsAvailable)
             {
-                if (SignalPathOptMode == SignalPathOptimizationMode.Standard)
+                if (SignalPathOptMode == SignalPathOptimizationMode.Auto)
                 {
                     //Picking up the deafult value
                     m_AcqHandler.SignalPathOptimizationMode = (Agilent.Physics.SignalPathOptimizationMode)0;

@@ -9,9 +9,11 @@ using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using System.Diagnostics;
 using System.IO;
-using Agilent.SA.Complex;
 using Agilent.SA.MAC.PhysicsEnums;
-using IOPortConstants = Agilent.SA.GPSA.IO.IOPortConstants;
+using PreAmpMode = Agilent.SA.MAC.PhysicsEnums.PreAmpMode;
+using TriggerSlope = Agilent.SA.MAC.PhysicsEnums.TriggerSlope;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 namespace Agilent.SA.MAC
 {
 	/// <summary>
@@ -569,7 +571,7 @@ namespace Agilent.SA.MAC
                     m_AcqHandler.SweepEngine.Inputs.FftPerSpan = 1;
                     // Above 1.2 MHz the LO uses increment mode, and at or below that it uses
                     // offset mode. For example, 1.0e6 gives Offset and 2.0e6 gives Increment.
-                    m_AcqHandler.LoMode = (CenterFrequency > 1.2e6) ? LOMode.Increment : LOMode.Offset;
+                    m_AcqHandler.LoMode = (CenterFrequency > 1.2e6) ? PhysicsEnums.LOMode.Increment : PhysicsEnums.LOMode.Offset;
 
                     m_AcqHandler.SweepEngine.Inputs.NoiseCorrections = this.NoiseCorrections;
                     m_AcqHandler.SweepEngine.Inputs.NoiseCorrectionsAlt = false;

@@ -581,7 +581,7 @@ namespace Agilent.SA.MAC
                     if (calcEngine.RunNumber > 1)
                     {
                         pipeline.CalcEngineOriginal = calcEngine;
-                        pipeline.CalcEngine = calcEngine.Clone() as CalcEngineBase;
+                        pipeline.CalcEngine = (calcEngine as ICloneable)?.Clone() as CalcEngineBase;
                     }
                     else
                     {
@@ -738,7 +738,7 @@ namespace Agilent.SA.MAC
                 if (pipeline.CalcEngineOriginal != calcEngine)
                 {
                     pipeline.CalcEngineOriginal = calcEngine;
-                    pipeline.CalcEngine = calcEngine.Clone() as CalcEngineBase;
+                    pipeline.CalcEngine = (calcEngine as ICloneable)?.Clone() as CalcEngineBase;
                 }
                 pipeline.CalcEngine.RunCount = calcEngine.RunCount;
             }

@@ -26,7 +26,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         protected float m_MeasENRValue;
         
-        protected Instrument.Shared.IVariables m_Variables;
+        protected IVariables m_Variables;
         protected INFAlgorithm m_Algorithm;
 
         public abstract void Execute(double[] powers);

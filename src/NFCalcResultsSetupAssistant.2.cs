@@ -12,6 +12,14 @@ namespace Agilent.SA.MAC
         float GetResult(NFTraceDataType resultType, bool isCorrected);
     }
 
+    /// <summary>
+    /// A noise-figure result calculator: its calibration and loss settings and the calculations on
+    /// measured powers.
+    /// </summary>
+    public interface INFCalcResults : INFCalcResultsImplementation, INFCalcResultsParameters
+    {
+    }
+
     public interface INFCalcResultsImplementation
     {
         /// <summary>

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Threading;
 
 using Agilent.Physics;
-using Agilent.SA.InstConfInterfaces;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Physics;
 using Agilent.SA.PlatformDatabase;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using Agilent.SA.Client;
 using Agilent.SA.MAC.Msr;
 using Keysight.NativeMemory.Arrays;
 

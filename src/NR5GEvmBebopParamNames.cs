@@ -1,4 +1,3 @@
-using Agilent.SA.GpsaEngine;
 
 namespace Agilent.SA.MAC
 {

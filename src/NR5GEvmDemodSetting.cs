@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Agilent.SA.Client;
 
 namespace Agilent.SA.MAC
 {

@@ -1,4 +1,3 @@
-using Agilent.SA.MacUtilities;
 using System.Collections;
 using System;
 

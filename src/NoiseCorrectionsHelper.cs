@@ -7,6 +7,7 @@ using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC.AverageEnums;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
+using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
 
 namespace Agilent.SA.MAC
 {
@@ -107,7 +108,7 @@ namespace Agilent.SA.MAC
         {
             switch(mode)
             {
-                case SweepMode.Sweep:
+                case SweepMode.Swept:
                     return AcquisitionTech.Sweep;
                 case SweepMode.FFT:
                     return AcquisitionTech.SpectrumAnalysis;

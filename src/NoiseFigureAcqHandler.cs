@@ -3,11 +3,8 @@ using System;
 //NAMESPACES
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
-using Agilent.SA.InstConfiguration;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.Complex;   
 
 namespace Agilent.SA.MAC 
 {

@@ -1,6 +1,5 @@
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Types;
-using Agilent.SA.MacUtilities;
 
 namespace Agilent.SA.MAC
 {

@@ -5,11 +5,8 @@ using System.IO;
 using System.Collections;
 using System.ComponentModel;
 using System.Collections.Generic;
-using Xsa.InstConfiguration;
-using Agilent.SA.MAC.TALMA;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Agilent.SA.CalMemory;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
 
@@ -1633,6 +1630,19 @@ namespace Agilent.SA.MAC
         #endregion - Noise Source Control Methods and Events -
 
         #region - Preselector Control Events -
+        /// <summary>
+        /// A preselector peak has finished: its adjustment (the alignment's output, 0.0 when it gives none)
+        /// is the table entry for the frequency just peaked; then the waiting peaking loop is released.
+        /// </summary>
+        void OnPreselectorComplete(object sender, object e)
+        {
+            var args = e as Agilent.SAPhysics.Alignment.CompleteEventArgs;
+            double adjustment = (args != null && args.OutputData is double) ? (double)args.OutputData : 0.0;
+            PreselectorYTFTableValues.Add(adjustment);
+            m_PreselectorControl.ClearRequestData();
+            m_WaitForPreselector.Set();
+        }
+
         /// <summary>
         /// Clears the peak request data and then releases the waiting thread, so the peaking loop
         /// can check the abort flags.

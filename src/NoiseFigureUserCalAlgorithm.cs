@@ -3,7 +3,6 @@ using Agilent.SA.Instrument.Shared;
 using System.Collections.Generic;
 using Agilent.SA.Types;
 using System.IO;
-using Agilent.SA.MacUtilities;
 
 namespace Agilent.SA.MAC
 {

@@ -82,7 +82,7 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// Returns a reference to the NoiseSourceRequest for attaching to the Complete event.
         /// </summary>
-        public PhysicsRequest NoiseSourceRequest
+        public NoiseSourceRequest NoiseSourceRequest
         { 
             get
             {

@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using Agilent.SA.ExeUnitFramework;
 using Agilent.SA.GPSA;
 using Agilent.SA.MAC.Sequencer;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
-using Agilent.TMFramework.InternalMac;
 
 namespace Agilent.SA.MAC
 {
@@ -100,7 +98,7 @@ namespace Agilent.SA.MAC
                 m_ObwVariables = value as ObwInterface;
                 return;
             }
-            AssertUtil.DebugAssert(GetType().Name + ".SetVariables()", false,
+            Utils.AssertUtil.DebugAssert(GetType().Name + ".SetVariables()", false,
                 "Variables must be of type ObwInterface for this class", "", null);
         }
 

@@ -7,7 +7,6 @@ namespace Agilent.SA.MAC {
     using Agilent.SA.MAC.AverageEnums;
     using Agilent.SA.Types;
     using Agilent.SA.Utils;
-    using Agilent.SA.Vsa.ArrayManagement;
     using System.Diagnostics;
 
 

@@ -1,14 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
-using Agilent.SA.Complex;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InstrShared.Unilogger;
-using Agilent.SA.InternalSource;
 using Agilent.SA.MAC;
-using Agilent.SA.MAC.BackUsDsp;
-using Agilent.SA.MAC.ModUtil;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
 using Agilent.SAPhysics.Interfaces1;
@@ -23,15 +17,13 @@ using Agilent.SAPhysics.Interfaces3;
 using Agilent.SAPhysics.Interfaces30;
 using Agilent.SAPhysics.Interfaces5;
 using Agilent.SAPhysics.Interfaces9;
-using Agilent.TMFramework.MACV;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
 using Keysight.SA.InstConfInterfaces;
-using Keysight_Bebop.MEAS.Backus;
 
 namespace Agilent.SA.MAC
 {
-    public partial class Orfs : MacMeasBase, Agilent.SAPhysics.Interfaces3.ISAInputOutput
+    public partial class Orfs : MacMeasBase, ISAInputOutput
     {
         /// <summary>
         /// Setting and result keys for this measurement; the value of each constant is the lookup

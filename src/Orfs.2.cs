@@ -4,26 +4,16 @@ using System.ComponentModel;
 using System.Drawing.Design;
 
 using Agilent.Common.MemoryManager;
-using Agilent.Common.Remoting.Base;
 using Agilent.SA.Dsp;
-using Agilent.SA.Dsp.FourierTransform;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.MAC;
-using Agilent.SA.MAC.Arrays;
-using Agilent.SA.MAC.ParameterSheets;
-using Agilent.SA.MAC.Types;
 using Agilent.SA.PlatformDatabase;
 using Agilent.SA.RathMath;
 using Agilent.SA.Types;
 
-using Agilent.SA.MAC.Utilities;
-using Keysight.Ccl.Api.Driver;
-using SATMF.Application.Framework.Interfaces;
 using Agilent.SAPhysicsInterfaces11;
 
-using SATMF.UI.Interfaces;
 
 namespace Agilent.SA.MAC
 {
@@ -780,9 +770,9 @@ namespace Agilent.SA.MAC
         /// The shape to use for the fft window function.
         /// </summary>
         [Category("10) FFT Parameters")]
-        public WindowShape FftWindowShape
+        public Agilent.SA.Dsp.FourierTransform.WindowShape FftWindowShape
         {
-            get { return (WindowShape)(m_Variables["WindowShape"].Value); }
+            get { return (Agilent.SA.Dsp.FourierTransform.WindowShape)(m_Variables["WindowShape"].Value); }
             set { m_Variables["WindowShape"].Value = value; }
         }
 

@@ -4,10 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Dsp.FourierTransform;
-using Agilent.SA.Dsp.FourierTransform.FFT;
-using Agilent.SA.Data;
-using Agilent.SA.Data.Settings;
 using Agilent.SA.Types;
 using Agilent.SA.GPSA;
 using Agilent.SA.GPSA.AmpcorPhysics;
@@ -15,36 +11,17 @@ using Agilent.SA.MAC;
 using Agilent.SA.MAC.OrfsMac;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Utils;
-using Agilent.Common.Port;
-using Agilent.Common.Trace;
 using Agilent.Common.Types;
-using DspVector = Agilent.SA.Dsp.DspVector;
-using Agilent.SA.Dsp.MathOperations;
-using Agilent.UIP.PDAAControls.StatusBits;
 using Keysight.SA.InstConfInterfaces;
-using Keysight.SA.Platform.SASettings.PostProc;
-using Keysight.Common.Port;
-using Keysight.Common.Trace;
-using Keysight.Common.Types;
-using Keysight.Ccl.Ui.Buses;
-using Keysight.Platform.Utl.Data.Bus;
-using Keysight.RFMeasurement.Edge.Nsa;
-using Keysight.SA.Platform.SASettings;
-using Keysight.CCL.Platform.SettingsV2.SA;
-using Keysight.SA.Platform.SettingsV2.SA;
-using Keysight.Ccl.SA.Tests;
 
 using DoubleArrayBlock = Agilent.Common.MemoryManager.ArraySegmentEx<double>;
 using FloatArrayBlock = Agilent.Common.MemoryManager.ArraySegmentEx<float>;
 using VectorCplx = System.Collections.ObjectModel.Collection<Agilent.Common.Types.Complex32>;
 using Agilent.SA.PlatformDatabase;
-using Keysight.Redmont.UI;
-using IPrimaryEngineComponent = Agilent.SA.GPSA.IPrimaryEngineComponent;
-using IGeneralPurposeComponent = Agilent.SA.GPSA.IGeneralPurposeComponent;
-using Keysight.RFMeasurement.Edge.ResourceDefinition;
 
-using SABackusClient;
 using System.Runtime;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 namespace Agilent.SA.MAC
 {
@@ -190,9 +167,9 @@ namespace Agilent.SA.MAC
             m_Variables.Add("VideoBW", 30.0e3);
             m_Variables.Add("VbwAvgType", ModAverage.PowerAverage);
             m_Variables.Add("VbwAvgTypeAuto", true);
-            m_Variables.Add("GateMethod", GateMethod.LO);
+            m_Variables.Add("GateMethod", PhysicsEnums.GateMethod.LO);
             m_Variables.Add("GateSource", GateSource.RFBurst);
-            m_Variables.Add("GateControl", GateControl.Edge);
+            m_Variables.Add("GateControl", PhysicsEnums.GateControl.Edge);
             m_Variables.Add("GatePolarity", GatePolarity.Positive);
             m_Variables.Add("GateDelay", 0.0);
             m_Variables.Add("GateDuration", 0.0);

@@ -4,19 +4,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using System.Threading;
 
-using Agilent.AI.Keysight_Bebop;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.ComplexLib;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.InstrumentInterfaces;
-using Agilent.SA.MAC.InternalConfig;
-using Agilent.SA.MAC.Support.InstrumentProxies;
-using Agilent.SA.MAC.Support.Walkup;
-using Agilent.SA.MAC.Support.WCDma;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.ReplicateData;
 using Agilent.SA.Types;
 using Keysight.NativeMemory.Arrays;
 using Keysight.SA.InstConfInterfaces;
@@ -31,9 +23,6 @@ using Agilent.SAPhysics.Interfaces17;
 using Agilent.SAPhysics.Interfaces18;
 using Agilent.SAPhysics.Interfaces20;
 using Keysight.SAPhysics.Interfaces30;
-using Keysight.Data.Waveform;
-using Keysight.Util.Core.Exception;
-using Agilent.SA.InternalSource;
 using Agilent.SAPhysics.Interfaces;
 
 namespace Agilent.SA.MAC
@@ -207,7 +196,7 @@ namespace Agilent.SA.MAC
             m_internalSweepTime = 1e-3;
             m_internalDetectorMode = PhysicsEnums.DetectorMode.Average;
             m_internalLOMode = PhysicsEnums.LOMode.Auto;
-            m_internalVbwAvgType = AverageType.Log;
+            m_internalVbwAvgType = Agilent.SA.GPSA.AverageType.Log;
 
             m_t0SecFrame = 0;
 
@@ -579,7 +568,7 @@ namespace Agilent.SA.MAC
                     }
                 }
 
-                if (NonContiguousRegionSelection == NonConFreqRegionType.Lower)
+                if (NonContiguousRegionSelection == NonContiguousRegion.Inner)
                 {
                     // The lower region pads the carrier extent by a fixed 800 kHz; the other
                     // regions pad by SWEPT_SPAN.
@@ -909,7 +898,7 @@ namespace Agilent.SA.MAC
                 switch (MeasTypeSelection)
                 {
                     case MeasType.Switching:
-                    case MeasType.MultiOffset:
+                    case MeasType.ModAndSwitch:
                     case MeasType.Modulation:
                         recordLen = 0.0007692307692307693;
                         break;

@@ -3,22 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Xml.Serialization;
-using Agilent.BebopAmplitudeAccuracy;
-using Agilent.BebopSweepAcqParameters;
-using Agilent.Common.Data;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.UnitDescription;
-using Agilent.MCC.MACPlugIn;
-using Agilent.TMFramework.InstrumentInterfaces;
-using Agilent.TMFramework.RemoteAccessLayerV30;
-using Agilent.TMFramework.TestSequenceExecutive;
-using Agilent.TMFramework.UIControlLibraryV30;
 using Keysight.NativeMemory.Arrays;
-using Agilent.SA.InstConfig;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MAC.UserInterface;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Physics;
 using Agilent.SA.Types.Attributes;
 using Agilent.SAPhysics.Interfaces1;
@@ -33,12 +21,10 @@ using Agilent.SAPhysics.Interfaces9;
 using Keysight.SA.InstConfInterfaces;
 using Keysight.SAPhysics.Interfaces30;
 using Keysight.SA.Data;
-using Keysight.SA.InstInterfaces;
 using Agilent.SA.Types;
 using Agilent.SAPhysics.Interfaces18;
 using Agilent.SAPhysics;
 using Keysight.Ccl.Api.UI.Scpi;
-using MeasScience;
 
 namespace Agilent.SA.MAC
 {
@@ -318,22 +304,22 @@ namespace Agilent.SA.MAC
             {
                 if (ModulationAverageMethod == ModAverage.LogPowerAverage)
                 {
-                    m_internalVbwAvgType = AverageType.LogPower; //Log
+                    m_internalVbwAvgType = Agilent.SA.GPSA.AverageType.Log; //Log
                 }
                 else
                 {
-                    m_internalVbwAvgType = AverageType.RmsPower; //RMS
+                    m_internalVbwAvgType = Agilent.SA.GPSA.AverageType.Rms; //RMS
                 }
             }
             else
             {
                 if (VbwAvgType == ModAverage.LogPowerAverage)
                 {
-                    m_internalVbwAvgType = AverageType.LogPower; //Log
+                    m_internalVbwAvgType = Agilent.SA.GPSA.AverageType.Log; //Log
                 }
                 else
                 {
-                    m_internalVbwAvgType = AverageType.RmsPower; //RMS
+                    m_internalVbwAvgType = Agilent.SA.GPSA.AverageType.Rms; //RMS
                 }
             }
         }
@@ -441,7 +427,7 @@ namespace Agilent.SA.MAC
                                 }
                                 else
                                 {
-                                    if (PowerRefCarrierType == PowRefCarrierType.AbsoluteMaximum)
+                                    if (PowerRefCarrierType == PowRefCarrierType.MaxPowerCarrier)
                                     {
                                         double maxPower = Double.MinValue;
                                         // ActualRefCarrier is 1-based. It stays at 1 when no
@@ -451,7 +437,7 @@ namespace Agilent.SA.MAC
                                         {
                                             // Only carriers flagged as validly measured can become
                                             // the reference by maximum power.
-                                            if (CarrierPwrPresentArray[carrierIndex] == PowAbsentType.ValidMeasurement &&
+                                            if (CarrierPwrPresentArray[carrierIndex] == YesNoType.Yes &&
                                                 CarrPowerList[carrierIndex] > maxPower)
                                             {
                                                 maxPower = CarrPowerList[carrierIndex];
@@ -532,7 +518,7 @@ namespace Agilent.SA.MAC
                                 }
                                 else
                                 {
-                                    if (PowerRefCarrierType == PowRefCarrierType.AbsoluteMaximum)
+                                    if (PowerRefCarrierType == PowRefCarrierType.MaxPowerCarrier)
                                     {
                                         double maxPower = Double.MinValue;
                                         // Unlike the modulation reference, the switching maximum
@@ -741,7 +727,7 @@ namespace Agilent.SA.MAC
                         {
                             if (multiCarrier &&
                                 CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguousFCUtility &&
-                                NonContiguousRegionSelection == NonContiguousFCType.LowBand2)
+                                NonContiguousRegionSelection == NonContiguousRegion.Inner)
                             {
                                 // CarrFreqAllocBreakPt - 1 is the last carrier below the break,
                                 // used for a positive offset.
@@ -758,7 +744,7 @@ namespace Agilent.SA.MAC
                         {
                             if (multiCarrier &&
                                 CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguousFCUtility &&
-                                NonContiguousRegionSelection == NonContiguousFCType.LowBand2)
+                                NonContiguousRegionSelection == NonContiguousRegion.Inner)
                             {
                                 // CarrFreqAllocBreakPt is the first carrier above the break, used
                                 // for a negative offset.
@@ -803,7 +789,7 @@ namespace Agilent.SA.MAC
                         {
                             if (multiCarrier &&
                                 CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguousFCUtility &&
-                                NonContiguousRegionSelection == NonContiguousFCType.LowBand2)
+                                NonContiguousRegionSelection == NonContiguousRegion.Inner)
                             {
                                 m_internalSweptCenterFrequency = CenterFrequency + CenterFrequencyOffset +
                                     CarrierFrequencyOffsetList[CarrFreqAllocBreakPt - 1] + SingleOffsetFrequency;
@@ -818,7 +804,7 @@ namespace Agilent.SA.MAC
                         {
                             if (multiCarrier &&
                                 CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguousFCUtility &&
-                                NonContiguousRegionSelection == NonContiguousFCType.LowBand2)
+                                NonContiguousRegionSelection == NonContiguousRegion.Inner)
                             {
                                 m_internalSweptCenterFrequency = CenterFrequency + CenterFrequencyOffset +
                                     CarrierFrequencyOffsetList[CarrFreqAllocBreakPt] + SingleOffsetFrequency;

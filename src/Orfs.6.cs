@@ -6,6 +6,8 @@ namespace Agilent.SA.MAC
     using Agilent.SA.MAC.PhysicsEnums;
     using Agilent.SA.RathMath;
     using Agilent.SA.Types;
+    using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+    using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
     public partial class Orfs : MacMeasBase, ISAInputOutput
     {
@@ -700,7 +702,7 @@ namespace Agilent.SA.MAC
                 float averageDecade = 0;
                 for (int j = index; j <= indexStop; j++)
                 {
-                    if (modulationAverageMethod == ModAverage.Avg)
+                    if (modulationAverageMethod == ModAverage.PowerAverage)
                     {
                         float powMW = (float)Math.Pow(10, ((trace[j]) - ActiveInput.GetVoltsSqToDbm()) / 10);
                         averageDecade = averageDecade + powMW;
@@ -720,7 +722,7 @@ namespace Agilent.SA.MAC
                 if (count != 0)
                 {
                     averagePower = (averageDecade / count);
-                    if (modulationAverageMethod == ModAverage.Avg)
+                    if (modulationAverageMethod == ModAverage.PowerAverage)
                     {
                         averagePower = (10 * Math.Log10(averagePower)) + ActiveInput.GetVoltsSqToDbm();
                     }
@@ -804,7 +806,7 @@ namespace Agilent.SA.MAC
                 // with frequency offset.
                 for (int j = index; j >= indexStop; j--)
                 {
-                    if (modulationAverageMethod == ModAverage.Avg)
+                    if (modulationAverageMethod == ModAverage.PowerAverage)
                     {
                         float powMW = (float)Math.Pow(10, ((trace[j]) - ActiveInput.GetVoltsSqToDbm()) / 10);
                         averageDecade = averageDecade + powMW;
@@ -821,7 +823,7 @@ namespace Agilent.SA.MAC
                 if (count != 0)
                 {
                     averagePower = (averageDecade / count);
-                    if (modulationAverageMethod == ModAverage.Avg)
+                    if (modulationAverageMethod == ModAverage.PowerAverage)
                     {
                         averagePower = (10 * Math.Log10(averagePower)) + ActiveInput.GetVoltsSqToDbm();
                     }

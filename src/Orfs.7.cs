@@ -5,17 +5,11 @@ using Agilent.Common.MemoryManager;
 using Agilent.Physics;
 using Agilent.SA;
 using Agilent.SA.Dsp;
-using Agilent.SA.Equalizer;
 using Agilent.SA.GpsaTypes;
-using Agilent.SA.InstConfiguration;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
-using Keysight.Bebop;
 using Keysight.SA.InstConfInterfaces;
-using Keysight.SA.XRayIntf;
-using Waveform = Agilent.SA.Dsp.Waveform;
 using Keysight.SA.Data;
 
 namespace Agilent.SA.MAC {
@@ -83,7 +77,7 @@ namespace Agilent.SA.MAC {
 				int numOfOverageTracePoints = 0;
 				float totalPowerOfOverageTracePoints = 0.0f;
 				for (int i = pointIndex; i >= compensationRange; i--) {
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						// In ExternalPower mode the average is taken in linear power. Each dB
 						// value has the volts-squared-to-dBm term removed, is averaged, and is
 						// converted back to dB afterwards. In other modes the dB values are
@@ -102,7 +96,7 @@ namespace Agilent.SA.MAC {
 					// compensationRange is greater than pointIndex, the loops do not run, so the
 					// else branch and the write-back touch nothing.
 					newValue = totalPowerOfOverageTracePoints / numOfOverageTracePoints;
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						newValue = 10.0 * Math.Log10(newValue) + ActiveInput.GetVoltsSqToDbm();
 					}
 				}
@@ -147,7 +141,7 @@ namespace Agilent.SA.MAC {
 				int numOfOverageTracePoints = 0;
 				float totalPowerOfOverageTracePoints = 0.0f;
 				for (int i = pointIndex; i <= compensationRange; i++) {
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						float linearPower = (float) Math.Pow(10.0, (trace[i] - ActiveInput.GetVoltsSqToDbm()) / 10.0);
 						totalPowerOfOverageTracePoints += linearPower;
 					}
@@ -159,7 +153,7 @@ namespace Agilent.SA.MAC {
 				double newValue;
 				if (numOfOverageTracePoints != 0) {
 					newValue = totalPowerOfOverageTracePoints / numOfOverageTracePoints;
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						newValue = 10.0 * Math.Log10(newValue) + ActiveInput.GetVoltsSqToDbm();
 					}
 				}
@@ -213,7 +207,7 @@ namespace Agilent.SA.MAC {
 			double mostUpperFreqThreshold;
 			if (GsmDefs.IsMultiCarrier(BtsClass, NumOfCarriers) &&
 				carrFreqAllocation == GsmCarrFreqAllocation.Adjacent &&
-				nonContiguousRegionSelection == NonContiguousRegion.Narrow) {
+				nonContiguousRegionSelection == NonContiguousRegion.Inner) {
 				if (widebandNoise) {
 					mostLowerFreq = carrierFrequencyOffsetList[carrFreqAllocBreakPt - 1] - carrierFrequencyOffsetList[refCarrier - 1] + centerFrequency;
 					mostUpperFreq = carrierFrequencyOffsetList[carrFreqAllocBreakPt] - carrierFrequencyOffsetList[refCarrier - 1] + centerFrequency;
@@ -314,7 +308,7 @@ namespace Agilent.SA.MAC {
 			if (exceptionUpperStartPoint != null) {
 				for (int i = 0; i < exceptionUpperStartPoint.Length; i++) {
 					if (carrFreqAllocation == GsmCarrFreqAllocation.Adjacent &&
-						nonContiguousRegionSelection == NonContiguousRegion.Narrow) {
+						nonContiguousRegionSelection == NonContiguousRegion.Inner) {
 						//replace trace with narrowband excp. rbw corrected trace
 						for (int j = exceptionUpperStartPoint[i]; j >= exceptionUpperStopPoint[i]; j--) {
 							sweptSpectrumTrace[j] = sweptExcepTempAvgTrace[j];
@@ -332,7 +326,7 @@ namespace Agilent.SA.MAC {
 				for (int i = 0; i < exceptionLowerStartPoint.Length; i++) {
 					if (GsmDefs.IsMultiCarrier(BtsClass, NumOfCarriers) &&
 						carrFreqAllocation == GsmCarrFreqAllocation.Adjacent &&
-						nonContiguousRegionSelection == NonContiguousRegion.Narrow) {
+						nonContiguousRegionSelection == NonContiguousRegion.Inner) {
 						//replace trace with narrowband excp. rbw corrected trace
 						for (int j = exceptionLowerStartPoint[i]; j <= exceptionLowerStopPoint[i]; j++) {
 							sweptSpectrumTrace[j] = sweptExcepTempAvgTrace[j];
@@ -388,7 +382,7 @@ namespace Agilent.SA.MAC {
 				int lowerExceptionBegin = traceIndex;
 				while (frequency <= (lowerMostPointFreq + exceptionLowerFreqArray[i] + EXCEPTION_FREQ_POINT_IGNORE)
 					&& frequency <= channelBandBottomFrequency) {
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						float linearPower = (float) Math.Pow(10.0, (trace[traceIndex] - ActiveInput.GetVoltsSqToDbm()) / 10.0);
 						totalPower += linearPower;
 					}
@@ -410,7 +404,7 @@ namespace Agilent.SA.MAC {
 				double newValue;
 				if (numOfOverageTracePoints > 0) {
 					newValue = totalPower / numOfOverageTracePoints;
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						newValue = 10.0d * Math.Log10(newValue) + ActiveInput.GetVoltsSqToDbm();
 					}
 				}
@@ -458,7 +452,7 @@ namespace Agilent.SA.MAC {
 				while (frequency <= upperMostPointFreq + exceptionUpperFreqArray[j1]
 									+ EXCEPTION_FREQ_POINT_IGNORE
 					&& traceIndex < numOfPoints) {
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						float linearPower = (float) Math.Pow(10.0, (trace[traceIndex] - ActiveInput.GetVoltsSqToDbm()) / 10.0);
 						totalPower += linearPower;
 					}
@@ -475,7 +469,7 @@ namespace Agilent.SA.MAC {
 				double newValue;
 				if (numOfOverageTracePoints > 0) {
 					newValue = totalPower / numOfOverageTracePoints;
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						newValue = 10.0d * Math.Log10(newValue) + ActiveInput.GetVoltsSqToDbm();
 					}
 				}
@@ -544,7 +538,7 @@ namespace Agilent.SA.MAC {
 				while (frequency <= upperMostPointFreq + exceptionLowerFreqArray[i]
 									+ EXCEPTION_FREQ_POINT_IGNORE
 					&& traceIndex < numOfPoints && frequency <= ((lowerMostPointFreq + upperMostPointFreq) / 2.0d)) {
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						float linearPower = (float) Math.Pow(10.0, (trace[traceIndex] - ActiveInput.GetVoltsSqToDbm()) / 10.0);
 						totalPower += linearPower;
 					}
@@ -561,7 +555,7 @@ namespace Agilent.SA.MAC {
 				double newValue;
 				if (numOfOverageTracePoints > 0) {
 					newValue = totalPower / numOfOverageTracePoints;
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						newValue = 10.0d * Math.Log10(newValue) + ActiveInput.GetVoltsSqToDbm();
 					}
 				}
@@ -593,7 +587,7 @@ namespace Agilent.SA.MAC {
 				int upperExceptionBegin = traceIndex;
 				while (frequency <= lowerMostPointFreq + exceptionUpperFreqArray[j1]
 									+ EXCEPTION_FREQ_POINT_IGNORE && frequency <= channelBandTopFrequency) {
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						float linearPower = (float) Math.Pow(10.0, (trace[traceIndex] - ActiveInput.GetVoltsSqToDbm()) / 10.0);
 						totalPower += linearPower;
 					}
@@ -613,7 +607,7 @@ namespace Agilent.SA.MAC {
 				double newValue;
 				if (numOfOverageTracePoints > 0) {
 					newValue = totalPower / numOfOverageTracePoints;
-					if (modulationAverageMethod == ModAverage.ExternalPower) {
+					if (modulationAverageMethod == ModAverage.PowerAverage) {
 						newValue = 10.0d * Math.Log10(newValue) + ActiveInput.GetVoltsSqToDbm();
 					}
 				}
@@ -647,7 +641,7 @@ namespace Agilent.SA.MAC {
 			double stopFrequency = imFreqList[carrIndex] + 150000;
 
 			if((carrFreqAllocation == GsmCarrFreqAllocation.Adjacent) 
-				&& (nonContiguousRegionSelection == NonContiguousRegion.Narrow)){
+				&& (nonContiguousRegionSelection == NonContiguousRegion.Inner)){
 				// In the narrow adjacent case, only entries whose whole ±150 kHz window is also
 				// above the upper margin are compensated.
 				while (startFrequency < (lowerMostCarrFreq - WIDEBAND_TOP_MARGIN)) {
@@ -808,7 +802,7 @@ namespace Agilent.SA.MAC {
 			FrequencyRange freqRange = GetFrequencyRangeFromIMFreqList(imFreqList, index);
 
 			if (carrFreqAllocation == GsmCarrFreqAllocation.Adjacent
-				&& nonContiguousRegionSelection == NonContiguousRegion.Narrow) {
+				&& nonContiguousRegionSelection == NonContiguousRegion.Inner) {
 				// imFreqList[0] is read before any bounds check, so the list must not be empty.
 				while (imFreqList[index] < (lowerMostCarrFreq - WIDEBAND_TOP_MARGIN)) {
 					if (imFreqList[index] <= (upperMostCarrFreq + WIDEBAND_TOP_MARGIN)) {

@@ -2,25 +2,10 @@
 
 using System;
 using System.Collections.Generic;
-using Agilent.Common.Physics;
 using Agilent.Common;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.RpgHost;
-using Agilent.SA.DSP;
-using Agilent.SA.DSP.DCWindows;
-using Agilent.SA.MAC.DspAlgo.Gsm;
 using Agilent.SA.Instrument.InstConfig;
 using Agilent.SA.Dsp;
-using Physics = Agilent.Common.Physics;
-using Agilent.SA.RuntimeFramework;
-using Agilent.SA.MAC.Hal;
-using Agilent.SA.MAC.PhysicsConstants;
-using Agilent.SA.ApplicationBase.Measurements;
-using Agilent.SA.MAC.Contracts.HAL;
-using Agilent.SA.MAC.Hal.Core;
-using Agilent.SA.MAC.Hal.Factory;
-using Agilent.SA.MAC.Model;
-using Agilent.SA.MAC.Physics;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
 using MacPhysicsEnums = Agilent.SA.MAC.PhysicsEnums;
@@ -94,7 +79,7 @@ namespace Agilent.SA.MAC
                 // Average-type transmit reference power applies only at offset 0, which holds the
                 // carrier reference.
                 if ((m_offsetIndex == 0) && (m_info[m_offsetIndex].TransSel) &&
-                    (TransRefPowerTypeSelection == TransRefPowerType.Avg))
+                    (TransRefPowerTypeSelection == TransRefPowerType.Average))
                 {
                     isTransRefPowerTypeAverage = true;
                 }
@@ -219,7 +204,7 @@ namespace Agilent.SA.MAC
                                     else
                                     {
                                         PowRefCarrierType carrTypeInCurrRange = PowerRefCarrierType;
-                                        if (carrTypeInCurrRange == PowRefCarrierType.Maximum)
+                                        if (carrTypeInCurrRange == PowRefCarrierType.MaxPowerCarrier)
                                         {
                                             // Maximum picks the present carrier with the highest
                                             // power; ties keep the lower carrier. If none is
@@ -230,7 +215,7 @@ namespace Agilent.SA.MAC
 
                                             for (int i = 0; i < NumOfCarriers; i++)
                                             {
-                                                if ((CarrierPwrPresentArray[i] == CarrierPowerPresent.Yes) &&
+                                                if ((CarrierPwrPresentArray[i] == YesNoType.Yes) &&
                                                     (CarrPowerList[i] > maxCarrPower))
                                                 {
                                                     maxCarrPower = CarrPowerList[i];
@@ -298,14 +283,14 @@ namespace Agilent.SA.MAC
                             else
                             {
                                 PowRefCarrierType carrTypeInCurrRange = PowerRefCarrierType;
-                                if (carrTypeInCurrRange == PowRefCarrierType.Maximum)
+                                if (carrTypeInCurrRange == PowRefCarrierType.MaxPowerCarrier)
                                 {
                                     double maxCarrPower = double.MinValue;
                                     ActualRefCarrier = 1;
 
                                     for (int i = 0; i < m_numCarriers; i++)
                                     {
-                                        if ((CarrierPwrPresentArray[i] == CarrierPowerPresent.Yes) &&
+                                        if ((CarrierPwrPresentArray[i] == YesNoType.Yes) &&
                                             (CarrPowerList[i] > maxCarrPower))
                                         {
                                             maxCarrPower = CarrPowerList[i];
@@ -453,7 +438,7 @@ namespace Agilent.SA.MAC
             {
                 m_averageCount = 0;
 
-                if (m_dtdNegPos == VcoDtdPosInfo.PositiveOffset)
+                if (m_dtdNegPos == 1)
                 {
                     // When both modulation and transmit are selected, modulation is measured
                     // first; a second acquisition then handles transmit before moving to the next
@@ -636,7 +621,7 @@ namespace Agilent.SA.MAC
             // switching-spectrum (MSW) custom settings and returns. The results are built when
             // that pass completes.
             if ((MeasMethodSelection == MeasMethod.MultiOffset) &&
-                (MeasTypeSelection == MeasType.Spectrum) &&
+                (MeasTypeSelection == MeasType.ModAndSwitch) &&
                 (MultiOffsetFrequencyList == MultiOffsetFreqencyList.Custom))
             {
                 if (m_info[0].ModSel == true)

@@ -5,42 +5,29 @@ using Agilent.SA.GpsaTypes;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Instrument.Shared.Databus;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.PlatformDatabase;
 using Agilent.SA.Types;
 using Agilent.SAPhysics.Interfaces1;
 using Agilent.SAPhysics.Interfaces11;
 using Agilent.SAPhysics.Interfaces20;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.Complex;
 using Agilent.SA.Dsp;
 using Agilent.SAPhysics.Interfaces12;
 using Agilent.SAPhysics.Interfaces3;
 using Agilent.SAPhysics.Interfaces9;
 using Agilent.TMFrameworkInternal;
-using Agilent.SA.MacMath;
-using Agilent.SA.MacMath2;
-using MathDouble = Agilent.SA.MacMath.MathDouble;
-using MathImplDouble = Agilent.SA.MacMath.MathImplDouble;
-using MathMagDouble = Agilent.SA.MacMath.MathMagDouble;
 using Agilent.Physics;
 using Agilent.SA.RathMath;
 using Agilent.SAPhysics.Interfaces13;
 using Agilent.SAPhysics.Interfaces18;
 using Agilent.SAPhysics.Interfaces30;
 using Agilent.SAPhysics.Interfaces5;
-using BlockMemoryManagement;
 using Keysight.SA.InstConfInterfaces;
-using Instdrv.LO;
-using InstShim;
 using Keysight.SA.Data;
 using ArrayInterfaceDouble = Keysight.NativeMemory.Arrays.ArrayInterfaceDouble;
-using MagnitudeType = Agilent.SA.MAC.PhysicsEnums.MagnitudeType;
 using Math = System.Math;
 using System.Drawing.Design;
 using Agilent.SAPhysics.Interfaces17;
 using Agilent.SAPhysics.Interfaces10;
-using IncludedSymbolRatesType = Agilent.SA.MAC.PhysicsEnums.IncludedSymbolRatesType;
 using MetricLogging = Agilent.SA.GpsaTypes.Logging.Metric;
 using Microsoft.Win32;
 using System.Linq;
@@ -402,7 +389,7 @@ namespace Agilent.SA.MAC
         {
             // Demod runs only for a periodic-timer trigger with normal sync. In every other case
             // the completion event is raised right away, so waiters do not block.
-            if (!IsTriggerSourcePeriodicTimer() || m_internalPeriodicTrigSyncSource != PeriodicTrigSyncSource.Normal)
+            if (!IsTriggerSourcePeriodicTimer() || m_internalPeriodicTrigSyncSource != PhysicsEnums.PeriodTrigSyncSource.None)
             {
                 Trace.WriteLine("SetupAndExecuteDemod(): Demod not required.");
                 EventHelper.SafeInvokeEvent(DemodCompleted, this, EventArgs.Empty);

@@ -4,32 +4,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Agilent.SA.Types;
-using CommonMath;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.BackusDsp.ResultsCalibration;
-using Agilent.SA.FFT;
-using Keysight.Bebop.NET.GsmDataAnalyzer;
-using Keysight.NETMath;
 using Agilent.Physics;
 using Agilent.SA.Physics;
 using Agilent.SA.Physics.Exceptions;
-using Keysight.SA.GsmBackUsDsp;
-using Agilent.SA.Multitool;
-using Agilent.SA.Utilities;
-using Agilent.TMFramework;
-using Agilent.SA.GsmBackUsDsp.GpsaOrfsLimit;
-using Agilent.SA.GsmBackUsDsp.Enumerations;
-using Agilent.SA.Dsp.Utilities;
 using Agilent.SA.GpsaTypes;
 using Agilent.SAPhysics.Interfaces5;
-using CorrectionTableInformation = Agilent.SA.Physics.CorrectionTableInformation;
-using Agilent.Common.Drawing;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Dsp.DataObjects;
-using Agilent.SA.ApplicationConfigurations.XResource;
-using Agilent.SA.Multitool.Application;
 using Agilent.SA.Dsp;
-using Agilent.Geometry;
 using System.Runtime.CompilerServices;
 
 
@@ -128,7 +110,7 @@ namespace Agilent.SA.MAC
             {
                 m_internalDetectorMode = PhysicsEnums.DetectorMode.Average;
 
-                if (MeasTypeSelection == MeasType.ModSwitch && m_offsetIndex == 0 && m_multiOffsetModRefPowerMeasured && !m_multiOffsetTransRefPowerMeasured)
+                if (MeasTypeSelection == MeasType.ModAndSwitch && m_offsetIndex == 0 && m_multiOffsetModRefPowerMeasured && !m_multiOffsetTransRefPowerMeasured)
                 {
                     m_internalSweepTime = m_dtdTransSweepTime;
                 }
@@ -221,7 +203,7 @@ namespace Agilent.SA.MAC
                 }
                 else if (m_dtdNegPos == 1)
                 {
-                    if (GsmDefs.IsMultiCarrier(BtsClass, NumOfCarriers) && CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguous && NonContiguousRegionSelection == PhysicsEnums.NonContigRegionSelection.Region1)
+                    if (GsmDefs.IsMultiCarrier(BtsClass, NumOfCarriers) && CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguous && NonContiguousRegionSelection == NonContiguousRegion.Inner)
                     {
                         m_internalSweptCenterFrequency = CenterFrequency + CenterFrequencyOffset + CarrierFrequencyOffsetList[CarrFreqAllocBreakPt - 1] + offset;
                     }
@@ -236,7 +218,7 @@ namespace Agilent.SA.MAC
                 }
                 else
                 {
-                    if (GsmDefs.IsMultiCarrier(BtsClass, NumOfCarriers) && CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguous && NonContiguousRegionSelection == PhysicsEnums.NonContigRegionSelection.Region1)
+                    if (GsmDefs.IsMultiCarrier(BtsClass, NumOfCarriers) && CarrFreqAllocation == GsmCarrFreqAllocation.NonContiguous && NonContiguousRegionSelection == NonContiguousRegion.Inner)
                     {
                         m_internalSweptCenterFrequency = CenterFrequency + CenterFrequencyOffset + CarrierFrequencyOffsetList[CarrFreqAllocBreakPt] - offset;
                     }
@@ -249,7 +231,7 @@ namespace Agilent.SA.MAC
                 // The span covers twice the distance from the center plus one RBW, and the LO mode
                 // is chosen from it.
                 double MaxFreqRange = Math.Abs(m_internalSweptCenterFrequency - CenterFrequency) * 2 + measuredRbw;
-                m_internalLOMode = Utilities.GetLoMode(LOMode.Auto, PhaseNoiseOpt, MaxFreqRange, AcquisitionTech.Lo2fIntegerN, PlatformDatabase);
+                m_internalLOMode = Utilities.GetLoMode(PhysicsEnums.LOMode.Auto, PhaseNoiseOpt, MaxFreqRange, AcquisitionTech.Lo2fIntegerN, PlatformDatabase);
                 OverwriteInternalTriggerParameters();                
                 HandleSweptParametersToSweepAcqHandler();
                 m_sweepAcqHandler.Setup();
@@ -450,7 +432,7 @@ namespace Agilent.SA.MAC
 				m_doneWithFft = true;
 				m_averageCount = 0;
 				m_dtdNegPos = 0;
-                if (MeasTypeSelection == MeasType.ModSwitch && MultiOffsetFrequencyList != MultiOffsetFreqencyList.Custom)
+                if (MeasTypeSelection == MeasType.ModAndSwitch && MultiOffsetFrequencyList != MultiOffsetFreqencyList.Custom)
                 {
                     m_offsetIndex = 0;
                 }
@@ -507,9 +489,9 @@ namespace Agilent.SA.MAC
 				{
                     if (RadioDevice == RadioDevice.Bts && ModAvgMethodLogBts == ModAvgTypeLogBts.Standard ||
                         RadioDevice == RadioDevice.Ms && ModAvgMethodLogMs == ModAvgTypeLogMs.Standard ||
-                        ((RadioDevice == RadioDevice.Bts && ModAvgMethodLogBts == ModAvgTypeLogBts.ConvLog ||
-                          RadioDevice == RadioDevice.Ms && ModAvgMethodLogMs == ModAvgTypeLogMs.ConvLog) &&
-                         ModulationAverageMethod == ModAverage.VoltageAverage))
+                        ((RadioDevice == RadioDevice.Bts && ModAvgMethodLogBts == ModAvgTypeLogBts.Legacy ||
+                          RadioDevice == RadioDevice.Ms && ModAvgMethodLogMs == ModAvgTypeLogMs.Legacy) &&
+                         ModulationAverageMethod == ModAverage.PowerAverage))
 					{
 						m_resultsConductor.Log10ToMagSqr(timeDomainTrace, timeDomainTrace);
 						traceUnit = TraceUnit.Lin;
@@ -517,8 +499,8 @@ namespace Agilent.SA.MAC
 				}
 				else
 				{
-                    if (RadioDevice == RadioDevice.Bts && ModAvgMethodLogBts == ModAvgTypeLogBts.ConvLog ||
-                        RadioDevice == RadioDevice.Ms && ModAvgMethodLogMs == ModAvgTypeLogMs.ConvLog)
+                    if (RadioDevice == RadioDevice.Bts && ModAvgMethodLogBts == ModAvgTypeLogBts.Legacy ||
+                        RadioDevice == RadioDevice.Ms && ModAvgMethodLogMs == ModAvgTypeLogMs.Legacy)
 					{
                         if (ModulationAverageMethod == ModAverage.LogPowerAverage)
 						{
@@ -530,7 +512,7 @@ namespace Agilent.SA.MAC
 
 				SetModRange(m_t0Sec * actualSampleRate, sampleInterval);
 
-				if (MeasTypeSelection == MeasType.FullFrameMod && MeasMethodSelection == MeasMethod.Gate)
+				if (MeasTypeSelection == MeasType.FullFrameMod)
 				{
 					// The gate length in samples is this fixed duration divided by the sample
 					// interval.
@@ -575,7 +557,7 @@ namespace Agilent.SA.MAC
 
                     // Voltage averaging sums linear power, so the mean is turned into dBm only
                     // after the division.
-                    if (ModulationAverageMethod == ModAverage.VoltageAverage)
+                    if (ModulationAverageMethod == ModAverage.PowerAverage)
 					{
 						infoT.ModDBm[negPosIndex] = 10 * Math.Log10(infoT.ModDBm[negPosIndex]) + ActiveInput.GetVoltsSqToDbm();
 					}
@@ -608,7 +590,7 @@ namespace Agilent.SA.MAC
 				// Otherwise the result is a peak hold across averages.
 				if (isTransRefPowerTypeAverage)
 				{
-					if (ModulationAverageMethod == ModAverage.VoltageAverage)
+					if (ModulationAverageMethod == ModAverage.PowerAverage)
 					{
 						dBm = Math.Pow(10, (dBm - ActiveInput.GetVoltsSqToDbm()) / 10.0);
 					}
@@ -632,7 +614,7 @@ namespace Agilent.SA.MAC
 							infoT.TransDBm[negPosIndex] += dBm;
 							infoT.TransDBm[negPosIndex] /= numberOfAverage;
 						}
-						if (ModulationAverageMethod == ModAverage.VoltageAverage)
+						if (ModulationAverageMethod == ModAverage.PowerAverage)
 						{
 							infoT.TransDBm[negPosIndex] = 10 * Math.Log10(infoT.TransDBm[negPosIndex]) + ActiveInput.GetVoltsSqToDbm();
 						}
@@ -766,7 +748,7 @@ namespace Agilent.SA.MAC
 
 			if (m_averageNumber > 1)
 			{
-                if (ModulationAverageMethod == ModAverage.VoltageAverage)
+                if (ModulationAverageMethod == ModAverage.PowerAverage)
 				{
 					m_resultsConductor.Log10ToMagSqr(currentTrace, sweptTempTrace);
 				}
@@ -809,7 +791,7 @@ namespace Agilent.SA.MAC
                     }
                 }
 
-				if (ModulationAverageMethod == ModAverage.VoltageAverage)
+				if (ModulationAverageMethod == ModAverage.PowerAverage)
 				{
 					m_resultsConductor.ConvertToLog10(sweptAverageTrace, sweptTempAverageTrace);
 				}

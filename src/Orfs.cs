@@ -3,12 +3,9 @@ namespace Agilent.SA.MAC
 	using System;
 	using System.Collections;
 	using Agilent.Common.MemoryManager;
-	using Agilent.Common.TypeSupport;
-	using MeasScience.Internal;
 	using Agilent.SA.Instrument;
 	using Agilent.SA.Instrument.Shared;
 	using Agilent.SA.MAC;
-	using Agilent.SA.MAC.Filters;
 	using Agilent.SA.MAC.OrfsMac;
 	using Agilent.SA.Types;
 	using Agilent.SAPhysics;
@@ -16,9 +13,6 @@ namespace Agilent.SA.MAC
 	using Agilent.SAPhysics.ProgSig;
 	using Agilent.SA.Dsp;
 	using Agilent.Physics;
-	using MeasScience.Internal.Dsp;
-	using MeasScience.Internal.Strings;
-	using MeasScience.Internal.TMFwkWrappers;
 
 	[MacEngineAttribute("ORFS Measurement Class", "Measurement")]
 
@@ -149,7 +143,7 @@ namespace Agilent.SA.MAC
 		private double m_internalVideoBw;
 		private PhysicsEnums.DetectorMode m_internalDetectorMode;
 		private PhysicsEnums.LOMode m_internalLOMode;
-		private AverageType m_internalVbwAvgType;
+		private Agilent.SA.GPSA.AverageType m_internalVbwAvgType;
 		private double m_internalElecAttenuation;
 		private PhysicsEnums.TriggerSource m_internalTriggerSource;
 		private double m_internalTriggerDelay;

@@ -6,9 +6,6 @@ using Agilent.SA.MAC.Sequencer.MeasurementEngines;
 using Agilent.SA.Types;
 using Agilent.SA.Dsp;
 using Agilent.SA.RathMath;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.Complex;
-using Agilent.SA.MAC.Setup;
 
 namespace Agilent.SA.MAC
 {

@@ -6,12 +6,7 @@ using System.Linq;
 using System.Diagnostics;
 using System.ComponentModel;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Data;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.MathFunctions;
 using Agilent.SA.Physics.ADC;
-using Agilent.SA.Unicode;
 using Agilent.SA.Utils;
 using Agilent.SA.PhysicsEnums.Generated;
 using Agilent.SA.MAC.PhysicsEnums;
@@ -22,12 +17,9 @@ using Agilent.SAPhysics.Interfaces13;
 using Agilent.SAPhysics.Interfaces20;
 using Agilent.SAPhysics.Interfaces9;
 using Agilent.SAPhysics.IQPairs;
-using Keysight.SA.Physics.ADC;
 using Keysight.NativeMemory.Arrays;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Dsp;
-using BebopServerInterface;
-using MathFormulasDotNet;
 
 namespace Agilent.SA.MAC
 {

@@ -330,7 +330,7 @@ namespace Agilent.SA.MAC
                 "ExecuteDemod Begin",
                 "PulseAnalysisBebopHandler");
 
-            this.ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteDemod.Start");
+            ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteDemod.Start");
 
             if (!m_Enabled) return;
 
@@ -350,7 +350,7 @@ namespace Agilent.SA.MAC
                     "ExecuteDemod Aborted",
                     "PulseAnalysisBebopHandler");
             }
-            this.ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteDemod.End");
+            ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteDemod.End");
         }
 
         public void ExecuteSpectrum(Hashtable spectrumOutput)
@@ -360,7 +360,7 @@ namespace Agilent.SA.MAC
                 "ExecuteSpectrum Begin",
                 "PulseAnalysisBebopHandler");
 
-            this.ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteSpectrum.Start");
+            ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteSpectrum.Start");
 
             if (!m_Enabled) return;
 
@@ -381,7 +381,7 @@ namespace Agilent.SA.MAC
                     "ExecuteSpectrum Aborted",
                     "PulseAnalysisBebopHandler");
             }
-            this.ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteSpectrum.End");
+            ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.ExecuteSpectrum.End");
         }
 
 
@@ -477,7 +477,7 @@ namespace Agilent.SA.MAC
         public void SetupDemod(Hashtable demodParameter, bool calcSpectrum = true)
         {
             System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "SetupDemod", "PulseAnalysisBebopHandler");
-            this.ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.SetupDemod.Start");
+            ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.SetupDemod.Start");
             // calcSpectrum selects the Demod facade, while false selects the Sync facade. The HW
             // setup and parameter tables below are then fetched from whichever facade is selected.
             BebopInterface.setMeasurement(calcSpectrum ? DemodFacadeName : SyncFacadeName);
@@ -515,7 +515,7 @@ namespace Agilent.SA.MAC
 
             SetInputData();
 
-            this.ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.SetupDemod.End");
+            ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.SetupDemod.End");
         }
 
         public void SetupSpectrum(Hashtable spectrumParameter)
@@ -524,7 +524,7 @@ namespace Agilent.SA.MAC
                 Diagnostics.TraceSwitch.TraceInfo,
                 "SetupSpectrum",
                 "PulseAnalysisBebopHandler");
-            this.ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.SetupSpectrum.Start");
+            ScpiDiagLogger.SegmentStart(this, "Execute", null, "PulseAnalysisBebopHandler.SetupSpectrum.Start");
             // The spectrum facade replaces whichever measurement was selected before.
             // SetupSpectrum must be called again before ExecuteSpectrum if SetupDemod ran in
             // between.
@@ -557,7 +557,7 @@ namespace Agilent.SA.MAC
             }
 
             SetInputData();
-            this.ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.SetupSpectrum.End");
+            ScpiDiagLogger.SegmentStop(this, "Execute", null, "PulseAnalysisBebopHandler.SetupSpectrum.End");
         }
 
         private void GetDemodOutputData(Hashtable demodOutput)

@@ -1,6 +1,3 @@
-using AgMath = Agilent.TMFramework.RathMath;
-using Agilent.TMFramework;
-using Agilent.TMFramework.MeasStructures;
 using System.Diagnostics;
 
 #if DebugVersion

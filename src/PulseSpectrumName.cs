@@ -1,4 +1,3 @@
-using Agilent.TMFramework.MeasStructures;
 
 namespace Agilent.SA.MAC
 {

@@ -10,7 +10,6 @@ using Agilent.SA.Physics;
 using Agilent.SA.Utils;
 using Agilent.Physics.Common;
 
-using Agilent.util;
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.Interfaces5;
 using Agilent.SAPhysics.Interfaces13;
@@ -18,12 +17,13 @@ using Agilent.SAPhysics.Interfaces18;
 using Agilent.SAPhysics.Interfaces20;
 
 using Agilent.SA.Types;
-using Agilent.SA.MAC.Measurement;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.MAC.MiscEnums;
 
 using Keysight.SA.Data;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 namespace Agilent.SA.MAC
 {
@@ -47,7 +47,8 @@ namespace Agilent.SA.MAC
         {
             RFAmptd,
             None,
-            Symbol
+            Symbol,
+            Preamble
         };
         #endregion
        
@@ -1474,12 +1475,12 @@ namespace Agilent.SA.MAC
             {
                 burstFound = false;
             }
-            Debug.Print("PvT FindBurstByTIqPeakToPeak() - numOfBurstsFound = " + numOfBurstsFound);
+            System.Diagnostics.Debug.Print("PvT FindBurstByTIqPeakToPeak() - numOfBurstsFound = " + numOfBurstsFound);
             if (numOfBurstsFound > 0)
             {
                 for (int i = 0; i < numOfBurstsFound; i++)
                 {
-                    Debug.Print("PvT " + i + "-th BurstWidthPoint = " + m_BurstWidthPoint[i]);
+                    System.Diagnostics.Debug.Print("PvT " + i + "-th BurstWidthPoint = " + m_BurstWidthPoint[i]);
                 }
             }
             return;

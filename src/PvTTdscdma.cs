@@ -1,16 +1,19 @@
 using System;
 using System.Collections;
-using Agilent.Common.Physics.Enums;
 using Agilent.Physics;
 using Agilent.SA.Utils;
-using Agilent.TMFramework;
-using Agilent.TMFramework.InstrumentIO;
-using Agilent.Common.Physics.Interfaces;
 using Agilent.SA.Dsp;
 using Agilent.SA.Types;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Physics;
 using Keysight.Ccl.Api.UI;
+using AutoManual = Agilent.SA.MAC.PhysicsEnums.AutoManual;
+using PreAmpMode = Agilent.SA.MAC.PhysicsEnums.PreAmpMode;
+using RBWType = Agilent.SA.MAC.PhysicsEnums.RBWType;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
+using LOMode = Agilent.SA.MAC.PhysicsEnums.LOMode;
+using TriggerSlope = Agilent.SA.MAC.PhysicsEnums.TriggerSlope;
 using ArraySegmentFloat = Agilent.Common.MemoryManager.ArraySegmentEx<float>;
 using ArraySegmentDouble = Agilent.Common.MemoryManager.ArraySegmentEx<double>;
 using DspVector = Agilent.SA.BackusDsp.DspVector;
@@ -1384,11 +1387,11 @@ namespace Agilent.SA.MAC
                         double _AmpcorValue = 0;
                         if(AmpcorHandler.ApplyCorrections && !m_IoSettings.UseMPAdapter)
                         {
-                            _AmpcorValue = GetAmpcorValue();
+                            _AmpcorValue = GetAmpcorValue(AmpcorPhysicsUtil.GetONAmpcorFromPhysics());
                         }
                         else if(MPAdapterAmpcorHandler.ApplyCorrections && m_IoSettings.UseMPAdapter)
                         {
-                            _AmpcorValue = GetMPAdapterAmpcorValue();
+                            _AmpcorValue = GetMPAdapterAmpcorValue(AmpcorPhysicsUtil.GetONAmpcorFromPhysics());
                         }
 
                         //The formula to use is PeakPower = -40 + ExternalAttenuation + amp_corr
@@ -1763,7 +1766,7 @@ namespace Agilent.SA.MAC
                 m_burstSearchMop.Attempts = 9;
                 m_burstSearchMop.operateTDSCDMA(m_rawMagSqrData, entireCaptureTime);
 
-                if (SlopeMop.ErrorEnum.NO_ERROR != m_burstSearchMop.R_error)
+                if (BurstSearchMop.ErrorTypeEnum.BurstFound != m_burstSearchMop.R_error)
                 {
                     _BoolArray[i % _SlotNum] = false;
                     continue;

@@ -6,14 +6,6 @@ using Keysight.Ccl.Api.UI.Scpi;
 
 using Keysight.NativeMemory;
 using Agilent.Common.MemoryManager;
-using Agilent.ComponentModel;
-using Agilent.MeasurementLibrary.External;
-using Agilent.TMFramework.MeasUtilities;
-using Agilent.TMFramework.MeasAutomation;
-using Agilent.TMFramework.MeasData;
-using Agilent.TMFramework.MeasNormalization;
-using Agilent.TMFramework.InstrumentIntf;
-using Agilent.SA.BuiltInInstruments;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
 using Agilent.SA.Types;

@@ -1,4 +1,3 @@
-using Agilent.SA.Sequencer;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Types;
 using Agilent.SA.MAC.Sequencer;

@@ -550,7 +550,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         public const double CDMA1XEVDO_SETTLING_LENGTH = 39.0 / 1.2288e6;
 
-        private Common.MemoryManager.ArraySegmentEx<Single> m_IqRawData = new Common.MemoryManager.ArraySegmentEx<Single>();
+        private Agilent.Common.MemoryManager.ArraySegmentEx<Single> m_IqRawData = new Agilent.Common.MemoryManager.ArraySegmentEx<Single>();
 
         public override void Initialize(IMac handler)
         {
@@ -672,7 +672,7 @@ namespace Agilent.SA.MAC
                 // With a start offset inside the settling length and a real trigger source, the
                 // trigger delay is moved earlier by the missing chips, so the capture begins
                 // before the trigger. Example: offset 0 gives -39 chips, about -31.7 us.
-                if (triggerOffsetSymbol < CDMA1XEVDO_SETTLING_LENGTH_IN_SYMBOL && TriggerSource != MiscEnums.TriggerSource.Immediate)
+                if (triggerOffsetSymbol < CDMA1XEVDO_SETTLING_LENGTH_IN_SYMBOL && TriggerSource != PhysicsEnums.TriggerSource.Immediate)
                 {
                     // An active delay is adjusted relative to its current value. Otherwise the
                     // negative delay replaces it and the delay is switched on.

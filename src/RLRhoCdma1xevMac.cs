@@ -7,7 +7,6 @@ using Agilent.SA.Types;
 using Agilent.SA.MAC.EVDO;
 using Agilent.SAPhysics.Interfaces10;
 using Agilent.SAPhysics.Interfaces11;
-using Agilent.TMFrameworkInternal.Utils;
 using Agilent.SA.MAC.CaptureBufferEnums;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Instrument.Shared;

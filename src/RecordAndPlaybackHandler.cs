@@ -9,6 +9,7 @@ using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SAPhysics.IQPairs;
 using Keysight.SA.InstConfInterfaces;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 using Math = System.Math;
 
 namespace Agilent.SA.MAC

@@ -58,9 +58,9 @@ namespace Agilent.SA.MAC
         /// </summary>
         /// <param name="hostName">The name of the host computer that has the physics engine</param>
         /// <returns> PhysicsRequestFactory obj with hostName parameter</returns>
-        protected override Physics.PhysicsRequestFactory CreateConcretePhysicsRequestFactory(string hostName)
+        protected override Agilent.Physics.PhysicsRequestFactory CreateConcretePhysicsRequestFactory(string hostName)
         {
-            Physics.PhysicsRequestFactory physicsFactory = null;
+            Agilent.Physics.PhysicsRequestFactory physicsFactory = null;
             IRemoteConnectionInfo conInfo = null;
             int index = -1;
             hostName = hostName.Trim();
@@ -83,18 +83,18 @@ namespace Agilent.SA.MAC
                     // "ip:port"; a host that already has a port is left as it is.
                     hostName = hostName + ":" + GetInstrumentPort(hostName).ToString();
                 }
-                physicsFactory = (Physics.PhysicsRequestFactory)conInfo.PhyReqFactory;
+                physicsFactory = (Agilent.Physics.PhysicsRequestFactory)conInfo.PhyReqFactory;
             }
             else
             {//otherwise, just call the legacy constructor and connect
                 // With no registered connection, a shared physics server is used when one is
                 // available; only when none is registered is a factory built straight from the
                 // host name.
-                Physics.IPhysicsServer physicsServer = InstrumentServiceProvider.GetService<Physics.IPhysicsServer>();
+                Agilent.Physics.IPhysicsServer physicsServer = InstrumentServiceProvider.GetService<Agilent.Physics.IPhysicsServer>();
                 if(physicsServer == null)
-                    physicsFactory = new Physics.PhysicsRequestFactory(hostName);
+                    physicsFactory = new Agilent.Physics.PhysicsRequestFactory(hostName);
                 else
-                    physicsFactory = new Physics.PhysicsRequestFactory(physicsServer);
+                    physicsFactory = new Agilent.Physics.PhysicsRequestFactory(physicsServer);
             }
             return physicsFactory;
         }
@@ -157,7 +157,7 @@ namespace Agilent.SA.MAC
                         }
                         if (pair.Value.Attributes.ResultInformation.Length > 0)
                         {
-                            foreach (Physics.PhysicsInformation info in pair.Value.Attributes.ResultInformation)
+                            foreach (Agilent.Physics.PhysicsInformation info in pair.Value.Attributes.ResultInformation)
                             {
                                 // Code 7 marks reduced accuracy caused by frequency; the optional
                                 // text tells a center-frequency cause apart from other causes.
@@ -204,7 +204,7 @@ namespace Agilent.SA.MAC
         {
             m_AcqBuffer.ConfigLocalSpecificParameters(dic);
         }
-        public override void ConfigLocalSyncRoute(Physics.SyncConfig sc)
+        public override void ConfigLocalSyncRoute(Agilent.Physics.SyncConfig sc)
         {
             m_AcqBuffer.ConfigLocalSyncRoute(sc);
         }

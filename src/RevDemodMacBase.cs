@@ -86,7 +86,7 @@ namespace Agilent.SA.MAC
         [Category("CDMA1xEV CdpCdma1xEvRev Input/Output")]
         public CaptureBufferEnums.DataSourceType DataSource { get { return (CaptureBufferEnums.DataSourceType)m_Variables["DataSource"].Value; } set { m_Variables["DataSource"].Value = value; } }
         [Category("CdpCdma1xEvRev Input/Output")]
-        public Hashtable IQAcquisitionTable { get { m_Variables["IQAcquisitionTable"].Value = IQAcqHandler.Variables.Table; return (Hashtable)m_Variables["IQAcquisitionTable"].Value; } }
+        public Hashtable IQAcquisitionTable { get { m_Variables["IQAcquisitionTable"].Value = m_IQAcqHandler.Variables.Table; return (Hashtable)m_Variables["IQAcquisitionTable"].Value; } }
         [Category("CdpCdma1xEvRev Input/Output")]
         public Keysight.NativeMemory.Arrays.SingleArray CaptureBuffer { get; set; }
         #endregion
@@ -189,7 +189,7 @@ namespace Agilent.SA.MAC
             {
                 // A live acquisition goes through the IQ acquisition handler; every other data
                 // source is demodulated from CaptureBuffer.
-                if (DataSource == CaptureBufferEnums.DataSourceType.DS_ACQUIRE)
+                if (DataSource == CaptureBufferEnums.DataSourceType.Inputs)
                 {
                     m_IQAcqHandler.Execute();
                 }

@@ -9,22 +9,25 @@ using Agilent.Common.MemoryManager;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.MAC.ListInfo;
 using Agilent.SA.MAC.MiscEnums;
-using Agilent.SA.ApplicationHost;
 using Agilent.SA.PlatformDatabase;
 using Agilent.SA.Types;
 using Agilent.SA.RathMath;
 using Agilent.SA.Utils;
 using Agilent.SAPhysics.IQPairs;
-using Agilent.SA.InstConfInterfaces;
-using Agilent.SA.MACUtilities;
 using Agilent.Physics.GCP;
 using System.Xml.Serialization;
-using Keysight.CCL.Internal;
 using Agilent.SAPhysics.Interfaces12;
 using Keysight.SA.InstConfInterfaces;
 using Keysight.NativeMemory.Arrays;
 using Keysight.SAPhysics.Interfaces30;
 using Keysight.SA.Data;
+using AutoManual = Agilent.SA.MAC.PhysicsEnums.AutoManual;
+using IFTypes = Agilent.SA.MAC.PhysicsEnums.IFTypes;
+using LOMode = Agilent.SA.MAC.PhysicsEnums.LOMode;
+using PreAmpMode = Agilent.SA.MAC.PhysicsEnums.PreAmpMode;
+using PreFilterEnable = Agilent.SA.MAC.PhysicsEnums.PreFilterEnable;
+using SignalPathOptimizationMode = Agilent.SA.MAC.PhysicsEnums.SignalPathOptimizationMode;
+using OnOff = Agilent.SA.MAC.PhysicsEnums.OnOff;
 
 namespace Agilent.SA.MAC
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Agilent.SAPhysics;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.Scpi.Config;
 using Agilent.SA.Types;
 using System.Runtime.Remoting.Lifetime;
 using Agilent.SAPhysics.Interfaces17.ComponentInterfaces;
@@ -10,11 +9,12 @@ using Keysight.SAPhysics.Interfaces30.HardwareInterfaces;
 using Keysight.SA.Instrument.Configuration.Devices;
 using Keysight.NativeMemory;
 using Keysight.NativeMemory.Arrays;
-using Keysight.SA.BackusDsp;
 using Instrument.Shared.AcqSys;
 using Instrument.Shared.AcqSys.KtlApdNallatech;
 using Agilent.SA.Physics;
 using Agilent.SAPhysics.Interfaces20;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 namespace Agilent.SA.MAC
 {

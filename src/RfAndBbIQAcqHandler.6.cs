@@ -1,9 +1,7 @@
 using Agilent.Physics;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.MAC.ListInfo;
 using Agilent.SA.Types;
-using Agilent.SA.Utilities;
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.Interfaces1;
 using Agilent.SAPhysics.Interfaces10;

@@ -7,12 +7,8 @@ using System.Runtime.Remoting;
 using Agilent.Physics;
 using Agilent.SAPhysics;
 using Keysight.SA.Data;
-using Agilent.SA.FPGA;
 using Keysight.SA.InstConfInterfaces;
 using Agilent.SA.Types;
-using Keysight.SA.Utilities.Verification;
-using Keysight.Arrays;
-using Keysight.Arrays.Verification;
 using Agilent.SA.Utils;
 using Keysight.SA.Instrument;
 using static Agilent.SA.MAC.BBIQAcqHandler;
@@ -21,6 +17,15 @@ namespace Agilent.SA.MAC
 {
 	public partial class RfAndBbIQAcqHandler : ExtendedMBRObject, IMacEngine, INamedComponent, IMac, IDisposable, ISAInputOutput
 	{
+		private ActiveInputWrapper m_activeInput;
+
+		/// <summary>The active input (RF or baseband); replaceable, e.g. by tests.</summary>
+		public ActiveInputWrapper ActiveInput
+		{
+			get { return m_activeInput ?? (m_activeInput = new ActiveInputWrapper()); }
+			set { m_activeInput = value; }
+		}
+
 		#region IQ parameter Default values etc
 
 /// <summary>

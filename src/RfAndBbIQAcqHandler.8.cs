@@ -2,9 +2,7 @@ using System.Collections;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using Agilent.SA.Matlab;
 using Agilent.SA.Dsp;
-using Agilent.SA.Data;
 using System.Runtime.Remoting;
 using Agilent.SAPhysics.IQPairs;
 

@@ -9,9 +9,10 @@ using Agilent.SAPhysics.Tools;
 using Agilent.SAPhysics.CalDataAccess;
 using Agilent.SAPhysics.IqDispatcher;
 using Agilent.SAPhysics.Interfaces1;
-using XRayInterface;
 using Agilent.SA.MAC.PhysicsEnums;
 using Keysight.SA.InstConfInterfaces;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 namespace Agilent.SA.MAC {
 	public partial class RfAndBbIQAcqHandler : ExtendedMBRObject, IMacEngine, INamedComponent, IMac, IDisposable, ISAInputOutput {
@@ -330,7 +331,7 @@ namespace Agilent.SA.MAC {
         /// not go through this setter.
         /// </summary>
         [Category("RfAndBbIQAcqHandler Parameters")]
-        public FrequencyMaskTrigger.FrequencyMaskTriggerSetup FrequencyMaskTriggerSetup { get { return (FrequencyMaskTrigger.FrequencyMaskTriggerSetup)m_Variables["FrequencyMaskTriggerSetup"].Value; } set { m_Variables["FrequencyMaskTriggerSetup"].Value = value; } }
+        public Agilent.SAPhysics.FrequencyMaskTrigger.FrequencyMaskTriggerSetup FrequencyMaskTriggerSetup { get { return (Agilent.SAPhysics.FrequencyMaskTrigger.FrequencyMaskTriggerSetup)m_Variables["FrequencyMaskTriggerSetup"].Value; } set { m_Variables["FrequencyMaskTriggerSetup"].Value = value; } }
 
     }
 }

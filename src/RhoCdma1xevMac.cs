@@ -1803,7 +1803,7 @@ namespace Agilent.SA.MAC
             {
                 // In ACQ_DEMOD mode the work runs on the worker thread. Execute only signals it
                 // and returns, without touching status bits or results.
-                if (DemodExecutionMode == DemodExecutionModeType.ACQ_DEMOD)
+                if (DemodExecutionMode == EVDO.DemodExecutionMode.DEMOD_RESTARTING)
                 {
                     m_Thread.SignalEvent("Execute");
                     return;
@@ -2246,7 +2246,7 @@ namespace Agilent.SA.MAC
 			
 			// Capture length is in seconds and sets AcquisitionTime below.
 			double captureLength;
-			if (AnalysisMode == AnalysisModeType.ANALYZE_COMPOSITE_SIGNAL)
+			if (AnalysisMode == 0 /* composite signal */)
 			{
 				// Composite capture spans the requested slots plus 4 extra slots, at 1/600 s each,
 				// plus a fixed 0.0266667 s. For example, TotalNumSlots = 2 gives (2 + 4) / 600 +
@@ -2296,7 +2296,7 @@ namespace Agilent.SA.MAC
         protected override void ExecuteTask()
         {
             Trace.WriteLine("RhoCdma1xevMac.ExecuteTask() called");
-            if (DemodExecutionMode == DemodExecutionModeType.ACQ_DEMOD)
+            if (DemodExecutionMode == EVDO.DemodExecutionMode.DEMOD_RESTARTING)
             {
                 // Capture-buffer mode skips hardware acquisition and runs the engine on the global
                 // buffer instead.
@@ -2314,7 +2314,7 @@ namespace Agilent.SA.MAC
         private void ProcessData()
         {
             TransferParameterVariablesToBebop();
-            if (DemodExecutionMode == DemodExecutionModeType.ACQ_DEMOD)
+            if (DemodExecutionMode == EVDO.DemodExecutionMode.DEMOD_RESTARTING)
             {
                 // ACQ_DEMOD runs the composite analysis as part of acquisition. Any other mode
                 // uses the post-capture composite path on data already held.

@@ -5,11 +5,9 @@ using System.Diagnostics;
 
 using Agilent.Common.MemoryManager;
 
-using Agilent.SA.Vision.ThreadManagement;
 using Agilent.SA.InstInterfaces;
 using Keysight.SA.InstConfInterfaces;
 using Agilent.SAPhysics.DataSourceInterfaces20;
-using Agilent.SA.MAC.DataSourceInterface12;
 
 using Keysight.SAPhysics.Interfaces30;
 using Keysight.NativeMemory.Arrays;
@@ -555,7 +553,7 @@ namespace Agilent.SA.MAC
 
             // Only ERROR_SIGNAL_NOTACTIVE marks the signal inactive. Any other error code,
             // including other failures, still counts as active.
-            if (errorCompositeAnalysis != (int)Agilent.SA.InstInterfaces.Cdma2kIDemod.COMPOSITE_DEMOD_ERROR.ERROR_SIGNAL_NOTACTIVE)
+            if (errorCompositeAnalysis != (int)Cdma2kDemodCommon.BebopError.BEBOP_ERROR_NOT_AN_ACTIVE_SLOT)
             {
                 isActive = true;
             }
@@ -568,7 +566,7 @@ namespace Agilent.SA.MAC
 
             // after bebop is completed, replace the flag of complete.
             // and let caller in ANDLL to call RunningContinue();
-            if (DemodExecutionMode == Cdma2kDemodCommon.DemodExecutionModeType.DEMOD_SINGLE_RUNNING)
+            if (DemodExecutionMode == Cdma2kDemodCommon.DemodExecutionModeType.DEMOD_RESTARTING)
             {
                 SafeInvokeCompletedEvent(this, EventArgs.Empty);
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
-using Agilent.Common.Mathematics;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Instrument.Shared;
@@ -14,6 +13,7 @@ using Agilent.SA.Utils;
 using System.Runtime.Remoting.Messaging;
 using Keysight.NativeMemory.Arrays;
 using Keysight.SA.InstConfInterfaces;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 
 namespace Agilent.SA.MAC
 {
@@ -94,6 +94,10 @@ namespace Agilent.SA.MAC
         /// same amount GetAcquisitionTime adds for ALIGNED.
         /// </summary>
         private const int NUM_EXTRA_SLOTS_ALIGNED = 15;
+        /// <summary>
+        /// The capture starts this long (50 us) before the trigger point and is that much longer.
+        /// </summary>
+        private const double TRIGGER_MARGIN_TIME = 0.00005;
         /// <summary>
         /// 19 × 2560 / 3.84e6 ≈ 12.67 ms. The integer product is converted to double only at the
         /// division, so the result is not truncated.
@@ -1941,7 +1945,7 @@ namespace Agilent.SA.MAC
         /// Even called during Initiate.
         /// </summary>
         /// <param name="handler">handler of acquisition</param>
-        public override void Initialize(Agilent.SA.Types.IMac handler)
+        public override void Initialize(IMac handler)
         {
             // The base class sets up the acquisition side before the library handler is set up
             // here.
@@ -1964,7 +1968,7 @@ namespace Agilent.SA.MAC
 
             // Only MEASURE mode subscribes to completion. In other modes the library's Completed
             // event never reaches OnBebopDone.
-            if (InitializeMode == WcdmaDemodCommon.InitializeModeType.MEASURE)
+            if (InitializeMode == WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
             {
                 // create handler
                 m_BebopCompletedEventHandler = EventHandlerFactory.Create(
@@ -1983,7 +1987,7 @@ namespace Agilent.SA.MAC
             // Must follow handler creation, because the couplings refer to m_Bebop.Variables.
             ConstructRelations();
 
-            if (InitializeMode == WcdmaDemodCommon.InitializeModeType.MEASURE)
+            if (InitializeMode == WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
             {
                 // The calculation environment is created only in MEASURE mode. Later calls that
                 // use m_calcEnvironment depend on it.
@@ -2413,7 +2417,7 @@ namespace Agilent.SA.MAC
                 // (slots + 4) × 666.7 µs. With 15 slots: 19 × 666.7 µs ≈ 12.67 ms.
                 acquisitionTime = (TotalNumSlots + NUM_EXTRA_ACQUISITION_SLOTS)
                                              * (NUM_CHIP_PER_SLOT / DEFAULT_CHIP_RATE);
-                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.ALIGNED)
+                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
                 {
                     // ALIGNED adds 10 ms, which is 15 extra slots, matching
                     // NUM_EXTRA_SLOTS_ALIGNED in the required-points checks.
@@ -2565,7 +2569,7 @@ namespace Agilent.SA.MAC
             {
                 int extraSlots = 0;
                 // We don't need extra slots when the analysis mode is free run.
-                if (AnalysisMode ==(int)WcdmaDemodCommon.AnalysisModeEnum.ALIGNED)
+                if (AnalysisMode ==(int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
                 {
                     extraSlots = NUM_EXTRA_SLOTS_ALIGNED;
                 }
@@ -2626,7 +2630,7 @@ namespace Agilent.SA.MAC
 
             // calculate num required points
             int extraSlots = 0;
-            if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.ALIGNED)
+            if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
             {
                 extraSlots = NUM_EXTRA_SLOTS_ALIGNED;
             }

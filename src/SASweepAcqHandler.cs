@@ -7,21 +7,19 @@ namespace Agilent.SA.MAC
 	using System.Diagnostics;
 	using System.Threading;
 	using Physics = Agilent.SA.GPSA;
+	using AverageType = Agilent.SA.GPSA.AverageType;
 	using Agilent.SA.Diagnostics;
 
 	using Agilent.SA.Instrument.Shared;
 	using Agilent.SA.InstInterfaces;
-	using Agilent.SA.MacUtilities;
-	using Agilent.SA.ScpiDiagnostics;
 	using Agilent.SA.Types;
+	using TriggerSource = Agilent.SA.Types.TriggerSource;
 	using Agilent.SA.Utils;
 	using Agilent.Physics;
 	using Keysight.NativeMemory.Arrays;
 	using System.Reflection;
-	using Diagnostics = Agilent.SA.Utils.Diagnostics;
-	using Agilent.SA.Plugin.InstConfiguration;
+	// using Diagnostics = Agilent.SA.Utils.Diagnostics; (Diagnostics is Agilent.SA.MAC.Diagnostics; an alias of that name conflicts with it)
 	using Agilent.SAPhysics.Power;
-	using Keysight.InstConfiguration.Interfaces;
 	using Agilent.Common.MemoryManager;
 	using Keysight.SA.Data;
 
@@ -2370,14 +2368,20 @@ namespace Agilent.SA.MAC
 
 		private object SetSweepMode(object nval)
 		{
-			m_SweepEngine.Inputs.AcquisitionTech = (AcquisitionTech) nval;
-			return m_SweepEngine.Inputs.AcquisitionTech;
+			m_SweepEngine.Inputs.AcquisitionTech = (PhysicsEnums.SweepMode) nval == PhysicsEnums.SweepMode.FFT ? AcquisitionTech.FFT : AcquisitionTech.Swept;
+			return nval;
 		}
 
 		private object SetSweepModeAuto(object nval)
 		{
 			m_SweepEngine.Inputs.AutoTech = (bool) nval;
 			return m_SweepEngine.Inputs.AutoTech;
+		}
+
+		private object SetSweepModeAutoRule(object nval)
+		{
+			m_SweepEngine.Inputs.AutoTechRule = (PhysicsEnums.SweepModeAutoRule) nval == PhysicsEnums.SweepModeAutoRule.Speed ? Physics.SwpTypeAutoRule.Speed : Physics.SwpTypeAutoRule.DynamicRange;
+			return nval;
 		}
 
 		/// <summary>
@@ -4107,7 +4111,7 @@ namespace Agilent.SA.MAC
 		{
 			Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "OnNewdataAcquisited", "SASweepAcqHandler");
 			NoiseFactors = m_SweepEngine.NoiseFactors;
-			SweepMode = m_SweepEngine.Inputs.AcquisitionTech;
+			SweepMode = m_SweepEngine.Inputs.AcquisitionTech == AcquisitionTech.Swept ? PhysicsEnums.SweepMode.Swept : PhysicsEnums.SweepMode.FFT;
 
 			if (UseArraySegmentEx == false)
 			{
@@ -4238,7 +4242,7 @@ namespace Agilent.SA.MAC
 			ActualSweepTime = m_SweepEngine.Data[0].SweepTime;
 			NumValidBuckets = m_SweepEngine.Data[0].NumValidPoints;
 			NoiseFactors = m_SweepEngine.NoiseFactors;
-			SweepMode = m_SweepEngine.Inputs.AcquisitionTech;
+			SweepMode = m_SweepEngine.Inputs.AcquisitionTech == AcquisitionTech.Swept ? PhysicsEnums.SweepMode.Swept : PhysicsEnums.SweepMode.FFT;
 
 			// Fast power results are adjusted in place into ChannelPower. The array is reused
 			// while its length matches and replaced only when the channel count changes.
@@ -4365,7 +4369,7 @@ namespace Agilent.SA.MAC
 				else
 				{
 					// original default
-					Agilent.SA.Utils.Diagnostics.ReportPhysicsErrors(args.Errors, "SASweepAcqHandler.OnAcqError", ErrorsAndWarnings);
+					Diagnostics.ReportPhysicsErrors(args.Errors, "SASweepAcqHandler.OnAcqError", ErrorsAndWarnings);
 				}
 			}
 		}

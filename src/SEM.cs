@@ -15,6 +15,9 @@ namespace Agilent.SA.MAC
     using Agilent.SA.Types;
     using Agilent.SA.Utils;
     using Keysight.Ccl.Api.UI;
+    using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
+    using SignalPathOptimizationMode = Agilent.Physics.SignalPathOptimizationMode;
+    using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 
     [MacEngineAttribute("Sem Measurement Class", "Measurement")]
     public class Sem : MacGateSweptMeasBase

@@ -8,19 +8,13 @@ using Agilent.SA.GPSA;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Utils;
 
-using Agilent.UDM.Platform.Interface.DataDescriptor;
 
-using ArrayUtil = Agilent.SA.MAC.Array.Utilities;
 using Keysight.SA.Data;
 
-using AMR = Agilent.Measure.Radio.Structure;
-using CCM = Agilent.Measure.Radio.ConvertChannelMask;
 using Sem = Agilent.SA.MAC.SemCommon;
 using TraceDetector = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
-using TraceType = Agilent.SA.MAC.PhysicsEnums.TraceType;
 
 using Agilent.SA.Types;
-using Keysight.SA.PhysicsTypesCciPlugins;
 
 namespace Agilent.SA.MAC
 {

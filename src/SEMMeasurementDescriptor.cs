@@ -4,18 +4,13 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Agilent.TMFrameworkInternal;
-using Agilent.SA.Data;
 using Keysight.Ccl.Api.UI.Scpi;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.SCPI;
 using Agilent.SA.GPSA;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.NativeInterfaces;
 using Agilent.SA.Utils;
 using Agilent.SA.Types;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Dsp;
-using Agilent.SA.HWGlitchControl;
 
 namespace Agilent.SA.MAC
 {

@@ -68,12 +68,12 @@ namespace Agilent.SA.MAC
     {
         private readonly object _lockObject;
 
-        public SemResultRegionTrace<ArraySegmentEx<float>>[] ResultRegionTraces { get; }
+        public SemResultRegionTrace[] ResultRegionTraces { get; }
 
         public SemResultRegionTraceCollection(int maxCollectionSize)
         {
             _lockObject = new object();
-            ResultRegionTraces = new SemResultRegionTrace<ArraySegmentEx<float>>[maxCollectionSize];
+            ResultRegionTraces = new SemResultRegionTrace[maxCollectionSize];
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace Agilent.SA.MAC
             ArraySegmentEx<float>[] calcOffsetLimitTraceForMinMargins)
         {
             for(int offsetIndex = 0; offsetIndex < this.ResultRegionTraces.Length; offsetIndex++)
-                this.ResultRegionTraces[offsetIndex] = new SemResultRegionTrace<ArraySegmentEx<float>>(resultTraces[offsetIndex],
+                this.ResultRegionTraces[offsetIndex] = new SemResultRegionTrace(resultTraces[offsetIndex],
                     calcOffsetLimitAbsTraces == null ? null : calcOffsetLimitAbsTraces[offsetIndex],
                     calcOffsetLimitRelTraces == null ? null : calcOffsetLimitRelTraces[offsetIndex],
                     calcOffsetLimitTraceForMinMargins == null ? null : calcOffsetLimitTraceForMinMargins[offsetIndex]);
@@ -102,7 +102,7 @@ namespace Agilent.SA.MAC
             {
                 for (int offsetIndex = 0; offsetIndex < this.ResultRegionTraces.Length; offsetIndex++)
                 {
-                    SemResultRegionTrace<ArraySegmentEx<float>> offsetTrace = this.ResultRegionTraces[offsetIndex];
+                    SemResultRegionTrace offsetTrace = this.ResultRegionTraces[offsetIndex];
 
                     offsetTrace.StartFrequency = Double.NaN;
                     offsetTrace.StopFrequency = Double.NaN;
@@ -122,10 +122,10 @@ namespace Agilent.SA.MAC
             {
                 for (int offsetIndex = 0; offsetIndex < this.ResultRegionTraces.Length; offsetIndex++)
                 {
-                    SemResultRegionTrace<ArraySegmentEx<float>> sourceTrace = source.ResultRegionTraces[offsetIndex];
+                    SemResultRegionTrace sourceTrace = source.ResultRegionTraces[offsetIndex];
                     if (sourceTrace != null)
                     {
-                        SemResultRegionTrace<ArraySegmentEx<float>> destTrace = this.ResultRegionTraces[offsetIndex];
+                        SemResultRegionTrace destTrace = this.ResultRegionTraces[offsetIndex];
                         destTrace.ResultTrace.CopyFrom(sourceTrace.ResultTrace);
                         destTrace.StartFrequency = sourceTrace.StartFrequency;
                         destTrace.StopFrequency = sourceTrace.StopFrequency;
@@ -149,7 +149,7 @@ namespace Agilent.SA.MAC
                 // index wins.
                 for (int offsetIndex = this.ResultRegionTraces.Length - 1; offsetIndex >= 0; offsetIndex--)
                 {
-                    SemResultRegionTrace<ArraySegmentEx<float>> offsetTrace = this.ResultRegionTraces[offsetIndex];
+                    SemResultRegionTrace offsetTrace = this.ResultRegionTraces[offsetIndex];
                     // The negated comparisons also reject a NaN markerX and a NaN StopFrequency,
                     // because any comparison with NaN is false.
                     if (!Double.IsNaN(offsetTrace.StartFrequency) && !(markerX < offsetTrace.StartFrequency) && !(markerX > offsetTrace.StopFrequency))

@@ -1,6 +1,5 @@
 using System;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.MAC.MemoryManager;
 
 namespace Agilent.SA.MAC
 {

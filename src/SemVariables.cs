@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Agilent.SA.GPSA;
-using Agilent.SA.MAC.MemoryManager;
 using MiscEnums = Agilent.SA.MAC.MiscEnums;
 
 namespace Agilent.SA.MAC

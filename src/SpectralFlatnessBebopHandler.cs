@@ -4,10 +4,7 @@ using System.Diagnostics;
 using Agilent.SA.MAC;
 using Agilent.SA.Physics;
 using Agilent.SA.Physics.Text;
-using Keysight.SA.Physics;
-using Keysight.SA.Physics.Text;
 
-using Keysight.SA.Physics.SAPlatform;
 
 using System.Xml.Serialization;
 using Bebop;

@@ -1,7 +1,5 @@
 using System.Collections;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Vision;
-using Agilent.Common.MultiThreadModel;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
 

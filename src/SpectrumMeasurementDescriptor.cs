@@ -32,7 +32,7 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// Constructor
         /// </summary>
-        public SpectrumMeasurementDescriptor(Root.UI.Scpi.IAnalysisStepCompletion analysisStep, Root.UI.Scpi.IVariables macVariables, Hashtable platformConfig, Root.UI.Scpi.IAcquisition acquisition, double frequency)
+        public SpectrumMeasurementDescriptor(IAnalysisStepCompletion analysisStep, IVariables macVariables, Hashtable platformConfig, IAcquisition acquisition, double frequency)
             : base((ListSequencerMeasBitMap)MeasKeys.Spectrum, analysisStep, macVariables, frequency)
         {
             this.mMeasEngine = SpectrumMeasEngine.CreateInstance(mMeasurementName, platformConfig);

@@ -9,7 +9,6 @@ namespace Agilent.SA.MAC
     using System.Diagnostics;
     using System.Threading;
 
-    using Agilent.SA.Dsp.Detector;
     using Agilent.SA.GPSA;
     using Agilent.SA.MAC.PhysicsEnums;
     using Agilent.SA.Utils;

@@ -5,8 +5,6 @@ using Agilent.Common.MemoryManager;
 
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
-using Agilent.SA.Util.Filter;
-using MeasScience;
 
 namespace Agilent.SA.MAC
 {

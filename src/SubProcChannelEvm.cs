@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using Agilent.Common.MemoryManager;
 
-using Agilent.SA.Vsa;
-using Agilent.SA.Utility;
 
 namespace Agilent.SA.MAC
 {	
@@ -14,6 +12,29 @@ namespace Agilent.SA.MAC
     /// </summary>
     public class SubProcChannelEvm
 	{
+        /// <summary>
+        /// Modulation format the demodulation engine reports in "ModulationFormatOnAnalysis", in
+        /// order QPSK, 8PSK, 16QAM, 64QAM.
+        /// </summary>
+        private enum ModulationFormat
+        {
+            ModulationFormatOQPSK = 0,
+            ModulationFormatOQAM = 1,
+            ModulationFormatPi4DQPSK = 2,
+            ModulationFormat32QAM = 3
+        }
+
+        /// <summary>
+        /// Value stored in "CalculatedModMode" for each detected format (int.MinValue: none).
+        /// </summary>
+        private enum ModulationFormat_Enum
+        {
+            ModulationFormatOQPSK = 0,
+            ModulationFormatOQAM = 1,
+            ModulationFormatPi4DQPSK = 2,
+            ModulationFormat32QAM = 3
+        }
+
         // ======================================================================================
         // Populate the Channel EVM variables
         // ======================================================================================

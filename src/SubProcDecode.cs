@@ -1,7 +1,5 @@
 using System.Collections;
 
-using Agilent.SA.Vsa;
-using Agilent.SA.Utility;
 
 namespace Agilent.SA.MAC
 {

@@ -1,5 +1,4 @@
 using System;
-using Agilent.SA.Vsa;
 using Agilent.Common.MemoryManager;
 using Agilent.TMFrameworkInternal;
 

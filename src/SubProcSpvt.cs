@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using Agilent.SA.Vsa;
-using Agilent.SA.Utility;
 using Agilent.Common.MemoryManager;
 
 namespace Agilent.SA.MAC

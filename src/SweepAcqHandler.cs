@@ -2539,7 +2539,7 @@ namespace Agilent.SA.MAC
                     }
                 }
                 m_instEventNotifier.SendPhysicsInformation(
-                    Agilent.SA.Utils.TraceCategories.SweepAcqHandler, 
+                    Diagnostics.TraceCategories.SweepAcqHandler, 
                     summpary,
                     PhysicsState.BEGIN,
                     null, null);
@@ -2713,7 +2713,7 @@ namespace Agilent.SA.MAC
                     outputs.Data1.CopyTo(m_traceBuffer, 0);
 
                     m_instEventNotifier.SendPhysicsInformation(
-                        TraceCategories.SweepAcqHandler,
+                        Diagnostics.TraceCategories.SweepAcqHandler,
                         summary,
                         PhysicsState.END,
                         outFrameStream.ToArray(),

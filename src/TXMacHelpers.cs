@@ -5,7 +5,6 @@ using Agilent.SA.Dsp;
 using Agilent.SA.MAC.BTEnums;
 using Agilent.SA.MAC.FFT;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.Scpi.Command.System;
 using Agilent.Common;
 using Agilent.Common.MemoryManager;
 

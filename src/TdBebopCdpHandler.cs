@@ -2,11 +2,9 @@
 
 using System;
 using System.Diagnostics;
-using Agilent.SA.ComponentModel;
 using System.ComponentModel;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
 using System.Collections;
 using Agilent.SA.BackusDsp;
 using VariableData = System.Collections.Hashtable;
@@ -1203,14 +1201,14 @@ namespace Agilent.SA.MAC
             m_Variables.Add("TdscdmaSubFrameUnderTest", 0);
             m_Variables.Add("TdscdmaSlotUnderTest", "TS0");
             m_Variables.Add("TdscdmaMaxUserNum", 0);
-            m_Variables.Add("ActiveIDThresholdSettingMode", (int)TdscdmaActiveIDThresholdSettingMode.Automatic);
+            m_Variables.Add("ActiveIDThresholdSettingMode", (int)TdscdmaBebopHandler.ActiveIDThresholdSettingModeTypes.Auto);
             m_Variables.Add("ActiveIDPowerThreshold", 0.0f);
             m_Variables.Add("TdscdmaScrambleCodeID", 0);
             m_Variables.Add("TdscdmaBaseMidAmbleID", 0);
-            m_Variables.Add("ActiveIDMode", (int)TdscdmaActiveIDMode.Automatic);
+            m_Variables.Add("ActiveIDMode", (int)TdscdmaBebopHandler.ActiveIDModeTypes.Auto);
             m_Variables.Add("ActiveStatusV", activeStatusVInit);
             m_Variables.Add("phaseRotateEstimateFlag", true);
-            m_Variables.Add("FrequencyReference", (int)TdscdmaFrequencyReference.ReceivedIdealFrequency);
+            m_Variables.Add("FrequencyReference", (int)TdscdmaBebopHandler.FrequencyReferenceTypes.ReceivedIdealFrequency);
             m_Variables.Add("UpDnSwitchPoint", 0);
             m_Variables.Add("TdscdmaDLPilotID", 0);
             m_Variables.Add("EvmIncludingIQOffset", true);
@@ -1219,7 +1217,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ReceiverMode", false);
             m_Variables.Add("UseMultiChannelEstimator", true);
             m_Variables.Add("TdscdmaMidAmbleDerivationDirection", false);
-            m_Variables.Add("MidambleShiftPowerMode", (int)TdscdmaMidambleShiftPowerMode.MidambleShiftPowerAutomatic);
+            m_Variables.Add("MidambleShiftPowerMode", (int)TdscdmaBebopHandler.MidambleShiftModeTypes.Auto);
             m_Variables.Add("MidambleShiftsCodeChannelEntryV", midambleShiftsCodeChannelEntryVInit);
             m_Variables.Add("PhaseRotateCodeChannelEntryV", PhaseRotateCodeChannelEntryVInit);
             m_Variables.Add("TdscdmaSubFrameBoundaryStart", 0);
@@ -1237,7 +1235,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ActiveSlotThresholdIndB", 0.0f);
             m_Variables.Add("NoPilot", false);
             m_Variables.Add("TdscdmaMultiCarrierFilterOn", true);
-            m_Variables.Add("MidambleShiftMode", (int)TdscdmaMidambleShiftMode.MidambleShiftAutomatic);
+            m_Variables.Add("MidambleShiftMode", (int)TdscdmaBebopHandler.MidambleShiftModeTypes.Auto);
             m_Variables.Add("MidambleShiftsUserEntryV", midambleShiftsUserEntryVInit);
             m_Variables.Add("FrameTriggerOn", false);
             m_Variables.Add("FrameTriggerDelayInSeconds", 0.0f);
@@ -1389,7 +1387,7 @@ namespace Agilent.SA.MAC
                         // The user-entered midamble shifts are copied only in user-entry mode. In
                         // every other mode the engine keeps whatever the vector held after
                         // getParameterData.
-                        if (MidambleShiftMode == (int)TdscdmaMidambleShiftMode.MidambleShiftUserEntry)
+                        if (MidambleShiftMode == (int)TdscdmaBebopHandler.MidambleShiftModeTypes.Preset)
                         {
                             PutVariableIntoBebopVector("MidambleShiftsUserEntryV", "midambleShiftsUserEntryV");
                         }
@@ -1411,7 +1409,7 @@ namespace Agilent.SA.MAC
                         if ((bool)m_Variables["EnableHSDPAFeatures"].Value)
                         {
                             m_parameterData["modFormatIDMode"] = m_Variables["ModFormatIDMode"].Value;
-                            if (ModFormatIDMode == (int)TdscdmaModFormatIDMode.ModFormatUserEntry)
+                            if (ModFormatIDMode == (int)TdscdmaBebopHandler.ModFormatIDModeTypes.Preset)
                             {
                                 PutVariableIntoBebopVector("ModFormatUserEntryV", "modFormatUserEntryV");
                             }
@@ -1433,11 +1431,11 @@ namespace Agilent.SA.MAC
                         // The user's active-status vector goes to the engine under a different
                         // key, "activeFlagUserEntryV". It is copied only in the user-entry
                         // active-ID mode.
-                        if (ActiveIDMode == (int)TdscdmaActiveIDMode.UserEntry)
+                        if (ActiveIDMode == (int)TdscdmaBebopHandler.ActiveIDModeTypes.Preset)
                             PutVariableIntoBebopVector("ActiveStatusV", "activeFlagUserEntryV");
 
                         m_parameterData["midambleShiftPowerMode"] = m_Variables["MidambleShiftPowerMode"].Value;
-                        if (MidambleShiftPowerMode == (int)TdscdmaMidambleShiftPowerMode.MidambleShiftPowerUserEntry)
+                        if (MidambleShiftPowerMode == (int)TdscdmaBebopHandler.MidambleShiftModeTypes.Preset)
                             PutVariableIntoBebopVector("MidambleShiftsCodeChannelEntryV", "midambleShiftsCodeChannelEntryV");
 
                         m_parameterData["frequencyReference"] = m_Variables["FrequencyReference"].Value;

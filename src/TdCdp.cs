@@ -7,7 +7,6 @@ using System.Runtime.Remoting;
 using System.Threading;
 using System.Collections.Generic;
 
-using Keysight.NativeMemory.Arrays.Primitives;
 using Keysight.NativeMemory.Arrays;
 
 using Agilent.Common.MemoryManager;
@@ -1586,7 +1585,7 @@ namespace Agilent.SA.MAC
             // For any trigger source other than free run, the capture is made to start 100
             // microseconds (0.0001 s) before the trigger. For example, a requested delay of 0.001
             // s becomes 0.0009 s.
-            if (trigSource != Enums.TriggerSource.FreeRun)
+            if (trigSource != Enums.TriggerSource.Free)
             {
                 // When a delay is already in use, the 100 microsecond lead is subtracted from it.
                 if (trigDelayState == true)

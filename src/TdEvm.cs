@@ -3,11 +3,8 @@ using System.Collections;
 using System.Diagnostics;
 using System.ComponentModel;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.MAC.MacServices;
 using Agilent.Common.MemoryManager;
 using Keysight.NativeMemory.Arrays;
-using Regress = Agilent.SA.MAC.Regress;
 using Agilent.SA.MAC.CaptureBufferEnums;
 using Keysight.Ccl.Api.UI.Scpi;
 
@@ -1364,7 +1361,7 @@ namespace Agilent.SA.MAC
             base.ConstructVariables();
 
             /* set up some defaults for MultimodeTdscdma */
-            m_Variables["VideoDecimation"].Value = IqAcquisitionBase.VideoDecimationType.DecimationOf2;
+            m_Variables["VideoDecimation"].Value = 2; // decimation of 2
 
             m_Variables.Add("DisableFilterDelayTruncation", true);
             m_Variables.Add("Alpha", 0.22f);

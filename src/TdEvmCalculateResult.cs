@@ -1,14 +1,10 @@
 using System;
 using System.Xml.Serialization;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.ComponentFramework;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
-using Agilent.TMFramework;
 using Agilent.TMFrameworkInternal;
-using PT = Agilent.SA.MAC.PhysicsTypes;
 using PE = Agilent.SA.MAC.PhysicsEnums;
-using PS = Agilent.SA.MAC.PhysicsSubs.NR;
 
 namespace Agilent.SA.MAC
 {
@@ -80,14 +76,14 @@ namespace Agilent.SA.MAC
             float[] tempVec;
             double[] cmpyVector;
             int[] cmpyIarray;
-            int subframe = (int)m_variables[nameof(PS.AnalysisSubFrame)].Value;
+            int subframe = (int)m_variables["AnalysisSubFrame"].Value;
             // Start of the analysed subframe in the filtered buffer; for subframe 2 this is 2 *
             // 25728 = 51456.
             int arraySubframePttn = subframe*MaxPotentialSubframePointCount;
 
             // Filter
-            ArraySegmentEx<float> TdCdFilteredResampledSubFrame = m_variables[nameof(PS.TdscdmaFilteredResampledSubFrameV)].Value as ArraySegmentEx<float>;
-            ArraySegmentEx<float> filtered = m_variables[nameof(PS.CalculatedFilteredSubFrameV)].Value as ArraySegmentEx<float>;
+            ArraySegmentEx<float> TdCdFilteredResampledSubFrame = m_variables["TdscdmaFilteredResampledSubFrameV"].Value as ArraySegmentEx<float>;
+            ArraySegmentEx<float> filtered = m_variables["CalculatedFilteredSubFrameV"].Value as ArraySegmentEx<float>;
             if (filtered.Length != MaxPotentialSubframePointCount)
             {
                 // The copy below writes all 25728 points, so the output is sized to exactly that
@@ -112,8 +108,8 @@ namespace Agilent.SA.MAC
                 }
             }
             // Conversion of the TD power values into double-type arrays.
-            tempVec = (float[])m_variables[nameof(PS.TotalSignalPowerInDBmV)].Value;
-            cmpyVector = (double[])m_variables[nameof(PS.CalculatedTotalPwrV)].Value;
+            tempVec = (float[])m_variables["TotalSignalPowerInDBmV"].Value;
+            cmpyVector = (double[])m_variables["CalculatedTotalPwrV"].Value;
             // One past the last slot entry of this subframe; subframe 2 needs at least 2 * 9 + 9 =
             // 27 entries.
             endIndex = subframe*NumberSlotsASubframe + NumberSlotsASubframe;
@@ -131,8 +127,8 @@ namespace Agilent.SA.MAC
                     cmpyVector[n] = double.NegativeInfinity;
                 }
             }
-            tempVec = (float[])m_variables[nameof(PS.TotalSignalMidAmblePowerInDBmV)].Value;
-            cmpyVector = (double[])m_variables[nameof(PS.CalculatedMidPwrV)].Value;
+            tempVec = (float[])m_variables["TotalSignalMidAmblePowerInDBmV"].Value;
+            cmpyVector = (double[])m_variables["CalculatedMidPwrV"].Value;
             endIndex = subframe*NumberSlotsASubframe + NumberSlotsASubframe;
             if (tempVec.Length >= endIndex)
             {
@@ -149,8 +145,8 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            tempVec = (float[])m_variables[nameof(PS.TotalSignalLHDataPowerInDBmV)].Value;
-            cmpyVector = (double[])m_variables[nameof(PS.CalculatedLHDatPwrV)].Value;
+            tempVec = (float[])m_variables["TotalSignalLHDataPowerInDBmV"].Value;
+            cmpyVector = (double[])m_variables["CalculatedLHDatPwrV"].Value;
             endIndex = subframe*NumberSlotsASubframe + NumberSlotsASubframe;
             if (tempVec.Length >= endIndex)
             {
@@ -167,8 +163,8 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            tempVec = (float[])m_variables[nameof(PS.TotalSignalRHDataPowerInDBmV)].Value;
-            cmpyVector = (double[])m_variables[nameof(PS.CalculatedRHDatPwrV)].Value;
+            tempVec = (float[])m_variables["TotalSignalRHDataPowerInDBmV"].Value;
+            cmpyVector = (double[])m_variables["CalculatedRHDatPwrV"].Value;
             endIndex = subframe*NumberSlotsASubframe + NumberSlotsASubframe;
             if (tempVec.Length >= endIndex)
             {
@@ -187,8 +183,8 @@ namespace Agilent.SA.MAC
 
             // Conversion of the timing offset values into a double-type array.
 
-            tempVec = (float[])m_variables[nameof(PS.TdscdmaSubFrameRoughTimingV)].Value;
-            cmpyVector = (double[])m_variables[nameof(PS.CalculatedTimeOffsetV)].Value;
+            tempVec = (float[])m_variables["TdscdmaSubFrameRoughTimingV"].Value;
+            cmpyVector = (double[])m_variables["CalculatedTimeOffsetV"].Value;
             endIndex = subframe*NumberSlotsASubframe + NumberSlotsASubframe;
             if (tempVec.Length >= endIndex)
             {
@@ -205,8 +201,8 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            tempVec = (float[])m_variables[nameof(PS.TdscdmaAbsSubFrameRoughTimingV)].Value;
-            cmpyVector = (double[])m_variables[nameof(PS.CalculatedTimeOffsetAbsV)].Value;
+            tempVec = (float[])m_variables["TdscdmaAbsSubFrameRoughTimingV"].Value;
+            cmpyVector = (double[])m_variables["CalculatedTimeOffsetAbsV"].Value;
             endIndex = subframe*NumberSlotsASubframe + NumberSlotsASubframe;
             if (tempVec.Length >= endIndex)
             {
@@ -223,8 +219,8 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            tempVec = (float[])m_variables[nameof(PS.ActiveSlotIndicatorV)].Value;
-            cmpyIarray = (int[])m_variables[nameof(PS.CalculatedActiveSlotFlagV)].Value;
+            tempVec = (float[])m_variables["ActiveSlotIndicatorV"].Value;
+            cmpyIarray = (int[])m_variables["CalculatedActiveSlotFlagV"].Value;
             // This bound is one less than in the other blocks. When the length equals endIndex
             // exactly, the loop reads one entry past the end.
             endIndex =  subframe*NumberSlotsASubframe + NumberSlotsASubframe-1;
@@ -244,22 +240,22 @@ namespace Agilent.SA.MAC
             }
            
             // Convert to bool type
-            m_variables[nameof(PS.CalculatedDwptsActiveFlag)].Value = (cmpyIarray[1] == 1 ? true : false);
-            m_variables[nameof(PS.CalculatedUpptsActiveFlag)].Value = (cmpyIarray[2] == 1 ? true : false);
+            m_variables["CalculatedDwptsActiveFlag"].Value = (cmpyIarray[1] == 1 ? true : false);
+            m_variables["CalculatedUpptsActiveFlag"].Value = (cmpyIarray[2] == 1 ? true : false);
 
             // set the time slot that is undergoing analysis
-            switch ((int)m_variables[nameof(PS.TdTimeSlot)].Value)
+            switch ((int)m_variables["TdTimeSlot"].Value)
             {
-                case 0: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 0; break;
-                case 1: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 3; break;
-                case 2: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 4; break;
-                case 3: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 5; break;
-                case 4: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 6; break;
-                case 5: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 7; break;
-                case 6: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 8; break;
-                case 7: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 1; break;
-                case 8: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 2; break;
-                default: m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value = 0; break;
+                case 0: m_variables["CalculatedTimeSlotIndex"].Value = 0; break;
+                case 1: m_variables["CalculatedTimeSlotIndex"].Value = 3; break;
+                case 2: m_variables["CalculatedTimeSlotIndex"].Value = 4; break;
+                case 3: m_variables["CalculatedTimeSlotIndex"].Value = 5; break;
+                case 4: m_variables["CalculatedTimeSlotIndex"].Value = 6; break;
+                case 5: m_variables["CalculatedTimeSlotIndex"].Value = 7; break;
+                case 6: m_variables["CalculatedTimeSlotIndex"].Value = 8; break;
+                case 7: m_variables["CalculatedTimeSlotIndex"].Value = 1; break;
+                case 8: m_variables["CalculatedTimeSlotIndex"].Value = 2; break;
+                default: m_variables["CalculatedTimeSlotIndex"].Value = 0; break;
             }
             // Needs CalculatedActiveSlotFlagV and both time offset vectors from above, so it must
             // stay last.
@@ -275,23 +271,23 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void CalcCaptureTimeResults()
         {
-            double sampleRate = (double)m_variables[nameof(PS.SampleRate)].Value;
-            int subframe = (int)m_variables[nameof(PS.AnalysisSubFrame)].Value;
-            int subframeUnderTest = (int)m_variables[nameof(PS.TdscdmaSubFrameNumberUnderTest)].Value;
+            double sampleRate = (double)m_variables["SampleRate"].Value;
+            int subframe = (int)m_variables["AnalysisSubFrame"].Value;
+            int subframeUnderTest = (int)m_variables["TdscdmaSubFrameNumberUnderTest"].Value;
             // Capture length in samples; for example 0.005 s * 2 subframes * 30.72e6 Sa/s =
             // 307200.
             int captureLength = (int)(subframeDurationInSeconds*subframeUnderTest*sampleRate);
             bool need_iq_extraction;
-            int[] cmpyIarray = (int[])m_variables[nameof(PS.CalculatedActiveSlotFlagV)].Value;
-            var tempVec = (double[])m_variables[nameof(PS.CalculatedTimeOffsetAbsV)].Value;
-            var cmpyVector = (double[])m_variables[nameof(PS.CalculatedTimeOffsetV)].Value;
+            int[] cmpyIarray = (int[])m_variables["CalculatedActiveSlotFlagV"].Value;
+            var tempVec = (double[])m_variables["CalculatedTimeOffsetAbsV"].Value;
+            var cmpyVector = (double[])m_variables["CalculatedTimeOffsetV"].Value;
             int frontBoundary = 0;
 
-            int timingRef = (int)m_variables[nameof(PS.TdscdmaRelativeTimingReference)].Value;
-            var triggerSource = (PE.TriggerSource)m_variables[nameof(PS.TriggerSource)].Value;
-            var trigDelayState = (bool)m_variables[nameof(PS.TriggerDelayState)].Value;
-            var trigDelay = (double)m_variables[nameof(PS.TriggerDelay)].Value;
-            var trigInterpSr = (double)m_variables[nameof(PS.TriggerInterpolatorTimeSr)].Value;
+            int timingRef = (int)m_variables["TdscdmaRelativeTimingReference"].Value;
+            var triggerSource = (PE.TriggerSource)m_variables["TriggerSource"].Value;
+            var trigDelayState = (bool)m_variables["TriggerDelayState"].Value;
+            var trigDelay = (double)m_variables["TriggerDelay"].Value;
+            var trigInterpSr = (double)m_variables["TriggerInterpolatorTimeSr"].Value;
 
             need_iq_extraction = false;
 
@@ -316,8 +312,8 @@ namespace Agilent.SA.MAC
 
                 #region Convert timing values
                 // Convert offset
-                bool dwptsPresent = (bool)m_variables[nameof(PS.CalculatedDwptsActiveFlag)].Value;
-                bool upptsPresent = (bool)m_variables[nameof(PS.CalculatedUpptsActiveFlag)].Value;
+                bool dwptsPresent = (bool)m_variables["CalculatedDwptsActiveFlag"].Value;
+                bool upptsPresent = (bool)m_variables["CalculatedUpptsActiveFlag"].Value;
                 bool dwptsRef = timingRef == (int)TimingRefType.DwPTS && dwptsPresent;
                 bool upptsRef = timingRef == (int)TimingRefType.UpPTS && upptsPresent;
 
@@ -325,14 +321,14 @@ namespace Agilent.SA.MAC
                 if (timingRef == (int)TimingRefType.DwPTS && !dwptsPresent)
                 {
                     // 20000 is the "No time ref pilot burst" warning in TdMacErrorTable.
-                    m_variables[nameof(PS.CalculatedError)].Value = 20000;
+                    m_variables["CalculatedError"].Value = 20000;
                 }
                 else if (timingRef == (int)TimingRefType.UpPTS && !upptsPresent)
                 {
-                    m_variables[nameof(PS.CalculatedError)].Value = 20000;
+                    m_variables["CalculatedError"].Value = 20000;
                 }
                 else
-                    m_variables[nameof(PS.CalculatedError)].Value = 0;
+                    m_variables["CalculatedError"].Value = 0;
 
                 // The offsets are already relative to the pilot, so they only need scaling from
                 // seconds to chips.
@@ -391,12 +387,12 @@ namespace Agilent.SA.MAC
         {
             // Extract the IQ data from the complex data
             
-            var complexData = m_variables[nameof(PS.IqRawData)].Value as ArraySegmentEx<float>;
-            var iData = m_variables[nameof(PS.CalculatedIDataVoltsV)].Value as ArraySegmentEx<float>;
-            var qData = m_variables[nameof(PS.CalculatedQDataVoltsV)].Value as ArraySegmentEx<float>;
-            var sqrMag = m_variables[nameof(PS.CalculatedIQDataMagSqrV)].Value as ArraySegmentEx<float>;
-            var sqrMagLog = m_variables[nameof(PS.CalculatedIQDataMagSqrLogV)].Value as ArraySegmentEx<float>;
-            int numIq = (int)m_variables[nameof(PS.ActualAcquisitionPoints)].Value;
+            var complexData = m_variables["IqRawData"].Value as ArraySegmentEx<float>;
+            var iData = m_variables["CalculatedIDataVoltsV"].Value as ArraySegmentEx<float>;
+            var qData = m_variables["CalculatedQDataVoltsV"].Value as ArraySegmentEx<float>;
+            var sqrMag = m_variables["CalculatedIQDataMagSqrV"].Value as ArraySegmentEx<float>;
+            var sqrMagLog = m_variables["CalculatedIQDataMagSqrLogV"].Value as ArraySegmentEx<float>;
+            int numIq = (int)m_variables["ActualAcquisitionPoints"].Value;
             double maxVoltage = 0.0;
             
             iData.Resize(numIq);
@@ -427,9 +423,9 @@ namespace Agilent.SA.MAC
             }
 
             // Find the max from the current data
-            m_variables[nameof(PS.CalculatedMaxCurIQPwr)].Value = maxVoltage;
+            m_variables["CalculatedMaxCurIQPwr"].Value = maxVoltage;
             // Convert to log10, starting at the front boundary of the first active slot.
-            m_variables[nameof(PS.CalculatedMaxCurRfEnvPwr)].Value = TdMacUitilities.ConvertToLog10(captureLength,
+            m_variables["CalculatedMaxCurRfEnvPwr"].Value = TdMacUitilities.ConvertToLog10(captureLength,
                 frontBoundary, sqrMag,
                 sqrMagLog);
         }
@@ -440,47 +436,47 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void CalcDspResults()
         {
-            double iqOffsetDb = (double)m_variables[nameof(PS.GlobalIQOffset)].Value;
-            double gainImbDb = (float)m_variables[nameof(PS.GlobalIqGainImbalanceInDb)].Value;
-            int slotIndex = (int)m_variables[nameof(PS.CalculatedTimeSlotIndex)].Value;
-            var offsetArr = (double[])m_variables[nameof(PS.CalculatedTimeOffsetV)].Value;
+            double iqOffsetDb = (double)m_variables["GlobalIQOffset"].Value;
+            double gainImbDb = (float)m_variables["GlobalIqGainImbalanceInDb"].Value;
+            int slotIndex = (int)m_variables["CalculatedTimeSlotIndex"].Value;
+            var offsetArr = (double[])m_variables["CalculatedTimeOffsetV"].Value;
             // The above results are not calculated by called DSP routines,
             // so we set up the results now before DSP.
 
             // Calculated Global Quality Params
-            m_variables[nameof(PS.CalculatedGlobalIQOffset)].Value = Math.Pow(10, (iqOffsetDb / 20));
-            m_variables[nameof(PS.CalculatedGlobalGainImb)].Value = Math.Pow(10, (gainImbDb / 20));
+            m_variables["CalculatedGlobalIQOffset"].Value = Math.Pow(10, (iqOffsetDb / 20));
+            m_variables["CalculatedGlobalGainImb"].Value = Math.Pow(10, (gainImbDb / 20));
 
             // If not a sync slot
-            if ((int)m_variables[nameof(PS.TdTimeSlot)].Value < (int)TdMacTypes.TdScdmaTimeSlotSelect.Sync)
+            if ((int)m_variables["TdTimeSlot"].Value < (int)TdMacTypes.TdScdmaTimeSlotSelect.Sync)
             {
                 // Make cde results floating point rather than single
-                m_variables[nameof(PS.CalculatedPeakCdeValue)].Value = (double)(float)m_variables[nameof(PS.PeakCdeValue)].Value;
-                int codeLevel = (int)m_variables[nameof(PS.PeakCdeCodeLevel)].Value;
+                m_variables["CalculatedPeakCdeValue"].Value = (double)(float)m_variables["PeakCdeValue"].Value;
+                int codeLevel = (int)m_variables["PeakCdeCodeLevel"].Value;
                 // An index outside 0..4 is reported as int.MinValue instead of throwing.
                 if (codeLevel >= 0 && codeLevel < CodeLevelTable.Length)
                 {
-                    m_variables[nameof(PS.CalculatedPeakCdeCodeLevel)].Value =
-                        CodeLevelTable[(int)m_variables[nameof(PS.PeakCdeCodeLevel)].Value];
+                    m_variables["CalculatedPeakCdeCodeLevel"].Value =
+                        CodeLevelTable[(int)m_variables["PeakCdeCodeLevel"].Value];
                 }
                 else
                 {
-                    m_variables[nameof(PS.CalculatedPeakCdeCodeLevel)].Value = int.MinValue;
+                    m_variables["CalculatedPeakCdeCodeLevel"].Value = int.MinValue;
                 }
-                m_variables[nameof(PS.CalculatedPeakCdeCodeIndex)].Value = (int)m_variables[nameof(PS.PeakCdeCodeIndex)].Value;
-                m_variables[nameof(PS.CalculatedPeakActiveCdeValue)].Value = (double)(float)m_variables[nameof(PS.PeakActiveCdeValue)].Value;
-                codeLevel = (int)m_variables[nameof(PS.PeakActiveCdeCodeLevel)].Value;
+                m_variables["CalculatedPeakCdeCodeIndex"].Value = (int)m_variables["PeakCdeCodeIndex"].Value;
+                m_variables["CalculatedPeakActiveCdeValue"].Value = (double)(float)m_variables["PeakActiveCdeValue"].Value;
+                codeLevel = (int)m_variables["PeakActiveCdeCodeLevel"].Value;
                 if (codeLevel >= 0 && codeLevel < CodeLevelTable.Length)
                 {
-                    m_variables[nameof(PS.CalculatedPeakActiveCdeCodeLevel)].Value =
-                        CodeLevelTable[(int)m_variables[nameof(PS.PeakActiveCdeCodeLevel)].Value];
+                    m_variables["CalculatedPeakActiveCdeCodeLevel"].Value =
+                        CodeLevelTable[(int)m_variables["PeakActiveCdeCodeLevel"].Value];
                 }
                 else
                 {
-                    m_variables[nameof(PS.CalculatedPeakActiveCdeCodeLevel)].Value = int.MinValue;
+                    m_variables["CalculatedPeakActiveCdeCodeLevel"].Value = int.MinValue;
                 }
                 
-                m_variables[nameof(PS.CalculatedPeakActiveCdeCodeIndex)].Value = (int)m_variables[nameof(PS.PeakActiveCdeCodeIndex)].Value;
+                m_variables["CalculatedPeakActiveCdeCodeIndex"].Value = (int)m_variables["PeakActiveCdeCodeIndex"].Value;
             }
 
             
@@ -488,7 +484,7 @@ namespace Agilent.SA.MAC
 
             // slotIndex comes from the slot mapping in CalcSoaResults, so it is always within
             // 0..8.
-            m_variables[nameof(PS.CalculatedSlotTimeOffset)].Value = offsetArr[slotIndex];
+            m_variables["CalculatedSlotTimeOffset"].Value = offsetArr[slotIndex];
 
             CreateIqTrace();
 
@@ -501,12 +497,12 @@ namespace Agilent.SA.MAC
             ArraySegmentEx<float> vec1;
             ArraySegmentEx<float> vec2;
 
-            var globalReferenceIq = m_variables[nameof(PS.GlobalReferenceV)].Value as ArraySegmentEx<float>;
-            var globalDecisionData = m_variables[nameof(PS.GlobalDecisionPointV)].Value as ArraySegmentEx<float>;
-            var normIFlat = m_variables[nameof(PS.CalculatedNormalizedITraceV)].Value as ArraySegmentEx<float>;
-            var normQFlat = m_variables[nameof(PS.CalculatedNormalizedQTraceV)].Value as ArraySegmentEx<float>;
-            var unnormIFlat = m_variables[nameof(PS.CalculatedUnnormalizedITraceV)].Value as ArraySegmentEx<float>;
-            var unnormQFlat = m_variables[nameof(PS.CalculatedUnnormalizedQTraceV)].Value as ArraySegmentEx<float>;
+            var globalReferenceIq = m_variables["GlobalReferenceV"].Value as ArraySegmentEx<float>;
+            var globalDecisionData = m_variables["GlobalDecisionPointV"].Value as ArraySegmentEx<float>;
+            var normIFlat = m_variables["CalculatedNormalizedITraceV"].Value as ArraySegmentEx<float>;
+            var normQFlat = m_variables["CalculatedNormalizedQTraceV"].Value as ArraySegmentEx<float>;
+            var unnormIFlat = m_variables["CalculatedUnnormalizedITraceV"].Value as ArraySegmentEx<float>;
+            var unnormQFlat = m_variables["CalculatedUnnormalizedQTraceV"].Value as ArraySegmentEx<float>;
             int n;
             // Just in case GlobalDecisionPointV is totally wrong.
             int generatedPointCount = globalDecisionData.Length / 2;
@@ -556,7 +552,7 @@ namespace Agilent.SA.MAC
                 unnormQFlat[n / 2] = (globalDecisionData[n+1]);
             }
 
-            if ((bool)(m_variables[nameof(PS.Normalize)].Value))
+            if ((bool)(m_variables["Normalize"].Value))
             {
                 vec1 = normIFlat;
                 vec2 = normQFlat;

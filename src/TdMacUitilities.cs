@@ -1,20 +1,12 @@
 using System;
 using System.Collections;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.ComponentFramework;
-using Agilent.SA.FileFormats;
 using Agilent.SA.Types;
 using Bebop;
-using PS = Agilent.SA.MAC.PhysicsSubs.NR;
 
 namespace Agilent.SA.MAC
 {
-    public enum TdErrorLevel
-    {
-        ERROR,
-        WARNING,
-        INFO
-    }
+    // TdErrorLevel is declared in MeasScience.2.cs.
 
     public class TdMacUitilities
     {

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using Rev = Agilent.SA.MAC.Sequencer.MeasurementEngines.TdscdmaCdpMeasEngine;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.SA.Gpsa;
 using Agilent.SA.Dsp;
 using Agilent.TMFrameworkInternal;
 using Agilent.SA.Types;
 using System.Globalization;
-using Agilent.Bebop;
 using Agilent.SA.Physics.Tdscdma;
 
 namespace Agilent.SA.MAC
@@ -55,7 +53,7 @@ namespace Agilent.SA.MAC
 
             // The engine is created before the results are cleared, so every array starts as NaN
             // until a run with no integrity error fills it.
-            this.mMeasEngine = MeasurementEngines.TdscdmaCdpMeasEngine.CreateInstance(this.mMeasurementName);
+            this.mMeasEngine = Sequencer.MeasurementEngines.TdscdmaCdpMeasEngine.CreateInstance(this.mMeasurementName);
             this.DoClearMeasurementResults();
         }
 
@@ -105,14 +103,14 @@ namespace Agilent.SA.MAC
 
         protected override void CollectResultsFromMeasEngine()
         {
-            MeasurementEngines.TdscdmaCdpMeasEngine measurementEngine = (MeasurementEngines.TdscdmaCdpMeasEngine)this.mMeasEngine;
+            Sequencer.MeasurementEngines.TdscdmaCdpMeasEngine measurementEngine = (Sequencer.MeasurementEngines.TdscdmaCdpMeasEngine)this.mMeasEngine;
 
             // Integrity flags are ORed in, so an error from any earlier step in the run stays set.
             this.mMeasurementIntegrity |= measurementEngine.Integrity;
 
             // On any integrity error the arrays are left as they were, which is NaN after a clear.
             // A failed run therefore cannot overwrite results with bad data.
-            if (this.mMeasurementIntegrity == IntegrityResult.MEAS_NO_ERROR)
+            if (this.mMeasurementIntegrity == IntegrityResult.INTEGRITY_OK)
             {
                 // The loop bound is the engine's array length. If the engine returns more than 16
                 // values, this throws IndexOutOfRangeException.
@@ -311,7 +309,7 @@ namespace Agilent.SA.MAC
 
             RadioDevice radioDevice = this.RadioDevice;
 
-            MeasurementEngines.TdscdmaCdpMeasEngine meas = this.mMeasEngine as MeasurementEngines.TdscdmaCdpMeasEngine;
+            Sequencer.MeasurementEngines.TdscdmaCdpMeasEngine meas = this.mMeasEngine as Sequencer.MeasurementEngines.TdscdmaCdpMeasEngine;
 
             meas.DisableFilterDelayTruncation = (bool)this.m_Variables["DisableFilterDelayTruncation"].Value;
             meas.Alpha = (float)this.m_Variables["Alpha"].Value;

@@ -5,7 +5,6 @@ using System.Globalization;
 using Agilent.SA.Dsp;
 using Agilent.SA.Types;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using Agilent.TMFramework;
 using Agilent.TMFrameworkInternal;
 
 namespace Agilent.SA.MAC
@@ -68,7 +67,7 @@ namespace Agilent.SA.MAC
 
             // Counts are taken only on a clean integrity result. On any integrity flag everything
             // is zeroed, including BER, which then reads 0 rather than NaN.
-            if (mMeasurementIntegrity == IntegrityResult.MEAS_INTEGRITY_OK)
+            if (mMeasurementIntegrity == IntegrityResult.INTEGRITY_OK)
             {
                 // The CRC flag is encoded as 10 (true) or 20 (false) and later added to the TFCI
                 // word. The pattern ID is that sum, for example 10 + 3 = 13.

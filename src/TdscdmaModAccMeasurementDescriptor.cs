@@ -1,11 +1,6 @@
 using System;
 using System.Globalization;
 using System.Collections.Generic;
-using Agilent.TMFramework;
-using Agilent.TMFramework.DataAccessLayer;
-using Agilent.TMFramework.MeasurementLibrary;
-using Agilent.TMFramework.MeasurementLibrary.PostMeasurement;
-using Agilent.TMFramework.DataProvider;
 using Agilent.TMFrameworkInternal;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;

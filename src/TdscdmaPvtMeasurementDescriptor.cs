@@ -4,12 +4,11 @@ using System.Globalization;
 
 using Agilent.SA.Utils;
 using Agilent.SA.Types;
-using Agilent.SA.Plugin;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
 using Agilent.Common.MemoryManager;
-using Agilent.TMFramework;
 using Agilent.SA.MAC.Sequencer;
+using AverageType = Agilent.SA.GPSA.AverageType;
 
 
 namespace Agilent.SA.MAC
@@ -690,7 +689,7 @@ namespace Agilent.SA.MAC
 
                 // On a measurement error the merged trace is still cleared, but no cooperated
                 // recompute is done.
-                if ((mMeasurementIntegrity & IntegrityResult.MEAS_ERROR_MASK) != IntegrityResult.NO_ERROR)
+                if ((mMeasurementIntegrity & IntegrityResult.MEAS_ERROR_MASK) != IntegrityResult.INTEGRITY_OK)
                 {
                     // do nothing
                 }

@@ -1,6 +1,5 @@
 using System;
 
-using Aclr=Agilent.SA.Dsp.Aclr;
 
 namespace Agilent.SA.MAC
 {
@@ -59,7 +58,7 @@ namespace Agilent.SA.MAC
 			// Only points from PreviousValidNumberOfPoints up to currentValidNumberOfPoints are
 			// touched, so a sweep delivered in several partial chunks is processed incrementally
 			// without repeating points.
-			if (!averageState || averageType == Aclr.AverageTypeSelection.Off)
+			if (!averageState || averageType == Aclr.AverageTypeSelection.NonAverage)
 			{
 				for (int index = PreviousValidNumberOfPoints; index < currentValidNumberOfPoints; index++)
 				{

@@ -3,13 +3,11 @@ using System.Collections;
 using System.Diagnostics;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.MAC.FFT;
-using Agilent.SA.MAC.IQAcq;
 using Agilent.SA.MAC.BTEnums;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using Agilent.SA.Resources;
 using Keysight.NativeMemory.Arrays;
 
 namespace Agilent.SA.MAC

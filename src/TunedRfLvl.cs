@@ -5,13 +5,11 @@ using System.Diagnostics;
 
 using ARRAYS = Agilent.Common.MemoryManager;
 using BACKUSDSP = Agilent.SA.BackusDsp;
-using AMS = Agilent.SA.Instrument.InstConfiguration;
 using MATFRAMEWORK = Agilent.SA.Instrument.Shared;
 using SATYPES = Agilent.SA.Types;
 using SAUTILS = Agilent.SA.Utils;
 using SAINTERFACES = Agilent.SA.InstInterfaces;
 using SADSP = Agilent.SA.Dsp;
-using USER_CONFIG_NS = Agilent.TMFramework.UserConfiguration.Common;
 using SA_FFT = Agilent.SA.MAC.FFT;
 using PHYSENUMS = Agilent.SA.MAC.PhysicsEnums;
 
@@ -398,7 +396,7 @@ namespace Agilent.SA.MAC
 
         #region Protected Methods
 
-        public override void Initialize(SAINTERFACES.IMac handler)
+        public override void Initialize(IMac handler)
         {
             base.Initialize(handler);
             InitializeArrays();

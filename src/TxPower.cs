@@ -8,6 +8,8 @@ namespace Agilent.SA.MAC {
 	using Agilent.SA.MAC.MiscEnums;
 	using Agilent.SA.Utils;
 	using Agilent.SA.Types;
+	using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
+	using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
 
 	/// <summary>
 	/// The class implements the system view equivalent of the ESA TxPower measurement.

@@ -1,9 +1,7 @@
 using System;
 using Agilent.Common.MemoryManager;
 using System.Collections;
-using Agilent.Common.MultiThreadModel;
 
-using Agilent.SA.Vision;
 
 
 namespace Agilent.SA.MAC

@@ -32,7 +32,7 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// Constructor
         /// </summary>
-        public TxPowerMeasurementDescriptor(Root.UI.Scpi.IAnalysisStepCompletion analysisStep, Root.UI.Scpi.IVariables macVariables, Hashtable platformConfig, Root.UI.Scpi.IAcquisition acquisition, double frequency)
+        public TxPowerMeasurementDescriptor(IAnalysisStepCompletion analysisStep, IVariables macVariables, Hashtable platformConfig, IAcquisition acquisition, double frequency)
             : base((ListSequencerMeasBitMap)MeasKeys.TxPower, analysisStep, macVariables,frequency)
         {
             this.mMeasEngine = TxPowerMeasEngine.CreateInstance(mMeasurementName, platformConfig);

@@ -13,6 +13,8 @@ using TriggerSource = Agilent.SA.Types.TriggerSource;
 
 namespace Agilent.SA.MAC
 {
+    using Physics = Agilent.Physics;
+
     /// <summary>
     /// A collection of utilities focused on measurements.
     /// </summary>
@@ -78,7 +80,7 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// Converts a volts squared value to dB, using the volts squared to dBm factor of the active input.
         /// </summary>
-        public static double TranslateVoltSqrToDb(double voltSqrVal, bool isRelative, double dbOffset)
+        public static double TranslateVoltSqrToDb(double voltSqrVal, bool isRelative = false, double dbOffset = 0.0)
         {
             // The factor is read from the active input on every call.
             return TranslateVoltSqrToDb(voltSqrVal, isRelative, dbOffset, ActiveInput.GetVoltsSqToDbm());

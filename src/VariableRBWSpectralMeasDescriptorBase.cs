@@ -177,7 +177,7 @@ namespace Agilent.SA.MAC
             mSweepParams.RbwShape = this.mRbwShape;
             mSweepParams.ResolutionBW = this.mResolutionBW;
             mSweepParams.Span = this.mSpan;
-            mSweepParams.VbwAvgType1 = AverageType.RmsAVG;
+            mSweepParams.VbwAvgType1 = AverageType.Rms;
             mSweepParams.VideoBW1 = this.mVideoBW;
             mSweepParams.TotalAtten = 0;
             mSweepParams.PreampState = false;

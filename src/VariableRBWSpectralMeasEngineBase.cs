@@ -50,7 +50,7 @@ namespace Agilent.SA.MAC
 
             mWorkTrace = new Spectrum[1];
             mWorkTrace[0] = new Spectrum(3001);
-            mWorkTrace[0].AverageType = AverageType.LINEAR;
+            mWorkTrace[0].AverageType = AverageType.LinearPower;
             mWorkTrace[0].MetaData = new SpectrumMetaData();
 
             mResultTraces = new Dictionary<double, IArraySegmentExWrapper<float>>();
@@ -425,7 +425,7 @@ namespace Agilent.SA.MAC
                 // Process Bebop errors resulting from running variable RBW analysis
                 mIntegrityResult = BebopErrorToIntegrityResult(m_SpectrumBebopHandler.Error);
                 // On a Bebop error the result traces are left unwritten.
-                if (mIntegrityResult != IntegrityResult.NONE)
+                if (mIntegrityResult != IntegrityResult.INTEGRITY_OK)
                 {
                     return;
                 }

@@ -6,22 +6,13 @@ using Agilent.Common.MemoryManager;
 using Agilent.SA.SAPhysics;
 using Agilent.SA.GPSA;
 using Agilent.SA.Instrument;
-using Agilent.SA.MeasInterfaces;
-using Agilent.SA.MeasInterfaces11;
 using Agilent.SA.MAC;
 using Agilent.SA.Physics;
-using Agilent.SA.Plugin;
-using Agilent.SA.PowerView;
 using Agilent.SA.RathMath;
 using Agilent.SA.SAPhysics.Interfaces12;
-using Agilent.SA.DataAccess;
 using Agilent.SA.Types;
-using MeasScience;
-using InstConfiguration;
-using Agilent.SSAConfiguration.Scpi.XRay;
 using Agilent.SA.Utils;
 
-using Agilent.TMFramework.ApplicationFramework;
 using Agilent.SA.Instrument.Settings;
 
 namespace Agilent.SA.MAC

@@ -10,12 +10,13 @@ namespace Agilent.SA.MAC
     using Agilent.SA.RathMath;
     using Agilent.SA.Types;
     using Agilent.TMFrameworkInternal;
-    using Agilent.SA.InstConfInterfaces;
     using Agilent.SA.Physics.ModulatedBursts;
     using Agilent.SA.Physics.BurstUtilityBaseBand;
     using Agilent.SA.Physics.BurstAcquisition;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.CompilerServices;
+    using Slope = Agilent.SA.MAC.PhysicsEnums.Slope;
+    using TriggerSource = Agilent.SA.Types.TriggerSource;
 
     public class WLANCombinedSEMMeasurementDescriptor : MacEngineBase
     {

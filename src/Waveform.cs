@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC.AverageEnums;
 using Agilent.SA.MAC.IFGainEnums;
-using Agilent.SA.MAC.IqCaptureEnums;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.MAC.WaveformMac;
 using Agilent.SA.Physics;

@@ -15,10 +15,6 @@ namespace Agilent.SA.MAC {
     using Agilent.SA.Physics;
     using Agilent.SA.Instrument.Shared;
     using System.Diagnostics;
-    using Agilent.Logging;
-    using Agilent.SA.InternalSource;
-    using Agilent.TMFramework.Core;
-    using Agilent.TMFramework.MeasApp.Interfaces;
     using Agilent.SA.Types;
     //----------------------------------------
 

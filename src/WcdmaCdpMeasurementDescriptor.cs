@@ -81,7 +81,7 @@ namespace Agilent.SA.MAC
 
             // Results are copied only when the combined integrity is Good. Otherwise the array
             // keeps the NaN from the last clear, and CalculateAverages then skips those entries.
-            if (this.mMeasurementIntegrity == MeasurementIntegrity.Good)
+            if (this.mMeasurementIntegrity == IntegrityResult.INTEGRITY_OK)
             {
                 // When the engine returns fewer than 512 codes, the upper entries of each half
                 // stay NaN.
@@ -116,7 +116,7 @@ namespace Agilent.SA.MAC
             ListSequencerWcdmaCdpResults wcdmaresult = (ListSequencerWcdmaCdpResults)resultNumber;
             // AcpBegin is the only selection that has a text form. Every other value throws
             // ApplicationException.
-            if (wcdmaresult == ListSequencerWcdmaCdpResults.AcpBegin)
+            if (wcdmaresult == ListSequencerWcdmaCdpResults.CDP_IQData)
             {
                 formattedResult = "(Remote only)";
             }
@@ -153,7 +153,7 @@ namespace Agilent.SA.MAC
         public override float[] GetMeasurementResultArray(int resultNumber)
         {
             ListSequencerWcdmaCdpResults wcdmaresult = (ListSequencerWcdmaCdpResults)resultNumber;
-            if (wcdmaresult == ListSequencerWcdmaCdpResults.ChannelPowerArray)
+            if (wcdmaresult == ListSequencerWcdmaCdpResults.CDP_IQData)
             {
                 // Returns the live internal array rather than a copy, so a caller that changes it
                 // also changes this descriptor's results and the base used for later averaging.

@@ -1,32 +1,19 @@
 #region Import statements
 
-using Agilent.Common.Eio;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.RadSrc.Interfaces;
-using Agilent.Common.Signal.Primitives;
-using Agilent.Common.Signal.Service.Interfaces;
 using Agilent.Physics;
-using Agilent.SA.Common;
-using Agilent.SA.Common.Configuration;
-using Agilent.SA.Common.Cultures;
-using Agilent.SA.Common.Messages;
-using Agilent.SA.Common.Units;
-using Agilent.SA.FirmwareCL.InstrFrontEndControl;
-using Agilent.SA.InstConfiguration;
-using Agilent.SA.InstConfiguration.SpecificConfigurations;
 using Agilent.SA.Instrument.Configurations;
 using Agilent.SA.Instrument.Interfaces.IOs;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.Instrument13xx;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MAC.Wcdma.Common;
-using Agilent.SA.Services;
 using Agilent.SA.Utils;
 using SA = Agilent.SA;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using ChannelFilterShapeEnum = Agilent.SA.MAC.PhysicsEnums.ChannelFilterShapeEnum;
 
 
 #endregion

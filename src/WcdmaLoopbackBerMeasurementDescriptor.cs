@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Agilent.SA.Types;
-using Agilent.SA.Complex;
 using Agilent.SA.GPSA;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
 using System.Globalization;
@@ -87,7 +86,7 @@ namespace Agilent.SA.MAC
             // Integrity flags are ORed, so any error from an earlier stage or from the engine
             // makes the result not good.
             mMeasurementIntegrity = mMeasurementIntegrity | engine.Integrity;  // Collect any error status from the MeasEngine.
-            if (mMeasurementIntegrity == IntegrityResult.INTEGRITY_GOOD)
+            if (mMeasurementIntegrity == IntegrityResult.INTEGRITY_OK)
             {
                 // Measurement essentially happened so put the results in place
                 mDTCHCRCFlag = engine.DTCHCRCFlag ? 10 : 20;

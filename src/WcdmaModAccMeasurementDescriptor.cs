@@ -4,7 +4,6 @@ using System.Globalization;
 
 
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using Agilent.SA.MAC.Sequencer.UIFrameWork;
 using Agilent.SA.MAC.Sequencer;
 using Agilent.SA.Types;
 using Agilent.TMFrameworkInternal;

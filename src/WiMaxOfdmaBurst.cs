@@ -3,11 +3,9 @@ using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
-using Agilent.SA.UI;
 using Agilent.SA.Utils;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Agilent.SA.MAC.Shared;
 
 namespace Agilent.SA.MAC
 {

@@ -7,7 +7,6 @@ using Agilent.SA;
 using Agilent.SA.Types;
 using Agilent.SA.GpsaTypes;		
 using Agilent.SA.Physics;		
-using Agilent.SA.Plugin;
 using Agilent.SA.Utils;
 
 namespace Agilent.SA.MAC

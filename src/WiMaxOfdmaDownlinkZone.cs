@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using Agilent.SA;						// for Alert
 using Agilent.SA.GpsaTypes;			// for Alert codes
-using Agilent.SA.Plugin;
 using Agilent.SA.Utils;
 
 namespace Agilent.SA.MAC

@@ -8,7 +8,6 @@ using Agilent.SA;
 using Agilent.SA.Types;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Physics;
-using Agilent.SA.Plugin;
 
 namespace Agilent.SA.MAC
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using Agilent.SAP.DesignTime;
-using Agilent.SA.UI;
 using Agilent.SA.MAC;
-using Agilent.SA.MAC.Shared;
 
 namespace Agilent.SA.MAC
 {

@@ -11,17 +11,11 @@ using Debug = System.Diagnostics.Debug;
 using Agilent.Common;
 using Keysight.NativeMemory.Arrays;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.DataUtil;
 using Agilent.SA.Dsp;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Instrument;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
-using Agilent.TMFramework.Data;
-using Agilent.TMFramework.MeasEngine;
-using Agilent.TMFramework.UserVariable;
-using Agilent.SA.UserVariable;
 
 using Agilent.SA.MAC.FFT;
 using Agilent.SA.MAC.WaveformMac;
@@ -165,7 +159,7 @@ namespace Agilent.SA.MAC
 		/// Called on preset and on restore. It rebuilds the handlers for the current user mode, so
 		/// mode-dependent objects exist only after this runs.
 		/// </summary>
-		public override void Initialize(InstInterfaces.IMac handler)
+		public override void Initialize(IMac handler)
 		{
 			//get called when preset, restoreFromMachine
 			m_Mode = m_ModeByUser;
@@ -189,7 +183,7 @@ namespace Agilent.SA.MAC
 				m_AcquisitionAbortedEventHandler = EventHandlerFactory.Create( new EventHandler(this.SafeInvokeAbortedEvent), true);
 				m_IQAcqHandler.Completed += m_AcquisitionCompletedEventHandler;
 				m_IQAcqHandler.Aborted += m_AcquisitionAbortedEventHandler;
-				m_IQAcqHandler.CopyFromSystemOnSetup = (m_CopyFromSystemOnSetup == Mac.CopyFromSystemOnSetupType.Copy) ? CopyFromSystemOnSetupType.Copy : CopyFromSystemOnSetupType.DontCopy;
+				m_IQAcqHandler.CopyFromSystemOnSetup = (m_CopyFromSystemOnSetup == CopyFromSystemOnSetupType.Copy) ? CopyFromSystemOnSetupType.Copy : CopyFromSystemOnSetupType.DontCopy;
 				m_IoSettings.AddToReplicateList(m_IQAcqHandler.SAInputOutputs);
 				ApplySAInputOutputSettings();
 			}
@@ -207,7 +201,7 @@ namespace Agilent.SA.MAC
 		/// The event delegates are always created, so Dispose can unsubscribe with them in any
 		/// mode.
 		/// </summary>
-		private void InitializeBebopHandler( InstInterfaces.IMac handler )
+		private void InitializeBebopHandler( IMac handler )
 		{
 
 			m_BebopCompletedEventHandler = EventHandlerFactory.Create( new EventHandler(OnBebopDone), true);
@@ -2554,6 +2548,80 @@ namespace Agilent.SA.MAC
 
 			public const string BebopTestMode = "Bebop Test Mode";
 			public const string BebopTestSignalFile = "Bebop Test Signal File";
+
+			// Keys shared with the acquisition handler and the OFDMA Bebop handler (same strings as theirs)
+			public const String AcquisitionPoints = "AcquisitionPoints";
+			public const String AcquisitionTime = "AcquisitionTime";
+			public const String BebopServer = "BebopServer";
+			public const String CenterFrequency = "CenterFrequency";
+			public const String DataFormat = "DataFormat";
+			public const String DataSourceLocation = "DataSourceLocation";
+			public const String DataSourceLocationType = "DataSourceLocationType";
+			public const String DataSourceSimulationType = "DataSourceSimulationType";
+			public const String Definition = "Definition";
+			public const String ElecAttBypass = "ElecAttBypass";
+			public const String ElecAttenuation = "ElecAttenuation";
+			public const String EnforceStdBw = "EnforceStdBw";
+			public const String IFBW = "IFBW";
+			public const String IFGain = "IFGain";
+			public const String MechAttenuation = "MechAttenuation";
+			public const String PreAmpMode = "PreAmpMode";
+			public const String RFGain = "RFGain";
+			public const String SampleTime = "SampleTime";
+			public const String StatusBits = "StatusBits";
+			public const String TotalSymbolOffset = "TotalSymbolOffset";
+			public const String WMANOFDMAFrameLength = "WMANOFDMA Frame Length";
+			public const String fofdmDataModFmt = "fofdmDataModFmt";
+			public const String fofdmDataModSel = "fofdmDataModSel";
+			public const String fofdmEqSmoothingAlpha = "fofdmEqSmoothingAlpha";
+			public const String fofdmEqTraining = "fofdmEqTraining";
+			public const String fofdmGuardInt = "fofdmGuardInt";
+			public const String fofdmMeasInt = "fofdmMeasInt";
+			public const String fofdmMeasOffset = "fofdmMeasOffset";
+			public const String fofdmMirrorFreq = "fofdmMirrorFreq";
+			public const String fofdmSmpFreq = "fofdmSmpFreq";
+			public const String fofdmSubcarSel = "fofdmSubcarSel";
+			public const String fofdmSymTimeAdj = "fofdmSymTimeAdj";
+			public const String fofdmTrkAmp = "fofdmTrkAmp";
+			public const String fofdmTrkPhase = "fofdmTrkPhase";
+			public const String fofdmTrkTiming = "fofdmTrkTiming";
+			public const String fofdmUseEqSmoothing = "fofdmUseEqSmoothing";
+			public const String fofdmUseMcFilt = "fofdmUseMcFilt";
+			public const String ofdmaCompensateIqMismatch = "ofdmaCompensateIqMismatch";
+			public const String ofdmaInputChanIndex = "ofdmaInputChanIndex";
+			public const String ofdmaInputChannels = "ofdmaInputChannels";
+			public const String ofdmaManualDcdBurstProfiles = "ofdmaManualDcdBurstProfiles";
+			public const String ofdmaManualUcdBurstProfiles = "ofdmaManualUcdBurstProfiles";
+			public const String ofdmaMimoShowAllPaths = "ofdmaMimoShowAllPaths";
+			public const String ofdmaStcDataEqAllow = "ofdmaStcDataEqAllow";
+			public const String ofdmaStcStreamIndex = "ofdmaStcStreamIndex";
+			public const String ofdmaUseMatrixDemod = "ofdmaUseMatrixDemod";
+			public const String ofdmaUseZoneAntennaIndex = "ofdmaUseZoneAntennaIndex";
+			public const String ofdmaUseZoneBoosting = "ofdmaUseZoneBoosting";
+			public const String ofdmaZoneAntennaIndex = "ofdmaZoneAntennaIndex";
+			public const String ofdmaZoneDedicatedPilots = "ofdmaZoneDedicatedPilots";
+			public const String wmanBW = "wmanBW";
+			public const String wmanBWRatio = "wmanBWRatio";
+			public const String wmanDataMod256QAM = "wmanDataMod256QAM";
+			public const String wmanOfdmaDataBurstUseBoosting = "wmanOfdmaDataBurstUseBoosting";
+			public const String wmanOfdmaEVMAllSubchan = "wmanOfdmaEVMAllSubchan";
+			public const String wmanOfdmaFFTLength = "wmanOfdmaFFTLength";
+			public const String wmanOfdmaFrameNumber = "wmanOfdmaFrameNumber";
+			public const String wmanOfdmaLinkType = "wmanOfdmaLinkType";
+			public const String wmanOfdmaPmblAuto = "wmanOfdmaPmblAuto";
+			public const String wmanOfdmaPmblIndx = "wmanOfdmaPmblIndx";
+			public const String wmanOfdmaPulsSearchEnabled = "wmanOfdmaPulsSearchEnabled";
+			public const String wmanOfdmaSubCarGroupBitMask = "wmanOfdmaSubCarGroupBitMask";
+			public const String wmanOfdmaSubcarIndx = "wmanOfdmaSubcarIndx";
+			public const String wmanOfdmaSubcarrierInterval = "wmanOfdmaSubcarrierInterval";
+			public const String wmanOfdmaSyncSearchLengthInSamples = "wmanOfdmaSyncSearchLengthInSamples";
+			public const String wmanOfdmaSyncSearchOffsetInSamples = "wmanOfdmaSyncSearchOffsetInSamples";
+			public const String wmanOfdmaTruncSearchPoints = "wmanOfdmaTruncSearchPoints";
+			public const String wmanOfdmaUseBlindSync = "wmanOfdmaUseBlindSync";
+			public const String wmanOfdmaUseDataBurstAnalysis = "wmanOfdmaUseDataBurstAnalysis";
+			public const String wmanOfdmaUsePreFreqEstimator = "wmanOfdmaUsePreFreqEstimator";
+			public const String wmanOfdmaZoneCellID = "wmanOfdmaZoneCellID";
+			public const String wmanStd = "wmanStd";
 		}
 		#endregion
 	}

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
-using Agilent.SA.Measurement;
-using Agilent.SA.UI;  //for SpectrumAnalyzer
 using Agilent.SA.Utils;
 
 namespace Agilent.SA.MAC
@@ -47,9 +45,9 @@ namespace Agilent.SA.MAC
                 // leave the symbol range unchanged, so zone Update ignores them.
                 case WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeNormal:
                     break;
-                case WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeFastAck:    //FallThrough
-                case WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeRowRangingExt:
-                case WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeCqich:
+                case WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeCDMA:    //FallThrough
+                case WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypePAPR:
+                case WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeFFB:
                     nTotalPairs = 0;
                     return;
                 default:

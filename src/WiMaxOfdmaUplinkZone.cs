@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
-using Agilent.SA.UI;
 using Agilent.SA.Utils;
-using Agilent.SA.MAC.Shared;
 
 namespace Agilent.SA.MAC
 {

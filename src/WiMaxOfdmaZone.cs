@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
-using Agilent.SAP.DesignTime;
 using Agilent.SA.MAC;
 using Agilent.SA.Utils;
-using Agilent.SA.MAC.Shared;
 
 namespace Agilent.SA.MAC
 {

@@ -1,6 +1,3 @@
-using Agilent.Common.Licensing;
-using Keysight.Counters.Applications;
-using Keysight.Counters.Instrument;
 
 namespace Agilent.SA.MAC
 {

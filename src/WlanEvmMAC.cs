@@ -1,7 +1,6 @@
 using System;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InternalSource;
 using Agilent.SA.Types;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.MAC.CaptureBufferEnums;
@@ -9,14 +8,12 @@ using Agilent.SA.Utils;
 using Agilent.Common.MemoryManager;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
-using MSG = Agilent.SA.MAC.WlanModAccuracyBebopHandler.MeasSegmentMsg;
 using System.Linq;
 
 
 namespace Agilent.SA.MAC
 {
     /// <summary>This class is the Wlan Evm MAC.</summary>
-    [MacEngine("Wlan EVM Measurement Class", "Measurement")]
     public partial class WlanEvmMac : MacIQMeasBase
     {
         #region Constants
@@ -201,7 +198,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ofdmIQNormalize", true);
             m_Variables.Add("ofdmFromHTSIG", false);
             m_Variables.Add("ofdmGuardIntervalSel", WlanModAccuracyBebopHandler.BurstInfoSel.Man);
-            m_Variables.Add("ActuralOFDMModeFormat", (int)WlanModAccuracyBebopHandler.OFDMModeFormat.UNKNOWN);
+            m_Variables.Add("ActuralOFDMModeFormat", (int)WlanModAccuracyBebopHandler.DataModFmt.Unknown);
             m_Variables.Add("ActuralDSSSModeFormat", (int)WlanModAccuracyBebopHandler.StdModeEnum.StdModeUnknown);
             m_Variables.Add("ActutalGuardInt", 0.0);
             m_Variables.Add("OFDM11nHTSIGStat", WlanModAccuracyBebopHandler.HdrState11n.HdrStatOK);
@@ -226,7 +223,7 @@ namespace Agilent.SA.MAC
             // Ofdm11ax
             m_Variables.Add("EqUseLLtf", false);
             m_Variables.Add("SymClkErrCompensate", false);
-            m_Variables.Add("ofdm11axHELTFMode", (int)WlanModAccuracyBebopHandler.Ofdm11axHELTFEnum.HELTF_x2);
+            m_Variables.Add("ofdm11axHELTFMode", (int)WlanModAccuracyBebopHandler.HELTFSize.Size_2X);
             m_Variables.Add("ofdm11axHELTFModeSel", (int)WlanModAccuracyBebopHandler.BurstInfoSel.Man);
             m_Variables.Add("ofdm11axIsR80M", false);
             m_Variables.Add("ofdm11axRuAllocation", true);
@@ -256,8 +253,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add("DsssMirrorFreq", false);
             m_Variables.Add("DsssRefFilter", "INVALID");
             m_Variables.Add("DsssResultLengthAuto", true);
-            m_Variables.Add("DsssResLenIn", (int)WlanModAccuracyBebopHandler.DsssAcqResLen.RES_LENGTH_2816);
-            m_Variables.Add("DsssResLenMax", (int)WlanModAccuracyBebopHandler.DsssAcqResLen.RES_LENGTH_2816);
+            m_Variables.Add("DsssResLenIn", 2816);
+            m_Variables.Add("DsssResLenMax", 2816);
             m_Variables.Add("DsssSmpFreq", 44e6f);
             m_Variables.Add("DsssTrkPhase", false);
             m_Variables.Add("DsssTrkPhaseLen", 221);
@@ -324,7 +321,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ofdm11axIbemActRuIdx", INVALID_RESULT_INTVALUE);
 
             // ********************* Flip variables for Dual-Segment Scaler Measurement ***************************
-            m_Variables.Add("ScalerActuralOfdmModeFormat", (int)WlanModAccuracyBebopHandler.OFDMModeFormat.UNKNOWN);
+            m_Variables.Add("ScalerActuralOfdmModeFormat", (int)WlanModAccuracyBebopHandler.DataModFmt.Unknown);
             m_Variables.Add("ScalerActutalGuardInt", 0.0);
             m_Variables.Add("ScalerOfdm11nLSigStat", WlanModAccuracyBebopHandler.HdrState11n.HdrStatOK);
             m_Variables.Add("ScalerOfdm11acStd", WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211n20GF);
@@ -504,7 +501,7 @@ namespace Agilent.SA.MAC
 
             // An immediate trigger gets no standard-specific delay, so _specialDelay keeps its
             // last value and TriggerDelay is passed through unchanged.
-            if (TriggerSource != TriggerSourceType.Immediate)
+            if (TriggerSource != TriggerSourceType.FreeRun)
             {
                 _specialDelay = 0.0;
 

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using Agilent.SA.MAC;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
-using Agilent.SA.UserGroups;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.Common.MemoryManager; // ArraySegmentEx
@@ -364,7 +363,7 @@ namespace Agilent.SA.MAC
                 Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "Execute demod measurement", "WlanMacName");
                 ExecuteDemodMeasurement();
             }
-            else if (SegmentNum == SegmentType.Segment1)  // 80MHz or 80+80
+            else if (SegmentNum == SegmentType.SEGM1)  // 80MHz or 80+80
             {
                 m_bebop.Variables["AcquisitionPoints"].Value = m_iqRawDataVr.Length / 2;
                 m_bebop.Variables["InputData"].Value = m_iqRawDataVr;
@@ -432,7 +431,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void RunBebopEngineForCaptureBuffer()
         {
-            if (DataSourceLocationType == LocationType.File && DataSourceSimulationType == VsaNoSaSimulatorType.MakeCaptureFromFile)
+            if (DataSourceLocationType == LocationType.File && DataSourceSimulationType == PhysicsEnums.SimulationType.Normal)
             {
                 if (File.Exists(DataSourceLocation))
                 {

@@ -1,14 +1,7 @@
-using Agilent.Common.Attributes;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.UnitConv;
-using Agilent.SA.Common.TraceData;
 using Agilent.SA.Instrument;
-using Agilent.SA.Interfaces;
-using Agilent.SA.MacInterface;
-using Agilent.SA.Plugin;
 using Agilent.SA.Types;
 using Agilent.SAPhysics.Interfaces.Algorithms;
-using MeasCommon.Options;
 using System;
 
 namespace Agilent.SA.MAC
@@ -56,7 +49,7 @@ namespace Agilent.SA.MAC
                     
                 m_Variables["ScalerOfdm11nStreamsOut"].Value = INVALID_RESULT_INTVALUE;
 
-                m_Variables["ScalerActuralOfdmModeFormat"].Value = (int)Ofdm11axModulationFormat.ModFmtUnknown;
+                m_Variables["ScalerActuralOfdmModeFormat"].Value = (int)WlanModAccuracyBebopHandler.DataModFmt.Unknown;
                 m_Variables["ScalerActutalGuardInt"].Value = INVALID_RESULT_VALUE;
             }
         }
@@ -110,8 +103,8 @@ namespace Agilent.SA.MAC
                     
                 m_Variables["OFDM11nStreamsOut"].Value = INVALID_RESULT_INTVALUE;
 
-                m_Variables["ActuralOFDMModeFormat"].Value = (int)Ofdm11axModulationFormat.ModFmtUnknown;
-                m_Variables["ActuralDSSSModeFormat"].Value = (int)Ofdm11axModulationFormat.ModFmtUnknown;
+                m_Variables["ActuralOFDMModeFormat"].Value = (int)WlanModAccuracyBebopHandler.DataModFmt.Unknown;
+                m_Variables["ActuralDSSSModeFormat"].Value = (int)WlanModAccuracyBebopHandler.DataModFmt.Unknown;
                 m_Variables["ActutalGuardInt"].Value = INVALID_RESULT_VALUE;
                 
                 Ofdm11acTXBFGain = INVALID_RESULT_VALUE;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.MemoryManager.Interfaces;
-using Agilent.CommonUtilities;
 using Agilent.SA.Dsp;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Instrument;
@@ -43,7 +41,7 @@ namespace Agilent.SA.MAC
             {
             #region 11a/j/p/t
                 // burst analysis results for OFDM
-                m_Variables["ActuralOFDMModeFormat"].Value = (int)(WlanModAccuracyBebopHandler.OfdmModulationFormat)m_bebop.Variables["ofdmModulationFormat"].Value;
+                m_Variables["ActuralOFDMModeFormat"].Value = (int)(WlanModAccuracyBebopHandler.DataModFmt)m_bebop.Variables["ofdmModulationFormat"].Value;
 
                 // Rms freq error. Hz
                 float rmsFreqErr = (float)m_bebop.Variables["ofdmRMSFrequencyErrorInHz"].Value;

@@ -2,28 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using Keysight.CCL.WLAN.Demod;
 using Agilent.Common;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.MemoryManager.Instrument;
 using n = Agilent.Common.MemoryManager;
 
-using Agilent.SA.Bebop;
-using Agilent.SA.Complex;
-using Agilent.SA.Dsp.Meas;
-using Agilent.SA.Dsp.WlanMeas;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.Math;
-using Agilent.SA.Math.Dsp;
 using Agilent.SA.Types;
-using Agilent.TMFramework;
-using Agilent.TMFramework.MeasApplications;
-using Agilent.TMFramework.MeasHardware;
-using Agilent.TMFramework.MeasHardware.Interface;
-using Agilent.TMFramework.MeasResults;
-using Agilent.TMFramework.MeasServices;
 using Keysight.Ccl.Api.UI.Scpi;
 using Agilent.SAPhysics;
 
@@ -131,16 +116,16 @@ namespace Agilent.SA.MAC
                 case WLANRadioStandard.Std80211g:
                 case WLANRadioStandard.Std80211bg:
                 case WLANRadioStandard.StdJapan:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11a;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AG_OR_N_20_LEGACY;
                     break;
                 case WLANRadioStandard.Std80211p:
                 case WLANRadioStandard.Std80211jp10M:
                     // 11p and the Japan 10 MHz mode use their own table only when a non-zero DL
                     // setting is given. Otherwise they share the 11a table.
                     if (ofdm11ac_11n_DLVersion != 0) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11p;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AG_OR_N_20_LEGACY;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11a;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AG_OR_N_20_LEGACY;
                     }
                     break;
                 case WLANRadioStandard.Std80211n:
@@ -153,17 +138,17 @@ namespace Agilent.SA.MAC
                     if (ModScalerReslutsTable[(int)PropertyPosition.NUM_OF_SYMBOLS_POS] == 32
                         || (ofdm11ac_11n_DLVersion
                             == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211n40DL)) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11n_40;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.N_AC_40;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11n;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.N_AC_20;
                     }
                     break;
                 case WLANRadioStandard.Std80211ac:
                 case WLANRadioStandard.Std80211acD1_0:
                     if (ofdm11ac_11n_DLVersion == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211ac80DL) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_80;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AC_80;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_20_40;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.N_AC_20;
                     }
                     break;
                 case WLANRadioStandard.Std80211ac160:
@@ -171,9 +156,9 @@ namespace Agilent.SA.MAC
                     // table and anything else uses 80+80.
                     if (ofdm11ac_11n_DLVersion
                         == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211ac160DL) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_160;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AC_160;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_80p80;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AC_80;
                     }
                     break;
                 case WLANRadioStandard.Std80211ah:
@@ -187,18 +172,18 @@ namespace Agilent.SA.MAC
                     break;
                 #region 11ax _Mod
                 case WLANRadioStandard.Std80211ax:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
                     break;
                 case WLANRadioStandard.Std80211ax_RU:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax_RU;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
                     break;
                 case WLANRadioStandard.Std80211axdl_SU:
                 case WLANRadioStandard.Std80211axdl_MU:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax_DL_SU;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
                     break;
 
                 case WLANRadioStandard.Std80211axul_SU:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax_UL_SU;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
                     break;
                 #endregion 11ax_Mod
             }

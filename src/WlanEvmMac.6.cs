@@ -2,15 +2,10 @@ namespace Agilent.SA.MAC
 {
     using System;
 
-    using Agilent.Metrology.MetrologyFramework;
-    using Agilent.Metrology.XRayInterface;
     using Agilent.SA.GpsaTypes;
-    using Agilent.SA.MAC.BurstSearch;
     using Agilent.SA.Physics;
     using Agilent.SA.InstInterfaces;
-    using Agilent.SA.MAC.ScpiHelp;
     using Agilent.SA.Types;
-    using Agilent.SA.Utility;
     using Agilent.SAPhysics.Interfaces10;
     using Agilent.SAPhysics.Interfaces11;
     using System.Collections;
@@ -18,14 +13,7 @@ namespace Agilent.SA.MAC
     using Agilent.SAPhysics.Interfaces17;
     using Agilent.SAPhysics.Interfaces3;
 
-    using SaControl = Agilent.SA.Vsa.BaseApp.SaControlInterface;
-    using SaMarker = Agilent.SA.Vsa.BaseApp.SaMarkerInterface;
-    using AnswerTable = Agilent.SA.Vsa.BaseApp.FTable;
-    using SaConn = Agilent.SA.Vsa.BaseApp.ScpiConnectorInterface;
-    using SaTrace = Agilent.SA.Vsa.BaseApp.SaTraceInterface;
     using Keysight.NativeMemory.Arrays;
-    using Agilent.SA.MAC.Wlan;
-    using Keysight.CCL.UI.Scpi;
     using Agilent.Common.MemoryManager;
 
     public partial class WlanEvmMac : MacIQMeasBase

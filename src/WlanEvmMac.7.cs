@@ -1,23 +1,13 @@
 using System.ComponentModel;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
-using Agilent.SA.Client;
 using Agilent.SA.Instrument;
-using Agilent.SA.UI;
 using Agilent.SA.Physics;
-using Agilent.TM.DataGuard;
-using Agilent.SA.LabDensity.BackusNaur;
 
-using Agilent.Common.Scripting;
-using Agilent.Common.Plugin;
 using Agilent.Common.MemoryManager;
 
 
-using Agilent.Common.NativeArrays.Configuration;
-using Agilent.Common.NativeArrays;
 
 using Agilent.SA.BackusDsp;
-using Agilent.SA.GpsaGraphics;
 
 
 using System.ComponentModel.Design;
@@ -27,13 +17,8 @@ using System.Security.Permissions;
 using System.Xml.Serialization;
 
 using Keysight.NativeMemory;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
-using Agilent.SA.Complex;
 using Agilent.SA.RathMath;
-using Agilent.SA.Fpmath;
-using Keysight.SA.NativeMemory;
-using Agilent.SA.LabDensity;
 using Keysight.SA.Data;
 
 using MemoryManager = Agilent.Common.MemoryManager; 
@@ -43,13 +28,11 @@ using Keysight;
 using Agilent;
 using Agilent.SA;
 using Keysight.Ccl.Api.UI.Scpi;
-using Agilent.SA.Awg;
 
 using System.Design;
 
 using Keysight.SAPhysics;
 using Agilent.Common;
-using Agilent.SA.Common;
 
 namespace Agilent.SA.MAC
 {

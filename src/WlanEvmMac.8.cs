@@ -7,39 +7,19 @@ using System.Runtime;
 
 using Agilent.SA.Physics;
 using Agilent.SA.Dsp;          
-using Agilent.SA.Dsp.Generics;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.InstInterfaces.I1;
 using Agilent.SA.InstInterfaces.I3;
 using Agilent.SA.InstInterfaces.I3.Anomaly;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Types;
-using Agilent.SA.Complex;
-using Agilent.SA.Backus;
 
-using Agilent.SA.Dsp.Formats;
-using Agilent.SA.Dsp.Formats.AsArray;
 
-using Agilent.SA.InstConfInterfaces;
-using Agilent.SA.InstConfInterfaces.IQAnalyzer;
-using Agilent.SA.InstConfInterfaces.IQAnalyzer.I1;
-using Agilent.SA.InstConfInterfaces.IQAnalyzer.SupportFine;
 
-using Agilent.TMFramework;
 using Keysight.NativeMemory;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.UnsafeMemoryManager;
-using Agilent.Common.IQSignalFormat; 
-using Agilent.Common.BlockMemoryManager;
-using Agilent.Common.BlockMemoryManager.Formats.ConstellationView;
 
-using Agilent.SA.Mac;
-using static Agilent.SA.Mac.MacIQMeasBase;
-using Keysight.CCL.Wireless.UserData;
 
-using Agilent.SA.Common.SegmentDisplay;
 
-using Keysight.Kbebop2.VsaCl.MACS;
 
 namespace Agilent.SA.MAC
 {

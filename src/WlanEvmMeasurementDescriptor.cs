@@ -3,9 +3,7 @@ using System.Globalization;
 using Agilent.Common;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Dsp;
-using Agilent.SA.ListSequencer;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using Agilent.SA.RadioFramework;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Agilent.TMFrameworkInternal;
@@ -622,7 +620,7 @@ namespace Agilent.SA.MAC
             // acqAmpCorr is in dB and is added after the log conversion of each power result.
             double acqAmpCorr = AnalysisStep.AcqAmpCorr;
 
-            if (theMeasEngine.Integrity == MeasurementIntegrity.Good)
+            if (theMeasEngine.Integrity == IntegrityResult.INTEGRITY_OK)
             {
                 if (m_radioStd == Agilent.SA.Types.ListSequencerRadioStandard.DSSS)
                 {
@@ -664,12 +662,12 @@ namespace Agilent.SA.MAC
                         // Converts mean-square volts to dBm. 10·log10 of V² is shifted by the
                         // input's V²-to-dBm offset and then by the amplitude correction. The float
                         // casts round the result to single precision.
-                        this.DsssAvgBurstPowerResult = (float)(10 * Math.Log10(DsssAvgBurstPowerResult) + this.ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
+                        this.DsssAvgBurstPowerResult = (float)(10 * Math.Log10(DsssAvgBurstPowerResult) + ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
                     }
                     this.DsssPeakBurstPowerResult = theMeasEngine.PeakPwrWlan;
                     if (this.DsssPeakBurstPowerResult > 0)
                     {
-                        this.DsssPeakBurstPowerResult = (float)(10 * Math.Log10(DsssPeakBurstPowerResult) + this.ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
+                        this.DsssPeakBurstPowerResult = (float)(10 * Math.Log10(DsssPeakBurstPowerResult) + ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
                     }
                     this.DsssRmsMagErrResult = theMeasEngine.RmsMagErrWlan;
                     this.DsssPeakMagErrResult = theMeasEngine.PeakMagErrWlan;
@@ -728,12 +726,12 @@ namespace Agilent.SA.MAC
                     this.AvgBurstPowerResult = theMeasEngine.AverageBurstPower;
                     if (this.AvgBurstPowerResult > 0)
                     {
-                        this.AvgBurstPowerResult = (float)(10 * Math.Log10(AvgBurstPowerResult) + this.ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
+                        this.AvgBurstPowerResult = (float)(10 * Math.Log10(AvgBurstPowerResult) + ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
                     }
                     this.PeakBurstPowerResult = theMeasEngine.PeakBurstPower;
                     if (this.PeakBurstPowerResult > 0)
                     {
-                        this.PeakBurstPowerResult = (float)(10 * Math.Log10(PeakBurstPowerResult) + this.ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
+                        this.PeakBurstPowerResult = (float)(10 * Math.Log10(PeakBurstPowerResult) + ActiveInput.GetVoltsSqToDbm()) + (float)acqAmpCorr;
                     }
                     this.DataRateResult = theMeasEngine.DataRate;
                     this.N_Ac_DataRateResult = theMeasEngine.N_Ac_DataRate;
@@ -1534,7 +1532,7 @@ namespace Agilent.SA.MAC
             //MFG part
             theMeasEngine.ModeName = m_modeName;
             theMeasEngine.RadioStd = m_radioStd;
-            if (m_modeName == WlanModAccuracyBebopHandler.ModeName.OFDM11AG)
+            if (m_modeName == WlanModAccuracyBebopHandler.ModeName.OFDM)
             {
                 theMeasEngine.DataModAuto = (bool)m_Variables["ofdmDataModAuto"].Value;
                 theMeasEngine.DataModFmtIn = (WlanModAccuracyBebopHandler.DataModFmt)m_Variables["ofdmDataModFmtIn"].Value;

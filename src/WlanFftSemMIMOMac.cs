@@ -7,7 +7,6 @@ using Agilent.Common.MemoryManager;
 using Agilent.SA.GPSA;
 using Agilent.SA.Instrument;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Signal;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
 using Agilent.SAPhysics;
@@ -618,7 +617,7 @@ namespace Agilent.SA.MAC
         protected override void ReadIQDataFromFile()
         {
             if (this.DataSourceLocationType == PhysicsEnums.LocationType.File
-               && this.DataSourceSimulationType == PhysicsEnums.SimulationType.None)
+               && this.DataSourceSimulationType == PhysicsEnums.SimulationType.Normal)
             {
                 if (File.Exists(this.DataSourceLocation))
                 {

@@ -102,7 +102,7 @@ namespace Agilent.SA.MAC
                 FftIfGain = FftIfGainUI.Normal,
                 RflOffset = 0,
                 ExtAmpGain = 0,
-                TriggerType = TriggerSource.TriggerFreeRun,
+                TriggerType = Agilent.SA.Types.TriggerSource.FreeRun,
                 TriggerDelay = 0,
                 TriggerLevel = 0,
                 TriggerSlope = Slope.LowToHigh
@@ -182,7 +182,7 @@ namespace Agilent.SA.MAC
         protected virtual void ReadIQDataFromFile()
         {
             if (DataSourceLocationType == PhysicsEnums.LocationType.File
-                && DataSourceSimulationType == PhysicsEnums.SimulationType.Replay)
+                && DataSourceSimulationType == PhysicsEnums.SimulationType.Normal)
             {
                 if (File.Exists(DataSourceLocation))
                 {

@@ -181,7 +181,7 @@ namespace Agilent.SA.MAC
                 FftIfGain = FftIfGainUI.MaxAutoGainControl,
                 RflOffset = 0,
                 ExtAmpGain = 0,
-                TriggerType = TriggerSource.Free,
+                TriggerType = Agilent.SA.Types.TriggerSource.FreeRun,
                 TriggerDelay = 0,
                 TriggerLevel = 0,
                 TriggerSlope = Slope.Neg
@@ -258,7 +258,7 @@ namespace Agilent.SA.MAC
                 avgMethod = AveragingMethod.MaxHold;
             else if (AverageType == WlanIbspEnums.AverageTypeSelection.MinHold)
                 avgMethod = AveragingMethod.MinHold;
-            else if (AverageType == WlanIbspEnums.AverageTypeSelection.RmsAveraging)
+            else if (AverageType == WlanIbspEnums.AverageTypeSelection.NonAverage)
                 avgMethod = AveragingMethod.LastValue;
 
             m_sweepParams.Detector1 = DetectType;

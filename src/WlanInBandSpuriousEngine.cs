@@ -2,16 +2,12 @@ using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 
-using Agilent.SA.MAC.SADsp;
 
 using Agilent.Common.MemoryManager;
-using Agilent.Common.MemoryManager.Helpers;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.MAC.FFT;
 using Agilent.Physics.Signal;
-using asm = Agilent.Physics.Signal.Common;
 using Agilent.SA.Utils;
-using InstConf = Agilent.SA.InstrumentConfiguration;
 
 namespace Agilent.SA.MAC
 {

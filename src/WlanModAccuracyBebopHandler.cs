@@ -1,10 +1,8 @@
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.Complex;
 using Agilent.SA.Dsp;
 using Agilent.SA.Instrument.Shared.Data;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.Logging;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Bebop;
@@ -492,6 +490,19 @@ namespace Agilent.SA.MAC
 			Std80211ax80 = 14,
 			Std80211ax160 = 15,
 			Unknown = 16,
+			Std80211ac20DL = 17,
+		}
+
+		/// <summary>
+		/// 802.11ax subcarrier types of the engine's subcarrier type trace; tones from EmptyToneRU
+		/// up carry an error vector.
+		/// </summary>
+		public enum Ofdm11axSubcarType
+		{
+			Unused = 0,
+			EmptyToneRU = 1,
+			Pilot = 2,
+			Data = 3,
 		}
 
 		public enum OfdmStd

@@ -3,23 +3,8 @@ using System.Windows.Forms;
 
 using Agilent.SA.Dsp;
 using Agilent.SA.Types;
-using Agilent.SA.Vsa;
-using Agilent.SA.Vsa.BasicFunctions;
-using Agilent.SA.Vsa.BasicViews;
-using Agilent.SA.Vsa.CommonGraphs;
-using Agilent.SA.Vsa.CommonScreens;
-using Agilent.SA.Vsa.GraphView;
-using Agilent.SA.Vsa.Interface;
-using Agilent.SA.Vsa.PersistentSettings;
-using Agilent.SA.DrawingComponents;
-using Agilent.SA.DrawingComponents.Markers;
 
-using Agilent.SA.MAC.ComponentServices;
-using Agilent.SA.MAC.Interface;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.SA.MAC.MeasurementUtilities;
-using Agilent.SA.MAC.MeasurementUtilities.Reporting;
-using Agilent.SA.UI.Controls;
 
 using Agilent.SAPhysics.Interfaces;
 using Agilent.SA.Physics.Wlan;
@@ -30,7 +15,7 @@ namespace Agilent.SA.MAC
 	{
         public WlanSEMMeasurementDescriptor(IAnalysisStepCompletion analysisStep, IVariables macVariables, Hashtable platformConfig, double frequency
             )
-            : base(analysisStep, macVariables, platformConfig, frequency, semIsWlan: true )
+            : base(analysisStep, macVariables, platformConfig, frequency, outputWlanSemTraceRbw100K: true )
 		{ }
 
         /// <summary>
@@ -50,7 +35,7 @@ namespace Agilent.SA.MAC
             SemInterface semInterface = ModeInterface.GetMeasInterface<SemInterface>(mMeasurementName);
 
             // The mask is rewritten only when no standard-specific WLAN limit is selected.
-            if (semInterface.SemIsWlan && semInterface.SemWlanLimitState == SemInterface.SemWlanLimit.Off)
+            if (semInterface.SemIsWlan && semInterface.SemWlanLimitState == Sem.LimitState.STD)
             {
                 if (semInterface.SemWlanRadioStd == WLANRadioStandard.A || semInterface.SemWlanRadioStd == WLANRadioStandard.J)
                 {

@@ -6,13 +6,10 @@ using System.Xml.Serialization;
 
 
 using Agilent.SA.Utils;
-using Agilent.SA.Interfaces;
-using Agilent.SA.BBIQCompensation;
 using Agilent.TMFrameworkInternal;
-using WlanModAccuracyBebopHandler = Agilent.SA.MAC.Sequencer.MeasurementEngines.WlanModAccuracyBebopHandler;
+using WlanModAccuracyBebopHandler = Agilent.SA.MAC.WlanModAccuracyBebopHandler;
 using WlanSwitchMimoEvmMeasEngine = Agilent.SA.MAC.Sequencer.MeasurementEngines.WlanSwitchMimoEvmMeasEngine;
-using MeasEngineInterface = Agilent.SA.MAC.Sequencer.MeasurementEngines.MeasurementEngineBase;
-using MeasRadioDeviceSupported = Agilent.SA.MAC.Sequencer.MeasurementDescriptorNotThreadSafe.RadioDeviceSupported;
+using MeasRadioDeviceSupported = Agilent.SA.MAC.MeasRadioDeviceSupported;
 
 using StdRadio = Agilent.SA.Types.ListSequencerRadioStandard;
 
@@ -67,7 +64,7 @@ namespace Agilent.SA.MAC
         private float m_limitRfCarrSuppress;
         private float m_limitSymbolClockError;
         private float m_limitChipClockError;
-        private Common.MemoryManager.ArraySegmentEx<float> m_combinedMimoData;
+        private Agilent.Common.MemoryManager.ArraySegmentEx<float> m_combinedMimoData;
 
         #region constructor
         public WlanSwitchMimoEvmMeasDescriptor(IAnalysisStepCompletion analysisStep, IVariables macVariables, double frequency)
@@ -851,7 +848,7 @@ namespace Agilent.SA.MAC
 
             if (cooperatedMeas.CooperationType == Types.ListSequencerCooperationType.Primary)
             {
-                Common.MemoryManager.ArraySegmentEx<float> data = new Common.MemoryManager.ArraySegmentEx<float>();
+                Agilent.Common.MemoryManager.ArraySegmentEx<float> data = new Agilent.Common.MemoryManager.ArraySegmentEx<float>();
                 // Allocates the merged buffer for all antennas: one capture length times
                 // CHANNEL_NUMBER. For example, 2 antennas with 1000 samples each gives a segment
                 // of 2000 floats. Only the primary's own capture is copied in here, so the segment
@@ -971,7 +968,7 @@ namespace Agilent.SA.MAC
 
             this.mMeasurementIntegrity |= meas.Integrity;
 
-            if (meas.Integrity== IntegrityResult.INTEG_OK )
+            if (meas.Integrity== IntegrityResult.INTEGRITY_OK )
             {
                 #region switched MIMO results
                 if (this.m_radioStd == StdRadio.DSSS)

@@ -4,7 +4,6 @@ using Agilent.SA.Types;
 using Agilent.SA.GPSA;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.Complex;
 using Agilent.SA.PlatformDatabase;
 
 namespace Agilent.SA.MAC
@@ -15,7 +14,7 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// Constructor that will basically initialize all class variables.
         /// </summary>
-        public XobtFftDirective(Hashtable platformConfig, IArrayManagerObserverImpl arrManObserver, FftConfigType cfg) :
+        public XobtFftDirective(Hashtable platformConfig, IArrayManagerObserverImpl arrManObserver, FftConfigType cfg = FftConfigType.NoOverlapFft) :
             base(null, platformConfig, arrManObserver, cfg, AcquisitionTech.XobtFft, false)
         {
             // need Xobt specific win cache.

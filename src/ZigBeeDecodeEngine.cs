@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Agilent.SA.Complex;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.MacRuntimeBase;
 using Agilent.SA.Types;
-using Agilent.SA.Utilites;
 using Agilent.SA.Physics.InternalSource;
 
 namespace Agilent.SA.MAC

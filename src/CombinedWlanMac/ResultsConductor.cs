@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.Mathematics;
 using Agilent.SA.Utils;
-using BlockMemoryManager;
 using System.Runtime.InteropServices;
 
 namespace Agilent.SA.MAC.CombinedWlanMac

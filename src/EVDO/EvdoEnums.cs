@@ -95,6 +95,7 @@ namespace Agilent.SA.MAC.EVDO {
     public enum MeasSlotType {
         ACTIVE = 0,
         IDLE = 1,
+        ALL = 2,
     }
 
     /// <summary>
@@ -131,5 +132,16 @@ namespace Agilent.SA.MAC.EVDO {
         TBD = 90,
         DETECTION_FAILED = 92,
         NOT_EXIST = 99,
+    }
+}
+
+namespace Agilent.SA.MAC.EVDO {
+    /// <summary>
+    /// Modulation of a reverse-link slot as reported in the modulation format list: the 20 group
+    /// (QPSK, see ModFormat) puts one channel on both I and Q of the same code.
+    /// </summary>
+    public enum SlotModulationType {
+        MOD_20 = ModFormat.QPSK,
+        MODUN_20 = ModFormat.QPSK_PLUS45,
     }
 }

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Agilent.SA.Utils;
-using Agilent.SA.Utils.ConfigSectionHandlers;
 using Agilent.SA.BackusDsp;
 
 using Agilent.Common.MemoryManager;
-using General;
-using ProductPlatform.Assembly;
-using Agilent.SA.Platform;
 using Keysight.NativeMemory.Arrays;
 
 

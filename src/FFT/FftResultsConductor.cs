@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Agilent.SA.Utils;
-using Agilent.SA.Utils.ConfigSectionHandlers;
 
 using Agilent.Common.MemoryManager;
-using General;
-using ProductPlatform.Assembly;
-using Agilent.SA.Platform;
 
 
 namespace Agilent.SA.MAC.FFT

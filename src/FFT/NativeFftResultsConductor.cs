@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Keysight.NativeMemory.Arrays;
 using Agilent.SA.Utils;
-using Agilent.Common.Mathematics;
 
 namespace Agilent.SA.MAC.FFT
 {

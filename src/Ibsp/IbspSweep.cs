@@ -784,7 +784,7 @@ namespace Agilent.SA.MAC.Ibsp
 
             float outputValue;
 
-            if (!m_averageState || m_averageType == AverageTypeSelection.LatestValue)
+            if (!m_averageState || m_averageType == AverageTypeSelection.NonAverage)
             {
                 outputValue = m_currentBinPower;
                 return outputValue;

@@ -37,8 +37,8 @@ namespace Agilent.SA.MAC.ListInfo
 
         public ListInfoGateSource GateSource
         {
-            set { m_sweepInfo.GateSource = value; }
-            get { return m_sweepInfo.GateSource; }
+            set { m_sweepInfo.GateSource = (Agilent.Physics.ListGateSource)value; }
+            get { return (ListInfoGateSource)m_sweepInfo.GateSource; }
         }
 
         public double EAtten
@@ -91,8 +91,8 @@ namespace Agilent.SA.MAC.ListInfo
 
         public ListInfoGateSource GateSource
         {
-            set { m_iqInfo.GateSource = value; }
-            get { return m_iqInfo.GateSource; }
+            set { m_iqInfo.GateSource = (Agilent.Physics.ListGateSource)value; }
+            get { return (ListInfoGateSource)m_iqInfo.GateSource; }
         }
 
         public double EAtten

@@ -3,7 +3,6 @@ using Agilent.Common.MemoryManager;
 using Agilent.SA.MAC.FFT;
 using Agilent.SA.MAC.Msr;
 using Agilent.SA.Types;
-using Keysight.Bebop.Interfaces;
 
 namespace Agilent.SA.MAC.LteAdv
 {

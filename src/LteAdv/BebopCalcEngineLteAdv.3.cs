@@ -1,15 +1,11 @@
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.Msr;
-using Agilent.SA.Data;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Types;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC.LteAdv;
 using Agilent.SA.Utils;
 using Agilent.Physics;
-using Agilent.SA.Complex;
-using BlockMemMgr;
 using Agilent.Common.MemoryManager;
 
 

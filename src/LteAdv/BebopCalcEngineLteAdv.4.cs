@@ -1,10 +1,7 @@
 using System.Collections;
-using Agilent.SA.Data;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
 using Agilent.SAPhysics.Interfaces17;
 using Agilent.SA.MAC.Msr;
-using Agilent.SA.WLAN;
 
 namespace Agilent.SA.MAC.LteAdv
 {

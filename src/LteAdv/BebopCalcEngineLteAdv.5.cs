@@ -480,7 +480,7 @@ namespace Agilent.SA.MAC.LteAdv
                     // The helper's boolean result is stored as 0 when it is true and 1 when it is
                     // false. The margin, slot and RB outputs come from the helper's out
                     // parameters.
-                    inBandEmissionPassFail = (this.LteBebopHandler.CalcInBandEmissionsResult(
+                    inBandEmissionPassFail = (LteBebopHandler.CalcInBandEmissionsResult(
                         InBandEmissionV,
                         InBandEmissionLimitV,
                         ChanTypePerRBLayer0VTemp,
@@ -499,7 +499,7 @@ namespace Agilent.SA.MAC.LteAdv
                 // Obtain Spectrum Flatness result
                 if (!prachActive && PerSlotEqChanFreqRespV2D != null && SpectrumFlatnessTestLimitV != null)
                 {
-                    spectralFlatnessPassFail = this.LteBebopHandler.CalcSpectrumFlatnessResult(
+                    spectralFlatnessPassFail = LteBebopHandler.CalcSpectrumFlatnessResult(
                         PerSlotEqChanFreqRespV2D,
                         PerSlotEqChanFreqRespV2DTemp, 
                         SpectrumFlatnessTestLimitV, 
@@ -2206,7 +2206,7 @@ namespace Agilent.SA.MAC.LteAdv
                             // The CA variant passes true where the per-carrier check passes false,
                             // and it uses the CA-specific vectors. The result is stored as 0 for
                             // true and 1 for false, the same as above.
-                            inBandEmissionPassFailForCA = (this.LteBebopHandler.CalcInBandEmissionsResult(
+                            inBandEmissionPassFailForCA = (LteBebopHandler.CalcInBandEmissionsResult(
                                 InbandEmissionsForCAPwrPerRBV,
                                 InbandEmissionsForCATestLimitPerRBV,
                                 InbandEmissionsForCAChanTypePerRBV,

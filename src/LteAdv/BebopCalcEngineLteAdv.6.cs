@@ -10,14 +10,8 @@ using Agilent.SA.BackusDsp;
 using Agilent.SA.Instrument;
 using Agilent.SA.MAC.FFT;
 using Agilent.SA.MAC.Msr;
-using Agilent.SA.MACGpMath;
-using Agilent.SA.MACGpMath.Fft;
-using Agilent.SA.MACGpMath.Spurs;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Types;
 using Bebop;
-using BebopDb;
-using MeasScience;
 
 #endregion
 

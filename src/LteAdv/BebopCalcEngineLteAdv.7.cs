@@ -3,17 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Agilent.SA.GpsaTypes;
-using Agilent.SA.MACInterfaces;
-using Agilent.SA.MacTypes;
-using Agilent.SA.Scpi;
-using Agilent.SA.Util;
 
 namespace Agilent.SA.MAC.LteAdv
 {
     /// <summary>
     /// Engineering code for implementing Calculation for LteAdv measurements
     /// </summary>
-    public class BebopCalcEngineLteAdv : Msr.BebopCalcEngine
+    public partial class BebopCalcEngineLteAdv : Msr.BebopCalcEngine
     {
         /// <summary>
         /// Resets the output table before each measurement: seeds scalar results with zero or
@@ -22,7 +18,7 @@ namespace Agilent.SA.MAC.LteAdv
         /// throws ArgumentException on a duplicate key; the vector slots are set with the indexer,
         /// which overwrites, so those keys may already be present.
         /// </summary>
-        protected override void ResetOutPutDataSpecial(Hashtable bebopOutputData)
+        protected virtual void ResetOutPutDataSpecial(Hashtable bebopOutputData)
         {
             // output parameters
             bebopOutputData.Add("fofdmIOffset", 0.0);             // I offset carrier feed through (i.e. LO feed through)

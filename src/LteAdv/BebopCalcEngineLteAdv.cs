@@ -1,38 +1,16 @@
-using Agilent.SA.Dsp.DspBlocks;
 using Agilent.Common.Types;
-using Agilent.Common.Physics;
-using Agilent.Common.Physics.Noise;
-using Agilent.Common.FFTConductor;
-using Agilent.Common.Complex;
-using Agilent.Common.DataCapture;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Dsp;
-using Agilent.SA.Dsp.Dac;
-using Agilent.SA.Dsp.Fifo;
 using Agilent.SA.Types;
-using Agilent.Common.Blocksets.BlockManager;
-using Agilent.SA.Complex;
-using Agilent.Common.Blocksets;
 using Agilent.SA.MAC.Msr;
-using Agilent.Common.GpsaCalcs.FFTCalcs;
-using Agilent.Common.BlocksetHelpers;
 using Agilent.SA.Instrument;
-using Agilent.SA.Shared;
-using Agilent.SA.Dsp.Adc;
 using Agilent.SAPhysics;
 using Agilent.Physics;
-using Agilent.SA.Vsa;
-using Agilent.Common.Blocksets.DspApiTypes;
-using Agilent.SA.MAC.SearchAndFix;
 using System.Collections;
 using Agilent.SA.MAC;
-using MXG.AWGN.GNSSNBIOT;
-using Layer3;
-using Agilent.Common.Blocksets.DataMoverExAlg;
 using Agilent.SA.MAC.FFT;
 using System.Xml.Serialization;
 using Agilent.SA.MAC.LteAdv;
-using Agilent.SA.Message;
 using System.Collections.Generic;
 
 namespace Agilent.SA.MAC.LteAdv
@@ -119,11 +97,11 @@ namespace Agilent.SA.MAC.LteAdv
 		/// InvalidCastException if BebopHandler holds another handler type, and gives null if it is
 		/// null.
 		/// </summary>
-		internal Agilent.SA.MAC.FFT.BebopHandler.LteBebopHandler TheBebopHandler
+		internal Agilent.SA.MAC.LteBebopHandler TheBebopHandler
 		{
 		    get
 		    {
-				return (Agilent.SA.MAC.FFT.BebopHandler.LteBebopHandler)BebopHandler;
+				return (Agilent.SA.MAC.LteBebopHandler)BebopHandler;
 		    }
 		}	
 		#endregion

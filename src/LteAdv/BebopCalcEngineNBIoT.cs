@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Agilent.SA.MAC.Lte;
 using Agilent.SA.MAC.Msr;
 
 namespace Agilent.SA.MAC.LteAdv

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Bebop;
-using Keysight.Bebop;
 using Agilent.SA.Dsp;
 using Agilent.SA.MAC;
 using Agilent.SA.InstrumentManagement;

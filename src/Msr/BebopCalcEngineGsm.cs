@@ -1,20 +1,11 @@
 using System;
-using Agilent.SA.Plugin;
-using Agilent.SA.Vsa;
-using Agilent.SA.Plugin.Dsp;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.Plugin.Msr;
-using Agilent.SA.Plugin.Physics;
-using Agilent.SA.Plugin.Msa;
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.Interfaces;
 using Agilent.SA.Physics.Dsp;
-using Agilent.SA.Plugin.Physics.Corrections;
 using Agilent.SAPhysics.Interfaces.Block;
 using Agilent.SAPhysics.Interfaces.Common;
 using Bebop;
 using Agilent.SA.Types;
-using Agilent.SA.Plugin.Msr.Meso;
 using System.Collections;
 using Agilent.SAPhysics.Interfaces.Configuration;
 

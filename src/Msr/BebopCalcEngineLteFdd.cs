@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Bebop;
-using Keysight.SA.InstInterfaces;
 
 namespace Agilent.SA.MAC.Msr
 {

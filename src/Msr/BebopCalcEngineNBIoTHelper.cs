@@ -1,4 +1,3 @@
-using Agilent.SA.MAC.Lte;
 using Agilent.SA.MAC.LteAdv;
 using Bebop;
 using System;
@@ -69,9 +68,9 @@ namespace Agilent.SA.MAC.Msr
             // Error bits are OR-ed into the engine status, so bits from earlier captures stay set
             // until something else clears them.
             CalcEngine.ErrorStatus |= errorBit;
-            if (CalcEngine is BebopCalcEngineNBIoT)
+            if (CalcEngine is LteAdv.BebopCalcEngineNBIoT)
             {
-                BebopCalcEngineNBIoT ce = (BebopCalcEngineNBIoT)CalcEngine;
+                LteAdv.BebopCalcEngineNBIoT ce = (LteAdv.BebopCalcEngineNBIoT)CalcEngine;
                 //if it's optimized to acquire in aggregated BW, only the master stores the time data
                 if (ce.AcqInAggregatedBW)
                 {
@@ -435,7 +434,7 @@ namespace Agilent.SA.MAC.Msr
         /// </summary>
         protected void AverageResultsTraces(Hashtable bebopOutputData, int avgCountOneBased)
         {
-            BebopCalcEngineNBIoT ce = this.CalcEngine as BebopCalcEngineNBIoT;
+            LteAdv.BebopCalcEngineNBIoT ce = this.CalcEngine as LteAdv.BebopCalcEngineNBIoT;
             // Other engine types have none of these NB-IoT trace buffers, so nothing is published
             // for them.
             if (ce == null)
@@ -859,7 +858,7 @@ namespace Agilent.SA.MAC.Msr
                 {
                     // The impulse response is averaged from the engine's instantaneous buffer, not
                     // from the engine output table.
-                    object tempdata = ce.ChanEstImpPerAntennaInstV2D.ToArray();
+                    Array tempdata = ce.ChanEstImpPerAntennaInstV2D.ToArray();
                     ce.AverageVectorLinear(avgCountOneBased, tempdata, ce.ChanEstImpPerAntennaV2D, int.MaxValue, float.NaN);
                     ce.CalcEngineOutputData["nbiotChanEstImpPerAntennaV2D"] = ce.ChanEstImpPerAntennaV2D;//Type CIv
 

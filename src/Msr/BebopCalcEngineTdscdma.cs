@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 
-using Agilent.SA.Dsp.Engine;
-using Agilent.SA.Shared.GPSA;
-using Agilent.SA.Vsa;
 
 
 namespace Agilent.SA.MAC.Msr

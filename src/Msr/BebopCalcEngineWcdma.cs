@@ -490,7 +490,7 @@ namespace Agilent.SA.MAC.Msr
 		{
 			// AllocateArray sizes the trace to TotalSlots. Unlike the averages, every slot is
 			// included whether it is active or not.
-			Agilent.SA.MacUtilities.Utilities.AllocateArray<double>(ref traceArray, this.TotalSlots);
+			Utilities.AllocateArray<double>(ref traceArray, this.TotalSlots);
 			for (int i = 0; i < this.TotalSlots; i++)
 			{
 				Hashtable slotRes = slotResTable[i] as Hashtable;

@@ -1,12 +1,6 @@
 using System;
 using System.Collections;
-using Agilent.SA.Vsa;
 using Bebop;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.Plugin;
-using Agilent.SA.Plugin.Dsp;
-using Agilent.SA.Plugin.Msa;
-using Agilent.SA.Plugin.Msr;
 using Agilent.SA.Types;
 using Agilent.SAPhysics;
 using Agilent.SAPhysics.Interfaces;

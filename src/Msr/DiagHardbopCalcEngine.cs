@@ -1,4 +1,3 @@
-using Keysight.SA.InstInterfaces;
 
 namespace Agilent.SA.MAC.Msr
 {

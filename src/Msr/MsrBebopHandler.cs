@@ -1,7 +1,6 @@
 namespace Agilent.SA.MAC.Msr
 {
     using System;
-    using Agilent.SA.Common;
     using Agilent.SA.InstInterfaces;
     using Agilent.Common.MemoryManager;
 

@@ -28,9 +28,9 @@ namespace Agilent.SA.MAC.OrfsMac
         private readonly int _maxFftPoints;
         private double _zeroPaddedDataLength;
         private readonly KDspVectorFactory _dspVectorFactory;
-        KArray.KArrayFactory _arrayFactory;
+        global::Shared.SA.KArray.KArrayFactory _arrayFactory;
 
-        public FftConductorKmf(KArray.KArrayFactory arrayFactory, KDspVectorFactory dspVectorFactory, int maxFftPoints)
+        public FftConductorKmf(global::Shared.SA.KArray.KArrayFactory arrayFactory, KDspVectorFactory dspVectorFactory, int maxFftPoints)
         {
             _arrayFactory = arrayFactory;
             // Sized for the largest FFT as interleaved I/Q, so 4096 points need 8192 floats.

@@ -181,7 +181,9 @@ namespace Agilent.SA.MAC.PhysicsEnums
 		/// <summary>
 		/// Automatic
 		/// </summary>
-		Auto = 99
+		Auto = 99,
+		Increment = 102,
+		Offset = 103
 	}
 
 	/// <summary>
@@ -709,7 +711,12 @@ namespace Agilent.SA.MAC.PhysicsEnums
 		/// <summary>
 		/// Aux External 1 Trigger
 		/// </summary>
-		AuxExt1 = 60
+		AuxExt1 = 60,
+		Immediate = Free,
+		None = Free,
+		Burst = RFBurst,
+		RF = RFBurst,
+		VideoHighLevelDuration = Video
 	}
 
 	#endregion Trigger Stuff

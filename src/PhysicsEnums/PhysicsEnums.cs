@@ -211,4 +211,5 @@ namespace Agilent.SA.MAC.PhysicsEnums {
         Pxi6 = 29,
         Pxi7 = 30,
     }
+    public static class PowerExitStatus { public const int PWRBUSY = 40001, ZEROSPAN = 40001; } // trace points
 }

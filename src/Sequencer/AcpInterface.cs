@@ -1,12 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Collections;
-using Agilent.SA.Applications.BaseClasses.BackusMeasurementPlugin;
-using Agilent.SA.ApplicationViews;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.Instruments;
-using Agilent.SA.MAC.Physics.Spectrum;
-using Agilent.SA.MAC.Utilities;
 using Agilent.SA.Physics.RF;
 using Agilent.SA.Physics.Utilities;
 using Agilent.SA.Types;

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 
-using Agilent.TMFramework.TMInterfaces;
 
 using Agilent.SA.Instrument.Shared.Bebop;
 using Agilent.SA.Instrument.Shared.ConfigFile.IO;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.PreSelector;
 using Agilent.SA.RathMath;
 using Agilent.SA.Types;
 

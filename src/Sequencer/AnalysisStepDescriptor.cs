@@ -14,13 +14,9 @@ using Agilent.Common.MemoryManager;
 using Keysight.NativeMemory.Arrays;
 using Agilent.Physics;
 using Agilent.Physics.Blackbird;
-using Agilent.TMF.IQAnalyzer.BlackBird;
 
-using Agilent.SA.Battery;
 using Agilent.SA.Dsp;
 using Agilent.SA.Instrument;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.Platform;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 
@@ -1149,22 +1145,22 @@ namespace Agilent.SA.MAC.Sequencer
             if (mAnalysisStepPassFail == -1)
             {
                 // initialize status as failed
-                if (meas.MeasOverallPassFail == (double)Status.FAIL)
+                if (meas.MeasOverallPassFail == (double)PassFailStatus.FAIL)
                 {
-                    mAnalysisStepPassFail = (int)Status.FAIL;
+                    mAnalysisStepPassFail = (int)PassFailStatus.FAIL;
                 }
                 // or pass if 1st measurement passed
-                else if (meas.MeasOverallPassFail == (double)Status.PASS)
+                else if (meas.MeasOverallPassFail == (double)PassFailStatus.PASS)
                 {
-                    mAnalysisStepPassFail = (int)Status.PASS;
+                    mAnalysisStepPassFail = (int)PassFailStatus.PASS;
                 }
             }
             else
             {
                 // don't change pass to fail if further measurements failed
-                if ((mAnalysisStepPassFail == (int)Status.FAIL) && (meas.MeasOverallPassFail == (double)Status.PASS))
+                if ((mAnalysisStepPassFail == (int)PassFailStatus.FAIL) && (meas.MeasOverallPassFail == (double)PassFailStatus.PASS))
                 {
-                    mAnalysisStepPassFail = (int)Status.PASS;
+                    mAnalysisStepPassFail = (int)PassFailStatus.PASS;
                 }
             }
         } // end UpdateAnalysisStepPassFail

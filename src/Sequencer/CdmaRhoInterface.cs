@@ -6,7 +6,7 @@ namespace Agilent.SA.MAC.Sequencer
     /// <summary>
     /// Implements the MAC Sequencer interface for Cdma2kModAcc
     /// </summary>
-    public class CdmaRhoInterface : Agilent.SA.MacSequencer.MeasInterfaceBase
+    public class CdmaRhoInterface : MeasInterfaceBase
     {
         /// <summary>
         /// constructor for class

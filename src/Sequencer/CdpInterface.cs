@@ -1,11 +1,7 @@
 using Agilent.Common.MemoryManager;
-using Agilent.SA.MAC.Sequencer.Parameters;
-using Agilent.SAGpsa.Engine;
-using Agilent.SA.Logging;
-using Agilent.SA.Message;
 using Agilent.SA.Types;
 using System.ComponentModel;
-using static Agilent.SA.MAC.Sequencer.WcdmaDemodCommon;
+using static Agilent.SA.MAC.WcdmaDemodCommon;
 #pragma warning disable 1591
 
 namespace Agilent.SA.MAC.Sequencer

@@ -1,6 +1,5 @@
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using TMFrameworkInternal;
 
 namespace Agilent.SA.MAC.Sequencer
 {
@@ -14,6 +13,8 @@ namespace Agilent.SA.MAC.Sequencer
     /// </summary>
     public abstract class ModeInterfaceBase : MacMeasVariablesBase
     {
+        protected override void DoConstructRelations() { }
+
         /// true - we need to go get measurement settings from the UI.
         bool m_RadioDeviceCheckingRequired;
 

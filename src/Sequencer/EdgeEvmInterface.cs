@@ -1,16 +1,9 @@
 using System.ComponentModel;
 
-using Agilent.TMFramework.TMInternal;
-using Agilent.TMFramework;
 
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.Vsa.VariableNameStrings;
 using Agilent.SA.Types;
-using Agilent.SA.Vsa;
-using Agilent.SA.Vsa.SpecialFunctions;
-    using Agilent.SA.Vsa.UITypeEditor;
 
-using Agilent.SA.Vsa.ListSequencerUtilities;
 using Agilent.SA.MAC;
 
 namespace Agilent.SA.MAC.Sequencer

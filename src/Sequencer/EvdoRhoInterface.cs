@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
-using Agilent.Common.Metadata.Properties;
 
 
 using Agilent.SA.MAC.EVDO;
-using Agilent.SA.PhysicalLayerAnalysis.Metadata;
 using Agilent.SA.Types;
 
 

@@ -1,7 +1,3 @@
-using Agilent.SA.MAC.EdgeFSK;
-using Agilent.SA.PhysicalLayerAnalysis.Metadata;
-using Agilent.SA.RadioStandard;
-using Agilent.SA.RadioStandard.Sequencer;
 
 
 namespace Agilent.SA.MAC.Sequencer

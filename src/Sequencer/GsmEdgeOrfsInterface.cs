@@ -1,5 +1,4 @@
 using Agilent.SA.Types;
-using Agilent.SA.Complex;
 using Agilent.SA.InstInterfaces;
 
 namespace Agilent.SA.MAC.Sequencer

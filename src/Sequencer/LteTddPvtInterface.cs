@@ -1,9 +1,7 @@
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Types;
-using Agilent.SA.SignalProcessing;
-using Agilent.TMFramework;
 using Keysight.SA.InstConfInterfaces;
-using PvTTdscdma = Agilent.SA.MAC.Sequencer.PvTTdscdma.MeasurementInterface;
+using AverageType = Agilent.SA.GPSA.AverageType;
 
 namespace Agilent.SA.MAC.Sequencer
 {

@@ -2,8 +2,6 @@ using System;
  
 namespace Agilent.SA.MAC.Sequencer
 {
-    using Agilent.SA.Infra.Utility;
-    using Agilent.SA.MacSequencer;
     using Agilent.SA.Types;
     using System.ComponentModel;
 

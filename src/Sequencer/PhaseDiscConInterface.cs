@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 using Agilent.SA.Types;
-using BebopPowerStepPerformanceProviders;
 using Agilent.SA.MAC.Sequencer;
 
 namespace Agilent.SA.MAC.Sequencer

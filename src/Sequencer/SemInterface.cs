@@ -4,6 +4,7 @@ using Agilent.SA.Types;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.GPSA;
 using Agilent.SA.MAC.MiscEnums;
+using OnOff = Agilent.SA.MAC.MiscEnums.OnOff;
 
 namespace Agilent.SA.MAC.Sequencer
 {

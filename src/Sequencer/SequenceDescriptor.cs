@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Agilent.Physics;
 using Agilent.SA.Types;
-using Agilent.TMFrameworkInternal.UtilitiesInternal;
+using TriggerSource = Agilent.Physics.TriggerSource;
 
 namespace Agilent.SA.MAC.Sequencer
 {

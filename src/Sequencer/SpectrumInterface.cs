@@ -1,6 +1,5 @@
 using System;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.InternalSource;
 using Agilent.SA.Types;
 using Agilent.SA.MAC.PhysicsEnums;
 using System.ComponentModel;

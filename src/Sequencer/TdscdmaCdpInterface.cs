@@ -2,16 +2,7 @@ namespace Agilent.SA.MAC.Sequencer {
     using System.ComponentModel;
     using System.ComponentModel.Design;
     using System.Runtime;
-    using Agilent.SA.Measurement.Physics;
-    using Agilent.SA.Platform.Configuration;
-    using Agilent.SA.Rath;
     using Agilent.SA.Types;
-    using Keysight.Bebop.MaterializedView;
-    using Keysight.Bebop.NET;
-    using Keysight.Unwind.MaterializedView.NET;
-    using Keysight.Unwind.NET;
-    using Keysight.XSeries.MaterializedView;
-    using MeasScience;
 
     /// <summary>
     /// Exposes TD-SCDMA code-domain power settings as typed properties over the name-keyed variable

@@ -1,6 +1,6 @@
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Measurement.Shared;
 using Agilent.SA.Types;
+using AverageType = Agilent.SA.GPSA.AverageType;
 
 namespace Agilent.SA.MAC.Sequencer
 {

@@ -1,5 +1,4 @@
 using System;
-using ListSequencerMac;
 using Agilent.SA.Types;
 
 namespace Agilent.SA.MAC.Sequencer

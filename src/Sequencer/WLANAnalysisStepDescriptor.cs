@@ -1,11 +1,7 @@
 using System;
 using System.Collections;
 
-using ListSequencerMac;
 using Agilent.SA.Types;
-using Agilent.SA.DataAnalysis;
-using Agilent.SA.MAC.Communication;
-using MeasScienceInterface;
 
 namespace Agilent.SA.MAC.Sequencer
 {
@@ -47,13 +43,13 @@ namespace Agilent.SA.MAC.Sequencer
                 case ListSequencerRadioStandard.WlessLAN11a:
                     modeType = WlanModAccuracyBebopHandler.ModeName.OFDM; 
                     radiostd = ListSequencerRadioStandard.WlessLAN11a; 
-                    WLAN11AGInterface wlan11aInterface = mAcquisition.AcqModeInterface as WLAN11AGInterface;
+                    ListSequencerMac.WLAN11AGInterface wlan11aInterface = mAcquisition.AcqModeInterface as ListSequencerMac.WLAN11AGInterface;
 
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.TxPower))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.TxPower))) != 0)
                         mMeasurements.Add(new TxPowerMeasurementDescriptor(this, wlan11aInterface.TxPower, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0)
                         mMeasurements.Add(new SpectrumMeasurementDescriptor(this, wlan11aInterface.Spectrum, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.EVM))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.EVM))) != 0)
                         mMeasurements.Add(new WlanEvmMeasurementDescriptor(this, wlan11aInterface.WLANEVM, mAcquisition.Frequency, modeType,radiostd));
                     break;
 
@@ -63,13 +59,13 @@ namespace Agilent.SA.MAC.Sequencer
                     modeType = WlanModAccuracyBebopHandler.ModeName.DSSS; 
                     radiostd = ListSequencerRadioStandard.WlessLAN11b; 
 
-                    WLAN11BGInterface wlan11bInterface = mAcquisition.AcqModeInterface as WLAN11BGInterface;
+                    ListSequencerMac.WLAN11BGInterface wlan11bInterface = mAcquisition.AcqModeInterface as ListSequencerMac.WLAN11BGInterface;
 
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.TxPower))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.TxPower))) != 0)
                         mMeasurements.Add(new TxPowerMeasurementDescriptor(this, wlan11bInterface.TxPower, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0)
                         mMeasurements.Add(new SpectrumMeasurementDescriptor(this, wlan11bInterface.Spectrum, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.EVM))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.EVM))) != 0)
                         mMeasurements.Add(new WlanEvmMeasurementDescriptor(this, wlan11bInterface.WLANEVM, mAcquisition.Frequency, modeType,radiostd));
                     break;
 
@@ -77,13 +73,13 @@ namespace Agilent.SA.MAC.Sequencer
                     // DSSS-OFDM is analysed with plain OFDM demodulation, the same mode as 11a.
                     modeType = WlanModAccuracyBebopHandler.ModeName.OFDM; 
                     radiostd = ListSequencerRadioStandard.WlessLANdsssofdm; 
-                    WLANDSSSOFDMInterface dsssofdmInterface = mAcquisition.AcqModeInterface as WLANDSSSOFDMInterface;
+                    ListSequencerMac.WLANDSSSOFDMInterface dsssofdmInterface = mAcquisition.AcqModeInterface as ListSequencerMac.WLANDSSSOFDMInterface;
 
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.TxPower))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.TxPower))) != 0)
                         mMeasurements.Add(new TxPowerMeasurementDescriptor(this, dsssofdmInterface.TxPower, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0)
                         mMeasurements.Add(new SpectrumMeasurementDescriptor(this, dsssofdmInterface.Spectrum, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.EVM))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.EVM))) != 0)
                         mMeasurements.Add(new WlanEvmMeasurementDescriptor(this, dsssofdmInterface.WLANEVM, mAcquisition.Frequency, modeType,radiostd));
                     break;
 
@@ -93,26 +89,26 @@ namespace Agilent.SA.MAC.Sequencer
                     // only in the radio standard passed to the EVM descriptor.
                     modeType =WlanModAccuracyBebopHandler.ModeName.OFDM11N_AC; 
                     radiostd = ListSequencerRadioStandard.WlessLAN11n20M; 
-                    WLAN11N20MInterface wlan11n20MInterface = mAcquisition.AcqModeInterface as WLAN11N20MInterface;
+                    ListSequencerMac.WLAN11N20MInterface wlan11n20MInterface = mAcquisition.AcqModeInterface as ListSequencerMac.WLAN11N20MInterface;
 
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.TxPower))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.TxPower))) != 0)
                         mMeasurements.Add(new TxPowerMeasurementDescriptor(this, wlan11n20MInterface.TxPower, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0)
                         mMeasurements.Add(new SpectrumMeasurementDescriptor(this, wlan11n20MInterface.Spectrum, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.EVM))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.EVM))) != 0)
                         mMeasurements.Add(new WlanEvmMeasurementDescriptor(this, wlan11n20MInterface.WLANEVM, mAcquisition.Frequency, modeType,radiostd));
                     break;
                 
                 case ListSequencerRadioStandard.WlessLAN11n40M:
                     modeType = WlanModAccuracyBebopHandler.ModeName.OFDM11N_AC;
                     radiostd = ListSequencerRadioStandard.WlessLAN11n40M;
-                    WLAN11N40MInterface wlan11n40MInterface = mAcquisition.AcqModeInterface as WLAN11N40MInterface;
+                    ListSequencerMac.WLAN11N40MInterface wlan11n40MInterface = mAcquisition.AcqModeInterface as ListSequencerMac.WLAN11N40MInterface;
 
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.TxPower))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.TxPower))) != 0)
                         mMeasurements.Add(new TxPowerMeasurementDescriptor(this, wlan11n40MInterface.TxPower, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0)
                         mMeasurements.Add(new SpectrumMeasurementDescriptor(this, wlan11n40MInterface.Spectrum, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.EVM))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.EVM))) != 0)
                         mMeasurements.Add(new WlanEvmMeasurementDescriptor(this, wlan11n40MInterface.WLANEVM, mAcquisition.Frequency, modeType,radiostd));
                     break;
 
@@ -121,26 +117,26 @@ namespace Agilent.SA.MAC.Sequencer
 
                     modeType = WlanModAccuracyBebopHandler.ModeName.OFDM11N_AC; 
                     radiostd = ListSequencerRadioStandard.WlessLAN11ac20M; 
-                    WLAN11AC20MInterface wlan11ac20MInterface = mAcquisition.AcqModeInterface as WLAN11AC20MInterface;
+                    ListSequencerMac.WLAN11AC20MInterface wlan11ac20MInterface = mAcquisition.AcqModeInterface as ListSequencerMac.WLAN11AC20MInterface;
 
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.TxPower))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.TxPower))) != 0)
                         mMeasurements.Add(new TxPowerMeasurementDescriptor(this, wlan11ac20MInterface.TxPower, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0)
                         mMeasurements.Add(new SpectrumMeasurementDescriptor(this, wlan11ac20MInterface.Spectrum, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.EVM))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.EVM))) != 0)
                         mMeasurements.Add(new WlanEvmMeasurementDescriptor(this, wlan11ac20MInterface.WLANEVM, mAcquisition.Frequency, modeType,radiostd));
                     break;
                 
                 case ListSequencerRadioStandard.WlessLAN11ac40M:
                     modeType = WlanModAccuracyBebopHandler.ModeName.OFDM11N_AC;
                     radiostd = ListSequencerRadioStandard.WlessLAN11ac40M;
-                    WLAN11AC40MInterface wlan11ac40MInterface = mAcquisition.AcqModeInterface as WLAN11AC40MInterface;
+                    ListSequencerMac.WLAN11AC40MInterface wlan11ac40MInterface = mAcquisition.AcqModeInterface as ListSequencerMac.WLAN11AC40MInterface;
 
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.TxPower))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.TxPower))) != 0)
                         mMeasurements.Add(new TxPowerMeasurementDescriptor(this, wlan11ac40MInterface.TxPower, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.Spectrum))) != 0)
                         mMeasurements.Add(new SpectrumMeasurementDescriptor(this, wlan11ac40MInterface.Spectrum, platformDatabase, mAcquisition, mAcquisition.Frequency));
-                    if ((measBitmap & ((1 << ((int)MfgTestRadioMeasure.EVM))) != 0))
+                    if ((measBitmap & (1 << ((int)MfgTestRadioMeasure.EVM))) != 0)
                         mMeasurements.Add(new WlanEvmMeasurementDescriptor(this, wlan11ac40MInterface.WLANEVM, mAcquisition.Frequency, modeType,radiostd));
                     break;
 

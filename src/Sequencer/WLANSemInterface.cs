@@ -1,5 +1,4 @@
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.InternalSource;
 using Agilent.SA.Types;
 using Agilent.SA.MAC.PhysicsEnums;
 using System.ComponentModel;

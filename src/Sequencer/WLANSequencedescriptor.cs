@@ -2,6 +2,7 @@ using System.Collections;
 using Agilent.Physics;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.Types;
+using Slope = Agilent.SA.Types.Slope;
 
 namespace Agilent.SA.MAC.Sequencer
 {

@@ -1,16 +1,8 @@
 using System.ComponentModel;
 using Agilent.SA.Types;
-using Agilent.TMFramework;
 using Agilent.SA.MAC.Sequencer;
-using Agilent.Common.GpSa.Utility;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.ExceptionManager;
-using Agilent.SA.ResultsMgrTypes;
-using Agilent.CommonUtilities.SCPI;
-using Agilent.CommonUtilities.DisplayCommData;
 using Agilent.Common.MemoryManager;
-using Agilent.Common.UI;
-using Agilent.CommonUI.AdvancedImageProviders.ActionManager.Enums;
 using System.Collections.Concurrent;
 
 namespace Agilent.SA.MAC.Sequencer

@@ -212,7 +212,7 @@ namespace Agilent.SA.MAC.TxPowerMac
 				else
 					CalculateMeasuredBurstWidthManual();
 			}
-			else if (m_MeasMethod == TxpMeasMethod.AboveThresholdLevel)
+			else if (m_MeasMethod == TxpMeasMethod.AboveThresholdLvl)
 				CalculateAboveThLvlOutputPwr();
 			else	// m_MeasMethod == TxpMeasMethod.TimeSlot
 				CalculateSingleTimeSlotPwr();

@@ -1,19 +1,16 @@
 using System;
 using System.Collections;
-using Agilent.SA.GpsaRemoting;
-using ArrayStat;
 using Agilent.SA.GPSA;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
 using Agilent.SA.MAC.IbspEnums;
-using Agilent.SA.Packing;
 using Agilent.Physics;
-using Ccl.Api.UI.Scpi;
 using Agilent.Common.MemoryManager;
 using Agilent.Common;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Computation;
+using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
+using PeriodTrigSyncSource = Agilent.SA.MAC.PhysicsEnums.PeriodTrigSyncSource;
 
 namespace Agilent.SA.MAC.WlanIbsp
 {

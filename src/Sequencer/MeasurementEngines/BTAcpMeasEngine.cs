@@ -1,8 +1,6 @@
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {
-    using Agilent.Common.Data;
     using Agilent.Common.MemoryManager;
-    using Agilent.SA.MAC.Sequencer.LseqHandlers.LseqBaseHandlers;
 
     #region using statements
     using System;

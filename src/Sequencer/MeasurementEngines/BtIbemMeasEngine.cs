@@ -1,8 +1,6 @@
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {
-    using Agilent.Common.Data;
     using Agilent.Common.MemoryManager;
-    using Agilent.SA.MAC.Sequencer.LseqHandlers.LseqBaseHandlers;
 
     /// <summary>
     /// Uses the same FFT path as the ACP engine but keeps its own single instance, separate from

@@ -4,9 +4,6 @@ using Agilent.Common.MemoryManager;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Instrument.Shared;
 
-using Keysight.Bebop;
-using Keysight.Variables;
-using Keysight.Common;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

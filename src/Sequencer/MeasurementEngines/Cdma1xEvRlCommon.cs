@@ -1,5 +1,4 @@
 using System;
-using Agilent.SA.Range;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

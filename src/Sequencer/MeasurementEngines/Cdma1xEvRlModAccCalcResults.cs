@@ -1,15 +1,10 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Agilent.SA.Shared.InstrAccess;
 using Agilent.SA.Utils;
-using Agilent.SA.Bebop;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.EVDO;
-using Agilent.SA.MAC.Evdo;
-using Agilent.SA.MAC.CdmaBase;
 using Agilent.SA.Dsp;
-using Agilent.SA.Complex;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

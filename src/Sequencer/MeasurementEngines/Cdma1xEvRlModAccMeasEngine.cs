@@ -2,7 +2,6 @@ using System;
 
 using Agilent.Common.MemoryManager;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Shared.InstBase;
 using Agilent.SA.MAC.EVDO;
 using Agilent.SA.Utils;
 

@@ -708,7 +708,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     CodeWordLength;
                 double phaseOffset;
                 GsmDefs.CalcTscAndModFormat(detectedTsc, nbPilot, TscSyncMode,
-                        HighSymbolRateModeFlag, (int)GsmBurstType.Normal, out iTsc,
+                        HighSymbolRateModeFlag, (int)Agilent.SA.Types.GsmBurstType.Normal, out iTsc,
                         out m_modFormat, out burstType, out slotPhase, out phaseOffset);
 
                 mDetectedTSC = (double)iTsc;

@@ -1,7 +1,6 @@
 using System;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.Sequencer.SaSequenceUtil;
 
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines

@@ -6,12 +6,10 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
     using System.ComponentModel;
     using System.Diagnostics;
     using Agilent.Common;
-    using Agilent.Common.Data;
     using Agilent.Common.MemoryManager;
     using Agilent.SA.InstInterfaces;
     using Agilent.SA.MAC.Sequencer;
     using Bebop;
-    using Agilent.SA.MAC.Sequencer.LseqHandlers.LseqBaseHandlers;
     #endregion
 
     /// <summary>
@@ -263,7 +261,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             // Variable types set here are the types the casts in ApplyBebopParameters and the
             // properties expect; for example, Alpha must stay a float and SymbolRate a double, or
             // the unboxing casts throw.
-            this.m_Variables.Add("Data", InitArraySegF);
+            this.m_Variables.Add("Data", MeasEngineBase.InitArraySegF);
             this.m_Variables.Add(NameStrings.BasicEvmBebopDiagLog, false);
             this.m_Variables.Add(NameStrings.BDifferential, false);
             this.m_Variables.Add(NameStrings.CompensateDroop, false);
@@ -349,7 +347,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
         }
 
 
-        public override void Initialize (Agilent.SA.Physics.IMac obj)
+        public override void Initialize (IMac obj)
         {
             System.Diagnostics.Trace.WriteLineIf (Diagnostics.TraceSwitch.TraceInfo, "Initialize", NameStrings.BasicEvmBebopHandler);
             InitializeArrays ();

@@ -1,11 +1,9 @@
 using System;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Complex;
 using Agilent.SA.GpsaTypes.ArrayManagement;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.InstInterfaces.InstConfiguration;
 using Agilent.SA.Types;
-using Agilent.TMFrameworkInternal.Debug;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

@@ -1,6 +1,5 @@
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.MAC.Sequencer.SaSequenceUtil;
 using System;
 using System.Diagnostics;
 

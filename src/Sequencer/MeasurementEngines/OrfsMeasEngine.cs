@@ -2,17 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-using Agilent.SA.Controls;
 using Agilent.Common;
-using Agilent.Common.InteropTypes;
 using Agilent.SA.Dsp;
-using Agilent.SA.Interfaces;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.Eseq.Helper;
 using Keysight.SA.InstConfInterfaces;
-using Agilent.SA.MAC.Sequencer.ConfigurationMeas;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.MAC.Sequencer.ConfigurationGsm;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {
@@ -644,7 +638,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             // Any Bebop error ends the run here. The result arrays keep the values from the
             // previous run.
             this.mIntegrityResult = MeasEngineBase.BebopErrorToIntegrityResult((m_EdgeEvmBebopHandler.Error));
-            if (this.mIntegrityResult != IntegrityResult.MEAS_RESULT_OK)
+            if (this.mIntegrityResult != IntegrityResult.INTEGRITY_OK)
                 return;
             // An empty T0 vector or a T0 of -1 means no burst was found. Without it, every time
             // window below would be meaningless.

@@ -454,7 +454,7 @@ public class PVTResultsGenerator : ArrayManagementBase {
             bool found = !m_MacMeas.SyncFailDetected;
             if (found) {
                 m_SelectedSlotIndex = 0;
-                if (m_BurstSyncType == PvT.BurstSyncType.Symbol || m_BurstSyncType == PvT.BurstSyncType.RfAmplitude) {
+                if (m_BurstSyncType == PvT.BurstSyncType.Symbol || m_BurstSyncType == PvT.BurstSyncType.RFAmptd) {
                     m_SelectedBurstIndex = m_MacMeas.GsmSelectedBurstIndex;
                     // A value of -1 means the MAC picked no burst, so the result is reported as
                     // "not found" and the limit test is skipped.
@@ -2214,7 +2214,7 @@ public class PVTResultsGenerator : ArrayManagementBase {
             // Use interpolation method for timing offsets to better handle decimated cases
             if (m_MacMeas.TOffsetsRefilter == true && m_MacMeas.DecimateState == true &&
                 Math.Abs(adjSampleRate - 5000000) < 6000 &&
-                m_MacMeas.FilterShape == ResBW.FilterType.NORMAL ) {
+                m_MacMeas.FilterShape == PhysicsEnums.RBWType.Gaussian ) {
                 for (int t = 0; t < m_NumOfBurstsFound; ++t) {
                     double refPos = m_BurstTimeRefTimeArray[t];
                     // The offsets count from the start of the useful part: the burst centre minus

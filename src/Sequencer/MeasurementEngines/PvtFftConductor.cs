@@ -2,17 +2,10 @@ using System;
 using System.Diagnostics;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
-using Agilent.SA.GpsaEngine.Module;
-using Agilent.SA.GpsaEngine.SourceConfiguration;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
-using Agilent.SA.Opt;
-using XRayInterface;
-using InstConfiguration;
-using Agilent.SA.MAC.Sequencer.BebopHandlers;
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {
 	/// <summary>

@@ -1,17 +1,12 @@
 using System;
-using Agilent.Instruments.VectorSignalGenerator.Emulation.uBeam.Plugin;
 using Agilent.SA.Types;
 using Agilent.SAPhysics.Interfaces1;
-using Agilent.TMFramework;
 using Agilent.SAPhysics.Interfaces11;
 using Agilent.SAPhysics.Interfaces4;
 using Agilent.Physics;
-using Agilent.SA.MAC.DataViewPlugins.V8Level1;
 using Agilent.SA.InstInterfaces;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using Agilent.SA.MAC.Sequencer.Workspace;
-using Agilent.SA.MAC.Sequencer.Remoting;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.MAC.CaptureBufferEnums;
 

@@ -1,22 +1,12 @@
 using System;
 using System.Diagnostics;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.GpsaEngine.Module;
-using Agilent.SA.GpsaEngine.SourceConfiguration;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Server;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
-using Agilent.SA.Opt;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.LicenseUtils;
-using Agilent.SA.MAC.Sequencer.BebopHandlers;
-using XRayInterface;
-using InstConfiguration;
 using Keysight.Ccl.Api;
 using Keysight.SA.InstConfInterfaces;
-using Agilent.Common.LicManager;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

@@ -1,13 +1,8 @@
 using Agilent.Common.MemoryManager;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.GpsaEngine.Module;
 using Agilent.SA.Instrument.Shared.InstConfigure;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.Shared;
-using Agilent.SA.Server;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
-using Agilent.TMFramework.MeasServices.Interface;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

@@ -4,20 +4,12 @@ using System.Linq;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.BackusDsp;
 using Agilent.SA.Diagnostics;
-using Agilent.SA.DomainObjects;
-using Agilent.SA.DomainObjects.DataAccess;
 using Agilent.SA.Dsp;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.InternalSource;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.PlatformDatabase.Options;
-using Agilent.SA.PlatformDatabase.PortGroups;
 using Agilent.SA.RathMath;
 using Agilent.SA.Types;
-using Agilent.SA.MAC.HwDiag.Utilities;
 using Agilent.SA.MAC.Sequencer.MeasurementEngines;
-using Agilent.SA.MAC.Mfg.Objects;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

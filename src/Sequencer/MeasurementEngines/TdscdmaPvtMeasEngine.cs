@@ -1,18 +1,13 @@
 using System;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Common;
-using Agilent.SA.DdcBebop;
-using Agilent.SA.FPGA;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.MAC.PhysicsEnums.Internal;
 using Agilent.SA.Physics;
 using Agilent.SA.Physics.Internal;
-using Agilent.SA.QScpi.ScpiCommands;
-using Agilent.SA.Scpi;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using Agilent.SA.VectorTypes;
+using TriggerSource = Agilent.SA.MAC.PhysicsEnums.TriggerSource;
+using AverageType = Agilent.SA.GPSA.AverageType;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Xml.Serialization;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.LseqCommon;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {
@@ -394,7 +393,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             m_WcdmaCdpBebopHandler.SamplingFrequency = Convert.ToSingle(1 / sampleInterval);
             //LSEQ CONNECTION END
 
-            if (DemodFlowModeType == WcdmaDemodCommon.DemodFlowModeType.HSDPA_DEMOD)
+            if (DemodFlowModeType == WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
             {
                 /* Later on IQSRAM ArraySegment and VirtualMemory will be 
                  * passed down to BebopHandler for better memory handling strategy.
@@ -414,7 +413,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             // The integrity status is reset to OK before each run. Each handler error code is then
             // OR-ed in, so a flag raised by any slot or by any analysis stage stays set for the
             // whole run.
-            mIntegrityResult = MeasEngineBase.IntegrityResult.INTEGRITY_OK;
+            mIntegrityResult = IntegrityResult.INTEGRITY_OK;
 
             int[] errorCompositeAnalysisInSlot = m_WcdmaCdpBebopHandler.ErrorCompositeAnalysisInSlot;
 

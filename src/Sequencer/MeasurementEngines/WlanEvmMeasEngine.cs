@@ -2,7 +2,6 @@ using System;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Dsp;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InstConfiguration;
 using Agilent.SA.Types;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines

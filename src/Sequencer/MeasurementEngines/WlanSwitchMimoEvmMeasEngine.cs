@@ -3,11 +3,9 @@ using System.Windows;
 using Agilent.SA.Physics;         // IFormattedTrace, IModulatedSignalTrace, PamModulationFormat, 
 using Agilent.SA.InstInterfaces;  // IMeasSubsystem, IInstrumentationManager
 using Agilent.SA.Types;           // GpsaDspType
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.GpsaTypes;
 using Agilent.SA.Utils;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.Range;
 
 namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 {

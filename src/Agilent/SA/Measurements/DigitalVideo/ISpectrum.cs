@@ -277,7 +277,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
         public FftIfGainUI fftIfGain;
 
         /// <summary>Input coupling</summary>
-        public InputCoupling inputCoupling;
+        public Types.InputCoupling inputCoupling;
 
         /// <summary>FFT width</summary>
         public double fftWidth;

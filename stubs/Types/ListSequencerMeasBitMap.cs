@@ -1,0 +1,94 @@
+// Stand-in for the analyzer platform's list-sequencer measurement bitmap (Agilent.SA.Types.ListSequencerMeasBitMap).
+// One bit a measurement; src tests `measBitmap & (int)ListSequencerMeasBitMap.X`. The other names src writes for
+// the same measurement share its bit.
+using System;
+
+namespace Agilent.SA.Types
+{
+    [Flags]
+    public enum ListSequencerMeasBitMap
+    {
+        NONE = 0,
+        PowerAccumulation = 1 << 0,
+        Basic = PowerAccumulation,
+        PhaseFreqError = 1 << 1,
+        MEAS_BASIC_PHASE_FREQ = PhaseFreqError,
+        DiscretePvT = 1 << 2,
+        MEAS_BASIC_PAVT = DiscretePvT,
+        BasicIQData = 1 << 3,
+        BasicEvm = 1 << 4,
+        BasicPsd = 1 << 5,
+        Acp = 1 << 6,
+        ListSequencerMeasBitMap_ACLR = Acp,
+        MeasAcpView = Acp,
+        kAcpMask = Acp,
+        SAME_ACP_N6245A = Acp,
+        Sem = 1 << 7,
+        ListSequencerMeasBitMapSem = Sem,
+        Occupied = 1 << 8,
+        sqclOccBandwidth = Occupied,
+        ObwSpectrum = Occupied,
+        GeneralModAcc = 1 << 9,
+        BITMAP_WCDMA_MODULATION_ACCURACY = GeneralModAcc,
+        WcdmaRho = GeneralModAcc,
+        LSM_EvdoRho = GeneralModAcc,
+        DO_C2K_MOD_ACC_MEAS = GeneralModAcc,
+        Cdma2kModAcc = GeneralModAcc,
+        LSMEAS_1X_EVDO_T12 = GeneralModAcc,
+        Tdscdma = GeneralModAcc,
+        TdscdmaModMeas = GeneralModAcc,
+        QpskEvm = 1 << 10,
+        EvmQ = QpskEvm,
+        CodeDomain = 1 << 11,
+        Cdp = CodeDomain,
+        Wcdma = CodeDomain,
+        TDSCDMA_CDP = CodeDomain,
+        PhaseDiscontinuity = 1 << 12,
+        LIST_SEQUENCER_PHASE_DISCON_RESULTS = PhaseDiscontinuity,
+        WcdmaLoopbackBer = 1 << 13,
+        MeasWCDMALoopbackBER = WcdmaLoopbackBer,
+        Pvt = 1 << 14,
+        TdscdmaPvt = Pvt,
+        LTE_TDD_PVT = Pvt,
+        LteTdFdd = Pvt,
+        Orfs = 1 << 15,
+        MeasOrfs = Orfs,
+        Pfer = 1 << 16,
+        PferMeasurement = Pfer,
+        Evm = 1 << 17,
+        EdgeEvm = Evm,
+        EDGEEVM_MEAS = Evm,
+        TDSCDMAEvmInterface = Evm,
+        GsmLoopbackBer = 1 << 18,
+        GsmLoopbackBerMeas = GsmLoopbackBer,
+        LoopbackBer = GsmLoopbackBer,
+        LoopbackBER = GsmLoopbackBer,
+        TDSCDMA_LOOPBACK_BER_RESULTS = GsmLoopbackBer,
+        Spectrum = 1 << 19,
+        ListSequencerMeas_Spectrum = Spectrum,
+        TxPower = 1 << 20,
+        IBEM = 1 << 21,
+        MeasIbemView = IBEM,
+        IBSP = 1 << 22,
+        MeasIbspView = IBSP,
+        BTEVM = 1 << 23,
+        Bluetooth = BTEVM,
+        WLANEvm = 1 << 24,
+        BwWlanEvm = WLANEvm,
+        OFDM11axEvm = WLANEvm,
+        Meas11AcEvmOnly = WLANEvm,
+        WLANSwitchMimoEvm = WLANEvm,
+        BwWlanTerminalEvm = 1 << 25,
+        LTE_EVM = 1 << 26,
+        LteEvmTddFDD = LTE_EVM,
+        MimoAcp = 1 << 27,
+        DO_PA_PROFILE = 1 << 28,
+    }
+
+    /// <summary>Measurement names that src passes where a measurement bitmap is taken.</summary>
+    public static class ListSequencerMeasurements
+    {
+        public const ListSequencerMeasBitMap LoopbackBer = ListSequencerMeasBitMap.GsmLoopbackBer;
+        public const ListSequencerMeasBitMap TdscdmaCdp = ListSequencerMeasBitMap.CodeDomain;
+    }
+}
