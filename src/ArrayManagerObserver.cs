@@ -43,7 +43,7 @@ namespace Agilent.SA.MAC
     /// AllocateArraySegments is raised when memory arrives: SetArrayManager, joining a parent, the parent's own
     /// event, and RaiseAllocateArraySegmentsEvent.
     /// </summary>
-    public class ArrayManagerObserver : IArrayManagerObserverImpl, IArrayManager
+    public class ArrayManagerObserver : MarshalByRefObject, IArrayManagerObserverImpl, IArrayManager
     {
         readonly object _lock = new object();
         readonly List<IArrayManagerObserver> _parents = new List<IArrayManagerObserver>();

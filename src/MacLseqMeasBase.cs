@@ -114,7 +114,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ListSequenceAcquisitionInfo", new ListSequenceAcquisitionInfo[0]);         // Acquisition parameters information for the list sequence.
             m_Variables.Add("MechAttenBypass", false);                                                  // Bypass the mechanical attenuator.  May be true or false.
             m_Variables.Add("MechAttenuation", 10.0);                                                   // Mechanical Attenuation value, required if AutoRfRangeMode is false.
-            m_Variables.Add("LOMode", LOMode.FixedLowBand);                                             // Define the current system LO mode
+            m_Variables.Add("LOMode", Agilent.Physics.LOMode.FixedLowBand);                                             // Define the current system LO mode
             m_Variables.Add("NumAcquisitions", 1);                                                      // Number of acquisitions.
             m_Variables.Add("PhysicsServerLocation", "localhost");                                      // Physics Server name - "localhost" == the local Physics Engine.
             m_Variables.Add("PreFilterBW", 1.0e7);                                                      // PreFilter BW value : range match to IFFlter BW range or device capabilty

@@ -7,8 +7,13 @@ namespace Agilent.SA.MAC
     /// This is the base class for any measurement MAC. Each measurement MAC class must inherit from MacMeasBase in order
     /// to be recognized by Focus as a MAC engine which can run and provide its own settings panel.
     /// </summary>
-    public abstract class MacMeasBase : MacEngineBase
+    public abstract class MacMeasBase : MacEngineBase, IMacMeasBase
     {
+        /// <summary>Providers are not chained here; memory comes through the observer chain.</summary>
+        public void AddParentArrayManagerProvider(Agilent.Common.MemoryManager.IArrayManagerProvider parentArrManProvider)
+        {
+        }
+
         #region CommMessages (messages that are supported by Meas Engine)
 
         /// <summary>

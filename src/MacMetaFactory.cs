@@ -72,7 +72,7 @@ namespace Agilent.SA.MAC
                     System.Runtime.Remoting.Channels.Tcp.TcpChannel tcpChannel =
                         new System.Runtime.Remoting.Channels.Tcp.TcpChannel(ht,
                         new System.Runtime.Remoting.Channels.BinaryClientFormatterSinkProvider(),
-                        new System.Runtime.Remoting.Channels.BinaryServerFormatterSinkProvider(ht, null));
+                        new System.Runtime.Remoting.Channels.BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full });
 
                     System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(tcpChannel, false);
                     isSucceeded = true;

@@ -417,7 +417,7 @@ namespace Agilent.SA.MAC
                     this.mMeasurementIntegrity |= IntegrityResult.MEAS_MEASUREMENT_ERROR;
                     flag = false;
                 }
-                if (flag && (this.RadioDevice == RadioDevice.UE && this.mSupportedRadioDevice == MeasRadioDeviceSupported.BTS_ONLY || this.RadioDevice == RadioDevice.BTS && this.mSupportedRadioDevice == MeasRadioDeviceSupported.UE_ONLY))
+                if (flag && (this.RadioDevice == RadioDevice.UE && this.mSupportedRadioDevice == MeasRadioDeviceSupported.BTS_ONLY || this.RadioDevice == RadioDevice.BTS && this.mSupportedRadioDevice == MeasRadioDeviceSupported.MS_ONLY))
                 {
                     this.mMeasurementIntegrity |= IntegrityResult.MEAS_MEASUREMENT_ERROR;
                     flag = false;

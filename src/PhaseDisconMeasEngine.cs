@@ -447,7 +447,7 @@ namespace Agilent.SA.MAC
             switch (MeasType)
             {
                 case PowerStep.MeasTypeEnum.PRACHPower:
-                    m_SyncModeSelectionUplink = (int)SyncModeSelectionEnum.PCG;
+                    m_SyncModeSelectionUplink = (int)LseqPowerStepBebopHandler.NextBopSyncModeUplinkType.PRACH_CHIP_PVT;
                     break;
                 case PowerStep.MeasTypeEnum.SlotPower:
                 case PowerStep.MeasTypeEnum.SlotPhase:
@@ -455,12 +455,12 @@ namespace Agilent.SA.MAC
                     if (SlotFormat == PowerStep.SlotFormatEnum.Auto)
                     {
                         // Auto uplink sync mode
-                        m_SyncModeSelectionUplink = (int)SyncModeSelectionEnum.AUTO;
+                        m_SyncModeSelectionUplink = (int)LseqPowerStepBebopHandler.NextBopSyncModeUplinkType.DPCCH_SYNC_SLOT_FORMAT_AUTO;
                     }
                     else
                     {
                         // Start Slot Pair uplink sync mode 
-                        m_SyncModeSelectionUplink = (int)SyncModeSelectionEnum.START_SLOT_PAIR;
+                        m_SyncModeSelectionUplink = (int)LseqPowerStepBebopHandler.NextBopSyncModeUplinkType.DPCCH_SYNC;
                     }
                     break;
             }
@@ -629,7 +629,7 @@ namespace Agilent.SA.MAC
             int start = slotOffsetPts + measDelayPts;
             int stop = start + measIntervalPts;
 
-            double inputRange = this.ActiveInput.GetVoltsSqToDbm();
+            double inputRange = ActiveInput.GetVoltsSqToDbm();
 
             for (i = 0; i < slotNums; i++)
             {

@@ -234,7 +234,7 @@ namespace Agilent.SA.MAC
             string formattedResult = null;
              switch ((ListSequencerPhaseDisconResults)resultNumber)
              {
-                 case ListSequencerPhaseDisconResults.NumberOfSlots:
+                 case ListSequencerPhaseDisconResults.Number_Of_Slot:
                  case ListSequencerPhaseDisconResults.Phase:
                  case ListSequencerPhaseDisconResults.Phase_Discon:
                  case ListSequencerPhaseDisconResults.RMS_EVM:
@@ -265,7 +265,7 @@ namespace Agilent.SA.MAC
             double result = double.NaN;
             switch ((ListSequencerPhaseDisconResults)resultNumber)
             {
-                case ListSequencerPhaseDisconResults.NumberOfSlots:
+                case ListSequencerPhaseDisconResults.Number_Of_Slot:
                     result = m_NumberOfSlots;
                     break;
                 default:

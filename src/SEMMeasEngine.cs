@@ -11,7 +11,7 @@ using Agilent.SA.Utils;
 
 using Keysight.SA.Data;
 
-using Sem = Agilent.SA.MAC.SemCommon;
+using Sem = Agilent.SA.MAC.Sem;
 using TraceDetector = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
 
 using Agilent.SA.Types;

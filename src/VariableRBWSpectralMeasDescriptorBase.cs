@@ -192,7 +192,7 @@ namespace Agilent.SA.MAC
 
             mSweepParams.RflOffset = 0.0;
             mSweepParams.ExtAmpGain = 0.0;
-            mSweepParams.TriggerType = TriggerSource.Immediate;
+            mSweepParams.TriggerType = Agilent.SA.Types.TriggerSource.Immediate;
             mSweepParams.TriggerDelay = 0.0;
             mSweepParams.TriggerLevel = 0.0;
             mSweepParams.TriggerSlope = Slope.Positive;

@@ -15,7 +15,7 @@ namespace Agilent.SA.MAC
     using Agilent.SA.Physics.BurstAcquisition;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.CompilerServices;
-    using Slope = Agilent.SA.MAC.PhysicsEnums.Slope;
+    using Slope = Agilent.SA.Types.Slope;
     using TriggerSource = Agilent.SA.Types.TriggerSource;
 
     public class WLANCombinedSEMMeasurementDescriptor : MacEngineBase

@@ -30,6 +30,23 @@ namespace Agilent.SA.BackusDsp
         FLAT_TOP_4_0 = 21,
     }
 
+    /// <summary>Window correction flags of the DSP library's COM interface (cast to WindowCorrType by callers).</summary>
+    [System.Flags]
+    public enum _WindowCorrType
+    {
+        windowCorrNone = 0,
+        windowCorrCoherentGain = 1,
+        windowCorrEquivalentNoiseBW = 2,
+    }
+
+    /// <summary>Zero padding flags of the DSP library's COM interface (cast to ZeroPadType by callers).</summary>
+    [System.Flags]
+    public enum _ZeroPadType
+    {
+        noCorrection = 0,
+        ifov2 = 1,
+    }
+
     /// <summary>How a window is scaled: not at all, for amplitude (mean 1), or for power (mean square 1).</summary>
     public enum WindowCorrType
     {

@@ -49,7 +49,8 @@ namespace Agilent.SA.Types
     /// <summary>Values the VSA engine reports when a result is not available.</summary>
     public static class BebopMeasConstants
     {
-        public const double NOT_AVAILABLE_DOUBLE = 9.91e37;
+        // static readonly, not const: callers convert it to int at run time ((int)NOT_AVAILABLE_DOUBLE).
+        public static readonly double NOT_AVAILABLE_DOUBLE = 9.91e37;
         public const float NOT_AVAILABLE_FLOAT = 9.91e37f;
         public const int NOT_AVAILABLE_INT32 = int.MinValue;
     }

@@ -5,7 +5,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
     #region using statements
     using System;
     using Agilent.SA.MAC;
-    using static Agilent.SA.MAC.BTAcpEnums;
+    using Agilent.SA.MAC.BTAcpEnums;
     #endregion
 
     /// <summary>

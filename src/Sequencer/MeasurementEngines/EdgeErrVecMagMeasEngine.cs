@@ -9,6 +9,32 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
     internal class EdgeErrVecMagMeasEngine: MeasEngineBase
     {
+        /// <summary>
+        /// Sync failures the demodulator reports through the handler's Error (codes 1000 to 1004,
+        /// as LseqEdgeErrVecMagBebopHandlerBase.BebopError lists them).
+        /// </summary>
+        private static class BebopErrors
+        {
+            public const int XCorr_SYNC_FAIL = LseqEdgeErrVecMagBebopHandlerBase.BebopError.BEBOP_GSM_ERROR_RC_NO_BURST;
+            public const int Tsc_SYNC_FAIL = LseqEdgeErrVecMagBebopHandlerBase.BebopError.BEBOP_GSM_ERROR_RC_SYNC_NOT_FOUND;
+            public const int AQPSK_RESTORE_FAIL = LseqEdgeErrVecMagBebopHandlerBase.BebopError.BEBOP_GSM_ERROR_RC_BURST_TOO_SHORT;
+            public const int PRMBL_UNLOCK_FAIL = LseqEdgeErrVecMagBebopHandlerBase.BebopError.BEBOP_GSM_ERROR_RC_NO_BURST_IN_SPECIFIED_TIMESLOT;
+            public const int POSTMBL_UNLOCK_FAIL = LseqEdgeErrVecMagBebopHandlerBase.BebopError.BEBOP_GSM_ERROR_RC_SIGNAL_TOO_NOISY;
+        }
+
+        /// <summary>"slotSyncMode" values that measure one burst slot (the slot offset applies).</summary>
+        private enum GsmSlotSyncMode
+        {
+            Pilot1ToggleSlot = 1,
+            Pilot3ToggleSlot = 3,
+        }
+
+        /// <summary>"tscSyncMode" values up to PilotPilot3 sync on the TSC; above it, without.</summary>
+        private enum GsmTscSyncMode
+        {
+            PilotPilot3 = 3,
+        }
+
 
         #region const fields
         /// <summary>

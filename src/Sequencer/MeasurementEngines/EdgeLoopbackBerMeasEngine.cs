@@ -162,7 +162,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
         private void CheckBebopError()
         {
             // Code 1000 is treated as success in the same way as NO_ERROR.
-            if (this.m_EdgeBerBebopHandler.Error != (int)LseqBebopSyncError.NO_ERROR &&
+            if (this.m_EdgeBerBebopHandler.Error != (int)MeasEngineBase.BebopError.BEBOP_NO_ERROR &&
                 this.m_EdgeBerBebopHandler.Error != 1000)
                 {
                     if (this.m_EdgeBerBebopHandler.Error == 1001 ||

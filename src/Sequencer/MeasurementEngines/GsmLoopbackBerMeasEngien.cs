@@ -127,7 +127,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
         /// </summary>
         private void CheckBebopError()
         {
-            if (this.m_GsmBerBebopHandler.Error != (int)GsmDemod.SyncError.None &&
+            if (this.m_GsmBerBebopHandler.Error != (int)MeasEngineBase.BebopError.BEBOP_NO_ERROR &&
                 this.m_GsmBerBebopHandler.Error != 1000)
                 {
                     if (this.m_GsmBerBebopHandler.Error == 1001 ||

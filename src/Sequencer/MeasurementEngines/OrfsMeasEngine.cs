@@ -670,7 +670,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             m_offsetInfo[0].TransSel = true;
             i1++;  // "i" starts at 1 since we have already set the carrier offset info
 
-            if ((MeasType == Orfs.MeasType.Modulation) || (MeasType == Orfs.MeasType.Both))
+            if ((MeasType == Orfs.MeasType.Modulation) || (MeasType == Orfs.MeasType.ModAndSwitch))
             {
                 for (int j = 0; j < OrfsMeasEngine.MAX_OFFSETS; j++)
                 {
@@ -700,7 +700,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     }
                 }
             }
-            if ((MeasType == Orfs.MeasType.Switching) || (MeasType == Orfs.MeasType.Both))
+            if ((MeasType == Orfs.MeasType.Switching) || (MeasType == Orfs.MeasType.ModAndSwitch))
             {
                 for (int j = 0; j < OrfsMeasEngine.MAX_OFFSETS; j++)
                 {

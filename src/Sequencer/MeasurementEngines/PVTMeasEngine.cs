@@ -1953,7 +1953,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             m_burstSearchMop.Offset = displayMarginPoints;
             m_burstSearchMop.operate(magSqArray, entireCaptureTime);
             // Any search error leaves the start at -1, which the next check treats as no burst.
-            if (m_burstSearchMop.R_error == AssortedMop.ReturnErrorType.ReturnOK)
+            if (m_burstSearchMop.R_error == BurstSearchMop.ErrorTypeEnum.BurstFound)
             {
                 foundFirstBurstStartPoint = m_burstSearchMop.R_start;
             }
@@ -2113,7 +2113,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 int rangeStart = searchPoint;
                 int rangeEnd = searchPoint + expectedBurstSlotPoints;
 
-                if (m_burstSearchMop.R_error == AssortedMop.ReturnErrorType.ReturnOK)
+                if (m_burstSearchMop.R_error == BurstSearchMop.ErrorTypeEnum.BurstFound)
                 {
                     // A burst the search found outside the current slot window is not accepted
                     // here. When it lies further on, the search point jumps forward by the number

@@ -615,7 +615,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
         /// the handler executes. Results are published only when the handler reports no integrity
         /// problem. Otherwise every result is reset to its "no data" value.
         /// </summary>
-        public override void RunCalculation(ArraySegmentEx<float> iqSamples, double sampleInterval, Agilent.SA.MAC.Sequencer.Remoting.MeasurementDescriptorBase measDescriptor)
+        public override void RunCalculation(ArraySegmentEx<float> iqSamples, double sampleInterval, MeasurementDescriptorBase measDescriptor)
         {
             SetupBebopHandler();
 
@@ -635,7 +635,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
 
             //- Calculate bebop integrity
-            mIntegrityResult = Agilent.SA.MAC.Sequencer.Remoting.IntegrityResult.INTEGRITY_OK;
+            mIntegrityResult = IntegrityResult.INTEGRITY_OK;
 
 
             int bebopErrorId = m_TdscdmaCdpBebopHandler.BebopErrorId;

@@ -270,11 +270,11 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // so the coupled engine outputs are current.
                 m_calcResults.CalcResults(m_Variables, this.ContinuousBurstMode);
                 int errorCode = (int)m_Variables["CalculatedError"].Value;
-                if (errorCode == (int)TdsCdmaCalcErrors.NoError)
+                if (errorCode == 0) // CalcResults sets 0 for no error, 20000 for an error
                 {
                     m_timeOffset = (double)m_Variables["CalculatedSlotTimeOffset"].Value;
 
-                    if (this.TdscdmaRelativeTimingReference == (int)TdsCdmaRelTimeRefType.TxInitiationTime)
+                    if (this.TdscdmaRelativeTimingReference == (int)TdscdmaModAccCalcResults.TimingRefType.Trigger)
                     {
                         // Read once here so the MBD branch uses the same analysis offset that the
                         // engine ran with.

@@ -572,7 +572,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // For RF burst and video triggers, the burst is taken to be at the trigger point,
                 // which sits TriggerDelay into the capture. Other trigger sources look for the
                 // first point within 10 dB of the peak.
-                if (TrigSrc == TriggerSource.RFBurst || TrigSrc == TriggerSource.Video)
+                if (TrigSrc == Agilent.SA.MAC.PhysicsEnums.TriggerSource.RFBurst || TrigSrc == Agilent.SA.MAC.PhysicsEnums.TriggerSource.Video)
                 {
                     trigPointIndex = (int)(0 - TriggerDelay / mActualSampleInterval);
                 }

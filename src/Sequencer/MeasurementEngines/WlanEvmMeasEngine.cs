@@ -1000,7 +1000,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 			// the same value.
 			m_wlanEvmBebopHandler.Variables["ExternalBurstDetect"].Value = false;
 
-			if (ModeName == WlanModAccuracyBebopHandler.ModeName.OFDM11A_G)
+			if (ModeName == WlanModAccuracyBebopHandler.ModeName.OFDM)
 			{
 				// Configure OFDM
 				m_wlanEvmBebopHandler.Variables["ofdmDataModAuto"].Value = DataModAuto;
@@ -1173,7 +1173,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 			//hack for 11a
 			if (RadioStd == ListSequencerRadioStandard.k80211gWlanFullPacket)
 			{
-				if (Ofdm11acStd == WlanModAccuracyBebopHandler.Ofdm11nStd.StdOFDM11A_G)
+				if (Ofdm11acStd == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211a)
 				{
 					this.N_Ac_DataRate = dataRate;
 					return;
@@ -1495,7 +1495,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 			bool removeDC;
 			// Only with all subcarriers selected does the vector span the full band, so DC and
 			// null positions are excluded only in that case.
-			if (AcSubcarrierSel != WlanModAccuracyBebopHandler.SubCarSelType.SubcarSelAll)
+			if (AcSubcarrierSel != WlanModAccuracyBebopHandler.SubCarSelType.ALL)
 				removeDC = false;
 			else
 				removeDC = true;
