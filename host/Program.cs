@@ -18,7 +18,8 @@ namespace MacHost
         const string Usage =
             "usage: MacHost list\n" +
             "       MacHost run [--remote host:port] <type> --iq <file> [Name=Value ...]\n" +
-            "       MacHost serve --port <n>";
+            "       MacHost serve --port <n>\n" +
+            "       MacHost sequence --iq <file> --radio <standard> --meas <names> [Name=Value ...]";
 
         public static int Main(string[] args)
         {
@@ -34,6 +35,8 @@ namespace MacHost
                         return 0;
                     case "run":
                         return Run(args.Skip(1).ToList(), Console.Out);
+                    case "sequence":
+                        return Sequence(args.Skip(1).ToList(), Console.Out);
                     case "serve":
                         return Serve(args.Skip(1).ToList());
                     default:
@@ -94,7 +97,9 @@ namespace MacHost
             {
                 factory = new MacFactory();
             }
-            if (Array.IndexOf(factory.GetMeasTypes(typeof(MacFactory).Assembly), type) < 0)
+            // The program creates a measurement by its type name; the list only offers those marked as measurements.
+            Type measType = typeof(MacFactory).Assembly.GetType(type);
+            if (measType == null || measType.IsAbstract || !typeof(IMacEngine).IsAssignableFrom(measType))
                 return Fail("unknown measurement type: " + type);
             IMac meas = remote != null
                 ? factory.CreateMeasurement(type, "MacHost", typeof(MacFactory).Assembly.FullName, null)
@@ -103,8 +108,11 @@ namespace MacHost
             IMacEngine engine = (IMacEngine)meas;
             engine.Initialize(null);
             // The program attaches the measurement to its memory chain, which raises its segment allocation.
+            // A served measurement's memory lives in the server: it allocates from its own chain there.
             IMacMeasBase measBase = meas as IMacMeasBase;
-            if (measBase != null)
+            if (remote != null && meas is MacEngineBase)
+                ((MacEngineBase)meas).ArrayManagerObserver.RaiseAllocateArraySegmentsEvent();
+            else if (measBase != null)
                 measBase.AddParentArrayManagerObserver(new ArrayManagerObserver());
             meas.Enabled = true;
             IVariables variables = engine.Variables;
@@ -120,17 +128,15 @@ namespace MacHost
                     return Fail("unknown variable: " + name);
             }
 
-            bool aborted = false;
-            ManualResetEvent done = new ManualResetEvent(false);
-            EventHandler onCompleted = (s, e) => done.Set();
-            EventHandler onAborted = (s, e) => { aborted = true; done.Set(); };
-            meas.Completed += onCompleted;
-            meas.Aborted += onAborted;
+            Listener listener = new Listener();
+            meas.Completed += listener.OnCompleted;
+            meas.Aborted += listener.OnAborted;
             meas.Setup();
             meas.Execute();
-            bool finished = done.WaitOne(TimeSpan.FromSeconds(60));
-            meas.Completed -= onCompleted;
-            meas.Aborted -= onAborted;
+            bool finished = listener.Done.WaitOne(TimeSpan.FromSeconds(60));
+            meas.Completed -= listener.OnCompleted;
+            meas.Aborted -= listener.OnAborted;
+            bool aborted = listener.Aborted;
 
             PrintResults(meas, variables, output);
             meas.Enabled = false;
@@ -139,6 +145,125 @@ namespace MacHost
             if (aborted)
                 return Fail("measurement aborted");
             return 0;
+        }
+
+        /// <summary>
+        /// Builds a one-acquisition, one-step sequence as the program does and runs it through ListSequencerMac on the
+        /// IQ file. Frequency, Duration, PeakPower, ExpectedPower, AverageCount, Offset and Interval set the acquisition
+        /// and step; other Name=Value settings go to the sequencer's variables. Prints each measurement's results.
+        /// </summary>
+        public static int Sequence(List<string> args, TextWriter output)
+        {
+            string iqFile = TakeOption(args, "--iq");
+            string radio = TakeOption(args, "--radio");
+            string measNames = TakeOption(args, "--meas");
+            if (iqFile == null || radio == null || measNames == null)
+                return Fail(Usage);
+            if (!File.Exists(iqFile))
+                return Fail("IQ file not found: " + iqFile);
+            var standard = (Agilent.SA.Types.ListSequencerRadioStandard)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerRadioStandard), radio, true);
+            var bitmap = (Agilent.SA.Types.ListSequencerMeasBitMap)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerMeasBitMap), measNames, true);
+            var step = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase)
+            {
+                { "Frequency", 1e9 }, { "Duration", 1e-3 }, { "PeakPower", 0 }, { "ExpectedPower", -10 },
+                { "AverageCount", 1 }, { "Offset", 0 }, { "Interval", -1 },
+            };
+            var settings = new List<string>();
+            foreach (string setting in args)
+            {
+                int eq = setting.IndexOf('=');
+                if (eq <= 0)
+                    return Fail("setting is not Name=Value: " + setting);
+                string name = setting.Substring(0, eq);
+                if (step.ContainsKey(name))
+                    step[name] = double.Parse(setting.Substring(eq + 1), CultureInfo.InvariantCulture);
+                else
+                    settings.Add(setting);
+            }
+            if (step["Interval"] < 0)
+                step["Interval"] = step["Duration"] - step["Offset"];
+
+            IMac meas = new MacFactory().CreateMeasurement("Agilent.SA.MAC.ListSequencerMac", "MacHost", typeof(MacFactory).Assembly, new object[] { 1000 });
+            var lseq = (ListSequencerMac)meas;
+            // The program hands the sequencer the instrument's platform database before initializing it.
+            lseq.PlatformDatabase = Agilent.SA.Utils.IoUtils.SystemPlatformDatabase;
+            lseq.Initialize(null);
+            lseq.AddParentArrayManagerObserver(new ArrayManagerObserver());
+            meas.Enabled = true;
+            IVariables variables = lseq.Variables;
+            SetVariable(variables, "DataSourceLocationType", "File");
+            SetVariable(variables, "DataSourceLocation", Path.GetFullPath(iqFile));
+            lseq.IncludeSource = Agilent.SA.Types.YesNo.No;
+            lseq.SeqAnalyzerOpMode = Agilent.SA.Types.ListSequencerOperationMode.Normal;
+            foreach (string setting in settings)
+            {
+                int eq = setting.IndexOf('=');
+                if (!SetVariable(variables, setting.Substring(0, eq), setting.Substring(eq + 1)))
+                    return Fail("unknown variable: " + setting.Substring(0, eq));
+            }
+            lseq.SetupAllParameters = true;
+            lseq.PostSetup = (sender, e) => { };
+            lseq.PostLseqSettingsConflictMessage = (message, acq, stepNumber) => output.WriteLine("Conflict = " + message);
+
+            var sequence = new Agilent.SA.MAC.Sequencer.SequenceDescriptor(lseq.ArrayManagerObserver, variables);
+            var acquisition = Agilent.SA.MAC.Sequencer.AcquisitionDescriptorFactory.NewAcquisition(sequence, 0,
+                Agilent.SA.Types.ListSequencerRadioBand.MultiBand, standard, Agilent.SA.Types.RadioDevice.UE, step["Frequency"],
+                (int)step["AverageCount"], step["PeakPower"], Agilent.SA.Types.ListSequencerInstrumentGain.ElectronicAtt, 0, 0,
+                step["Duration"], Agilent.SA.Types.ListSequencerTriggerInput.Immediate, 0, 0, 0,
+                Agilent.SA.Types.ListSequencerTriggerOutput.None, 0, 0, 1, Agilent.SA.Types.MultiportAdapterInputPort.RF_IN, false);
+            var analysis = new Agilent.SA.MAC.Sequencer.AnalysisStepDescriptor(acquisition, (int)bitmap, 0, step["Offset"], step["Interval"], step["ExpectedPower"]);
+            acquisition.AddAnalysisStep(analysis);
+            sequence.AddAcquisition(acquisition);
+            sequence.ConstructCooperation();
+            lseq.Sequence = sequence;
+
+            Listener listener = new Listener();
+            meas.Completed += listener.OnCompleted;
+            meas.Aborted += listener.OnAborted;
+            meas.Setup();
+            // The program readies the sequence (resets it, sets the handler up, locks the digitizer) before each run.
+            lseq.DoReadyForAcquisition();
+            meas.Execute();
+            bool finished = listener.Done.WaitOne(TimeSpan.FromSeconds(60));
+            meas.Completed -= listener.OnCompleted;
+            meas.Aborted -= listener.OnAborted;
+
+            for (int a = 0; a < sequence.NumberOfAcquisitions; a++)
+            {
+                var acq = sequence.Acquisition(a);
+                for (int s = 0; s < acq.NumberOfLogicalAnalysisSteps; s++)
+                {
+                    foreach (Agilent.SA.Types.ListSequencerMeasBitMap bit in Enum.GetValues(typeof(Agilent.SA.Types.ListSequencerMeasBitMap)).Cast<Agilent.SA.Types.ListSequencerMeasBitMap>().Distinct())
+                    {
+                        var m = bit != 0 && (bitmap & bit) == bit ? acq.LogicalAnalysisStep(s).GetMeasurement(bit) : null;
+                        if (m == null)
+                            continue;
+                        for (int r = 0; r < 64; r++)
+                        {
+                            string text;
+                            try { text = Format(m.GetMeasurementResult(r)); }
+                            catch (Exception) { break; }
+                            output.WriteLine(a + "." + s + "." + bit + "." + r + " = " + text);
+                        }
+                    }
+                }
+            }
+            output.WriteLine("SequenceIntegrity = " + sequence.SequenceIntegrity);
+            meas.Enabled = false;
+            if (!finished)
+                return Fail("sequence timed out");
+            if (listener.Aborted)
+                return Fail("sequence aborted");
+            return 0;
+        }
+
+        /// <summary>Hears the end of a run; a MarshalByRefObject so a served measurement can call it back.</summary>
+        class Listener : MarshalByRefObject
+        {
+            public readonly ManualResetEvent Done = new ManualResetEvent(false);
+            public bool Aborted;
+            public void OnCompleted(object sender, EventArgs e) { Done.Set(); }
+            public void OnAborted(object sender, EventArgs e) { Aborted = true; Done.Set(); }
         }
 
         /// <summary>Sets the variable of that name (or whose name ends with it), converted to its type.</summary>
@@ -182,7 +307,7 @@ namespace MacHost
                     !(category.Category.Contains("Result") || category.Category.Contains("Output")))
                     continue;
                 object value;
-                try { value = property.GetValue(meas, null); }
+                try { value = property.GetGetMethod().Invoke(meas, null); }
                 catch (Exception ex) { value = "<" + ex.GetBaseException().Message + ">"; }
                 output.WriteLine(property.Name + " = " + Format(value));
             }

@@ -53,7 +53,8 @@ namespace Agilent.SA.MAC
 		protected BebopHandlerBase(IBebopServer bebopServerIn)
 		{
 			System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "BebopHandlerBase", "BebopHandlerBase");
-			m_bebopServer = bebopServerIn;
+			// Without a server from the program, the one registered with the instrument serves.
+			m_bebopServer = bebopServerIn ?? InstrumentServiceProvider.GetService<IBebopServer>();
 		}
 		#endregion
 

@@ -75,6 +75,15 @@ namespace Agilent.SA.MAC
             base.ConstructVariables();
 
             m_Variables.Add(NameStrings.BufferState, true);
+            // Input, reference and trigger-out settings that Initialize sets; the IQ base has none of them.
+            m_Variables.Add("SignalInput", Agilent.SA.MAC.PhysicsEnums.SignalInput.FpMainRf);
+            m_Variables.Add("DCCoupled", false);
+            m_Variables.Add("FrequencyReferenceSource", Agilent.SA.MAC.PhysicsEnums.FrequencyReferenceType.Sense);
+            m_Variables.Add("ExternalReferenceFrequency", 10000000.0);
+            m_Variables.Add("Trigger1Out", Agilent.SA.MAC.PhysicsEnums.TrigOutMode.Sweeping);
+            m_Variables.Add("Trigger1OutPolarity", Agilent.SA.MAC.PhysicsEnums.TriggerOutPolarity.Positive);
+            m_Variables.Add("Trigger2Out", Agilent.SA.MAC.PhysicsEnums.TrigOutMode.Sweeping);
+            m_Variables.Add("Trigger2OutPolarity", Agilent.SA.MAC.PhysicsEnums.TriggerOutPolarity.Positive);
             m_Variables.Add(NameStrings.BufferCount, 0);
             m_Variables.Add(NameStrings.RequestIdTag, 0);
             // The default ResultLength equals EXTRA_SYMBOLS, so by default the acquisition is

@@ -308,9 +308,19 @@ namespace Agilent.SA.MAC
 
             SetPhysicsParams(_measRange);
 
-            DataSourceLocationType = PhysicsEnums.LocationType.Local;
-            _sweepParams.DataSourceParam = "localhost";
-            _sweepParams.DataSourceType = SweepSpec.DataSourceType.Local;
+            // A file source (playback) is kept for the sweep and the count; otherwise both use the
+            // local input.
+            if (DataSourceLocationType == PhysicsEnums.LocationType.File)
+            {
+                _sweepParams.DataSourceParam = (string)m_Variables["DataSourceLocation"].Value;
+                _sweepParams.DataSourceType = SweepSpec.DataSourceType.File;
+            }
+            else
+            {
+                DataSourceLocationType = PhysicsEnums.LocationType.Local;
+                _sweepParams.DataSourceParam = "localhost";
+                _sweepParams.DataSourceType = SweepSpec.DataSourceType.Local;
+            }
             _sweepParams.ApplySAInputOutputSettings();
         }
 
@@ -609,11 +619,14 @@ namespace Agilent.SA.MAC
         /// </summary>
         public bool RfInputRanging { get; set; }
 
+        [System.ComponentModel.Category("FreqCounter Results")]
         public double MaxPower { get; private set; }
+        [System.ComponentModel.Category("FreqCounter Results")]
         public double CounterResult { get; private set; }
 
         public DoubleArray Trace { get; private set; }
 
+        [System.ComponentModel.Category("FreqCounter Results")]
         public bool SigLow { get; private set; }
         public double TuningFreqError { get; private set; }
 

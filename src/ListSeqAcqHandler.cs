@@ -1415,6 +1415,8 @@ namespace Agilent.SA.MAC
             // RF input port is not yet available in ListseqPhysics so no need to verify!
         }
 
+        internal ListSequenceRequest ListSequenceRequest { get { return m_ListSeqReq; } }
+
         public ISAInputOutputSettings SAInputOutputs
         {
             get { return m_IoSettings; }

@@ -375,6 +375,8 @@ namespace Agilent.SA.MAC
             m_iqAcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.ManuallyMaintained;
             m_sweepAcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.ManuallyMaintained;
 
+            if (m_ioSettings == null)
+                m_ioSettings = new SAInputOutputProperties(m_Variables, GetType().Name + "Settings");
             m_ioSettings.AddToReplicateList(m_iqAcqHandler.SAInputOutputs);
             m_ioSettings.AddToReplicateList(m_sweepAcqHandler.SAInputOutputs);
 

@@ -767,7 +767,7 @@ namespace Agilent.SA.MAC
 		protected const int MAX_NUM_BURSTS_SUPPORTED = 100;
 		protected const double LIMIT_LEVEL = 2.511886E-16;
 
-		protected StepsToExecuteType m_StepsToExecute;
+		protected StepsToExecuteType m_StepsToExecute = StepsToExecuteType.IqAcqAndBurstSync;
 
 		protected BurstSearchMop m_burstSearchMop;
 		protected SlopeMop m_slopeMop;

@@ -53,6 +53,7 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// The peak power occurring in the trace.
         /// </summary>
+        [System.ComponentModel.Category("RfPower Results")]
         public double TracePeak { get; private set; }
 
         /// <summary>
@@ -176,7 +177,9 @@ namespace Agilent.SA.MAC
             }
             else
             {
-                m_AcqHandler.DataSourceLocationType = LocationType.Local;
+                // A file source (playback) is kept; otherwise the sweep reads the local input.
+                m_AcqHandler.DataSourceLocationType =
+                    DataSourceLocationType == LocationType.File ? LocationType.File : LocationType.Local;
                 // Coupling is restored and applied only if it differs from the saved state.
                 if (m_AcqHandler.SAInputOutputs.DCCoupled != _savedDcCoupledState)
                 {

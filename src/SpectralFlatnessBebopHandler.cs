@@ -739,7 +739,7 @@ namespace Agilent.SA.MAC
       // The key must already exist in the table after getParameterData, or the indexer returns
       // null and Equals throws. Comparison is by boxed value, so the type of src must match the
       // stored type (float vs double, int vs bool) or every call reports a change.
-      bool DoMeas = !parameters[key].Equals(src);
+      bool DoMeas = !object.Equals(parameters[key], src);
       if (DoMeas)
       {
         parameters[key] = src;

@@ -335,6 +335,7 @@ namespace Agilent.SA.MAC
                 if (!m_Aborted)
                 {
                     EventHelper.SafeInvokeEvent(IQCompleted, this, null);
+                    SafeInvokeCompletedEvent(this, EventArgs.Empty);
                 }
             }
         }
@@ -542,6 +543,7 @@ namespace Agilent.SA.MAC
                 m_Variables[NameStrings.NoiseFloor].Value = value;
             }
         }
+        [System.ComponentModel.Category("Results")]
         public bool[] SlotActiveState
         {
             get
@@ -555,6 +557,7 @@ namespace Agilent.SA.MAC
         }
         // Detected power of active slots.
         // If a slot is not detected, its power value is meaningless.
+        [System.ComponentModel.Category("Results")]
         public double[] SlotPower
         {
             get

@@ -22,6 +22,7 @@ namespace Agilent.SA.MAC
   /// counter result comes back through DoPostProcess or a thread event and is handed on by
   /// DoNextState.
   /// </summary>
+  [MacEngine("Third Order Intercept Measurement Class", "Measurement")]
   public class Toi : MacSweptMeasBase
   {
     // Class for X,Y sorting

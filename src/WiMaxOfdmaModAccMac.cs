@@ -128,7 +128,7 @@ namespace Agilent.SA.MAC
 		/// The engine framework needs a parameterless constructor, which defaults to the full
 		/// acquire-and-calculate mode.
 		/// </summary>
-		private WiMaxOfdmaModAccMac():this(WiMaxModAccMode.All){}
+		public WiMaxOfdmaModAccMac():this(WiMaxModAccMode.All){}
 
 		/// <summary>
 		/// WiMAX-OFDMA ModAcc Measurement MAC constructor

@@ -2784,7 +2784,7 @@ namespace Agilent.SA.MAC
 			// than the engine returned reports a change on every call and forces a re-init. The
 			// key must already be in the table, which is filled by getParameterData; a missing key
 			// gives null here and throws.
-			bool changed = !parameters[key].Equals(src);
+			bool changed = !object.Equals(parameters[key], src);
 			if (changed)
 			{
 				parameters[key] = src;

@@ -372,6 +372,8 @@ namespace Bebop
                 object bitVectorData = bitVector.Data;
                 bitVector.Data = EmptyData(bitVectorData, typeof(bool));
                 bitVector.Length = 0;
+                // A code word holds at least one bit.
+                bitVector.CodeWordLength = Math.Max(1, bitVector.CodeWordLength);
                 return bitVector;
             }
             Managed2DVector matrix = value as Managed2DVector;

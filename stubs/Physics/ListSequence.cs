@@ -357,6 +357,8 @@ namespace Agilent.SAPhysics.ListSequence
                 ActualIFBW = plan.IFBandwidth,
                 ActualPwrAccIFBW = Repeat(plan.IFBandwidth, info),
                 ActualPwrAccSampleInterval = Repeat(plan.SampleInterval, info),
+                ActualPwrAccTime = info.PowerAccumulationInfo == null ? new double[0]
+                    : Array.ConvertAll(info.PowerAccumulationInfo, w => w == null ? 0 : w.PowerAccTime),
                 AcquisitionPoints = plan.Points,
             };
         }

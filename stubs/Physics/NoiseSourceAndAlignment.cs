@@ -141,8 +141,9 @@ namespace Agilent.SAPhysics.AlignmentData
     /// (1-based, 2 dB steps); the stand-in's attenuator is exact, so it is the nominal (Index - 1) * 2 dB.
     /// </summary>
     /// <summary>
-    /// Direct read of an alignment data table entry (file number, 1-based index). The stand-in holds no alignment
-    /// files: every entry reads 0.0 (boxed double).
+    /// Direct read of an alignment data table entry (file number, 1-based index). The DANL tables (620 the RF input,
+    /// 621 the multiport adapter) read the thermal noise floor, -174 dBm/Hz, since the file source adds no noise;
+    /// every other entry reads 0.0 (boxed double).
     /// </summary>
     public class AlignmentDataAccess
     {
@@ -152,7 +153,7 @@ namespace Agilent.SAPhysics.AlignmentData
 
         public object ReadValue(int fileNumber, int index)
         {
-            return 0.0;
+            return fileNumber == 620 || fileNumber == 621 ? -174.0 : 0.0;
         }
     }
 

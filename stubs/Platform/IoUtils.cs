@@ -145,6 +145,9 @@ namespace Agilent.SA.Utils
             db["FreqMax"] = 26.5e9;
             db["MaxIFBW"] = 40e6;
             db["NarrowIFBwMax"] = 10e6;
+            db["HighBandThreshold"] = 3.6e9;
+            db["FftWidthHi"] = -1.0;   // no narrower FFT width in high band
+            db["FftWidthUwPreselected"] = 40e6;
             db["MaxInfoBWForIQMeas"] = 40e6;
             db["ListSequenceAllowedMaxIFBW"] = 40e6;
             db["MaxIfGainInDb"] = 0.0;
@@ -155,11 +158,13 @@ namespace Agilent.SA.Utils
             db["PreampLowBandGainDb"] = 0.0;
             db["PreampHighBandGainDb"] = 0.0;
             db["LOCanSweep"] = true;
+            db["FrequencyCountAvailable"] = true;   // the FreqCount stand-in counts on the file signal
+            db["SteppedBucketsAvailable"] = false;
             db["ListSequenceSupported"] = true;
             db["IncrementalPowerUpdatesSupported"] = false;
             db["RFInputPowerRangingExists"] = false;
             db["RFInputHighPowerProtectionBreakerExists"] = false;
-            db["AlignmentDataAvailable"] = false;
+            db["AlignmentDataAvailable"] = true;    // the DANL tables the list sequencer reads (AlignmentDataAccess)
             db["PhaseNoiseOptAvail"] = false;
             db["PhaseNoiseOptimizationEnable"] = false;
             db["RfBurstTriggerBandwidthAvail"] = false;
@@ -172,6 +177,9 @@ namespace Agilent.SA.Utils
             db["SweptDIFT2Available"] = false;
             db["LOMapping"] = new Agilent.SA.PlatformDatabase.LoMapping();
             db["LOTechnology"] = Agilent.SA.Types.LOTechnology.Standard;
+            // IF gain range of the digital IF paths (dB): the stand-in IF has no switchable gain.
+            db["DIFB10MCapabilities"] = new Hashtable { { "MinIFGain", 0.0 }, { "MaxIFGain", 0.0 } };
+            db["AuxWBDIFCapabilities"] = new Hashtable { { "MinIFGain", 0.0 }, { "MaxIFGain", 0.0 } };
             return db;
         }
     }

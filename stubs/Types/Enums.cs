@@ -593,17 +593,17 @@ namespace Agilent.SA.Types
     {
         AutoMode = 0,
         Excurate = 1,
-        Improved = 2,
+        Improved = PRIMARY,
         NONE = 3,
-        NO_COOPERATION = 4,
-        None = 5,
+        NO_COOPERATION = NONE,
+        None = NONE,
         OPT_AUX = 6,
         OPT_LOWER_PXA = 7,
         OPT_UPPER_AUX = 8,
-        Ok = 9,
+        Ok = NONE,
         OneTrigsAll = 10,
         PRIMARY = 11,
-        PRIMARY_ACQUISITION = 12,
+        PRIMARY_ACQUISITION = PRIMARY,
         Preceding = 13,
         Primary = 14,
         Push = 15,
@@ -647,10 +647,10 @@ namespace Agilent.SA.Types
     public enum ListSequencerOperationMode
     {
         IQ = 0,
-        IqCapture = 1,
-        NORMAL = 2,
+        IqCapture = IQ,
+        NORMAL = Normal,
         Normal = 3,
-        PerformSequence = 4,
+        PerformSequence = Normal,
     }
 
     public enum ListSequencerParmMode

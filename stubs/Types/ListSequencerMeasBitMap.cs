@@ -1,6 +1,6 @@
 // Stand-in for the analyzer platform's list-sequencer measurement bitmap (Agilent.SA.Types.ListSequencerMeasBitMap).
 // One bit a measurement; src tests `measBitmap & (int)ListSequencerMeasBitMap.X`. The other names src writes for
-// the same measurement share its bit.
+// the same measurement share its bit. Where src casts a number (Pfer 64, Acp 256, PhaseDiscontinuity 16384), the bit is that.
 using System;
 
 namespace Agilent.SA.Types
@@ -18,14 +18,14 @@ namespace Agilent.SA.Types
         BasicIQData = 1 << 3,
         BasicEvm = 1 << 4,
         BasicPsd = 1 << 5,
-        Acp = 1 << 6,
+        Acp = 1 << 8,
         ListSequencerMeasBitMap_ACLR = Acp,
         MeasAcpView = Acp,
         kAcpMask = Acp,
         SAME_ACP_N6245A = Acp,
         Sem = 1 << 7,
         ListSequencerMeasBitMapSem = Sem,
-        Occupied = 1 << 8,
+        Occupied = 1 << 16,
         sqclOccBandwidth = Occupied,
         ObwSpectrum = Occupied,
         GeneralModAcc = 1 << 9,
@@ -43,17 +43,17 @@ namespace Agilent.SA.Types
         Cdp = CodeDomain,
         Wcdma = CodeDomain,
         TDSCDMA_CDP = CodeDomain,
-        PhaseDiscontinuity = 1 << 12,
+        PhaseDiscontinuity = 1 << 14,
         LIST_SEQUENCER_PHASE_DISCON_RESULTS = PhaseDiscontinuity,
         WcdmaLoopbackBer = 1 << 13,
         MeasWCDMALoopbackBER = WcdmaLoopbackBer,
-        Pvt = 1 << 14,
+        Pvt = 1 << 12,
         TdscdmaPvt = Pvt,
         LTE_TDD_PVT = Pvt,
         LteTdFdd = Pvt,
         Orfs = 1 << 15,
         MeasOrfs = Orfs,
-        Pfer = 1 << 16,
+        Pfer = 1 << 6,
         PferMeasurement = Pfer,
         Evm = 1 << 17,
         EdgeEvm = Evm,
@@ -76,8 +76,8 @@ namespace Agilent.SA.Types
         WLANEvm = 1 << 24,
         BwWlanEvm = WLANEvm,
         OFDM11axEvm = WLANEvm,
-        Meas11AcEvmOnly = WLANEvm,
-        WLANSwitchMimoEvm = WLANEvm,
+        Meas11AcEvmOnly = MimoAcp,
+        WLANSwitchMimoEvm = MimoAcp,
         BwWlanTerminalEvm = 1 << 25,
         LTE_EVM = 1 << 26,
         LteEvmTddFDD = LTE_EVM,

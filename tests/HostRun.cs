@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace Mac.Tests
+{
+    /// <summary>Runs a measurement as MacHost does and reads back the results it prints.</summary>
+    public class HostRun
+    {
+        public int ExitCode;
+        public Dictionary<string, string> Results = new Dictionary<string, string>();
+
+        public static HostRun Run(string type, string iqFile, params string[] settings)
+        {
+            StringWriter output = new StringWriter();
+            List<string> args = new List<string> { type, "--iq", iqFile };
+            args.AddRange(settings);
+            HostRun run = new HostRun { ExitCode = MacHost.Program.Run(args, output) };
+            foreach (string line in output.ToString().Split('\n'))
+            {
+                int eq = line.IndexOf(" = ");
+                if (eq > 0)
+                    run.Results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
+            }
+            return run;
+        }
+
+        public double Number(string name)
+        {
+            return double.Parse(Results[name], CultureInfo.InvariantCulture);
+        }
+
+        public double[] Numbers(string name)
+        {
+            return Results[name].Trim('[', ']').Split(',').Select(s => s.Trim()).Where(s => s != "..." && s.Length > 0)
+                .Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+        }
+    }
+}
