@@ -76,8 +76,9 @@ namespace MacHost
             return 0;
         }
 
-        /// <summary>Runs one measurement as the analyzer program does and prints its results.</summary>
-        public static int Run(List<string> args, TextWriter output)
+        /// <summary>Runs one measurement as the analyzer program does and prints its results. A program that hands
+        /// the measurement settings of its own (tables, lists) does so in prepare, after the Name=Value settings.</summary>
+        public static int Run(List<string> args, TextWriter output, Action<IMac> prepare = null)
         {
             string remote = TakeOption(args, "--remote");
             string iqFile = TakeOption(args, "--iq");
@@ -128,6 +129,8 @@ namespace MacHost
                     return Fail("unknown variable: " + name);
             }
 
+            if (prepare != null)
+                prepare(meas);
             Listener listener = new Listener();
             meas.Completed += listener.OnCompleted;
             meas.Aborted += listener.OnAborted;
@@ -198,7 +201,12 @@ namespace MacHost
             foreach (string setting in settings)
             {
                 int eq = setting.IndexOf('=');
-                if (!SetVariable(variables, setting.Substring(0, eq), setting.Substring(eq + 1)))
+                // A typed property of the sequencer (arrays such as BasicDiscretePAvTIntervalWidth) is set as the
+                // program sets it; other names go to the variables.
+                PropertyInfo property = lseq.GetType().GetProperty(setting.Substring(0, eq), BindingFlags.Public | BindingFlags.Instance);
+                if (property != null && property.CanWrite)
+                    property.SetValue(lseq, Convert(setting.Substring(eq + 1), property.PropertyType), null);
+                else if (!SetVariable(variables, setting.Substring(0, eq), setting.Substring(eq + 1)))
                     return Fail("unknown variable: " + setting.Substring(0, eq));
             }
             lseq.SetupAllParameters = true;
@@ -233,17 +241,24 @@ namespace MacHost
                 var acq = sequence.Acquisition(a);
                 for (int s = 0; s < acq.NumberOfLogicalAnalysisSteps; s++)
                 {
-                    foreach (Agilent.SA.Types.ListSequencerMeasBitMap bit in Enum.GetValues(typeof(Agilent.SA.Types.ListSequencerMeasBitMap)).Cast<Agilent.SA.Types.ListSequencerMeasBitMap>().Distinct())
+                    // Each measurement is printed under the name it was asked by (an enum value may have several names).
+                    foreach (string name in measNames.Split(',').Select(n => n.Trim()))
                     {
-                        var m = bit != 0 && (bitmap & bit) == bit ? acq.LogicalAnalysisStep(s).GetMeasurement(bit) : null;
+                        var bit = (Agilent.SA.Types.ListSequencerMeasBitMap)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerMeasBitMap), name, true);
+                        var m = bit != 0 ? acq.LogicalAnalysisStep(s).GetMeasurement(bit) : null;
                         if (m == null)
                             continue;
                         for (int r = 0; r < 64; r++)
                         {
                             string text;
-                            try { text = Format(m.GetMeasurementResult(r)); }
+                            // Array results (per step, per offset) are read as the program reads them remotely; some
+                            // measurements refuse a scalar result number there.
+                            float[] array = null;
+                            try { array = m.GetMeasurementResultArray(r); }
+                            catch (Exception) { }
+                            try { text = array != null ? Format(array) : Format(m.GetMeasurementResult(r)); }
                             catch (Exception) { break; }
-                            output.WriteLine(a + "." + s + "." + bit + "." + r + " = " + text);
+                            output.WriteLine(a + "." + s + "." + name + "." + r + " = " + text);
                         }
                     }
                 }
@@ -263,7 +278,8 @@ namespace MacHost
             public readonly ManualResetEvent Done = new ManualResetEvent(false);
             public bool Aborted;
             public void OnCompleted(object sender, EventArgs e) { Done.Set(); }
-            public void OnAborted(object sender, EventArgs e) { Aborted = true; Done.Set(); }
+            // An abort after completion (a single capture stopping its acquisition) ends nothing.
+            public void OnAborted(object sender, EventArgs e) { if (!Done.WaitOne(0)) Aborted = true; Done.Set(); }
         }
 
         /// <summary>Sets the variable of that name (or whose name ends with it), converted to its type.</summary>
@@ -297,14 +313,20 @@ namespace MacHost
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Prints each public property in a results category, then the status bits.</summary>
+        /// <summary>Prints each public property in a results category (or, lacking any, of the measurement's own classes), then the status bits.</summary>
         public static void PrintResults(IMac meas, IVariables variables, TextWriter output)
         {
-            foreach (PropertyInfo property in meas.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            PropertyInfo[] properties = meas.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
+            Func<PropertyInfo, bool> inResults = p => p.GetCustomAttributes(typeof(CategoryAttribute), true)
+                .Cast<CategoryAttribute>().Any(c => c.Category.Contains("Result") || c.Category.Contains("Output"));
+            bool categorized = properties.Any(inResults);
+            foreach (PropertyInfo property in properties)
             {
-                CategoryAttribute category = property.GetCustomAttributes(typeof(CategoryAttribute), true).FirstOrDefault() as CategoryAttribute;
-                if (category == null || property.GetIndexParameters().Length > 0 ||
-                    !(category.Category.Contains("Result") || category.Category.Contains("Output")))
+                // A measurement with no results category prints the properties its own classes declare (below the
+                // abstract bases), which hold its results.
+                bool result = categorized ? inResults(property)
+                    : !property.DeclaringType.IsAbstract && property.DeclaringType.Namespace.StartsWith("Agilent.SA.MAC");
+                if (!result || property.GetIndexParameters().Length > 0 || property.GetGetMethod() == null)
                     continue;
                 object value;
                 try { value = property.GetGetMethod().Invoke(meas, null); }

@@ -55,5 +55,11 @@ namespace Agilent.SA.MAC
         public double ReferencePowerInDbm { get; set; }
         public double ReferencePsdInDbmPerHz { get; set; }
         #endregion
+
+        /// <summary>The channel's name, absolute power and power relative to its reference, as results print.</summary>
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}: {1} dBm {2} dB", Name, AbsolutePower, RelativePower);
+        }
     }
 }

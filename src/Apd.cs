@@ -73,9 +73,9 @@ namespace Agilent.SA.MAC
 		/// The histogram of the detector input.
 		/// </summary>
 		[Category("APD Results")]
-		public Int32[] HistogramData
+		public double[] HistogramData
 		{
-			get {return (Int32[])m_Variables["histogramData"].Value;}
+			get {return (double[])m_Variables["histogramData"].Value;}
 		}
 
 		#endregion
@@ -263,8 +263,7 @@ namespace Agilent.SA.MAC
 				APDYArray[k] = (float)preSum / sum;
 			}
 
-			// The histogram is published as double[], even though the HistogramData property casts
-			// its value to Int32[].
+			// The histogram is published as double[], as the HistogramData property reads it.
 			m_Variables["histogramData"].Value = histogramArray;
 			m_Variables["ApdXTrace"].Value = APDXArray;
 			m_Variables["ApdYTrace"].Value = APDYArray;

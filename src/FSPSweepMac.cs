@@ -348,6 +348,7 @@ namespace Agilent.SA.MAC
             // The engine has to exist before Enabled or PrepareResources is called. Enabled checks
             // it for null, but PrepareResources does not.
             m_FspSweepEngine = new FSPSweepEngine(GetArrayManagerMac<float>());
+            m_FspSweepEngine.Completed += OnCalculationDone;
 
             if (m_AcqHandler != null)
             {
@@ -451,10 +452,13 @@ namespace Agilent.SA.MAC
         {
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "OnCalculationDone", "FSPSweep");
             // Completed is raised from here only when the measurement was aborted.
-            if (m_Aborted)
+            if (!m_Aborted)
             {
-                SafeInvokeCompletedEvent(this, EventArgs.Empty);
+                // The engine averaged the trace in place: it is the result and the next sweep's previous trace.
+                m_Variables["SpectrumTrace"].Value = m_FspSweepEngine.TraceData;
+                PreviousSpectrumTrace = (double[])m_FspSweepEngine.TraceData.Clone();
             }
+            SafeInvokeCompletedEvent(this, EventArgs.Empty);
         }
 
         #endregion

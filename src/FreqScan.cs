@@ -513,6 +513,7 @@ namespace Agilent.SA.MAC
 
 		#region Result Trace
 
+		[CategoryAttribute("FreqScan Results")]
 		public ArraySegmentEx<float>[] ResultTrace
 		{
 			get{return (ArraySegmentEx<float>[])m_Variables[NameStrings.ResultTrace].Value;}

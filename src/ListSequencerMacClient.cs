@@ -62,18 +62,18 @@ namespace Agilent.SA.MAC
             base.m_Variables.Add("Basic TxPower OnexEvdo Filter Alpha", 0.22);
             base.m_Variables.Add("Basic TxPower Tdscdma Filter Alpha", 0.22);
             base.m_Variables.Add("Basic Evm Digital IF BW", 25000000.0);
-            base.m_Variables.Add("Basic EVM Flexible Modulation Format", "OQPSK");
+            base.m_Variables.Add("Basic EVM Flexible Modulation Format", ListSequencerBasicEvmModulationFormat.OQPSK);
             // These integer defaults are boxed as int, so any reader must unbox them as int, not
             // double.
             base.m_Variables.Add("Basic EVM Code Word Length", 2);
             base.m_Variables.Add("Basic EVM Compensate IQ Offset", false);
             base.m_Variables.Add("Basic EVM Alpha", 0.9);
-            base.m_Variables.Add("Basic EVM Ref Filter", "HALF_SINE");
+            base.m_Variables.Add("Basic EVM Ref Filter", ListSequencerBasicEvmRefFilter.HALF_SINE);
             base.m_Variables.Add("Basic EVM Symbol Rate", 1000000.0);
             base.m_Variables.Add("Basic EVM Meas Interval", 200);
-            base.m_Variables.Add("Basic EVM Limit Freq Error", 40);
-            base.m_Variables.Add("Basic EVM Limit Symbol Clock Error", 40);
-            base.m_Variables.Add("Basic EVM Limit Rms Evm", 35);
+            base.m_Variables.Add("Basic EVM Limit Freq Error", 40.0);
+            base.m_Variables.Add("Basic EVM Limit Symbol Clock Error", 40.0);
+            base.m_Variables.Add("Basic EVM Limit Rms Evm", 35.0);
             base.m_Variables.Add("Basic EVM Sync Mode", 0);
             base.m_Variables.Add("RrcFilterState", false);
             base.m_Variables.Add("RrcFilterAlpha", 0.22);

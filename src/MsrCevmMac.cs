@@ -224,7 +224,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (IBebopServer)m_Variables["BebopServer"].Value;
+                return (IBebopServer)m_Variables["BebopServer"].Value ?? InstrumentServiceProvider.GetService<IBebopServer>();
             }
             set
             {

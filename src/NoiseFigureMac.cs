@@ -903,6 +903,7 @@ namespace Agilent.SA.MAC
                                     new NoiseFigureIntCalAlgorithm( new NbwDataProvider( this.PlatformDatabase )));
             //Initialize Calc Results Setup Assistant
             m_CalcResultsSetupAssistant = new NFCalcResultsSetupAssistant(this, m_UserCalCalcResults);
+            m_CurrentCalcResults = m_InteralCal ? m_IntCalCalcResults : m_UserCalCalcResults;
         }
 
         /// <summary>

@@ -189,6 +189,9 @@ namespace Agilent.SA.MAC
             m_sweptReferencePowerCarrierIndex = 0;
             m_sweptReferencePowerBlankAcq = false;
             AveragePercentage = 0.0;
+            // One reference power per carrier, filled as each carrier is measured.
+            ModCarrRefPowerList = new double[Math.Max(1, NumOfCarriers)];
+            TransCarrRefPowerList = new double[Math.Max(1, NumOfCarriers)];
 
             switch (MeasMethodSelection)
             {

@@ -810,7 +810,7 @@ namespace Agilent.SA.MAC
 			this.m_Variables.Add(NameStrings.TimeRefOffset,				0.0);
 			this.m_Variables.Add(NameStrings.IsThresholdLevelAbs,		false);
 			this.m_Variables.Add(NameStrings.ThresholdLevel,			-20.0);
-			this.m_Variables.Add(NameStrings.BurstSlopeThreshold,		2);
+			this.m_Variables.Add(NameStrings.BurstSlopeThreshold,		2.0);
 			this.m_Variables.Add(NameStrings.BurstSlopeDetectPeriod,	1.6276041666666668e-06);
 			this.m_Variables.Add(NameStrings.IdleSlotThreshold,			-7.0);
 			this.m_Variables.Add(NameStrings.AlwaysCalcSlope,			false);
@@ -1182,6 +1182,7 @@ namespace Agilent.SA.MAC
 			// An aborted run does not raise the completed event.
 			if ( m_Aborted ) return;
 
+			FindBurstType();
 			if ( !m_Aborted )
 				SafeInvokeCompletedEvent(this, EventArgs.Empty);
 		} // ProcessResults

@@ -1968,9 +1968,9 @@ namespace Agilent.SA.MAC
             for (_InputExtBgn = 0; _InputExtBgn < _Len; _InputExtBgn += _InputExtRatio + 1)
             {
                 float _Tmp = (float)m_IQAcqHandler.DataFloat[_DataIdx++];
-                m_dspV_state.ArraySegmentFloat[_FilterBgn++] = _Tmp;
+                m_dspV_meas.ArraySegmentFloat[_FilterBgn++] = _Tmp;
                 _Tmp = (float)m_IQAcqHandler.DataFloat[_DataIdx++];
-                m_dspV_state.ArraySegmentFloat[_FilterBgn++] = _Tmp;
+                m_dspV_meas.ArraySegmentFloat[_FilterBgn++] = _Tmp;
             }
             m_dspV_result.DigFilter_SymFir(m_dspV_meas, m_dspV_dif, true, false, m_dspV_state);
             // The result holds interleaved I,Q, so its float length is twice the point count.

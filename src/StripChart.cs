@@ -248,6 +248,7 @@ namespace Agilent.SA.MAC
             }
         }
 
+        [System.ComponentModel.Category("RTDet Results")]
         public Agilent.Common.MemoryManager.ArraySegmentEx<float>[] TraceResults
         {
             get

@@ -135,7 +135,7 @@ namespace Agilent.SA.MAC
 
             m_Variables.Add(NameStrings.AcquisitionNumber, 1);
             m_Variables.Add(NameStrings.ObwEnable, false);
-            m_Variables.Add(NameStrings.OccBwPctPwr, 99);
+            m_Variables.Add(NameStrings.OccBwPctPwr, 99.0);
             m_Variables.Add(NameStrings.TraceSpan, 60.0e6);
             m_Variables.Add(NameStrings.ObwSpan, 25.0e6);
             m_Variables.Add(NameStrings.OccupiedBwResult, 20.0e6);

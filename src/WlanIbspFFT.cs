@@ -218,6 +218,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.ResolutionBW, 10000.0);
             m_Variables.Add(NameStrings.VideoBW, 30000.0);
             m_Variables.Add(NameStrings.ChanBW, 6000000.0);
+            m_Variables.Add(NameStrings.ClearPeakHold, true);
             m_Variables.Add(NameStrings.TotalPower, double.NaN);
             // This is a placeholder of one channel. CalculatePowers replaces it with
             // TotalSpan/ChanBW entries.
@@ -536,7 +537,10 @@ namespace Agilent.SA.MAC
             CalculatePowers();
 
             if (!m_Aborted)
+            {
                 EventHelper.SafeInvokeEvent(FftSpectrumCompleted, this, null);
+                SafeInvokeCompletedEvent(this, EventArgs.Empty);
+            }
         }
 
         private void AverageTrace()

@@ -1,3 +1,7 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
 using Xunit;
 
 namespace Mac.Tests
@@ -14,14 +18,6 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void GmskEdgePvTGivesToneMagnitudeSquared()
-        {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.GmskEdgePvT", IqFile.Tone(0.1, 100e3));
-            Assert.Equal(0, run.ExitCode);
-            Assert.Equal(0.01, run.Numbers("IQ_Data_MagSqr")[0], 4);
-        }
-
-        [Fact]
         public void QpskevmKeepsFileSamples()
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.Qpskevm", IqFile.Tone(0.1, 250e3));
@@ -35,20 +31,104 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void PvTGivesToneMagnitudeSquared()
+        public void PvTFindsBurstAboveFloor()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT", IqFile.Tone(0.1, 100e3));
+            // A 2 ms burst from 1 ms on: the window opens 0.2 ms (the display margin) before it.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT", Bursts(1e6, 12000, 1000, 2000, 5000), "NoiseFloor=-100");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(0.01, run.Numbers("IQ_Data_MagSqr")[0], 4);
-            Assert.Equal(1e-6, run.Number("Actual_SampleInterval"), 9);
+            Assert.Equal("True", run.Results["BurstFound"]);
+            Assert.Equal(0.8e-3, run.Number("LatestDisplayStartTime"), 9);
+            Assert.Equal(0.2e-3, run.Numbers("BurstStartTime")[0], 9);
+            Assert.Equal(2e-3, run.Numbers("BurstWidthTime")[0], 5);
+            // The threshold is ThresholdLevel (-20 dB) under the burst's peak.
+            Assert.Equal(IqFile.ToneDbm(0.1) - 20, run.Numbers("BurstThresholdResult")[0], 3);
         }
 
         [Fact]
-        public void PvT1xevRunsOnFileSampleInterval()
+        public void GmskEdgePvTFindsNormalBurstInSlotZero()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", IqFile.Tone(0.1, 100e3, 2e6));
+            // 543 us bursts once a 4.615 ms frame, in time slot 0.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.GmskEdgePvT", Bursts(1e6, 12000, 200, 543, 4615), "NoiseFloor=-100");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(0.5e-6, run.Number("Actual_SampleInterval"), 9);
+            Assert.Equal("True", run.Results["BurstFound"]);
+            Assert.Equal(543e-6, run.Numbers("BurstWidthTime")[0], 5);
+            Assert.Equal(IqFile.ToneDbm(0.1) - 30, run.Numbers("BurstThresholdResult")[0], 3);
+        }
+
+        [Fact]
+        public void PvT1xevFindsIdleSlotBurst()
+        {
+            // Pilot/MAC bursts of 182 us in the middle of each 833 us half slot.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", Bursts(1e6, 28000, 525, 182, 833));
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("True", run.Results["BurstFound"]);
+            Assert.Equal(325e-6, run.Numbers("BurstStartTime")[0], 9);
+            Assert.Equal(183e-6, run.Numbers("BurstWidthTime")[0], 9);
+            Assert.Equal(IqFile.ToneDbm(0.1) - 20, run.Numbers("BurstThresholdResult")[0], 3);
+        }
+
+        [Fact]
+        public void AnalogDemodRunsToEndOnFileIq()
+        {
+            // Demodulation is the engine's; the RF spectrum and the IQ handed to it are this side's.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogDemod", IqFile.Tone(0.1, 250e3));
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(1e-6, run.Number("SampleInterval_PreDemod"));
+            double[] iq = run.Numbers("IqRawDataSegment");
+            Assert.Equal(0.1, iq[0], 4);
+            Assert.Equal(0.1, iq[3], 4);
+            Assert.True(run.Numbers("RFSpectrum").Length > 0);
+        }
+
+        [Fact]
+        public void PulseAnalysisRunsToEndOnFileIq()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3));
+            Assert.Equal(0, run.ExitCode);
+            double[] iq = run.Numbers("IqRawData");
+            Assert.Equal(0.1, iq[0], 4);
+            Assert.Equal(0.1, iq[3], 4);
+        }
+
+        [Fact]
+        public void DigitalDemodCapturesOneSymbolMore()
+        {
+            // The engine needs one symbol past the requested time: 1 ms at 1 Msymbol/s is 1001 samples.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.DigitalDemod", IqFile.Tone(0.1, 250e3), "AcquisitionTime=0.001");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(1001, run.Number("ActualAcquisitedPoints"));
+            Assert.Equal(0.1, run.Numbers("IqRawData")[3], 4);
+        }
+
+        [Fact]
+        public void PvTTdscdmaFindsSlotZero()
+        {
+            // A 675 us burst in TS0 of each 5 ms subframe, which starts after the 0.2 ms margin and 0.3 ms heading.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvTTdscdma", Bursts(1e6, 20000, 500, 675, 5000), "NoiseFloor=-100",
+                "TD PvT AverageCount=0",
+                "TD Expect Slot Start Time=0,675e-6,825e-6,950e-6,1625e-6,2300e-6,2975e-6,3650e-6,4325e-6",
+                "TD Expect Slot Width Time=675e-6,75e-6,125e-6,675e-6,675e-6,675e-6,675e-6,675e-6,675e-6");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("True", run.Results["SlotFound"]);
+            Assert.InRange(run.Numbers("SlotWidthTime")[0], 665e-6, 685e-6);
+            Assert.Equal(-999, run.Numbers("SlotPower")[1]);
+        }
+
+        /// <summary>0.1 V bursts of a 100 kHz tone on a 1e-4 V floor: on for width samples every period from start.</summary>
+        static string Bursts(double sampleRate, int points, int start, int width, int period)
+        {
+            StringBuilder text = new StringBuilder();
+            text.AppendLine((1.0 / sampleRate).ToString("R", CultureInfo.InvariantCulture));
+            for (int n = 0; n < points; n++)
+            {
+                double amplitude = n >= start && (n - start) % period < width ? 0.1 : 1e-4;
+                double phase = 2 * Math.PI * 100e3 * n / sampleRate;
+                text.Append((amplitude * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
+                    .AppendLine((amplitude * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
+            }
+            string path = Path.Combine(Path.GetTempPath(), "mac-bursts-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(path, text.ToString());
+            return path;
         }
     }
 }

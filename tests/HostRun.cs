@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Agilent.SA.MAC;
 
 namespace Mac.Tests
 {
@@ -13,10 +15,16 @@ namespace Mac.Tests
 
         public static HostRun Run(string type, string iqFile, params string[] settings)
         {
+            return Run(type, iqFile, null, settings);
+        }
+
+        /// <summary>As Run, with the program handing the measurement settings of its own in prepare.</summary>
+        public static HostRun Run(string type, string iqFile, Action<IMac> prepare, params string[] settings)
+        {
             StringWriter output = new StringWriter();
             List<string> args = new List<string> { type, "--iq", iqFile };
             args.AddRange(settings);
-            HostRun run = new HostRun { ExitCode = MacHost.Program.Run(args, output) };
+            HostRun run = new HostRun { ExitCode = MacHost.Program.Run(args, output, prepare) };
             foreach (string line in output.ToString().Split('\n'))
             {
                 int eq = line.IndexOf(" = ");

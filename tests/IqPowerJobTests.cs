@@ -1,7 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Collections;
+using Agilent.SA.MAC;
 using Xunit;
 
 namespace Mac.Tests
@@ -101,6 +104,76 @@ namespace Mac.Tests
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("InitAmplitude"), 1);
             Assert.Equal(0.0, run.Number("InitPhase"), 1);
+        }
+
+        /// <summary>The channel table a program hands ACP: a carrier at the centre and its lower and upper neighbours.</summary>
+        static void CarrierAndAdjacentChannels(IMac meas)
+        {
+            Aclr aclr = (Aclr)meas;
+            double width = aclr.Span / 3;
+            double rbw = aclr.AcpVariables.ResolutionBw_IbwSpeed;
+            double vbw = aclr.AcpVariables.VideoBw_IbwSpeed;
+            aclr.ChannelParametersTable = new ArrayList
+            {
+                new AcpChannelParameters { Name = "Carrier", IsEnable = true, IsCarrier = true, CarrierIndex = 0,
+                    IsCarrierPowerPresent = true, IsReference = true, IsLeftmostCarrier = true, IsRightmostCarrier = true,
+                    CenterFrequency = aclr.CenterFrequency, IntegBW = width, InfoBW = rbw, VideoBW = vbw },
+                new AcpChannelParameters { Name = "LowerOffset", IsEnable = true, IsLeftSideOffset = true,
+                    CenterFrequency = aclr.CenterFrequency - width, IntegBW = width, InfoBW = rbw, VideoBW = vbw },
+                new AcpChannelParameters { Name = "UpperOffset", IsEnable = true, IsRightSideOffset = true,
+                    CenterFrequency = aclr.CenterFrequency + width, IntegBW = width, InfoBW = rbw, VideoBW = vbw },
+            };
+        }
+
+        [Theory]
+        [InlineData("IQ")]
+        [InlineData("IbwSpeed")]
+        [InlineData("FASTPOWER")]
+        public void AclrCarrierIsTonePowerAndAdjacentChannelsAreLow(string method)
+        {
+            // The program hands a carrier and two adjacent channels, each a third of the 1 MHz span. The swept
+            // trace is read through the Gaussian RBW's noise bandwidth (the code's 1.06 factor).
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0), CarrierAndAdjacentChannels,
+                "MeasurementMethod=" + method, "TraceUpdateOn=true,false,false", "NoiseBandwidth=1.06");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalCarrierPower"), 1);
+            Assert.True(RelativePower(run, "LowerOffset") < -40);
+            Assert.True(RelativePower(run, "UpperOffset") < -40);
+        }
+
+        [Fact]
+        public void AclrRbwCarrierIsTonePower()
+        {
+            // Each channel is one zero-span acquisition at its centre, through an RBW as wide as the channel.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0), CarrierAndAdjacentChannels,
+                "MeasurementMethod=RBW");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalCarrierPower"), 1);
+        }
+
+        [Fact]
+        public void ApdHistogramHoldsTonePower()
+        {
+            // Place the tone on histogram bin 4 (bins are 0.1881 dB, bin 512 at CenterAmptd), among the printed values.
+            double center = IqFile.ToneDbm(0.1) + 508 * 0.1881;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Apd", IqFile.Tone(0.1, 100e3),
+                "CenterAmptd=" + center.ToString("R", CultureInfo.InvariantCulture));
+            Assert.Equal(0, run.ExitCode);
+            double[] histogram = run.Numbers("HistogramData");
+            int peak = Array.IndexOf(histogram, histogram.Max());
+            Assert.Equal(4, peak);
+            Assert.Equal(histogram.Sum(), histogram[peak]);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("ApdXTrace")[peak], 1);
+        }
+
+        /// <summary>Power relative to the reference of the named channel, from the printed results table.</summary>
+        private static double RelativePower(HostRun run, string channel)
+        {
+            string table = run.Results["ChannelResultsTable"];
+            int at = table.IndexOf(channel + ": ");
+            Assert.True(at >= 0, table);
+            string[] words = table.Substring(at + channel.Length + 2).Split(' ');
+            return double.Parse(words[2], CultureInfo.InvariantCulture);
         }
     }
 }

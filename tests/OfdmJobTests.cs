@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Text;
 using Xunit;
 
 namespace Mac.Tests
@@ -17,6 +20,72 @@ namespace Mac.Tests
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedFixWimax", IqFile.Tone(0.1, 100e3, 10e6));
             Assert.Equal(0, run.ExitCode);
+        }
+
+        /// <summary>LTE EVM keeps the file's samples as its raw IQ trace (demodulation goes through the engine).</summary>
+        [Theory]
+        [InlineData("Agilent.SA.MAC.LteCevmMac")]
+        [InlineData("Agilent.SA.MAC.LteCevmMacFdd")]
+        public void LteCevmKeepsTheFileSamples(string type)
+        {
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3, 10e6));
+            Assert.Equal(0, run.ExitCode);
+            double[] iq = run.Numbers("RawIqDataFloat");
+            Assert.Equal(0.05, iq[0], 6);
+            Assert.Equal(0.05 * System.Math.Cos(2 * System.Math.PI * 0.01), iq[2], 6);
+            Assert.Equal(0.05 * System.Math.Sin(2 * System.Math.PI * 0.01), iq[3], 6);
+        }
+
+        /// <summary>The LTE-Advanced and multi-standard EVM jobs run to the end without calc engines from the program.</summary>
+        [Theory]
+        [InlineData("Agilent.SA.MAC.LteAdvEvmMac")]
+        [InlineData("Agilent.SA.MAC.MsrCevmMac")]
+        public void CalcEngineEvmRunsToCompleted(string type)
+        {
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3, 10e6));
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("Bebop.ManagedBebopServer", run.Results["BebopServer"]);
+        }
+
+        [Fact]
+        public void WlanFftSemReadsItsOneValueALineFile()
+        {
+            // This job reads its own layout: the sample interval, then I and Q on lines of their own.
+            StringBuilder text = new StringBuilder("3.3333333333333335E-08\n");
+            for (int n = 0; n < 4096; n++)
+                text.Append("0.1\n0\n");
+            string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(path, text.ToString());
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMac", path);
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("True", run.Results["CaptureSuccess"]);
+            Assert.Equal(99, run.Number("OccBwPctPwr"));
+        }
+
+        [Fact]
+        public void WlanIbspFftPowersAreTheTones()
+        {
+            // 8 channels of 1 MHz across 8 MHz; the tone at +1 MHz falls in channel 5.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanIbspFFT", IqFile.Tone(0.1, 1e6, 50e6, 65536),
+                "TotalSpan=8e6", "ChanBW=1e6", "ResolutionBW=100000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalPower"), 0);
+            double[] channels = run.Numbers("ChanPowers");
+            Assert.Equal(8, channels.Length);
+            Assert.Equal(IqFile.ToneDbm(0.1), channels[5], 0);
+            Assert.True(channels[0] < IqFile.ToneDbm(0.1) - 30);
+        }
+
+        [Fact]
+        public void WlanIbspSweepMeasuresOneChannel()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanIbsp.WlanIbspSweep", IqFile.Tone(0.1, 100e3, 10e6));
+            Assert.Equal(0, run.ExitCode);
+            double[] bands = run.Numbers("BandPowers");
+            Assert.NotEqual(-999, bands[1]);
+            Assert.Equal(-999, bands[0]);
+            Assert.Equal(-999, bands[2]);
+            Assert.Equal(-999, run.Number("TotalPower"));
         }
     }
 }

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text;
 using Xunit;
 
 namespace Mac.Tests
@@ -30,7 +32,90 @@ namespace Mac.Tests
             var results = Sequence(out exitCode, "--iq", iq, "--radio", "NONE", "--meas", "PowerAccumulation");
             Assert.Equal(0, exitCode);
             // Result 3 of the Basic power measurement is the Tx power (ListSequencerBasicTxPowerResults.TxPower).
-            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.Basic.3"], CultureInfo.InvariantCulture), 2);
+            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.PowerAccumulation.3"], CultureInfo.InvariantCulture), 2);
+        }
+
+        [Fact]
+        public void PhaseFreqErrorMeasuresTheToneOffset()
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "NONE", "--meas", "PhaseFreqError");
+            Assert.Equal(0, exitCode);
+            // Result 1 is the frequency error (ListSequencerBasicPhaseFreqResults.FreqError); 0 is the limit verdict.
+            Assert.Equal(100e3, double.Parse(results["0.0.PhaseFreqError.1"], CultureInfo.InvariantCulture), 0);
+            Assert.Equal("1", results["0.0.PhaseFreqError.0"]);
+        }
+
+        [Fact]
+        public void RawIqDataGivesTheTonePower()
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "NONE", "--meas", "BasicIQData");
+            Assert.Equal(0, exitCode);
+            // Result 6 is the average amplitude in dBm (ListSequencerBasicIQDataResults.AvgAmp).
+            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.BasicIQData.6"], CultureInfo.InvariantCulture), 2);
+        }
+
+        [Theory]
+        [InlineData("NONE", "BasicPsd")]
+        [InlineData("WLAN", "Sem")]
+        public void SpectrumMaskFindsTheTonePowerAndFrequency(string radio, string meas)
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3, 10e6, 10000), "--radio", radio, "--meas", meas);
+            Assert.Equal(0, exitCode);
+            // Result 1 is the reference (channel) power, read as noise (0.24 dB below a tone's power), 2 the peak frequency.
+            Assert.InRange(double.Parse(results["0.0." + meas + ".1"], CultureInfo.InvariantCulture), IqFile.ToneDbm(0.1) - 0.5, IqFile.ToneDbm(0.1));
+            Assert.InRange(double.Parse(results["0.0." + meas + ".2"], CultureInfo.InvariantCulture), 1e9 + 95e3, 1e9 + 105e3);
+        }
+
+        [Fact]
+        public void BluetoothObwFindsTheToneOffset()
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "Bluetooth", "--meas", "Occupied");
+            Assert.Equal(0, exitCode);
+            // Result 2 is the transmit frequency error (ListSequencerObwResults.TransmitFreqError).
+            Assert.InRange(double.Parse(results["0.0.Occupied.2"], CultureInfo.InvariantCulture), 99e3, 101e3);
+        }
+
+        [Theory]
+        [InlineData("Acp")]
+        [InlineData("IBEM")]
+        public void BluetoothChannelPowerFindsTheToneChannel(string meas)
+        {
+            // The Bluetooth band measurements capture at 2.441 GHz; the tone 1 MHz above lies in the 2.442 GHz channel.
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 100e6, 10000), "--radio", "Bluetooth",
+                "--meas", meas, "Frequency=2.442e9", "Duration=0.0001");
+            Assert.Equal(0, exitCode);
+            // Result 2 is the Tx channel power (ListSequencerBtPowerResults.TxRefPower).
+            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0." + meas + ".2"], CultureInfo.InvariantCulture), 1);
+        }
+
+        [Fact]
+        public void DiscretePAvTMeasuresTheStepBetweenTwoLevels()
+        {
+            // 2 ms at 625 kHz: a 10 kHz tone at 0.1 V for 1 ms, then at 0.05 V (6.02 dB lower).
+            StringBuilder text = new StringBuilder("1.6E-06\n");
+            for (int n = 0; n < 1250; n++)
+            {
+                double a = n < 625 ? 0.1 : 0.05, phase = 2 * Math.PI * 10e3 * n / 625e3;
+                text.Append((a * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
+                    .AppendLine((a * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
+            }
+            string iq = Path.GetTempFileName();
+            File.WriteAllText(iq, text.ToString());
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", iq, "--radio", "NONE", "--meas", "DiscretePvT", "Duration=0.002",
+                "BasicDiscretePAvTFilterType=Narrow", "BasicDiscretePAvTStepCount=2",
+                "BasicDiscretePAvTIntervalCenterTime=0.0005,0.0015", "BasicDiscretePAvTIntervalWidth=0.0004,0.0004");
+            Assert.Equal(0, exitCode);
+            // Result 1 is the power per step: the first absolute (dBm), the others relative to it; result 3 the frequency.
+            string[] power = results["0.0.DiscretePvT.1"].Trim('[', ']').Split(',');
+            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(power[0], CultureInfo.InvariantCulture), 2);
+            Assert.Equal(20 * Math.Log10(0.5), double.Parse(power[1], CultureInfo.InvariantCulture), 2);
+            Assert.StartsWith("[10000,", results["0.0.DiscretePvT.3"]);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Mac.Tests
         [Fact]
         public void ZeroSpanMeasuresTonePower()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.ZeroSpan", IqFile.Tone(0.1, 100e3),
+            HostRun run = HostRun.Run("Agilent.SA.MAC.ZeroSpan", IqFile.Tone(0.1, 0.0),
                 "DataAmount=1001", "PowerCalcEnable=true");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("Power"), 1);
@@ -62,6 +62,49 @@ namespace Mac.Tests
             HostRun run = HostRun.Run("Agilent.SA.MAC.MonitorSpectrum", IqFile.Tone(0.1, 100e3));
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(601, run.Number("NumValidBuckets"));
+        }
+
+        [Fact]
+        public void FreqCounterCountsToneInFirstBand()
+        {
+            // The first band sweeps 10 kHz to 300 kHz around the file: the tone 100 kHz above its centre is at 255 kHz.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.FreqCounter", IqFile.Tone(0.1, 100e3));
+            Assert.Equal(0, run.ExitCode);
+            Assert.InRange(run.Number("CounterResult"), 255e3 - 250, 255e3 + 250);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MaxPower"), 1);
+        }
+
+        [Fact]
+        public void ToiFromTwoTonesAndTheirThirdOrderProducts()
+        {
+            // Tones at -7 dBm, products 40 dB below them: intercept -7 + 40 / 2 = 13 dBm.
+            string path = System.IO.Path.GetTempFileName();
+            var text = new System.Text.StringBuilder("1E-06\n");
+            for (int n = 0; n < 4096; n++)
+            {
+                System.Numerics.Complex v = 0;
+                foreach (var tone in new[] { (-50e3, 0.1), (50e3, 0.1), (-150e3, 0.001), (150e3, 0.001) })
+                {
+                    v += System.Numerics.Complex.FromPolarCoordinates(tone.Item2, 2 * System.Math.PI * tone.Item1 * n * 1e-6);
+                }
+                text.Append(v.Real.ToString("R", System.Globalization.CultureInfo.InvariantCulture)).Append('\t')
+                    .AppendLine(v.Imaginary.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+            }
+            System.IO.File.WriteAllText(path, text.ToString());
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Toi", path, "DoZSpan=false");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(1e9 + 50e3, run.Number("UpperToneFreq"), 0);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("LowerToneAmpl"), 1);
+            Assert.Equal(13.0, run.Number("TOI"), 0);
+        }
+
+        [Fact]
+        public void FSPSweepTraceReadsToneAtCentre()
+        {
+            // A 2 kHz span inside the 10 kHz resolution filter: every point reads the tone's power.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.FSPSweepMac", IqFile.Tone(0.1, 0), "Span=2000", "ResolutionBW=10000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.All(run.Numbers("SpectrumTrace"), v => Assert.Equal(IqFile.ToneDbm(0.1), v, 0));
         }
     }
 }

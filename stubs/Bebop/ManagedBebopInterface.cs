@@ -104,6 +104,7 @@ namespace Bebop
             if (!_carriers.TryGetValue(carrier, out tables))
             {
                 tables = new CarrierTables();
+                BebopCatalog.Fill(_mediator, tables.Parameters, tables.Outputs, tables.HWSetup);
                 _carriers.Add(carrier, tables);
             }
             _current = tables;

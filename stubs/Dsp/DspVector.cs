@@ -13,7 +13,9 @@ namespace Agilent.SA.BackusDsp
 {
     /// <summary>
     /// A vector of Points real or complex values over a caller's array or segment (worked on in place, grown when
-    /// too small) or over its own segment. Forward FFTs scale by 1/N; a real forward FFT gives N/2 complex bins.
+    /// too small) or over its own segment. Forward FFTs scale by 1/N, N the points before any zero padding (a window
+    /// normalised over the data then reads a tone at its level whatever the padding); a real forward FFT gives N/2
+    /// complex bins.
     /// Binary_/Unary_/Stat_ methods put their result in this vector.
     /// </summary>
     public class DspVector : IDisposable
@@ -22,6 +24,7 @@ namespace Agilent.SA.BackusDsp
         bool m_double;
         int m_points;
         bool m_complex;
+        int m_unpaddedPoints;   // points of data before Inplace_ZeroPad2 grew the vector; 0 when not padded
 
         public DspVector() : this(typeof(float))
         {
@@ -170,6 +173,7 @@ namespace Agilent.SA.BackusDsp
             for (int i = 0; i < n; i++) s[Offset + i] = v[i];
             m_points = points;
             m_complex = complex;
+            m_unpaddedPoints = 0;
         }
 
         void Write(double[] v, bool complex)
@@ -210,6 +214,7 @@ namespace Agilent.SA.BackusDsp
             set
             {
                 m_points = Math.Max(0, value);
+                m_unpaddedPoints = 0;
                 Storage.Ensure(Offset + m_points * Width);
             }
         }
@@ -281,6 +286,7 @@ namespace Agilent.SA.BackusDsp
             m_complex = isComplex;
             Offset = 0;
             m_points = points;
+            m_unpaddedPoints = 0;
         }
 
         public void SetData(ArraySegmentEx<double> data) { SetData(data, false, data.Length); }
@@ -551,8 +557,10 @@ namespace Agilent.SA.BackusDsp
         public void Inplace_ZeroPad2(int new_points, ZeroPadType flags = ZeroPadType.ZeroPadAppend)
         {
             double[] v = Read();
+            int data = m_unpaddedPoints > 0 ? m_unpaddedPoints : m_points;
             Array.Resize(ref v, new_points * Width);
             Write(v, new_points, m_complex);
+            if (new_points > data) m_unpaddedPoints = data;
         }
 
         public void Inplace_UnZeroPad(int new_points, ZeroPadType flags)
@@ -656,19 +664,20 @@ namespace Agilent.SA.BackusDsp
         #region Transforms
 
         /// <summary>
-        /// In-place FFT. Forward: X[k] = (1/N) sum x[n] e^(-j2pi kn/N); a real vector of N points gives the N/2
-        /// bins from DC. Inverse: no scaling. Delta becomes 1/(N*Delta).
+        /// In-place FFT. Forward: X[k] = (1/L) sum x[n] e^(-j2pi kn/N), L the points before zero padding (N when not
+        /// padded); a real vector of N points gives the N/2 bins from DC. Inverse: no scaling. Delta becomes 1/(N*Delta).
         /// </summary>
         public void Inplace_FFT(DirectionType direction)
         {
             int n = m_points;
             if (n == 0) return;
             bool real = !m_complex;
+            int scale = m_unpaddedPoints > 0 ? m_unpaddedPoints : n;
             NComplex[] c = ReadComplex();
             if (direction == DirectionType.Forward)
             {
                 Fourier.Forward(c, FourierOptions.NoScaling);
-                for (int i = 0; i < n; i++) c[i] /= n;
+                for (int i = 0; i < n; i++) c[i] /= scale;
                 if (real) Array.Resize(ref c, n / 2);
             }
             else

@@ -350,12 +350,14 @@ namespace Agilent.SAPhysics.ListSequence
         private AcquisitionResults Result(ListSequenceAcquisitionInfo info, IqFileData data)
         {
             AcquisitionPlan plan = AcquisitionPlan.Make(data != null ? data.SampleInterval : 0, info.IFBW, info.SampleTime, 0, info.AcquisitionTime);
+            // The IF bandwidth of samples at this rate (rate 1.25 x IFBW), which the analysis takes the rate from.
+            double ifbw = 0.8 / plan.SampleInterval;
             return new AcquisitionResults
             {
                 CaptureId = info.AcquisitionId,
                 SampleInterval = plan.SampleInterval,
-                ActualIFBW = plan.IFBandwidth,
-                ActualPwrAccIFBW = Repeat(plan.IFBandwidth, info),
+                ActualIFBW = ifbw,
+                ActualPwrAccIFBW = Repeat(ifbw, info),
                 ActualPwrAccSampleInterval = Repeat(plan.SampleInterval, info),
                 ActualPwrAccTime = info.PowerAccumulationInfo == null ? new double[0]
                     : Array.ConvertAll(info.PowerAccumulationInfo, w => w == null ? 0 : w.PowerAccTime),
@@ -380,6 +382,9 @@ namespace Agilent.SAPhysics.ListSequence
             PowerAccumulationInfo[] windows = info.PowerAccumulationInfo;
             if (windows == null || windows.Length == 0)
             {
+                // An acquisition without power accumulations still reports (empty) result arrays.
+                result.PowerAccumulations = new double[0];
+                result.PwrAccADCOverRange = new bool[0];
                 return;
             }
             result.PowerAccumulations = new double[windows.Length];

@@ -331,7 +331,7 @@ namespace Agilent.SAPhysics.HWCapability
         public Hashtable[] DIFCapability { get; set; }
     }
 
-    /// <summary>The capabilities of the stand-in device: a 25 MHz and a 160 MHz IQ path, 20 dB electronic and 70 dB mechanical attenuation.</summary>
+    /// <summary>The capabilities of the stand-in device: a 25 MHz and a 160 MHz IQ path, a swept IF path with APD, 20 dB electronic and 70 dB mechanical attenuation.</summary>
     public class HWCapabilityRequest : PhysicsRequest
     {
         public CompleteEventArgs PreviewSettings()
@@ -347,6 +347,8 @@ namespace Agilent.SAPhysics.HWCapability
                 {
                     Dif("DIF25", 25e6, 45e6),
                     Dif("WBDIF", 160e6, 200e6),
+                    // The swept IF path with the APD histogram hardware (the Apd request).
+                    Dif("SweptT2", 25e6, 45e6),
                 },
             };
         }

@@ -43,7 +43,7 @@ namespace Agilent.SA.Utils
 
         public static bool IsFrequencyCountAvailable
         {
-            get { return false; }
+            get { return (bool)SystemPlatformDatabase["FrequencyCountAvailable"]; }
         }
 
         public static bool SingleLimitedAttenIsAvailable

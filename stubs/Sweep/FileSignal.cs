@@ -34,6 +34,7 @@ namespace Agilent.SA.GPSA
         private readonly Complex[] m_samples;
         private double[] m_binPower;   // watts, in fftshift order: bin k is at (k - N/2) * fs / N
         private readonly Dictionary<double, double[]> m_filtered = new Dictionary<double, double[]>();
+        private readonly Dictionary<Tuple<double, double>, double[]> m_tuned = new Dictionary<Tuple<double, double>, double[]>();
 
         private FileSignal(Complex[] samples, double sampleInterval, DateTime stamp)
         {
@@ -45,6 +46,9 @@ namespace Agilent.SA.GPSA
         public double SampleInterval { get; private set; }
         public int Length { get { return m_samples.Length; } }
         private DateTime Stamp { get; set; }
+
+        /// <summary>The centre frequency of the last sweep of this file: where the sweep placed its signal.</summary>
+        public double? PlacedCentre { get; set; }
 
         /// <summary>Reads the file (or takes it from the cache while the file is unchanged).</summary>
         public static FileSignal Load(string path)
@@ -134,22 +138,26 @@ namespace Agilent.SA.GPSA
 
         /// <summary>
         /// The swept trace in dBm: point i at centre - span/2 + i * span / (points - 1), through a resolution filter of
-        /// bandwidth rbw. With span 0 the trace is the samples' power against time over sweepTime (the file repeats to
-        /// fill it).
+        /// bandwidth rbw; centre is offset Hz from the file's centre. With span 0 the trace is the power against time over
+        /// sweepTime (the file repeats to fill it) of the signal through the resolution filter tuned to that offset.
         /// </summary>
-        public double[] Trace(double span, double rbw, int points, double sweepTime, BucketDetector detector)
+        public double[] Trace(double span, double rbw, int points, double sweepTime, BucketDetector detector,
+            double offset = 0.0)
         {
             if (points < 1)
             {
                 return new double[0];
             }
-            return span == 0.0 ? ZeroSpanTrace(points, sweepTime, detector) : SpectrumTrace(span, rbw, points, detector);
+            return span == 0.0
+                ? ZeroSpanTrace(points, sweepTime, detector, rbw, offset)
+                : SpectrumTrace(span, rbw, points, detector, offset);
         }
 
-        private double[] ZeroSpanTrace(int points, double sweepTime, BucketDetector detector)
+        private double[] ZeroSpanTrace(int points, double sweepTime, BucketDetector detector, double rbw, double offset)
         {
             var trace = new double[points];
-            int n = m_samples.Length;
+            double[] power = TunedPower(rbw, offset);
+            int n = power.Length;
             double duration = sweepTime > 0.0 ? sweepTime : n * SampleInterval;
             double perPoint = duration / points / SampleInterval;  // samples per point
             for (int i = 0; i < points; i++)
@@ -160,12 +168,12 @@ namespace Agilent.SA.GPSA
                 {
                     stop = start + 1;
                 }
-                trace[i] = ToDbm(Combine(k => SamplePower(m_samples[(int)(k % n)]), start, stop, detector));
+                trace[i] = ToDbm(Combine(k => power[(int)(k % n)], start, stop, detector));
             }
             return trace;
         }
 
-        private double[] SpectrumTrace(double span, double rbw, int points, BucketDetector detector)
+        private double[] SpectrumTrace(double span, double rbw, int points, BucketDetector detector, double offset)
         {
             int nfft = SpectrumLength;
             double binWidth = 1.0 / (SampleInterval * nfft);
@@ -179,19 +187,37 @@ namespace Agilent.SA.GPSA
             var trace = new double[points];
             for (int i = 0; i < points; i++)
             {
-                double offset = points > 1 ? -span / 2.0 + i * step : 0.0;
-                double lo = offset - Math.Abs(step) / 2.0;
-                double hi = offset + Math.Abs(step) / 2.0;
+                double at = offset + (points > 1 ? -span / 2.0 + i * step : 0.0);
+                double lo = at - Math.Abs(step) / 2.0;
+                double hi = at + Math.Abs(step) / 2.0;
                 // Bins whose centres fall in the bucket; a bucket narrower than a bin takes the nearest bin.
                 long first = (long)Math.Ceiling(lo / binWidth) + nfft / 2;
                 long last = (long)Math.Floor(hi / binWidth) + nfft / 2;
                 if (last < first || detector == BucketDetector.Sample)
                 {
-                    first = last = (long)Math.Round(offset / binWidth) + nfft / 2;
+                    first = last = (long)Math.Round(at / binWidth) + nfft / 2;
                 }
                 trace[i] = ToDbm(Combine(k => k >= 0 && k < nfft ? spectrum[k] : quietest, first, last + 1, detector));
             }
             return trace;
+        }
+
+        /// <summary>Power in dBm of the spectrum bins whose centres lie within bandwidth of width around offset (Hz from the centre).</summary>
+        public double BandPower(double offset, double bandwidth)
+        {
+            int n = SpectrumLength;
+            double binWidth = 1.0 / (SampleInterval * n);
+            double[] raw = RawSpectrum();
+            double watts = 0.0;
+            for (int k = 0; k < n; k++)
+            {
+                double f = (k - n / 2) * binWidth;
+                if (Math.Abs(f - offset) <= bandwidth / 2.0)
+                {
+                    watts += raw[k];
+                }
+            }
+            return ToDbm(watts);
         }
 
         private static double Combine(Func<long, double> power, long start, long stop, BucketDetector detector)
@@ -250,6 +276,65 @@ namespace Agilent.SA.GPSA
             }
             m_binPower = power;
             return power;
+        }
+
+        /// <summary>
+        /// Power in watts of each sample after the Gaussian resolution filter of 3 dB bandwidth rbw (at least 20 bins)
+        /// tuned offset Hz from the file's centre, never below the quietest level of the filtered spectrum; rbw 0
+        /// (no filter) gives the samples' own power. The filter works on the file as one period (circular).
+        /// </summary>
+        private double[] TunedPower(double rbw, double offset)
+        {
+            lock (this)
+            {
+                int n = SpectrumLength;
+                double rate = 1.0 / SampleInterval;
+                double binWidth = rate / n;
+                double width = rbw > 0.0 ? Math.Max(rbw, 20.0 * binWidth) : double.PositiveInfinity;
+                var key = Tuple.Create(width, offset);
+                double[] power;
+                if (m_tuned.TryGetValue(key, out power))
+                {
+                    return power;
+                }
+                power = new double[n];
+                if (offset == 0.0 && width >= 10.0 * rate)
+                {
+                    // The filter is flat over the file's band: the samples pass unchanged.
+                    for (int i = 0; i < n; i++)
+                    {
+                        power[i] = SamplePower(m_samples[i]);
+                    }
+                }
+                else
+                {
+                    var buffer = new Complex[n];
+                    Array.Copy(m_samples, buffer, n);
+                    Fourier.Forward(buffer, FourierOptions.NoScaling);
+                    for (int k = 0; k < n; k++)
+                    {
+                        double f = (k < (n + 1) / 2 ? k : k - n) * binWidth;
+                        double x = 2.0 * (f - offset) / width;
+                        buffer[k] *= Math.Exp(-0.5 * Math.Log(2.0) * x * x) / n;
+                    }
+                    Fourier.Inverse(buffer, FourierOptions.NoScaling);
+                    double quietest = double.MaxValue;
+                    foreach (double p in FilteredSpectrum(rbw))
+                    {
+                        quietest = Math.Min(quietest, p);
+                    }
+                    for (int i = 0; i < n; i++)
+                    {
+                        power[i] = Math.Max(SamplePower(buffer[i]), quietest);
+                    }
+                }
+                if (m_tuned.Count > 16)
+                {
+                    m_tuned.Clear();
+                }
+                m_tuned[key] = power;
+                return power;
+            }
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for the analyzer platform's swept acquisition engine (Agilent.SA.GPSA.SweepEngine): takes the sweep
 // settings (Inputs), sweeps on its own thread and raises Completed with one trace in dBm per detector. With a File
 // source (DataSourceType File, DataSourceParam the path) each bucket is the power of the file's signal at the bucket's
-// frequency; otherwise the stand-in device sees only thermal noise.
+// frequency; otherwise the stand-in device sees only thermal noise. The file is placed at the centre frequency of the
+// engine's first sweep of it and stays there while later sweeps retune (as a signal at the input would).
 using System;
 using System.Threading;
 using Agilent.Common.MemoryManager;
@@ -46,6 +47,8 @@ namespace Agilent.SA.GPSA
         private Thread m_worker;
         private volatile bool m_aborted;
         private int m_maxDataAmount;
+        private string m_placedFile;
+        private double m_placedCentre;
 
         public SweepEngine(Agilent.Physics.PhysicsRequestFactory factory, object owner, object arrayManagerObserver,
             object resourceLock, int maxDataAmount)
@@ -59,6 +62,9 @@ namespace Agilent.SA.GPSA
                 m_data[i] = new SweepData();
             }
             NoiseFactors = new ArraySegmentEx<float>();
+            // The engine owns its correction sets; measurements copy theirs in (SetTo).
+            AmpcorHandler = new AmpcorHandler(Agilent.SA.Utils.AmpcorPhysicsUtil.AmpcorDefaultNumber);
+            MPAdapterAmpcorHandler = new MPAdapterAmpcorHandler(16);
             Enabled = true;
             AllowFft = true;
             UpdateSweepingState = true;
@@ -174,6 +180,12 @@ namespace Agilent.SA.GPSA
                     try
                     {
                         signal = FileSignal.Load(settings.DataSourceParam);
+                        if (m_placedFile != settings.DataSourceParam)
+                        {
+                            m_placedFile = settings.DataSourceParam;
+                            m_placedCentre = settings.CenterFrequency;
+                        }
+                        signal.PlacedCentre = m_placedCentre;
                     }
                     catch (Exception ex)
                     {
@@ -190,7 +202,8 @@ namespace Agilent.SA.GPSA
                 for (int t = 0; t < traces; t++)
                 {
                     double[] y = signal != null
-                        ? signal.Trace(settings.Span, settings.ResolutionBW, points, sweepTime, ToBucketDetector(detectors[t]))
+                        ? signal.Trace(settings.Span, settings.ResolutionBW, points, sweepTime, ToBucketDetector(detectors[t]),
+                            settings.CenterFrequency - m_placedCentre)
                         : NoiseFloor(settings, points);
                     if (m_aborted)
                     {
@@ -205,7 +218,21 @@ namespace Agilent.SA.GPSA
                 }
                 if (UseFastPower)
                 {
-                    ChannelPower = new[] { TotalPower(m_data[0].Y) };
+                    var channels = settings.Channels;
+                    if (signal != null && channels != null && channels.Length > 0)
+                    {
+                        // Each channel's power: the file's spectrum over its bandwidth at its offset.
+                        var powers = new double[channels.Length];
+                        for (int c = 0; c < channels.Length; c++)
+                        {
+                            powers[c] = signal.BandPower(channels[c].OffsetFrequency, channels[c].Bandwidth);
+                        }
+                        ChannelPower = powers;
+                    }
+                    else
+                    {
+                        ChannelPower = new[] { TotalPower(m_data[0].Y) };
+                    }
                 }
                 if (!m_aborted)
                 {

@@ -2,7 +2,7 @@
 // peak searches on a trace (PeakSearch, ParamPeakSearch), user traces kept from the sweep (UserTraceHandler) and
 // the audio demodulation listener (AnalogDemodListen, which has no audio on the stand-in device).
 // FreqCount counts on the file signal of the sweep settings (DataSourceType File): the strongest signal near the
-// asked frequency, the file taken as centred on the settings' CenterFrequency.
+// asked frequency, the file taken as centred where the last sweep of it was centred (else on the settings' CenterFrequency).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,11 +54,12 @@ namespace Agilent.SA.GPSA
                 {
                     FileSignal signal = FileSignal.Load(m_parms.DataSourceParam);
                     double window = Math.Max(10.0 / Math.Max(gateTime, 1e-9), 100e3);
-                    double offset = freq - m_parms.CenterFrequency;
+                    double centre = signal.PlacedCentre ?? m_parms.CenterFrequency;
+                    double offset = freq - centre;
                     double span = 2.0 * Math.Abs(offset) + window;
                     double step = span / (CountPoints - 1);
                     double[] trace = signal.Trace(span, Math.Max(step, 1.0), CountPoints, 0.0, BucketDetector.Peak);
-                    double start = m_parms.CenterFrequency - span / 2.0;
+                    double start = centre - span / 2.0;
                     int best = -1;
                     for (int i = 0; i < trace.Length; i++)
                     {
@@ -292,7 +293,7 @@ namespace Agilent.SA.Types
                 }
                 if (Falls(y, i, -1, excursion) && Falls(y, i, 1, excursion))
                 {
-                    peaks.Add(new XYPair(start + i * step, y[i]));
+                    peaks.Add(new XYPair(start + i * step, y[i]) { Valid = true });
                 }
             }
             return peaks;

@@ -616,18 +616,20 @@ namespace Agilent.SA.Types
 
     public enum ListSequencerDiscretePAvTFilterType
     {
+        // One filter a value: the engine's name (and its length in taps), the channel filter the acquisition loads
+        // for it (same tap count), and the 7.5 MHz EVM filter that the common filter is.
         Common = 0,
-        DISCRETE_PAVT_EVM_35MHz = 1,
+        RRC_143_TAPS = Common,
+        DISCRETE_PAVT_EVM_35MHz = Common,
         ENarrow = 2,
-        GAUSS_13p5_TAPS = 3,
+        RRC_385_TAPS = ENarrow,
+        Wider = 3,
+        GAUSS_13p5_TAPS = Wider,
         Narrow = 4,
+        RRC_65_TAPS = Narrow,
         OnAir = 5,
-        RRC_143_TAPS = 6,
-        RRC_385_TAPS = 7,
-        RRC_65_TAPS = 8,
-        RRC_99_TAPS = 9,
         VNarrow = 10,
-        Wider = 11,
+        RRC_99_TAPS = VNarrow,
     }
 
     public enum ListSequencerIFGain
@@ -694,6 +696,7 @@ namespace Agilent.SA.Types
 
     public enum ListSequencerRadioStandard
     {
+        // One value a standard under each spelling src uses (the mode-interface lookup and the step switch use different ones).
         AC160 = 0,
         AC20 = 1,
         AC40 = 2,
@@ -704,7 +707,7 @@ namespace Agilent.SA.Types
         AX_40 = 7,
         AX_80 = 8,
         AX_80_80 = 9,
-        BT = 10,
+        BT = Bluetooth,
         Bluetooth = 11,
         CDMA1X = 12,
         CDMA1_XEVDO_FWD = 13,
@@ -712,8 +715,8 @@ namespace Agilent.SA.Types
         CDMA2K_REV = 15,
         CDMA2K_SYNC = 16,
         CW = 17,
-        Cdma2k = 18,
-        CdmaOne = 19,
+        Cdma2k = CDMA2000,
+        CdmaOne = CDMA2000,
         DSSS = 20,
         Dsss = 21,
         Dynamic = 22,
@@ -722,7 +725,7 @@ namespace Agilent.SA.Types
         EGPRS = 25,
         EVDO = 26,
         EdgeEvo = 27,
-        Evdo = 28,
+        Evdo = EVDO,
         GSM = 29,
         GSM_EDGE = 30,
         Gmsk = 31,
@@ -730,8 +733,8 @@ namespace Agilent.SA.Types
         IS95A = 33,
         LTE_FDD = 34,
         LTE_TDD = 35,
-        LteFdd = 36,
-        LteTdd = 37,
+        LteFdd = LTE_FDD,
+        LteTdd = LTE_TDD,
         Manual = 38,
         N1206MG_OFDM = 39,
         N20_20 = 40,
@@ -746,7 +749,7 @@ namespace Agilent.SA.Types
         N_AC_80 = 49,
         N_MIMO_20 = 50,
         N_MIMO_40 = 51,
-        None = 52,
+        None = NONE,
         OFDM = 53,
         OFDM11A = 54,
         OFDM11AC = 55,
@@ -771,10 +774,10 @@ namespace Agilent.SA.Types
         PHS_FWD = 74,
         PHS_REV = 75,
         TDSCDMA = 76,
-        TD_SCDMA = 77,
+        TD_SCDMA = TDSCDMA,
         TEST_APPLICATION_RADIO_STD_EGPRS = 78,
         TEST_APPLICATION_RADIO_STD_GSM = 79,
-        Tdscdma = 80,
+        Tdscdma = TDSCDMA,
         User = 81,
         WA = 82,
         WCDMA = 83,
@@ -782,9 +785,9 @@ namespace Agilent.SA.Types
         WG = 85,
         WLAN = 86,
         WLAN_11B = 87,
-        W_CDMA = 88,
-        Wcdma = 89,
-        Wlan = 90,
+        W_CDMA = WCDMA,
+        Wcdma = WCDMA,
+        Wlan = WLAN,
         Wlan11ac20M = 91,
         Wlan11ac40M = 92,
         Wlan11n20M = 93,
@@ -816,9 +819,10 @@ namespace Agilent.SA.Types
 
     public enum ListSequencerSpectrumFftMethod
     {
-        MULTIPARALLEL = 0,
-        NonStitchedFft = 1,
-        XOBT = 2,
+        // XOBT (the spectral engines' own default) is the value of a method nobody set.
+        XOBT = 0,
+        MULTIPARALLEL = 1,
+        NonStitchedFft = 2,
     }
 
     public enum ListSequencerSwitchMimoType
@@ -904,7 +908,8 @@ namespace Agilent.SA.Types
 
     public enum MeasurementType
     {
-        BasicIQData = 0,
+        // Cast to ListSequencerMeasBitMap by the list sequencer: the value is the measurement's bit.
+        BasicIQData = 1 << 3,
     }
 
     public enum MfgTestRadioMeasure
