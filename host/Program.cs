@@ -117,15 +117,15 @@ namespace MacHost
                 measBase.AddParentArrayManagerObserver(new ArrayManagerObserver());
             meas.Enabled = true;
             IVariables variables = engine.Variables;
-            SetVariable(variables, "DataSourceLocationType", "File");
-            SetVariable(variables, "DataSourceLocation", Path.GetFullPath(iqFile));
+            SetSetting(meas, variables, "DataSourceLocationType", "File");
+            SetSetting(meas, variables, "DataSourceLocation", Path.GetFullPath(iqFile));
             foreach (string setting in args.Skip(1))
             {
                 int eq = setting.IndexOf('=');
                 if (eq <= 0)
                     return Fail("setting is not Name=Value: " + setting);
                 string name = setting.Substring(0, eq);
-                if (!SetVariable(variables, name, setting.Substring(eq + 1)))
+                if (!SetSetting(meas, variables, name, setting.Substring(eq + 1)))
                     return Fail("unknown variable: " + name);
             }
 
@@ -165,11 +165,14 @@ namespace MacHost
             if (!File.Exists(iqFile))
                 return Fail("IQ file not found: " + iqFile);
             var standard = (Agilent.SA.Types.ListSequencerRadioStandard)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerRadioStandard), radio, true);
-            var bitmap = (Agilent.SA.Types.ListSequencerMeasBitMap)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerMeasBitMap), measNames, true);
+            // A WLAN standard (WlessLAN...) runs through WLANListSequencerMac, whose steps take a bit a MfgTestRadioMeasure.
+            bool wlan = radio.StartsWith("WlessLAN", StringComparison.OrdinalIgnoreCase);
+            int bitmap = wlan ? measNames.Split(',').Sum(n => 1 << (int)Enum.Parse(typeof(Agilent.SA.Types.MfgTestRadioMeasure), n.Trim(), true))
+                : (int)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerMeasBitMap), measNames, true);
             var step = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase)
             {
                 { "Frequency", 1e9 }, { "Duration", 1e-3 }, { "PeakPower", 0 }, { "ExpectedPower", -10 },
-                { "AverageCount", 1 }, { "Offset", 0 }, { "Interval", -1 },
+                { "AverageCount", 1 }, { "Offset", 0 }, { "Interval", -1 }, { "Acquisitions", 1 },
             };
             var settings = new List<string>();
             foreach (string setting in args)
@@ -186,7 +189,8 @@ namespace MacHost
             if (step["Interval"] < 0)
                 step["Interval"] = step["Duration"] - step["Offset"];
 
-            IMac meas = new MacFactory().CreateMeasurement("Agilent.SA.MAC.ListSequencerMac", "MacHost", typeof(MacFactory).Assembly, new object[] { 1000 });
+            IMac meas = new MacFactory().CreateMeasurement(wlan ? "Agilent.SA.MAC.WLANListSequencerMac" : "Agilent.SA.MAC.ListSequencerMac",
+                "MacHost", typeof(MacFactory).Assembly, wlan ? null : new object[] { 1000 });
             var lseq = (ListSequencerMac)meas;
             // The program hands the sequencer the instrument's platform database before initializing it.
             lseq.PlatformDatabase = Agilent.SA.Utils.IoUtils.SystemPlatformDatabase;
@@ -214,14 +218,24 @@ namespace MacHost
             lseq.PostLseqSettingsConflictMessage = (message, acq, stepNumber) => output.WriteLine("Conflict = " + message);
 
             var sequence = new Agilent.SA.MAC.Sequencer.SequenceDescriptor(lseq.ArrayManagerObserver, variables);
-            var acquisition = Agilent.SA.MAC.Sequencer.AcquisitionDescriptorFactory.NewAcquisition(sequence, 0,
+            // Acquisitions=N captures N times alike (numbered 1..N when more than one), each with the step.
+            for (int number = step["Acquisitions"] > 1 ? 1 : 0; number <= (int)step["Acquisitions"] - (step["Acquisitions"] > 1 ? 0 : 1); number++)
+            {
+            var acquisition = wlan
+                ? Agilent.SA.MAC.Sequencer.AcquisitionDescriptorFactory.NewAcquisition(sequence, number, standard, step["Frequency"],
+                    (int)step["AverageCount"], step["PeakPower"], step["ExpectedPower"], Agilent.SA.Types.ListSequencerInstrumentGain.ElectronicAtt,
+                    0, 0, step["Duration"], Agilent.SA.Types.ListSequencerTriggerInput.Immediate, 0, 0, 0, 0, 0, 1)
+                : Agilent.SA.MAC.Sequencer.AcquisitionDescriptorFactory.NewAcquisition(sequence, number,
                 Agilent.SA.Types.ListSequencerRadioBand.MultiBand, standard, Agilent.SA.Types.RadioDevice.UE, step["Frequency"],
                 (int)step["AverageCount"], step["PeakPower"], Agilent.SA.Types.ListSequencerInstrumentGain.ElectronicAtt, 0, 0,
                 step["Duration"], Agilent.SA.Types.ListSequencerTriggerInput.Immediate, 0, 0, 0,
                 Agilent.SA.Types.ListSequencerTriggerOutput.None, 0, 0, 1, Agilent.SA.Types.MultiportAdapterInputPort.RF_IN, false);
-            var analysis = new Agilent.SA.MAC.Sequencer.AnalysisStepDescriptor(acquisition, (int)bitmap, 0, step["Offset"], step["Interval"], step["ExpectedPower"]);
+            var analysis = wlan
+                ? new Agilent.SA.MAC.Sequencer.WLANAnalysisStepDescriptor((Agilent.SA.MAC.Sequencer.WLANAcquisitionDescriptor)acquisition, bitmap, 0, step["Offset"], step["Interval"], step["ExpectedPower"])
+                : new Agilent.SA.MAC.Sequencer.AnalysisStepDescriptor(acquisition, bitmap, 0, step["Offset"], step["Interval"], step["ExpectedPower"]);
             acquisition.AddAnalysisStep(analysis);
             sequence.AddAcquisition(acquisition);
+            }
             sequence.ConstructCooperation();
             lseq.Sequence = sequence;
 
@@ -244,19 +258,26 @@ namespace MacHost
                     // Each measurement is printed under the name it was asked by (an enum value may have several names).
                     foreach (string name in measNames.Split(',').Select(n => n.Trim()))
                     {
-                        var bit = (Agilent.SA.Types.ListSequencerMeasBitMap)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerMeasBitMap), name, true);
+                        // A WLAN measurement answers to its key's bit (MeasKeys); EVM has none and is not printed.
+                        var bit = !wlan ? (Agilent.SA.Types.ListSequencerMeasBitMap)Enum.Parse(typeof(Agilent.SA.Types.ListSequencerMeasBitMap), name, true)
+                            : Enum.IsDefined(typeof(Agilent.SA.Types.MeasKeys), name) ? (Agilent.SA.Types.ListSequencerMeasBitMap)Enum.Parse(typeof(Agilent.SA.Types.MeasKeys), name) : 0;
                         var m = bit != 0 ? acq.LogicalAnalysisStep(s).GetMeasurement(bit) : null;
                         if (m == null)
                             continue;
+                        float[] last = null;
                         for (int r = 0; r < 64; r++)
                         {
                             string text;
                             // Array results (per step, per offset) are read as the program reads them remotely; some
-                            // measurements refuse a scalar result number there.
+                            // measurements refuse a scalar result number there. They are printed whole; a measurement
+                            // that answers every number with its one trace (WLAN spectrum) prints it once.
                             float[] array = null;
                             try { array = m.GetMeasurementResultArray(r); }
                             catch (Exception) { }
-                            try { text = array != null ? Format(array) : Format(m.GetMeasurementResult(r)); }
+                            if (array != null && ReferenceEquals(array, last))
+                                break;
+                            last = array;
+                            try { text = array != null ? "[" + string.Join(", ", array.Select(v => Format(v))) + "]" : Format(m.GetMeasurementResult(r)); }
                             catch (Exception) { break; }
                             output.WriteLine(a + "." + s + "." + name + "." + r + " = " + text);
                         }
@@ -280,6 +301,19 @@ namespace MacHost
             public void OnCompleted(object sender, EventArgs e) { Done.Set(); }
             // An abort after completion (a single capture stopping its acquisition) ends nothing.
             public void OnAborted(object sender, EventArgs e) { if (!Done.WaitOne(0)) Aborted = true; Done.Set(); }
+        }
+
+        /// <summary>Sets the variable of that name; a measurement that keeps a setting as a typed property of its own
+        /// (Audio) is set through that property, as the program sets it.</summary>
+        static bool SetSetting(IMac meas, IVariables variables, string name, string text)
+        {
+            if (SetVariable(variables, name, text))
+                return true;
+            PropertyInfo property = meas.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+            if (property == null || !property.CanWrite || property.GetSetMethod() == null)
+                return false;
+            property.SetValue(meas, Convert(text, property.PropertyType), null);
+            return true;
         }
 
         /// <summary>Sets the variable of that name (or whose name ends with it), converted to its type.</summary>

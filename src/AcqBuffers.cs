@@ -40,6 +40,7 @@ namespace Agilent.SA.MAC
 
         protected readonly List<object> m_observers = new List<object>();
         private bool m_disposed;
+        private Action m_detach;
 
         public event AcqBufferCompleteEventHandler Complete;
         public event AcqBufferNewDataEventHandler NewData;
@@ -88,6 +89,25 @@ namespace Agilent.SA.MAC
             NewData?.Invoke(this, args);
         }
 
+        /// <summary>Hands an acquisition on: NewData, then Complete.</summary>
+        protected void Deliver(AcqBufferEventArgs args)
+        {
+            RaiseNewData(args);
+            RaiseComplete(args);
+        }
+
+        /// <summary>The request's samples (none when it gave none).</summary>
+        protected static ArraySegmentEx<float> Samples(float[] data)
+        {
+            return new ArraySegmentEx<float>(data ?? new float[0]);
+        }
+
+        /// <summary>What Dispose() does to leave the request (unsubscribe from its completion).</summary>
+        protected void DetachOnDispose(Action detach)
+        {
+            m_detach = detach;
+        }
+
         /// <summary>Reads the request's public properties (one, or all when parName is null) into the dictionary.</summary>
         public void GetPhysicsRequestParameterValue(Dictionary<string, object> dicPar, string parName = null)
         {
@@ -133,6 +153,10 @@ namespace Agilent.SA.MAC
 
         protected virtual void Dispose(bool disposing)
         {
+            if (disposing && m_detach != null)
+            {
+                m_detach();
+            }
             if (m_disposed)
             {
                 return;
@@ -218,6 +242,7 @@ namespace Agilent.SA.MAC
         {
             m_request = request;
             m_request.Complete += OnRequestComplete;
+            DetachOnDispose(() => m_request.Complete -= OnRequestComplete);
         }
 
         protected override PhysicsRequest Request
@@ -227,22 +252,7 @@ namespace Agilent.SA.MAC
 
         protected virtual void OnRequestComplete(object sender, Agilent.SAPhysics.IQPairs.CompleteEventArgs e)
         {
-            var args = new RfIQAcqBufferEventArgs
-            {
-                DataFloat = new ArraySegmentEx<float>(e.Data ?? new float[0]),
-                Attributes = e,
-            };
-            RaiseNewData(args);
-            RaiseComplete(args);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && m_request != null)
-            {
-                m_request.Complete -= OnRequestComplete;
-            }
-            base.Dispose(disposing);
+            Deliver(new RfIQAcqBufferEventArgs { DataFloat = Samples(e.Data), Attributes = e });
         }
     }
 
@@ -287,6 +297,7 @@ namespace Agilent.SA.MAC
         {
             m_request = request;
             m_request.Complete += OnRequestComplete;
+            DetachOnDispose(() => m_request.Complete -= OnRequestComplete);
         }
 
         protected override PhysicsRequest Request
@@ -296,23 +307,7 @@ namespace Agilent.SA.MAC
 
         private void OnRequestComplete(object sender, Agilent.SAPhysics.BBIQ.CompleteEventArgs e)
         {
-            var args = new BbIQAcqBufferEventArgs
-            {
-                DataFloat = new ArraySegmentEx<float>(e.Data ?? new float[0]),
-                Attributes = e,
-                DataFormat = m_request.DataFormat,
-            };
-            RaiseNewData(args);
-            RaiseComplete(args);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                m_request.Complete -= OnRequestComplete;
-            }
-            base.Dispose(disposing);
+            Deliver(new BbIQAcqBufferEventArgs { DataFloat = Samples(e.Data), Attributes = e, DataFormat = m_request.DataFormat });
         }
     }
 
@@ -330,6 +325,7 @@ namespace Agilent.SA.MAC
         {
             m_request = request;
             m_request.Complete += OnRequestComplete;
+            DetachOnDispose(() => m_request.Complete -= OnRequestComplete);
         }
 
         protected override PhysicsRequest Request
@@ -339,18 +335,7 @@ namespace Agilent.SA.MAC
 
         private void OnRequestComplete(object sender, Agilent.SAPhysics.Apd.CompleteEventArgs e)
         {
-            var args = new ApdAcqBufferEventArgs { Attributes = e };
-            RaiseNewData(args);
-            RaiseComplete(args);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                m_request.Complete -= OnRequestComplete;
-            }
-            base.Dispose(disposing);
+            Deliver(new ApdAcqBufferEventArgs { Attributes = e });
         }
     }
 
@@ -369,6 +354,7 @@ namespace Agilent.SA.MAC
         {
             m_request = request;
             m_request.Complete += OnRequestComplete;
+            DetachOnDispose(() => m_request.Complete -= OnRequestComplete);
         }
 
         protected override PhysicsRequest Request
@@ -378,22 +364,7 @@ namespace Agilent.SA.MAC
 
         private void OnRequestComplete(object sender, Agilent.SAPhysics.MMRXInputDigitizer.CompleteEventArgs e)
         {
-            var args = new AudioAcqBufferEventArgs
-            {
-                DataFloat = new ArraySegmentEx<float>(e.Data ?? new float[0]),
-                Attributes = e,
-            };
-            RaiseNewData(args);
-            RaiseComplete(args);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                m_request.Complete -= OnRequestComplete;
-            }
-            base.Dispose(disposing);
+            Deliver(new AudioAcqBufferEventArgs { DataFloat = Samples(e.Data), Attributes = e });
         }
     }
 }

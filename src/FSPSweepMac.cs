@@ -266,6 +266,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("SpectrumTrace", spectrumTrace);
             m_Variables.Add("PreviousSpectrumTrace", spectrumTrace);
             m_Variables.Add("StatusBits", null);
+            m_Variables.Add("ErrorStatus", null);
             m_Variables.Add("SyncTrace", spectrumTrace);
             m_Variables.Add("ZeroSpanTrace", spectrumTrace);
         }
@@ -402,6 +403,7 @@ namespace Agilent.SA.MAC
             {
                 data = m_AcqHandler.Data;
                 m_Variables["StatusBits"].Value = m_AcqHandler.StatusBits;
+                m_Variables["ErrorStatus"].Value = m_AcqHandler.ErrorsAndWarnings;
             }     
        
             // When no acquisition data arrives, a placeholder filled with -999 is built and then
@@ -420,6 +422,7 @@ namespace Agilent.SA.MAC
 			// this data in place.
 			m_FspSweepEngine.TraceData = data;
 			m_FspSweepEngine.AverageType = this.AverageType;
+			m_FspSweepEngine.AverageStateOn = this.AverageState;
 
 			// The previous sweep is copied only once more than one sweep has been taken. With a
 			// count of 1 or less, the engine resets its previous buffer itself.

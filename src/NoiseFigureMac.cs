@@ -554,9 +554,9 @@ namespace Agilent.SA.MAC
             m_Variables.Add( "NoiseCorrectionLimit", 24.0 );
 
             // results
-            m_Variables.Add(NoiseFigureNameStrings.NoiseFigure, 0);
-            m_Variables.Add(NoiseFigureNameStrings.Phot, 0);
-            m_Variables.Add(NoiseFigureNameStrings.Pcold, 0);
+            m_Variables.Add(NoiseFigureNameStrings.NoiseFigure, 0f);
+            m_Variables.Add(NoiseFigureNameStrings.Phot, 0f);
+            m_Variables.Add(NoiseFigureNameStrings.Pcold, 0f);
             m_Variables.Add(NoiseFigureNameStrings.NoisePower, -999);
             m_Variables.Add(NoiseFigureNameStrings.ResultArray, new double[15]);
             m_Variables.Add(NoiseFigureNameStrings.NumValidBuckets, 0);

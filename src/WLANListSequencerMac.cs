@@ -76,6 +76,8 @@ namespace Agilent.SA.MAC
         protected override void AddMeasSetVariables()
         {
             ConstructMeasSetupVariables();
+            // Every acquisition's setup reads the advanced spectrum settings (Overlapped Spectrum State).
+            ConstructAdvancedMeasVariables();
         }
 
         /// <summary>

@@ -114,6 +114,18 @@ namespace Mac.Tests
             Assert.Equal(-999, run.Numbers("SlotPower")[1]);
         }
 
+        [Fact]
+        public void AudioHandsFileSamplesToEngine()
+        {
+            // Audio keeps its source as typed properties; a File source sends the samples straight to the engine.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Audio", IqFile.Tone(0.1, 100e3), "NumPoints=4000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("File", run.Results["DataSourceLocationType"]);
+            double[] samples = run.Numbers("AudioAcqData");
+            Assert.Equal(0.1, samples[0], 4);
+            Assert.Equal(0.1 * Math.Cos(2 * Math.PI * 0.1), samples[1], 4);
+        }
+
         /// <summary>0.1 V bursts of a 100 kHz tone on a 1e-4 V floor: on for width samples every period from start.</summary>
         static string Bursts(double sampleRate, int points, int start, int width, int period)
         {

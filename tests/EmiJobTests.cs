@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using Agilent.SA.MAC;
 using Xunit;
 
 namespace Mac.Tests
@@ -50,6 +52,40 @@ namespace Mac.Tests
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(601, run.Number("NumValidPoints"));
             Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("Data")[0], 1);
+        }
+
+        [Fact]
+        public void NoiseFigureFromHotAndColdFiles()
+        {
+            // The cold trace is the host's file, the hot one the measurement's NoiseSourceOnSimFile: 6.02 dB apart,
+            // a Y factor of 4. With 15 dB ENR and a 290 K cold source the noise figure is 15 - 10 log(Y - 1).
+            IMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.NoiseFigureMac", IqFile.Tone(0.1, 100e3), m => meas = m,
+                "NoiseSourceOnSimFile=" + IqFile.Tone(0.2, 100e3), "MeasENRValue=15", "MeasTcold=290", "MeasValid=true",
+                "LossBeforeDUTValue=1", "LossAfterDUTValue=1");
+            Assert.Equal(0, run.ExitCode);
+            double[] results = ((NoiseFigureMac)meas).ResultArray;
+            Assert.Equal(15 - 10 * Math.Log10(3), results[8], 3);
+            // Uncorrected cold power in dB over kT0B (4 MHz RBW).
+            Assert.Equal(IqFile.ToneDbm(0.1) - 10 * Math.Log10(4e6) + 173.9772, results[11], 1);
+        }
+
+        [Fact]
+        public void TunedRfLvlAveragesToneLevel()
+        {
+            // Range 1 asks the program for a power meter reading (CalFactor1Needed); with none attached the program
+            // marks the read done and the stable measurement ends.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TunedRfLvl", IqFile.Tone(0.1, 100e3), m =>
+            {
+                TunedRfLvl trfl = (TunedRfLvl)m;
+                trfl.CalFactor1Needed += (s, e) =>
+                {
+                    trfl.PwrMtrReadDone = true;
+                    trfl.MeasMode = Agilent.SA.Types.TunedRfLvlMeasMode.Stable;
+                };
+            }, "Rbw=1000", "SnrThreshold=40");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("AveragePower"), 3);
         }
     }
 }

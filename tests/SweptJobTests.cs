@@ -105,6 +105,144 @@ namespace Mac.Tests
             HostRun run = HostRun.Run("Agilent.SA.MAC.FSPSweepMac", IqFile.Tone(0.1, 0), "Span=2000", "ResolutionBW=10000");
             Assert.Equal(0, run.ExitCode);
             Assert.All(run.Numbers("SpectrumTrace"), v => Assert.Equal(IqFile.ToneDbm(0.1), v, 0));
+            Assert.Equal("[]", run.Results["ErrorStatus"]);
+        }
+
+        [Fact]
+        public void HarmonicsReadsToneAtFundamental()
+        {
+            // The file sits at the fundamental: harmonic 1 reads the tone, the others nothing.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Harmonics", IqFile.Tone(0.1, 0), "SimulatedData=false");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(10, run.Number("NumValidSegments"));
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("HarmonicPower")[0], 1);
+            Assert.True(run.Numbers("HarmonicPower")[1] < -100);
+        }
+
+        [Fact]
+        public void SemMeasuresCarrierAndQuietOffsets()
+        {
+            // The program hands one reference carrier at 1 GHz and an offset pair 300 to 450 kHz away.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Sem", IqFile.Tone(0.1, 0), meas =>
+            {
+                var sem = (Agilent.SA.MAC.Sem)meas;
+                sem.RefCarriers = new System.Collections.Generic.List<Agilent.SA.MAC.Sem.RefCarrier>
+                {
+                    new Agilent.SA.MAC.Sem.RefCarrier
+                    {
+                        CenterFrequency = 1e9, Span = 400e3, IntegBW = 200e3, ResBW = 10e3, VideoBW = 100e3,
+                        SweepTime = 1e-3, CalcRefTraceLength = 1001, NoiseBWRatio = 1,
+                        PowerReferenceType = Agilent.SA.MAC.Sem.PowerReferenceTypeEnum.MaxPower,
+                        CarrierParameters = new System.Collections.Generic.List<Agilent.SA.MAC.Sem.RefCarrier.CarrierParameter>
+                        {
+                            new Agilent.SA.MAC.Sem.RefCarrier.CarrierParameter { CenterFrequency = 1e9, Span = 400e3, IntegBW = 200e3 },
+                        },
+                    },
+                };
+                var offsets = new System.Collections.Generic.List<Agilent.SA.MAC.Sem.OffsetParameter>();
+                foreach (bool neg in new[] { true, false })
+                {
+                    offsets.Add(new Agilent.SA.MAC.Sem.OffsetParameter
+                    {
+                        StartFreq = neg ? 1e9 - 450e3 : 1e9 + 300e3, StopFreq = neg ? 1e9 - 300e3 : 1e9 + 450e3,
+                        SweepTime = 1e-3, ResBW = 10e3, VideoBW = 100e3, MeasBW = 1, CalcTraceLength = 1001, NoiseBWRatio = 1,
+                        LimitAbsStart = -30, LimitAbsStop = -30, LimitRelStart = -30, LimitRelStop = -30,
+                        ResultOffsetIndex = neg ? 0 : 5, IsNeg = neg,
+                    });
+                }
+                sem.OffsetParametersTable = offsets;
+            });
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), 10 * System.Math.Log10(run.Number("MsrTotalPowerLinear")), 0);
+            Assert.True(run.Numbers("OffsetIntegLevel")[0] < -100 && run.Numbers("OffsetIntegLevel")[5] < -100);
+            Assert.True(run.Numbers("OffsetMinMargin")[0] < 0);
+        }
+
+        [Fact]
+        public void SpuriousEmissionFindsToneAboveLimit()
+        {
+            // The program hands one range of 1 MHz about 1 GHz and reads the range results when the run completes.
+            System.Collections.ArrayList records = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpuriousEmission", IqFile.Tone(0.1, 100e3), meas =>
+            {
+                var spur = (Agilent.SA.MAC.SpuriousEmission)meas;
+                spur.RangeParametersArray.Add(new Agilent.SA.MAC.SpuriousEmission.RangeParameters
+                {
+                    StartFrequency = 1e9 - 500e3, StopFrequency = 1e9 + 500e3, ResolutionBandwith = 10e3, VideoBandwidth = 10e3,
+                    Points = 1001, MaxSpuriousNumber = 10,
+                });
+                meas.Completed += (s, e) =>
+                    records = ((Agilent.SA.MAC.SpuriousEmission.RangeResults)spur.RangeResultsTable[0]).ResultsRecords;
+            });
+            Assert.Equal(0, run.ExitCode);
+            var peak = (Agilent.SA.MAC.SpuriousEmissionEngine.ResultRecord)Assert.Single(records);
+            Assert.Equal(1e9 + 100e3, peak.Frequency, 0);
+            Assert.Equal(IqFile.ToneDbm(0.1), peak.Amplitude, 1);
+            Assert.False(peak.TestResult);
+        }
+
+        [Fact]
+        public void AnalogCATVCarrierFindsVisionChromaAndAudio()
+        {
+            // Vision at 50.1 MHz, chroma 20 dB below at 49.8 MHz, audio 10 dB below at 50.3 MHz; vision in dBmV (50 ohm).
+            string path = Signal(n => System.Numerics.Complex.FromPolarCoordinates(0.1, 2 * System.Math.PI * 100e3 * n * 1e-6)
+                + System.Numerics.Complex.FromPolarCoordinates(0.01, -2 * System.Math.PI * 200e3 * n * 1e-6)
+                + System.Numerics.Complex.FromPolarCoordinates(0.1 / System.Math.Sqrt(10), 2 * System.Math.PI * 300e3 * n * 1e-6));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogCATVCarrier", path, "ResolutionBW=10000",
+                "LuminanceFreq=50100000", "ChromaFreq=49800000", "Audio1Freq=50300000",
+                "LuminaceSearchRange=50000", "ChromaSearchRange=50000", "Audio1SearchRange=50000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1) + 46.99, run.Number("ResVisionLevel"), 0);
+            Assert.InRange(run.Number("ResVisionFreq"), 50.1e6 - 2e3, 50.1e6 + 2e3);
+            Assert.Equal(20, run.Number("ResChromaLevel"), 0);
+            Assert.Equal(10, run.Number("ResAudio1Level"), 0);
+            Assert.InRange(run.Number("ResAudio1Freq"), 200e3 - 2e3, 200e3 + 2e3);
+        }
+
+        [Fact]
+        public void AnalogCATVModDepthTraceFollowsEnvelope()
+        {
+            // A carrier amplitude-modulated 50 % at 1 kHz, seen in zero span: the trace swings between 1.5 and 0.5
+            // times the carrier's voltage. The code leaves ResModDepth to its reader; the trace is what it measures.
+            string path = Signal(n => 0.1 * (1 + 0.5 * System.Math.Cos(2 * System.Math.PI * 1e3 * n * 1e-6)));
+            double[] trace = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogCATVModDepth", path, meas =>
+                meas.Completed += (s, e) => trace = ((Agilent.SA.MAC.AnalogCATVModDepth)meas).Trace.ToArray(),
+                "Span=0", "SweepTime=0.004", "ResolutionBW=100000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(601, run.Number("NumValidBuckets"));
+            double max = System.Math.Pow(10, System.Linq.Enumerable.Max(trace) / 20);
+            double min = System.Math.Pow(10, System.Linq.Enumerable.Min(trace) / 20);
+            Assert.Equal(0.5, (max - min) / (max + min), 1);
+        }
+
+        [Fact]
+        public void MonitorSpectrumIFModeTracePeaksAtTone()
+        {
+            // The default 1 MHz span in 2001 points: the tone 100 kHz above centre peaks at point 1200.
+            double[] trace = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.MonitorSpectrumIFMode", IqFile.Tone(0.1, 100e3), meas =>
+                meas.Completed += (s, e) => trace = ((Agilent.SA.MAC.MonitorSpectrumIFMode)meas).TraceResults[0].ToArray());
+            Assert.Equal(0, run.ExitCode);
+            Assert.True(run.Number("ActualSweepTime") > 0);
+            double peak = System.Linq.Enumerable.Max(trace);
+            Assert.Equal(IqFile.ToneDbm(0.1), peak, 1);
+            Assert.Equal(1200, System.Array.IndexOf(trace, peak));
+        }
+
+        /// <summary>An IQ file of 4096 samples at 1 MHz, sample n given by signal.</summary>
+        static string Signal(System.Func<int, System.Numerics.Complex> signal)
+        {
+            var text = new System.Text.StringBuilder("1E-06\n");
+            for (int n = 0; n < 4096; n++)
+            {
+                System.Numerics.Complex v = signal(n);
+                text.Append(v.Real.ToString("R", System.Globalization.CultureInfo.InvariantCulture)).Append('\t')
+                    .AppendLine(v.Imaginary.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+            }
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, text.ToString());
+            return path;
         }
     }
 }

@@ -13,7 +13,8 @@ namespace Agilent.SA.MAC.Sequencer
     /// </summary>
     public class SpectrumInterface : MeasInterfaceBase
     {
-        public SpectrumInterface() : base(ListSequencerMeasBitMap.Spectrum)
+        // Keyed by the WLAN spectrum bit (the one its descriptor and the WLAN sequencer use), apart from the SEM interface beside it.
+        public SpectrumInterface() : base(ListSequencerMeasBitMap.ListSequencerMeas_Spectrum)
         {
         }
 

@@ -65,6 +65,15 @@ namespace Bebop
             }
             mediators.Add("GSM", gsm);
 
+            // TD-SCDMA code domain: the per-channel and per-user entry vectors the caller fills.
+            Declared tdscdma = new Declared();
+            foreach (string name in new[] { "activeFlagUserEntryV", "eUCCHLengthV", "midambleShiftsCodeChannelEntryV",
+                "midambleShiftsUserEntryV", "modFormatUserEntryV", "phaseRotateCodeChannelEntryV" })
+            {
+                tdscdma.Parameters[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            }
+            mediators.Add("TDSCDMA", tdscdma);
+
             return mediators;
         }
 

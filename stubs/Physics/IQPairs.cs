@@ -36,7 +36,7 @@ namespace Agilent.Physics
     }
 
     /// <summary>Settings of an RF acquisition (IQ pairs, APD), with the acquisition plan and the file source.</summary>
-    public abstract class RfAcquisitionRequest : PhysicsRequest
+    public abstract class RfAcquisitionRequest : FileSourceRequest
     {
         private readonly MixerSetup m_mixerSetup = new MixerSetup();
 
@@ -61,8 +61,6 @@ namespace Agilent.Physics
         public double ChannelFilterDelay { get; set; }
         public int ChannelFilterTapCount { get; set; }
         public double[] ChannelFilterTaps { get; set; } = new double[0];
-        public string DataSourceLocation { get; set; } = string.Empty;
-        public global::Agilent.Physics.DataSource.LocationType DataSourceLocationType { get; set; }
         public global::Agilent.Physics.DataSource.SimulationType DataSourceSimulationType { get; set; }
         public bool ElecAttBypass { get; set; }
         public double ElecAttenuation { get; set; }
@@ -172,74 +170,15 @@ namespace Agilent.Physics
         public int SegmentLengthPoints { get; set; }
         public bool FastSegmentRearm { get; set; }
 
-        protected bool IsFileSource
-        {
-            get { return DataSourceLocationType == LocationType.File; }
-        }
-
-        /// <summary>Reads the file when the source is a file; null (and an error) when it cannot be read.</summary>
-        protected IqFileData ReadSource(out PhysicsInformation error)
-        {
-            error = null;
-            if (!IsFileSource)
-            {
-                return null;
-            }
-            string text;
-            IqFileData data = IqFileSource.Read(DataSourceLocation, out text);
-            if (data == null)
-            {
-                error = IqFileSource.FileError(DataSourceLocation, text);
-            }
-            return data;
-        }
-
         protected AcquisitionPlan Plan(IqFileData data)
         {
             return AcquisitionPlan.Make(data != null ? data.SampleInterval : 0, IFBW, SampleTime, AcquisitionPoints, AcquisitionTime);
         }
 
-        /// <summary>The samples of an acquisition: the file's samples repeated, or zeros when no file is set.</summary>
-        protected float[] Acquire(IqFileData data, AcquisitionPlan plan)
+        /// <summary>The actual values of an acquisition by these settings, with the file error if there is one.</summary>
+        protected TArgs MakeArgs<TArgs>(AcquisitionPlan plan, PhysicsInformation error) where TArgs : RfAcquisitionEventArgs, new()
         {
-            return data != null ? IqFileSource.Fill(data, plan.Points) : new float[plan.Points * 2];
-        }
-    }
-}
-
-namespace Agilent.SAPhysics.IQPairs
-{
-    /// <summary>Actual values and result of an IQ acquisition; Data holds interleaved I,Q volts after Process().</summary>
-    public class CompleteEventArgs : PhysicsResultEventArgs
-    {
-        public double SampleInterval { get; set; }
-        public double ActualAcqTime { get; set; }
-        public double ActualIFBW { get; set; }
-        public int AcquisitionPoints { get; set; }
-        public double TriggerInterpolatorTime { get; set; }
-        public double InputClippingLevel { get; set; }
-        public double DBFS { get; set; }
-        public bool ADCOverRange { get; set; }
-        public float[] Data { get; set; }
-    }
-
-    public class IQPairsRequest : RfAcquisitionRequest
-    {
-        public DataFormat DataFormat { get; set; }
-
-        /// <summary>Raised on the request's thread when an acquisition has ended (with data or with an error).</summary>
-        public event EventHandler<CompleteEventArgs> Complete;
-
-        public CompleteEventArgs PreviewSettings()
-        {
-            PhysicsInformation error;
-            IqFileData data = ReadSource(out error);
-            return MakeArgs(Plan(data), error);
-        }
-
-        private CompleteEventArgs MakeArgs(AcquisitionPlan plan, PhysicsInformation error)
-        {
-            var args = new CompleteEventArgs
+            var args = new TArgs
             {
                 SampleInterval = plan.SampleInterval,
                 ActualAcqTime = plan.AcqTime,
@@ -254,12 +193,61 @@ namespace Agilent.SAPhysics.IQPairs
             return args;
         }
 
+        /// <summary>The actual values the settings would give, without acquiring.</summary>
+        protected TArgs Preview<TArgs>() where TArgs : RfAcquisitionEventArgs, new()
+        {
+            PhysicsInformation error;
+            IqFileData data = ReadSource(out error);
+            return MakeArgs<TArgs>(Plan(data), error);
+        }
+
+        /// <summary>The samples of an acquisition: the file's samples repeated, or zeros when no file is set.</summary>
+        protected float[] Acquire(IqFileData data, AcquisitionPlan plan)
+        {
+            return IqFileSource.Acquire(data, plan.Points);
+        }
+    }
+
+    /// <summary>Actual values of an RF acquisition (IQ pairs, APD).</summary>
+    public class RfAcquisitionEventArgs : PhysicsResultEventArgs
+    {
+        public double SampleInterval { get; set; }
+        public double ActualAcqTime { get; set; }
+        public double ActualIFBW { get; set; }
+        public int AcquisitionPoints { get; set; }
+        public double InputClippingLevel { get; set; }
+        public bool ADCOverRange { get; set; }
+    }
+}
+
+namespace Agilent.SAPhysics.IQPairs
+{
+    /// <summary>Actual values and result of an IQ acquisition; Data holds interleaved I,Q volts after Process().</summary>
+    public class CompleteEventArgs : RfAcquisitionEventArgs
+    {
+        public double TriggerInterpolatorTime { get; set; }
+        public double DBFS { get; set; }
+        public float[] Data { get; set; }
+    }
+
+    public class IQPairsRequest : RfAcquisitionRequest
+    {
+        public DataFormat DataFormat { get; set; }
+
+        /// <summary>Raised on the request's thread when an acquisition has ended (with data or with an error).</summary>
+        public event EventHandler<CompleteEventArgs> Complete;
+
+        public CompleteEventArgs PreviewSettings()
+        {
+            return Preview<CompleteEventArgs>();
+        }
+
         protected override void Run()
         {
             PhysicsInformation error;
             IqFileData data = ReadSource(out error);
             AcquisitionPlan plan = Plan(data);
-            CompleteEventArgs args = MakeArgs(plan, error);
+            CompleteEventArgs args = MakeArgs<CompleteEventArgs>(plan, error);
             if (error != null)
             {
                 args.AcquisitionPoints = 0;

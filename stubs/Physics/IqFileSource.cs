@@ -90,10 +90,40 @@ namespace Agilent.Physics
             return result;
         }
 
+        /// <summary>The samples of an acquisition: the file's samples repeated, or zeros when no file is set.</summary>
+        public static float[] Acquire(IqFileData data, int points)
+        {
+            return data != null ? Fill(data, points) : new float[points * 2];
+        }
+
         /// <summary>The physics error of a missing or unreadable data file.</summary>
         public static PhysicsInformation FileError(string path, string error)
         {
             return new PhysicsInformation(PhysicsInformation.FileError, error ?? "IQ file error", path ?? string.Empty);
+        }
+    }
+
+    /// <summary>A request whose signal comes from its data source: the IQ file when DataSourceLocationType is File.</summary>
+    public abstract class FileSourceRequest : PhysicsRequest
+    {
+        public string DataSourceLocation { get; set; } = string.Empty;
+        public DataSource.LocationType DataSourceLocationType { get; set; }
+
+        /// <summary>Reads the file when the source is a file: null when it is not; null and an error when it cannot be read.</summary>
+        protected IqFileData ReadSource(out PhysicsInformation error)
+        {
+            error = null;
+            if (DataSourceLocationType != DataSource.LocationType.File)
+            {
+                return null;
+            }
+            string text;
+            IqFileData data = IqFileSource.Read(DataSourceLocation, out text);
+            if (data == null)
+            {
+                error = IqFileSource.FileError(DataSourceLocation, text);
+            }
+            return data;
         }
     }
 

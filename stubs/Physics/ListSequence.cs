@@ -294,7 +294,7 @@ namespace Agilent.SAPhysics.ListSequence
     /// interval), stores it by AcquisitionId, fills the waiting client buffers and raises AcquisitionComplete, then
     /// Complete.
     /// </summary>
-    public class ListSequenceRequest : PhysicsRequest
+    public class ListSequenceRequest : FileSourceRequest
     {
         private DataMarshallingObject m_marshalling = new DataMarshallingObject();
         private readonly ListSequenceParameters m_parameters = new ListSequenceParameters();
@@ -339,8 +339,6 @@ namespace Agilent.SAPhysics.ListSequence
         public FrequencyReferenceType FrequencyReferenceSource { get; set; }
         public SignalInput SignalInput { get; set; }
         public bool UseExternalSwitchBox { get; set; }
-        public string DataSourceLocation { get; set; } = string.Empty;
-        public LocationType DataSourceLocationType { get; set; }
 
         private int Count
         {
@@ -408,22 +406,6 @@ namespace Agilent.SAPhysics.ListSequence
             }
         }
 
-        private IqFileData ReadSource(out PhysicsInformation error)
-        {
-            error = null;
-            if (DataSourceLocationType != LocationType.File)
-            {
-                return null;
-            }
-            string text;
-            IqFileData data = IqFileSource.Read(DataSourceLocation, out text);
-            if (data == null)
-            {
-                error = IqFileSource.FileError(DataSourceLocation, text);
-            }
-            return data;
-        }
-
         public CompleteEventArgs PreviewSettings()
         {
             PhysicsInformation error;
@@ -453,7 +435,7 @@ namespace Agilent.SAPhysics.ListSequence
             {
                 ListSequenceAcquisitionInfo info = ListSequenceAcquisitionInfo[i] ?? new ListSequenceAcquisitionInfo();
                 AcquisitionResults result = Result(info, data);
-                float[] iq = data != null ? IqFileSource.Fill(data, result.AcquisitionPoints) : new float[result.AcquisitionPoints * 2];
+                float[] iq = IqFileSource.Acquire(data, result.AcquisitionPoints);
                 CaptureStore.Store(info.AcquisitionId, iq, result.SampleInterval);
                 AddPowers(result, info, iq);
                 results.Add(result);

@@ -20,7 +20,7 @@ namespace Agilent.SAPhysics.BBIQ
     }
 
     /// <summary>Baseband IQ acquisition: channel A gets the file's samples; the sample rate is the file's.</summary>
-    public class BBIQRequest : PhysicsRequest
+    public class BBIQRequest : FileSourceRequest
     {
         public event EventHandler<CompleteEventArgs> Complete;
 
@@ -59,8 +59,6 @@ namespace Agilent.SAPhysics.BBIQ
         public double TriggerPeriodTimeShiftIncrement { get; set; }
         public TriggerSlope TriggerSlope { get; set; }
         public bool DeepCapture { get; set; }
-        public string DataSourceLocation { get; set; } = string.Empty;
-        public LocationType DataSourceLocationType { get; set; }
         public SimulationType DataSourceSimulationType { get; set; }
         public double ExternalReferenceFrequency { get; set; }
         public ExternalReferenceLockBWType ExternalReferenceLockBWType { get; set; }
@@ -82,16 +80,12 @@ namespace Agilent.SAPhysics.BBIQ
         {
             samples = null;
             var args = new CompleteEventArgs();
-            IqFileData data = null;
-            if (DataSourceLocationType == LocationType.File)
+            PhysicsInformation error;
+            IqFileData data = ReadSource(out error);
+            if (error != null)
             {
-                string text;
-                data = IqFileSource.Read(DataSourceLocation, out text);
-                if (data == null)
-                {
-                    args.ResultInformation = new[] { IqFileSource.FileError(DataSourceLocation, text) };
-                    return args;
-                }
+                args.ResultInformation = new[] { error };
+                return args;
             }
             double rate = data != null ? 1.0 / data.SampleInterval : (SampleRate[0] > 0 ? SampleRate[0] : 30e6);
             int points = Math.Max(0, BlockSize[0]) * Math.Max(1, BlocksPerCapture[0]);
@@ -103,7 +97,7 @@ namespace Agilent.SAPhysics.BBIQ
             args.AcquisitionPoints = new[] { points, 0 };
             if (acquire)
             {
-                samples = data != null ? IqFileSource.Fill(data, points) : new float[points * 2];
+                samples = IqFileSource.Acquire(data, points);
                 args.Data = samples;
             }
             return args;
@@ -127,14 +121,8 @@ namespace Agilent.SAPhysics.BBIQ
 
 namespace Agilent.SAPhysics.Apd
 {
-    public class CompleteEventArgs : PhysicsResultEventArgs
+    public class CompleteEventArgs : RfAcquisitionEventArgs
     {
-        public double SampleInterval { get; set; }
-        public double ActualAcqTime { get; set; }
-        public double ActualIFBW { get; set; }
-        public int AcquisitionPoints { get; set; }
-        public double InputClippingLevel { get; set; }
-        public bool ADCOverRange { get; set; }
         public bool RFPreselInputOverload { get; set; }
         /// <summary>Histogram of sample power: 2048 bins of 0.09405 dB, bin 1024 at CenterAmptd (dBm); even bins are filled.</summary>
         public double[] Data { get; set; }
@@ -158,26 +146,7 @@ namespace Agilent.SAPhysics.Apd
 
         public CompleteEventArgs PreviewSettings()
         {
-            PhysicsInformation error;
-            IqFileData data = ReadSource(out error);
-            return MakeArgs(Plan(data), error);
-        }
-
-        private CompleteEventArgs MakeArgs(AcquisitionPlan plan, PhysicsInformation error)
-        {
-            var args = new CompleteEventArgs
-            {
-                SampleInterval = plan.SampleInterval,
-                ActualAcqTime = plan.AcqTime,
-                ActualIFBW = plan.IFBandwidth,
-                AcquisitionPoints = plan.Points,
-                InputClippingLevel = 1.0,
-            };
-            if (error != null)
-            {
-                args.ResultInformation = new[] { error };
-            }
-            return args;
+            return Preview<CompleteEventArgs>();
         }
 
         /// <summary>Counts each sample's power (dBm) into the even bins around CenterAmptd.</summary>
@@ -200,7 +169,7 @@ namespace Agilent.SAPhysics.Apd
             PhysicsInformation error;
             IqFileData data = ReadSource(out error);
             AcquisitionPlan plan = Plan(data);
-            CompleteEventArgs args = MakeArgs(plan, error);
+            CompleteEventArgs args = MakeArgs<CompleteEventArgs>(plan, error);
             float[] samples = error != null ? new float[0] : Acquire(data, plan);
             args.Data = MakeHistogram(samples, CenterAmptd);
             if (CaptureID != Guid.Empty)
@@ -241,7 +210,7 @@ namespace Agilent.SAPhysics.MMRXInputDigitizer
     }
 
     /// <summary>Audio digitizer: hands on the file's I samples, with their RMS, DC offset and an estimate of the frequency.</summary>
-    public class MMRXInputDigitizerRequest : PhysicsRequest
+    public class MMRXInputDigitizerRequest : FileSourceRequest
     {
         public event EventHandler<CompleteEventArgs> Complete;
 
@@ -253,8 +222,6 @@ namespace Agilent.SAPhysics.MMRXInputDigitizer
         public int NumPoints { get; set; }
         public int RequestedDecimation { get; set; }
         public DataFormat DataFormat { get; set; }
-        public string DataSourceLocation { get; set; } = string.Empty;
-        public LocationType DataSourceLocationType { get; set; }
         public SimulationType DataSourceSimulationType { get; set; }
 
         public CompleteEventArgs PreviewSettings()
@@ -265,16 +232,12 @@ namespace Agilent.SAPhysics.MMRXInputDigitizer
         private CompleteEventArgs Make(bool acquire)
         {
             var args = new CompleteEventArgs();
-            IqFileData data = null;
-            if (DataSourceLocationType == LocationType.File)
+            PhysicsInformation error;
+            IqFileData data = ReadSource(out error);
+            if (error != null)
             {
-                string text;
-                data = IqFileSource.Read(DataSourceLocation, out text);
-                if (data == null)
-                {
-                    args.ResultInformation = new[] { IqFileSource.FileError(DataSourceLocation, text) };
-                    return args;
-                }
+                args.ResultInformation = new[] { error };
+                return args;
             }
             int points = NumPoints > 0 ? NumPoints : 1024;
             args.SampleInterval = data != null ? data.SampleInterval : 1.0 / 100e3;
@@ -283,7 +246,7 @@ namespace Agilent.SAPhysics.MMRXInputDigitizer
             {
                 return args;
             }
-            float[] iq = data != null ? IqFileSource.Fill(data, points) : new float[points * 2];
+            float[] iq = IqFileSource.Acquire(data, points);
             var audio = new float[points];
             double sum = 0, sumSq = 0;
             int crossings = 0;

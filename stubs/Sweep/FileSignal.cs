@@ -74,6 +74,13 @@ namespace Agilent.SA.GPSA
             return signal;
         }
 
+        /// <summary>The physics error of a file that Load() could not read.</summary>
+        public static Agilent.Physics.PhysicsInformation LoadError(string path, Exception ex)
+        {
+            return new Agilent.Physics.PhysicsInformation(Agilent.Physics.PhysicsInformation.FileError,
+                "Acquisition data file error", (path ?? string.Empty) + ": " + ex.Message);
+        }
+
         private static FileSignal Read(string path, DateTime stamp)
         {
             char[] separators = { '\t', ',', ';', ' ' };

@@ -50,6 +50,12 @@ namespace Agilent.SA.GPSA
         private string m_placedFile;
         private double m_placedCentre;
 
+        // The stand-in instrument has one sweeper: sweeps run one at a time, in the order they were started (as the
+        // physics queue runs them), each to its completion.
+        private static readonly object s_turnLock = new object();
+        private static long s_nextTurn;
+        private static long s_servingTurn;
+
         public SweepEngine(Agilent.Physics.PhysicsRequestFactory factory, object owner, object arrayManagerObserver,
             object resourceLock, int maxDataAmount)
         {
@@ -144,7 +150,12 @@ namespace Agilent.SA.GPSA
                 }
                 m_aborted = false;
                 SweepParms settings = Inputs.Clone();
-                m_worker = new Thread(() => Sweep(settings)) { IsBackground = true, Name = "SweepEngine" };
+                long turn;
+                lock (s_turnLock)
+                {
+                    turn = s_nextTurn++;
+                }
+                m_worker = new Thread(() => SweepInTurn(settings, turn)) { IsBackground = true, Name = "SweepEngine" };
                 m_worker.Start();
             }
         }
@@ -165,6 +176,29 @@ namespace Agilent.SA.GPSA
         {
             m_aborted = true;
             IsDisposed = true;
+        }
+
+        private void SweepInTurn(SweepParms settings, long turn)
+        {
+            lock (s_turnLock)
+            {
+                while (s_servingTurn != turn)
+                {
+                    Monitor.Wait(s_turnLock);
+                }
+            }
+            try
+            {
+                Sweep(settings);
+            }
+            finally
+            {
+                lock (s_turnLock)
+                {
+                    s_servingTurn++;
+                    Monitor.PulseAll(s_turnLock);
+                }
+            }
         }
 
         private void Sweep(SweepParms settings)
@@ -189,8 +223,7 @@ namespace Agilent.SA.GPSA
                     }
                     catch (Exception ex)
                     {
-                        var error = new Agilent.Physics.PhysicsInformation(Agilent.Physics.PhysicsInformation.FileError,
-                            "Acquisition data file error", (settings.DataSourceParam ?? string.Empty) + ": " + ex.Message);
+                        var error = FileSignal.LoadError(settings.DataSourceParam, ex);
                         AcquisitionError?.Invoke(this, new AcquisitionErrorsEventArgs(new[] { error }));
                     }
                 }

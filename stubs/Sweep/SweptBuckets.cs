@@ -203,11 +203,7 @@ namespace Agilent.SAPhysics.SweptBuckets
                 }
                 catch (Exception ex)
                 {
-                    args.ResultInformation = new[]
-                    {
-                        new PhysicsInformation(PhysicsInformation.FileError, "Acquisition data file error",
-                            (DataSourceLocation ?? string.Empty) + ": " + ex.Message),
-                    };
+                    args.ResultInformation = new[] { FileSignal.LoadError(DataSourceLocation, ex) };
                 }
             }
             double sweepTime = ActualSweepTime(signal);

@@ -591,10 +591,11 @@ namespace Agilent.SA.Types
 
     public enum ListSequencerCooperationType
     {
-        AutoMode = 0,
+        // No cooperation is the default: the WLAN acquisition factory leaves CooperationType unset.
+        NONE = 0,
         Excurate = 1,
         Improved = PRIMARY,
-        NONE = 3,
+        AutoMode = 3,
         NO_COOPERATION = NONE,
         None = NONE,
         OPT_AUX = 6,
@@ -794,13 +795,14 @@ namespace Agilent.SA.Types
         Wlan11n40M = 94,
         Wlan_80211a = 95,
         Wlan_WS3 = 96,
-        WlessLAN11a = 97,
-        WlessLAN11ac20M = 98,
-        WlessLAN11ac40M = 99,
-        WlessLAN11b = 100,
-        WlessLAN11n20M = 101,
-        WlessLAN11n40M = 102,
-        WlessLANdsssofdm = 103,
+        // The WLAN sequencer's standards (step and acquisition switches) are the ones the mode lookup names.
+        WlessLAN11a = Ofdm,
+        WlessLAN11ac20M = Wlan11ac20M,
+        WlessLAN11ac40M = Wlan11ac40M,
+        WlessLAN11b = Ofdm11BG,
+        WlessLAN11n20M = Wlan11n20M,
+        WlessLAN11n40M = Wlan11n40M,
+        WlessLANdsssofdm = Dsss,
         k80211ac160 = 104,
         k80211ac20 = 105,
         k80211ac40 = 106,
@@ -902,8 +904,10 @@ namespace Agilent.SA.Types
 
     public enum MeasKeys
     {
-        TxPower = 0,
-        Spectrum = 1,
+        // Cast to ListSequencerMeasBitMap by the WLAN descriptors: the value is the measurement's bit, the one
+        // the WLAN sequencer looks the spectrum up by (ListSequencerMeas_Spectrum); Tx power takes the next.
+        TxPower = 1 << 20,
+        Spectrum = 1 << 19,
     }
 
     public enum MeasurementType
@@ -914,9 +918,11 @@ namespace Agilent.SA.Types
 
     public enum MfgTestRadioMeasure
     {
-        TxPower = 0,
-        EVM = 1,
-        Spectrum = 2,
+        // A WLAN step selects measurement n by bit 1 << n: the bit the list sequencer gives that measurement
+        // (ListSequencerMeasBitMap TxPower, WLANEvm, ListSequencerMeas_Spectrum), clear of power accumulation's.
+        TxPower = 20,
+        EVM = 24,
+        Spectrum = 19,
     }
 
     public enum MultiportAdapterInputPort
@@ -942,19 +948,23 @@ namespace Agilent.SA.Types
         Two = 18,
     }
 
+    /// <summary>
+    /// A noise figure result the algorithms compute. The result traces the calc results ask for are those results
+    /// under their trace names (the algorithms hold only NoiseFigure, Gain, PHot, PCold...).
+    /// </summary>
     public enum NFTraceDataType
     {
         Gain = 0,
-        GainTrace = 1,
+        GainTrace = Gain,
         GenericNoisePower = 2,
         LowerBoundTrace = 3,
         NoiseFactor = 4,
         NoiseFigure = 5,
-        NoiseFigureTrace = 6,
+        NoiseFigureTrace = NoiseFigure,
         PCold = 7,
         PHot = 8,
-        PowerPcoldTrace = 9,
-        PowerPhotTrace = 10,
+        PowerPcoldTrace = PCold,
+        PowerPhotTrace = PHot,
         Te = 11,
         UpperBoundTrace = 12,
         YFactor = 13,

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Mac.Tests
+{
+    /// <summary>WLAN list-sequencer jobs (WLANListSequencerMac, chosen by a WlessLAN standard) run as `MacHost sequence` runs them.</summary>
+    public class WlanSequencerJobTests
+    {
+        static Dictionary<string, string> Sequence(out int exitCode, params string[] args)
+        {
+            StringWriter output = new StringWriter();
+            exitCode = MacHost.Program.Sequence(new List<string>(args), output);
+            var results = new Dictionary<string, string>();
+            foreach (string line in output.ToString().Split('\n'))
+            {
+                int eq = line.IndexOf(" = ");
+                if (eq > 0)
+                    results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
+            }
+            return results;
+        }
+
+        // A 1 MHz tone sampled at 50 MHz: the 40 MHz the platform's IQ path gives.
+        static string Tone()
+        {
+            return IqFile.Tone(0.1, 1e6, 50e6, 10000);
+        }
+
+        [Fact]
+        public void TxPowerMeasuresTheTonePower()
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "TxPower", "Duration=0.0002");
+            Assert.Equal(0, exitCode);
+            // Result 0 is the channel power (ListSequencerWLANTxPowerResults.ChannelPower).
+            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.TxPower.0"], CultureInfo.InvariantCulture), 0.25);
+        }
+
+        [Fact]
+        public void SpectrumPeaksAtTheTone()
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "Spectrum", "Duration=0.0002");
+            Assert.Equal(0, exitCode);
+            // The trace: 3001 points over the 40 MHz span about the centre.
+            double[] trace = results["0.0.Spectrum.0"].Trim('[', ']').Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            Assert.Equal(3001, trace.Length);
+            int peak = Array.IndexOf(trace, trace.Max());
+            Assert.Equal(IqFile.ToneDbm(0.1), trace[peak], 1);
+            Assert.InRange((peak - 1500) * 40e6 / 3000, 1e6 - 30e3, 1e6 + 30e3);
+        }
+
+        [Fact]
+        public void FailingSequenceEndsPromptlyAsAborted()
+        {
+            // Three acquisitions make the WLAN sequencer stitch a combined SEM from their spectra when the sequence
+            // completes; with no combined SEM measurements given, that step fails on the worker thread.
+            Stopwatch watch = Stopwatch.StartNew();
+            int exitCode;
+            Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "Spectrum", "Duration=0.0002", "Acquisitions=3");
+            Assert.NotEqual(0, exitCode);
+            Assert.InRange(watch.Elapsed.TotalSeconds, 0, 30);
+        }
+    }
+}
