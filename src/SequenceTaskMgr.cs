@@ -52,7 +52,9 @@ namespace Agilent.SA.MAC
         {
             // The items run one after another on the calling task's thread, in the order they were
             // added.
-            Thread.CurrentThread.Name = m_Name;
+            // A pool thread keeps the name of the first action it ran, and a name can be set only once.
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = m_Name;
             foreach (var item in m_WorkingList)
             {
                 AssertUtil.DebugAssert("SequenceMeasEngineThread", item != null);

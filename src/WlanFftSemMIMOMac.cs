@@ -44,7 +44,7 @@ namespace Agilent.SA.MAC
         /// SemSpectrumMIMOChanV exposes.
         /// </summary>
         private ArraySegmentEx<float>[] m_mergedMimoSpectrum;
-        protected  WlanMimoType  m_semMimoType;
+        protected  WlanMimoType  m_semMimoType = WlanMimoType.Mimo;
         private IMessageService _messageService = InstrumentServiceProvider.GetService<IMessageService>();
         /// <summary>
         /// Per-channel samples read from a file, filled by ReadIQDataFromFile and consumed by
@@ -660,6 +660,8 @@ namespace Agilent.SA.MAC
                     // Also runs when the line count fails the check, in which case m_acqPerChan
                     // keeps its earlier contents.
                     ProcessReadData();
+                    if (!m_Aborted)
+                        SafeInvokeCompletedEvent(this, EventArgs.Empty);
                 }
                 else
                 {

@@ -945,8 +945,8 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("wlanResLenOut", 0);
 			m_Variables.Add("wlanDataModFmtOut", DsssDataModFormat.Unknown);
 			m_Variables.Add("wlanBitRate", -999d);
-			m_Variables.Add("wlanAveragePwr", 0d);
-			m_Variables.Add("wlanPeakPwr", 0d);
+			m_Variables.Add("wlanAveragePwr", 0f);
+			m_Variables.Add("wlanPeakPwr", 0f);
 			m_Variables.Add("wlanHdrStat", 0);
 			m_Variables.Add("wlanOctets", 0);
 			m_Variables.Add("wlanTimeOffset", -999d);
@@ -1852,7 +1852,7 @@ namespace Agilent.SA.MAC
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmBurstMode, true);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmEqTraining, (int)m_Variables[OfdmNameStrings.FofdmEqTraining].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmEqMode, (int)EqMode.LEAST_SQUARES);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmGuardInterval, (double)m_Variables[OfdmNameStrings.FofdmGuardInterval].Value);
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmGuardInterval, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmGuardInterval].Value));
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.Ofdm11acGuardIntervalSel, (int)m_Variables[OfdmNameStrings.Ofdm11acGuardIntervalSel].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmMaximumResultLength, (int)m_Variables[OfdmNameStrings.FofdmMaximumResultLength].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmMeasInterval, (int)m_Variables[OfdmNameStrings.FofdmMeasInterval].Value);
@@ -1876,7 +1876,7 @@ namespace Agilent.SA.MAC
 					m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmResultLengthAuto, 1);
 				}
 				int acquisitionPoints = (int)m_Variables[NameStrings.AcquisitionPoints].Value;
-				double sampleFreq = (double)m_Variables[OfdmNameStrings.FofdmSmpFreq].Value;
+				double sampleFreq = Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSmpFreq].Value);
 				// The search length is the capture duration in seconds. Example: 400000 points at
 				// 40e6 samples/s give 0.01 s. The int is divided by a double, so nothing is
 				// truncated. A zero sampling frequency gives infinity.
@@ -1886,8 +1886,8 @@ namespace Agilent.SA.MAC
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.Ofdm11acFftLength, (int)m_Variables[OfdmNameStrings.Ofdm11acFftLength].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSubcarrierNum, (int)m_Variables[OfdmNameStrings.FofdmSubcarrierNum].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSubcarrierSel, (int)m_Variables[OfdmNameStrings.FofdmSubcarrierSel].Value);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSubcarrierSpacing, (double)m_Variables[OfdmNameStrings.FofdmSubcarrierSpacing].Value);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSymTimeAdj, (double)m_Variables[OfdmNameStrings.FofdmSymTimeAdj].Value);
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSubcarrierSpacing, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSubcarrierSpacing].Value));
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSymTimeAdj, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSymTimeAdj].Value));
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSymTimeAdjSel, (int)m_Variables[OfdmNameStrings.FofdmSymTimeAdjSel].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmTrkAmp, (bool)m_Variables[OfdmNameStrings.FofdmTrkAmp].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmTrkPhase, (bool)m_Variables[OfdmNameStrings.FofdmTrkPhase].Value);
@@ -1939,7 +1939,7 @@ namespace Agilent.SA.MAC
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmBurstMode, true);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmEqTraining, (int)m_Variables[OfdmNameStrings.FofdmEqTraining].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmEqMode, (int)EqMode.LEAST_SQUARES);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmGuardInterval, (double)m_Variables[OfdmNameStrings.FofdmGuardInterval].Value);
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmGuardInterval, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmGuardInterval].Value));
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.Ofdm11ahGuardIntervalSel, (int)m_Variables[OfdmNameStrings.Ofdm11ahGuardIntervalSel].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmMaximumResultLength, (int)m_Variables[OfdmNameStrings.FofdmMaximumResultLength].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmMeasInterval, (int)m_Variables[OfdmNameStrings.FofdmMeasInterval].Value);
@@ -1961,15 +1961,15 @@ namespace Agilent.SA.MAC
 					m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmResultLengthAuto, 1);
 				}
 				int acquisitionPoints = (int)m_Variables[NameStrings.AcquisitionPoints].Value;
-				double sampleFreq = (double)m_Variables[OfdmNameStrings.FofdmSmpFreq].Value;
+				double sampleFreq = Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSmpFreq].Value);
 				double searchLen = acquisitionPoints / sampleFreq;
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSmpFreq, sampleFreq);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSearchLen, searchLen);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.Ofdm11ahFFTLen, (int)m_Variables[OfdmNameStrings.Ofdm11ahFFTLen].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSubcarrierNum, (int)m_Variables[OfdmNameStrings.FofdmSubcarrierNum].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSubcarrierSel, (int)m_Variables[OfdmNameStrings.FofdmSubcarrierSel].Value);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSubcarrierSpacing, (double)m_Variables[OfdmNameStrings.FofdmSubcarrierSpacing].Value);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSymTimeAdj, (double)m_Variables[OfdmNameStrings.FofdmSymTimeAdj].Value);
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSubcarrierSpacing, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSubcarrierSpacing].Value));
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSymTimeAdj, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSymTimeAdj].Value));
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmSymTimeAdjSel, (int)m_Variables[OfdmNameStrings.FofdmSymTimeAdjSel].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmTrkAmp, (bool)m_Variables[OfdmNameStrings.FofdmTrkAmp].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ah, OfdmNameStrings.FofdmTrkPhase, (bool)m_Variables[OfdmNameStrings.FofdmTrkPhase].Value);
@@ -2012,7 +2012,7 @@ namespace Agilent.SA.MAC
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmBurstMode, true);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmEqTraining, (int)m_Variables[OfdmNameStrings.FofdmEqTraining].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmEqMode, (int)EqMode.LEAST_SQUARES);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmGuardInterval, (double)m_Variables[OfdmNameStrings.FofdmGuardInterval].Value);
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmGuardInterval, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmGuardInterval].Value));
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.Ofdm11acGuardIntervalSel, (int)m_Variables[OfdmNameStrings.Ofdm11acGuardIntervalSel].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmMaximumResultLength, (int)m_Variables[OfdmNameStrings.FofdmMaximumResultLength].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmMeasInterval, (int)m_Variables[OfdmNameStrings.FofdmMeasInterval].Value);
@@ -2038,16 +2038,16 @@ namespace Agilent.SA.MAC
 					m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmResultLengthAuto, 1);
 				}
 				int acquisitionPoints = (int)m_Variables[NameStrings.AcquisitionPoints].Value;
-				double sampleFreq = (double)m_Variables[OfdmNameStrings.FofdmSmpFreq].Value;
+				double sampleFreq = Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSmpFreq].Value);
 				double searchLen = acquisitionPoints / sampleFreq;
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSmpFreq, sampleFreq);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSearchLen, searchLen);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.Ofdm11acFftLength, (int)m_Variables[OfdmNameStrings.Ofdm11acFftLength].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSubcarrierNum, (int)m_Variables[OfdmNameStrings.FofdmSubcarrierNum].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSubcarrierSel, (int)m_Variables[OfdmNameStrings.FofdmSubcarrierSel].Value);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSubcarrierSpacing, (double)m_Variables[OfdmNameStrings.FofdmSubcarrierSpacing].Value);
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSubcarrierSpacing, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSubcarrierSpacing].Value));
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.Ofdm11axDataSubcarSpacing, (double)m_Variables[OfdmNameStrings.Ofdm11axDataSubcarSpacing].Value);
-				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSymTimeAdj, (double)m_Variables[OfdmNameStrings.FofdmSymTimeAdj].Value);
+				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSymTimeAdj, Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSymTimeAdj].Value));
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmSymTimeAdjSel, (int)m_Variables[OfdmNameStrings.FofdmSymTimeAdjSel].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmTrkAmp, (bool)m_Variables[OfdmNameStrings.FofdmTrkAmp].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11ax, OfdmNameStrings.FofdmTrkPhase, (bool)m_Variables[OfdmNameStrings.FofdmTrkPhase].Value);
@@ -2181,7 +2181,7 @@ namespace Agilent.SA.MAC
 				// Only the sampling frequency is updated here. The init still runs only on the
 				// first run or when that value changed.
 				m_parameterChanged = false;
-				double sampleFreq = (double)m_Variables[OfdmNameStrings.FofdmSmpFreq].Value;
+				double sampleFreq = Convert.ToDouble(m_Variables[OfdmNameStrings.FofdmSmpFreq].Value);
 				m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, OfdmNameStrings.FofdmSmpFreq, sampleFreq);
 				if (!(m_aborted))
 				{

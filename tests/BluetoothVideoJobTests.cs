@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Agilent.SA.MAC;
 using Xunit;
 
 namespace Mac.Tests
@@ -67,6 +72,135 @@ namespace Mac.Tests
             HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", IqFile.Tone(0.05, 250e3, 10e6, 8192));
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(0.05 * 0.05, run.Number("MaxRfEnvPower"), 6);
+        }
+
+        // The Exm form merges AcquisitionNumber acquisitions, DeltaCenterFreq apart, into TotalChannel bands. The file
+        // replays at each step, so a 10 MHz capture (7 whole 1 MHz bands) stepped by 7 MHz shows a tone 3 MHz down, in
+        // the first band, twice, 7 bands apart. (With the default 81 channels in one acquisition the capture must span
+        // 81 MHz; a narrower one leaves too few bands to merge, and the run aborts.)
+        [Fact]
+        public void IbemFFTExmMergesStepsIntoBands()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.IbemFFTExm", IqFile.Tone(0.1, -3e6, 10e6, 8192), "TxFrequency=1e9",
+                "AcquisitionNumber=2", "TotalChannel=14", "DeltaCenterFreq=7e6");
+            Assert.Equal(0, run.ExitCode);
+            double[] bands = run.Numbers("BandPowers");
+            Assert.Equal(IqFile.ToneDbm(0.1), bands[0], 1);
+            Assert.Equal(IqFile.ToneDbm(0.1), bands[7], 1);
+        }
+
+        // In-band spurious measures an EDR burst from its guard interval (found from the DPSK sync 131 symbols after
+        // the rising edge) to its falling edge. Burst: 1 ms of a 0.1 V carrier from 0.2 ms, with the ten sync symbols'
+        // phase steps, on a 10 uV floor. The falling edge is found at 1.2 ms, and the 1 MHz channel holding the
+        // carrier (2 MHz from TxFrequency, so summed whole) holds its power; the edge windows, peak-held, add the
+        // sync's phase steps to it, so up to 2.5 dB more.
+        [Fact]
+        public void IbspFFTMeasuresTheBurstChannel()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.IbspFFT", EdrBurst(0.1, 2000, 10000, 30000), "TxFrequency=1.002e9");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("NoError", run.Results["BluetoothResult_ErrorStatus"]);
+            Assert.Equal(1.2e-3, run.Number("BurstFallingEdge"), 5);
+            double excess = run.Numbers("BandPowers")[3] - IqFile.ToneDbm(0.1);
+            Assert.True(excess > -0.5 && excess < 2.5, excess.ToString());
+        }
+
+        // A basic-rate DH1 packet (GFSK, 0.05 V) with a 30 kHz carrier offset: the demodulator finds the preamble and
+        // access code, reads the header, and the output power is the burst's power, the initial carrier frequency
+        // the offset, and the 1010 payload shows no drift from it. The program prepares the measurement's resources
+        // (the engines are enabled there) and sets the capture time (without one the capture stand-in takes 1024
+        // points, ending before the packet).
+        [Fact]
+        public void TransmitAnalysisMeasuresGfskPacket()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", GfskPacket(0.05, 30e3),
+                meas => ((MacEngineBase)meas).PrepareResources(), "AcquisitionTime=7e-4");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("NoError", run.Results["BluetoothResult_ErrorStatus"]);
+            Assert.Equal("DH1", run.Results["BluetoothResult_PacketType"]);
+            Assert.Equal(IqFile.ToneDbm(0.05), run.Number("BluetoothResult_AvgPower"), 1);
+            Assert.True(Math.Abs(run.Number("BluetoothResult_CarrierFreq") - 30e3) < 2e3, run.Results["BluetoothResult_CarrierFreq"]);
+            Assert.True(Math.Abs(run.Number("BluetoothResult_MaxDrift")) < 3e3, run.Results["BluetoothResult_MaxDrift"]);
+        }
+
+        /// <summary>A carrier burst at 10 MS/s with the EDR sync's ten differential phase steps (+-3 pi/4) at symbols
+        /// 132..141 of the burst, on a 10 uV noise floor.</summary>
+        private static string EdrBurst(double amplitude, int start, int length, int points)
+        {
+            int[] sync = { 1, -1, 1, -1, 1, -1, -1, 1, 1, 1 };
+            Random noise = new Random(1);
+            double phase = 0;
+            List<double> iq = new List<double>();
+            for (int n = 0; n < points; n++)
+            {
+                int k = n - start;
+                double a = k >= 0 && k < length ? amplitude : 0;
+                if (k >= 0 && k % 10 == 0 && k / 10 >= 132 && k / 10 < 142)
+                    phase += sync[k / 10 - 132] * 3 * Math.PI / 4;
+                iq.Add(a * Math.Cos(phase) + 1e-5 * (noise.NextDouble() - 0.5));
+                iq.Add(a * Math.Sin(phase) + 1e-5 * (noise.NextDouble() - 0.5));
+            }
+            return WriteIq(iq, 10e6);
+        }
+
+        /// <summary>A Bluetooth basic-rate DH1 packet: 1 Msym/s GFSK (modulation index 0.32, Gaussian BT 0.5) at 10
+        /// samples a symbol: preamble 1010, a 64-bit sync word ending 001101, trailer 0101, an 18-bit header (type DH1)
+        /// sent three times a bit, a 27-byte payload and CRC of 1010...; 200 symbols of silence each side.</summary>
+        private static string GfskPacket(double amplitude, double offsetHz)
+        {
+            Random random = new Random(3);
+            List<int> bits = new List<int> { 1, 0, 1, 0, 1 };
+            for (int i = 0; i < 57; i++)
+                bits.Add(random.Next(2));
+            bits.AddRange(new[] { 0, 0, 1, 1, 0, 1, 0, 1, 0, 1 });
+            int[] header = { 1, 0, 0, 0, 0, 1, 0, 1, 0, 1, 0, 1, 1, 0, 0, 1, 0, 1 };   // LT_ADDR, TYPE 4 LSB first, ...
+            foreach (int b in header)
+                bits.AddRange(new[] { b, b, b });
+            bits.AddRange(new[] { 0, 1, 0 });
+            for (int i = 0; i < 5; i++)
+                bits.Add((27 >> i) & 1);
+            for (int i = 0; i < 27 * 8 + 16; i++)
+                bits.Add(1 - i % 2);
+
+            const int sps = 10, lead = 200;
+            double[] nrz = new double[(bits.Count + 2 * lead) * sps];
+            for (int i = 0; i < bits.Count; i++)
+                for (int j = 0; j < sps; j++)
+                    nrz[(lead + i) * sps + j] = bits[i] == 1 ? 1 : -1;
+            double sigma = Math.Sqrt(Math.Log(2)) / (2 * Math.PI * 0.5) * sps;
+            double[] taps = new double[4 * sps + 1];
+            double sum = 0;
+            for (int k = 0; k < taps.Length; k++)
+                sum += taps[k] = Math.Exp(-0.5 * Math.Pow((k - 2 * sps) / sigma, 2));
+            List<double> iq = new List<double>();
+            double phase = 0;
+            for (int n = 0; n < nrz.Length; n++)
+            {
+                double shaped = 0;
+                for (int k = 0; k < taps.Length; k++)
+                {
+                    int m = n + k - 2 * sps;
+                    if (m >= 0 && m < nrz.Length)
+                        shaped += taps[k] / sum * nrz[m];
+                }
+                phase += 2 * Math.PI * (0.32 * 0.5e6 * shaped + offsetHz) / 10e6;
+                double a = n >= lead * sps && n < (lead + bits.Count) * sps ? amplitude : 0;
+                iq.Add(a * Math.Cos(phase));
+                iq.Add(a * Math.Sin(phase));
+            }
+            return WriteIq(iq, 10e6);
+        }
+
+        private static string WriteIq(List<double> iq, double sampleRate)
+        {
+            StringBuilder text = new StringBuilder();
+            text.AppendLine((1.0 / sampleRate).ToString("R", CultureInfo.InvariantCulture));
+            for (int i = 0; i < iq.Count; i += 2)
+                text.Append(iq[i].ToString("R", CultureInfo.InvariantCulture)).Append('\t')
+                    .AppendLine(iq[i + 1].ToString("R", CultureInfo.InvariantCulture));
+            string path = Path.Combine(Path.GetTempPath(), "mac-bt-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(path, text.ToString());
+            return path;
         }
     }
 }

@@ -87,5 +87,64 @@ namespace Mac.Tests
             Assert.Equal(-999, bands[2]);
             Assert.Equal(-999, run.Number("TotalPower"));
         }
+    
+
+        /// <summary>
+        /// The flexible OFDM jobs acquire and demodulate with the capture and carrier settings the program hands over
+        /// (one capture of 100 us, one carrier: one guard interval, empty tables) and run to the end through the engine.
+        /// </summary>
+        [Theory]
+        [InlineData("Agilent.SA.MAC.NR5GEvm", typeof(Agilent.SA.MAC.NR5GEvmDemodSetting))]
+        [InlineData("Agilent.SA.MAC.CustomOfdm", typeof(Agilent.SA.MAC.CustomOfdmDemodSetting))]
+        public void FlexOfdmEvmAcquiresTheCapture(string type, Type settingType)
+        {
+            string iq = IqFile.Tone(0.05, 100e3, 10e6);
+            HostRun run = HostRun.Run(type, iq, m =>
+            {
+                object setting = Activator.CreateInstance(settingType);
+                foreach (System.Reflection.PropertyInfo property in settingType.GetProperties())
+                {
+                    if (property.PropertyType.IsArray && property.CanWrite)
+                        property.SetValue(setting, Array.CreateInstance(property.PropertyType.GetElementType(), 0));
+                }
+                settingType.GetProperty("GuardIntervalPerSymbol").SetValue(setting, new[] { 0.125f });
+                Agilent.SA.MAC.MccMacIQMeasBase meas = (Agilent.SA.MAC.MccMacIQMeasBase)m;
+                meas.DemodSettings.Add((Agilent.SA.MAC.IMccDemodSetting)setting);
+                meas.AcqConfigs.Add(new Agilent.SA.MAC.Msr.IQAcqConfigWithAtten
+                    { DataSourceLocation = Path.GetFullPath(iq), AcquisitionTime = 100e-6 });
+            });
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(100e-6, run.Number("ActualAquisitionTime"), 9);
+            Assert.Equal(0.05, run.Numbers("IqRawData")[0], 6);
+        }
+
+        [Fact]
+        public void WlanEvmTakesTheFileSampleRate()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanEvmMac", IqFile.Tone(0.05, 100e3, 20e6));
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(20e6, run.Number("SampleRate"), 0);
+            Assert.Equal(50e-9, run.Number("Actual_SampleInterval"), 12);
+        }
+
+        [Fact]
+        public void WlanEvmMimoRunsToCompletedWithNoRemoteInstruments()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanEvmMimoMac", IqFile.Tone(0.05, 100e3, 20e6));
+            Assert.Equal(0, run.ExitCode);
+        }
+
+        [Fact]
+        public void WlanFftSemMimoReadsItsChannelsFromTheFile()
+        {
+            // Two channels (the default MIMO setup) stored one after the other, one value a line.
+            StringBuilder text = new StringBuilder("5E-08\n");
+            for (int n = 0; n < 4096; n++)
+                text.Append("0.1\n0\n");
+            string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(path, text.ToString());
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMIMOMac", path);
+            Assert.Equal(0, run.ExitCode);
+        }
     }
 }

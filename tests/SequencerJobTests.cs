@@ -94,6 +94,19 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void MeasurementsRunOnAPoolThreadNamedBefore()
+        {
+            // The task manager runs each measurement on a pool thread, which keeps a name once given (set only once).
+            bool ran = false;
+            var action = new Agilent.SA.MAC.SequenceMeasAction("Sequencer Analyzer.Acp");
+            action.AddWorkingItem(() => ran = true);
+            var thread = new System.Threading.Thread(() => { System.Threading.Thread.CurrentThread.Name = "Basic Meas 0"; action.ProcessWorkingList(); });
+            thread.Start();
+            thread.Join();
+            Assert.True(ran);
+        }
+
+        [Fact]
         public void DiscretePAvTMeasuresTheStepBetweenTwoLevels()
         {
             // 2 ms at 625 kHz: a 10 kHz tone at 0.1 V for 1 ms, then at 0.05 V (6.02 dB lower).

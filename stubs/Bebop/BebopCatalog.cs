@@ -74,6 +74,185 @@ namespace Bebop
             }
             mediators.Add("TDSCDMA", tdscdma);
 
+            // W-CDMA code domain (down and up link) and EV-DO reverse link: channel and capture-through analysis
+            // results.
+            foreach (string link in new[] { "WCDMADownlink", "WCDMAUplink", "EVDOUplink" })
+            {
+                Declared wcdma = new Declared();
+                foreach (string name in new[] { "channelAnalysisDemodulatedSymbolBV", "symbolPowerOnOffBV" })
+                {
+                    wcdma.Outputs[name] = new ManagedBitVector { Data = new bool[0], Length = 0, CodeWordLength = 1 };
+                }
+                foreach (string name in new[] { "channelAnalysisDespreadSymbolPowerV", "channelAnalysisDespreadSymbolV",
+                    "symbolDecisionPointV", "symbolEVMV", "symbolErrorV", "symbolMagnitudeErrorV", "symbolPhaseErrorV",
+                    "symbolReferenceV", "descrambledChipV", "normalizedCDPV", "unnormalizedCDPV" })
+                {
+                    wcdma.Outputs[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+                }
+                foreach (string name in new[] { "burstedChannelFlag", "burstedChannelFlagI", "burstedChannelFlagQ",
+                    "pschIsInverted", "sschIsInverted" })
+                {
+                    wcdma.Outputs[name] = false;
+                }
+                foreach (string name in new[] { "channelAnalysisModFormat", "symbolPeakEVMIndex",
+                    "symbolPeakMagErrorIndex", "symbolPeakPhaseErrorIndex", "tDPCHNumPilotBits", "tDPCHValue",
+                    "detectedPreambleSignature", "3gppDownlinkPrimaryScramblingCodeNoDetected", "firstPcgIndex",
+                    "syncSlotFormatUsed" })
+                {
+                    wcdma.Outputs[name] = 0;
+                }
+                foreach (string name in new[] { "symbolPeakEVM", "symbolPeakMagnitudeError", "symbolPeakPhaseError",
+                    "symbolRho", "symbolRmsEVM", "symbolRmsMagnitudeError", "symbolRmsPhaseError",
+                    "tDPCHConfidenceLevelInPercent", "syncFrequencyErrorInHz", "timeOffset" })
+                {
+                    wcdma.Outputs[name] = 0.0;
+                }
+                wcdma.Outputs["normalizedPSCHPowerInDB"] = 0.0f;
+                wcdma.Outputs["normalizedSSCHPowerInDB"] = 0.0f;
+                wcdma.Outputs["tDPCHStatus"] = string.Empty;
+                mediators.Add(link, wcdma);
+            }
+
+            // EV-DO reverse link: the long-code mask and the user entry vectors the caller fills.
+            Declared evdoUp = mediators["EVDOUplink"];
+            evdoUp.Parameters["EVDOUpLongCodeMaskBV"] = new ManagedBitVector { Data = new bool[0], Length = 0,
+                CodeWordLength = 2 };
+            foreach (string name in new[] { "activeFlagUserEntryV", "modFormatUserEntryV" })
+            {
+                evdoUp.Parameters[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            }
+
+            // Flexible OFDM (5G NR and custom OFDM EVM): the per-symbol, pilot, QAM and resource vectors the caller fills.
+            Declared flexOfdm = new Declared();
+            foreach (string name in new[] { "guardIntsV", "pilotValueV", "pmblValueV", "qamModIDV", "qamLevelV",
+                "resrcUnitMappingV", "resrcUnitModV", "timeGapsV", "boostQamModIDV", "boostingPwrV",
+                "flexOfdmMulticarrierFiltArbCoefs", "filtercoefficientV", "nomaBoostQamModIDV", "nomaQamModIDV",
+                "scmaCodebookV" })
+            {
+                flexOfdm.Parameters[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            }
+            flexOfdm.Parameters["scmaActiveLayerV"] = new ManagedBitVector { Data = new bool[0], Length = 0, CodeWordLength = 1 };
+            mediators.Add("flexofdm", flexOfdm);
+
+            // List-sequencer basic EVM (flex demodulation, evm facade): its settings and scalar results.
+            Declared basicEvm = new Declared();
+            foreach (string name in new[] { "samplingFrequency", "symbolRate", "alpha" })
+            {
+                basicEvm.Parameters[name] = 0.0f;
+            }
+            foreach (string name in new[] { "clockErrorEstimationFlag", "preFrequencyEstimationFlag", "autoSync",
+                "bDifferential", "compensateDroop", "clockErrorCompensationFlag", "compensateIQOffset",
+                "demodBitsComputeFlag", "IQConstellationComputeFlag", "spectralInversionFlag" })
+            {
+                basicEvm.Parameters[name] = false;
+            }
+            foreach (string name in new[] { "refFilterType", "measFilterType", "flexModulationFormat" })
+            {
+                basicEvm.Parameters[name] = string.Empty;
+            }
+            foreach (string name in new[] { "codeWordLength", "carrierMode", "minBurstLengthSymbols",
+                "resultLengthInSymbol", "samplesPerSymbol", "syncMode" })
+            {
+                basicEvm.Parameters[name] = 0;
+            }
+            foreach (string name in new[] { "symbolRmsEVM", "symbolPeakEVM", "symbolOffsetRmsEVM", "symbolOffsetPeakEVM",
+                "symbolRmsFrequencyError" })
+            {
+                basicEvm.Outputs[name] = 0.0;
+            }
+            basicEvm.Outputs["clkDrift"] = 0.0f;
+            basicEvm.Outputs["frequencyDeviation"] = 0.0f;
+            mediators.Add("flexdemod", basicEvm);
+
+            // List-sequencer Bluetooth EVM: its settings and the packet, power, frequency and EVM results.
+            Declared bluetooth = new Declared();
+            foreach (string name in new[] { "alpha", "symbolRate", "samplingFrequency", "GFSKPowerMeasurementOffset",
+                "GFSKPowerMeasurementInterval", "DPSKPowerMeasurementOffset", "DPSKPowerMeasurementInterval" })
+            {
+                bluetooth.Parameters[name] = 0.0f;
+            }
+            foreach (string name in new[] { "bDifferential", "compensateDroop", "spectralInversionFlag",
+                "BlueToothPulseSearchOn", "BlueToothMeasurementFilteringOn", "BlueToothPowerMeasurementFilteringOn",
+                "BlueToothSearchDesiredPattern", "compensateIQOffset", "reset99PercentEVMFlag",
+                "BlueToothLongerDesiredPatternSearchFlag" })
+            {
+                bluetooth.Parameters[name] = false;
+            }
+            foreach (string name in new[] { "measFilterType", "refFilterType", "flexModulationFormat" })
+            {
+                bluetooth.Parameters[name] = string.Empty;
+            }
+            foreach (string name in new[] { "resultLengthInSymbol", "samplesPerSymbol", "syncMode", "codeWordLength",
+                "Iterationnumber", "BlueToothPacketType", "BlueToothMeasurementType", "BlueToothPNSequenceLength",
+                "BlueToothULPResampleRatio" })
+            {
+                bluetooth.Parameters[name] = 0;
+            }
+            bluetooth.Outputs["headerFoundFlag"] = false;
+            bluetooth.Outputs["syncWordFound"] = false;
+            bluetooth.Outputs["detectedModulationFormat"] = string.Empty;
+            foreach (string name in new[] { "detectedPacketType", "detectedBTPacketType", "detectedCodeWordLength",
+                "GFSKDetectedPayloadLengthInBytes", "actualIteration", "packetHeadEndIndex", "payLoadSyncIndex",
+                "BlueToothEdrPayloadLengthInBytes" })
+            {
+                bluetooth.Outputs[name] = 0;
+            }
+            foreach (string name in new[] { "GFSKPeakPower", "GFSKAveragePower", "GFSKDeltaF1Average", "GFSKDeltaF2Max",
+                "GFSKDeltaF2Average", "GFSKInitialCarrierOffsetF0", "GFSKBER", "BlueToothEdrGFSKPower",
+                "BlueToothEdrPayloadPower", "FrequencyOffset_Header", "BlueToothEdrBER" })
+            {
+                bluetooth.Outputs[name] = 0.0f;
+            }
+            bluetooth.Outputs["ninetyNinthPercentileEVM"] = 0.0;
+            foreach (string name in new[] { "GFSKDeltaF1V", "GFSKDeltaF2V", "GFSKCarrierOffsetFnV",
+                "BlueToothFrequencyError_Vector", "BlueToothrmsEVM_Vector", "BlueToothpeakEVM_Vector" })
+            {
+                bluetooth.Outputs[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            }
+            mediators.Add("BlueTooth", bluetooth);
+
+            // WLAN modulation accuracy (all WLAN mediators): the results the caller's output table leaves empty,
+            // with the types its readers take (enumerations as their integer codes).
+            Declared wlan = new Declared();
+            foreach (string name in new[] { "fofdmIQTimingSkew", "fofdmIQOffset", "fofdmEVM", "fofdmEVMPk",
+                "fofdmIQGainImb", "fofdmIQQuadErr", "fofdmPilotEVM", "fofdmDataEVM", "fofdmCPE", "fofdmCPEDegree",
+                "ofdm11acAvgPower", "ofdm11acPeakPower", "ofdm11axAvgInBandEmission", "ofdm11axMaxInBandEmission",
+                "ofdm11axMaxInBandEmissionIdx", "ofdm11ahSIGBStat", "ofdm11ahAvgPower", "ofdm11ahPeakPower" })
+            {
+                wlan.Outputs[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            }
+            foreach (string name in new[] { "fofdmGuardIntOut", "fofdmNormFactor", "ofdm11acTXBFGain", "ofdm11axTPE",
+                "fofdmTimeOffset", "ofdmTimeOffset", "wlanFreqErr", "wlanSymClkErr", "wlanEvmPk", "wlanEvmRms",
+                "wlanIqOffset", "wlanIqGainImb", "wlanIqQuadErr", "wlanMagErrRms", "wlanMagErrPk", "wlanPhaseErrRms",
+                "wlanPhaseErrPk", "wlan802112007EvmPk", "wlan80211bEvmPk", "wlanNormFactor", "wlanBitRate",
+                "wlanTimeOffset" })
+            {
+                wlan.Outputs[name] = 0.0;
+            }
+            foreach (string name in new[] { "fofdmFreqErr", "fofdmSymClkErr", "ofdmRMSFrequencyErrorInHz",
+                "ofdmSymbolClockError", "ofdmIQOffset", "ofdmIQGainImb", "ofdmIQQuadErr", "ofdmRMSEVM", "ofdmPeakEVM",
+                "ofdmAveragePower", "ofdmPeakPower", "ofdmNormalizationFactor", "ofdmPilotRMSEvm", "ofdmDataRMSEvm",
+                "wlanAveragePwr", "wlanPeakPwr" })
+            {
+                wlan.Outputs[name] = 0.0f;
+            }
+            foreach (string name in new[] { "fofdmEVMPkIdx", "fofdmMeasIntOut", "ofdm11acStreamsOut", "ofdm11acMCS",
+                "ofdm11axIbemActRuIdx", "ofdm11ahStreamsOut", "ofdm11ahMCS", "ofdmPeakEVMIndex", "ofdmDataRate",
+                "ofdmAnalysisResultLength", "ofdmSignalSymbolLength", "ofdmSignalSymbolBurstLength", "wlanEvmPkIndex",
+                "wlanMagErrPkIndex", "wlanPhaseErrPkIndex", "wlanResLenOut", "wlanHdrStat", "wlanOctets",
+                "ofdm11acHTSIGstat", "ofdm11acVHTSIGAStat", "ofdm11acVHTSIGBStat", "ofdm11acLSIGstat", "ofdm11acStd",
+                "ofdm11acSubcarStdData", "ofdm11acStdMode", "ofdm11axHESIGAStat", "ofdm11axHESIGBStat",
+                "ofdm11ahSIGStat", "ofdm11ahSIGAStat", "ofdm11ahStdMode", "ofdm11ahSubcarStdData",
+                "wlanDataModFmtOut" })
+            {
+                wlan.Outputs[name] = 0;
+            }
+            wlan.Outputs["ofdm11ahTravelPilot"] = false;
+            foreach (string name in new[] { "OFDM", "OFDM11ac", "OFDM11ah", "OFDM11ax", "WLAN" })
+            {
+                mediators.Add(name, wlan);
+            }
+
             return mediators;
         }
 
@@ -95,8 +274,11 @@ namespace Bebop
             foreach (DictionaryEntry entry in source)
             {
                 ManagedVector vector = entry.Value as ManagedVector;
-                target[entry.Key] = vector == null ? entry.Value
-                    : new ManagedVector { Data = new float[0], Length = 0, Type = vector.Type };
+                ManagedBitVector bits = entry.Value as ManagedBitVector;
+                target[entry.Key] = vector != null
+                    ? new ManagedVector { Data = new float[0], Length = 0, Type = vector.Type }
+                    : bits != null ? new ManagedBitVector { Data = new bool[0], Length = 0, CodeWordLength = bits.CodeWordLength }
+                    : entry.Value;
             }
         }
     }

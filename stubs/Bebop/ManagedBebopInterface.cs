@@ -283,7 +283,8 @@ namespace Bebop
             ArrayList keys = new ArrayList(outputs.Keys);
             foreach (object key in keys)
             {
-                object value = EmptyValue(outputs[key]);
+                // An entry the caller leaves empty (null) takes the type the engine declares for it.
+                object value = EmptyValue(outputs[key] == null ? _current.Outputs[key] : outputs[key]);
                 outputs[key] = value;
                 _current.Outputs[key] = value;
             }

@@ -1,5 +1,5 @@
 // Stand-in for the analyzer's service registry (Agilent.SA.InstInterfaces.InstrumentServiceProvider): services are
-// registered by type; the physics status provider, the VSA engine, the system data, the event notifier and the request factories are always there, other services are absent unless registered.
+// registered by type; the physics status provider, the VSA engine, the system data, the event notifier, the request factories and an empty remote instrument registry are always there, other services are absent unless registered.
 using System;
 using System.Collections.Generic;
 using Agilent.Physics;
@@ -33,6 +33,8 @@ namespace Agilent.SA.InstInterfaces
             { typeof(IPhysicsRequestFactories), new PhysicsRequestFactories() },
             { typeof(ISystemApplication), new SystemApplication() },
             { typeof(IMessageService), new MessageService() },
+            // The registry of remote instruments: empty, the stand-in device being one local instrument.
+            { typeof(Agilent.SA.Types.IRemoteConnectionInfoManager), new Agilent.SA.Types.RemoteConnectionInfoManager() },
         };
 
         public static void RegisterService<T>(T service) where T : class

@@ -1,6 +1,6 @@
 // Stand-in for the analyzer's remote instrument registry (Agilent.SA.Types.IRemoteConnectionInfoManager): the
-// connections of a multi-instrument setup. The stand-in device is a single local instrument, so no service is
-// registered unless a caller registers one.
+// connections of a multi-instrument setup. The stand-in device is a single local instrument: the registered
+// registry is empty unless a caller adds connections or registers another.
 using System;
 using System.Collections.Generic;
 

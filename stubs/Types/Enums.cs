@@ -730,7 +730,7 @@ namespace Agilent.SA.Types
         GSM = 29,
         GSM_EDGE = 30,
         Gmsk = 31,
-        Gsm = 32,
+        Gsm = GSM,
         IS95A = 33,
         LTE_FDD = 34,
         LTE_TDD = 35,

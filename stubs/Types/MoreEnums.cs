@@ -2,17 +2,21 @@
 // Agilent.Common.MemoryManager; their callers resolve them through the namespaces below).
 namespace Agilent.SA.Types
 {
+    /// <summary>
+    /// MIMO setups; the value is the number of channels (analyzers) the callers split and loop over. The SEM setups
+    /// count the analyzers at 80 MHz (their callers double them at 160 MHz: Mimo 4, OneExpand 2, EightChanMimo 8).
+    /// </summary>
     public enum WlanMimoType
     {
-        MT1x1 = 0,
-        MT2x2 = 1,
-        MT3x3 = 2,
-        MT4x4 = 3,
-        MT6x6 = 4,
-        MT8x8 = 5,
-        Mimo = 6,
-        EightChanMimo = 7,
-        OneExpand = 8,
+        MT1x1 = 1,
+        MT2x2 = 2,
+        MT3x3 = 3,
+        MT4x4 = 4,
+        MT6x6 = 6,
+        MT8x8 = 8,
+        Mimo = 2,
+        EightChanMimo = 4,
+        OneExpand = 1,
     }
 
     public enum AbsRelAndOrType

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace Mac.Tests
+{
+    /// <summary>List-sequencer demodulation steps (EVM through the VSA engine stand-in) run as `MacHost sequence` runs them.</summary>
+    public class SequencerEvmJobTests
+    {
+        static Dictionary<string, string> Sequence(out int exitCode, params string[] args)
+        {
+            StringWriter output = new StringWriter();
+            exitCode = MacHost.Program.Sequence(new List<string>(args), output);
+            var results = new Dictionary<string, string>();
+            foreach (string line in output.ToString().Split('\n'))
+            {
+                int eq = line.IndexOf(" = ");
+                if (eq > 0)
+                    results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
+            }
+            return results;
+        }
+
+        [Fact]
+        public void BasicEvmRunsThroughTheEngine()
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "NONE", "--meas", "BasicEvm");
+            Assert.Equal(0, exitCode);
+            Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
+            // Result 1 is the frequency error in ppm, worked out from the engine's (empty) frequency error.
+            Assert.Equal("0", results["0.0.BasicEvm.1"]);
+        }
+
+        [Fact]
+        public void BluetoothEvmFindsNoPacketInATone()
+        {
+            // The EVM step is added by the GeneralModAcc bit and answers to BTEVM.
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "Bluetooth", "--meas", "GeneralModAcc,BTEVM");
+            Assert.Equal(0, exitCode);
+            Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
+            // Result 20 is the radio format: no packet found leaves it not available.
+            Assert.Equal("-999", results["0.0.BTEVM.20"]);
+        }
+
+        [Fact]
+        public void GsmStepIsRefusedByTheLicenceCheck()
+        {
+            // GSM finds its mode interface (GSM and Gsm name one standard) and the step is refused by the licence check.
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "GSM", "--meas", "Pfer");
+            Assert.Equal(0, exitCode);
+            Assert.True(results.ContainsKey("0.0.Pfer.0"));
+            Assert.Equal("MEAS_MEASUREMENT_ERROR", results["SequenceIntegrity"]);
+        }
+    }
+}
