@@ -394,7 +394,7 @@ namespace Agilent.SA.MAC
                     (bool)m_Variables["fofdmUseEqSmoothing"].Value);
 
                 this.parameterChanged |= this.ApplyBebopParameter(this.m_BebopParameters, "fofdmEqSmoothingAlpha",
-                   (float)m_Variables["fofdmEqSmoothingAlpha"].Value);
+                   (float)(double)m_Variables["fofdmEqSmoothingAlpha"].Value);
 
                 this.parameterChanged |= this.ApplyBebopParameter(this.m_BebopParameters, "ofdmaCompensateIqMismatch",
                     (bool)m_Variables["ofdmaCompensateIqMismatch"].Value);

@@ -116,6 +116,85 @@ namespace Agilent.SA.MAC
                 vars.Add(key, null);
             }
             vars.Add(NameStrings.SymBV, new bool[0]);
+
+            // Results the MAC couples from the handler (the MAC's own defaults and types)
+            foreach (string key in new[] {
+                "fofdmPilotEVM", "ofdmaPmblCINR_R1", "ofdmaPmblCINR_R3", "ofdmaPmblEVM", "ofdmaPmblBoosting" })
+            {
+                vars.Add(key, 0.0);
+            }
+            foreach (string key in new[] {
+                "ofdmaDecDlMapFrameDuration", "ofdmaDecUlMapFrameDuration" })
+            {
+                vars.Add(key, 5e-3);
+            }
+            foreach (string key in new[] {
+                "ofdmaPmblNumErrs", "ofdmaAnalyzedZoneIndex", "ofdmaUsedPermBase", "ofmaUsedPrbsId",
+                "ofdmaUsedPermType", "ofdmaUsedAutoPermBase", "ofdmaUsedZoneOffset", "ofdmaUsedZoneLength",
+                "ofdmaUsedMeasInt", "ofdmaUsedMeasOffset", "ofdmaFchSubchGroupBitmap", "ofdmaFchDlMapRepType",
+                "ofdmaFchDlMapCodingType", "ofdmaDecDlMapCrc", "ofdmaDecDlMapComputedCrc",
+                "ofdmaDecDlMapFrameDurationCode", "ofdmaDecDlMapDcdCount", "ofdmaDecDlMapBSID_M",
+                "ofdmaDecDlMapBSID_L", "ofdmaDecDlMapDlSubframeNumSyms", "ofdmaDecDlMapNumIes",
+                "ofdmaDecDlMapNumZones", "ofdmaDecDlMapNumBurstIes", "ofdmaDecUlMapCrc", "ofdmaDecUlMapComputedCrc",
+                "ofdmaDecUlMapFrameDurationCode", "ofdmaDecUlMapDcdCount", "ofdmaDecUlMapBSID_M",
+                "ofdmaDecUlMapBSID_L", "ofdmaDecUlMapDlSubframeNumSyms", "ofdmaDecUlMapNumIes",
+                "ofdmaDecUlMapNumZones", "ofdmaDecUlMapNumBurstIes", "ofdmaUsedAntenna" })
+            {
+                vars.Add(key, 0);
+            }
+            foreach (string key in new[] {
+                "ofdmaDecDlMapFrameNumber", "ofdmaDecUlMapFrameNumber", "ofdmaUsedAntennas" })
+            {
+                vars.Add(key, 1);
+            }
+            foreach (string key in new[] {
+                "ofdmaUsedAutoConfigZoneDef", "ofdmaFchIsValid", "ofdmaDecDlMapIsValid",
+                "ofdmaDecDlMapHasAppendedUlMap", "ofdmaDecDlMapIsCompressed", "ofdmaDecDlMapCrcIsValid",
+                "ofdmaDecUlMapIsValid", "ofdmaDecUlMapHasAppendedUlMap", "ofdmaDecUlMapIsCompressed",
+                "ofdmaDecUlMapCrcIsValid" })
+            {
+                vars.Add(key, true);
+            }
+            foreach (string key in new[] {
+                "ofdmaDlMapString", "ofdmaUlMapString", "ofdmaAutoBurstNames" })
+            {
+                vars.Add(key, "");
+            }
+            foreach (string key in new[] {
+                "ofdmaDecDlMapZoneTypeV", "ofdmaDecDlMapZoneSymOffsetV", "ofdmaDecDlMapZoneSymIntervalV",
+                "ofdmaDecDlMapZoneStcTypeV", "ofdmaDecDlMapZoneStcMatrixV", "ofdmaDecDlMapZonePermBaseV",
+                "ofdmaDecDlMapZonePrbsIdV", "ofdmaDecDlMapZoneAmcTypeV", "ofdmaDecDlMapBurstsPerZoneV",
+                "ofdmaDecDlMapBurstDiucV", "ofdmaDecDlMapBurstRepCodingV", "ofdmaDecDlMapBurstSymOffsetV",
+                "ofdmaDecDlMapBurstSymIntervalV", "ofdmaDecDlMapBurstSubchOffsetV",
+                "ofdmaDecDlMapBurstSubchIntervalV", "ofdmaDecDlMapBurstBoostingV",
+                "ofdmaDecDlMapBurstNumCidsPerBurstV", "ofdmaDecDlMapBurstCidsV", "ofdmaDecUlMapZoneTypeV",
+                "ofdmaDecUlMapZoneSymOffsetV", "ofdmaDecUlMapZoneSymIntervalV", "ofdmaDecUlMapZoneStcTypeV",
+                "ofdmaDecUlMapZoneStcMatrixV", "ofdmaDecUlMapZonePermBaseV", "ofdmaDecUlMapZonePrbsIdV",
+                "ofdmaDecUlMapZoneAmcTypeV", "ofdmaDecUlMapZoneSlotLenV", "ofdmaDecUlMapZoneNumRegionsV",
+                "ofdmaDecUlMapBurstsPerZoneV", "ofdmaDecUlMapBurstUiucV", "ofdmaDecUlMapBurstRepCodingV",
+                "ofdmaDecUlMapBurstSymOffsetV", "ofdmaDecUlMapBurstSymIntervalV", "ofdmaDecUlMapBurstSubchOffsetV",
+                "ofdmaDecUlMapBurstSubchIntervalV", "ofdmaDecUlMapBurstBoostingV",
+                "ofdmaDecUlMapBurstNumCidsPerBurstV", "ofdmaDecUlMapBurstCidsV", "ofdmaUsedBurstStcModeV",
+                "ofdmaUsedBurstStcPatternV", "ofdmaDecUlMapRegionFirstBurstIndexV", "ofdmaDecUlMapRegionNumBurstsV",
+                "ofdmaDecUlMapRegionSubchIntervalV", "ofdmaDecUlMapRegionSubchOffsetV",
+                "ofdmaDecUlMapRegionSymIntervalV", "ofdmaDecUlMapRegionSymOffsetV", "ofdmaDecUlMapRegionUiucV" })
+            {
+                vars.Add(key, new float[0]);
+            }
+            foreach (string key in new[] {
+                "ofdmaPwrBurstPilotV", "ofdmaPwrBurstPilotPerScV", "ofdmaPwrBurstDataV", "ofdmaPwrBurstDataPerScV" })
+            {
+                vars.Add(key, new float[0]);
+            }
+            foreach (string key in new[] {
+                "ofdmaFchBitsV", "ofdmaDecDlMapPduBitsV", "ofdmaDecDlMapZoneUseAllScBV",
+                "ofdmaDecDlMapZoneDedicatedPilotsBV", "ofdmaDecUlMapPduBitsV", "ofdmaDecUlMapZoneUseAllScBV",
+                "ofdmaDecUlMapZoneDecicatedPilotsBV", "ofdmaDecUlMapZoneDisableSubchRotationBV" })
+            {
+                vars.Add(key, new bool[0]);
+            }
+            // Read as ArraySegmentEx<float> after a run; null until the engine publishes it
+            vars.Add("OFDMAunusedDataLocsV", null);
         }
     }
 }

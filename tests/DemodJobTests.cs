@@ -112,6 +112,8 @@ namespace Mac.Tests
             Assert.Equal("True", run.Results["SlotFound"]);
             Assert.InRange(run.Numbers("SlotWidthTime")[0], 665e-6, 685e-6);
             Assert.Equal(-999, run.Numbers("SlotPower")[1]);
+            // The burst's power, raised by the Gaussian-filter correction src applies (20 log10 1.0785742 = 0.66 dB).
+            Assert.Equal(IqFile.ToneDbm(0.1) + 0.66, run.Number("MeanPower"), 1);
         }
 
         [Fact]

@@ -45,6 +45,20 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void WlanModAccuracyRunsThroughTheEngine()
+        {
+            // A tone sampled at 50 MHz gives the IF bandwidth WLAN needs; the step reads the OFDM outputs to the end.
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", "WLAN",
+                "--meas", "GeneralModAcc,BwWlanTerminalEvm", "Duration=0.0002");
+            Assert.Equal(0, exitCode);
+            Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
+            Assert.False(results.ContainsKey("Conflict"));
+            // Result 0 is the frequency error, the engine's (empty) value.
+            Assert.Equal("0", results["0.0.BwWlanTerminalEvm.0"]);
+        }
+
+        [Fact]
         public void GsmStepIsRefusedByTheLicenceCheck()
         {
             // GSM finds its mode interface (GSM and Gsm name one standard) and the step is refused by the licence check.

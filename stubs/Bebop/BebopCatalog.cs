@@ -74,6 +74,12 @@ namespace Bebop
             }
             mediators.Add("TDSCDMA", tdscdma);
 
+            // WiMAX OFDMA: peak-EVM subcarrier indices the handler offsets by the first subcarrier.
+            Declared wmanOfdma = new Declared();
+            wmanOfdma.Outputs["fofdmEVMPkSubcarIdx"] = 0;
+            wmanOfdma.Outputs["ofdmaDataEVMPkSubcarIdx"] = 0;
+            mediators.Add("wman_ofdma", wmanOfdma);
+
             // W-CDMA code domain (down and up link) and EV-DO reverse link: channel and capture-through analysis
             // results.
             foreach (string link in new[] { "WCDMADownlink", "WCDMAUplink", "EVDOUplink" })

@@ -121,9 +121,13 @@ namespace Bebop
             {
                 return false;
             }
-            foreach (DictionaryEntry entry in parameters)
+            // A caller may hand back the table it got from getParameterData: it already holds these values.
+            if (!ReferenceEquals(parameters, _current.Parameters))
             {
-                _current.Parameters[entry.Key] = entry.Value;
+                foreach (DictionaryEntry entry in parameters)
+                {
+                    _current.Parameters[entry.Key] = entry.Value;
+                }
             }
             _initialized = false;
             return true;

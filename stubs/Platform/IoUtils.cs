@@ -72,9 +72,10 @@ namespace Agilent.SA.Utils
             get { return false; }
         }
 
+        /// <summary>True: the stand-in digitizer takes any rate, so no path assumes fixed-rate (30.72 MHz) hardware.</summary>
         public static bool HwRxCFreqAndPwrRangeSettable()
         {
-            return false;
+            return true;
         }
 
         public static bool AutoFeGainAvailable()
