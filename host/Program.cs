@@ -129,6 +129,17 @@ namespace MacHost
                     return Fail("unknown variable: " + name);
             }
 
+            HandCapabilities(meas);
+            // The program keeps its last capture in the capture buffer: here, the file's samples.
+            PropertyInfo captureBuffer = meas.GetType().GetProperty("CaptureBuffer", BindingFlags.Public | BindingFlags.Instance);
+            if (remote == null && captureBuffer != null && captureBuffer.CanWrite && captureBuffer.PropertyType == typeof(Keysight.NativeMemory.Arrays.SingleArray))
+            {
+                string error;
+                float[] samples = Agilent.Physics.IqFileSource.Read(iqFile, out error).Samples;
+                var buffer = new Keysight.NativeMemory.Arrays.SingleArray(samples.Length);
+                samples.CopyTo(buffer.Data, 0);
+                captureBuffer.SetValue(meas, buffer, null);
+            }
             if (prepare != null)
                 prepare(meas);
             Listener listener = new Listener();
@@ -150,12 +161,34 @@ namespace MacHost
             return 0;
         }
 
+        /// <summary>A measurement that reads the instrument's capabilities (HwCapabilityTable) gets what the instrument
+        /// declares in its answer to a capability request, and the platform database's power-ranging fact.</summary>
+        static void HandCapabilities(IMac meas)
+        {
+            PropertyInfo property = meas.GetType().GetProperty("HwCapabilityTable", BindingFlags.Public | BindingFlags.Instance);
+            if (property == null || property.PropertyType != typeof(Hashtable) || !property.CanWrite)
+                return;
+            var caps = ((Agilent.SAPhysics.HWCapability.HWCapabilityRequest)new Agilent.Physics.PhysicsRequestFactory("localhost")
+                .ConstructRequest("HWCapability")).PreviewSettings();
+            property.SetValue(meas, new Hashtable
+            {
+                { "HwMaxMechAtten", caps.MaxMechAtten },
+                { "HwGaussianRbwNoiseTable", new SortedList((IDictionary)caps.RBWNoiseBW["Normal"]) },
+                { "HwRecommendedLoMode", caps.RecommendedLoMode.Select(m => (Agilent.SA.MAC.PhysicsEnums.LOMode)(int)m).ToList() },
+                { "HwLoModeSwitchFrequency", caps.LoModeSwitchFrequency },
+                { "DifCapabilities", caps.DIFCapability },
+                { "RFInputPowerRangingExists", Agilent.SA.Utils.IoUtils.RFInputPowerRangingAvailable },
+            }, null);
+        }
+
         /// <summary>
         /// Builds a one-acquisition, one-step sequence as the program does and runs it through ListSequencerMac on the
         /// IQ file. Frequency, Duration, PeakPower, ExpectedPower, AverageCount, Offset and Interval set the acquisition
-        /// and step; other Name=Value settings go to the sequencer's variables. Prints each measurement's results.
+        /// and step; other Name=Value settings go to the sequencer's variables, or through its mode interfaces by path
+        /// (Bluetooth.BtObw.ObwResolutionBW). Prints each measurement's results. prepare hands the sequencer the
+        /// settings the program gives as objects (ACP channel tables).
         /// </summary>
-        public static int Sequence(List<string> args, TextWriter output)
+        public static int Sequence(List<string> args, TextWriter output, Action<ListSequencerMac> prepare = null)
         {
             string iqFile = TakeOption(args, "--iq");
             string radio = TakeOption(args, "--radio");
@@ -175,13 +208,17 @@ namespace MacHost
                 { "AverageCount", 1 }, { "Offset", 0 }, { "Interval", -1 }, { "Acquisitions", 1 },
             };
             var settings = new List<string>();
+            // Cooperation=OPT_AUX: the first acquisition is the primary, the others cooperate with it (switched MIMO).
+            var cooperation = Agilent.SA.Types.ListSequencerCooperationType.None;
             foreach (string setting in args)
             {
                 int eq = setting.IndexOf('=');
                 if (eq <= 0)
                     return Fail("setting is not Name=Value: " + setting);
                 string name = setting.Substring(0, eq);
-                if (step.ContainsKey(name))
+                if (name.Equals("Cooperation", StringComparison.OrdinalIgnoreCase))
+                    cooperation = (Agilent.SA.Types.ListSequencerCooperationType)Enum.Parse(cooperation.GetType(), setting.Substring(eq + 1), true);
+                else if (step.ContainsKey(name))
                     step[name] = double.Parse(setting.Substring(eq + 1), CultureInfo.InvariantCulture);
                 else
                     settings.Add(setting);
@@ -210,12 +247,15 @@ namespace MacHost
                 PropertyInfo property = lseq.GetType().GetProperty(setting.Substring(0, eq), BindingFlags.Public | BindingFlags.Instance);
                 if (property != null && property.CanWrite)
                     property.SetValue(lseq, Convert(setting.Substring(eq + 1), property.PropertyType), null);
-                else if (!SetVariable(variables, setting.Substring(0, eq), setting.Substring(eq + 1)))
+                else if (!SetPath(lseq, setting.Substring(0, eq), setting.Substring(eq + 1))
+                    && !SetVariable(variables, setting.Substring(0, eq), setting.Substring(eq + 1)))
                     return Fail("unknown variable: " + setting.Substring(0, eq));
             }
             lseq.SetupAllParameters = true;
             lseq.PostSetup = (sender, e) => { };
             lseq.PostLseqSettingsConflictMessage = (message, acq, stepNumber) => output.WriteLine("Conflict = " + message);
+            if (prepare != null)
+                prepare(lseq);
 
             var sequence = new Agilent.SA.MAC.Sequencer.SequenceDescriptor(lseq.ArrayManagerObserver, variables);
             // Acquisitions=N captures N times alike (numbered 1..N when more than one), each with the step.
@@ -229,15 +269,32 @@ namespace MacHost
                 Agilent.SA.Types.ListSequencerRadioBand.MultiBand, standard, Agilent.SA.Types.RadioDevice.UE, step["Frequency"],
                 (int)step["AverageCount"], step["PeakPower"], Agilent.SA.Types.ListSequencerInstrumentGain.ElectronicAtt, 0, 0,
                 step["Duration"], Agilent.SA.Types.ListSequencerTriggerInput.Immediate, 0, 0, 0,
-                Agilent.SA.Types.ListSequencerTriggerOutput.None, 0, 0, 1, Agilent.SA.Types.MultiportAdapterInputPort.RF_IN, false);
+                Agilent.SA.Types.ListSequencerTriggerOutput.None, 0, 0, 1, Agilent.SA.Types.MultiportAdapterInputPort.RF_IN, false,
+                number > 1 || cooperation == Agilent.SA.Types.ListSequencerCooperationType.None ? cooperation : Agilent.SA.Types.ListSequencerCooperationType.PRIMARY);
+            // 3n WLAN acquisitions feed the combined SEM: n at the carrier, then n one spectrum span above, n below.
+            int bursts = wlan ? (int)step["Acquisitions"] / 3 : 0;
+            if (bursts > 0 && number > bursts)
+                acquisition.Frequency += (number > 2 * bursts ? -1 : 1) * acquisition.AcqModeInterface.GetMeasInterface<Agilent.SA.MAC.Sequencer.SpectrumInterface>(
+                    Agilent.SA.Types.ListSequencerMeasBitMap.ListSequencerMeas_Spectrum.ToString()).Span;
             var analysis = wlan
-                ? new Agilent.SA.MAC.Sequencer.WLANAnalysisStepDescriptor((Agilent.SA.MAC.Sequencer.WLANAcquisitionDescriptor)acquisition, bitmap, 0, step["Offset"], step["Interval"], step["ExpectedPower"])
-                : new Agilent.SA.MAC.Sequencer.AnalysisStepDescriptor(acquisition, bitmap, 0, step["Offset"], step["Interval"], step["ExpectedPower"]);
+                ? new Agilent.SA.MAC.Sequencer.WLANAnalysisStepDescriptor((Agilent.SA.MAC.Sequencer.WLANAcquisitionDescriptor)acquisition, bitmap, 1, step["Offset"], step["Interval"], step["ExpectedPower"])
+                : new Agilent.SA.MAC.Sequencer.AnalysisStepDescriptor(acquisition, bitmap, 1, step["Offset"], step["Interval"], step["ExpectedPower"]);
             acquisition.AddAnalysisStep(analysis);
             sequence.AddAcquisition(acquisition);
             }
             sequence.ConstructCooperation();
             lseq.Sequence = sequence;
+            // The combined SEM runs one descriptor a burst on the mode's SEM settings, reading the spectrum of step 1.
+            var combined = new List<WLANCombinedSEMMeasurementDescriptor>();
+            if (wlan && step["Acquisitions"] >= 3)
+            {
+                var mode = sequence.Acquisition(0).AcqModeInterface;
+                for (int burst = 0; burst < (int)step["Acquisitions"] / 3; burst++)
+                    combined.Add(new WLANCombinedSEMMeasurementDescriptor(lseq.ArrayManagerObserver, mode.GetMeasInterface<Agilent.SA.MAC.Sequencer.SemInterface>(
+                        Agilent.SA.Types.ListSequencerMeasBitMap.Sem.ToString()), lseq.PlatformDatabase, step["Frequency"]));
+                ((WLANListSequencerMac)lseq).WLANCombinedSemMeasList = combined;
+                ((WLANListSequencerMac)lseq).SEMAnalysisStepIndex = 0;
+            }
 
             Listener listener = new Listener();
             meas.Completed += listener.OnCompleted;
@@ -284,6 +341,16 @@ namespace MacHost
                     }
                 }
             }
+            for (int burst = 0; burst < combined.Count; burst++)
+            {
+                for (int r = 0; r < 256; r++)
+                {
+                    string text;
+                    try { text = Format(combined[burst].GetMeasurementResult(r)); }
+                    catch (Exception) { break; }
+                    output.WriteLine("CombinedSem." + burst + "." + r + " = " + text);
+                }
+            }
             output.WriteLine("SequenceIntegrity = " + sequence.SequenceIntegrity);
             meas.Enabled = false;
             if (!finished)
@@ -313,6 +380,25 @@ namespace MacHost
             if (property == null || !property.CanWrite || property.GetSetMethod() == null)
                 return false;
             property.SetValue(meas, Convert(text, property.PropertyType), null);
+            return true;
+        }
+
+        /// <summary>Sets a writable property reached by a dotted path of properties from target (a measurement's
+        /// setting in a mode interface of the sequencer, as the program sets it).</summary>
+        static bool SetPath(object target, string path, string text)
+        {
+            string[] names = path.Split('.');
+            PropertyInfo property = null;
+            for (int i = 0; target != null && names.Length > 1 && i < names.Length; i++)
+            {
+                property = target.GetType().GetProperty(names[i], BindingFlags.Public | BindingFlags.Instance);
+                if (property == null || i == names.Length - 1)
+                    break;
+                target = property.GetValue(target, null);
+            }
+            if (target == null || property == null || !property.CanWrite || names.Length < 2)
+                return false;
+            property.SetValue(target, Convert(text, property.PropertyType), null);
             return true;
         }
 

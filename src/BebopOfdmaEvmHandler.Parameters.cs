@@ -87,10 +87,12 @@ namespace Agilent.SA.MAC
                 NameStrings.IQGainImb, NameStrings.IQOffset, NameStrings.IQQuadErr, NameStrings.IQTimingSkew,
                 NameStrings.NormFactor, NameStrings.PreDemodPts, NameStrings.PreDemodStart, NameStrings.SymClkErr,
                 NameStrings.SyncCorr, NameStrings.DataEVM, NameStrings.DataEVMPk, NameStrings.UnmodEVM,
-                NameStrings.Rssi, NameStrings.TruncSearchPoints })
+                NameStrings.Rssi })
             {
                 vars.Add(key, double.NaN);
             }
+            // Sample where the analysed region starts: the record's start until the engine finds one.
+            vars.Add(NameStrings.TruncSearchPoints, 0.0);
             foreach (string key in new[] { NameStrings.BitsPerSym, NameStrings.EVMPkIdx, NameStrings.EVMPkSubcarIdx,
                 NameStrings.DataEVMPkIdx, NameStrings.DataEVMPkSubcarIdx, NameStrings.PrbsSeed,
                 NameStrings.NumDataBursts, NameStrings.IqEstimationPoints })

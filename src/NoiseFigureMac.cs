@@ -622,6 +622,9 @@ namespace Agilent.SA.MAC
                 Utilities.CoupleVariables(m_Variables, this.m_AcqHandler.Variables, temp);
                 Utilities.CoupleVariables(m_Variables, this.m_PColdSweepAcqHandler.Variables, temp);
             }
+            // The bucket count of each sweep is the measurement's result.
+            Utilities.CoupleVariables(this.m_AcqHandler.Variables, m_Variables, NoiseFigureNameStrings.NumValidBuckets);
+            Utilities.CoupleVariables(this.m_PColdSweepAcqHandler.Variables, m_Variables, NoiseFigureNameStrings.NumValidBuckets);
 
         }
 

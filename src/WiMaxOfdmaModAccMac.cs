@@ -521,6 +521,7 @@ namespace Agilent.SA.MAC
 				// Calculation continues on the worker thread, and completion is raised there by
 				// ProcessPowerMeas, so it must not also be raised here.
 				m_Thread.SignalEvent("ProcessBebop");
+				m_Thread.SignalEvent("ProcessPowerMeas");
 				return;
 			}
 			else	// Iq Acq should inform the AcquisitionPoints
@@ -1390,17 +1391,23 @@ namespace Agilent.SA.MAC
 		[Cat("WiMAX-OFDMA Results"), Att("Spectrum Power Trace in dBm")]
 		public double[] SpectrumTraceLog
 		{
-			get { return (double[])m_Variables[NameStrings.SpectrumTraceLog].Value; }
+			get { return ToDoubles(m_Variables[NameStrings.SpectrumTraceLog].Value); }
 		}
 		[Cat("WiMAX-OFDMA Results"), Att("Spectrum Power Trace in Linear")]
 		public double[] SpectrumTraceLin
 		{
-            get { return (double[])m_Variables[NameStrings.SpectrumTraceLin].Value; }
+            get { return ToDoubles(m_Variables[NameStrings.SpectrumTraceLin].Value); }
 		}
 		[Cat("WiMAX-OFDMA Results"), Att("Averaged Spectrum Power Trace in dBm")]
 		public double[] AveragedSpectrumTraceLog
 		{
-			get { return (double[])m_Variables[NameStrings.AveragedSpectrumTraceLog].Value; }
+			get { return ToDoubles(m_Variables[NameStrings.AveragedSpectrumTraceLog].Value); }
+		}
+
+		/// <summary>A trace as doubles, whether it is held as double[] or as the float buffer it is computed in.</summary>
+		private static double[] ToDoubles(object trace)
+		{
+			return ((System.Collections.IEnumerable)trace).Cast<object>().Select(Convert.ToDouble).ToArray();
 		}
 
 		[Cat("WiMAX-OFDMA Results"), Att("Cell ID from standard from preamble")]

@@ -233,6 +233,7 @@ namespace Agilent.SA.MAC
             m_Variables["ActualAcquisitionPoints"].Value = m_acqData.Length / 2.0;
             m_Variables["StatusBits"].Value = m_IQAcqHandler.StatusBits;
 
+            lenPerAcq = CalculateSpecLength();
             if (m_instSpectrum.Length != ENTIRE_LONG_SPECTRUM_POINTS)
             {
                 m_instSpectrum.Resize(ENTIRE_LONG_SPECTRUM_POINTS);

@@ -1,9 +1,13 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using Agilent.SA.MAC;
+using Agilent.SA.MAC.CaptureBufferEnums;
+using Keysight.NativeMemory.Arrays;
 using Xunit;
 
 namespace Mac.Tests
@@ -113,7 +117,7 @@ namespace Mac.Tests
         [Fact]
         public void TransmitAnalysisMeasuresGfskPacket()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", GfskPacket(0.05, 30e3),
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", WriteIq(BluetoothPacket(0.05, 30e3, 0), 10e6),
                 meas => ((MacEngineBase)meas).PrepareResources(), "AcquisitionTime=7e-4");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("NoError", run.Results["BluetoothResult_ErrorStatus"]);
@@ -121,6 +125,52 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.05), run.Number("BluetoothResult_AvgPower"), 1);
             Assert.True(Math.Abs(run.Number("BluetoothResult_CarrierFreq") - 30e3) < 2e3, run.Results["BluetoothResult_CarrierFreq"]);
             Assert.True(Math.Abs(run.Number("BluetoothResult_MaxDrift")) < 3e3, run.Results["BluetoothResult_MaxDrift"]);
+        }
+
+        // An EDR 2-DH1 packet: after the GFSK header (type 4) and the guard, the DPSK sync is found in the frequency of
+        // the file's samples, so the packet is EDR. Its pi/4-DQPSK payload, 27 bytes of 0x0F, decodes to 216 bits whose
+        // first 16 read 0x0F0F; the DPSK part, at half the amplitude, reads 6 dB under the GFSK part (the phase steps
+        // through the receive filter take up to 0.3 dB more). DEVM is the engine's: its run leaves no error.
+        [Fact]
+        public void TransmitAnalysisDecodesEdrPacket()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", WriteIq(BluetoothPacket(0.05, 0, 0.025), 10e6),
+                meas => ((MacEngineBase)meas).PrepareResources(), "AcquisitionTime=7e-4");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("NoError", run.Results["BluetoothResult_ErrorStatus"]);
+            Assert.Equal("EDR2DH1", run.Results["BluetoothResult_PacketType"]);
+            Assert.Equal(216, run.Number("BluetoothResult_MeasuredBits"));
+            Assert.Equal(0x0F0F, run.Number("BluetoothResult_Payload"));
+            Assert.Equal(IqFile.ToneDbm(0.05), run.Number("BluetoothResult_GFSKAvgPower"), 1);
+            Assert.InRange(run.Number("BluetoothResult_GFSKAvgPower") - run.Number("BluetoothResult_DPSKAvgPower"), 5.9, 6.4);
+        }
+
+        // DataSource = CaptureBuffer: the program hands a measurement that has made a live capture a stored one (the
+        // file's samples doubled) with its timing, and the analysis reads the buffer: the header 6 dB over the file's.
+        [Fact]
+        public void TransmitAnalysisAnalysesCaptureBuffer()
+        {
+            List<double> iq = BluetoothPacket(0.05, 0, 0.05);
+            SingleArray buffer = new SingleArray(iq.Count);
+            for (int i = 0; i < iq.Count; i++)
+                buffer[i] = (float)(2 * iq[i]);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", WriteIq(iq, 10e6), meas =>
+            {
+                TransmitAnalysis analysis = (TransmitAnalysis)meas;
+                analysis.PrepareResources();
+                ManualResetEvent live = new ManualResetEvent(false);
+                analysis.Completed += (s, e) => live.Set();
+                analysis.Setup();
+                analysis.Execute();
+                Assert.True(live.WaitOne(TimeSpan.FromSeconds(60)));
+                analysis.CaptureBuffer = buffer;
+                analysis.DataSource = DataSourceType.CaptureBuffer;
+                analysis.SaveCaptureResults(new Hashtable { { "ActualAcquisitionPoints", iq.Count / 2 },
+                    { "SampleInterval", 1e-7 }, { "ActualAcqTime", iq.Count / 2 * 1e-7 }, { "ActualIFBW", 8e6 } });
+            }, "AcquisitionTime=7e-4");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("EDR2DH1", run.Results["BluetoothResult_PacketType"]);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("BluetoothResult_GFSKAvgPower"), 1);
         }
 
         /// <summary>A carrier burst at 10 MS/s with the EDR sync's ten differential phase steps (+-3 pi/4) at symbols
@@ -143,10 +193,13 @@ namespace Mac.Tests
             return WriteIq(iq, 10e6);
         }
 
-        /// <summary>A Bluetooth basic-rate DH1 packet: 1 Msym/s GFSK (modulation index 0.32, Gaussian BT 0.5) at 10
-        /// samples a symbol: preamble 1010, a 64-bit sync word ending 001101, trailer 0101, an 18-bit header (type DH1)
-        /// sent three times a bit, a 27-byte payload and CRC of 1010...; 200 symbols of silence each side.</summary>
-        private static string GfskPacket(double amplitude, double offsetHz)
+        /// <summary>A Bluetooth packet at 10 samples a symbol, 200 symbols of silence each side: 1 Msym/s GFSK (modulation
+        /// index 0.32, Gaussian BT 0.5) with a carrier offset: preamble 1010, a 64-bit sync word ending 001101, trailer
+        /// 0101, an 18-bit header (type 4: DH1, or 2-DH1 when EDR) sent three times a bit; then with edrAmplitude 0 a
+        /// 27-byte payload and CRC of 1010..., else the EDR part at edrAmplitude: 5 guard symbols, the reference symbol,
+        /// the ten sync symbols (+-3 pi/4 steps), a pi/4-DQPSK payload (16-bit header, 27 bytes 0x0F, CRC) and 2
+        /// trailer symbols.</summary>
+        private static List<double> BluetoothPacket(double amplitude, double offsetHz, double edrAmplitude)
         {
             Random random = new Random(3);
             List<int> bits = new List<int> { 1, 0, 1, 0, 1 };
@@ -156,14 +209,32 @@ namespace Mac.Tests
             int[] header = { 1, 0, 0, 0, 0, 1, 0, 1, 0, 1, 0, 1, 1, 0, 0, 1, 0, 1 };   // LT_ADDR, TYPE 4 LSB first, ...
             foreach (int b in header)
                 bits.AddRange(new[] { b, b, b });
-            bits.AddRange(new[] { 0, 1, 0 });
-            for (int i = 0; i < 5; i++)
-                bits.Add((27 >> i) & 1);
-            for (int i = 0; i < 27 * 8 + 16; i++)
-                bits.Add(1 - i % 2);
+            List<double> steps = new List<double>();
+            if (edrAmplitude == 0)
+            {
+                bits.AddRange(new[] { 0, 1, 0 });
+                for (int i = 0; i < 5; i++)
+                    bits.Add((27 >> i) & 1);
+                for (int i = 0; i < 27 * 8 + 16; i++)
+                    bits.Add(1 - i % 2);
+            }
+            else
+            {
+                steps.AddRange(new double[6]);
+                foreach (int sign in new[] { 1, -1, 1, -1, 1, -1, -1, 1, 1, 1 })
+                    steps.Add(sign * 3 * Math.PI / 4);
+                List<int> payload = new List<int>();
+                for (int i = 0; i < 16 + 27 * 8 + 16; i++)
+                    payload.Add(i >= 16 && i < 16 + 27 * 8 ? (0x0F >> (i % 8)) & 1 : i % 2);
+                double[] dqpsk = { Math.PI / 4, -Math.PI / 4, 3 * Math.PI / 4, -3 * Math.PI / 4 };   // bits 00, 10, 01, 11
+                for (int i = 0; i < payload.Count; i += 2)
+                    steps.Add(dqpsk[payload[i] + 2 * payload[i + 1]]);
+                steps.AddRange(new[] { Math.PI / 4, Math.PI / 4 });
+            }
 
             const int sps = 10, lead = 200;
-            double[] nrz = new double[(bits.Count + 2 * lead) * sps];
+            int gfskEnd = (lead + bits.Count) * sps, end = gfskEnd + steps.Count * sps;
+            double[] nrz = new double[gfskEnd + lead * sps];
             for (int i = 0; i < bits.Count; i++)
                 for (int j = 0; j < sps; j++)
                     nrz[(lead + i) * sps + j] = bits[i] == 1 ? 1 : -1;
@@ -174,21 +245,28 @@ namespace Mac.Tests
                 sum += taps[k] = Math.Exp(-0.5 * Math.Pow((k - 2 * sps) / sigma, 2));
             List<double> iq = new List<double>();
             double phase = 0;
-            for (int n = 0; n < nrz.Length; n++)
+            for (int n = 0; n < end + lead * sps; n++)
             {
-                double shaped = 0;
-                for (int k = 0; k < taps.Length; k++)
+                if (n < gfskEnd)
                 {
-                    int m = n + k - 2 * sps;
-                    if (m >= 0 && m < nrz.Length)
-                        shaped += taps[k] / sum * nrz[m];
+                    double shaped = 0;
+                    for (int k = 0; k < taps.Length; k++)
+                    {
+                        int m = n + k - 2 * sps;
+                        if (m >= 0 && m < nrz.Length)
+                            shaped += taps[k] / sum * nrz[m];
+                    }
+                    phase += 2 * Math.PI * 0.32 * 0.5e6 * shaped / 10e6;
                 }
-                phase += 2 * Math.PI * (0.32 * 0.5e6 * shaped + offsetHz) / 10e6;
-                double a = n >= lead * sps && n < (lead + bits.Count) * sps ? amplitude : 0;
-                iq.Add(a * Math.Cos(phase));
-                iq.Add(a * Math.Sin(phase));
+                else if (n < end && (n - gfskEnd) % sps == 0)
+                {
+                    phase += steps[(n - gfskEnd) / sps];
+                }
+                double a = n < lead * sps || n >= end ? 0 : n < gfskEnd ? amplitude : edrAmplitude;
+                iq.Add(a * Math.Cos(phase + 2 * Math.PI * offsetHz * n / 10e6));
+                iq.Add(a * Math.Sin(phase + 2 * Math.PI * offsetHz * n / 10e6));
             }
-            return WriteIq(iq, 10e6);
+            return iq;
         }
 
         private static string WriteIq(List<double> iq, double sampleRate)

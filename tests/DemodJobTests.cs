@@ -1,7 +1,9 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
+using Agilent.SA.MAC;
 using Xunit;
 
 namespace Mac.Tests
@@ -68,36 +70,74 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void AnalogDemodRunsToEndOnFileIq()
+        public void AnalogDemodRFSpectrumPeaksAtTone()
         {
-            // Demodulation is the engine's; the RF spectrum and the IQ handed to it are this side's.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogDemod", IqFile.Tone(0.1, 250e3));
+            // Demodulation (and so the AF spectrum) is the engine's; the RF spectrum is this side's FFT of the file's IQ.
+            // An 800 kHz span plans a 1 MHz capture, the file's rate: the 200 kHz tone lies at 500 + 200/800 * 1000.
+            AnalogDemod meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogDemod", IqFile.Tone(0.1, 200e3), m => meas = (AnalogDemod)m,
+                "RFSpectrumSpan=8e5", "RFSpectrumRBW=3e3");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(1e-6, run.Number("SampleInterval_PreDemod"));
-            double[] iq = run.Numbers("IqRawDataSegment");
-            Assert.Equal(0.1, iq[0], 4);
-            Assert.Equal(0.1, iq[3], 4);
-            Assert.True(run.Numbers("RFSpectrum").Length > 0);
+            double[] spectrum = meas.RFSpectrum.ToArray();
+            int peak = Array.IndexOf(spectrum, spectrum.Max());
+            Assert.Equal(750, peak);
+            Assert.InRange(spectrum[peak] - IqFile.ToneDbm(0.1), -0.2, 0.2);
         }
 
+        // Pulse metrics, their statistics, histograms and trends come from the engine; the power trace and the PDF of
+        // the magnitude are this side's, computed from the capture when the program asks for the results.
         [Fact]
-        public void PulseAnalysisRunsToEndOnFileIq()
+        public void PulseAnalysisTracesFileCapture()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3));
+            PulseAnalysis pulse = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3), PulseProgram(p => pulse = p));
             Assert.Equal(0, run.ExitCode);
-            double[] iq = run.Numbers("IqRawData");
-            Assert.Equal(0.1, iq[0], 4);
-            Assert.Equal(0.1, iq[3], 4);
+            Assert.Equal(0.1, run.Numbers("IqRawData")[3], 4);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("RawTimeTrace")[0], 3);
+            // 0.1 V in bins of PdfXRange/2000 = 0.005 V: bin 20 holds every sample.
+            Assert.Equal(100, pulse.PdfTrace[20], 3);
+        }
+
+        // Playback reads a window of a recording file (header, misc items, segment tags, then float I,Q pairs) at the
+        // capture's rate (the IQ file's 1 MHz): 1 ms is 1000 samples of the recording's 0.05 V tone, not the file's 0.1 V.
+        [Fact]
+        public void PulseAnalysisPlaysRecordingFileWindow()
+        {
+            string recording = Path.Combine(Path.GetTempPath(), "mac-rec-" + Guid.NewGuid().ToString("N") + ".bin");
+            using (BinaryWriter writer = new BinaryWriter(File.Create(recording)))
+            {
+                writer.Write(new byte[16]);
+                writer.Write(0L);
+                writer.Write(0L);
+                writer.Write(3000 * 8L);
+                for (int n = 0; n < 3000; n++)
+                {
+                    writer.Write((float)(0.05 * Math.Cos(2 * Math.PI * 0.1 * n)));
+                    writer.Write((float)(0.05 * Math.Sin(2 * Math.PI * 0.1 * n)));
+                }
+            }
+            PulseAnalysis pulse = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3), PulseProgram(p => pulse = p),
+                "IsPlaying=true", "RecordingFilename=" + recording, "WindowLength=1e-3", "PlaybackStop=3e-3");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(1000, pulse.RawTimeTrace.Length);
+            Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("RawTimeTrace")[0], 3);
+            Assert.Equal(100, pulse.PdfTrace[10], 3);
+            Assert.Equal(1e-3, pulse.CurrentPosition, 9);
         }
 
         [Fact]
         public void DigitalDemodCapturesOneSymbolMore()
         {
             // The engine needs one symbol past the requested time: 1 ms at 1 Msymbol/s is 1001 samples.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.DigitalDemod", IqFile.Tone(0.1, 250e3), "AcquisitionTime=0.001");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.DigitalDemod", IqFile.Tone(0.1, 250e3), "AcquisitionTime=0.001",
+                "DecodingState=true", "DecodingProfile=ZigBee", "RadioStandard=ZigBee");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(1001, run.Number("ActualAcquisitedPoints"));
             Assert.Equal(0.1, run.Numbers("IqRawData")[3], 4);
+            // The ZigBee decoder runs on the engine's demodulated bits (none from the stand-in): no frame, packet failed.
+            Assert.Equal("True", run.Results["IsDecodePacketFailed"]);
         }
 
         [Fact]
@@ -126,6 +166,25 @@ namespace Mac.Tests
             double[] samples = run.Numbers("AudioAcqData");
             Assert.Equal(0.1, samples[0], 4);
             Assert.Equal(0.1 * Math.Cos(2 * Math.PI * 0.1), samples[1], 4);
+        }
+
+        /// <summary>The program's part in pulse analysis: it names the engine results it reads (the pulse count and the FM
+        /// curve fit, which src reads back), sets the FM spectrum's FFT length, and asks for the results on completion
+        /// (keep gets the measurement once they are computed).</summary>
+        static Action<IMac> PulseProgram(Action<PulseAnalysis> keep)
+        {
+            return meas =>
+            {
+                PulseAnalysis pulse = (PulseAnalysis)meas;
+                pulse.DemodOutputData[PulseDemodName.PulseAcqDetectedPulseCount] = null;
+                pulse.DemodOutputData[PulseDemodName.MetricFMCurveFittingPolynomialCoefsV] = null;
+                pulse.DemodParameterData[PulseDemodName.PulseSpecFftLen] = 4096;
+                meas.Completed += (s, e) =>
+                {
+                    pulse.CalculateResults();
+                    keep(pulse);
+                };
+            };
         }
 
         /// <summary>0.1 V bursts of a 100 kHz tone on a 1e-4 V floor: on for width samples every period from start.</summary>

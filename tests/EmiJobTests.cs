@@ -1,5 +1,8 @@
 using System;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
 using Agilent.SA.MAC;
 using Xunit;
 
@@ -64,10 +67,55 @@ namespace Mac.Tests
                 "NoiseSourceOnSimFile=" + IqFile.Tone(0.2, 100e3), "MeasENRValue=15", "MeasTcold=290", "MeasValid=true",
                 "LossBeforeDUTValue=1", "LossAfterDUTValue=1");
             Assert.Equal(0, run.ExitCode);
+            Assert.Equal(401, run.Number("NumValidBuckets"));   // DataAmount buckets a sweep
             double[] results = ((NoiseFigureMac)meas).ResultArray;
             Assert.Equal(15 - 10 * Math.Log10(3), results[8], 3);
             // Uncorrected cold power in dB over kT0B (4 MHz RBW).
             Assert.Equal(IqFile.ToneDbm(0.1) - 10 * Math.Log10(4e6) + 173.9772, results[11], 1);
+        }
+
+        [Fact]
+        public void SpotFrequencyTracksCarrierOfTone()
+        {
+            // The carrier tracking finds the tone 20 kHz above centre at its power.
+            IMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", IqFile.Tone(0.1, 20e3), m => meas = m, "CarrierTracking=true");
+            Assert.Equal(0, run.ExitCode);
+            SpotFrequency spot = (SpotFrequency)meas;
+            Assert.True(spot.CarrierFound);
+            Assert.Equal(IqFile.ToneDbm(0.1), spot.CarrierPower, 2);
+            Assert.Equal(20e3, spot.DeltaFrequency, 20.0);
+        }
+
+        [Fact]
+        public void LogPlotTracePeaksAtSpurOffset()
+        {
+            // A 0.1 V carrier with a 0.001 V spur 300 kHz above it: the phase-noise trace (601 points log-spaced over the
+            // 100 kHz to 1 MHz offsets) peaks at the spur's offset.
+            StringBuilder text = new StringBuilder("1E-06\n");
+            for (int n = 0; n < 4096; n++)
+            {
+                double phase = 2 * Math.PI * 300e3 * n / 1e6;
+                text.AppendLine((0.1 + 0.001 * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture) + "\t"
+                    + (0.001 * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
+            }
+            // With a File source LogPlot reads each offset region's recording from C:\temp\Rawdatas (on Linux, a file of
+            // that name in the working directory).
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, text.ToString());
+            for (int region = 0; region < 8; region++)
+                File.Copy(file, @"C:\temp\Rawdatas\IqRawData" + region + ".txt", true);
+            LogPlot logPlot = null;
+            double[] trace = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.LogPlot", file, m =>
+            {
+                logPlot = (LogPlot)m;
+                m.Completed += (s, e) => trace = (double[])logPlot.RawTrace.Clone();
+            });
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), logPlot.CarrierPower, 2);
+            int peak = Array.IndexOf(trace, trace.Max());
+            Assert.Equal(300e3, 100e3 * Math.Pow(10, peak / 600.0), 3e3);
         }
 
         [Fact]

@@ -16,10 +16,15 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void CombinedFixWimaxRunsToCompleted()
+        public void CombinedFixWimaxEnvelopePeakIsTheTone()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedFixWimax", IqFile.Tone(0.1, 100e3, 10e6));
+            // The envelope is 10 log(I^2 + Q^2) plus this job's 10 dB (0.1 V^2 is 0 dBm): 0.01 V^2 gives -10 dBm.
+            // Read on completion: disabling the job afterwards resets its results.
+            double peak = double.NaN;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedFixWimax", IqFile.Tone(0.1, 100e3, 10e6),
+                m => m.Completed += (s, e) => peak = ((Agilent.SA.MAC.CombinedFixWimax)m).MaxRfEnvPower, "RfEnvelopeOn=True");
             Assert.Equal(0, run.ExitCode);
+            Assert.Equal(-10, peak, 2);
         }
 
         /// <summary>LTE EVM keeps the file's samples as its raw IQ trace (demodulation goes through the engine).</summary>
@@ -56,10 +61,12 @@ namespace Mac.Tests
                 text.Append("0.1\n0\n");
             string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(path, text.ToString());
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMac", path);
+            Agilent.SA.MAC.WlanFftSemMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMac", path, m => meas = (Agilent.SA.MAC.WlanFftSemMac)m);
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["CaptureSuccess"]);
-            Assert.Equal(99, run.Number("OccBwPctPwr"));
+            // A constant I of 0.1 V is a tone at the centre: the middle of the 5001-point spectrum.
+            Assert.Equal(IqFile.ToneDbm(0.1), meas.m_instSpectrum[2500], 1);
         }
 
         [Fact]
@@ -132,6 +139,19 @@ namespace Mac.Tests
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.WlanEvmMimoMac", IqFile.Tone(0.05, 100e3, 20e6));
             Assert.Equal(0, run.ExitCode);
+        }
+
+        /// <summary>Mobile WiMAX modulation accuracy runs past the engine to its own power measurement of the region.</summary>
+        [Fact]
+        public void WiMaxOfdmaModAccChannelPowerIsTheTone()
+        {
+            // The analysed region (6.72 ms by default) must lie within the capture for its spectrum to hold the file.
+            Agilent.SA.MAC.IMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WiMaxOfdmaModAccMac", IqFile.Tone(0.1, 100e3, 10e6),
+                m => meas = m, "AcquisitionTime=0.01");
+            Assert.Equal(0, run.ExitCode);
+            Agilent.SA.MAC.IVariables variables = ((Agilent.SA.MAC.IMacEngine)meas).Variables;
+            Assert.Equal(IqFile.ToneDbm(0.1), (double)((Agilent.SA.MAC.IValObject)variables["WiMAX-OFDMA Channel Power"]).Value, 1);
         }
 
         [Fact]

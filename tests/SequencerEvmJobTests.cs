@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Mac.Tests
@@ -67,6 +68,19 @@ namespace Mac.Tests
             Assert.Equal(0, exitCode);
             Assert.True(results.ContainsKey("0.0.Pfer.0"));
             Assert.Equal("MEAS_MEASUREMENT_ERROR", results["SequenceIntegrity"]);
+        }
+
+        [Fact]
+        public void WlanSwitchMimoEvmMergesTwoAntennas()
+        {
+            // A primary acquisition and one cooperating (a further antenna) are analysed as one two-stream burst:
+            // streams 1 and 2 get a verdict (pass on the engine's empty EVM), stream 3 none.
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", "WLAN",
+                "--meas", "WLANSwitchMimoEvm", "Duration=0.0002", "Acquisitions=2", "Cooperation=OPT_AUX");
+            Assert.Equal(0, exitCode);
+            Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
+            Assert.Equal(new[] { "0", "0", "0", "-1" }, new[] { 0, 1, 2, 3 }.Select(r => results["0.0.WLANSwitchMimoEvm." + r]));
         }
     }
 }

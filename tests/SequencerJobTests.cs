@@ -12,8 +12,14 @@ namespace Mac.Tests
     {
         static Dictionary<string, string> Sequence(out int exitCode, params string[] args)
         {
+            return Sequence(out exitCode, null, args);
+        }
+
+        /// <summary>As Sequence, with the program handing the sequencer settings of its own in prepare.</summary>
+        static Dictionary<string, string> Sequence(out int exitCode, Action<Agilent.SA.MAC.ListSequencerMac> prepare, params string[] args)
+        {
             StringWriter output = new StringWriter();
-            exitCode = MacHost.Program.Sequence(new List<string>(args), output);
+            exitCode = MacHost.Program.Sequence(new List<string>(args), output, prepare);
             var results = new Dictionary<string, string>();
             foreach (string line in output.ToString().Split('\n'))
             {
@@ -22,6 +28,21 @@ namespace Mac.Tests
                     results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
             }
             return results;
+        }
+
+        /// <summary>A 10 kHz tone at 0.1 V for the first half of the points, then at 0.05 V.</summary>
+        static string TwoLevelTone(double sampleRate, int points)
+        {
+            StringBuilder text = new StringBuilder((1 / sampleRate).ToString("R", CultureInfo.InvariantCulture) + "\n");
+            for (int n = 0; n < points; n++)
+            {
+                double a = n < points / 2 ? 0.1 : 0.05, phase = 2 * Math.PI * 10e3 * n / sampleRate;
+                text.Append((a * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
+                    .AppendLine((a * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
+            }
+            string iq = Path.GetTempFileName();
+            File.WriteAllText(iq, text.ToString());
+            return iq;
         }
 
         [Fact]
@@ -80,6 +101,79 @@ namespace Mac.Tests
         }
 
         [Theory]
+        [InlineData("Bluetooth", "Bluetooth.BtObw.ObwResolutionBW")]
+        [InlineData("WLAN", "Wlan.Obw.ObwResolutionBW")]
+        public void ObwIsNarrowOnAToneAndTheBandWidthOnNoise(string radio, string rbwSetting)
+        {
+            // 2.5 MHz sampling: a 2 MHz spectrum. A tone, then noise flat over +-500 kHz (1001 tones of random phase,
+            // 1 ms periodic); with a 10 kHz RBW the tone's 99 % bandwidth is about 2.2 RBW, the noise's about 990 kHz.
+            Random random = new Random(1);
+            double[] phases = new double[1001];
+            for (int k = 0; k < phases.Length; k++)
+                phases[k] = 2 * Math.PI * random.NextDouble();
+            foreach (bool noise in new[] { false, true })
+            {
+                StringBuilder text = new StringBuilder("4E-07\n");
+                for (int n = 0; n < 2500; n++)
+                {
+                    double i = 0, q = 0;
+                    for (int k = noise ? 0 : 600; k < (noise ? phases.Length : 601); k++)
+                    {
+                        double phase = 2 * Math.PI * (k - 500) * 1e3 * n / 2.5e6 + phases[k];
+                        i += 0.1 / Math.Sqrt(noise ? phases.Length : 1) * Math.Cos(phase);
+                        q += 0.1 / Math.Sqrt(noise ? phases.Length : 1) * Math.Sin(phase);
+                    }
+                    text.Append(i.ToString("R", CultureInfo.InvariantCulture)).Append('\t').AppendLine(q.ToString("R", CultureInfo.InvariantCulture));
+                }
+                string iq = Path.GetTempFileName();
+                File.WriteAllText(iq, text.ToString());
+                int exitCode;
+                var results = Sequence(out exitCode, "--iq", iq, "--radio", radio, "--meas", "Occupied", rbwSetting + "=10000");
+                Assert.Equal(0, exitCode);
+                // Result 1 is the occupied bandwidth (ListSequencerObwResults.OccupiedBandwidth).
+                double obw = double.Parse(results["0.0.Occupied.1"], CultureInfo.InvariantCulture);
+                if (noise)
+                    Assert.InRange(obw, 960e3, 1020e3);
+                else
+                    Assert.InRange(obw, 10e3, 40e3);
+            }
+        }
+
+        [Fact]
+        public void AveragingTwoCapturesGivesTheirMeanPower()
+        {
+            // 1 ms of a 10 kHz tone at 0.1 V, then 1 ms at 0.05 V: two 1 ms averages see one level each.
+            string iq = TwoLevelTone(1e6, 2000);
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", iq, "--radio", "NONE", "--meas", "PowerAccumulation", "AverageCount=2");
+            Assert.Equal(0, exitCode);
+            // The Tx power (result 3) averaged in linear power.
+            double mean = 10 * Math.Log10((Math.Pow(10, IqFile.ToneDbm(0.1) / 10) + Math.Pow(10, IqFile.ToneDbm(0.05) / 10)) / 2);
+            Assert.Equal(mean, double.Parse(results["0.0.PowerAccumulation.3"], CultureInfo.InvariantCulture), 2);
+        }
+
+        [Theory]
+        [InlineData("Wcdma")]
+        [InlineData("LteFdd")]
+        [InlineData("Evdo")]
+        [InlineData("Cdma2k")]
+        public void CellularAcpIsRefusedWithoutTheSequenceAnalyzerLicence(string radio)
+        {
+            // The program hands ACP its channel table (one 3.84 MHz carrier); the measurement then needs the
+            // sequence-analyzer licence, which is refused: a measurement error and no results.
+            var carrier = new Agilent.SA.MAC.AcpChannelParameters { Name = "Carrier", IsEnable = true, IsCarrier = true, IntegBW = 3.84e6 };
+            var table = new System.Collections.Hashtable { { carrier.Name, carrier } };
+            int exitCode;
+            var results = Sequence(out exitCode, lseq =>
+            {
+                var acp = radio == "Wcdma" ? lseq.Wcdma.Acp : radio == "LteFdd" ? lseq.LteFdd.Acp : radio == "Evdo" ? lseq.Evdo.Acp : lseq.Cdma2k.Acp;
+                acp.ChannelParametersTable = table;
+            }, "--iq", IqFile.Tone(0.1, 100e3, 12.5e6, 10000), "--radio", radio, "--meas", "Acp");
+            Assert.Equal(0, exitCode);
+            Assert.Contains("MEAS_MEASUREMENT_ERROR", results["SequenceIntegrity"]);
+        }
+
+        [Theory]
         [InlineData("Acp")]
         [InlineData("IBEM")]
         public void BluetoothChannelPowerFindsTheToneChannel(string meas)
@@ -110,15 +204,7 @@ namespace Mac.Tests
         public void DiscretePAvTMeasuresTheStepBetweenTwoLevels()
         {
             // 2 ms at 625 kHz: a 10 kHz tone at 0.1 V for 1 ms, then at 0.05 V (6.02 dB lower).
-            StringBuilder text = new StringBuilder("1.6E-06\n");
-            for (int n = 0; n < 1250; n++)
-            {
-                double a = n < 625 ? 0.1 : 0.05, phase = 2 * Math.PI * 10e3 * n / 625e3;
-                text.Append((a * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine((a * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
-            }
-            string iq = Path.GetTempFileName();
-            File.WriteAllText(iq, text.ToString());
+            string iq = TwoLevelTone(625e3, 1250);
             int exitCode;
             var results = Sequence(out exitCode, "--iq", iq, "--radio", "NONE", "--meas", "DiscretePvT", "Duration=0.002",
                 "BasicDiscretePAvTFilterType=Narrow", "BasicDiscretePAvTStepCount=2",

@@ -56,13 +56,28 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void CombinedSemMeasuresTheToneInTheStitchedSpectrum()
+        {
+            // Three acquisitions (carrier, one 20 MHz spectrum span above, one below) are stitched into a 60 MHz
+            // trace; the program's SEM settings describe it (60 MHz span, the spectrum's 100 kHz RBW). 25 MHz
+            // sampling gives the 20 MHz spectrum span.
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 25e6, 10000), "--radio", "WlessLAN11a", "--meas", "Spectrum",
+                "Duration=0.0002", "Acquisitions=3", "WLAN11AG.SEM.SemChanSpan=60e6", "WLAN11AG.SEM.SemChanResBw=100e3");
+            Assert.Equal(0, exitCode);
+            // Result 1 is the reference channel power (read as noise, 0.24 dB below a tone's), 2 the peak frequency.
+            Assert.InRange(double.Parse(results["CombinedSem.0.1"], CultureInfo.InvariantCulture), IqFile.ToneDbm(0.1) - 0.5, IqFile.ToneDbm(0.1));
+            Assert.InRange(double.Parse(results["CombinedSem.0.2"], CultureInfo.InvariantCulture), 1e9 + 1e6 - 30e3, 1e9 + 1e6 + 30e3);
+        }
+
+        [Fact]
         public void FailingSequenceEndsPromptlyAsAborted()
         {
             // Three acquisitions make the WLAN sequencer stitch a combined SEM from their spectra when the sequence
-            // completes; with no combined SEM measurements given, that step fails on the worker thread.
+            // completes; with no spectrum measured, that step fails on the worker thread.
             Stopwatch watch = Stopwatch.StartNew();
             int exitCode;
-            Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "Spectrum", "Duration=0.0002", "Acquisitions=3");
+            Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "TxPower", "Duration=0.0002", "Acquisitions=3");
             Assert.NotEqual(0, exitCode);
             Assert.InRange(watch.Elapsed.TotalSeconds, 0, 30);
         }

@@ -1,5 +1,6 @@
 // Stand-in for the VSA engine's declared tables: the entries a mediator's parameter, output and hardware-setup
 // tables hold before anything is measured (the names and types the callers read; values zero or empty).
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,6 +13,8 @@ namespace Bebop
             public readonly Hashtable Parameters = new Hashtable();
             public readonly Hashtable Outputs = new Hashtable();
             public readonly Hashtable HWSetup = new Hashtable();
+            // Outputs whose length the engine takes from its parameters: name to the length.
+            public readonly Dictionary<string, Func<Hashtable, int>> Lengths = new Dictionary<string, Func<Hashtable, int>>();
         }
 
         private static readonly Dictionary<string, Declared> Mediators = Build();
@@ -35,6 +38,10 @@ namespace Bebop
             // Pulse analysis: settling samples the engine asks for ahead of the data.
             Declared pulse = new Declared();
             pulse.HWSetup["hwsettlingLengthInSample"] = 0;
+            // FM curve fitting: the fitted polynomial's order and its coefficients, order after order a point.
+            pulse.Parameters["pulseFmCurveFittingPolynomialMaxOrder"] = 0;
+            pulse.Outputs["pulseMetricFmCurveFittingPolynomialCoefsV"] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            pulse.Outputs["pulseAcqDetectedPulseCount"] = 0;
             mediators.Add("Pulse", pulse);
 
             // Flexible digital demodulation: user filter and custom APSK vectors.
@@ -127,6 +134,12 @@ namespace Bebop
             {
                 evdoUp.Parameters[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
             }
+            // The analysed channel's demodulated bits cover every slot: 1024 chips spread by 2^codeLevel, two bits
+            // (one QPSK code word) a symbol.
+            evdoUp.Outputs["channelAnalysisDemodulatedSymbolBV"] = new ManagedBitVector { Data = new bool[0], Length = 0,
+                CodeWordLength = 2 };
+            evdoUp.Lengths["channelAnalysisDemodulatedSymbolBV"] = p =>
+                Number(p, "totalNumSlots") * (1024 >> Number(p, "demodAnalysisCodeLevel")) * 2;
 
             // Flexible OFDM (5G NR and custom OFDM EVM): the per-symbol, pilot, QAM and resource vectors the caller fills.
             Declared flexOfdm = new Declared();
@@ -215,6 +228,15 @@ namespace Bebop
             {
                 bluetooth.Outputs[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
             }
+            // EDR DEVM (EVM facade): its timing settings and the per-symbol DEVM and decision-point matrices.
+            foreach (string name in new[] { "useClientCodeWords", "timingEstMethod", "secondTimingEst" })
+            {
+                bluetooth.Parameters[name] = false;
+            }
+            foreach (string name in new[] { "BlueToothsymbolEVMV_Vector", "BlueToothnormalizedMeasV_Vector" })
+            {
+                bluetooth.Outputs[name] = new Managed2DVector { Data = new float[0], Length = 0 };
+            }
             mediators.Add("BlueTooth", bluetooth);
 
             // WLAN modulation accuracy (all WLAN mediators): the results the caller's output table leaves empty,
@@ -231,11 +253,11 @@ namespace Bebop
                 "fofdmTimeOffset", "ofdmTimeOffset", "wlanFreqErr", "wlanSymClkErr", "wlanEvmPk", "wlanEvmRms",
                 "wlanIqOffset", "wlanIqGainImb", "wlanIqQuadErr", "wlanMagErrRms", "wlanMagErrPk", "wlanPhaseErrRms",
                 "wlanPhaseErrPk", "wlan802112007EvmPk", "wlan80211bEvmPk", "wlanNormFactor", "wlanBitRate",
-                "wlanTimeOffset" })
+                "wlanTimeOffset", "fofdmFreqErr", "fofdmSymClkErr" })
             {
                 wlan.Outputs[name] = 0.0;
             }
-            foreach (string name in new[] { "fofdmFreqErr", "fofdmSymClkErr", "ofdmRMSFrequencyErrorInHz",
+            foreach (string name in new[] { "ofdmRMSFrequencyErrorInHz",
                 "ofdmSymbolClockError", "ofdmIQOffset", "ofdmIQGainImb", "ofdmIQQuadErr", "ofdmRMSEVM", "ofdmPeakEVM",
                 "ofdmAveragePower", "ofdmPeakPower", "ofdmNormalizationFactor", "ofdmPilotRMSEvm", "ofdmDataRMSEvm",
                 "wlanAveragePwr", "wlanPeakPwr" })
@@ -249,11 +271,41 @@ namespace Bebop
                 "ofdm11acHTSIGstat", "ofdm11acVHTSIGAStat", "ofdm11acVHTSIGBStat", "ofdm11acLSIGstat", "ofdm11acStd",
                 "ofdm11acSubcarStdData", "ofdm11acStdMode", "ofdm11axHESIGAStat", "ofdm11axHESIGBStat",
                 "ofdm11ahSIGStat", "ofdm11ahSIGAStat", "ofdm11ahStdMode", "ofdm11ahSubcarStdData",
-                "wlanDataModFmtOut" })
+                "wlanDataModFmtOut", "fofdmDataModFmtOut" })
             {
                 wlan.Outputs[name] = 0;
             }
+            foreach (string name in new[] { "ofdm11acStrmEVM", "ofdm11acStrmEVMPk", "ofdm11acStrmPilotEVM",
+                "ofdm11acStrmDataEVM", "ofdm11acCrossPwr", "ofdm11acChannelMatrix" })
+            {
+                wlan.Outputs[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            }
+            // Equalizer responses: one vector a stream and input channel pair (one pair without MIMO).
+            foreach (string name in new[] { "fofdmEqChanFreqV", "fofdmEqImpV" })
+            {
+                wlan.Outputs[name] = new ManagedVector[0];
+                wlan.Lengths[name] = p => Math.Max(1, Number(p, "ofdm11acInChans")) * Math.Max(1, Number(p, "ofdm11acStreams"));
+            }
             wlan.Outputs["ofdm11ahTravelPilot"] = false;
+            // Switched-MIMO EVM (11n/11ac): the parameters its caller compares before it sets them.
+            foreach (string name in new[] { "fofdmDataModSel", "fofdmDataModFmt", "fofdmEqTraining",
+                "ofdm11acGuardIntervalSel", "fofdmResLenMax", "fofdmMeasInt", "fofdmMeasOffset", "fofdmResLen",
+                "fofdmResLenSel", "ofdm11acFFTLen", "fofdmSubcarNum", "fofdmSubcarSel", "fofdmSymTimeAdjSel",
+                "ofdm11acTrkMIMOType", "ofdm11acFreqEstOpt", "ofdm11acUserSel", "ofdm11acInChans", "ofdm11acStreams",
+                "ofdm11acStreamsSel", "ofdm11acMatrixType" })
+            {
+                wlan.Parameters[name] = 0;
+            }
+            foreach (string name in new[] { "fofdmDoBurstSearch", "fofdmBurstMode", "fofdmMirrorFreq", "fofdmTrkAmp",
+                "fofdmTrkPhase", "fofdmTrkTiming", "ofdm11acIQCompen" })
+            {
+                wlan.Parameters[name] = false;
+            }
+            foreach (string name in new[] { "fofdmGuardInt", "fofdmSmpFreq", "fofdmSrchLen", "fofdmSubcarSpacing",
+                "fofdmSymTimeAdj" })
+            {
+                wlan.Parameters[name] = 0.0;
+            }
             foreach (string name in new[] { "OFDM", "OFDM11ac", "OFDM11ah", "OFDM11ax", "WLAN" })
             {
                 mediators.Add(name, wlan);
@@ -273,6 +325,46 @@ namespace Bebop
             Copy(declared.Parameters, parameters);
             Copy(declared.Outputs, outputs);
             Copy(declared.HWSetup, hwSetup);
+        }
+
+        /// <summary>Gives the outputs whose length follows the parameters that length, in zeros.</summary>
+        public static void Size(string mediator, Hashtable parameters, Hashtable outputs)
+        {
+            Declared declared;
+            if (mediator == null || !Mediators.TryGetValue(mediator, out declared))
+            {
+                return;
+            }
+            foreach (KeyValuePair<string, Func<Hashtable, int>> rule in declared.Lengths)
+            {
+                int length = Math.Max(0, rule.Value(parameters));
+                ManagedBitVector bits = outputs[rule.Key] as ManagedBitVector;
+                ManagedVector vector = outputs[rule.Key] as ManagedVector;
+                ManagedVector[] vectors = outputs[rule.Key] as ManagedVector[];
+                if (vectors != null)
+                {
+                    vectors = new ManagedVector[length];
+                    for (int i = 0; i < length; i++)
+                        vectors[i] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+                    outputs[rule.Key] = vectors;
+                }
+                else if (bits != null)
+                {
+                    bits.Data = new bool[length];
+                    bits.Length = length;
+                }
+                else if (vector != null && (vector.Data == null || vector.Data is Array))
+                {
+                    vector.Data = new float[length];
+                    vector.Length = length;
+                }
+            }
+        }
+
+        private static int Number(Hashtable parameters, string name)
+        {
+            object value = parameters[name];
+            return value == null ? 0 : Convert.ToInt32(value);
         }
 
         private static void Copy(Hashtable source, Hashtable target)

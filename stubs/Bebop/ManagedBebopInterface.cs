@@ -302,6 +302,7 @@ namespace Bebop
                     }
                 }
             }
+            BebopCatalog.Size(_mediator, _current.Parameters, outputs);
             return true;
         }
 

@@ -123,18 +123,22 @@ namespace Agilent.Common.MemoryManager
             }
         }
 
-        /// <summary>Takes every window back; the segments handed out so far are left empty.</summary>
+        /// <summary>Takes every window back but those marked KeepAlive; the segments cleared are left empty.</summary>
         public void ClearSegments()
         {
             lock (_lock)
             {
                 foreach (ArraySegmentEx<T> segment in _segments)
                 {
-                    if (segment.Owner is Window w && w.Manager == this)
+                    if (!segment.KeepAlive && segment.Owner is Window w && w.Manager == this)
                         segment.Detach();
                 }
-                _segments.Clear();
+                _segments.RemoveAll(segment => !segment.KeepAlive);
+                // The array is free again past the last window kept.
                 _used = 0;
+                foreach (ArraySegmentEx<T> segment in _segments)
+                    if (_data != null && segment.InnerArray() == _data)
+                        _used = Math.Max(_used, segment.InnerLowerBound + segment.MaxLength);
             }
         }
 

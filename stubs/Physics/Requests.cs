@@ -292,20 +292,33 @@ namespace Agilent.SAPhysics.HWCapability
         public double MaxElecAttenFreq { get; set; }
         public Hashtable RBWNoiseBW { get; set; }
         public Hashtable[] DIFCapability { get; set; }
+        /// <summary>LO modes for offsets below and above LoModeSwitchFrequency.</summary>
+        public System.Collections.Generic.List<LOMode> RecommendedLoMode { get; set; }
+        public double LoModeSwitchFrequency { get; set; }
     }
 
-    /// <summary>The capabilities of the stand-in device: a 25 MHz and a 160 MHz IQ path, a swept IF path with APD, 20 dB electronic and 70 dB mechanical attenuation.</summary>
+    /// <summary>The capabilities of the stand-in device: a 25 MHz and a 160 MHz IQ path, a swept IF path with APD, 24 dB electronic and 70 dB mechanical attenuation, Gaussian RBWs, one LO mode.</summary>
     public class HWCapabilityRequest : PhysicsRequest
     {
         public CompleteEventArgs PreviewSettings()
         {
-            var noise = new Hashtable { { "Flattop", new SortedList() }, { "Normal", new SortedList() } };
+            // The swept filter is Gaussian at any RBW (1-3-10 steps listed): noise bandwidth = sqrt(pi / ln 2) / 2 * RBW.
+            var gaussian = new SortedList();
+            for (double rbw = 1; rbw <= 3e6; rbw *= 10)
+            {
+                gaussian[rbw] = Math.Sqrt(Math.PI / Math.Log(2)) / 2;
+                gaussian[3 * rbw] = Math.Sqrt(Math.PI / Math.Log(2)) / 2;
+            }
+            var noise = new Hashtable { { "Flattop", new SortedList() }, { "Normal", gaussian } };
             return new CompleteEventArgs
             {
                 MaxElecAtten = 24,
                 MaxMechAtten = 70,
                 MaxElecAttenFreq = 3.6e9,
                 RBWNoiseBW = noise,
+                // One LO, one mode at every offset: no switch point.
+                RecommendedLoMode = new System.Collections.Generic.List<LOMode> { LOMode.Default, LOMode.Default },
+                LoModeSwitchFrequency = double.PositiveInfinity,
                 DIFCapability = new[]
                 {
                     Dif("DIF25", 25e6, 45e6),
@@ -323,6 +336,7 @@ namespace Agilent.SAPhysics.HWCapability
                 { "Name", name },
                 { "MaxIFBw", maxIfbw },
                 { "MaxSampleRate", maxRate },
+                { "OverSampleRatio", maxRate / maxIfbw },
                 { "MinSampleRate", 1.0 },
                 { "SampleRateEnabled", true },
                 { "CapturePlaybackSupported", true },

@@ -606,13 +606,14 @@ namespace Agilent.SA.Types
         PRIMARY = 11,
         PRIMARY_ACQUISITION = PRIMARY,
         Preceding = 13,
-        Primary = 14,
+        // The measurement descriptors name the acquisition's roles: the primary, and (switched MIMO) an aux antenna.
+        Primary = PRIMARY,
         Push = 15,
         RANGE = 16,
-        SEQUENCE_COOPERATION_NONE = 17,
+        SEQUENCE_COOPERATION_NONE = NONE,
         Secondary = 18,
         SECONDARY = 19,
-        Cooperated = 20,
+        Cooperated = OPT_AUX,
     }
 
     public enum ListSequencerDiscretePAvTFilterType
@@ -833,9 +834,10 @@ namespace Agilent.SA.Types
         Stream2 = 1,
         Stream3 = 2,
         Stream4 = 3,
-        SwitchedMimo2 = 4,
-        SwitchedMimo3 = 5,
-        SwitchedMimo4 = 6,
+        // The descriptor names the switched-MIMO types by antenna count, the engine by stream count: one value each.
+        SwitchedMimo2 = Stream2,
+        SwitchedMimo3 = Stream3,
+        SwitchedMimo4 = Stream4,
     }
 
     public enum ListSequencerTrigHoldoffType
