@@ -335,7 +335,7 @@ namespace MacHost
                                 break;
                             last = array;
                             try { text = array != null ? "[" + string.Join(", ", array.Select(v => Format(v))) + "]" : Format(m.GetMeasurementResult(r)); }
-                            catch (Exception) { break; }
+                            catch (Exception) { continue; }
                             output.WriteLine(a + "." + s + "." + name + "." + r + " = " + text);
                         }
                     }

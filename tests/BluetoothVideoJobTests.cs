@@ -199,7 +199,7 @@ namespace Mac.Tests
         /// 27-byte payload and CRC of 1010..., else the EDR part at edrAmplitude: 5 guard symbols, the reference symbol,
         /// the ten sync symbols (+-3 pi/4 steps), a pi/4-DQPSK payload (16-bit header, 27 bytes 0x0F, CRC) and 2
         /// trailer symbols.</summary>
-        private static List<double> BluetoothPacket(double amplitude, double offsetHz, double edrAmplitude)
+        internal static List<double> BluetoothPacket(double amplitude, double offsetHz, double edrAmplitude)
         {
             Random random = new Random(3);
             List<int> bits = new List<int> { 1, 0, 1, 0, 1 };
@@ -269,7 +269,7 @@ namespace Mac.Tests
             return iq;
         }
 
-        private static string WriteIq(List<double> iq, double sampleRate)
+        internal static string WriteIq(List<double> iq, double sampleRate)
         {
             StringBuilder text = new StringBuilder();
             text.AppendLine((1.0 / sampleRate).ToString("R", CultureInfo.InvariantCulture));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -198,6 +199,23 @@ namespace Mac.Tests
             thread.Start();
             thread.Join();
             Assert.True(ran);
+        }
+
+        [Fact]
+        public void BluetoothIbspMeasuresTheEdrPacketChannel()
+        {
+            // A 2-DH1 packet at 0.05 V, 1 MHz below the 2.441 GHz capture: in the 2.440 GHz channel, 2 MHz from the Tx
+            // channel, so summed whole (band 3; the 10 MHz file's first whole channel is 2.437 GHz). Its EDR part holds
+            // 76 % (-1.2 dB) of its power there; the spectrum, the mean plus about three deviations over the FFT windows
+            // and peak-held at the edges, reads up to 3.7 dB more.
+            string iq = BluetoothVideoJobTests.WriteIq(BluetoothVideoJobTests.BluetoothPacket(0.05, -1e6, 0.05), 10e6);
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", iq, "--radio", "Bluetooth", "--meas", "IBSP", "Frequency=2.442e9", "Duration=0.0007");
+            Assert.Equal(0, exitCode);
+            Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
+            double[] bands = results["0.0.IBSP." + (int)Agilent.SA.MAC.ListSequencerBtPowerResults.BandPowersArray].Trim('[', ']')
+                .Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            Assert.InRange(bands[3] - IqFile.ToneDbm(0.05), -1.2, 2.5);
         }
 
         [Fact]
