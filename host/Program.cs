@@ -130,6 +130,7 @@ namespace MacHost
             }
 
             HandCapabilities(meas);
+            HandCalcEngines(meas);
             // The program keeps its last capture in the capture buffer: here, the file's samples.
             PropertyInfo captureBuffer = meas.GetType().GetProperty("CaptureBuffer", BindingFlags.Public | BindingFlags.Instance);
             if (remote == null && captureBuffer != null && captureBuffer.CanWrite && captureBuffer.PropertyType == typeof(Keysight.NativeMemory.Arrays.SingleArray))
@@ -179,6 +180,50 @@ namespace MacHost
                 { "DifCapabilities", caps.DIFCapability },
                 { "RFInputPowerRangingExists", Agilent.SA.Utils.IoUtils.RFInputPowerRangingAvailable },
             }, null);
+        }
+
+        /// <summary>The carrier EVM jobs (LteAdvEvmMac, MsrCevmMac) demodulate with the captures and calc engines the
+        /// program hands them: here one capture of the measurement's own settings and one carrier of the job's default
+        /// configuration (LTE-Advanced, LTE), with the engine's reference parameters and an output table a pipeline.</summary>
+        static void HandCalcEngines(IMac meas)
+        {
+            var lteAdv = meas as LteAdvEvmMac;
+            var msr = meas as MsrCevmMac;
+            if (lteAdv == null && msr == null)
+                return;
+            var iq = (MacIQMeasBase)meas;
+            var capture = new Agilent.SA.MAC.Msr.IQAcqConfigWithAtten
+                { CenterFrequency = iq.CenterFrequency, AcquisitionTime = iq.AcquisitionTime, DataSourceLocation = iq.DataSourceLocation };
+            Agilent.SA.MAC.Msr.BebopCalcEngine engine = lteAdv != null
+                ? new Agilent.SA.MAC.LteAdv.BebopCalcEngineLteAdv(lteAdv.ArrayManagerObserver) { BopConfiguration = MsrBopConfiguration.LteAdvEvm }
+                : new Agilent.SA.MAC.Msr.BebopCalcEngineLteFdd();
+            var reference = lteAdv != null ? lteAdv.BebopReferenceTable : msr.BebopReferenceTable;
+            engine.ParameterData = (Hashtable)reference[engine.BopConfiguration].Clone();
+            engine.CalcEngineOutputData = new Hashtable();
+            engine.ThreadOutputDataKey = engine.BopConfiguration;
+            // Each pipeline's output table holds the results the engine declares for the carrier's mediator.
+            var server = lteAdv != null ? lteAdv.BebopServer : msr.BebopServer;
+            var bebop = server.GetInterface();
+            bebop.setMediator(lteAdv != null ? "LTEAdvDownlink" : "LTEDownlink");
+            bebop.setMeasurement("EVM");
+            for (int i = 0; i < (lteAdv != null ? LteAdvEvmMac.PipelineCount : MsrCevmMac.PipelineCount); i++)
+            {
+                var outputs = new Hashtable();
+                bebop.getOutputData(outputs, true);
+                (lteAdv != null ? lteAdv.GetThreadData(i) : msr.GetThreadData(i))[engine.ThreadOutputDataKey] = outputs;
+            }
+            server.ReleaseInterface(bebop);
+            if (lteAdv != null)
+            {
+                lteAdv.AcqConfigs.Add(capture);
+                lteAdv.CalcEngines.Add((Agilent.SA.MAC.LteAdv.BebopCalcEngineLteAdv)engine);
+                lteAdv.IsNBIoTCarriers = new[] { false };
+            }
+            else
+            {
+                msr.AcqConfigs.Add(capture);
+                msr.CalcEngines.Add(engine);
+            }
         }
 
         /// <summary>

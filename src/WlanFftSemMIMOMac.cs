@@ -702,8 +702,8 @@ namespace Agilent.SA.MAC
             m_sweepParams.CenterFrequency = m_IQAcqHandler.CenterFrequency;
 
             int chanNum = MaxChanNum();
-            // Each channel's spectrum is computed in turn into the same buffers; nothing is
-            // averaged or merged on this path.
+            lenPerAcq = CalculateSpecLength();
+            // Each channel's spectrum is computed in turn and kept in its own trace, as one capture step.
             for (int chan=0; chan<chanNum; chan++)
             {
                 m_acqData.Resize(m_acqPerChan[chan].Length);
@@ -712,7 +712,9 @@ namespace Agilent.SA.MAC
                     m_acqData[i] = m_acqPerChan[chan][i];
                 }
                 CalculateSpectrum();
+                AverageMimoTrace(chan);
             }
+            MergeMimoTrace(m_acqCount);
             base.OnFftSpectrumCompleted();
         }
 

@@ -41,15 +41,25 @@ namespace Mac.Tests
             Assert.Equal(0.05 * System.Math.Sin(2 * System.Math.PI * 0.01), iq[3], 6);
         }
 
-        /// <summary>The LTE-Advanced and multi-standard EVM jobs run to the end without calc engines from the program.</summary>
+        /// <summary>The LTE-Advanced and multi-standard EVM jobs demodulate one carrier (handed in by MacHost) through
+        /// the engine; the carrier's pre-demodulation time trace is the capture, the file's samples.</summary>
         [Theory]
         [InlineData("Agilent.SA.MAC.LteAdvEvmMac")]
         [InlineData("Agilent.SA.MAC.MsrCevmMac")]
-        public void CalcEngineEvmRunsToCompleted(string type)
+        public void CarrierEvmTimeTraceIsTheFileSamples(string type)
         {
-            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3, 10e6));
+            float[] iq = new float[4];
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3, 10e6), m =>
+            {
+                var engine = m is Agilent.SA.MAC.LteAdvEvmMac ? ((Agilent.SA.MAC.LteAdvEvmMac)m).CalcEngines[0]
+                    : (Agilent.SA.MAC.Msr.BebopCalcEngine)((Agilent.SA.MAC.MsrCevmMac)m).CalcEngines[0];
+                engine.IsRawMainTimeActive = true;
+                m.Completed += (s, e) => ((Agilent.Common.MemoryManager.ArraySegmentEx<float>)engine.CalcEngineOutputData["ltePreDemodTimeV"]).CopyTo(iq, 0, 0, 4);
+            });
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal("Bebop.ManagedBebopServer", run.Results["BebopServer"]);
+            Assert.Equal(0.05, iq[0], 6);
+            Assert.Equal(0.05 * System.Math.Cos(2 * System.Math.PI * 0.01), iq[2], 6);
+            Assert.Equal(0.05 * System.Math.Sin(2 * System.Math.PI * 0.01), iq[3], 6);
         }
 
         [Fact]
@@ -84,17 +94,15 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void WlanIbspSweepMeasuresOneChannel()
+        public void WlanIbspSweepChannelPowerIsTheTone()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanIbsp.WlanIbspSweep", IqFile.Tone(0.1, 100e3, 10e6));
+            // Channel 0 after the envelope at TxFrequency: 100 bins of 10 kHz from 473.505 MHz; the tone is at 474.1 MHz.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanIbsp.WlanIbspSweep", IqFile.Tone(0.1, 100e3),
+                "IndexToExecute=0", "TotalChannel=1", "TxFrequency=474e6", "StartFrequency=473.505e6", "ChanBW=1e6");
             Assert.Equal(0, run.ExitCode);
-            double[] bands = run.Numbers("BandPowers");
-            Assert.NotEqual(-999, bands[1]);
-            Assert.Equal(-999, bands[0]);
-            Assert.Equal(-999, bands[2]);
-            Assert.Equal(-999, run.Number("TotalPower"));
+            Assert.InRange(run.Numbers("BandPowers")[0], IqFile.ToneDbm(0.1) - 0.2, IqFile.ToneDbm(0.1) + 0.2);
+            Assert.InRange(run.Number("TotalPower"), IqFile.ToneDbm(0.1) - 0.2, IqFile.ToneDbm(0.1) + 0.2);
         }
-    
 
         /// <summary>
         /// The flexible OFDM jobs acquire and demodulate with the capture and carrier settings the program hands over
@@ -155,16 +163,25 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void WlanFftSemMimoReadsItsChannelsFromTheFile()
+        public void WlanFftSemMimoSpectrumOfEachChannelIsItsOwn()
         {
-            // Two channels (the default MIMO setup) stored one after the other, one value a line.
+            // Two channels (the default MIMO setup) stored one after the other, one value a line: constant I of
+            // 0.1 V, then 0.05 V (tones at the centre, the middle of each 5001-point spectrum).
             StringBuilder text = new StringBuilder("5E-08\n");
-            for (int n = 0; n < 4096; n++)
-                text.Append("0.1\n0\n");
+            for (int n = 0; n < 8192; n++)
+                text.Append(n < 4096 ? "0.1\n0\n" : "0.05\n0\n");
             string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(path, text.ToString());
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMIMOMac", path);
+            float[] centre = new float[2];
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMIMOMac", path, m => m.Completed += (s, e) =>
+            {
+                var spectra = ((Agilent.SA.MAC.WlanFftSemMIMOMac)m).SemSpectrumMIMOChanV;
+                centre[0] = spectra[0][2500];
+                centre[1] = spectra[1][2500];
+            });
             Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), centre[0], 1);
+            Assert.Equal(IqFile.ToneDbm(0.05), centre[1], 1);
         }
     }
 }

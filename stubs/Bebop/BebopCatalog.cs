@@ -311,6 +311,56 @@ namespace Bebop
                 mediators.Add(name, wlan);
             }
 
+            // LTE and LTE-Advanced: the carrier parameters the calc engines read; the link direction is the
+            // mediator's own (1 down link, 2 up link).
+            foreach (string name in new[] { "LTEDownlink", "LTEUplink", "LTEAdvDownlink", "LTEAdvUplink" })
+            {
+                Declared lte = new Declared();
+                foreach (string parameter in new[] { "lteAntennaPort", "lteDuplexMode", "lteMeasIntInSlots",
+                    "lteMeasIntInSymbols", "lteMeasOffsetInSlots", "lteMeasOffsetInSymbols", "lteNumCarriers",
+                    "ltePilotPRS", "lteRbAutoDetectMode", "lteSyncType", "lteTransmissionBW", "nbiotRbAutoDetectMode" })
+                {
+                    lte.Parameters[parameter] = 0;
+                }
+                lte.Parameters["lteLinkDirection"] = name.EndsWith("Downlink") ? 1 : 2;
+                foreach (string parameter in new[] { "lteCSIActive", "lteMTCAnalysis", "lteMbsfnActive",
+                    "lteNonAllocatedCarrier", "ltePRACHActive", "ltePositioningRsActive", "nbiotNprachActive" })
+                {
+                    lte.Parameters[parameter] = false;
+                }
+                foreach (string parameter in new[] { "fofdmSmpFreq", "lteCarrierFreqCenter", "lteCarrierFreqOffset" })
+                {
+                    lte.Parameters[parameter] = 0.0;
+                }
+                foreach (string parameter in new[] { "ltePRACHActiveV", "ltePRACHConfigIdxV", "lteDataBurstEnabledV",
+                    "LocalLteUserEnbaledV", "nbiotDataBurstEnabledV", "nbiotEVMIncludeUserV" })
+                {
+                    lte.Parameters[parameter] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+                }
+                // The EVM results the calc engines read (vectors empty).
+                foreach (string output in new[] { "fofdmSyncCorr", "fofdmEVM", "fofdmEVMPk", "fofdmDataEVM",
+                    "fofdmPilotEVM", "lte3gppPxschQpskEVM", "lte3gppPxschQam16EVM", "lte3gppPxschQam64EVM",
+                    "lte3gppPxschQam256EVM", "lteRSTP", "lteOSTP", "lteRSRP", "lteRSSI", "lteRSRQ", "fofdmFreqErr",
+                    "fofdmCPE", "fofdmSymClkErr", "fofdmPreDemodStart", "fofdmIQOffset", "fofdmIOffset", "fofdmQOffset",
+                    "fofdmIQGainImb", "fofdmIQQuadErr", "fofdmIQTimingSkew", "ltePowerInTimeDomain" })
+                {
+                    lte.Outputs[output] = 0.0;
+                }
+                foreach (string output in new[] { "lteReportedEvmSymTimeAdj", "lteAnalysisStartSlotIdx", "fofdmEVMPkIdx",
+                    "fofdmEVMSubcarPkIdx", "lteDetCellIdGroup", "lteDetCellIdSector", "lteDetCellId", "lteDetCpLengthMode" })
+                {
+                    lte.Outputs[output] = 0;
+                }
+                foreach (string output in new[] { "lteInbandEmissionsPwrPerRBLayer0V", "lteInbandEmissionsTestLimitPerRBLayer0V",
+                    "lteChanTypePerRBLayer0V", "lteAveInbandEmissionsPwrPerRBLayer0V",
+                    "lteAveInbandEmissionsTestLimitPerRBLayer0V", "lteActiveNumPerRBLayer0V", "lteSpectrumFlatnessTestLimitV",
+                    "fofdmEqFreqV", "lteAveragedSpectrumRippleV" })
+                {
+                    lte.Outputs[output] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+                }
+                mediators.Add(name, lte);
+            }
+
             return mediators;
         }
 
