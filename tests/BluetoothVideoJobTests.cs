@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
-using System.Text;
 using System.Threading;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.CaptureBufferEnums;
@@ -271,14 +268,7 @@ namespace Mac.Tests
 
         internal static string WriteIq(List<double> iq, double sampleRate)
         {
-            StringBuilder text = new StringBuilder();
-            text.AppendLine((1.0 / sampleRate).ToString("R", CultureInfo.InvariantCulture));
-            for (int i = 0; i < iq.Count; i += 2)
-                text.Append(iq[i].ToString("R", CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine(iq[i + 1].ToString("R", CultureInfo.InvariantCulture));
-            string path = Path.Combine(Path.GetTempPath(), "mac-bt-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(path, text.ToString());
-            return path;
+            return IqFile.Signal(n => new System.Numerics.Complex(iq[2 * n], iq[2 * n + 1]), sampleRate, iq.Count / 2);
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Agilent.SA.MAC;
 using Xunit;
 
@@ -190,18 +188,8 @@ namespace Mac.Tests
         /// <summary>0.1 V bursts of a 100 kHz tone on a 1e-4 V floor: on for width samples every period from start.</summary>
         static string Bursts(double sampleRate, int points, int start, int width, int period)
         {
-            StringBuilder text = new StringBuilder();
-            text.AppendLine((1.0 / sampleRate).ToString("R", CultureInfo.InvariantCulture));
-            for (int n = 0; n < points; n++)
-            {
-                double amplitude = n >= start && (n - start) % period < width ? 0.1 : 1e-4;
-                double phase = 2 * Math.PI * 100e3 * n / sampleRate;
-                text.Append((amplitude * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine((amplitude * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
-            }
-            string path = Path.Combine(Path.GetTempPath(), "mac-bursts-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(path, text.ToString());
-            return path;
+            return IqFile.Signal(n => System.Numerics.Complex.FromPolarCoordinates(
+                n >= start && (n - start) % period < width ? 0.1 : 1e-4, 2 * Math.PI * 100e3 * n / sampleRate), sampleRate, points);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Agilent.SA.MAC;
 using Xunit;
 
@@ -92,17 +91,9 @@ namespace Mac.Tests
         {
             // A 0.1 V carrier with a 0.001 V spur 300 kHz above it: the phase-noise trace (601 points log-spaced over the
             // 100 kHz to 1 MHz offsets) peaks at the spur's offset.
-            StringBuilder text = new StringBuilder("1E-06\n");
-            for (int n = 0; n < 4096; n++)
-            {
-                double phase = 2 * Math.PI * 300e3 * n / 1e6;
-                text.AppendLine((0.1 + 0.001 * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture) + "\t"
-                    + (0.001 * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
-            }
+            string file = IqFile.Signal(n => 0.1 + System.Numerics.Complex.FromPolarCoordinates(0.001, 2 * Math.PI * 300e3 * n / 1e6));
             // With a File source LogPlot reads each offset region's recording from C:\temp\Rawdatas (on Linux, a file of
             // that name in the working directory).
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, text.ToString());
             for (int region = 0; region < 8; region++)
                 File.Copy(file, @"C:\temp\Rawdatas\IqRawData" + region + ".txt", true);
             LogPlot logPlot = null;

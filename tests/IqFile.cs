@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Numerics;
 using System.Text;
 
 namespace Mac.Tests
@@ -11,15 +12,21 @@ namespace Mac.Tests
         /// <summary>A complex tone of the given amplitude (volts peak) at an offset from the centre frequency.</summary>
         public static string Tone(double amplitude, double offsetHz, double sampleRate = 1e6, int points = 4096)
         {
+            return Signal(n => Complex.FromPolarCoordinates(amplitude, 2 * Math.PI * offsetHz * n / sampleRate), sampleRate, points);
+        }
+
+        /// <summary>An IQ file of that many samples at that rate, sample n given by signal.</summary>
+        public static string Signal(Func<int, Complex> signal, double sampleRate = 1e6, int points = 4096)
+        {
             StringBuilder text = new StringBuilder();
             text.AppendLine((1.0 / sampleRate).ToString("R", CultureInfo.InvariantCulture));
             for (int n = 0; n < points; n++)
             {
-                double phase = 2 * Math.PI * offsetHz * n / sampleRate;
-                text.Append((amplitude * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine((amplitude * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
+                Complex v = signal(n);
+                text.Append(v.Real.ToString("R", CultureInfo.InvariantCulture)).Append('\t')
+                    .AppendLine(v.Imaginary.ToString("R", CultureInfo.InvariantCulture));
             }
-            string path = Path.Combine(Path.GetTempPath(), "mac-tone-" + Guid.NewGuid().ToString("N") + ".txt");
+            string path = Path.Combine(Path.GetTempPath(), "mac-iq-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(path, text.ToString());
             return path;
         }

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Collections;
 using Agilent.SA.MAC;
 using Xunit;
@@ -62,15 +60,8 @@ namespace Mac.Tests
         public void TdscdmaIqFindsSlotZeroBurstPower()
         {
             // Slot 0: 662.5 us on, 50 us after the capture starts (the pre-trigger), at 1 MHz.
-            string path = Path.Combine(Path.GetTempPath(), "mac-burst-" + Guid.NewGuid().ToString("N") + ".txt");
-            StringBuilder text = new StringBuilder("1E-06\n");
-            for (int n = 0; n < 6000; n++)
-            {
-                double a = n >= 50 && n < 713 ? 0.1 : 1e-5;
-                text.Append((a * Math.Cos(2 * Math.PI * 5e3 * n / 1e6)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine((a * Math.Sin(2 * Math.PI * 5e3 * n / 1e6)).ToString("R", CultureInfo.InvariantCulture));
-            }
-            File.WriteAllText(path, text.ToString());
+            string path = IqFile.Signal(n => System.Numerics.Complex.FromPolarCoordinates(n >= 50 && n < 713 ? 0.1 : 1e-5,
+                2 * Math.PI * 5e3 * n / 1e6), 1e6, 6000);
             HostRun run = HostRun.Run("Agilent.SA.MAC.TdscdmaIq", path, "NoiseFloor=-60");
             Assert.Equal(0, run.ExitCode);
             Assert.StartsWith("[True, False", run.Results["SlotActiveState"]);

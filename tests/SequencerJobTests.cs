@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace Mac.Tests
@@ -34,16 +33,8 @@ namespace Mac.Tests
         /// <summary>A 10 kHz tone at 0.1 V for the first half of the points, then at 0.05 V.</summary>
         static string TwoLevelTone(double sampleRate, int points)
         {
-            StringBuilder text = new StringBuilder((1 / sampleRate).ToString("R", CultureInfo.InvariantCulture) + "\n");
-            for (int n = 0; n < points; n++)
-            {
-                double a = n < points / 2 ? 0.1 : 0.05, phase = 2 * Math.PI * 10e3 * n / sampleRate;
-                text.Append((a * Math.Cos(phase)).ToString("R", CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine((a * Math.Sin(phase)).ToString("R", CultureInfo.InvariantCulture));
-            }
-            string iq = Path.GetTempFileName();
-            File.WriteAllText(iq, text.ToString());
-            return iq;
+            return IqFile.Signal(n => System.Numerics.Complex.FromPolarCoordinates(n < points / 2 ? 0.1 : 0.05,
+                2 * Math.PI * 10e3 * n / sampleRate), sampleRate, points);
         }
 
         [Fact]
@@ -114,20 +105,14 @@ namespace Mac.Tests
                 phases[k] = 2 * Math.PI * random.NextDouble();
             foreach (bool noise in new[] { false, true })
             {
-                StringBuilder text = new StringBuilder("4E-07\n");
-                for (int n = 0; n < 2500; n++)
+                string iq = IqFile.Signal(n =>
                 {
-                    double i = 0, q = 0;
+                    System.Numerics.Complex v = 0;
                     for (int k = noise ? 0 : 600; k < (noise ? phases.Length : 601); k++)
-                    {
-                        double phase = 2 * Math.PI * (k - 500) * 1e3 * n / 2.5e6 + phases[k];
-                        i += 0.1 / Math.Sqrt(noise ? phases.Length : 1) * Math.Cos(phase);
-                        q += 0.1 / Math.Sqrt(noise ? phases.Length : 1) * Math.Sin(phase);
-                    }
-                    text.Append(i.ToString("R", CultureInfo.InvariantCulture)).Append('\t').AppendLine(q.ToString("R", CultureInfo.InvariantCulture));
-                }
-                string iq = Path.GetTempFileName();
-                File.WriteAllText(iq, text.ToString());
+                        v += System.Numerics.Complex.FromPolarCoordinates(0.1 / Math.Sqrt(noise ? phases.Length : 1),
+                            2 * Math.PI * (k - 500) * 1e3 * n / 2.5e6 + phases[k]);
+                    return v;
+                }, 2.5e6, 2500);
                 int exitCode;
                 var results = Sequence(out exitCode, "--iq", iq, "--radio", radio, "--meas", "Occupied", rbwSetting + "=10000");
                 Assert.Equal(0, exitCode);

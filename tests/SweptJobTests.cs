@@ -78,19 +78,15 @@ namespace Mac.Tests
         public void ToiFromTwoTonesAndTheirThirdOrderProducts()
         {
             // Tones at -7 dBm, products 40 dB below them: intercept -7 + 40 / 2 = 13 dBm.
-            string path = System.IO.Path.GetTempFileName();
-            var text = new System.Text.StringBuilder("1E-06\n");
-            for (int n = 0; n < 4096; n++)
+            string path = IqFile.Signal(n =>
             {
                 System.Numerics.Complex v = 0;
                 foreach (var tone in new[] { (-50e3, 0.1), (50e3, 0.1), (-150e3, 0.001), (150e3, 0.001) })
                 {
                     v += System.Numerics.Complex.FromPolarCoordinates(tone.Item2, 2 * System.Math.PI * tone.Item1 * n * 1e-6);
                 }
-                text.Append(v.Real.ToString("R", System.Globalization.CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine(v.Imaginary.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-            }
-            System.IO.File.WriteAllText(path, text.ToString());
+                return v;
+            });
             HostRun run = HostRun.Run("Agilent.SA.MAC.Toi", path, "DoZSpan=false");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(1e9 + 50e3, run.Number("UpperToneFreq"), 0);
@@ -185,7 +181,7 @@ namespace Mac.Tests
         public void AnalogCATVCarrierFindsVisionChromaAndAudio()
         {
             // Vision at 50.1 MHz, chroma 20 dB below at 49.8 MHz, audio 10 dB below at 50.3 MHz; vision in dBmV (50 ohm).
-            string path = Signal(n => System.Numerics.Complex.FromPolarCoordinates(0.1, 2 * System.Math.PI * 100e3 * n * 1e-6)
+            string path = IqFile.Signal(n => System.Numerics.Complex.FromPolarCoordinates(0.1, 2 * System.Math.PI * 100e3 * n * 1e-6)
                 + System.Numerics.Complex.FromPolarCoordinates(0.01, -2 * System.Math.PI * 200e3 * n * 1e-6)
                 + System.Numerics.Complex.FromPolarCoordinates(0.1 / System.Math.Sqrt(10), 2 * System.Math.PI * 300e3 * n * 1e-6));
             HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogCATVCarrier", path, "ResolutionBW=10000",
@@ -204,7 +200,7 @@ namespace Mac.Tests
         {
             // A carrier amplitude-modulated 50 % at 1 kHz, seen in zero span: the trace swings between 1.5 and 0.5
             // times the carrier's voltage. The code leaves ResModDepth to its reader; the trace is what it measures.
-            string path = Signal(n => 0.1 * (1 + 0.5 * System.Math.Cos(2 * System.Math.PI * 1e3 * n * 1e-6)));
+            string path = IqFile.Signal(n => 0.1 * (1 + 0.5 * System.Math.Cos(2 * System.Math.PI * 1e3 * n * 1e-6)));
             double[] trace = null;
             HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogCATVModDepth", path, meas =>
                 meas.Completed += (s, e) => trace = ((Agilent.SA.MAC.AnalogCATVModDepth)meas).Trace.ToArray(),
@@ -228,21 +224,6 @@ namespace Mac.Tests
             double peak = System.Linq.Enumerable.Max(trace);
             Assert.Equal(IqFile.ToneDbm(0.1), peak, 1);
             Assert.Equal(1200, System.Array.IndexOf(trace, peak));
-        }
-
-        /// <summary>An IQ file of 4096 samples at 1 MHz, sample n given by signal.</summary>
-        static string Signal(System.Func<int, System.Numerics.Complex> signal)
-        {
-            var text = new System.Text.StringBuilder("1E-06\n");
-            for (int n = 0; n < 4096; n++)
-            {
-                System.Numerics.Complex v = signal(n);
-                text.Append(v.Real.ToString("R", System.Globalization.CultureInfo.InvariantCulture)).Append('\t')
-                    .AppendLine(v.Imaginary.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-            }
-            string path = System.IO.Path.GetTempFileName();
-            System.IO.File.WriteAllText(path, text.ToString());
-            return path;
         }
     }
 }
