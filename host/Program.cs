@@ -287,12 +287,9 @@ namespace MacHost
             foreach (string setting in settings)
             {
                 int eq = setting.IndexOf('=');
-                // A typed property of the sequencer (arrays such as BasicDiscretePAvTIntervalWidth) is set as the
-                // program sets it; other names go to the variables.
-                PropertyInfo property = lseq.GetType().GetProperty(setting.Substring(0, eq), BindingFlags.Public | BindingFlags.Instance);
-                if (property != null && property.CanWrite)
-                    property.SetValue(lseq, Convert(setting.Substring(eq + 1), property.PropertyType), null);
-                else if (!SetPath(lseq, setting.Substring(0, eq), setting.Substring(eq + 1))
+                // A typed property of the sequencer (arrays such as BasicDiscretePAvTIntervalWidth), or of a
+                // measurement in its mode interfaces, is set as the program sets it; other names go to the variables.
+                if (!SetPath(lseq, setting.Substring(0, eq), setting.Substring(eq + 1))
                     && !SetVariable(variables, setting.Substring(0, eq), setting.Substring(eq + 1)))
                     return Fail("unknown variable: " + setting.Substring(0, eq));
             }
@@ -428,20 +425,20 @@ namespace MacHost
             return true;
         }
 
-        /// <summary>Sets a writable property reached by a dotted path of properties from target (a measurement's
-        /// setting in a mode interface of the sequencer, as the program sets it).</summary>
+        /// <summary>Sets a writable property of target, or one reached from it by a dotted path of properties (a
+        /// measurement's setting in a mode interface of the sequencer, as the program sets it).</summary>
         static bool SetPath(object target, string path, string text)
         {
             string[] names = path.Split('.');
             PropertyInfo property = null;
-            for (int i = 0; target != null && names.Length > 1 && i < names.Length; i++)
+            for (int i = 0; target != null && i < names.Length; i++)
             {
                 property = target.GetType().GetProperty(names[i], BindingFlags.Public | BindingFlags.Instance);
                 if (property == null || i == names.Length - 1)
                     break;
                 target = property.GetValue(target, null);
             }
-            if (target == null || property == null || !property.CanWrite || names.Length < 2)
+            if (target == null || property == null || !property.CanWrite)
                 return false;
             property.SetValue(target, Convert(text, property.PropertyType), null);
             return true;

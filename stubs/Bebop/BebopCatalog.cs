@@ -389,7 +389,6 @@ namespace Bebop
             {
                 int length = Math.Max(0, rule.Value(parameters));
                 ManagedBitVector bits = outputs[rule.Key] as ManagedBitVector;
-                ManagedVector vector = outputs[rule.Key] as ManagedVector;
                 ManagedVector[] vectors = outputs[rule.Key] as ManagedVector[];
                 if (vectors != null)
                 {
@@ -402,11 +401,6 @@ namespace Bebop
                 {
                     bits.Data = new bool[length];
                     bits.Length = length;
-                }
-                else if (vector != null && (vector.Data == null || vector.Data is Array))
-                {
-                    vector.Data = new float[length];
-                    vector.Length = length;
                 }
             }
         }

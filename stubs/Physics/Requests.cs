@@ -304,10 +304,11 @@ namespace Agilent.SAPhysics.HWCapability
         {
             // The swept filter is Gaussian at any RBW (1-3-10 steps listed): noise bandwidth = sqrt(pi / ln 2) / 2 * RBW.
             var gaussian = new SortedList();
+            double noiseRatio = Math.Sqrt(Math.PI / Math.Log(2)) / 2;
             for (double rbw = 1; rbw <= 3e6; rbw *= 10)
             {
-                gaussian[rbw] = Math.Sqrt(Math.PI / Math.Log(2)) / 2;
-                gaussian[3 * rbw] = Math.Sqrt(Math.PI / Math.Log(2)) / 2;
+                gaussian[rbw] = noiseRatio;
+                gaussian[3 * rbw] = noiseRatio;
             }
             var noise = new Hashtable { { "Flattop", new SortedList() }, { "Normal", gaussian } };
             return new CompleteEventArgs
