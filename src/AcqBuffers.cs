@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Agilent.Common.MemoryManager;
 using Agilent.Physics;
@@ -15,7 +16,8 @@ namespace Agilent.SA.MAC
         public delegate void AcqBufferCompleteEventHandler(object sender, AcqBufferEventArgs output);
         public delegate void AcqBufferNewDataEventHandler(object sender, AcqBufferEventArgs output);
 
-        /// <summary>True when remote (multi-instrument) buffers are synchronised; always false for a single instrument.</summary>
+        /// <summary>True when the last capture came with every linked instrument's data; with none linked, the local
+        /// capture is the whole capture.</summary>
         public static bool RemoteInSync { get; set; }
 
         public class AcqBufferEventArgs : EventArgs
@@ -252,6 +254,10 @@ namespace Agilent.SA.MAC
 
         protected virtual void OnRequestComplete(object sender, Agilent.SAPhysics.IQPairs.CompleteEventArgs e)
         {
+            lock (AcqBufferEventArgs.AcqDataDictionary)
+            {
+                RemoteInSync = AcqBufferEventArgs.AcqDataDictionary.Values.All(remote => remote.AcqDataFloat != null);
+            }
             Deliver(new RfIQAcqBufferEventArgs { DataFloat = Samples(e.Data), Attributes = e });
         }
     }

@@ -362,8 +362,8 @@ namespace Agilent.SA.MAC
             this.m_Variables.Add("TxRefIndex", 3);
             this.m_Variables.Add("TxRefPower", -999.0);
             this.m_Variables.Add("MaxRfEnvPower", -999.0);
-            this.m_Variables.Add("GuardIntervalStart", 0);
-            this.m_Variables.Add("BurstFallingEdge", 0);
+            this.m_Variables.Add("GuardIntervalStart", 0.0);
+            this.m_Variables.Add("BurstFallingEdge", 0.0);
             this.m_Variables.Add("Pos1MHzTxPower", -999.0);
             this.m_Variables.Add("Neg1MHzTxPower", -999.0);
             this.m_Variables.Add("OutputBinPower", -999.0);

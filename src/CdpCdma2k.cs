@@ -856,7 +856,7 @@ namespace Agilent.SA.MAC
             m_Variables["SymbolRateVr"].Value = float1;
             m_Variables["SymbolWidthVr"].Value = float1;
             m_Variables["ActiveStateVr"].Value = float1;
-            m_Variables["SymbolPowerDispVr"].Value = float1;
+            m_Variables["SymbolPowerDispVr"].Value = double1;
             m_Variables["DemodBitsPackedVr"].Value = float1;
             m_Variables["ModSchemeSlotVr"].Value = float1;
 

@@ -865,9 +865,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] ChannelAnalysisDespreadSymbolV
+  public ArraySegmentEx<float> ChannelAnalysisDespreadSymbolV
   {
-    get { return (float[])m_Variables["channelAnalysisDespreadSymbolV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["channelAnalysisDespreadSymbolV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -901,9 +901,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] GlobalDecisionPointV
+  public ArraySegmentEx<float> GlobalDecisionPointV
   {
-    get { return (float[])m_Variables["globalDecisionPointV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["globalDecisionPointV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -913,15 +913,15 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] GlobalEVMV
+  public ArraySegmentEx<float> GlobalEVMV
   {
-    get { return (float[])m_Variables["globalEVMV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["globalEVMV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
-  public float[] GlobalErrorV
+  public ArraySegmentEx<float> GlobalErrorV
   {
-    get { return (float[])m_Variables["globalErrorV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["globalErrorV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -937,9 +937,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] GlobalMagnitudeErrorV
+  public ArraySegmentEx<float> GlobalMagnitudeErrorV
   {
-    get { return (float[])m_Variables["globalMagnitudeErrorV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["globalMagnitudeErrorV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -979,9 +979,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] GlobalPhaseErrorV
+  public ArraySegmentEx<float> GlobalPhaseErrorV
   {
-    get { return (float[])m_Variables["globalPhaseErrorV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["globalPhaseErrorV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -997,9 +997,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] GlobalReferenceV
+  public ArraySegmentEx<float> GlobalReferenceV
   {
-    get { return (float[])m_Variables["globalReferenceV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["globalReferenceV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -1039,15 +1039,15 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] NormalizedCDEV
+  public ArraySegmentEx<float> NormalizedCDEV
   {
-    get { return (float[])m_Variables["normalizedCDEV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["normalizedCDEV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
-  public float[] NormalizedCDPV
+  public ArraySegmentEx<float> NormalizedCDPV
   {
-    get { return (float[])m_Variables["normalizedCDPV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["normalizedCDPV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -1135,9 +1135,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] SymbolDecisionPointV
+  public ArraySegmentEx<float> SymbolDecisionPointV
   {
-    get { return (float[])m_Variables["symbolDecisionPointV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["symbolDecisionPointV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -1147,9 +1147,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] SymbolErrorV
+  public ArraySegmentEx<float> SymbolErrorV
   {
-    get { return (float[])m_Variables["symbolErrorV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["symbolErrorV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -1213,9 +1213,9 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] SymbolReferenceV
+  public ArraySegmentEx<float> SymbolReferenceV
   {
-    get { return (float[])m_Variables["symbolReferenceV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["symbolReferenceV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
@@ -1291,15 +1291,15 @@ namespace Agilent.SA.MAC
   }
 
   [Category("CdpWcdma Results")]
-  public float[] UnnormalizedCDEV
+  public ArraySegmentEx<float> UnnormalizedCDEV
   {
-    get { return (float[])m_Variables["unnormalizedCDEV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["unnormalizedCDEV"].Value; }
   }
 
   [Category("CdpWcdma Results")]
-  public float[] UnnormalizedCDPV
+  public ArraySegmentEx<float> UnnormalizedCDPV
   {
-    get { return (float[])m_Variables["unnormalizedCDPV"].Value; }
+    get { return (ArraySegmentEx<float>)m_Variables["unnormalizedCDPV"].Value; }
   }
 
   [Category("CdpWcdma Results")]

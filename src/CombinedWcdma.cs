@@ -1464,11 +1464,11 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] GlobalErrorV
+		public ArraySegmentEx<float> GlobalErrorV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.globalErrorV].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.globalErrorV].Value;
 			}
 		}
 
@@ -1581,11 +1581,11 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] GlobalReferenceV
+		public ArraySegmentEx<float> GlobalReferenceV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.globalReferenceV].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.globalReferenceV].Value;
 			}
 		}
 
@@ -1644,20 +1644,20 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] NormalizedCDEV
+		public ArraySegmentEx<float> NormalizedCDEV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.normalizedCDEV].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.normalizedCDEV].Value;
 			}
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] NormalizedCDPV
+		public ArraySegmentEx<float> NormalizedCDPV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.normalizedCDPV].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.normalizedCDPV].Value;
 			}
 		}
 
@@ -1779,11 +1779,11 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] SymbolDecisionPointV
+		public ArraySegmentEx<float> SymbolDecisionPointV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.symbolDecisionPointV].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.symbolDecisionPointV].Value;
 			}
 		}
 
@@ -1797,11 +1797,11 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] SymbolErrorV
+		public ArraySegmentEx<float> SymbolErrorV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.symbolErrorV].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.symbolErrorV].Value;
 			}
 		}
 
@@ -1896,11 +1896,11 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] SymbolReferenceV
+		public ArraySegmentEx<float> SymbolReferenceV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.symbolReferenceV].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.symbolReferenceV].Value;
 			}
 		}
 
@@ -2023,20 +2023,20 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] UnnormalizedCDEV
+		public ArraySegmentEx<float> UnnormalizedCDEV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.unnormalizedCdev].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.unnormalizedCdev].Value;
 			}
 		}
 
 		[Category("WCDMA ModAcc Results")]
-		public float[] UnnormalizedCDPV
+		public ArraySegmentEx<float> UnnormalizedCDPV
 		{
 			get
 			{
-                return (float[])m_Variables[NameStrings.unnormalizedCdpv].Value;
+                return (ArraySegmentEx<float>)m_Variables[NameStrings.unnormalizedCdpv].Value;
 			}
 		}
 
@@ -3405,7 +3405,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.symbolRmsPhaseError, 0.0);
             m_Variables.Add(NameStrings.syncFrequencyErrorInHz, 0.0);
             m_Variables.Add(NameStrings.tdpchConfidenceLevelInPercent, 0.0);
-            m_Variables.Add(NameStrings.tdpchNumPilotBits, 0.0);
+            m_Variables.Add(NameStrings.tdpchNumPilotBits, 0);
             m_Variables.Add(NameStrings.tdpchStatus, "TBD");
             m_Variables.Add(NameStrings.tdpchValue, 0);
             m_Variables.Add(NameStrings.timeOffset, 0.0);
@@ -3942,7 +3942,7 @@ namespace Agilent.SA.MAC
             m_Variables[NameStrings.symbolRmsPhaseError].Value = 0.0;
             m_Variables[NameStrings.syncFrequencyErrorInHz].Value = 0.0;
             m_Variables[NameStrings.tdpchConfidenceLevelInPercent].Value = 0.0;
-            m_Variables[NameStrings.tdpchNumPilotBits].Value = 0.0;
+            m_Variables[NameStrings.tdpchNumPilotBits].Value = 0;
             m_Variables[NameStrings.tdpchStatus].Value = "TBD";
             m_Variables[NameStrings.tdpchValue].Value = 0;
             m_Variables[NameStrings.timeOffset].Value = 0.0;

@@ -99,16 +99,16 @@ namespace Agilent.SA.MAC
 		}
 
 		[Category("FSP Results"),Description("FSP IQ Results")]
-		public double[] RawIQData
+		public float[] RawIQData
 		{
-			get	{ return (double[])m_Variables[NameStrings.RawIQData].Value; }
+			get	{ return (float[])m_Variables[NameStrings.RawIQData].Value; }
 			set { m_Variables[NameStrings.RawIQData].Value = value; }
 		}
 
 		[Category("FSP Results")]
-		public double[] RawIQDataMagSqr
+		public float[] RawIQDataMagSqr
 		{
-			get	{ return (double[])m_Variables[NameStrings.RawIQDataMagSqr].Value; }
+			get	{ return (float[])m_Variables[NameStrings.RawIQDataMagSqr].Value; }
 			set { m_Variables[NameStrings.RawIQDataMagSqr].Value = value; }
 		}
 

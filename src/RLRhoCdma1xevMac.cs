@@ -251,11 +251,11 @@ namespace Agilent.SA.MAC
         }
 
         [Category("Cdma1xev ModAcc Results")]
-        public float[] GlobalErrorV
+        public ArraySegmentEx<float> GlobalErrorV
         {
             get
             {
-                return (float[])m_Variables["globalErrorV"].Value;
+                return (ArraySegmentEx<float>)m_Variables["globalErrorV"].Value;
             }
         }
 
@@ -368,11 +368,11 @@ namespace Agilent.SA.MAC
         }
 
         [Category("Cdma1xev ModAcc Results")]
-        public float[] GlobalReferenceV
+        public ArraySegmentEx<float> GlobalReferenceV
         {
             get
             {
-                return (float[])m_Variables["globalReferenceV"].Value;
+                return (ArraySegmentEx<float>)m_Variables["globalReferenceV"].Value;
             }
         }
 
@@ -539,20 +539,20 @@ namespace Agilent.SA.MAC
         }
 
         [Category("Cdma1xev ModAcc Results")]
-        public float[] UnnormalizedCDEV
+        public ArraySegmentEx<float> UnnormalizedCDEV
         {
             get
             {
-                return (float[])m_Variables["unnormalizedCDEV"].Value;
+                return (ArraySegmentEx<float>)m_Variables["unnormalizedCDEV"].Value;
             }
         }
 
         [Category("Cdma1xev ModAcc Results")]
-        public float[] UnnormalizedCDPV
+        public ArraySegmentEx<float> UnnormalizedCDPV
         {
             get
             {
-                return (float[])m_Variables["unnormalizedCDPV"].Value;
+                return (ArraySegmentEx<float>)m_Variables["unnormalizedCDPV"].Value;
             }
         }
 

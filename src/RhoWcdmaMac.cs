@@ -912,7 +912,7 @@ namespace Agilent.SA.MAC
         public ArraySegmentEx<float> GlobalEVMV { get { return (ArraySegmentEx<float>)m_Variables["globalEVMV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] GlobalErrorV { get { return (float[])m_Variables["globalErrorV"].Value; } }
+        public ArraySegmentEx<float> GlobalErrorV { get { return (ArraySegmentEx<float>)m_Variables["globalErrorV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
         public double GlobalGainImbalance { get { return (double)m_Variables["globalGainImbalance"].Value; } }
@@ -951,7 +951,7 @@ namespace Agilent.SA.MAC
         public double GlobalQuadratureError { get { return (double)m_Variables["globalQuadratureError"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] GlobalReferenceV { get { return (float[])m_Variables["globalReferenceV"].Value; } }
+        public ArraySegmentEx<float> GlobalReferenceV { get { return (ArraySegmentEx<float>)m_Variables["globalReferenceV"].Value; } }
 
         // Rho value that is obtained from EVM when Quad Error and GainImbalance Compensations have performed,
         /// depending on one way to calc.
@@ -974,13 +974,13 @@ namespace Agilent.SA.MAC
         public float[] ModFormatListV { get { return (float[])m_Variables["modFormatListV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] NormalizedCDEV { get { return (float[])m_Variables["normalizedCDEV"].Value; } }
+        public ArraySegmentEx<float> NormalizedCDEV { get { return (ArraySegmentEx<float>)m_Variables["normalizedCDEV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] NormalizedCDPV { get { return (float[])m_Variables["normalizedCDPV"].Value; } }
+        public ArraySegmentEx<float> NormalizedCDPV { get { return (ArraySegmentEx<float>)m_Variables["normalizedCDPV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] RelativeCDEV { get { return (float[])m_Variables["relativeCDEV"].Value; } }
+        public ArraySegmentEx<float> RelativeCDEV { get { return (ArraySegmentEx<float>)m_Variables["relativeCDEV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
         public float NormalizedPSCHPowerInDB { get { return (float)m_Variables["normalizedPSCHPowerInDB"].Value; } }
@@ -1022,13 +1022,13 @@ namespace Agilent.SA.MAC
         public bool SschIsInverted { get { return (bool)m_Variables["sschIsInverted"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] SymbolDecisionPointV { get { return (float[])m_Variables["symbolDecisionPointV"].Value; } }
+        public ArraySegmentEx<float> SymbolDecisionPointV { get { return (ArraySegmentEx<float>)m_Variables["symbolDecisionPointV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
         public ArraySegmentEx<float> SymbolEVMV { get { return (ArraySegmentEx<float>)m_Variables["symbolEVMV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] SymbolErrorV { get { return (float[])m_Variables["symbolErrorV"].Value; } }
+        public ArraySegmentEx<float> SymbolErrorV { get { return (ArraySegmentEx<float>)m_Variables["symbolErrorV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
         public ArraySegmentEx<float> SymbolMagnitudeErrorV { get { return (ArraySegmentEx<float>)m_Variables["symbolMagnitudeErrorV"].Value; } }
@@ -1061,7 +1061,7 @@ namespace Agilent.SA.MAC
         public int SymbolPowerOnOffBVCwl { get { return (int)m_Variables["symbolPowerOnOffBVCwl"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] SymbolReferenceV { get { return (float[])m_Variables["symbolReferenceV"].Value; } }
+        public ArraySegmentEx<float> SymbolReferenceV { get { return (ArraySegmentEx<float>)m_Variables["symbolReferenceV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
         public double SymbolRho { get { return (double)m_Variables["symbolRho"].Value; } }
@@ -1103,10 +1103,10 @@ namespace Agilent.SA.MAC
         public float TotalPowerInThisSlotInDBm { get { return (float)m_Variables["totalPowerInThisSlotInDBm"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] UnnormalizedCDEV { get { return (float[])m_Variables["unnormalizedCDEV"].Value; } }
+        public ArraySegmentEx<float> UnnormalizedCDEV { get { return (ArraySegmentEx<float>)m_Variables["unnormalizedCDEV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
-        public float[] UnnormalizedCDPV { get { return (float[])m_Variables["unnormalizedCDPV"].Value; } }
+        public ArraySegmentEx<float> UnnormalizedCDPV { get { return (ArraySegmentEx<float>)m_Variables["unnormalizedCDPV"].Value; } }
 
         [Category("WCDMA ModAcc Results")]
         public float UnnormalizedPSCHPowerInDBm { get { return (float)m_Variables["unnormalizedPSCHPowerInDBm"].Value; } }
@@ -1618,7 +1618,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("symbolRmsPhaseError", 0.0);                // read only
             m_Variables.Add("syncFrequencyErrorInHz", 0.0);             // read only
             m_Variables.Add("tDPCHConfidenceLevelInPercent", 0.0);      // read only
-            m_Variables.Add("tDPCHNumPilotBits", 0.0);                   // read only
+            m_Variables.Add("tDPCHNumPilotBits", 0);                    // read only
             m_Variables.Add("tDPCHStatus", "TBD");                      // read only
             m_Variables.Add("tDPCHValue", 0);                           // read only
             m_Variables.Add("timeOffset", 0.0);                         // read only
@@ -2229,7 +2229,7 @@ namespace Agilent.SA.MAC
             m_Variables["symbolRmsPhaseError"].Value = 0.0;
             m_Variables["syncFrequencyErrorInHz"].Value = 0.0;
             m_Variables["tDPCHConfidenceLevelInPercent"].Value = 0.0;
-            m_Variables["tDPCHNumPilotBits"].Value = 0.0;
+            m_Variables["tDPCHNumPilotBits"].Value = 0;
             m_Variables["tDPCHStatus"].Value = "TBD";
             m_Variables["tDPCHValue"].Value = 0;
             m_Variables["timeOffset"].Value = 0.0;

@@ -1432,7 +1432,7 @@ namespace Agilent.SA.MAC {
             m_Variables.Add(NameStrings.SymbolErrorV, initArraySegF);
             m_Variables.Add(NameStrings.SymbolMagnitudeErrorV, initArraySegF);
             m_Variables.Add(NameStrings.SymbolPeakEVM, 0.0);
-            m_Variables.Add(NameStrings.SymbolPeakEVMIndex, 0.0);
+            m_Variables.Add(NameStrings.SymbolPeakEVMIndex, 0);
             m_Variables.Add(NameStrings.SymbolPeakMagErrorIndex, 0);
             m_Variables.Add(NameStrings.SymbolPeakMagnitudeError, 0.0);
             m_Variables.Add(NameStrings.SymbolPeakPhaseError, 0.0);
@@ -1447,7 +1447,7 @@ namespace Agilent.SA.MAC {
             m_Variables.Add(NameStrings.SymbolRmsPhaseError, 0.0);
             m_Variables.Add(NameStrings.SyncFrequencyErrorInHz, 0.0);
             m_Variables.Add(NameStrings.TDPCHConfidenceLevelInPercent, 0.0);
-            m_Variables.Add(NameStrings.TDPCHNumPilotBits, 0.0);
+            m_Variables.Add(NameStrings.TDPCHNumPilotBits, 0);
             m_Variables.Add(NameStrings.TDPCHStatus, "TBD");
             m_Variables.Add(NameStrings.TDPCHValue, 0);
             m_Variables.Add(NameStrings.TimeOffset, 0.0);
@@ -2108,7 +2108,7 @@ namespace Agilent.SA.MAC {
             m_Variables[NameStrings.SymbolErrorV].Value = initArraySegF;
             m_Variables[NameStrings.SymbolMagnitudeErrorV].Value = initArraySegF;
             m_Variables[NameStrings.SymbolPeakEVM].Value = 0.0;
-            m_Variables[NameStrings.SymbolPeakEVMIndex].Value = 0.0;
+            m_Variables[NameStrings.SymbolPeakEVMIndex].Value = 0;
             m_Variables[NameStrings.SymbolPeakMagErrorIndex].Value = 0;
             m_Variables[NameStrings.SymbolPeakMagnitudeError].Value = 0.0;
             m_Variables[NameStrings.SymbolPeakPhaseError].Value = 0.0;
@@ -2123,7 +2123,7 @@ namespace Agilent.SA.MAC {
             m_Variables[NameStrings.SymbolRmsPhaseError].Value = 0.0;
             m_Variables[NameStrings.SyncFrequencyErrorInHz].Value = 0.0;
             m_Variables[NameStrings.TDPCHConfidenceLevelInPercent].Value = 0.0;
-            m_Variables[NameStrings.TDPCHNumPilotBits].Value = 0.0;
+            m_Variables[NameStrings.TDPCHNumPilotBits].Value = 0;
             m_Variables[NameStrings.TDPCHStatus].Value = "TBD";
             m_Variables[NameStrings.TDPCHValue].Value = 0;
             m_Variables[NameStrings.TimeOffset].Value = 0.0;

@@ -247,7 +247,8 @@ namespace Agilent.SA.MAC
             {
                 if (data.Contains(key))
                 {
-                    data[key].Value = value;
+                    // A measurement that holds the result as a double gets it as one (RhoWcdmaMac's channel count, tDPCH).
+                    data[key].Value = data[key].Value is double ? Convert.ToDouble(value) : value;
                 }
             }
 

@@ -21,8 +21,8 @@ namespace Agilent.SA.MAC
         {
             SingleArray iq = IQData;
             int points = iq == null ? 0 : iq.Length / 2;
-            int steps = Math.Max(1, StepCount);
-            if (points < steps || SampleRate <= 0)
+            int steps = StepCount;
+            if (steps < 1 || points < steps || SampleRate <= 0)
             {
                 return;
             }

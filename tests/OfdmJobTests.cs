@@ -142,11 +142,14 @@ namespace Mac.Tests
             Assert.Equal(50e-9, run.Number("Actual_SampleInterval"), 12);
         }
 
+        /// <summary>With no linked analyzers the local capture is the whole capture: the job takes the file's samples.</summary>
         [Fact]
-        public void WlanEvmMimoRunsToCompletedWithNoRemoteInstruments()
+        public void WlanEvmMimoCapturesWithNoRemoteInstruments()
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.WlanEvmMimoMac", IqFile.Tone(0.05, 100e3, 20e6));
             Assert.Equal(0, run.ExitCode);
+            Assert.Equal(20e6, run.Number("SampleRate"), 0);
+            Assert.Equal(0.05 * Math.Sin(2 * Math.PI * 100e3 / 20e6), run.Numbers("IqRawDataVr")[3], 6);
         }
 
         /// <summary>Mobile WiMAX modulation accuracy runs past the engine to its own power measurement of the region.</summary>

@@ -141,6 +141,11 @@ namespace Bebop
             evdoUp.Lengths["channelAnalysisDemodulatedSymbolBV"] = p =>
                 Number(p, "totalNumSlots") * (1024 >> Number(p, "demodAnalysisCodeLevel")) * 2;
 
+            // cdma2000 reverse link: the long-code mask (one bit a code word) the caller fills.
+            Declared cdma2kUp = new Declared();
+            cdma2kUp.Parameters["c2kUplinkLongCodeMask"] = new ManagedBitVector { Data = new bool[0], Length = 0, CodeWordLength = 1 };
+            mediators.Add("cdma2kUplink", cdma2kUp);
+
             // Flexible OFDM (5G NR and custom OFDM EVM): the per-symbol, pilot, QAM and resource vectors the caller fills.
             Declared flexOfdm = new Declared();
             foreach (string name in new[] { "guardIntsV", "pilotValueV", "pmblValueV", "qamModIDV", "qamLevelV",

@@ -772,9 +772,9 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 			// The sample rate is the inverse of the sample interval. For example, 1e-8 s gives 100
 			// MHz. The same rate goes to the OFDM a/g, DSSS and n/ac/ax variables, whichever mode
 			// is active.
-			m_wlanEvmBebopHandler.Variables["ofdmSamplingFrequency"].Value = Convert.ToSingle(1d / (double)sampleInterval);
-			m_wlanEvmBebopHandler.Variables["DsssSmpFreq"].Value = Convert.ToSingle(1d / (double)sampleInterval);
-			m_wlanEvmBebopHandler.Variables["fofdmSmpFreq"].Value = Convert.ToSingle(1d / (double)sampleInterval);
+			m_wlanEvmBebopHandler.Variables["ofdmSamplingFrequency"].Value = 1d / (double)sampleInterval;
+			m_wlanEvmBebopHandler.Variables["DsssSmpFreq"].Value = 1d / (double)sampleInterval;
+			m_wlanEvmBebopHandler.Variables["fofdmSmpFreq"].Value = 1d / (double)sampleInterval;
 
 			m_wlanEvmBebopHandler.Execute();
 
@@ -1007,7 +1007,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				m_wlanEvmBebopHandler.Variables["ofdmDataModFmtIn"].Value = DataModFmtIn;
 				m_wlanEvmBebopHandler.Variables["ofdmDoBurstSearching"].Value = DoBurstSearching;
 				m_wlanEvmBebopHandler.Variables["ofdmEqTraining"].Value = EqTraining;
-				m_wlanEvmBebopHandler.Variables["ofdmGuardIntervalLength"].Value = (float)GuardIntervalLength;
+				m_wlanEvmBebopHandler.Variables["ofdmGuardIntervalLength"].Value = (double)GuardIntervalLength;
 				m_wlanEvmBebopHandler.Variables["ofdmMaximumResultLength"].Value = MaximumResultLength;
 				m_wlanEvmBebopHandler.Variables["ofdmMeasInt"].Value = MeasInterval;
 				m_wlanEvmBebopHandler.Variables["ofdmMeasOffset"].Value = MeasOffset;
@@ -1017,8 +1017,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				m_wlanEvmBebopHandler.Variables["ofdmStd"].Value = OfdmStd;
 				m_wlanEvmBebopHandler.Variables["ofdmSubcarrierIndex"].Value = SubcarrierIndex;
 				m_wlanEvmBebopHandler.Variables["ofdmSubcarrierSelect"].Value = SubcarrierSel;
-				m_wlanEvmBebopHandler.Variables["ofdmSubcarrierSpacing"].Value = (float)SubcarrierSpacing;
-				m_wlanEvmBebopHandler.Variables["ofdmSymbolTimeAdjust"].Value = (float)SymTimeAdj;
+				m_wlanEvmBebopHandler.Variables["ofdmSubcarrierSpacing"].Value = (double)SubcarrierSpacing;
+				m_wlanEvmBebopHandler.Variables["ofdmSymbolTimeAdjust"].Value = (double)SymTimeAdj;
 				m_wlanEvmBebopHandler.Variables["ofdmSyncType"].Value = OfdmSyncType;
 				m_wlanEvmBebopHandler.Variables["ofdmTrkAmp"].Value = TrkAmp;
 				m_wlanEvmBebopHandler.Variables["ofdmTrkPhase"].Value = TrkPhase;
@@ -1124,14 +1124,14 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 			{
 				// Configure direct sequence spread spectrum 802.11 /IEEE
 				m_wlanEvmBebopHandler.Variables["wlanDoBurstSearch"].Value = DsssDoBurstSearching;
-				m_wlanEvmBebopHandler.Variables["DsssChipRate"].Value = (float)DsssChipRate;
-				m_wlanEvmBebopHandler.Variables["DsssClockAdjust"].Value = (float)DsssClockAdjust;
+				m_wlanEvmBebopHandler.Variables["DsssChipRate"].Value = (double)DsssChipRate;
+				m_wlanEvmBebopHandler.Variables["DsssClockAdjust"].Value = (double)DsssClockAdjust;
 				m_wlanEvmBebopHandler.Variables["DsssDataModAuto"].Value = DsssDataModAuto;
 				m_wlanEvmBebopHandler.Variables["DsssDataModFmtIn"].Value = DsssDataModFmtIn;
 				m_wlanEvmBebopHandler.Variables["DsssDescramble"].Value = DsssDescramble;
 				m_wlanEvmBebopHandler.Variables["DsssEqFilter"].Value = DsssEqFilt;
 				m_wlanEvmBebopHandler.Variables["DsssEqFiltLen"].Value = DsssEqFiltLen;
-				m_wlanEvmBebopHandler.Variables["DsssEqFiltAlpha"].Value = (float)DsssEqFiltAlpha;
+				m_wlanEvmBebopHandler.Variables["DsssEqFiltAlpha"].Value = (double)DsssEqFiltAlpha;
 				m_wlanEvmBebopHandler.Variables["DsssMeasInterval"].Value = DsssMeasInterval;
 				m_wlanEvmBebopHandler.Variables["DsssMirrorFreq"].Value = DsssMirrorFreq;
 				m_wlanEvmBebopHandler.Variables["DsssMeasFilter"].Value = DsssMeasFilter;
