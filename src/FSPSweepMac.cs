@@ -454,14 +454,12 @@ namespace Agilent.SA.MAC
         private void OnCalculationDone(object source, EventArgs args)
         {
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "OnCalculationDone", "FSPSweep");
-            // Completed is raised from here only when the measurement was aborted.
+            // Completed is raised from here only when the measurement was not aborted.
             if (!m_Aborted)
             {
-                // The engine averaged the trace in place: it is the result and the next sweep's previous trace.
                 m_Variables["SpectrumTrace"].Value = m_FspSweepEngine.TraceData;
-                PreviousSpectrumTrace = (double[])m_FspSweepEngine.TraceData.Clone();
+                SafeInvokeCompletedEvent(this, EventArgs.Empty);
             }
-            SafeInvokeCompletedEvent(this, EventArgs.Empty);
         }
 
         #endregion

@@ -438,7 +438,7 @@ namespace Agilent.SA.MAC
             {
                 m_averageCount = 0;
 
-                if (m_dtdNegPos == 1)
+                if (m_dtdNegPos == VcoDtdPosInfo.PositiveOffset)
                 {
                     // When both modulation and transmit are selected, modulation is measured
                     // first; a second acquisition then handles transmit before moving to the next

@@ -716,7 +716,7 @@ namespace Agilent.SA.MAC.PhysicsEnums
 		None = Free,
 		Burst = RFBurst,
 		RF = RFBurst,
-		VideoHighLevelDuration = Video
+		VideoHighLevelDuration = 61
 	}
 
 	#endregion Trigger Stuff

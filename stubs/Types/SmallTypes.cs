@@ -55,6 +55,13 @@ namespace Agilent.SA.Types
         public const int NOT_AVAILABLE_INT32 = int.MinValue;
     }
 
+    /// <summary>Offset sides of the ORFS time-domain (DTD) measurement.</summary>
+    public static class VcoDtdPosInfo
+    {
+        // The side value (0 negative, 1 positive) after which the positive offset is measured.
+        public const int PositiveOffset = 0;
+    }
+
     /// <summary>TD-SCDMA measurement types.</summary>
     public static class TdMacTypes
     {

@@ -1,0 +1,56 @@
+using System;
+using Agilent.SA.MAC;
+using Xunit;
+
+namespace Mac.Tests
+{
+    /// <summary>Jobs whose first-commit behaviour came back (issue 24).</summary>
+    public class FirstCommitBehaviourTests
+    {
+        /// <summary>A tone 400 kHz off the carrier (offset 3 of the default list): the offset's side that holds it
+        /// reads its power, low or high alike.</summary>
+        [Theory]
+        [InlineData(-400e3, 13)]
+        [InlineData(400e3, 15)]
+        public void OrfsOffsetSideReadsTheTonePower(double toneHz, int result)
+        {
+            Orfs meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Orfs", IqFile.Tone(0.05, toneHz), m => meas = (Orfs)m);
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.05), meas.MultiOffsetResults[result], 1);
+        }
+
+        /// <summary>A Video trigger starts the capture 100 us early; the engine's timing of a slot on time, 100 us
+        /// (plus the interpolator time) into the capture, reads 0 chips once that margin is taken off.</summary>
+        [Fact]
+        public void TdEvmVideoTriggeredSlotOnTimeReadsZeroChips()
+        {
+            TdEvm meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TdEvm", IqFile.Tone(0.05, 100e3), m => meas = (TdEvm)m, "TriggerSource=Video");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(-1e-4, (double)meas.Variables["TriggerDelay"].Value);
+            double interp = (double)meas.Variables["TriggerInterpolatorTimeSr"].Value;
+            meas.Variables["ActiveSlotIndicatorV"].Value = new float[] { 1, 0, 0, 0, 0, 0, 0, 0, 0 };
+            meas.Variables["TdscdmaAbsSubFrameRoughTimingV"].Value = new float[] { (float)(1e-4 + interp), 0, 0, 0, 0, 0, 0, 0, 0 };
+            meas.ReprocessResults();
+            Assert.Equal(0, meas.CalculatedTimeOffsetV[0], 2);
+        }
+
+        /// <summary>A sweep completes with the tone's trace; an engine pass that ends after an abort raises no
+        /// Completed.</summary>
+        [Fact]
+        public void FSPSweepRaisesNoCompletedAfterAnAbort()
+        {
+            FSPSweepMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.FSPSweepMac", IqFile.Tone(0.1, 0), m => meas = (FSPSweepMac)m,
+                "Span=2000", "ResolutionBW=10000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("SpectrumTrace")[0], 0);
+            bool completed = false;
+            meas.Completed += (s, e) => completed = true;
+            meas.Abort();
+            meas.FSPSwpEngine.Execute();
+            Assert.False(completed);
+        }
+    }
+}
