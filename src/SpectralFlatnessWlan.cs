@@ -1179,7 +1179,7 @@ namespace Agilent.SA.MAC {
     private void RunBebopEngineForCaptureBuffer() {
       // Only Trigger file
 
-      if (DataSourceLocationType == LocationType.File && DataSourceSimulationType == SimulationType.Normal) {
+      if (DataSourceLocationType == LocationType.File && DataSourceSimulationType == SimulationType.Triggered) {
         if (File.Exists(DataSourceLocation)) {
           int count = 0;
           System.IO.StreamReader file = new System.IO.StreamReader(DataSourceLocation);

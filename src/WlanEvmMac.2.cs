@@ -431,7 +431,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void RunBebopEngineForCaptureBuffer()
         {
-            if (DataSourceLocationType == LocationType.File && DataSourceSimulationType == PhysicsEnums.SimulationType.Normal)
+            if (DataSourceLocationType == LocationType.File && DataSourceSimulationType == VsaNoSaSimulatorType.MakeCaptureFromFile)
             {
                 if (File.Exists(DataSourceLocation))
                 {

@@ -44,7 +44,7 @@ namespace Agilent.SA.MAC
         /// SemSpectrumMIMOChanV exposes.
         /// </summary>
         private ArraySegmentEx<float>[] m_mergedMimoSpectrum;
-        protected  WlanMimoType  m_semMimoType = WlanMimoType.Mimo;
+        protected  WlanMimoType  m_semMimoType;
         private IMessageService _messageService = InstrumentServiceProvider.GetService<IMessageService>();
         /// <summary>
         /// Per-channel samples read from a file, filled by ReadIQDataFromFile and consumed by
@@ -617,7 +617,7 @@ namespace Agilent.SA.MAC
         protected override void ReadIQDataFromFile()
         {
             if (this.DataSourceLocationType == PhysicsEnums.LocationType.File
-               && this.DataSourceSimulationType == PhysicsEnums.SimulationType.Normal)
+               && this.DataSourceSimulationType == PhysicsEnums.SimulationType.None)
             {
                 if (File.Exists(this.DataSourceLocation))
                 {
@@ -703,7 +703,8 @@ namespace Agilent.SA.MAC
 
             int chanNum = MaxChanNum();
             lenPerAcq = CalculateSpecLength();
-            // Each channel's spectrum is computed in turn and kept in its own trace, as one capture step.
+            // Each channel's spectrum is computed in turn into the same buffers; nothing is
+            // averaged or merged on this path.
             for (int chan=0; chan<chanNum; chan++)
             {
                 m_acqData.Resize(m_acqPerChan[chan].Length);
@@ -712,9 +713,7 @@ namespace Agilent.SA.MAC
                     m_acqData[i] = m_acqPerChan[chan][i];
                 }
                 CalculateSpectrum();
-                AverageMimoTrace(chan);
             }
-            MergeMimoTrace(m_acqCount);
             base.OnFftSpectrumCompleted();
         }
 

@@ -182,7 +182,7 @@ namespace Agilent.SA.MAC
         protected virtual void ReadIQDataFromFile()
         {
             if (DataSourceLocationType == PhysicsEnums.LocationType.File
-                && DataSourceSimulationType == PhysicsEnums.SimulationType.Normal)
+                && DataSourceSimulationType == PhysicsEnums.SimulationType.Replay)
             {
                 if (File.Exists(DataSourceLocation))
                 {

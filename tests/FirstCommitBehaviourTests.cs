@@ -52,5 +52,18 @@ namespace Mac.Tests
             meas.FSPSwpEngine.Execute();
             Assert.False(completed);
         }
+
+        /// <summary>With a capture-buffer source, the Triggered simulation type reads the file of one value a line;
+        /// the rate is the file's.</summary>
+        [Fact]
+        public void SpectralFlatnessWlanTriggeredCaptureBufferReadsTheFile()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "5E-07\n" + string.Concat(System.Linq.Enumerable.Repeat("0.1\n0\n", 4096)));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpectralFlatnessWlan", path, "DataSource=CaptureBuffer",
+                "DataSourceSimulationType=Triggered");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(2e6, run.Number("SampleRate"));
+        }
     }
 }

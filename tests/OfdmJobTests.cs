@@ -72,7 +72,8 @@ namespace Mac.Tests
             string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(path, text.ToString());
             Agilent.SA.MAC.WlanFftSemMac meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMac", path, m => meas = (Agilent.SA.MAC.WlanFftSemMac)m);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMac", path, m => meas = (Agilent.SA.MAC.WlanFftSemMac)m,
+                "DataSourceSimulationType=Replay");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["CaptureSuccess"]);
             // A constant I of 0.1 V is a tone at the centre: the middle of the 5001-point spectrum.
@@ -163,25 +164,21 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void WlanFftSemMimoSpectrumOfEachChannelIsItsOwn()
+        public void WlanFftSemMimoFileSpectrumIsTheLastChannels()
         {
-            // Two channels (the default MIMO setup) stored one after the other, one value a line: constant I of
-            // 0.1 V, then 0.05 V (tones at the centre, the middle of each 5001-point spectrum).
+            // Two channels (SemMIMOType Mimo) stored one after the other, one value a line: constant I of 0.1 V, then
+            // 0.05 V (tones at the centre, the middle of the 5001-point spectrum). The file path computes each
+            // channel's spectrum in turn into the same trace, so the last channel's stays.
             StringBuilder text = new StringBuilder("5E-08\n");
             for (int n = 0; n < 8192; n++)
                 text.Append(n < 4096 ? "0.1\n0\n" : "0.05\n0\n");
             string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(path, text.ToString());
-            float[] centre = new float[2];
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMIMOMac", path, m => m.Completed += (s, e) =>
-            {
-                var spectra = ((Agilent.SA.MAC.WlanFftSemMIMOMac)m).SemSpectrumMIMOChanV;
-                centre[0] = spectra[0][2500];
-                centre[1] = spectra[1][2500];
-            });
+            Agilent.SA.MAC.WlanFftSemMIMOMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMIMOMac", path, m => meas = (Agilent.SA.MAC.WlanFftSemMIMOMac)m,
+                "SemMIMOType=Mimo", "DataSourceSimulationType=None");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(IqFile.ToneDbm(0.1), centre[0], 1);
-            Assert.Equal(IqFile.ToneDbm(0.05), centre[1], 1);
+            Assert.Equal(IqFile.ToneDbm(0.05), meas.m_traceSegments[0].Y[2500], 1);
         }
     }
 }

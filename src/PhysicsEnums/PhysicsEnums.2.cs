@@ -99,7 +99,20 @@ namespace Agilent.SA.MAC.PhysicsEnums
 		/// <summary>
 		/// Spectrum is taken from a ADS simulation.
 		/// </summary>
-		ADS = 4
+		ADS = 4,
+		// The file paths' own types; numbers as the physics layer's DataSource.SimulationType, which src casts to.
+		None = 105,
+		Replay = 107,
+		Triggered = 110,
+		MakeCaptureFromFile = 111
+	}
+
+	/// <summary>
+	/// Simulation types of the VSA engine run without the analyzer
+	/// </summary>
+	public static class VsaNoSaSimulatorType
+	{
+		public const SimulationType MakeCaptureFromFile = SimulationType.MakeCaptureFromFile;
 	}
 
 	/// <summary>
