@@ -511,12 +511,14 @@ namespace Agilent.SA.MAC
             EXTREME = 2
         }
 
+#if REPEATED_DECLARATIONS // a second LteHwAccModeType of this class, with other members and values; the one in BebopLteHandler.cs, beside the default it sets, is built
         public enum LteHwAccModeType
         { 
             HW_ACC_FRAME_ALIGN =   1,
             HW_ACC_FFT         =   2,
             HW_ACC_FFT_EQ      =   3
         }
+#endif
 
  
         internal enum LteMeasType

@@ -176,7 +176,6 @@ namespace Agilent.SA.MAC
     #endregion
 
     #region ===== SUBCLASSES AND ENUMS =====
-#if REPEATED_DECLARATIONS // repeat of LteHwAccModeType in BebopLteHandler.12.cs (its values 1-3 match the engine codes LseqLteEvmBebopHandler uses): left out of the build
     /// <summary>Bebop Hardware Accelerator Modes</summary>
     public enum LteHwAccModeType
     {
@@ -195,7 +194,6 @@ namespace Agilent.SA.MAC
       /// <summary>Frame Polar</summary>
       HW_ACC_FRAME_POLAR
     }
-#endif
 
     /// <summary>
     /// Sync Modes

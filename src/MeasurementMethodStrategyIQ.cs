@@ -418,7 +418,7 @@ namespace Agilent.SA.MAC
 
                 // Without averaging, or with max hold, the engine's dB values pass straight
                 // through. Other averages are computed in linear power.
-                if (!AcpVariables.AverageState || AcpVariables.StoredAverageType[0] == Aclr.AverageTypeSelection.MaxHold)
+                if (!AcpVariables.AverageState || AcpVariables.StoredAverageType[0] == AclrEnum.AverageType.MaximumHold)
                 {
                     acpChannelResults.AbsolutePower = channelPowerEngine.ChannelPower;
                     acpChannelResults.AbsolutePsd = channelPowerEngine.PowerSpectralDensity;
@@ -434,7 +434,7 @@ namespace Agilent.SA.MAC
 
                     // Once the count passes AverageNumber, the weight stays fixed at
                     // AverageNumber, which turns the running average into an exponential one.
-                    if (this.AcpVariables.AverageMode == Aclr.AverageModeSelection.EXP &&
+                    if (this.AcpVariables.AverageMode == AclrEnum.AverageMode.RmsVideoVoltage &&
                         this.AcpVariables.AverageCounter > this.AcpVariables.AverageNumber)
                     {
                         AverageChannelPowerWattTable[acpChannelResults.Name] =

@@ -596,7 +596,7 @@ namespace Agilent.SA.MAC
                     // With averaging off or RMS averaging the engine's current power is used as
                     // is; otherwise averaging is done on linear power and converted back to dB,
                     // e.g. -10 dB and -20 dB become 0.1 and 0.01.
-                    if (!AcpVariables.AverageState || AcpVariables.StoredAverageType[0] == Aclr.AverageTypeSelection.MaxHold)
+                    if (!AcpVariables.AverageState || (int)AcpVariables.StoredAverageType[0] == (int)AverageType.RMS)
                     {
                         // current power
                         averagedRbwResult.Power = rbwPowerEngine.ResultPower;
@@ -611,7 +611,7 @@ namespace Agilent.SA.MAC
                         // In finite repeat-first mode, once the counter passes the average number
                         // the weight stays at AverageNumber, so new data keeps averaging on top of
                         // the last set instead of using a growing counter.
-                        if (AcpVariables.AverageMode == Aclr.AverageModeSelection.EXP &&
+                        if ((int)AcpVariables.AverageMode == (int)AverageMode.FiniteRepeatFirst &&
                             AcpVariables.AverageCounter > AcpVariables.AverageNumber)
                         {
                             // Once counter exceeds number of averages, for Finite Repeat Start state the 

@@ -239,7 +239,10 @@ namespace Agilent.SA.MAC
 
             [ScpiName("SWEPt")]
             [GuiName("Swept")]
-            Swept
+            Swept,
+
+            // Full-frame modulation measured over the gate.
+            Gate
         }
 
         /// <summary>

@@ -512,7 +512,7 @@ namespace Agilent.SA.MAC
 
 				SetModRange(m_t0Sec * actualSampleRate, sampleInterval);
 
-				if (MeasTypeSelection == MeasType.FullFrameMod)
+				if (MeasTypeSelection == MeasType.FullFrameMod && MeasMethodSelection == MeasMethod.Gate)
 				{
 					// The gate length in samples is this fixed duration divided by the sample
 					// interval.

@@ -260,7 +260,20 @@ namespace Agilent.SA.MAC {
       AX_20 = 20,
       AX_40 = 21,
       AX_80 = 22,
-      AX_160 = 23
+      AX_160 = 23,
+      // The names WlanEvmMac uses, on the rows of their subcarrier layout.
+      Type_802_11a = AG_OR_N_20_LEGACY,
+      Type_802_11p = AG_OR_N_20_LEGACY,
+      Type_802_11n = N_AC_20,
+      Type_802_11n_40 = N_AC_40,
+      Type_802_11ac_20_40 = N_AC_20,
+      Type_802_11ac_80 = AC_80,
+      Type_802_11ac_160 = AC_160,
+      Type_802_11ac_80p80 = AC_80,
+      Type_Spect_Flatness_11ax = AX_20,
+      Type_Spect_Flatness_11ax_RU = AX_20,
+      Type_Spect_Flatness_11ax_DL_SU = AX_20,
+      Type_Spect_Flatness_11ax_UL_SU = AX_20
     };
 
     private enum WlanErrorLevel {

@@ -116,16 +116,16 @@ namespace Agilent.SA.MAC
                 case WLANRadioStandard.Std80211g:
                 case WLANRadioStandard.Std80211bg:
                 case WLANRadioStandard.StdJapan:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AG_OR_N_20_LEGACY;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11a;
                     break;
                 case WLANRadioStandard.Std80211p:
                 case WLANRadioStandard.Std80211jp10M:
                     // 11p and the Japan 10 MHz mode use their own table only when a non-zero DL
                     // setting is given. Otherwise they share the 11a table.
                     if (ofdm11ac_11n_DLVersion != 0) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AG_OR_N_20_LEGACY;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11p;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AG_OR_N_20_LEGACY;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11a;
                     }
                     break;
                 case WLANRadioStandard.Std80211n:
@@ -138,17 +138,17 @@ namespace Agilent.SA.MAC
                     if (ModScalerReslutsTable[(int)PropertyPosition.NUM_OF_SYMBOLS_POS] == 32
                         || (ofdm11ac_11n_DLVersion
                             == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211n40DL)) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.N_AC_40;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11n_40;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.N_AC_20;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11n;
                     }
                     break;
                 case WLANRadioStandard.Std80211ac:
                 case WLANRadioStandard.Std80211acD1_0:
                     if (ofdm11ac_11n_DLVersion == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211ac80DL) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AC_80;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_80;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.N_AC_20;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_20_40;
                     }
                     break;
                 case WLANRadioStandard.Std80211ac160:
@@ -156,9 +156,9 @@ namespace Agilent.SA.MAC
                     // table and anything else uses 80+80.
                     if (ofdm11ac_11n_DLVersion
                         == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211ac160DL) {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AC_160;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_160;
                     } else {
-                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AC_80;
+                        rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_802_11ac_80p80;
                     }
                     break;
                 case WLANRadioStandard.Std80211ah:
@@ -172,18 +172,18 @@ namespace Agilent.SA.MAC
                     break;
                 #region 11ax _Mod
                 case WLANRadioStandard.Std80211ax:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax;
                     break;
                 case WLANRadioStandard.Std80211ax_RU:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax_RU;
                     break;
                 case WLANRadioStandard.Std80211axdl_SU:
                 case WLANRadioStandard.Std80211axdl_MU:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax_DL_SU;
                     break;
 
                 case WLANRadioStandard.Std80211axul_SU:
-                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.AX_20;
+                    rsType = (int)SpectralFlatnessWlan.RadioFormatInfoType.Type_Spect_Flatness_11ax_UL_SU;
                     break;
                 #endregion 11ax_Mod
             }

@@ -35,7 +35,7 @@ namespace Agilent.SA.MAC
             SemInterface semInterface = ModeInterface.GetMeasInterface<SemInterface>(mMeasurementName);
 
             // The mask is rewritten only when no standard-specific WLAN limit is selected.
-            if (semInterface.SemIsWlan && semInterface.SemWlanLimitState == Sem.LimitState.STD)
+            if (semInterface.SemIsWlan && semInterface.SemWlanLimitState == SemInterface.SemWlanLimit.Off)
             {
                 if (semInterface.SemWlanRadioStd == WLANRadioStandard.A || semInterface.SemWlanRadioStd == WLANRadioStandard.J)
                 {

@@ -8,14 +8,17 @@ namespace Mac.Tests
     public class FirstCommitBehaviourTests
     {
         /// <summary>A tone 400 kHz off the carrier (offset 3 of the default list): the offset's side that holds it
-        /// reads its power, low or high alike.</summary>
+        /// reads its power, low or high alike. Full-frame modulation without the Gate method is not gated: a tone on
+        /// the carrier reads its power.</summary>
         [Theory]
-        [InlineData(-400e3, 13)]
-        [InlineData(400e3, 15)]
-        public void OrfsOffsetSideReadsTheTonePower(double toneHz, int result)
+        [InlineData(-400e3, 13, "ModAndSwitch")]
+        [InlineData(400e3, 15, "ModAndSwitch")]
+        [InlineData(0, 1, "FullFrameMod")]
+        public void OrfsOffsetSideReadsTheTonePower(double toneHz, int result, string measType)
         {
             Orfs meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Orfs", IqFile.Tone(0.05, toneHz), m => meas = (Orfs)m);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Orfs", IqFile.Tone(0.05, toneHz), m => meas = (Orfs)m,
+                "MeasTypeSelection=" + measType);
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.05), meas.MultiOffsetResults[result], 1);
         }

@@ -25,4 +25,21 @@ namespace Agilent.SA.MAC.AclrEnum {
         IQ = 4,
         FASTPOWER = 5,
     }
+
+    /// <summary>
+    /// The ACP strategies' names for the stored trace average types.
+    /// </summary>
+    public static class AverageType {
+        public const Aclr.AverageTypeSelection MaximumHold = Aclr.AverageTypeSelection.MaxHold;
+        public const Aclr.AverageTypeSelection RMS = Aclr.AverageTypeSelection.Average;
+    }
+
+    /// <summary>
+    /// The ACP strategies' names for the average mode whose weight stays at the average number once
+    /// the count passes it.
+    /// </summary>
+    public static class AverageMode {
+        public const Aclr.AverageModeSelection RmsVideoVoltage = Aclr.AverageModeSelection.EXP;
+        public const Aclr.AverageModeSelection FiniteRepeatFirst = Aclr.AverageModeSelection.EXP;
+    }
 }

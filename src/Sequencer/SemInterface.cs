@@ -323,6 +323,15 @@ namespace Agilent.SA.MAC.Sequencer
         public Sem.LimitState SemWlanLimitState { get; set; }
 
         /// <summary>
+        /// SEM margin limit states under the names the WLAN SEM descriptor uses.
+        /// </summary>
+        public static class SemWlanLimit
+        {
+            // The state's default, standard limits.
+            public const Sem.LimitState Off = Sem.LimitState.STD;
+        }
+
+        /// <summary>
         /// WLAN radio standard that is created by Sequencer. This property is not supposed to show on UI. Used by the test bench.
         /// </summary>
         public WLANRadioStandard SemWlanRadioStd { get; set; }
