@@ -1,0 +1,72 @@
+using System;
+using Agilent.SA.MAC;
+using Xunit;
+
+namespace Mac.Tests
+{
+    /// <summary>Jobs whose first-commit behaviour came back (issue 24).</summary>
+    public class FirstCommitBehaviourTests
+    {
+        /// <summary>A tone 400 kHz off the carrier (offset 3 of the default list): the offset's side that holds it
+        /// reads its power, low or high alike. Full-frame modulation without the Gate method is not gated: a tone on
+        /// the carrier reads its power.</summary>
+        [Theory]
+        [InlineData(-400e3, 13, "ModAndSwitch")]
+        [InlineData(400e3, 15, "ModAndSwitch")]
+        [InlineData(0, 1, "FullFrameMod")]
+        public void OrfsOffsetSideReadsTheTonePower(double toneHz, int result, string measType)
+        {
+            Orfs meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Orfs", IqFile.Tone(0.05, toneHz), m => meas = (Orfs)m,
+                "MeasTypeSelection=" + measType);
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.05), meas.MultiOffsetResults[result], 1);
+        }
+
+        /// <summary>A Video trigger starts the capture 100 us early; the engine's timing of a slot on time, 100 us
+        /// (plus the interpolator time) into the capture, reads 0 chips once that margin is taken off.</summary>
+        [Fact]
+        public void TdEvmVideoTriggeredSlotOnTimeReadsZeroChips()
+        {
+            TdEvm meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TdEvm", IqFile.Tone(0.05, 100e3), m => meas = (TdEvm)m, "TriggerSource=Video");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(-1e-4, (double)meas.Variables["TriggerDelay"].Value);
+            double interp = (double)meas.Variables["TriggerInterpolatorTimeSr"].Value;
+            meas.Variables["ActiveSlotIndicatorV"].Value = new float[] { 1, 0, 0, 0, 0, 0, 0, 0, 0 };
+            meas.Variables["TdscdmaAbsSubFrameRoughTimingV"].Value = new float[] { (float)(1e-4 + interp), 0, 0, 0, 0, 0, 0, 0, 0 };
+            meas.ReprocessResults();
+            Assert.Equal(0, meas.CalculatedTimeOffsetV[0], 2);
+        }
+
+        /// <summary>A sweep completes with the tone's trace; an engine pass that ends after an abort raises no
+        /// Completed.</summary>
+        [Fact]
+        public void FSPSweepRaisesNoCompletedAfterAnAbort()
+        {
+            FSPSweepMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.FSPSweepMac", IqFile.Tone(0.1, 0), m => meas = (FSPSweepMac)m,
+                "Span=2000", "ResolutionBW=10000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("SpectrumTrace")[0], 0);
+            bool completed = false;
+            meas.Completed += (s, e) => completed = true;
+            meas.Abort();
+            meas.FSPSwpEngine.Execute();
+            Assert.False(completed);
+        }
+
+        /// <summary>With a capture-buffer source, the Triggered simulation type reads the file of one value a line;
+        /// the rate is the file's.</summary>
+        [Fact]
+        public void SpectralFlatnessWlanTriggeredCaptureBufferReadsTheFile()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "5E-07\n" + string.Concat(System.Linq.Enumerable.Repeat("0.1\n0\n", 4096)));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpectralFlatnessWlan", path, "DataSource=CaptureBuffer",
+                "DataSourceSimulationType=Triggered");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(2e6, run.Number("SampleRate"));
+        }
+    }
+}
