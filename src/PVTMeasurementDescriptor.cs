@@ -804,7 +804,7 @@ namespace Agilent.SA.MAC
             PVTMeasEngine measurementEngine = this.mMeasEngine as PVTMeasEngine;
             if (!measurementEngine.HighSampleRate)
             {
-                minRequiredSampleInterval = 637500;
+                minRequiredSampleInterval = 1 / 637500.0;
                 minRequiredIFBW = 510e3;
             }
             else

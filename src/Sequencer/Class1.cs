@@ -116,10 +116,11 @@ namespace Agilent.SA.MAC.Sequencer
             {
                 case Agilent.SA.Types.ListSequencerRadioStandard.None:
                     return "NONE Mode";
-                // Gsm and Gmsk share "GSM Mode", the single name used by GsmEdgeInterface for GSM,
+                // Gsm, Gmsk and EDGE share "GSM Mode", the single name used by GsmEdgeInterface for GSM,
                 // Gmsk and Edge.
                 case Agilent.SA.Types.ListSequencerRadioStandard.Gsm:
                 case Agilent.SA.Types.ListSequencerRadioStandard.Gmsk:
+                case Agilent.SA.Types.ListSequencerRadioStandard.EDGE:
                     return "GSM Mode";
                 case Agilent.SA.Types.ListSequencerRadioStandard.Wcdma:
                     return "WCDMA Mode";

@@ -15,6 +15,8 @@ namespace Bebop
             public readonly Hashtable HWSetup = new Hashtable();
             // Outputs whose length the engine takes from its parameters: name to the length.
             public readonly Dictionary<string, Func<Hashtable, int>> Lengths = new Dictionary<string, Func<Hashtable, int>>();
+            // Scalar outputs whose value the engine takes from its parameters: name to the value.
+            public readonly Dictionary<string, Func<Hashtable, object>> Values = new Dictionary<string, Func<Hashtable, object>>();
         }
 
         private static readonly Dictionary<string, Declared> Mediators = Build();
@@ -123,6 +125,8 @@ namespace Bebop
                 wcdma.Outputs["normalizedPSCHPowerInDB"] = 0.0f;
                 wcdma.Outputs["normalizedSSCHPowerInDB"] = 0.0f;
                 wcdma.Outputs["tDPCHStatus"] = string.Empty;
+                // The peak of an all-zero code domain is its first entry, on the lowest code level analysed.
+                wcdma.Values["peakActiveCdeCodeLevel"] = p => Number(p, "minimumCodeLevel");
                 mediators.Add(link, wcdma);
             }
 
@@ -140,6 +144,23 @@ namespace Bebop
                 CodeWordLength = 2 };
             evdoUp.Lengths["channelAnalysisDemodulatedSymbolBV"] = p =>
                 Number(p, "totalNumSlots") * (1024 >> Number(p, "demodAnalysisCodeLevel")) * 2;
+
+            // cdma2000 up link: the long-code mask its caller fills in the declared parameter vector.
+            Declared cdma2kUp = new Declared();
+            cdma2kUp.Parameters["c2kUplinkLongCodeMask"] = new ManagedBitVector { Data = new bool[0], Length = 0, CodeWordLength = 1 };
+            mediators.Add("cdma2kUplink", cdma2kUp);
+
+            // EDGE (EVM, PvT, ORFS, loopback BER): the bit patterns the BER caller fills in the declared parameter vectors.
+            Declared edge2 = new Declared();
+            foreach (string name in new[] { "bitPatternID1", "bitPatternID2", "bitPatternID3", "bitPatternID4" })
+            {
+                edge2.Parameters[name] = new ManagedBitVector { Data = new bool[0], Length = 0, CodeWordLength = 1 };
+            }
+            // The training sequence found in each of a frame's eight timeslots (no burst timing is found: GSMT0V
+            // stays empty).
+            edge2.Outputs["tscIndexFoundV"] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            edge2.Lengths["tscIndexFoundV"] = p => 8;
+            mediators.Add("EDGE2", edge2);
 
             // Flexible OFDM (5G NR and custom OFDM EVM): the per-symbol, pilot, QAM and resource vectors the caller fills.
             Declared flexOfdm = new Declared();
@@ -377,7 +398,8 @@ namespace Bebop
             Copy(declared.HWSetup, hwSetup);
         }
 
-        /// <summary>Gives the outputs whose length follows the parameters that length, in zeros.</summary>
+        /// <summary>Gives the outputs whose length follows the parameters that length, in zeros, and the scalar
+        /// outputs that follow them their value.</summary>
         public static void Size(string mediator, Hashtable parameters, Hashtable outputs)
         {
             Declared declared;
@@ -389,6 +411,7 @@ namespace Bebop
             {
                 int length = Math.Max(0, rule.Value(parameters));
                 ManagedBitVector bits = outputs[rule.Key] as ManagedBitVector;
+                ManagedVector vector = outputs[rule.Key] as ManagedVector;
                 ManagedVector[] vectors = outputs[rule.Key] as ManagedVector[];
                 if (vectors != null)
                 {
@@ -402,6 +425,16 @@ namespace Bebop
                     bits.Data = new bool[length];
                     bits.Length = length;
                 }
+                else if (vector != null && (vector.Data == null || vector.Data is Array))
+                {
+                    vector.Data = new float[length];
+                    vector.Length = length;
+                }
+            }
+            foreach (KeyValuePair<string, Func<Hashtable, object>> rule in declared.Values)
+            {
+                if (outputs.ContainsKey(rule.Key))
+                    outputs[rule.Key] = rule.Value(parameters);
             }
         }
 

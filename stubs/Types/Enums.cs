@@ -372,24 +372,26 @@ namespace Agilent.SA.Types
 
     public enum GsmBurstType
     {
-        AccessBurst = 0,
-        EdgeCombinedBurst = 1,
-        Hsr = 2,
-        Normal = 3,
-        NormalBurst = 4,
-        SynchronizationBurst = 5,
-        Access = 6,
-        AqpskMidamble = 7,
-        AqpskNormal = 8,
-        EdgeMixBurst = 9,
-        Enhanced = 10,
-        HighSymbolRate = 11,
+        // Normal, Enhanced, Access and HighSymbolRate index GsmDefs.BurstTimes (in that order); the list
+        // sequencer's PvT indexes it by normal, access, sync (a sync burst is as long as a normal one) and highRate.
+        Normal = 0,
+        Enhanced = 1,
+        Access = 2,
+        HighSymbolRate = 3,
+        normal = Normal,
+        sync = Enhanced,
+        access = Access,
+        highRate = HighSymbolRate,
+        AccessBurst = 4,
+        EdgeCombinedBurst = 5,
+        Hsr = 6,
+        NormalBurst = 7,
+        SynchronizationBurst = 8,
+        AqpskMidamble = 9,
+        AqpskNormal = 10,
+        EdgeMixBurst = 11,
         None = 12,
-        access = 13,
         all = 14,
-        highRate = 15,
-        normal = 16,
-        sync = 17,
     }
 
     public enum GsmCarrFreqAllocation
@@ -1075,22 +1077,25 @@ namespace Agilent.SA.Types
 
     public enum RadioDevice
     {
-        MS = 0,
+        // One value a device under each spelling src uses: the sequencer's licence check passes UE or BTS, and the
+        // code behind it tests the same device as MS, MOB_STATION, RADIO_MS, UserEquipment or BaseStation; the
+        // mobile-only loopback BER steps set their engine up for Bebop (GSM) and BBIQ (EDGE), the UE they run for.
+        MS = UE,
         BTS = 1,
-        BaseStation = 2,
-        Bts = 3,
-        Ms = 4,
+        BaseStation = BTS,
+        Bts = BTS,
+        Ms = UE,
         UE = 5,
-        UserEquipment = 6,
-        BBIQ = 7,
-        RADIO_MS = 8,
-        Bebop = 9,
+        UserEquipment = UE,
+        BBIQ = UE,
+        RADIO_MS = UE,
+        Bebop = UE,
         VXA = 10,
-        Ue = 11,
+        Ue = UE,
         ESA = 12,
         CellPortRfIn = 13,
         A89600 = 14,
-        MOB_STATION = 15,
+        MOB_STATION = UE,
     }
 
     public enum ReferenceOscillator

@@ -1,6 +1,7 @@
 // Stand-in for the analyzer platform's list-sequencer measurement bitmap (Agilent.SA.Types.ListSequencerMeasBitMap).
 // One bit a measurement; src tests `measBitmap & (int)ListSequencerMeasBitMap.X`. The other names src writes for
-// the same measurement share its bit. Where src casts a number (Pfer 64, Acp 256, PhaseDiscontinuity 16384), the bit is that.
+// the same measurement share its bit; a descriptor answers to the bit that adds it to a step. Where src casts a number
+// (Pfer 64, Acp 256, LTE FDD EVM 2048 = GeneralModAcc, PhaseDiscontinuity 16384), the bit is that.
 using System;
 
 namespace Agilent.SA.Types
@@ -24,12 +25,11 @@ namespace Agilent.SA.Types
         ListSequencerMeasBitMap_ACLR = Acp,
         MeasAcpView = Acp,
         kAcpMask = Acp,
-        SAME_ACP_N6245A = Acp,
         Sem = 1 << 7,
         Occupied = 1 << 16,
         sqclOccBandwidth = Occupied,
         ObwSpectrum = Occupied,
-        GeneralModAcc = 1 << 9,
+        GeneralModAcc = 1 << 11,
         BITMAP_WCDMA_MODULATION_ACCURACY = GeneralModAcc,
         WcdmaRho = GeneralModAcc,
         LSM_EvdoRho = GeneralModAcc,
@@ -38,9 +38,13 @@ namespace Agilent.SA.Types
         LSMEAS_1X_EVDO_T12 = GeneralModAcc,
         Tdscdma = GeneralModAcc,
         TdscdmaModMeas = GeneralModAcc,
+        LTE_EVM = GeneralModAcc,
+        LteEvmTddFDD = LTE_EVM,
+        DO_PA_PROFILE = GeneralModAcc,
         QpskEvm = 1 << 10,
         EvmQ = QpskEvm,
-        CodeDomain = 1 << 11,
+        SAME_ACP_N6245A = QpskEvm,
+        CodeDomain = 1 << 9,
         Cdp = CodeDomain,
         Wcdma = CodeDomain,
         TDSCDMA_CDP = CodeDomain,
@@ -48,6 +52,8 @@ namespace Agilent.SA.Types
         LIST_SEQUENCER_PHASE_DISCON_RESULTS = PhaseDiscontinuity,
         WcdmaLoopbackBer = 1 << 13,
         MeasWCDMALoopbackBER = WcdmaLoopbackBer,
+        LoopbackBer = WcdmaLoopbackBer,
+        TDSCDMA_LOOPBACK_BER_RESULTS = WcdmaLoopbackBer,
         Pvt = 1 << 12,
         TdscdmaPvt = Pvt,
         LTE_TDD_PVT = Pvt,
@@ -62,9 +68,7 @@ namespace Agilent.SA.Types
         TDSCDMAEvmInterface = Evm,
         GsmLoopbackBer = 1 << 18,
         GsmLoopbackBerMeas = GsmLoopbackBer,
-        LoopbackBer = GsmLoopbackBer,
         LoopbackBER = GsmLoopbackBer,
-        TDSCDMA_LOOPBACK_BER_RESULTS = GsmLoopbackBer,
         // The spectrum emission mask descriptors (SEMMeasurementDescriptor) answer to the SEM bit their interface has.
         Spectrum = Sem,
         ListSequencerMeas_Spectrum = 1 << 19,
@@ -81,10 +85,7 @@ namespace Agilent.SA.Types
         Meas11AcEvmOnly = MimoAcp,
         WLANSwitchMimoEvm = MimoAcp,
         BwWlanTerminalEvm = 1 << 25,
-        LTE_EVM = 1 << 26,
-        LteEvmTddFDD = LTE_EVM,
         MimoAcp = 1 << 27,
-        DO_PA_PROFILE = 1 << 28,
     }
 
     /// <summary>Measurement names that src passes where a measurement bitmap is taken.</summary>

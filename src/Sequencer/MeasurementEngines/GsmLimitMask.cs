@@ -112,11 +112,9 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             {
                 case GsmBurstType.Access:
                 case GsmBurstType.AccessBurst:
-                case GsmBurstType.access:
                     return GsmBurstMode.ACCESS;
                 case GsmBurstType.Hsr:
                 case GsmBurstType.HighSymbolRate:
-                case GsmBurstType.highRate:
                     switch (modSchemeHsr)
                     {
                         case GsmHsrModSchemeType.HSR16QAM: return GsmBurstMode.QAM_16_HSR;
