@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.CaptureBufferEnums;
@@ -11,7 +12,8 @@ namespace Mac.Tests
 {
     public class BluetoothVideoJobTests
     {
-        // The digital video EVM jobs demodulate through the VSA engine; the IQ they hand it is read from the file.
+        // The digital video EVM jobs demodulate through the VSA engine; the IQ they hand it is their capture of the file,
+        // at its 10 MHz when asked for 8 MHz of IF bandwidth.
         [Theory]
         [InlineData("Agilent.SA.MAC.EVMDigitalVideoMac", "IqRawDataVr")]
         [InlineData("Agilent.SA.MAC.DVBT2EVMMac", "IqRawDataVr")]
@@ -21,7 +23,7 @@ namespace Mac.Tests
         [InlineData("Agilent.SA.MAC.MediaFLOEvmMac", "IqRawDataV")]
         public void VideoEvmReadsTheFileIq(string type, string rawData)
         {
-            HostRun run = HostRun.Run(type, IqFile.Tone(0.1, 100e3, 10e6));
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.1, 100e3, 10e6), "IFBW=8e6");
             Assert.Equal(0, run.ExitCode);
             double[] iq = run.Numbers(rawData);
             double phase = 2 * Math.PI * 100e3 / 10e6;
@@ -70,24 +72,25 @@ namespace Mac.Tests
         [Fact]
         public void TransmitAnalysisEnvelopePeakIsToneMagnitude()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", IqFile.Tone(0.05, 250e3, 10e6, 8192));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", IqFile.Tone(0.05, 250e3, 10e6, 8192), "IFBW=8e6");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(0.05 * 0.05, run.Number("MaxRfEnvPower"), 6);
         }
 
         // The Exm form merges AcquisitionNumber acquisitions, DeltaCenterFreq apart, into TotalChannel bands. The file
-        // replays at each step, so a 10 MHz capture (7 whole 1 MHz bands) stepped by 7 MHz shows a tone 3 MHz down, in
-        // the first band, twice, 7 bands apart. (With the default 81 channels in one acquisition the capture must span
-        // 81 MHz; a narrower one leaves too few bands to merge, and the run aborts.)
+        // sits at the first acquisition's centre (TxFrequency), so a tone 3 MHz down shows in one band; the second
+        // acquisition, 7 MHz up, sees it 10 MHz down, outside its 10 MHz capture. (With the default 81 channels in one
+        // acquisition the capture must span 81 MHz; a narrower one leaves too few bands to merge, and the run aborts.)
         [Fact]
         public void IbemFFTExmMergesStepsIntoBands()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.IbemFFTExm", IqFile.Tone(0.1, -3e6, 10e6, 8192), "TxFrequency=1e9",
+            float[] bands = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.IbemFFTExm", IqFile.Tone(0.1, -3e6, 10e6, 8192),
+                m => m.Completed += (s, e) => bands = ((BTAcpFFT)m).BandPowers.ToArray(), "TxFrequency=1e9",
                 "AcquisitionNumber=2", "TotalChannel=14", "DeltaCenterFreq=7e6");
             Assert.Equal(0, run.ExitCode);
-            double[] bands = run.Numbers("BandPowers");
-            Assert.Equal(IqFile.ToneDbm(0.1), bands[0], 1);
-            Assert.Equal(IqFile.ToneDbm(0.1), bands[7], 1);
+            Assert.Equal(IqFile.ToneDbm(0.1), bands.Max(), 1);
+            Assert.Single(bands, b => b > IqFile.ToneDbm(0.1) - 40);
         }
 
         // In-band spurious measures an EDR burst from its guard interval (found from the DPSK sync 131 symbols after
@@ -98,7 +101,8 @@ namespace Mac.Tests
         [Fact]
         public void IbspFFTMeasuresTheBurstChannel()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.IbspFFT", EdrBurst(0.1, 2000, 10000, 30000), "TxFrequency=1.002e9");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.IbspFFT", EdrBurst(0.1, 2000, 10000, 30000), "TxFrequency=1.002e9",
+                "IFBW=8e6");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("NoError", run.Results["BluetoothResult_ErrorStatus"]);
             Assert.Equal(1.2e-3, run.Number("BurstFallingEdge"), 5);

@@ -20,7 +20,8 @@ namespace Mac.Tests
         [Fact]
         public void QpskevmKeepsFileSamples()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Qpskevm", IqFile.Tone(0.1, 250e3));
+            // Asked for 800 kHz of IF bandwidth, the job captures at the file's 1 MHz.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Qpskevm", IqFile.Tone(0.1, 250e3), "IFBW=8e5");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(1e6, run.Number("SampleRate"));
             double[] iq = run.Numbers("IqRawData");
@@ -34,7 +35,8 @@ namespace Mac.Tests
         public void PvTFindsBurstAboveFloor()
         {
             // A 2 ms burst from 1 ms on: the window opens 0.2 ms (the display margin) before it.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT", Bursts(1e6, 12000, 1000, 2000, 5000), "NoiseFloor=-100");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT", Bursts(1e6, 12000, 1000, 2000, 5000), "NoiseFloor=-100",
+                "IFBW=8e5");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["BurstFound"]);
             Assert.Equal(0.8e-3, run.Number("LatestDisplayStartTime"), 9);
@@ -48,7 +50,8 @@ namespace Mac.Tests
         public void GmskEdgePvTFindsNormalBurstInSlotZero()
         {
             // 543 us bursts once a 4.615 ms frame, in time slot 0.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.GmskEdgePvT", Bursts(1e6, 12000, 200, 543, 4615), "NoiseFloor=-100");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.GmskEdgePvT", Bursts(1e6, 12000, 200, 543, 4615), "NoiseFloor=-100",
+                "IFBW=8e5");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["BurstFound"]);
             Assert.Equal(543e-6, run.Numbers("BurstWidthTime")[0], 5);
@@ -59,7 +62,7 @@ namespace Mac.Tests
         public void PvT1xevFindsIdleSlotBurst()
         {
             // Pilot/MAC bursts of 182 us in the middle of each 833 us half slot.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", Bursts(1e6, 28000, 525, 182, 833));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", Bursts(1e6, 28000, 525, 182, 833), "IFBW=8e5");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["BurstFound"]);
             Assert.Equal(325e-6, run.Numbers("BurstStartTime")[0], 9);
@@ -70,16 +73,17 @@ namespace Mac.Tests
         [Fact]
         public void AnalogDemodRFSpectrumPeaksAtTone()
         {
-            // Demodulation (and so the AF spectrum) is the engine's; the RF spectrum is this side's FFT of the file's IQ.
-            // An 800 kHz span plans a 1 MHz capture, the file's rate: the 200 kHz tone lies at 500 + 200/800 * 1000.
+            // Demodulation (and so the AF spectrum) is the engine's; the RF spectrum is this side's FFT of its capture of
+            // the file. A 400 kHz span plans a 500 kHz capture of the 1 MHz file: the 100 kHz tone lies at
+            // 500 + 100/400 * 1000, the flat top of the 3 kHz RBW a point either side.
             AnalogDemod meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogDemod", IqFile.Tone(0.1, 200e3), m => meas = (AnalogDemod)m,
-                "RFSpectrumSpan=8e5", "RFSpectrumRBW=3e3");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogDemod", IqFile.Tone(0.1, 100e3, 1e6, 4000),
+                m => meas = (AnalogDemod)m, "RFSpectrumSpan=4e5", "RFSpectrumRBW=3e3");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(1e-6, run.Number("SampleInterval_PreDemod"));
+            Assert.Equal(2e-6, run.Number("SampleInterval_PreDemod"));
             double[] spectrum = meas.RFSpectrum.ToArray();
             int peak = Array.IndexOf(spectrum, spectrum.Max());
-            Assert.Equal(750, peak);
+            Assert.InRange(peak, 749, 751);
             Assert.InRange(spectrum[peak] - IqFile.ToneDbm(0.1), -0.2, 0.2);
         }
 
@@ -89,7 +93,8 @@ namespace Mac.Tests
         public void PulseAnalysisTracesFileCapture()
         {
             PulseAnalysis pulse = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3), PulseProgram(p => pulse = p));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3), PulseProgram(p => pulse = p),
+                "IFBW=8e5");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(0.1, run.Numbers("IqRawData")[3], 4);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("RawTimeTrace")[0], 3);
@@ -98,7 +103,8 @@ namespace Mac.Tests
         }
 
         // Playback reads a window of a recording file (header, misc items, segment tags, then float I,Q pairs) at the
-        // capture's rate (the IQ file's 1 MHz): 1 ms is 1000 samples of the recording's 0.05 V tone, not the file's 0.1 V.
+        // capture's rate (1 MHz, asked by 800 kHz of IF bandwidth): 1 ms is 1000 samples of the recording's 0.05 V
+        // tone, not the file's 0.1 V.
         [Fact]
         public void PulseAnalysisPlaysRecordingFileWindow()
         {
@@ -117,7 +123,7 @@ namespace Mac.Tests
             }
             PulseAnalysis pulse = null;
             HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3), PulseProgram(p => pulse = p),
-                "IsPlaying=true", "RecordingFilename=" + recording, "WindowLength=1e-3", "PlaybackStop=3e-3");
+                "IFBW=8e5", "IsPlaying=true", "RecordingFilename=" + recording, "WindowLength=1e-3", "PlaybackStop=3e-3");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(1000, pulse.RawTimeTrace.Length);
             Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("RawTimeTrace")[0], 3);
@@ -129,7 +135,8 @@ namespace Mac.Tests
         public void DigitalDemodCapturesOneSymbolMore()
         {
             // The engine needs one symbol past the requested time: 1 ms at 1 Msymbol/s is 1001 samples.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.DigitalDemod", IqFile.Tone(0.1, 250e3), "AcquisitionTime=0.001",
+            HostRun run = HostRun.Run("Agilent.SA.MAC.DigitalDemod", IqFile.Tone(0.1, 250e3), "IFBW=8e5",
+                "AcquisitionTime=0.001",
                 "DecodingState=true", "DecodingProfile=ZigBee", "RadioStandard=ZigBee");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(1001, run.Number("ActualAcquisitedPoints"));
@@ -185,7 +192,8 @@ namespace Mac.Tests
             };
         }
 
-        /// <summary>0.1 V bursts of a 100 kHz tone on a 1e-4 V floor: on for width samples every period from start.</summary>
+        /// <summary>0.1 V bursts of a 100 kHz tone on a 1e-4 V floor: on for width samples every period from start. The PvT
+        /// jobs capture a 1 MHz file at its rate when asked for 800 kHz of IF bandwidth (IFBW=8e5).</summary>
         static string Bursts(double sampleRate, int points, int start, int width, int period)
         {
             return IqFile.Signal(n => System.Numerics.Complex.FromPolarCoordinates(

@@ -76,14 +76,17 @@ namespace Mac.Tests
         [Fact]
         public void SpotFrequencyTracksCarrierOfTone()
         {
-            // The carrier tracking finds the tone 20 kHz above centre at its power.
+            // The carrier tracking finds the tone 20 kHz above centre at its power and moves the centre onto it (on
+            // setup); the tracking of the run itself then finds it there.
             IMac meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", IqFile.Tone(0.1, 20e3), m => meas = m, "CarrierTracking=true");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", IqFile.Tone(0.1, 20e3, 1e6, 4000), m => meas = m,
+                "CarrierTracking=true");
             Assert.Equal(0, run.ExitCode);
             SpotFrequency spot = (SpotFrequency)meas;
             Assert.True(spot.CarrierFound);
             Assert.Equal(IqFile.ToneDbm(0.1), spot.CarrierPower, 2);
-            Assert.Equal(20e3, spot.DeltaFrequency, 20.0);
+            Assert.Equal(1e9 + 20e3, spot.CenterFrequency, 20.0);
+            Assert.Equal(0, spot.DeltaFrequency, 20.0);
         }
 
         [Fact]
@@ -114,7 +117,8 @@ namespace Mac.Tests
         {
             // Range 1 asks the program for a power meter reading (CalFactor1Needed); with none attached the program
             // marks the read done and the stable measurement ends.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.TunedRfLvl", IqFile.Tone(0.1, 100e3), m =>
+            // A carrier at the tuned frequency, inside the job's 1 kHz IF.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TunedRfLvl", IqFile.Tone(0.1, 0), m =>
             {
                 TunedRfLvl trfl = (TunedRfLvl)m;
                 trfl.CalFactor1Needed += (s, e) =>

@@ -12,7 +12,8 @@ namespace Mac.Tests
         [Fact]
         public void CcdfAveragePowerIsTonePower()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3));
+            // The file at the job's capture rate (1.5 MHz IF bandwidth, 1.875 MHz): its samples come as they are.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3, 1.875e6));
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("AveragePower"), 1);
             // A tone's envelope is flat: no sample lies above its average.
@@ -30,7 +31,7 @@ namespace Mac.Tests
         [Fact]
         public void ListPowerStepMeanIsTonePower()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.ListPowerStep", IqFile.Tone(0.1, 100e3));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.ListPowerStep", IqFile.Tone(0.1, 100e3, 1.875e6));
             Assert.Equal(0, run.ExitCode);
             // The job reads power as 10*log10(V^2) + 10 dB (its VOLTS_SQ_TO_0DBM_FOR_50OHM convention).
             Assert.Equal(10 * Math.Log10(0.1 * 0.1) + 10, run.Number("MeanCurPwr"), 1);
@@ -49,8 +50,9 @@ namespace Mac.Tests
         [Fact]
         public void EtcTimingPeakIsTonePeak()
         {
-            // Buffering is on by default and BufferCount numbers the capture (1 for the first).
-            HostRun run = HostRun.Run("Agilent.SA.MAC.EtcTiming", IqFile.Tone(0.1, 100e3), "BufferCount=1");
+            // Buffering is on by default and BufferCount numbers the capture (1 for the first); the file is at the
+            // 12.5 MHz the job captures at.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.EtcTiming", IqFile.Tone(0.1, 100e3, 12.5e6), "BufferCount=1");
             Assert.Equal(0, run.ExitCode);
             // The job reads the peak voltage into 100 ohm.
             Assert.Equal(10 * Math.Log10(0.1 * 0.1 / 100 / 0.001), run.Number("PeakPower_dBm"), 1);
@@ -81,7 +83,7 @@ namespace Mac.Tests
         [Fact]
         public void WaveformMeanIsTonePower()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Waveform", IqFile.Tone(0.1, 100e3));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Waveform", IqFile.Tone(0.1, 100e3, 12.5e6));
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MeanCurPwr"), 1);
             Assert.Equal(0.0, run.Number("PeakToMeanRatio"), 3);
@@ -135,9 +137,14 @@ namespace Mac.Tests
         [Fact]
         public void AclrRbwCarrierIsTonePower()
         {
-            // Each channel is one zero-span acquisition at its centre, through an RBW as wide as the channel.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0), CarrierAndAdjacentChannels,
-                "MeasurementMethod=RBW");
+            // Each channel is one zero-span acquisition at its centre, through an RBW as wide as the channel. The file
+            // sits where the run's first acquisition is tuned, and the job sweeps its channels in the order of its table
+            // of names (the lower offset first): the program hands the carrier alone, so the file sits at the carrier.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0), meas =>
+            {
+                CarrierAndAdjacentChannels(meas);
+                ((Aclr)meas).ChannelParametersTable.RemoveRange(1, 2);
+            }, "MeasurementMethod=RBW");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalCarrierPower"), 1);
         }
@@ -147,7 +154,7 @@ namespace Mac.Tests
         {
             // Place the tone on histogram bin 4 (bins are 0.1881 dB, bin 512 at CenterAmptd), among the printed values.
             double center = IqFile.ToneDbm(0.1) + 508 * 0.1881;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Apd", IqFile.Tone(0.1, 100e3),
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Apd", IqFile.Tone(0.1, 100e3, 12.5e6),
                 "CenterAmptd=" + center.ToString("R", CultureInfo.InvariantCulture));
             Assert.Equal(0, run.ExitCode);
             double[] histogram = run.Numbers("HistogramData");

@@ -7,12 +7,13 @@ namespace Mac.Tests
 {
     public class OfdmJobTests
     {
+        /// <summary>The job reports the rate of its capture: 1.25 x its 25 MHz IF bandwidth, whatever the file's.</summary>
         [Fact]
-        public void SpectralFlatnessWlanTakesTheFileSampleRate()
+        public void SpectralFlatnessWlanReportsItsCaptureRate()
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.SpectralFlatnessWlan", IqFile.Tone(0.1, 100e3, 2e6));
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(2e6, run.Number("SampleRate"), 0);
+            Assert.Equal(31.25e6, run.Number("SampleRate"), 0);
         }
 
         [Fact]
@@ -21,7 +22,8 @@ namespace Mac.Tests
             // The envelope is 10 log(I^2 + Q^2) plus this job's 10 dB (0.1 V^2 is 0 dBm): 0.01 V^2 gives -10 dBm.
             // Read on completion: disabling the job afterwards resets its results.
             double peak = double.NaN;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedFixWimax", IqFile.Tone(0.1, 100e3, 10e6),
+            // A tone of whole cycles in the file, which the job's 1.5625 MHz capture resamples without a break.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedFixWimax", IqFile.Tone(0.1, 100e3, 10e6, 4000),
                 m => m.Completed += (s, e) => peak = ((Agilent.SA.MAC.CombinedFixWimax)m).MaxRfEnvPower, "RfEnvelopeOn=True");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(-10, peak, 2);
@@ -82,15 +84,18 @@ namespace Mac.Tests
         [Fact]
         public void WlanIbspFftPowersAreTheTones()
         {
-            // 8 channels of 1 MHz across 8 MHz; the tone at +1 MHz falls in channel 5.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanIbspFFT", IqFile.Tone(0.1, 1e6, 50e6, 65536),
-                "TotalSpan=8e6", "ChanBW=1e6", "ResolutionBW=100000");
+            // 8 channels of 1 MHz across an 8 MHz capture (at 10 MHz from the 50 MHz file): a 0.1 V tone at -2.35 MHz
+            // falls in channel 1, a 0.05 V one at +0.6 MHz in channel 4 (whole cycles in the file).
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanIbspFFT", IqFile.Signal(n =>
+                System.Numerics.Complex.FromPolarCoordinates(0.1, -2 * Math.PI * 2.35e6 * n / 50e6)
+                + System.Numerics.Complex.FromPolarCoordinates(0.05, 2 * Math.PI * 0.6e6 * n / 50e6), 50e6, 10000),
+                "TotalSpan=8e6", "IFBW=8e6", "ChanBW=1e6", "ResolutionBW=100000");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalPower"), 0);
             double[] channels = run.Numbers("ChanPowers");
             Assert.Equal(8, channels.Length);
-            Assert.Equal(IqFile.ToneDbm(0.1), channels[5], 0);
-            Assert.True(channels[0] < IqFile.ToneDbm(0.1) - 30);
+            Assert.Equal(IqFile.ToneDbm(0.1), channels[1], 0);
+            Assert.Equal(IqFile.ToneDbm(0.05), channels[4], 0);
+            Assert.True(channels[5] < IqFile.ToneDbm(0.05) - 30);
         }
 
         [Fact]
@@ -133,13 +138,14 @@ namespace Mac.Tests
             Assert.Equal(0.05, run.Numbers("IqRawData")[0], 6);
         }
 
+        /// <summary>The job reports the rate of its capture: 1.25 x its 10 MHz IF bandwidth, not the file's 20 MHz.</summary>
         [Fact]
-        public void WlanEvmTakesTheFileSampleRate()
+        public void WlanEvmReportsItsCaptureRate()
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.WlanEvmMac", IqFile.Tone(0.05, 100e3, 20e6));
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(20e6, run.Number("SampleRate"), 0);
-            Assert.Equal(50e-9, run.Number("Actual_SampleInterval"), 12);
+            Assert.Equal(12.5e6, run.Number("SampleRate"), 0);
+            Assert.Equal(80e-9, run.Number("Actual_SampleInterval"), 12);
         }
 
         [Fact]

@@ -63,7 +63,9 @@ namespace Mac.Tests
         public void RawIqDataGivesTheTonePower()
         {
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "NONE", "--meas", "BasicIQData");
+            // The step captures at 80 MHz: whole cycles of the tone in the file resample without a break.
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3, 1e6, 4000), "--radio", "NONE",
+                "--meas", "BasicIQData");
             Assert.Equal(0, exitCode);
             // Result 6 is the average amplitude in dBm (ListSequencerBasicIQDataResults.AvgAmp).
             Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.BasicIQData.6"], CultureInfo.InvariantCulture), 2);
@@ -190,9 +192,9 @@ namespace Mac.Tests
         public void BluetoothIbspMeasuresTheEdrPacketChannel()
         {
             // A 2-DH1 packet at 0.05 V, 1 MHz below the 2.441 GHz capture: in the 2.440 GHz channel, 2 MHz from the Tx
-            // channel, so summed whole (band 3; the 10 MHz file's first whole channel is 2.437 GHz). Its EDR part holds
-            // 76 % (-1.2 dB) of its power there; the spectrum, the mean plus about three deviations over the FFT windows
-            // and peak-held at the edges, reads up to 3.7 dB more.
+            // channel, so summed whole (band 4; the step's 11 MHz capture's first whole channel is 2.436 GHz). Its EDR
+            // part holds 76 % (-1.2 dB) of its power there; the spectrum, the mean plus about three deviations over the
+            // FFT windows and peak-held at the edges, reads up to 3.7 dB more.
             string iq = BluetoothVideoJobTests.WriteIq(BluetoothVideoJobTests.BluetoothPacket(0.05, -1e6, 0.05), 10e6);
             int exitCode;
             var results = Sequence(out exitCode, "--iq", iq, "--radio", "Bluetooth", "--meas", "IBSP", "Frequency=2.442e9", "Duration=0.0007");
@@ -200,7 +202,7 @@ namespace Mac.Tests
             Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
             double[] bands = results["0.0.IBSP." + (int)Agilent.SA.MAC.ListSequencerBtPowerResults.BandPowersArray].Trim('[', ']')
                 .Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-            Assert.InRange(bands[3] - IqFile.ToneDbm(0.05), -1.2, 2.5);
+            Assert.InRange(bands[4] - IqFile.ToneDbm(0.05), -1.2, 2.5);
         }
 
         [Fact]

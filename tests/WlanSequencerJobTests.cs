@@ -25,7 +25,7 @@ namespace Mac.Tests
             return results;
         }
 
-        // A 1 MHz tone sampled at 50 MHz: the 40 MHz the platform's IQ path gives.
+        // A 1 MHz tone sampled at 50 MHz (whole cycles in the file); the WLAN steps capture 20 MHz of it at 25 MHz.
         static string Tone()
         {
             return IqFile.Tone(0.1, 1e6, 50e6, 10000);
@@ -47,12 +47,12 @@ namespace Mac.Tests
             int exitCode;
             var results = Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "Spectrum", "Duration=0.0002");
             Assert.Equal(0, exitCode);
-            // The trace: 3001 points over the 40 MHz span about the centre.
+            // The trace: 3001 points over the capture's 20 MHz IF bandwidth about the centre.
             double[] trace = results["0.0.Spectrum.0"].Trim('[', ']').Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
             Assert.Equal(3001, trace.Length);
             int peak = Array.IndexOf(trace, trace.Max());
             Assert.Equal(IqFile.ToneDbm(0.1), trace[peak], 1);
-            Assert.InRange((peak - 1500) * 40e6 / 3000, 1e6 - 30e3, 1e6 + 30e3);
+            Assert.InRange((peak - 1500) * 20e6 / 3000, 1e6 - 30e3, 1e6 + 30e3);
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace Agilent.SA.BackusDsp
         ifov2 = 1,
     }
 
-    /// <summary>How a window is scaled: not at all, for amplitude (mean 1), or for power (mean square 1).</summary>
+    /// <summary>How a window is scaled: not at all, or to mean 1 so a tone reads its amplitude (and power).</summary>
     public enum WindowCorrType
     {
         None = 0,
@@ -62,7 +62,7 @@ namespace Agilent.SA.BackusDsp
         Rms = 2,
     }
 
-    /// <summary>Zero padding: zeros always go after the data; the other flags keep the data's kind.</summary>
+    /// <summary>Zero padding: zeros always go after the data; plainly appended ones are no data (Inplace_ZeroPad2).</summary>
     [Flags]
     public enum ZeroPadType
     {

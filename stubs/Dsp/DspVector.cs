@@ -24,7 +24,7 @@ namespace Agilent.SA.BackusDsp
         bool m_double;
         int m_points;
         bool m_complex;
-        int m_unpaddedPoints;   // points of data before Inplace_ZeroPad2 grew the vector; 0 when not padded
+        int m_unpaddedPoints;   // points of data before Inplace_ZeroPad2 appended zeros; 0 when none are appended
 
         public DspVector() : this(typeof(float))
         {
@@ -553,14 +553,19 @@ namespace Agilent.SA.BackusDsp
             Inplace_ZeroPad2(new_points, ZeroPadType.ZeroPadAppend);
         }
 
-        /// <summary>Zeros appended up to new_points points (fewer points keep only the first new_points).</summary>
+        /// <summary>
+        /// Zeros appended up to new_points points (fewer points keep only the first new_points). Zeros plainly appended
+        /// are no data: the forward transform still scales by the data's points (spectra read as unpadded, as the
+        /// Bluetooth and WiMAX bin sums take them). With any other padding flag the zeros belong to the record, which
+        /// the transform scales by its full length (the ORFS conductors transform such spectra back to the signal).
+        /// </summary>
         public void Inplace_ZeroPad2(int new_points, ZeroPadType flags = ZeroPadType.ZeroPadAppend)
         {
             double[] v = Read();
             int data = m_unpaddedPoints > 0 ? m_unpaddedPoints : m_points;
             Array.Resize(ref v, new_points * Width);
             Write(v, new_points, m_complex);
-            if (new_points > data) m_unpaddedPoints = data;
+            if (new_points > data) m_unpaddedPoints = flags == ZeroPadType.ZeroPadAppend ? data : 0;
         }
 
         public void Inplace_UnZeroPad(int new_points, ZeroPadType flags)
@@ -664,8 +669,9 @@ namespace Agilent.SA.BackusDsp
         #region Transforms
 
         /// <summary>
-        /// In-place FFT. Forward: X[k] = (1/L) sum x[n] e^(-j2pi kn/N), L the points before zero padding (N when not
-        /// padded); a real vector of N points gives the N/2 bins from DC. Inverse: no scaling. Delta becomes 1/(N*Delta).
+        /// In-place FFT. Forward: X[k] = (1/L) sum x[n] e^(-j2pi kn/N), L the points before zeros were appended (N when
+        /// none are); a real vector of N points gives the N/2 bins from DC. Inverse: no scaling. Delta becomes
+        /// 1/(N*Delta).
         /// </summary>
         public void Inplace_FFT(DirectionType direction)
         {

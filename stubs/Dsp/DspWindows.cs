@@ -87,19 +87,19 @@ namespace Agilent.SA.BackusDsp
             return sum;
         }
 
-        /// <summary>Scale factor that gives the window mean 1 (amplitude) or mean square 1 (power).</summary>
+        /// <summary>
+        /// Scale factor of a window correction: the amplitude and the power corrections give the window mean 1, so a
+        /// tone reads its amplitude and its power (callers that read noise divide by the window's noise bandwidth
+        /// themselves, as LogPlot does); a value that is no correction type (the ORFS conductors' in-place
+        /// combinations) leaves the window as it is.
+        /// </summary>
         public static double Correction(double[] w, WindowCorrType corr)
         {
-            if (w.Length == 0 || corr == WindowCorrType.None) return 1.0;
-            double s = 0, s2 = 0;
+            if (w.Length == 0 || (corr != WindowCorrType.Amptd && corr != WindowCorrType.PowerCorrection)) return 1.0;
+            double s = 0;
             foreach (double v in w)
             {
                 s += v;
-                s2 += v * v;
-            }
-            if (corr == WindowCorrType.PowerCorrection)
-            {
-                return s2 > 0 ? Math.Sqrt(w.Length / s2) : 1.0;
             }
             return s != 0 ? w.Length / s : 1.0;
         }

@@ -1,6 +1,7 @@
 // Stand-in for the analyzer's IQ acquisition requests (Agilent.SAPhysics.IQPairs and the RF settings they share with
 // the APD request): the request keeps what the MAC sets; PreviewSettings() answers the actual values; Process()
-// delivers the IQ file's samples (DataSourceLocationType File, DataSourceLocation the path) on its own thread.
+// delivers the IQ file's signal (DataSourceLocationType File, DataSourceLocation the path) as tuned, filtered and
+// sampled by the settings (IqFileSource.Capture), on its own thread.
 using System;
 using Agilent.Physics;
 using Agilent.Physics.DataSource;
@@ -201,10 +202,10 @@ namespace Agilent.Physics
             return MakeArgs<TArgs>(Plan(data), error);
         }
 
-        /// <summary>The samples of an acquisition: the file's samples repeated, or zeros when no file is set.</summary>
+        /// <summary>The samples of an acquisition at CenterFrequency by the plan, or zeros when no file is set.</summary>
         protected float[] Acquire(IqFileData data, AcquisitionPlan plan)
         {
-            return IqFileSource.Acquire(data, plan.Points);
+            return IqFileSource.Capture(data, CenterFrequency, plan);
         }
     }
 

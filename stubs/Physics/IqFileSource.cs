@@ -1,16 +1,20 @@
 // Stand-in for the analyzer's signal path: the signal comes from the project's IQ text file (line 1 the sample
 // interval in seconds, then one "I<tab or comma>Q" pair a line, in volts; a single value a line is read as
-// interleaved I,Q). Shared by the stand-in requests.
+// interleaved I,Q). The file is the signal at the input, at one RF for a run (InputSignal); a capture sees it through
+// its own tuning, IF bandwidth and sample rate. Shared by the stand-in requests.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using MathNet.Numerics.IntegralTransforms;
+using Complex = System.Numerics.Complex;
 
 namespace Agilent.Physics
 {
     /// <summary>The samples of an IQ file: interleaved I,Q floats in volts and the sample interval.</summary>
     public sealed class IqFileData
     {
+        public string Path { get; internal set; }
         public double SampleInterval { get; internal set; }
         public float[] Samples { get; internal set; }
         public int Points { get { return Samples.Length / 2; } }
@@ -69,7 +73,7 @@ namespace Agilent.Physics
                     error = "IQ file holds no samples";
                     return null;
                 }
-                return new IqFileData { SampleInterval = interval, Samples = values.ToArray() };
+                return new IqFileData { Path = path, SampleInterval = interval, Samples = values.ToArray() };
             }
             catch (Exception ex)
             {
@@ -90,10 +94,142 @@ namespace Agilent.Physics
             return result;
         }
 
-        /// <summary>The samples of an acquisition: the file's samples repeated, or zeros when no file is set.</summary>
+        /// <summary>The file's samples repeated (baseband and audio inputs: not tuned), or zeros when no file is set.</summary>
         public static float[] Acquire(IqFileData data, int points)
         {
             return data != null ? Fill(data, points) : new float[points * 2];
+        }
+
+        /// <summary>
+        /// The samples of a capture tuned to centre (interleaved I,Q), or zeros when no file is set: the file's signal
+        /// (repeating) where it sits (InputSignal), shifted by its distance from centre, through an IF filter of the
+        /// plan's bandwidth (nothing outside it passes) and resampled to the plan's sample interval.
+        /// </summary>
+        public static float[] Capture(IqFileData data, double centre, AcquisitionPlan plan)
+        {
+            if (data == null)
+            {
+                return new float[Math.Max(0, plan.Points) * 2];
+            }
+            double shift = InputSignal.Place(data.Path, centre) - centre;
+            double fileRate = 1.0 / data.SampleInterval;
+            double rate = 1.0 / plan.SampleInterval;
+            // A file holds what an IF of 0.8 x its rate passes: a capture at its rate and RF, as wide, passes it as it is.
+            if (shift == 0 && Math.Abs(rate / fileRate - 1) < 1e-9 && plan.IFBandwidth >= 0.8 * fileRate * (1 - 1e-9))
+            {
+                return Fill(data, plan.Points);
+            }
+            // The file as one period of a band-limited signal: its spectrum through the file's own band and the IF
+            // filter (each flat, then a cosine edge), on a grid Oversampling times finer than the file's samples.
+            int n = data.Points;
+            var spectrum = new Complex[n];
+            for (int i = 0; i < n; i++)
+            {
+                spectrum[i] = new Complex(data.Samples[2 * i], data.Samples[2 * i + 1]);
+            }
+            Fourier.Forward(spectrum, FourierOptions.NoScaling);
+            int length = n * Oversampling;
+            var grid = new Complex[length];
+            double pass = plan.IFBandwidth / 2;
+            double stop = Math.Min(rate / 2, 1.25 * pass);
+            for (int k = 0; k < n; k++)
+            {
+                int signedBin = k < (n + 1) / 2 ? k : k - n;
+                double f = signedBin * fileRate / n;
+                double gain = Edge(Math.Abs(f), 0.4 * fileRate, 0.5 * fileRate) * Edge(Math.Abs(f + shift), pass, stop);
+                if (gain > 0)
+                {
+                    grid[signedBin >= 0 ? signedBin : length + signedBin] = spectrum[k] * (gain / n);
+                }
+            }
+            Fourier.Inverse(grid, FourierOptions.NoScaling);
+            var re = new double[length];
+            var im = new double[length];
+            for (int i = 0; i < length; i++)
+            {
+                re[i] = grid[i].Real;
+                im[i] = grid[i].Imaginary;
+            }
+            // Each output sample read off the grid through a windowed sinc (exact on grid points), then moved by the
+            // shift. Read off the grid, the output repeats with the file when a period of it holds whole samples.
+            var result = new float[Math.Max(0, plan.Points) * 2];
+            double step = Oversampling * fileRate / rate;
+            double perPeriod = n * rate / fileRate;
+            int period = Math.Abs(perPeriod - Math.Round(perPeriod)) < 1e-9 ? (int)Math.Round(perPeriod) : int.MaxValue;
+            var weights = new double[2 * KernelHalfWidth];
+            var onGridRe = new double[Math.Min(period, plan.Points)];
+            var onGridIm = new double[onGridRe.Length];
+            for (int m = 0; m < plan.Points; m++)
+            {
+                double turn = shift * m / rate % 1.0;
+                double c = Math.Cos(2 * Math.PI * turn);
+                double sn = Math.Sin(2 * Math.PI * turn);
+                if (m < period)
+                {
+                    double at = m * step;
+                    long whole = (long)Math.Floor(at);
+                    Kernel(at - whole, weights);
+                    int index = (int)(((whole + 1 - KernelHalfWidth) % length + length) % length);
+                    for (int j = 0; j < weights.Length; j++, index = index + 1 == length ? 0 : index + 1)
+                    {
+                        onGridRe[m] += re[index] * weights[j];
+                        onGridIm[m] += im[index] * weights[j];
+                    }
+                }
+                double vr = onGridRe[m % onGridRe.Length], vi = onGridIm[m % onGridRe.Length];
+                result[2 * m] = (float)(vr * c - vi * sn);
+                result[2 * m + 1] = (float)(vr * sn + vi * c);
+            }
+            return result;
+        }
+
+        private const int Oversampling = 4;
+        private const int KernelHalfWidth = 8;
+        private const int KernelPhases = 4096;
+        private const double KernelBeta = 16;
+        private static double[] s_kernel;
+
+        /// <summary>1 up to pass, 0 from stop, a raised-cosine edge between.</summary>
+        private static double Edge(double x, double pass, double stop)
+        {
+            if (x <= pass)
+            {
+                return 1;
+            }
+            return x >= stop ? 0 : 0.5 + 0.5 * Math.Cos(Math.PI * (x - pass) / (stop - pass));
+        }
+
+        /// <summary>
+        /// Weights of the grid points whole + 1 - KernelHalfWidth ... whole + KernelHalfWidth for a point fraction past
+        /// whole: a Kaiser-windowed sinc, tabled at KernelPhases fractions and interpolated between them.
+        /// </summary>
+        private static void Kernel(double fraction, double[] weights)
+        {
+            if (s_kernel == null)
+            {
+                var table = new double[(KernelPhases + 1) * weights.Length];
+                double i0 = MathNet.Numerics.SpecialFunctions.BesselI0(KernelBeta);
+                for (int p = 0; p <= KernelPhases; p++)
+                {
+                    for (int j = 0; j < weights.Length; j++)
+                    {
+                        double x = j + 1 - KernelHalfWidth - (double)p / KernelPhases;
+                        double t = x / KernelHalfWidth;
+                        table[p * weights.Length + j] = x == 0 ? 1
+                            : Math.Sin(Math.PI * x) / (Math.PI * x) / i0
+                                * MathNet.Numerics.SpecialFunctions.BesselI0(KernelBeta * Math.Sqrt(Math.Max(0, 1 - t * t)));
+                    }
+                }
+                s_kernel = table;
+            }
+            double phase = fraction * KernelPhases;
+            int below = Math.Min((int)phase, KernelPhases - 1);
+            double part = phase - below;
+            for (int j = 0; j < weights.Length; j++)
+            {
+                weights[j] = s_kernel[below * weights.Length + j] * (1 - part)
+                    + s_kernel[(below + 1) * weights.Length + j] * part;
+            }
         }
 
         /// <summary>The physics error of a missing or unreadable data file.</summary>
@@ -106,7 +242,15 @@ namespace Agilent.Physics
     /// <summary>A request whose signal comes from its data source: the IQ file when DataSourceLocationType is File.</summary>
     public abstract class FileSourceRequest : PhysicsRequest
     {
-        public string DataSourceLocation { get; set; } = string.Empty;
+        private string m_dataSourceLocation = string.Empty;
+
+        /// <summary>The data file; naming one starts a new run of it (InputSignal.Named).</summary>
+        public string DataSourceLocation
+        {
+            get { return m_dataSourceLocation; }
+            set { m_dataSourceLocation = InputSignal.Named(m_dataSourceLocation, value); }
+        }
+
         public DataSource.LocationType DataSourceLocationType { get; set; }
 
         /// <summary>Reads the file when the source is a file: null when it is not; null and an error when it cannot be read.</summary>
@@ -128,8 +272,9 @@ namespace Agilent.Physics
     }
 
     /// <summary>
-    /// Actual acquisition values derived from the settings as a device would: the sample interval follows the IF
-    /// bandwidth (rate 1.25 x IFBW) unless a file gives it; points follow the time when none are asked.
+    /// Actual acquisition values derived from the settings as a device would: the sample interval asked for, else one
+    /// that follows the IF bandwidth (rate 1.25 x IFBW), else the file's; the IF bandwidth asked for, at most 0.8 x
+    /// the rate; points follow the time when none are asked.
     /// </summary>
     public struct AcquisitionPlan
     {
@@ -141,11 +286,9 @@ namespace Agilent.Physics
         public static AcquisitionPlan Make(double fileInterval, double ifbw, double sampleTime, int points, double time)
         {
             var plan = new AcquisitionPlan();
-            double interval = fileInterval;
-            if (!(interval > 0))
-            {
-                interval = sampleTime > 0 ? sampleTime : (ifbw > 0 ? 1.0 / (1.25 * ifbw) : 1.0 / 30e6);
-            }
+            double interval = sampleTime > 0 ? sampleTime
+                : ifbw > 0 ? 1.0 / (1.25 * ifbw)
+                : fileInterval > 0 ? fileInterval : 1.0 / 30e6;
             plan.SampleInterval = interval;
             if (points <= 0)
             {
@@ -155,6 +298,52 @@ namespace Agilent.Physics
             plan.AcqTime = points * interval;
             plan.IFBandwidth = ifbw > 0 ? Math.Min(ifbw, 0.8 / interval) : 0.8 / interval;
             return plan;
+        }
+    }
+
+    /// <summary>
+    /// The file's signal at the analyzer's input sits at one RF for a run, shared by every capture and sweep engine:
+    /// the centre frequency of the run's first acquisition of it. A request or sweep that names the file as its data
+    /// source (a measurement setting its source, a new handler for one) starts a new run.
+    /// </summary>
+    public static class InputSignal
+    {
+        private static readonly Dictionary<string, double> s_placed = new Dictionary<string, double>();
+
+        /// <summary>
+        /// An acquisition path names its data file path in place of previous: when that is another file, a new run of
+        /// it begins, placed by its next acquisition. Returns path.
+        /// </summary>
+        public static string Named(string previous, string path)
+        {
+            if (!string.IsNullOrEmpty(path) && path != previous)
+            {
+                lock (s_placed)
+                {
+                    s_placed.Remove(Key(path));
+                }
+            }
+            return path;
+        }
+
+        /// <summary>The RF at which the file's signal sits in this run, for an acquisition tuned to centre.</summary>
+        public static double Place(string path, double centre)
+        {
+            lock (s_placed)
+            {
+                double rf;
+                if (!s_placed.TryGetValue(Key(path), out rf))
+                {
+                    rf = centre;
+                    s_placed[Key(path)] = rf;
+                }
+                return rf;
+            }
+        }
+
+        private static string Key(string path)
+        {
+            return System.IO.Path.GetFullPath(path);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the analyzer's list sequence requests (Agilent.SAPhysics.ListSequence, .ResourceLock, .RFAutoRanging,
-// .CRFSPlay, Agilent.Physics.ParallelBatch): a list sequence captures the IQ file's samples once per acquisition,
-// keeps them by acquisition ID for CapturePlayback ReturnSamples, and fills the client buffers waiting for them.
+// .CRFSPlay, Agilent.Physics.ParallelBatch): a list sequence captures the IQ file's signal once per acquisition (at its
+// centre frequency, IF bandwidth and sample rate), keeps them by acquisition ID for CapturePlayback ReturnSamples, and
+// fills the client buffers waiting for them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -290,8 +291,8 @@ namespace Agilent.SAPhysics.ListSequence
     }
 
     /// <summary>
-    /// Captures each acquisition of the sequence from the IQ file (points from AcquisitionTime and the file's sample
-    /// interval), stores it by AcquisitionId, fills the waiting client buffers and raises AcquisitionComplete, then
+    /// Captures each acquisition of the sequence from the IQ file (points from AcquisitionTime and the sample interval
+    /// asked for), stores it by AcquisitionId, fills the waiting client buffers and raises AcquisitionComplete, then
     /// Complete.
     /// </summary>
     public class ListSequenceRequest : FileSourceRequest
@@ -345,11 +346,14 @@ namespace Agilent.SAPhysics.ListSequence
             get { return Math.Min(NumAcquisitions > 0 ? NumAcquisitions : int.MaxValue, ListSequenceAcquisitionInfo.Length); }
         }
 
-        private AcquisitionResults Result(ListSequenceAcquisitionInfo info, IqFileData data)
+        private static AcquisitionPlan Plan(ListSequenceAcquisitionInfo info, IqFileData data)
         {
-            AcquisitionPlan plan = AcquisitionPlan.Make(data != null ? data.SampleInterval : 0, info.IFBW, info.SampleTime, 0, info.AcquisitionTime);
-            // The IF bandwidth of samples at this rate (rate 1.25 x IFBW), which the analysis takes the rate from.
-            double ifbw = 0.8 / plan.SampleInterval;
+            return AcquisitionPlan.Make(data != null ? data.SampleInterval : 0, info.IFBW, info.SampleTime, 0, info.AcquisitionTime);
+        }
+
+        private static AcquisitionResults Result(ListSequenceAcquisitionInfo info, AcquisitionPlan plan)
+        {
+            double ifbw = plan.IFBandwidth;
             return new AcquisitionResults
             {
                 CaptureId = info.AcquisitionId,
@@ -414,7 +418,8 @@ namespace Agilent.SAPhysics.ListSequence
             var results = new List<AcquisitionResults>();
             for (int i = 0; i < Count; i++)
             {
-                results.Add(Result(ListSequenceAcquisitionInfo[i] ?? new ListSequenceAcquisitionInfo(), data));
+                ListSequenceAcquisitionInfo info = ListSequenceAcquisitionInfo[i] ?? new ListSequenceAcquisitionInfo();
+                results.Add(Result(info, Plan(info, data)));
             }
             args.Acquisitions = results.ToArray();
             if (error != null)
@@ -434,8 +439,9 @@ namespace Agilent.SAPhysics.ListSequence
             for (int i = 0; i < Count && error == null && !Aborted; i++)
             {
                 ListSequenceAcquisitionInfo info = ListSequenceAcquisitionInfo[i] ?? new ListSequenceAcquisitionInfo();
-                AcquisitionResults result = Result(info, data);
-                float[] iq = IqFileSource.Acquire(data, result.AcquisitionPoints);
+                AcquisitionPlan plan = Plan(info, data);
+                AcquisitionResults result = Result(info, plan);
+                float[] iq = IqFileSource.Capture(data, info.CenterFrequency, plan);
                 CaptureStore.Store(info.AcquisitionId, iq, result.SampleInterval);
                 AddPowers(result, info, iq);
                 results.Add(result);

@@ -1,7 +1,7 @@
 // Stand-in for the analyzer's swept acquisition hardware (Agilent.SA.GPSA): the signal of an IQ text file, seen by a
 // sweep. The file is the project's IQ text format: line 1 the sample interval in seconds, then one `I<tab or comma>Q`
-// pair a line (or one value a line, I and Q interleaved), in volts into 50 ohm. It is taken as centred on the sweep's
-// centre frequency.
+// pair a line (or one value a line, I and Q interleaved), in volts into 50 ohm. Its centre is the RF where the run
+// placed it (Agilent.Physics.InputSignal); traces are asked for at an offset from it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,9 +46,6 @@ namespace Agilent.SA.GPSA
         public double SampleInterval { get; private set; }
         public int Length { get { return m_samples.Length; } }
         private DateTime Stamp { get; set; }
-
-        /// <summary>The centre frequency of the last sweep of this file: where the sweep placed its signal.</summary>
-        public double? PlacedCentre { get; set; }
 
         /// <summary>Reads the file (or takes it from the cache while the file is unchanged).</summary>
         public static FileSignal Load(string path)

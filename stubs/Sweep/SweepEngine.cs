@@ -1,8 +1,8 @@
 // Stand-in for the analyzer platform's swept acquisition engine (Agilent.SA.GPSA.SweepEngine): takes the sweep
 // settings (Inputs), sweeps on its own thread and raises Completed with one trace in dBm per detector. With a File
 // source (DataSourceType File, DataSourceParam the path) each bucket is the power of the file's signal at the bucket's
-// frequency; otherwise the stand-in device sees only thermal noise. The file is placed at the centre frequency of the
-// engine's first sweep of it and stays there while later sweeps retune (as a signal at the input would).
+// frequency; otherwise the stand-in device sees only thermal noise. The file sits at one RF for the run, shared with
+// every capture and sweep engine (Agilent.Physics.InputSignal); a sweep tuned elsewhere sees it shifted.
 using System;
 using System.Threading;
 using Agilent.Common.MemoryManager;
@@ -47,8 +47,6 @@ namespace Agilent.SA.GPSA
         private Thread m_worker;
         private volatile bool m_aborted;
         private int m_maxDataAmount;
-        private string m_placedFile;
-        private double m_placedCentre;
 
         // The stand-in instrument has one sweeper: sweeps run one at a time, in the order they were started (as the
         // physics queue runs them), each to its completion.
@@ -71,6 +69,12 @@ namespace Agilent.SA.GPSA
             // The engine owns its correction sets; measurements copy theirs in (SetTo).
             AmpcorHandler = new AmpcorHandler(Agilent.SA.Utils.AmpcorPhysicsUtil.AmpcorDefaultNumber);
             MPAdapterAmpcorHandler = new MPAdapterAmpcorHandler(16);
+            // Ten device groups of nine tables, as the measurements keep theirs.
+            AmpcorGroupHandler = new IAmpcorGroupHandler[10];
+            for (int i = 0; i < AmpcorGroupHandler.Length; i++)
+            {
+                AmpcorGroupHandler[i] = new AmpcorGroupHandler(9);
+            }
             Enabled = true;
             AllowFft = true;
             UpdateSweepingState = true;
@@ -209,17 +213,13 @@ namespace Agilent.SA.GPSA
                 Triggered?.Invoke(this, EventArgs.Empty);
 
                 FileSignal signal = null;
+                double placed = settings.CenterFrequency;
                 if (settings.DataSourceType == SweepSpec.DataSourceType.File)
                 {
                     try
                     {
                         signal = FileSignal.Load(settings.DataSourceParam);
-                        if (m_placedFile != settings.DataSourceParam)
-                        {
-                            m_placedFile = settings.DataSourceParam;
-                            m_placedCentre = settings.CenterFrequency;
-                        }
-                        signal.PlacedCentre = m_placedCentre;
+                        placed = Agilent.Physics.InputSignal.Place(settings.DataSourceParam, settings.CenterFrequency);
                     }
                     catch (Exception ex)
                     {
@@ -236,7 +236,7 @@ namespace Agilent.SA.GPSA
                 {
                     double[] y = signal != null
                         ? signal.Trace(settings.Span, settings.ResolutionBW, points, sweepTime, ToBucketDetector(detectors[t]),
-                            settings.CenterFrequency - m_placedCentre)
+                            settings.CenterFrequency - placed)
                         : NoiseFloor(settings, points);
                     if (m_aborted)
                     {
@@ -258,7 +258,8 @@ namespace Agilent.SA.GPSA
                         var powers = new double[channels.Length];
                         for (int c = 0; c < channels.Length; c++)
                         {
-                            powers[c] = signal.BandPower(channels[c].OffsetFrequency, channels[c].Bandwidth);
+                            powers[c] = signal.BandPower(channels[c].OffsetFrequency + settings.CenterFrequency - placed,
+                                channels[c].Bandwidth);
                         }
                         ChannelPower = powers;
                     }

@@ -7,6 +7,8 @@ namespace Agilent.SA.GPSA
 {
     public class SweepParms
     {
+        private string m_dataSourceParam;
+
         public SweepParms()
         {
             CenterFrequency = 1.0e9;
@@ -101,7 +103,12 @@ namespace Agilent.SA.GPSA
 
         // Signal source
         public SweepSpec.DataSourceType DataSourceType { get; set; }
-        public string DataSourceParam { get; set; }
+        /// <summary>The data file (with a File source); naming one starts a new run of it (InputSignal.Named).</summary>
+        public string DataSourceParam
+        {
+            get { return m_dataSourceParam; }
+            set { m_dataSourceParam = Agilent.Physics.InputSignal.Named(m_dataSourceParam, value); }
+        }
         public SweepSpec.SimulationType SimulationType { get; set; }
         public Agilent.Physics.DataSource.SimulationType PhysicsSimType { get; set; }
         public Guid ResourceLock { get; set; }

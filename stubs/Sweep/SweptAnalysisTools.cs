@@ -2,7 +2,7 @@
 // peak searches on a trace (PeakSearch, ParamPeakSearch), user traces kept from the sweep (UserTraceHandler) and
 // the audio demodulation listener (AnalogDemodListen, which has no audio on the stand-in device).
 // FreqCount counts on the file signal of the sweep settings (DataSourceType File): the strongest signal near the
-// asked frequency, the file taken as centred where the last sweep of it was centred (else on the settings' CenterFrequency).
+// asked frequency, the file taken at the RF where the run placed it (Agilent.Physics.InputSignal).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +54,7 @@ namespace Agilent.SA.GPSA
                 {
                     FileSignal signal = FileSignal.Load(m_parms.DataSourceParam);
                     double window = Math.Max(10.0 / Math.Max(gateTime, 1e-9), 100e3);
-                    double centre = signal.PlacedCentre ?? m_parms.CenterFrequency;
+                    double centre = InputSignal.Place(m_parms.DataSourceParam, m_parms.CenterFrequency);
                     double offset = freq - centre;
                     double span = 2.0 * Math.Abs(offset) + window;
                     double step = span / (CountPoints - 1);

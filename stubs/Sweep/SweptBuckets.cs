@@ -1,7 +1,8 @@
 // Stand-in for the analyzer's swept-buckets physics request (Agilent.SAPhysics.SweptBuckets): keeps what the MAC
 // sets, previews the actual sweep settings, and on Process() sweeps on its own thread and raises Complete with the
 // trace in dBm per bucket over CenterFrequency +/- Span/2. The signal comes from the IQ file named by
-// DataSourceLocation when DataSourceLocationType is File (see Agilent.SA.GPSA.FileSignal).
+// DataSourceLocation when DataSourceLocationType is File (see Agilent.SA.GPSA.FileSignal), where the run placed it
+// (Agilent.Physics.InputSignal).
 using System;
 using Agilent.Physics;
 using Agilent.SA.GPSA;
@@ -61,6 +62,8 @@ namespace Agilent.SAPhysics.SweptBuckets
 
     public class SweptBucketsRequest : PhysicsRequest
     {
+        private string m_dataSourceLocation;
+
         public SweptBucketsRequest()
         {
             CenterFrequency = 1.0e9;
@@ -100,7 +103,12 @@ namespace Agilent.SAPhysics.SweptBuckets
 
         // Signal source
         public Agilent.Physics.DataSource.LocationType DataSourceLocationType { get; set; }
-        public string DataSourceLocation { get; set; }
+        /// <summary>The data file; naming one starts a new run of it (InputSignal.Named).</summary>
+        public string DataSourceLocation
+        {
+            get { return m_dataSourceLocation; }
+            set { m_dataSourceLocation = InputSignal.Named(m_dataSourceLocation, value); }
+        }
         public Agilent.Physics.DataSource.SimulationType DataSourceSimulationType { get; set; }
 
         // Input path
@@ -211,7 +219,8 @@ namespace Agilent.SAPhysics.SweptBuckets
             args.TriggerTime = DateTime.Now.ToString("o");
             if (signal != null)
             {
-                args.Data1 = signal.Trace(Span, ResolutionBW, points, sweepTime, ToBucketDetector(DetectorMode1));
+                args.Data1 = signal.Trace(Span, ResolutionBW, points, sweepTime, ToBucketDetector(DetectorMode1),
+                    CenterFrequency - InputSignal.Place(DataSourceLocation, CenterFrequency));
             }
             else
             {

@@ -1,0 +1,84 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Numerics;
+using Agilent.SA.MAC;
+using Xunit;
+
+namespace Mac.Tests
+{
+    /// <summary>What the hardware and maths stand-ins owe the jobs: the file at one RF for a run, captures at the
+    /// rate and IF bandwidth asked for, the scaling src's FFT callers assume, the correction sets an engine owns.</summary>
+    public class StandInTests
+    {
+        // The carrier tracking captures the file at the centre, which places it there; the spot sweep 100 kHz up sees
+        // the -40 dBc spur 100 kHz up in the file, through its 1 kHz RBW: -40 dBc in 1 kHz, -70 dBc/Hz.
+        [Fact]
+        public void SpotSweepSeesTheSpurWhereTheCaptureLeftTheFile()
+        {
+            SpotFrequency spot = null;
+            string file = IqFile.Signal(n => 0.1 + Complex.FromPolarCoordinates(0.001, 2 * Math.PI * 100e3 * n / 1e6),
+                1e6, 4000);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", file, m => spot = (SpotFrequency)m,
+                "SpotOffset=100e3", "ResolutionBW=1000");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(-70, spot.SSB, 1);
+        }
+
+        // A 1 MHz OBW span with a 10 kHz RBW asks the step for about 1 MHz of IF bandwidth; the capture of 10 MHz
+        // noise brings that much, which the step's spectrum spans: 99 % of the power lies in 99 % of it.
+        [Fact]
+        public void SequencerObwSpansTheIfBandwidthAskedFor()
+        {
+            Random random = new Random(3);
+            Func<double> gauss = () =>
+                Math.Sqrt(-2 * Math.Log(1 - random.NextDouble())) * Math.Cos(2 * Math.PI * random.NextDouble());
+            string noise = IqFile.Signal(n => new Complex(gauss(), gauss()) * 0.05, 10e6, 20000);
+            StringWriter output = new StringWriter();
+            int exitCode = MacHost.Program.Sequence(new List<string> { "--iq", noise, "--radio", "WLAN",
+                "--meas", "Occupied", "Duration=0.001", "Wlan.Obw.ObwSpan=1e6", "Wlan.Obw.ObwResolutionBW=10000" }, output);
+            Assert.Equal(0, exitCode);
+            string line = output.ToString().Split('\n').First(l => l.StartsWith("0.0.Occupied.1 = "));
+            Assert.InRange(double.Parse(line.Substring(17), CultureInfo.InvariantCulture), 0.96e6, 1.0e6);
+        }
+
+        // ORFS at the carrier offset: the Tukey-windowed burst slice (613 samples), zero padded to 1024, through the
+        // FFT, the 30 kHz filter and the inverse FFT gives back the tone in the taper-free middle of the slice. The
+        // capture (2 ms) holds the 961.5 us slice.
+        [Fact]
+        public void CombinedGsmOrfsCarrierIsTonePower()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedGsm", IqFile.Tone(0.05, 0, 10e6, 65536),
+                "ZeroSpanState=False", "HarmonicsState=False", "NumModOffsets=1", "ModulationOffsetFrequency=0",
+                "ModulationOffsetRbw=30000", "MeasCycleTime=0.002");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("MultiOffsetAllResults")[0], 2);
+        }
+
+        // A swept scan of a range handed in: the range's own sweep handler gets the engine's correction groups, and
+        // its trace peaks at the tone, 20 kHz above the range's centre, at the tone's power.
+        [Fact]
+        public void FreqScanSweepsTheRangeHandedIn()
+        {
+            float[] trace = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.FreqScan", IqFile.Tone(0.1, 20e3, 1e6, 4000), m =>
+            {
+                FreqScan scan = (FreqScan)m;
+                scan.RangeParametersArray = new ArrayList { new FreqScan.RangeParameters { RangeNumber = 1,
+                    StartFrequency = 0.9999e9, StopFrequency = 1.0001e9, Points = 201, ResolutionBW = 1e3,
+                    ResolutionBWX = 1e3, VideoBandwidth = 1e3, SweepTime = 0.01 } };
+                m.Completed += (s, e) =>
+                {
+                    FreqScan.RangeResults range = (FreqScan.RangeResults)scan.RangeResultsTable[1];
+                    trace = range.ResultTrace[0].ToArray().Take(range.ValidPoints).ToArray();
+                };
+            }, "ScanMode=Swept");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(120, Array.IndexOf(trace, trace.Max()));
+            Assert.Equal(IqFile.ToneDbm(0.1), trace.Max(), 1);
+        }
+    }
+}
