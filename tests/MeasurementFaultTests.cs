@@ -35,13 +35,13 @@ namespace Mac.Tests
                 Assert.False(run.Results[getter].StartsWith("<"), getter + " = " + run.Results[getter]);
         }
 
-        /// <summary>The raw IQ trace FSP IQ keeps is the file's, and its squared magnitude the tone's.</summary>
+        /// <summary>The raw IQ trace FSP IQ keeps is the file's (at the job's 12.5 MS/s), and its squared magnitude the tone's.</summary>
         [Fact]
         public void FspIqRawIqIsTheFiles()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.FSPIqMac", IqFile.Tone(0.1, 100e3));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.FSPIqMac", IqFile.Tone(0.1, 125e3, 12.5e6, 4000));
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(0.1 * Math.Sin(2 * Math.PI * 0.1), run.Numbers("RawIQData")[3], 6);
+            Assert.Equal(0.1 * Math.Sin(2 * Math.PI * 0.01), run.Numbers("RawIQData")[3], 6);
             Assert.Equal(0.01, run.Numbers("RawIQDataMagSqr")[1], 6);
         }
 
@@ -61,14 +61,14 @@ namespace Mac.Tests
         [Fact]
         public void CdpCdma2kUplinkRunsThroughTheEngine()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.CdpCdma2k", IqFile.Tone(0.05, 100e3), meas =>
+            HostRun run = HostRun.Run("Agilent.SA.MAC.CdpCdma2k", IqFile.Tone(0.05, 125e3), meas =>
             {
                 CdpCdma2k cdp = (CdpCdma2k)meas;
                 cdp.InitializeMode = Cdma2kDemodCommon.InitializeModeType.RADIO_DEV_CHANGED;
                 cdp.Initialize(null);
             }, "RadioLink=cdma2kUplink");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(0.05 * Math.Sin(2 * Math.PI * 0.1), run.Numbers("IqRawDataVr")[3], 6);
+            Assert.Equal(0.05 * Math.Sin(2 * Math.PI * 125e3 / run.Number("SampleRateSr")), run.Numbers("IqRawDataVr")[3], 6);
         }
 
         /// <summary>Sequencer WLAN EVM of the OFDM (11a) and DSSS (11b) engines runs to the end.</summary>
