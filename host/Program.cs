@@ -71,7 +71,10 @@ namespace MacHost
             if (port == null)
                 return Fail(Usage);
             MacMetaFactory.Create("local", "localhost", port);
-            Console.WriteLine("serving MacFactory on tcp://localhost:" + port + "/MacFactory");
+            // A port in use is replaced by one the system chooses: the channel tells where it really listens.
+            var channel = System.Runtime.Remoting.Channels.ChannelServices.RegisteredChannels
+                .OfType<System.Runtime.Remoting.Channels.Tcp.TcpChannel>().First();
+            Console.WriteLine("serving MacFactory on " + channel.GetUrlsForUri("MacFactory")[0]);
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }
@@ -129,8 +132,14 @@ namespace MacHost
                     return Fail("unknown variable: " + name);
             }
 
+            // The program prepares the measurement's resources before it hands its objects and runs Setup, and releases
+            // them after the run.
+            MacEngineBase resources = meas as MacEngineBase;
+            if (resources != null)
+                PassOverIfNotOffered(resources.PrepareResources);
             HandCapabilities(meas);
             HandCalcEngines(meas);
+            HandPulseRequests(meas);
             // The program keeps its last capture in the capture buffer: here, the file's samples.
             PropertyInfo captureBuffer = meas.GetType().GetProperty("CaptureBuffer", BindingFlags.Public | BindingFlags.Instance);
             if (remote == null && captureBuffer != null && captureBuffer.CanWrite && captureBuffer.PropertyType == typeof(Keysight.NativeMemory.Arrays.SingleArray))
@@ -146,6 +155,7 @@ namespace MacHost
             Listener listener = new Listener();
             meas.Completed += listener.OnCompleted;
             meas.Aborted += listener.OnAborted;
+            RunResults results = new RunResults(meas, variables);
             meas.Setup();
             meas.Execute();
             bool finished = listener.Done.WaitOne(TimeSpan.FromSeconds(60));
@@ -153,8 +163,15 @@ namespace MacHost
             meas.Aborted -= listener.OnAborted;
             bool aborted = listener.Aborted;
 
-            PrintResults(meas, variables, output);
-            meas.Enabled = false;
+            // The program asks a measurement that computes its results on request (PulseAnalysis) for them.
+            MethodInfo calculate = meas.GetType().GetMethod("CalculateResults", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+            if (finished && !aborted && calculate != null)
+                calculate.Invoke(meas, null);
+            results.Print(output);
+            // The measurement stays the program's current one (enabled); a measurement that prepares its resources
+            // when enabled (WlanEvmMac) would release them twice if it were also disabled.
+            if (resources != null && finished)
+                PassOverIfNotOffered(resources.ReleaseResources);
             if (!finished)
                 return Fail("measurement timed out");
             if (aborted)
@@ -224,6 +241,18 @@ namespace MacHost
                 msr.AcqConfigs.Add(capture);
                 msr.CalcEngines.Add(engine);
             }
+        }
+
+        /// <summary>Pulse analysis reads back the engine results the program names (the pulse count and the FM curve fit)
+        /// and the FM spectrum's FFT length the program sets.</summary>
+        static void HandPulseRequests(IMac meas)
+        {
+            var pulse = meas as PulseAnalysis;
+            if (pulse == null)
+                return;
+            pulse.DemodOutputData[PulseDemodName.PulseAcqDetectedPulseCount] = null;
+            pulse.DemodOutputData[PulseDemodName.MetricFMCurveFittingPolynomialCoefsV] = null;
+            pulse.DemodParameterData[PulseDemodName.PulseSpecFftLen] = 4096;
         }
 
         /// <summary>
@@ -412,20 +441,22 @@ namespace MacHost
             public void OnAborted(object sender, EventArgs e) { if (!Done.WaitOne(0)) Aborted = true; Done.Set(); }
         }
 
-        /// <summary>Sets the variable of that name; a measurement that keeps a setting as a typed property of its own
-        /// (Audio) is set through that property, as the program sets it.</summary>
-        static bool SetSetting(IMac meas, IVariables variables, string name, string text)
+        /// <summary>A measurement that doesn't offer a resource step refuses it as not implemented (SpuriousEmission); the
+        /// program passes over it.</summary>
+        static void PassOverIfNotOffered(Action step)
         {
-            if (SetVariable(variables, name, text))
-                return true;
-            PropertyInfo property = meas.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-            if (property == null || !property.CanWrite || property.GetSetMethod() == null)
-                return false;
-            property.SetValue(meas, Convert(text, property.PropertyType), null);
-            return true;
+            try { step(); }
+            catch (Exception ex) when (ex is NotImplementedException || ex.Message.Contains("not implemented")) { }
         }
 
-        /// <summary>Sets a writable property of target, or one reached from it by a dotted path of properties (a
+        /// <summary>Sets a setting as the program does: the measurement's public writable property of that name, or one
+        /// reached by a path of properties (BebopHandler.LteLinkDirection); else its variable of that name.</summary>
+        static bool SetSetting(IMac meas, IVariables variables, string name, string text)
+        {
+            return SetPath(meas, name, text) || SetVariable(variables, name, text, meas.GetType());
+        }
+
+        /// <summary>Sets a public writable property of target, or one reached from it by a dotted path of properties (a
         /// measurement's setting in a mode interface of the sequencer, as the program sets it).</summary>
         static bool SetPath(object target, string path, string text)
         {
@@ -438,22 +469,24 @@ namespace MacHost
                     break;
                 target = property.GetValue(target, null);
             }
-            if (target == null || property == null || !property.CanWrite)
+            if (target == null || property == null || property.GetSetMethod() == null)
                 return false;
             property.SetValue(target, Convert(text, property.PropertyType), null);
             return true;
         }
 
-        /// <summary>Sets the variable of that name (or whose name ends with it), converted to its type.</summary>
-        static bool SetVariable(IVariables variables, string name, string text)
+        /// <summary>Sets the variable of that name, or the one whose qualified name ends in "." + name, converted to the
+        /// type of its value; a variable holding null takes the type of owner's property of that name (or string).</summary>
+        static bool SetVariable(IVariables variables, string name, string text, Type owner = null)
         {
             object key = variables.Contains(name) ? name
-                : variables.Keys.Cast<object>().FirstOrDefault(k => k.ToString().EndsWith("." + name) || k.ToString().EndsWith(name));
+                : variables.Keys.Cast<object>().FirstOrDefault(k => k.ToString().EndsWith("." + name));
             if (key == null)
                 return false;
             IValObject val = (IValObject)variables[key];
             object current = val.Value;
-            val.Value = current == null ? text : Convert(text, current.GetType());
+            PropertyInfo property = owner == null ? null : owner.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+            val.Value = Convert(text, current != null ? current.GetType() : property != null ? property.PropertyType : typeof(string));
             return true;
         }
 
@@ -475,40 +508,127 @@ namespace MacHost
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Prints each public property in a results category (or, lacking any, of the measurement's own classes), then the status bits.</summary>
-        public static void PrintResults(IMac meas, IVariables variables, TextWriter output)
+        /// <summary>What a run computes: the measurement's readings before it (properties by name, variables by key in
+        /// brackets) and the variables it writes; a MarshalByRefObject so a served measurement's variables can tell it.</summary>
+        class RunResults : MarshalByRefObject
         {
-            PropertyInfo[] properties = meas.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
-            Func<PropertyInfo, bool> inResults = p => p.GetCustomAttributes(typeof(CategoryAttribute), true)
-                .Cast<CategoryAttribute>().Any(c => c.Category.Contains("Result") || c.Category.Contains("Output"));
-            bool categorized = properties.Any(inResults);
-            foreach (PropertyInfo property in properties)
+            readonly IMac meas;
+            readonly IVariables variables;
+            readonly Dictionary<string, string> before;
+            readonly HashSet<string> written = new HashSet<string>();
+
+            public RunResults(IMac meas, IVariables variables)
             {
-                // A measurement with no results category prints the properties its own classes declare (below the
-                // abstract bases), which hold its results.
-                bool result = categorized ? inResults(property)
-                    : !property.DeclaringType.IsAbstract && property.DeclaringType.Namespace.StartsWith("Agilent.SA.MAC");
-                if (!result || property.GetIndexParameters().Length > 0 || property.GetGetMethod() == null)
-                    continue;
-                object value;
-                try { value = property.GetGetMethod().Invoke(meas, null); }
-                catch (Exception ex) { value = "<" + ex.GetBaseException().Message + ">"; }
-                output.WriteLine(property.Name + " = " + Format(value));
+                this.meas = meas;
+                this.variables = variables;
+                before = Readings(meas, variables);
+                foreach (object key in variables.Keys.Cast<object>().ToList())
+                    ((IValObject)variables[key]).Changed += OnChanged;
             }
-            if (variables.Contains("StatusBits"))
-                output.WriteLine("StatusBits = " + Format(((IValObject)variables["StatusBits"]).Value));
+
+            public void OnChanged(object sender, EventArgs e)
+            {
+                lock (written)
+                    written.Add(((IValObject)sender).Key.ToString());
+            }
+
+            /// <summary>Prints every result the measurement computes: its public readable properties that are neither
+            /// settings nor parts of it (IsResult), then each variable the run wrote or changed that no property of its
+            /// name shows (results kept only there, as WiMaxOfdmaModAccMac's channel power), and the status bits once.</summary>
+            public void Print(TextWriter output)
+            {
+                foreach (object key in variables.Keys.Cast<object>().ToList())
+                    ((IValObject)variables[key]).Changed -= OnChanged;
+                var values = new Dictionary<string, object>();
+                Dictionary<string, string> after = Readings(meas, variables, values);
+                Func<string, bool> computed = key => written.Contains(key.Trim('[', ']')) || !before.ContainsKey(key) || before[key] != after[key];
+                var printed = new HashSet<string>();
+                foreach (PropertyInfo property in Readable(meas).Where(p => IsResult(p, computed(p.Name))))
+                {
+                    output.WriteLine(property.Name + " = " + after[property.Name]);
+                    printed.Add(property.Name);
+                }
+                foreach (string key in after.Keys.Where(k => k.StartsWith("[") && computed(k)).OrderBy(k => k, StringComparer.Ordinal))
+                {
+                    string name = key.Substring(1, key.Length - 2);
+                    object value = values[key];
+                    // A variable a printed property shows (the same object, or the same value under a longer name) is skipped.
+                    if (after.ContainsKey(name) || printed.Any(p => values.ContainsKey(p) && (value != null && !value.GetType().IsValueType
+                        && ReferenceEquals(values[p], value) || p.Contains(name) && after[p] == after[key])))
+                        continue;
+                    output.WriteLine(name + " = " + after[key]);
+                    printed.Add(name);
+                }
+                if (!printed.Contains("StatusBits") && variables.Contains("StatusBits"))
+                    output.WriteLine("StatusBits = " + after["[StatusBits]"]);
+            }
         }
 
+        /// <summary>A result is a property named a result or in a results or outputs category, or one holding values (not
+        /// a part of the measurement: a handler, a lock) that is read-only or that the run computed (changed, or wrote its
+        /// variable); a writable property the run left alone is a setting.</summary>
+        static bool IsResult(PropertyInfo property, bool computed)
+        {
+            if (property.Name.Contains("Result") || property.GetCustomAttributes(typeof(CategoryAttribute), true)
+                .Cast<CategoryAttribute>().Any(c => c.Category.Contains("Result") || c.Category.Contains("Output")))
+                return true;
+            Type type = property.PropertyType.IsArray ? property.PropertyType.GetElementType() : property.PropertyType;
+            bool holdsValues = type.IsValueType || type == typeof(string) || typeof(IEnumerable).IsAssignableFrom(type);
+            return holdsValues && (property.GetSetMethod() == null || computed);
+        }
+
+        /// <summary>The measurement's public readable properties, less the state of the core bases.</summary>
+        static IEnumerable<PropertyInfo> Readable(IMac meas)
+        {
+            return meas.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0
+                && p.GetGetMethod() != null && !p.DeclaringType.IsAssignableFrom(typeof(MacEngineBase)));
+        }
+
+        /// <summary>What the program can read of the measurement, as text: each readable property by name, each variable by
+        /// its key in brackets (one that can't be read reads as its error). values, when given, gets the values.</summary>
+        static Dictionary<string, string> Readings(IMac meas, IVariables variables, Dictionary<string, object> values = null)
+        {
+            var readers = Readable(meas).Select(p => new KeyValuePair<string, Func<object>>(p.Name, () => p.GetGetMethod().Invoke(meas, null)))
+                .Concat(variables.Keys.Cast<object>().ToList().Select(k => new KeyValuePair<string, Func<object>>("[" + k + "]", () => ((IValObject)variables[k]).Value)));
+            var texts = new Dictionary<string, string>();
+            foreach (var reader in readers)
+            {
+                object value;
+                try { value = reader.Value(); }
+                catch (Exception ex) { value = "<" + ex.GetBaseException().Message + ">"; }
+                texts[reader.Key] = Format(value);
+                if (values != null)
+                    values[reader.Key] = value;
+            }
+            return texts;
+        }
+
+        /// <summary>A value as text: a collection as [item, ...] (past MaxItems items, "..."), a table entry as key=value.</summary>
         static string Format(object value)
         {
+            if (value is IValObject)
+                value = ((IValObject)value).Value;
+            if (value is DictionaryEntry)
+                return Format(((DictionaryEntry)value).Key) + "=" + Format(((DictionaryEntry)value).Value);
             if (value == null)
                 return "null";
+            Type type = value.GetType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(KeyValuePair<,>))
+                return Format(type.GetProperty("Key").GetValue(value, null)) + "=" + Format(type.GetProperty("Value").GetValue(value, null));
             if (value is string || !(value is IEnumerable))
                 return System.Convert.ToString(value, CultureInfo.InvariantCulture);
-            List<string> items = ((IEnumerable)value).Cast<object>().Take(9).Select(Format).ToList();
-            if (items.Count == 9)
-                items[8] = "...";
-            return "[" + string.Join(", ", items) + "]";
+            var text = new System.Text.StringBuilder("[");
+            int count = 0;
+            foreach (object item in (IEnumerable)value)
+            {
+                if (count++ == MaxItems)
+                    return text.Append(", ...]").ToString();
+                text.Append(count > 1 ? ", " : "").Append(Format(item));
+            }
+            return text.Append("]").ToString();
         }
+
+        /// <summary>Arrays print whole up to this many items (an engine's output vectors may hold millions).</summary>
+        const int MaxItems = 100000;
     }
 }

@@ -32,15 +32,17 @@ namespace Mac.Tests
         }
 
         // Bluetooth ACP and in-band emission integrate the FFT spectrum into 1 MHz channels; TxFrequency names the
-        // channel at the centre (1 GHz) holding the tone; the zero-padded FFT reads it at its power.
+        // channel at the centre (1 GHz) holding the tone; the zero-padded FFT reads it at its power. With a capture time
+        // set, the RF envelope (allocated with the measurement's resources) peaks at the tone's power in V^2.
         [Theory]
         [InlineData("Agilent.SA.MAC.BTAcpFFT")]
         [InlineData("Agilent.SA.MAC.IbemFFT")]
         public void BluetoothFftChannelHoldsTonePower(string type)
         {
-            HostRun run = HostRun.Run(type, IqFile.Tone(0.1, 250e3, 10e6, 8192), "TxFrequency=1e9");
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.1, 250e3, 10e6, 8192), "TxFrequency=1e9", "AcquisitionTime=5e-4");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TxRefPower"), 1);
+            Assert.Equal(0.1 * 0.1, run.Number("MaxRfEnvPower"), 6);
         }
 
         // The swept forms sum ten 100 kHz zero-span buckets a channel; the file sits at TxFrequency (2402 MHz), so a
@@ -108,14 +110,13 @@ namespace Mac.Tests
 
         // A basic-rate DH1 packet (GFSK, 0.05 V) with a 30 kHz carrier offset: the demodulator finds the preamble and
         // access code, reads the header, and the output power is the burst's power, the initial carrier frequency
-        // the offset, and the 1010 payload shows no drift from it. The program prepares the measurement's resources
-        // (the engines are enabled there) and sets the capture time (without one the capture stand-in takes 1024
-        // points, ending before the packet).
+        // the offset, and the 1010 payload shows no drift from it. The capture time is set (without one the capture
+        // stand-in takes 1024 points, ending before the packet).
         [Fact]
         public void TransmitAnalysisMeasuresGfskPacket()
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", WriteIq(BluetoothPacket(0.05, 30e3, 0), 10e6),
-                meas => ((MacEngineBase)meas).PrepareResources(), "AcquisitionTime=7e-4");
+                "AcquisitionTime=7e-4");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("NoError", run.Results["BluetoothResult_ErrorStatus"]);
             Assert.Equal("DH1", run.Results["BluetoothResult_PacketType"]);
@@ -132,7 +133,7 @@ namespace Mac.Tests
         public void TransmitAnalysisDecodesEdrPacket()
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", WriteIq(BluetoothPacket(0.05, 0, 0.025), 10e6),
-                meas => ((MacEngineBase)meas).PrepareResources(), "AcquisitionTime=7e-4");
+                "AcquisitionTime=7e-4");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("NoError", run.Results["BluetoothResult_ErrorStatus"]);
             Assert.Equal("EDR2DH1", run.Results["BluetoothResult_PacketType"]);
@@ -154,7 +155,6 @@ namespace Mac.Tests
             HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", WriteIq(iq, 10e6), meas =>
             {
                 TransmitAnalysis analysis = (TransmitAnalysis)meas;
-                analysis.PrepareResources();
                 ManualResetEvent live = new ManualResetEvent(false);
                 analysis.Completed += (s, e) => live.Set();
                 analysis.Setup();

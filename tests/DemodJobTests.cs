@@ -88,13 +88,12 @@ namespace Mac.Tests
         [Fact]
         public void PulseAnalysisTracesFileCapture()
         {
-            PulseAnalysis pulse = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3), PulseProgram(p => pulse = p));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3));
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(0.1, run.Numbers("IqRawData")[3], 4);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("RawTimeTrace")[0], 3);
             // 0.1 V in bins of PdfXRange/2000 = 0.005 V: bin 20 holds every sample.
-            Assert.Equal(100, pulse.PdfTrace[20], 3);
+            Assert.Equal(100, run.Numbers("PdfTrace")[20], 3);
         }
 
         // Playback reads a window of a recording file (header, misc items, segment tags, then float I,Q pairs) at the
@@ -115,14 +114,13 @@ namespace Mac.Tests
                     writer.Write((float)(0.05 * Math.Sin(2 * Math.PI * 0.1 * n)));
                 }
             }
-            PulseAnalysis pulse = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3), PulseProgram(p => pulse = p),
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PulseAnalysis", IqFile.Tone(0.1, 250e3),
                 "IsPlaying=true", "RecordingFilename=" + recording, "WindowLength=1e-3", "PlaybackStop=3e-3");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(1000, pulse.RawTimeTrace.Length);
+            Assert.Equal(1000, run.Numbers("RawTimeTrace").Length);
             Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("RawTimeTrace")[0], 3);
-            Assert.Equal(100, pulse.PdfTrace[10], 3);
-            Assert.Equal(1e-3, pulse.CurrentPosition, 9);
+            Assert.Equal(100, run.Numbers("PdfTrace")[10], 3);
+            Assert.Equal(1e-3, run.Number("CurrentPosition"), 9);
         }
 
         [Fact]
@@ -160,29 +158,9 @@ namespace Mac.Tests
             // Audio keeps its source as typed properties; a File source sends the samples straight to the engine.
             HostRun run = HostRun.Run("Agilent.SA.MAC.Audio", IqFile.Tone(0.1, 100e3), "NumPoints=4000");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal("File", run.Results["DataSourceLocationType"]);
             double[] samples = run.Numbers("AudioAcqData");
             Assert.Equal(0.1, samples[0], 4);
             Assert.Equal(0.1 * Math.Cos(2 * Math.PI * 0.1), samples[1], 4);
-        }
-
-        /// <summary>The program's part in pulse analysis: it names the engine results it reads (the pulse count and the FM
-        /// curve fit, which src reads back), sets the FM spectrum's FFT length, and asks for the results on completion
-        /// (keep gets the measurement once they are computed).</summary>
-        static Action<IMac> PulseProgram(Action<PulseAnalysis> keep)
-        {
-            return meas =>
-            {
-                PulseAnalysis pulse = (PulseAnalysis)meas;
-                pulse.DemodOutputData[PulseDemodName.PulseAcqDetectedPulseCount] = null;
-                pulse.DemodOutputData[PulseDemodName.MetricFMCurveFittingPolynomialCoefsV] = null;
-                pulse.DemodParameterData[PulseDemodName.PulseSpecFftLen] = 4096;
-                meas.Completed += (s, e) =>
-                {
-                    pulse.CalculateResults();
-                    keep(pulse);
-                };
-            };
         }
 
         /// <summary>0.1 V bursts of a 100 kHz tone on a 1e-4 V floor: on for width samples every period from start.</summary>

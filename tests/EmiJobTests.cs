@@ -61,13 +61,12 @@ namespace Mac.Tests
         {
             // The cold trace is the host's file, the hot one the measurement's NoiseSourceOnSimFile: 6.02 dB apart,
             // a Y factor of 4. With 15 dB ENR and a 290 K cold source the noise figure is 15 - 10 log(Y - 1).
-            IMac meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.NoiseFigureMac", IqFile.Tone(0.1, 100e3), m => meas = m,
+            HostRun run = HostRun.Run("Agilent.SA.MAC.NoiseFigureMac", IqFile.Tone(0.1, 100e3),
                 "NoiseSourceOnSimFile=" + IqFile.Tone(0.2, 100e3), "MeasENRValue=15", "MeasTcold=290", "MeasValid=true",
                 "LossBeforeDUTValue=1", "LossAfterDUTValue=1");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(401, run.Number("NumValidBuckets"));   // DataAmount buckets a sweep
-            double[] results = ((NoiseFigureMac)meas).ResultArray;
+            double[] results = run.Numbers("ResultArray");
             Assert.Equal(15 - 10 * Math.Log10(3), results[8], 3);
             // Uncorrected cold power in dB over kT0B (4 MHz RBW).
             Assert.Equal(IqFile.ToneDbm(0.1) - 10 * Math.Log10(4e6) + 173.9772, results[11], 1);
@@ -77,13 +76,11 @@ namespace Mac.Tests
         public void SpotFrequencyTracksCarrierOfTone()
         {
             // The carrier tracking finds the tone 20 kHz above centre at its power.
-            IMac meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", IqFile.Tone(0.1, 20e3), m => meas = m, "CarrierTracking=true");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", IqFile.Tone(0.1, 20e3), "CarrierTracking=true");
             Assert.Equal(0, run.ExitCode);
-            SpotFrequency spot = (SpotFrequency)meas;
-            Assert.True(spot.CarrierFound);
-            Assert.Equal(IqFile.ToneDbm(0.1), spot.CarrierPower, 2);
-            Assert.Equal(20e3, spot.DeltaFrequency, 20.0);
+            Assert.Equal("True", run.Results["CarrierFound"]);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("CarrierPower"), 2);
+            Assert.Equal(20e3, run.Number("DeltaFrequency"), 20.0);
         }
 
         [Fact]

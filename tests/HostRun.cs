@@ -41,7 +41,7 @@ namespace Mac.Tests
 
         public double[] Numbers(string name)
         {
-            return Results[name].Trim('[', ']').Split(',').Select(s => s.Trim()).Where(s => s != "..." && s.Length > 0)
+            return Results[name].Trim('[', ']').Split(',').Select(s => s.Trim()).Where(s => !s.StartsWith("...") && s.Length > 0)
                 .Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
         }
     }

@@ -19,12 +19,9 @@ namespace Mac.Tests
         public void CombinedFixWimaxEnvelopePeakIsTheTone()
         {
             // The envelope is 10 log(I^2 + Q^2) plus this job's 10 dB (0.1 V^2 is 0 dBm): 0.01 V^2 gives -10 dBm.
-            // Read on completion: disabling the job afterwards resets its results.
-            double peak = double.NaN;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedFixWimax", IqFile.Tone(0.1, 100e3, 10e6),
-                m => m.Completed += (s, e) => peak = ((Agilent.SA.MAC.CombinedFixWimax)m).MaxRfEnvPower, "RfEnvelopeOn=True");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedFixWimax", IqFile.Tone(0.1, 100e3, 10e6), "RfEnvelopeOn=True");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(-10, peak, 2);
+            Assert.Equal(-10, run.Number("MaxRfEnvPower"), 2);
         }
 
         /// <summary>LTE EVM keeps the file's samples as its raw IQ trace (demodulation goes through the engine).</summary>
@@ -154,12 +151,10 @@ namespace Mac.Tests
         public void WiMaxOfdmaModAccChannelPowerIsTheTone()
         {
             // The analysed region (6.72 ms by default) must lie within the capture for its spectrum to hold the file.
-            Agilent.SA.MAC.IMac meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WiMaxOfdmaModAccMac", IqFile.Tone(0.1, 100e3, 10e6),
-                m => meas = m, "AcquisitionTime=0.01");
+            // Its channel power is kept in a variable only, which the host prints under its name.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WiMaxOfdmaModAccMac", IqFile.Tone(0.1, 100e3, 10e6), "AcquisitionTime=0.01");
             Assert.Equal(0, run.ExitCode);
-            Agilent.SA.MAC.IVariables variables = ((Agilent.SA.MAC.IMacEngine)meas).Variables;
-            Assert.Equal(IqFile.ToneDbm(0.1), (double)((Agilent.SA.MAC.IValObject)variables["WiMAX-OFDMA Channel Power"]).Value, 1);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("WiMAX-OFDMA Channel Power"), 1);
         }
 
         [Fact]

@@ -10,13 +10,13 @@ namespace Mac.Tests
 {
     public class RemotingTests
     {
+        // The port asked for is in use: the factory listens on one the system chooses, and serve prints that one.
         [Fact]
         public void ObwRunsThroughAServedFactory()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            TcpListener taken = new TcpListener(IPAddress.Loopback, 0);
+            taken.Start();
+            int port = ((IPEndPoint)taken.LocalEndpoint).Port;
             ProcessStartInfo start = new ProcessStartInfo("mono",
                 "\"" + new Uri(typeof(MacHost.Program).Assembly.CodeBase).LocalPath + "\" serve --port " + port)
             { UseShellExecute = false, RedirectStandardOutput = true };
@@ -25,13 +25,15 @@ namespace Mac.Tests
             {
                 Task<string> line = Task.Run(() => server.StandardOutput.ReadLine());
                 Assert.True(line.Wait(TimeSpan.FromSeconds(30)), "server did not start");
-                Assert.StartsWith("serving", line.Result);
-                HostRun run = HostRun.Run("Agilent.SA.MAC.Obw", IqFile.Tone(0.1, 100e3), "--remote", "localhost:" + port);
+                Uri address = new Uri(line.Result.Substring(line.Result.IndexOf("tcp:")));
+                Assert.NotEqual(port, address.Port);
+                HostRun run = HostRun.Run("Agilent.SA.MAC.Obw", IqFile.Tone(0.1, 100e3), "--remote", "localhost:" + address.Port);
                 Assert.Equal(0, run.ExitCode);
                 Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MaxPower"), 1);
             }
             finally
             {
+                taken.Stop();
                 if (!server.HasExited)
                     server.Kill();
                 server.WaitForExit(10000);
