@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Agilent.SA.MAC;
+using Agilent.SA.MAC.LteCevm.CoderLTE;
 using Xunit;
 
 namespace Mac.Tests
 {
-    /// <summary>MacHost's part as the program's: settings reach the measurement's own properties, results print whole.</summary>
+    /// <summary>MacHost's part as the program's: settings reach the measurement's own properties, results print whole;
+    /// LTE BER decodes with the transport block sizes of 3GPP TS 36.213.</summary>
     public class HostProgramTests
     {
         // MAMEngine keeps its RBW in a property of its own: 50 kHz (not its 200 Hz default) widens the Gaussian filter, so
@@ -39,6 +44,46 @@ namespace Mac.Tests
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("False", run.Results["CarrierFound"]);
             Assert.Equal("[IncorrectCarrier=Incorrect Carrier]", run.Results["StatusBits"]);
+        }
+
+        // The decoder's sizes (TS 36.212 5.1.2 to 5.1.4) for two entries of the TBS table. I_TBS 0 at 1 PRB: 16 bits, one
+        // code block of the smallest turbo size, 40; QPSK over 12 data symbols of 12 carriers gives it 288 coded bits.
+        // I_TBS 26 at 110 PRB: 75376 bits, with the CRC 75400 > 6144, so 13 blocks of 5824 (each with a CRC of its own);
+        // 64QAM gives 95040 coded bits, 15840 symbols shared out 1218 each to the first 7 blocks and 1219 to the other 6.
+        [Theory]
+        [InlineData(0, 1, enum_Modulation.QPSK, 16, 1, 40, 288, 288)]
+        [InlineData(26, 110, enum_Modulation.QAM64, 75376, 13, 5824, 6 * 1218, 6 * 1219)]
+        public void LteDecoderSizesFollowTheTbsTable(int iTbs, int nPrb, enum_Modulation modulation, int tbs, int blocks, int k,
+            int firstE, int lastE)
+        {
+            Type type = typeof(MacFactory).Assembly.GetType("Agilent.SA.MAC.LteCevm.CoderLTE.LtePhyParam");
+            object param = Activator.CreateInstance(type, true);
+            Func<string, object> get = name => type.GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(param, null);
+            Action<string, object> set = (name, value) => type.GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(param, value, null);
+            set("I_TBS", iTbs);
+            set("N_PRB", nPrb);
+            set("Modulation", modulation);
+            Assert.Equal(tbs, get("TransportBlockSize"));
+            Assert.Equal(blocks, get("C"));
+            Assert.All((int[])get("K"), size => Assert.Equal(k, size));
+            int[] e = (int[])get("E");
+            Assert.Equal(new[] { firstE, lastE }, new[] { e[0], e[blocks - 1] });
+            Assert.Equal(get("H"), e.Sum());
+        }
+
+        // BER from MacHost: the handler's uplink direction, set by path, keeps BER on; it reads its own file (the project's
+        // layout serves: a one-value line is passed over), 10.1 ms at 1.4 MHz's 1.92 MS/s times 2, demodulates it through
+        // the engine (whose frequency error, 0, replaces the -999 left when BER is off) and sets the decoder up from the
+        // TBS table.
+        [Fact]
+        public void LteBerRunsFromMacHost()
+        {
+            string file = IqFile.Tone(0.1, 100e3, 3.84e6, 40000);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.LteCevmMac", file, "EnableBer=True", "BerDecoderEnable=True",
+                "BebopHandler.LteLinkDirection=2", "BebopHandler.LteTransmissionBW=1", "BerDecoderTBS=26", "BerDecoderNRB=6",
+                "BerFilePath=" + Path.GetDirectoryName(file), "BerFilename=" + Path.GetFileName(file));
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(0, run.Number("BerFreqErr"));
         }
     }
 }
