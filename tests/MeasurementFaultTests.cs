@@ -20,8 +20,10 @@ namespace Mac.Tests
         [InlineData("Agilent.SA.MAC.BTAcpSweep", "GuardIntervalStart", "BurstFallingEdge")]
         public void FormerlyThrowingGettersGiveAValue(string type, params string[] getters)
         {
+            IMac kept = null;
             HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3), meas =>
             {
+                kept = meas;
                 CombinedWcdma combined = meas as CombinedWcdma;
                 if (combined != null)
                 {
@@ -32,7 +34,7 @@ namespace Mac.Tests
             });
             Assert.Equal(0, run.ExitCode);
             foreach (string getter in getters)
-                Assert.False(run.Results[getter].StartsWith("<"), getter + " = " + run.Results[getter]);
+                Assert.NotNull(kept.GetType().GetProperty(getter).GetValue(kept, null));
         }
 
         /// <summary>The raw IQ trace FSP IQ keeps is the file's (at the job's 12.5 MS/s), and its squared magnitude the tone's.</summary>
