@@ -13,6 +13,7 @@ namespace Agilent.SA.MAC
     using Agilent.SA.SystemInternal;
     using Agilent.SA.Utils;
     using Keysight.Ccl.Api.UI;
+    using DataSourceLocationType = Agilent.SA.MAC.PhysicsEnums.LocationType;
 
     //***************************************
     //GSM/EVM single mode measurement
@@ -910,7 +911,7 @@ namespace Agilent.SA.MAC
             if (ZeroSpanState || HarmonicsState)
             {
                 m_saSweepAcqHandler.DataSourceLocationType = DataSourceLocationType;
-                if (DataSourceLocationType == PhysicsEnums.LocationType.File || DataSourceLocationType == PhysicsEnums.LocationType.Simulation)
+                if (DataSourceLocationType != DataSourceLocationType.Notset)
                 {
                     m_saSweepAcqHandler.DataSourceSimulationType = base.DataSourceSimulationType;
                     // The sweep data file is taken from the same folder as the IQ data source.

@@ -2368,8 +2368,8 @@ namespace Agilent.SA.MAC
 
 		private object SetSweepMode(object nval)
 		{
-			m_SweepEngine.Inputs.AcquisitionTech = (PhysicsEnums.SweepMode) nval == PhysicsEnums.SweepMode.FFT ? AcquisitionTech.FFT : AcquisitionTech.Swept;
-			return nval;
+			m_SweepEngine.Inputs.AcquisitionTech = (AcquisitionTech) nval;
+			return m_SweepEngine.Inputs.AcquisitionTech;
 		}
 
 		private object SetSweepModeAuto(object nval)
@@ -4111,7 +4111,7 @@ namespace Agilent.SA.MAC
 		{
 			Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "OnNewdataAcquisited", "SASweepAcqHandler");
 			NoiseFactors = m_SweepEngine.NoiseFactors;
-			SweepMode = m_SweepEngine.Inputs.AcquisitionTech == AcquisitionTech.Swept ? PhysicsEnums.SweepMode.Swept : PhysicsEnums.SweepMode.FFT;
+			SweepMode = (PhysicsEnums.SweepMode)m_SweepEngine.Inputs.AcquisitionTech;
 
 			if (UseArraySegmentEx == false)
 			{
@@ -4242,7 +4242,7 @@ namespace Agilent.SA.MAC
 			ActualSweepTime = m_SweepEngine.Data[0].SweepTime;
 			NumValidBuckets = m_SweepEngine.Data[0].NumValidPoints;
 			NoiseFactors = m_SweepEngine.NoiseFactors;
-			SweepMode = m_SweepEngine.Inputs.AcquisitionTech == AcquisitionTech.Swept ? PhysicsEnums.SweepMode.Swept : PhysicsEnums.SweepMode.FFT;
+			SweepMode = (PhysicsEnums.SweepMode)m_SweepEngine.Inputs.AcquisitionTech;
 
 			// Fast power results are adjusted in place into ChannelPower. The array is reused
 			// while its length matches and replaced only when the channel count changes.

@@ -122,7 +122,11 @@ namespace Agilent.SA.MAC.PhysicsEnums
 		/// <summary>
 		/// Simulation
 		/// </summary>
-		Simulation = 3
+		Simulation = 3,
+		/// <summary>
+		/// No data source set (the platform's number for it)
+		/// </summary>
+		Notset = 106
 	}
 
 	/// <summary>

@@ -13,7 +13,7 @@ namespace Agilent.SA.MAC.Sequencer
     /// </summary>
     public class SpectrumInterface : MeasInterfaceBase
     {
-        // Keyed by the WLAN spectrum bit (the one its descriptor and the WLAN sequencer use), apart from the SEM interface beside it.
+        // Spectrum is the key of the SEM interface added beside it in each WLAN mode.
         public SpectrumInterface() : base(ListSequencerMeasBitMap.ListSequencerMeas_Spectrum)
         {
         }

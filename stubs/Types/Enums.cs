@@ -2,11 +2,13 @@
 // Where src holds an enum of the same name, members of the same name keep its numbers (src casts between them).
 namespace Agilent.SA.Types
 {
+    // Swept and FFT have the numbers of src's PhysicsEnums.SweepMode (SASweepAcqHandler casts between them).
     public enum AcquisitionTech
     {
-        ChannelCorrectedFFT = 0,
-        Default = 1,
-        FFT = 2,
+        Swept = 0,
+        FFT = 1,
+        ChannelCorrectedFFT = 2,
+        Default = 12,
         FastPower = 3,
         FftOptimized = 4,
         Lo2fIntegerN = 5,
@@ -16,7 +18,6 @@ namespace Agilent.SA.Types
         SigToMem = 9,
         Spectrum = 10,
         SteppedBucket = 11,
-        Swept = 12,
         Time = 13,
         VectorFFT = 14,
         XobtFft = 15,
