@@ -50,8 +50,6 @@ namespace Agilent.SA.MAC
             m_Thread = new EngineThread(ToString());
             // Calls this task when something signals "Execute".
             m_Thread.AddMethod(Messages.Execute, ExecuteTask);
-            // A task that fails (or an abort) on the worker ends the measurement as aborted.
-            m_Thread.Aborted += SafeInvokeAbortedEvent;
         }
         /// <summary>
         /// Measurement enabled property. If disabled also stops execution thread

@@ -32,7 +32,7 @@ namespace Agilent.SA.MAC
                 if (macLocalFactory != null)
                     return macLocalFactory;
 
-                RegisterTcpChannel(int.Parse(port), host);
+                RegisterTcpChannel(int.Parse(port));
             
                 Type t = typeof(MacFactory);
                 macLocalFactory = (MacFactory)Activator.CreateInstance(t);
@@ -49,20 +49,18 @@ namespace Agilent.SA.MAC
                     uri = uri.Replace("localhost", host);
                 if (port != "8000")
                     uri = uri.Replace("8000", port);
-                RegisterTcpChannel(0, host);
+                RegisterTcpChannel(0);
                 remoteMacFactory = (MacFactory)Activator.GetObject(typeof(MacFactory), uri);
                 return remoteMacFactory;
             }
         }
 
-        private static void RegisterTcpChannel(int port, string host)
+        private static void RegisterTcpChannel(int port)
         {
             Hashtable ht = new Hashtable();
             ht["port"] = port;
             ht["typeFilterLevel"] = "Full";
             ht["name"] = "";
-            if (host == "localhost")
-                ht["bindTo"] = "127.0.0.1"; // serve this machine only
 
             int tryCount = 0;
             bool isSucceeded = false;

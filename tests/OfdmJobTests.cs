@@ -96,9 +96,10 @@ namespace Mac.Tests
         [Fact]
         public void WlanIbspSweepChannelPowerIsTheTone()
         {
-            // Channel 0 after the envelope at TxFrequency: 100 bins of 10 kHz from 473.505 MHz; the tone is at 474.1 MHz.
+            // Channel 0 after the envelope at TxFrequency: 100 bins of 10 kHz (the program's RBW and the bin RBW) from
+            // 473.505 MHz; the tone is at 474.1 MHz.
             HostRun run = HostRun.Run("Agilent.SA.MAC.WlanIbsp.WlanIbspSweep", IqFile.Tone(0.1, 100e3),
-                "IndexToExecute=0", "TotalChannel=1", "TxFrequency=474e6", "StartFrequency=473.505e6", "ChanBW=1e6");
+                "IndexToExecute=0", "TotalChannel=1", "TxFrequency=474e6", "StartFrequency=473.505e6", "ChanBW=1e6", "ResolutionBW=10e3");
             Assert.Equal(0, run.ExitCode);
             Assert.InRange(run.Numbers("BandPowers")[0], IqFile.ToneDbm(0.1) - 0.2, IqFile.ToneDbm(0.1) + 0.2);
             Assert.InRange(run.Number("TotalPower"), IqFile.ToneDbm(0.1) - 0.2, IqFile.ToneDbm(0.1) + 0.2);

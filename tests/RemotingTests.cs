@@ -13,7 +13,7 @@ namespace Mac.Tests
         [Fact]
         public void ObwRunsThroughAServedFactory()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            TcpListener probe = new TcpListener(IPAddress.Any, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();

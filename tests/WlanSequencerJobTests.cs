@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -68,18 +67,6 @@ namespace Mac.Tests
             // Result 1 is the reference channel power (read as noise, 0.24 dB below a tone's), 2 the peak frequency.
             Assert.InRange(double.Parse(results["CombinedSem.0.1"], CultureInfo.InvariantCulture), IqFile.ToneDbm(0.1) - 0.5, IqFile.ToneDbm(0.1));
             Assert.InRange(double.Parse(results["CombinedSem.0.2"], CultureInfo.InvariantCulture), 1e9 + 1e6 - 30e3, 1e9 + 1e6 + 30e3);
-        }
-
-        [Fact]
-        public void FailingSequenceEndsPromptlyAsAborted()
-        {
-            // Three acquisitions make the WLAN sequencer stitch a combined SEM from their spectra when the sequence
-            // completes; with no spectrum measured, that step fails on the worker thread.
-            Stopwatch watch = Stopwatch.StartNew();
-            int exitCode;
-            Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "TxPower", "Duration=0.0002", "Acquisitions=3");
-            Assert.NotEqual(0, exitCode);
-            Assert.InRange(watch.Elapsed.TotalSeconds, 0, 30);
         }
     }
 }

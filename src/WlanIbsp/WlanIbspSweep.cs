@@ -601,9 +601,9 @@ namespace Agilent.SA.MAC.WlanIbsp
                 // After the envelope capture the analyzer is switched to the normal sweep with the
                 // bin RBW and detector, then restarted at bin 0 of channel 0.
                 PhysicsNormalSetting();
-                // Bin centre = start + channel * ChanBW + bin * bin RBW; e.g. channel 2, bin 5 at 10
+                // Bin centre = start + channel * ChanBW + bin * RBW; e.g. channel 2, bin 5 at 10
                 // kHz is 470.005e6 + 16e6 + 50e3 Hz.
-                m_AcqHandler.CenterFrequency = StartFrequency + ChanBW * m_indexToExecute + SweepResolutionBW * m_IntegBinNum;
+                m_AcqHandler.CenterFrequency = StartFrequency + ChanBW * m_indexToExecute + ResolutionBW * m_IntegBinNum;
                 m_AcqHandler.ResolutionBW = SweepResolutionBW;
                 m_AcqHandler.ResolutionBWType = SweepResolutionBWType;
                 m_AcqHandler.DetectorMode = SweepDetectorMode;
@@ -645,7 +645,7 @@ namespace Agilent.SA.MAC.WlanIbsp
                     // Move on to the next bin.
                     m_IntegBinNum++;
                     m_MaxHoldNum = 0;
-                    m_AcqHandler.CenterFrequency = StartFrequency + ChanBW * m_indexToExecute + SweepResolutionBW * m_IntegBinNum;
+                    m_AcqHandler.CenterFrequency = StartFrequency + ChanBW * m_indexToExecute + ResolutionBW * m_IntegBinNum;
                     ((IMac)m_AcqHandler).Setup();
                     base.ExecuteTask();
                 }
