@@ -493,7 +493,9 @@ namespace Agilent.SA.MAC
             FULL_AUTO           = 0,
             SEMI_AUTO           = 1,
             MANUAL_THRESHOLD    = 2,
-            USER_ENTRY          = 9
+            USER_ENTRY          = 9,
+            // The mode whose threshold the user enters (activeIDPowerThresholdInDB).
+            USER_ENTERED        = MANUAL_THRESHOLD
         }
         /// <summary>
         /// The values are sparse (0, 2, 3, -999). Never assume they are contiguous when indexing

@@ -1104,7 +1104,7 @@ namespace Agilent.SA.MAC
 
             // The threshold counts as a change only in USER_ENTERED mode, so editing it in other
             // modes triggers no rerun.
-            if (this.ActiveIDMode == (int)Cdma2kDemodCommon.ActiveIDModeType.MANUAL_THRESHOLD)
+            if (this.ActiveIDMode == (int)Cdma2kDemodCommon.ActiveIDModeType.USER_ENTERED)
             {
                 if ((float)m_LastExecutedParameters["activeIDPowerThresholdInDB"].Value != (float)m_Variables["activeIDPowerThresholdInDB"].Value)
                 {

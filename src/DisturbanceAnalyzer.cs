@@ -691,10 +691,10 @@ namespace Agilent.SA.MAC
 
 			// The correction is added in place to each point of both traces. The loop bound comes
 			// from the first trace only, so the second trace must hold at least as many points.
-			for (int i = 0; i < m_traceResults[0].Length; i++)
+			for (int i = 0; i < m_AcqHandler.ExData.Count; i++)
 			{
 				m_traceResults[0][i] = m_traceResults[0][i] + Correction; 
-				if (m_traceResults[1] != null) m_traceResults[1][i] = m_traceResults[1][i] + Correction; 
+				m_traceResults[1][i] = m_traceResults[1][i] + Correction; 
 			}
         }
 

@@ -229,11 +229,8 @@ namespace Agilent.SA.MAC
             // Partial results copy all three traces and the bucket count, so listeners can see
             // progress during the sweep.
             m_AcqHandler.DataFloatEx.CopyTo(_resultTraceArray[0]);
-            // Traces 2 and 3 exist only when the sweep takes that many simultaneous traces.
-            if (m_AcqHandler.SimultaneousTraces > 1)
-                m_AcqHandler.Data2FloatEx.CopyTo(_resultTraceArray[1]);
-            if (m_AcqHandler.SimultaneousTraces > 2)
-                m_AcqHandler.Data3FloatEx.CopyTo(_resultTraceArray[2]);
+            m_AcqHandler.Data2FloatEx.CopyTo(_resultTraceArray[1]);
+            m_AcqHandler.Data3FloatEx.CopyTo(_resultTraceArray[2]);
 
             m_Variables["NumValidBuckets"].Value = m_AcqHandler.NumValidBuckets;
             // After an abort the traces and bucket count are still updated, but Newdata is not
@@ -259,11 +256,8 @@ namespace Agilent.SA.MAC
             // The final pass also publishes errors, warnings and status bits, which partial passes
             // leave untouched.
             m_AcqHandler.DataFloatEx.CopyTo(_resultTraceArray[0]);
-            // Traces 2 and 3 exist only when the sweep takes that many simultaneous traces.
-            if (m_AcqHandler.SimultaneousTraces > 1)
-                m_AcqHandler.Data2FloatEx.CopyTo(_resultTraceArray[1]);
-            if (m_AcqHandler.SimultaneousTraces > 2)
-                m_AcqHandler.Data3FloatEx.CopyTo(_resultTraceArray[2]);
+            m_AcqHandler.Data2FloatEx.CopyTo(_resultTraceArray[1]);
+            m_AcqHandler.Data3FloatEx.CopyTo(_resultTraceArray[2]);
 
             m_Variables["NumValidBuckets"].Value = m_AcqHandler.NumValidBuckets;
             m_Variables["ErrorsAndWarnings"].Value = m_AcqHandler.ErrorsAndWarnings;

@@ -499,6 +499,7 @@ namespace Agilent.SA.MAC
         {
             SLOT_BY_SLOT,
             THROUGH_CAPTURE_INTERVAL,
+            HSDPA_DEMOD,
         };
 
         public enum DemodPostProcessType

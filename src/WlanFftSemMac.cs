@@ -102,7 +102,7 @@ namespace Agilent.SA.MAC
                 FftIfGain = FftIfGainUI.Normal,
                 RflOffset = 0,
                 ExtAmpGain = 0,
-                TriggerType = Agilent.SA.Types.TriggerSource.FreeRun,
+                TriggerType = Agilent.SA.Types.TriggerSource.TriggerFreeRun,
                 TriggerDelay = 0,
                 TriggerLevel = 0,
                 TriggerSlope = Slope.LowToHigh

@@ -181,7 +181,7 @@ namespace Agilent.SA.MAC
                 FftIfGain = FftIfGainUI.MaxAutoGainControl,
                 RflOffset = 0,
                 ExtAmpGain = 0,
-                TriggerType = Agilent.SA.Types.TriggerSource.FreeRun,
+                TriggerType = Agilent.SA.Types.TriggerSource.Free,
                 TriggerDelay = 0,
                 TriggerLevel = 0,
                 TriggerSlope = Slope.Neg
@@ -259,7 +259,7 @@ namespace Agilent.SA.MAC
                 avgMethod = AveragingMethod.MaxHold;
             else if (AverageType == WlanIbspEnums.AverageTypeSelection.MinHold)
                 avgMethod = AveragingMethod.MinHold;
-            else if (AverageType == WlanIbspEnums.AverageTypeSelection.NonAverage)
+            else if (AverageType == WlanIbspEnums.AverageTypeSelection.RmsAveraging)
                 avgMethod = AveragingMethod.LastValue;
 
             m_sweepParams.Detector1 = DetectType;

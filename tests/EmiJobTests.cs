@@ -25,7 +25,7 @@ namespace Mac.Tests
         [Fact]
         public void DisturbanceAnalyzerTraceReadsTone()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.DisturbanceAnalyzer", EdgeTone(), "Span=200000");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.DisturbanceAnalyzer", EdgeTone(), "Span=200000", "SimultaneousTraces=2");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), FirstPoint(run, "TraceResults"), 1);
         }

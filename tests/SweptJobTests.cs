@@ -56,10 +56,10 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void MonitorSpectrumCompletesWithOneTrace()
+        public void MonitorSpectrumCompletesWithThreeTraces()
         {
-            // One simultaneous trace (the default): traces 2 and 3 are left out instead of failing the run.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.MonitorSpectrum", IqFile.Tone(0.1, 100e3));
+            // The measurement publishes three traces: the program asks the sweep for three.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.MonitorSpectrum", IqFile.Tone(0.1, 100e3), "SimultaneousTraces=3");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(601, run.Number("NumValidBuckets"));
         }

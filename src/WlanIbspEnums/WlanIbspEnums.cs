@@ -28,7 +28,8 @@ namespace Agilent.SA.MAC.WlanIbspEnums
         NonAverage = 0,
         Average = 1,
         MaxHold = 2,
-        MinHold = 3
+        MinHold = 3,
+        RmsAveraging = 4
     }
     #endregion
 

@@ -1257,6 +1257,7 @@ namespace Agilent.SA.Types
         Frame = 8,
         FrameTrigger = 62,
         Free = 0,
+        TriggerFreeRun = Free,
         FreeRun = 63,
         IFDetect = 64,
         IFMag = 65,

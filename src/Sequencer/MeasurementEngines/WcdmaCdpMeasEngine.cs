@@ -393,7 +393,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             m_WcdmaCdpBebopHandler.SamplingFrequency = Convert.ToSingle(1 / sampleInterval);
             //LSEQ CONNECTION END
 
-            if (DemodFlowModeType == WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
+            if (DemodFlowModeType == WcdmaDemodCommon.DemodFlowModeType.HSDPA_DEMOD)
             {
                 /* Later on IQSRAM ArraySegment and VirtualMemory will be 
                  * passed down to BebopHandler for better memory handling strategy.
