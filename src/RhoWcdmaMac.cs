@@ -95,9 +95,10 @@ namespace Agilent.SA.MAC
         /// </summary>
         private const int NUM_EXTRA_SLOTS_ALIGNED = 15;
         /// <summary>
-        /// The capture starts this long (50 us) before the trigger point and is that much longer.
+        /// The capture starts this long (100 us, the margin the TD measurements take) before the
+        /// trigger point and is that much longer.
         /// </summary>
-        private const double TRIGGER_MARGIN_TIME = 0.00005;
+        private const double TRIGGER_MARGIN_TIME = 0.0001;
         /// <summary>
         /// 19 × 2560 / 3.84e6 ≈ 12.67 ms. The integer product is converted to double only at the
         /// division, so the result is not truncated.

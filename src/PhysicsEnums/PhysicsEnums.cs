@@ -211,5 +211,6 @@ namespace Agilent.SA.MAC.PhysicsEnums {
         Pxi6 = 29,
         Pxi7 = 30,
     }
-    public static class PowerExitStatus { public const int PWRBUSY = 40001, ZEROSPAN = 40001; } // trace points
+    // Passed as SASweepAcqHandler's maxDataAmount: its trace size.
+    public static class PowerExitStatus { public const int PWRBUSY = SASweepAcqHandler.MAX_DATA_AMOUNT, ZEROSPAN = SASweepAcqHandler.MAX_DATA_AMOUNT; }
 }
