@@ -146,6 +146,9 @@ namespace MacHost
             Listener listener = new Listener();
             meas.Completed += listener.OnCompleted;
             meas.Aborted += listener.OnAborted;
+            // The FFT spectrum and TD-SCDMA IQ measurements announce their end by an event of their own.
+            foreach (string name in new[] { "FftSpectrumCompleted", "IQCompleted" })
+                meas.GetType().GetEvent(name)?.AddEventHandler(meas, new EventHandler(listener.OnCompleted));
             meas.Setup();
             meas.Execute();
             bool finished = listener.Done.WaitOne(TimeSpan.FromSeconds(60));

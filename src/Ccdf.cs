@@ -453,7 +453,6 @@ namespace Agilent.SA.MAC
         {
             SetPhysicsIOParams();
             SetupIqAcq();
-            SetupCcdfEngine();
 
             // No new hardware settings since polling. So set Dirty flag false for measurement I/O settings
             ((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;

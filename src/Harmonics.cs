@@ -128,26 +128,6 @@ namespace Agilent.SA.MAC
     #region Resources
 
         /// <summary>
-        /// Enabling prepares the segments and DSP vectors; disabling releases them.
-        /// </summary>
-        public override bool Enabled
-        {
-            get { return base.Enabled; }
-            set
-            {
-                base.Enabled = value;
-                if (value)
-                {
-                    PrepareResources();
-                }
-                else
-                {
-                    ReleaseResources();
-                }
-            }
-        }
-
-        /// <summary>
         /// Called when the measurement is initialized. It allocates the segments that are used to store
         /// data for each Harmonic. It also allocates DSP vectors that can be reused after each segment is measured.
         /// </summary>

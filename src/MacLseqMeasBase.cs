@@ -570,6 +570,7 @@ namespace Agilent.SA.MAC
             m_LseqAcqHandler.Variables[ListSeqAcqHandler.NameStrings.IncludeSource].Value = m_Variables["Include Source"].Value;
             m_LseqAcqHandler.Variables[ListSeqAcqHandler.NameStrings.UsePreSelector].Value = m_Variables["UsePreSelector"].Value;
             m_LseqAcqHandler.Variables[ListSeqAcqHandler.NameStrings.SequencedInput].Value = m_Variables["SequencedInput"].Value;
+            // The data source set on the measurement goes to the list-sequence request.
             m_LseqAcqHandler.ListSequenceRequest.DataSourceLocation = DataSourceLocation;
             m_LseqAcqHandler.ListSequenceRequest.DataSourceLocationType = (Agilent.Physics.DataSource.LocationType)DataSourceLocationType;
         }

@@ -835,8 +835,6 @@ namespace Agilent.SA.MAC
             // final.
             m_Variables["DataAmount"].Value = m_AcqHandler.DataAmount;
 			m_Variables["StatusBits"].Value = m_AcqHandler.StatusBits;
-            // The handler's sweep time is handed on under the name this measurement publishes it by.
-            m_Variables[NameStrings.ActualSweepTime].Value = m_AcqHandler.ActualSweepTime;
 			m_numberOfValidBuckets = m_AcqHandler.NumValidBuckets;
 			// DataLength is the count of new buckets since the previous update, so BufferCounter
 			// must be read before it is overwritten. Example: 0 then 400 then 1000 valid buckets

@@ -622,9 +622,6 @@ namespace Agilent.SA.MAC
                 Utilities.CoupleVariables(m_Variables, this.m_AcqHandler.Variables, temp);
                 Utilities.CoupleVariables(m_Variables, this.m_PColdSweepAcqHandler.Variables, temp);
             }
-            // The bucket count of each sweep is the measurement's result.
-            Utilities.CoupleVariables(this.m_AcqHandler.Variables, m_Variables, NoiseFigureNameStrings.NumValidBuckets);
-            Utilities.CoupleVariables(this.m_PColdSweepAcqHandler.Variables, m_Variables, NoiseFigureNameStrings.NumValidBuckets);
 
         }
 
@@ -906,7 +903,6 @@ namespace Agilent.SA.MAC
                                     new NoiseFigureIntCalAlgorithm( new NbwDataProvider( this.PlatformDatabase )));
             //Initialize Calc Results Setup Assistant
             m_CalcResultsSetupAssistant = new NFCalcResultsSetupAssistant(this, m_UserCalCalcResults);
-            m_CurrentCalcResults = m_InteralCal ? m_IntCalCalcResults : m_UserCalCalcResults;
         }
 
         /// <summary>

@@ -76,7 +76,7 @@ namespace Agilent.SA.MAC
 
         #region "Members"
         // Measurement member variables
-        protected StepsToExecuteType	    m_StepsToExecute = StepsToExecuteType.IqAcqAndBurstSync;
+        protected StepsToExecuteType	    m_StepsToExecute = new StepsToExecuteType();
         protected BurstSearchMop            m_burstSearchMop;
         protected SlopeMop                  m_slopeMop;
         protected int[]                     m_BurstStartPoint;

@@ -767,7 +767,7 @@ namespace Agilent.SA.MAC
 		protected const int MAX_NUM_BURSTS_SUPPORTED = 100;
 		protected const double LIMIT_LEVEL = 2.511886E-16;
 
-		protected StepsToExecuteType m_StepsToExecute = StepsToExecuteType.IqAcqAndBurstSync;
+		protected StepsToExecuteType m_StepsToExecute;
 
 		protected BurstSearchMop m_burstSearchMop;
 		protected SlopeMop m_slopeMop;
@@ -1182,7 +1182,6 @@ namespace Agilent.SA.MAC
 			// An aborted run does not raise the completed event.
 			if ( m_Aborted ) return;
 
-			FindBurstType();
 			if ( !m_Aborted )
 				SafeInvokeCompletedEvent(this, EventArgs.Empty);
 		} // ProcessResults

@@ -335,7 +335,6 @@ namespace Agilent.SA.MAC
                 if (!m_Aborted)
                 {
                     EventHelper.SafeInvokeEvent(IQCompleted, this, null);
-                    SafeInvokeCompletedEvent(this, EventArgs.Empty);
                 }
             }
         }

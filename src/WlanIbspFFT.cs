@@ -537,10 +537,7 @@ namespace Agilent.SA.MAC
             CalculatePowers();
 
             if (!m_Aborted)
-            {
                 EventHelper.SafeInvokeEvent(FftSpectrumCompleted, this, null);
-                SafeInvokeCompletedEvent(this, EventArgs.Empty);
-            }
         }
 
         private void AverageTrace()

@@ -34,7 +34,8 @@ namespace Mac.Tests
         public void PvTFindsBurstAboveFloor()
         {
             // A 2 ms burst from 1 ms on: the window opens 0.2 ms (the display margin) before it.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT", Bursts(1e6, 12000, 1000, 2000, 5000), "NoiseFloor=-100");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT", Bursts(1e6, 12000, 1000, 2000, 5000), "NoiseFloor=-100",
+                "StepsToExecute=IqAcqAndBurstSync");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["BurstFound"]);
             Assert.Equal(0.8e-3, run.Number("LatestDisplayStartTime"), 9);
@@ -58,8 +59,10 @@ namespace Mac.Tests
         [Fact]
         public void PvT1xevFindsIdleSlotBurst()
         {
-            // Pilot/MAC bursts of 182 us in the middle of each 833 us half slot.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", Bursts(1e6, 28000, 525, 182, 833));
+            // Pilot/MAC bursts of 182 us in the middle of each 833 us half slot. The program finds the burst
+            // (FindBurstType) once the capture has completed.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", Bursts(1e6, 28000, 525, 182, 833),
+                meas => meas.Completed += (s, e) => ((PvT1xev)meas).FindBurstType(), "StepsToExecute=IqAcqAndBurstSync");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["BurstFound"]);
             Assert.Equal(325e-6, run.Numbers("BurstStartTime")[0], 9);

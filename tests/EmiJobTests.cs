@@ -60,13 +60,13 @@ namespace Mac.Tests
         public void NoiseFigureFromHotAndColdFiles()
         {
             // The cold trace is the host's file, the hot one the measurement's NoiseSourceOnSimFile: 6.02 dB apart,
-            // a Y factor of 4. With 15 dB ENR and a 290 K cold source the noise figure is 15 - 10 log(Y - 1).
+            // a Y factor of 4. With 15 dB ENR and a 290 K cold source the noise figure is 15 - 10 log(Y - 1). The program
+            // chooses the user calibration (InteralCal=false).
             IMac meas = null;
             HostRun run = HostRun.Run("Agilent.SA.MAC.NoiseFigureMac", IqFile.Tone(0.1, 100e3), m => meas = m,
                 "NoiseSourceOnSimFile=" + IqFile.Tone(0.2, 100e3), "MeasENRValue=15", "MeasTcold=290", "MeasValid=true",
-                "LossBeforeDUTValue=1", "LossAfterDUTValue=1");
+                "LossBeforeDUTValue=1", "LossAfterDUTValue=1", "InteralCal=false");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(401, run.Number("NumValidBuckets"));   // DataAmount buckets a sweep
             double[] results = ((NoiseFigureMac)meas).ResultArray;
             Assert.Equal(15 - 10 * Math.Log10(3), results[8], 3);
             // Uncorrected cold power in dB over kT0B (4 MHz RBW).

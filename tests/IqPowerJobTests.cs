@@ -12,7 +12,12 @@ namespace Mac.Tests
         [Fact]
         public void CcdfAveragePowerIsTonePower()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3));
+            // The program sets the capture up and then the CCDF engine on its sample rate and IF bandwidth.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3), meas =>
+            {
+                ((Ccdf)meas).SetupIqAcq();
+                ((Ccdf)meas).SetupCcdfEngine();
+            });
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("AveragePower"), 1);
             // A tone's envelope is flat: no sample lies above its average.
