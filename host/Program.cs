@@ -107,6 +107,10 @@ namespace MacHost
                 : factory.CreateMeasurement(type, "MacHost", typeof(MacFactory).Assembly);
 
             IMacEngine engine = (IMacEngine)meas;
+            // The program hands its platform database to a measurement that holds none (Orfs reads it in Initialize).
+            PropertyInfo platformDatabase = meas.GetType().GetProperty("PlatformDatabase", BindingFlags.Public | BindingFlags.Instance);
+            if (remote == null && platformDatabase != null && platformDatabase.CanWrite && platformDatabase.GetValue(meas, null) == null)
+                platformDatabase.SetValue(meas, Agilent.SA.Utils.IoUtils.SystemPlatformDatabase, null);
             engine.Initialize(null);
             // The program attaches the measurement to its memory chain, which raises its segment allocation.
             // A served measurement's memory lives in the server: it allocates from its own chain there.

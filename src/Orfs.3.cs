@@ -99,7 +99,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("BtsClass", Agilent.SA.Types.GsmBtsClass.NormalBts);
             m_Variables.Add("NumOfCarriers", 1);
             m_Variables.Add("RefCarrier", 1);
-            m_Variables.Add("CarrierPwrPresentArray", new YesNoType[] { YesNoType.Yes }); // one carrier (NumOfCarriers), present
+            m_Variables.Add("CarrierPwrPresentArray", temp1DArrayNoYes);
             m_Variables.Add("CarrierIntervalArray", temp1DArray);
             m_Variables.Add("CarrFreqAllocation", GsmCarrFreqAllocation.EqualSpacing);
             m_Variables.Add("CarrFreqAllocBreakPt", 1);
@@ -141,12 +141,12 @@ namespace Agilent.SA.MAC
             m_Variables.Add("SwitchingOffsetRbw", temp1DArray);
             m_Variables.Add("MinFreqUsingDirectTime", 600000.0);
             m_Variables.Add("TransCaptureTime", 8);
-            m_Variables.Add("CarrierFrequencyOffsetList", new double[1]); // one carrier (NumOfCarriers), at the centre
+            m_Variables.Add("CarrierFrequencyOffsetList", temp1DArray);
             m_Variables.Add("ModCarrRbw", temp1DArray);
             m_Variables.Add("ModUpperCarrRbw", temp1DArray);
             m_Variables.Add("IsCarrRbwDifferent", temp1DArrayBool);
             m_Variables.Add("ModOffsetRbwTarget", temp1DArrayTargetOffset);
-            m_Variables.Add("CarrPowerList", new double[1]);
+            m_Variables.Add("CarrPowerList", temp1DArray);
             m_Variables.Add("InterModFreqList", temp1DArray);
             m_Variables.Add("NonContiguousRegion", NonContiguousRegion.Inner);
             m_Variables.Add("ExceptionLowerFreqArray", temp1DArray);
@@ -289,7 +289,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("SSyncTsc_selectSyncGmskSlotFlag", false);
             m_Variables.Add("SSyncTsc_selectNbOscDLSlotFlag", false);
 
-            m_Variables.Add("PlatformDatabase", IoUtils.SystemPlatformDatabase);
+            m_Variables.Add("PlatformDatabase", null);
 
             #endregion
         }
@@ -375,8 +375,7 @@ namespace Agilent.SA.MAC
             m_iqAcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.ManuallyMaintained;
             m_sweepAcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.ManuallyMaintained;
 
-            if (m_ioSettings == null)
-                m_ioSettings = new SAInputOutputProperties(m_Variables, GetType().Name + "Settings");
+            m_ioSettings = new SAInputOutputProperties(m_Variables, GetType().Name + "Settings");
             m_ioSettings.AddToReplicateList(m_iqAcqHandler.SAInputOutputs);
             m_ioSettings.AddToReplicateList(m_sweepAcqHandler.SAInputOutputs);
 

@@ -230,8 +230,6 @@ namespace Agilent.SA.MAC
                 }
 
                 // diftCapabilities stays null when neither swept DIFT is available.
-                if (diftCapabilities == null)
-                    return;
                 supportedFilterTypes = (string[])diftCapabilities["SupportedFilterShapes"];
                 foreach (string type in supportedFilterTypes)
                 {
@@ -286,14 +284,6 @@ namespace Agilent.SA.MAC
             {
                 ModUpperCarrRbw = new double[MAX_OFFSETS];
             }
-
-            // The per-offset flags are read beside the frequencies, so they are as long.
-            if (IsCarrRbwDifferent == null || IsCarrRbwDifferent.Length != MAX_OFFSETS)
-                IsCarrRbwDifferent = new bool[MAX_OFFSETS];
-            if (IsModExceptionApplied == null || IsModExceptionApplied.Length != MAX_OFFSETS)
-                IsModExceptionApplied = new bool[MAX_OFFSETS];
-            if (ModOffsetRbwTarget == null || ModOffsetRbwTarget.Length != MAX_OFFSETS)
-                ModOffsetRbwTarget = new TargetOffset[MAX_OFFSETS];
 
             // Set default values of 7
             NumModOffsets = 7;

@@ -690,9 +690,6 @@ namespace Agilent.SA.MAC
                 maxNumberOfOffsets = MAX_OFFSETS_ORG;
                 indexOfTransDbmItems = 60;
             }
-            // Four modulation entries, then four transient entries, per offset.
-            if (MultiOffsetResults == null || MultiOffsetResults.Length != 8 * maxNumberOfOffsets)
-                MultiOffsetResults = new double[8 * maxNumberOfOffsets];
 
             for (int ndx = 0; ndx < maxNumberOfOffsets; ndx++)
             {

@@ -175,7 +175,9 @@ namespace Agilent.SA.Utils
             db["DIFB25MAvailable"] = false;
             db["DIFB40MAvailable"] = false;
             db["SweptDIFT1Available"] = false;
-            db["SweptDIFT2Available"] = false;
+            // The swept IF path the HWCapability stand-in reports (SweptT2), with the RBW shapes of the sweep stand-in.
+            db["SweptDIFT2Available"] = true;
+            db["SweptDIFT2Capabilities"] = new Hashtable { { "SupportedFilterShapes", new[] { "Gaussian", "FlatTop" } } };
             db["LOMapping"] = new Agilent.SA.PlatformDatabase.LoMapping();
             db["LOTechnology"] = Agilent.SA.Types.LOTechnology.Standard;
             // IF gain range of the digital IF paths (dB): the stand-in IF has no switchable gain.
