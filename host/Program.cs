@@ -107,10 +107,13 @@ namespace MacHost
                 : factory.CreateMeasurement(type, "MacHost", typeof(MacFactory).Assembly);
 
             IMacEngine engine = (IMacEngine)meas;
-            // The program hands its platform database to a measurement that holds none (Orfs reads it in Initialize).
-            PropertyInfo platformDatabase = meas.GetType().GetProperty("PlatformDatabase", BindingFlags.Public | BindingFlags.Instance);
-            if (remote == null && platformDatabase != null && platformDatabase.CanWrite && platformDatabase.GetValue(meas, null) == null)
-                platformDatabase.SetValue(meas, Agilent.SA.Utils.IoUtils.SystemPlatformDatabase, null);
+            // The program hands its platform database and VSA engine to a measurement that holds none (Orfs reads the
+            // database, the demodulators make their engine handlers, in Initialize).
+            if (remote == null)
+            {
+                HandOver(meas, engine.Variables, "PlatformDatabase", Agilent.SA.Utils.IoUtils.SystemPlatformDatabase);
+                HandOver(meas, engine.Variables, "BebopServer", Agilent.SA.InstInterfaces.InstrumentServiceProvider.GetService<Agilent.SA.InstInterfaces.IBebopServer>());
+            }
             engine.Initialize(null);
             // The program attaches the measurement to its memory chain, which raises its segment allocation.
             // A served measurement's memory lives in the server: it allocates from its own chain there.
@@ -171,6 +174,17 @@ namespace MacHost
 
         /// <summary>A measurement that reads the instrument's capabilities (HwCapabilityTable) gets what the instrument
         /// declares in its answer to a capability request, and the platform database's power-ranging fact.</summary>
+        /// <summary>Sets the variable, or else the writable property, of that name where it holds nothing (a property
+        /// that can't be read holds nothing before the program sets it).</summary>
+        static void HandOver(IMac meas, IVariables variables, string name, object value)
+        {
+            PropertyInfo property = meas.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+            if (variables.Contains(name) && ((IValObject)variables[name]).Value == null)
+                ((IValObject)variables[name]).Value = value;
+            else if (!variables.Contains(name) && property != null && property.CanWrite && (!property.CanRead || property.GetValue(meas, null) == null))
+                property.SetValue(meas, value, null);
+        }
+
         static void HandCapabilities(IMac meas)
         {
             PropertyInfo property = meas.GetType().GetProperty("HwCapabilityTable", BindingFlags.Public | BindingFlags.Instance);
@@ -224,6 +238,7 @@ namespace MacHost
             {
                 lteAdv.AcqConfigs.Add(capture);
                 lteAdv.CalcEngines.Add((Agilent.SA.MAC.LteAdv.BebopCalcEngineLteAdv)engine);
+                lteAdv.BebopCalcEnginePool = new[] { (Agilent.SA.MAC.LteAdv.BebopCalcEngineLteAdv)engine };
                 lteAdv.IsNBIoTCarriers = new[] { false };
             }
             else

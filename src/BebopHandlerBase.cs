@@ -53,8 +53,7 @@ namespace Agilent.SA.MAC
 		protected BebopHandlerBase(IBebopServer bebopServerIn)
 		{
 			System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "BebopHandlerBase", "BebopHandlerBase");
-			// Without a server from the program, the one registered with the instrument serves.
-			m_bebopServer = bebopServerIn ?? InstrumentServiceProvider.GetService<IBebopServer>();
+			m_bebopServer = bebopServerIn;
 		}
 		#endregion
 

@@ -988,6 +988,8 @@ namespace Agilent.SA.MAC
                         // initializing
                         m_NeedInit = true;
                         m_noError = true;
+                        // A handler made with a server takes its interface here.
+                        base.Enabled = true;
                         PrepareResources();
                     }
                     else

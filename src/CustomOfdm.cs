@@ -88,8 +88,7 @@ namespace Agilent.SA.MAC
             // more than one run leaves the counter unchanged until its last run, which means the
             // earlier runs read the setting one index back. On the first of those runs the counter
             // is still 0, so the index is -1.
-            // Without settings from the program the one capture is demodulated with the defaults.
-            CustomOfdmDemodSetting demodSetting = (DemodSettings.Count == 0 ? new CustomOfdmDemodSetting() : DemodSettings[_acqConfigCount - 1]) as CustomOfdmDemodSetting;
+            CustomOfdmDemodSetting demodSetting = DemodSettings[_acqConfigCount - 1] as CustomOfdmDemodSetting;
             SetupBebopParams(demodSetting);
 
             // Parameters must be pushed with Setup before Execute, because Execute reads the

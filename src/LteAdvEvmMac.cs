@@ -248,7 +248,7 @@ namespace Agilent.SA.MAC
 
         public IBebopServer BebopServer
         {
-            get { return (IBebopServer) m_Variables["BebopServer"].Value ?? InstrumentServiceProvider.GetService<IBebopServer>(); }
+            get { return (IBebopServer) m_Variables["BebopServer"].Value; }
             set { m_Variables["BebopServer"].Value = value; }
         }
 
@@ -376,9 +376,9 @@ namespace Agilent.SA.MAC
 
         public override void ReleaseResources()
         {
-            // The program assigns BebopCalcEnginePool; a measurement disabled before it was
-            // assigned has no engines to release.
-            foreach (var ce in this.BebopCalcEnginePool ?? new BebopCalcEngineLteAdv[0])
+            // BebopCalcEnginePool must be assigned before resources are released, or this loop
+            // throws.
+            foreach (var ce in this.BebopCalcEnginePool)
             {
                 ce.FftConductor.ReleaseResources();
             }

@@ -228,7 +228,7 @@ namespace Agilent.SA.MAC
                 {
                     IMacEngine engine = (IMacEngine)m_Measurements[key];
                     engine.Initialize(null);
-                    m_Acquisitions[key] = engine;
+                    m_Acquisitions.Add(key, engine);
                 }
             }
         }

@@ -548,9 +548,6 @@ namespace Agilent.SA.MAC
             }
             AcpVariables.StatusBits = AcpMac.LocalStatusBits;
 
-            // The FFT runs over the whole buffer: it holds exactly the points acquired.
-            AcpArraySegmentVariables.IqAcqData.Resize(IqAcquisitionHandler.AcquisitionPoints * 2);
-            AcpArraySegmentVariables.IqPowerData.Resize(IqAcquisitionHandler.AcquisitionPoints);
             AcpArraySegmentVariables.IqAcqData.CopyFrom(IqAcquisitionHandler.DataFloat, 0, 0, IqAcquisitionHandler.AcquisitionPoints * 2);
             EngineThread.SignalEvent("PostProcIQ");
         }

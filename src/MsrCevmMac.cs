@@ -224,7 +224,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (IBebopServer)m_Variables["BebopServer"].Value ?? InstrumentServiceProvider.GetService<IBebopServer>();
+                return (IBebopServer)m_Variables["BebopServer"].Value;
             }
             set
             {

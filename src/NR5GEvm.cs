@@ -93,8 +93,7 @@ namespace Agilent.SA.MAC
 			// _acqConfigCount was already advanced in StartAcquisition when this config reached
 			// its RunNumber, so the config just acquired is at index _acqConfigCount - 1. This
 			// assumes DemodSettings lines up index for index with AcqConfigs.
-			// Without settings from the program the one capture is demodulated with the defaults.
-			NR5GEvmDemodSetting thisCcDemodSetting = (this.DemodSettings.Count == 0 ? new NR5GEvmDemodSetting() : this.DemodSettings[this._acqConfigCount - 1]) as NR5GEvmDemodSetting;
+			NR5GEvmDemodSetting thisCcDemodSetting = this.DemodSettings[this._acqConfigCount - 1] as NR5GEvmDemodSetting;
 			// The parameters must be pushed before Setup and Execute, because each carrier can
 			// carry different demodulation settings on the same engine instance.
 			this.SetupBebopParams(thisCcDemodSetting);

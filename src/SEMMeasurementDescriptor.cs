@@ -340,7 +340,6 @@ namespace Agilent.SA.MAC
                         // When the engine produced no trace, a single NaN marks the result as
                         // unavailable instead of leaving old data in place.
                         m_wlanRbw100kSemTrace = new ArraySegmentEx<float>();
-                        AllocSegment<float>(m_wlanRbw100kSemTrace, 1);
                         m_wlanRbw100kSemTrace[0] = float.NaN;
                         m_wlanRbw100kSemTraceResult = new float[1];
                         m_wlanRbw100kSemTraceResult[0] = float.NaN;

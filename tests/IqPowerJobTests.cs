@@ -128,8 +128,9 @@ namespace Mac.Tests
         public void AclrCarrierIsTonePowerAndAdjacentChannelsAreLow(string method)
         {
             // The program hands a carrier and two adjacent channels, each a third of the 1 MHz span. The swept
-            // trace is read through the Gaussian RBW's noise bandwidth (the code's 1.06 factor).
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0), CarrierAndAdjacentChannels,
+            // trace is read through the Gaussian RBW's noise bandwidth (the code's 1.06 factor). The file is sampled
+            // at 6.25 MHz, the rate of the IQ method's 5 MHz IF bandwidth: its capture is the 8192 points it plans.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0, 6.25e6, 8192), CarrierAndAdjacentChannels,
                 "MeasurementMethod=" + method, "TraceUpdateOn=true,false,false", "NoiseBandwidth=1.06");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalCarrierPower"), 1);

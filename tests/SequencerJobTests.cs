@@ -69,13 +69,17 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.BasicIQData.6"], CultureInfo.InvariantCulture), 2);
         }
 
+        // WLAN's SEM takes the 100 kHz RBW of its standard (the program's setting).
         [Theory]
-        [InlineData("NONE", "BasicPsd")]
-        [InlineData("WLAN", "Sem")]
-        public void SpectrumMaskFindsTheTonePowerAndFrequency(string radio, string meas)
+        [InlineData("NONE", "BasicPsd", null)]
+        [InlineData("WLAN", "Sem", "Wlan.Sem.SemChanResBw=100e3")]
+        public void SpectrumMaskFindsTheTonePowerAndFrequency(string radio, string meas, string setting)
         {
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3, 10e6, 10000), "--radio", radio, "--meas", meas);
+            var args = new List<string> { "--iq", IqFile.Tone(0.1, 100e3, 10e6, 10000), "--radio", radio, "--meas", meas };
+            if (setting != null)
+                args.Add(setting);
+            var results = Sequence(out exitCode, args.ToArray());
             Assert.Equal(0, exitCode);
             // Result 1 is the reference (channel) power, read as noise (0.24 dB below a tone's power), 2 the peak frequency.
             Assert.InRange(double.Parse(results["0.0." + meas + ".1"], CultureInfo.InvariantCulture), IqFile.ToneDbm(0.1) - 0.5, IqFile.ToneDbm(0.1));
