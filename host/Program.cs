@@ -172,8 +172,6 @@ namespace MacHost
             return 0;
         }
 
-        /// <summary>A measurement that reads the instrument's capabilities (HwCapabilityTable) gets what the instrument
-        /// declares in its answer to a capability request, and the platform database's power-ranging fact.</summary>
         /// <summary>Sets the variable, or else the writable property, of that name where it holds nothing (a property
         /// that can't be read holds nothing before the program sets it).</summary>
         static void HandOver(IMac meas, IVariables variables, string name, object value)
@@ -185,6 +183,8 @@ namespace MacHost
                 property.SetValue(meas, value, null);
         }
 
+        /// <summary>A measurement that reads the instrument's capabilities (HwCapabilityTable) gets what the instrument
+        /// declares in its answer to a capability request, and the platform database's power-ranging fact.</summary>
         static void HandCapabilities(IMac meas)
         {
             PropertyInfo property = meas.GetType().GetProperty("HwCapabilityTable", BindingFlags.Public | BindingFlags.Instance);
