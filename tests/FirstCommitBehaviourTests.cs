@@ -16,11 +16,10 @@ namespace Mac.Tests
         [InlineData(0, 1, "FullFrameMod")]
         public void OrfsOffsetSideReadsTheTonePower(double toneHz, int result, string measType)
         {
-            Orfs meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Orfs", IqFile.Tone(0.05, toneHz), m => meas = (Orfs)m,
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Orfs", IqFile.Tone(0.05, toneHz), CellularJobTests.OrfsTables,
                 "MeasTypeSelection=" + measType);
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(IqFile.ToneDbm(0.05), meas.MultiOffsetResults[result], 1);
+            Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("MultiOffsetResults")[result], 1);
         }
 
         /// <summary>A Video trigger starts the capture 100 us early; the engine's timing of a slot on time, 100 us

@@ -12,8 +12,12 @@ namespace Mac.Tests
         [Fact]
         public void CcdfAveragePowerIsTonePower()
         {
-            // The file at the job's capture rate (1.5 MHz IF bandwidth, 1.875 MHz): its samples come as they are.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3, 1.875e6));
+            // The program sets the capture up and then the CCDF engine on its sample rate and IF bandwidth.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3, 1.875e6), meas =>
+            {
+                ((Ccdf)meas).SetupIqAcq();
+                ((Ccdf)meas).SetupCcdfEngine();
+            });
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("AveragePower"), 1);
             // A tone's envelope is flat: no sample lies above its average.
@@ -125,8 +129,9 @@ namespace Mac.Tests
         public void AclrCarrierIsTonePowerAndAdjacentChannelsAreLow(string method)
         {
             // The program hands a carrier and two adjacent channels, each a third of the 1 MHz span. The swept
-            // trace is read through the Gaussian RBW's noise bandwidth (the code's 1.06 factor).
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0), CarrierAndAdjacentChannels,
+            // trace is read through the Gaussian RBW's noise bandwidth (the code's 1.06 factor). The file is sampled
+            // at 6.25 MHz, the rate of the IQ method's 5 MHz IF bandwidth: its capture is the 8192 points it plans.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0, 6.25e6, 8192), CarrierAndAdjacentChannels,
                 "MeasurementMethod=" + method, "TraceUpdateOn=true,false,false", "NoiseBandwidth=1.06");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalCarrierPower"), 1);

@@ -14,7 +14,7 @@ namespace Mac.Tests
         [Fact]
         public void ObwRunsThroughAServedFactory()
         {
-            TcpListener taken = new TcpListener(IPAddress.Loopback, 0);
+            TcpListener taken = new TcpListener(IPAddress.Any, 0);
             taken.Start();
             int port = ((IPEndPoint)taken.LocalEndpoint).Port;
             ProcessStartInfo start = new ProcessStartInfo("mono",
