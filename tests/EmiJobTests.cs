@@ -89,12 +89,19 @@ namespace Mac.Tests
             Assert.Equal(0, spot.DeltaFrequency, 20.0);
         }
 
-        [Fact]
-        public void LogPlotTracePeaksAtSpurOffset()
+        // A 0.1 V carrier with a -40 dBc spur 300 kHz above it. With AM rejection (the default) the job measures the
+        // phase: a spur of phase modulation (sidebands of -40 dBc each, peak phase 0.02 rad) reads -40 dBc; without it a
+        // single-sideband spur does (with AM rejection it would show only its phase half, each sideband -46 dBc). The
+        // phase-noise trace (601 points log-spaced over the 100 kHz to 1 MHz offsets) peaks at the spur's offset.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void LogPlotFindsSpurAtItsOffsetAndLevel(bool amRejection)
         {
-            // A 0.1 V carrier with a 0.001 V spur 300 kHz above it: the phase-noise trace (601 points log-spaced over the
-            // 100 kHz to 1 MHz offsets) peaks at the spur's offset.
-            string file = IqFile.Signal(n => 0.1 + System.Numerics.Complex.FromPolarCoordinates(0.001, 2 * Math.PI * 300e3 * n / 1e6));
+            Func<int, double> turn = n => 2 * Math.PI * 300e3 * n / 1e6;
+            string file = IqFile.Signal(n => amRejection
+                ? System.Numerics.Complex.FromPolarCoordinates(0.1, 0.02 * Math.Sin(turn(n)))
+                : 0.1 + System.Numerics.Complex.FromPolarCoordinates(0.001, turn(n)));
             // With a File source LogPlot reads each offset region's recording from C:\temp\Rawdatas (on Linux, a file of
             // that name in the working directory).
             for (int region = 0; region < 8; region++)
@@ -105,11 +112,13 @@ namespace Mac.Tests
             {
                 logPlot = (LogPlot)m;
                 m.Completed += (s, e) => trace = (double[])logPlot.RawTrace.Clone();
-            });
+            }, "AMRejection=" + amRejection, "SpurSearchState=true");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), logPlot.CarrierPower, 2);
             int peak = Array.IndexOf(trace, trace.Max());
             Assert.Equal(300e3, 100e3 * Math.Pow(10, peak / 600.0), 3e3);
+            var spur = logPlot.PeakOffsetFreqAndResultsDictionary.First(p => Math.Abs(p.Key - 300e3) < 3e3);
+            Assert.InRange(spur.Value.Power, -41, -39);
         }
 
         [Fact]
