@@ -17,7 +17,7 @@ namespace MacHost
     {
         const string Usage =
             "usage: MacHost list\n" +
-            "       MacHost run [--remote host:port] <type> --iq <file> [Name=Value ...]\n" +
+            "       MacHost run [--remote host:port] <type> --iq <file> [--rf <Hz>] [Name=Value ...]\n" +
             "       MacHost serve --port <n>\n" +
             "       MacHost sequence --iq <file> --radio <standard> --meas <names> [Name=Value ...]";
 
@@ -85,11 +85,16 @@ namespace MacHost
         {
             string remote = TakeOption(args, "--remote");
             string iqFile = TakeOption(args, "--iq");
+            string rf = TakeOption(args, "--rf");
             if (args.Count == 0 || iqFile == null)
                 return Fail(Usage);
             if (!File.Exists(iqFile))
                 return Fail("IQ file not found: " + iqFile);
             string type = args[0];
+            // The file's signal sits at the RF given (where the generator feeding the input is tuned), else where the
+            // run first acquires it.
+            if (rf != null)
+                Agilent.Physics.InputSignal.Start(Path.GetFullPath(iqFile), double.Parse(rf, CultureInfo.InvariantCulture));
 
             MacFactory factory;
             if (remote != null)
@@ -138,6 +143,10 @@ namespace MacHost
                 if (!SetSetting(meas, variables, name, setting.Substring(eq + 1)))
                     return Fail("unknown variable: " + name);
             }
+            // An InitializeMode given is the program's initialization again for a changed radio (CdpCdma2k's reverse
+            // link): the measurement is initialized anew in that mode.
+            if (args.Skip(1).Any(setting => setting.StartsWith("InitializeMode=")))
+                engine.Initialize(null);
 
             // The program prepares the measurement's resources before it hands its objects and runs Setup, and releases
             // them after the run.
@@ -147,6 +156,13 @@ namespace MacHost
             HandCapabilities(meas);
             HandCalcEngines(meas);
             HandPulseRequests(meas);
+            // The program sets the CCDF engine up on the capture's settings.
+            Ccdf ccdf = meas as Ccdf;
+            if (ccdf != null)
+            {
+                ccdf.SetupIqAcq();
+                ccdf.SetupCcdfEngine();
+            }
             // The program keeps its last capture in the capture buffer: here, the file's samples.
             PropertyInfo captureBuffer = meas.GetType().GetProperty("CaptureBuffer", BindingFlags.Public | BindingFlags.Instance);
             if (remote == null && captureBuffer != null && captureBuffer.CanWrite && captureBuffer.PropertyType == typeof(Keysight.NativeMemory.Arrays.SingleArray))
@@ -177,6 +193,9 @@ namespace MacHost
             MethodInfo calculate = meas.GetType().GetMethod("CalculateResults", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
             if (finished && !aborted && calculate != null)
                 calculate.Invoke(meas, null);
+            // It finds the burst type of a 1xEV-DO PvT capture once the capture has completed.
+            if (finished && !aborted && meas is PvT1xev)
+                ((PvT1xev)meas).FindBurstType();
             results.Print(output);
             // The measurement stays the program's current one (enabled); a measurement that prepares its resources
             // when enabled (WlanEvmMac) would release them twice if it were also disabled.

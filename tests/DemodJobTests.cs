@@ -61,10 +61,9 @@ namespace Mac.Tests
         [Fact]
         public void PvT1xevFindsIdleSlotBurst()
         {
-            // Pilot/MAC bursts of 182 us in the middle of each 833 us half slot. The program finds the burst
-            // (FindBurstType) once the capture has completed.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", Bursts(1e6, 28000, 525, 182, 833),
-                meas => meas.Completed += (s, e) => ((PvT1xev)meas).FindBurstType(), "IFBW=8e5", "StepsToExecute=IqAcqAndBurstSync");
+            // Pilot/MAC bursts of 182 us in the middle of each 833 us half slot.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvT1xev", Bursts(1e6, 28000, 525, 182, 833), "IFBW=8e5",
+                "StepsToExecute=IqAcqAndBurstSync");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["BurstFound"]);
             Assert.Equal(325e-6, run.Numbers("BurstStartTime")[0], 9);

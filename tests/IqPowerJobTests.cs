@@ -12,12 +12,8 @@ namespace Mac.Tests
         [Fact]
         public void CcdfAveragePowerIsTonePower()
         {
-            // The program sets the capture up and then the CCDF engine on its sample rate and IF bandwidth.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3, 1.875e6), meas =>
-            {
-                ((Ccdf)meas).SetupIqAcq();
-                ((Ccdf)meas).SetupCcdfEngine();
-            });
+            // The file at the job's capture rate (1.5 MHz IF bandwidth, 1.875 MHz): its samples come as they are.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Ccdf", IqFile.Tone(0.1, 100e3, 1.875e6));
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("AveragePower"), 1);
             // A tone's envelope is flat: no sample lies above its average.
@@ -142,16 +138,20 @@ namespace Mac.Tests
         [Fact]
         public void AclrRbwCarrierIsTonePower()
         {
-            // Each channel is one zero-span acquisition at its centre, through an RBW as wide as the channel. The file
-            // sits where the run's first acquisition is tuned, and the job sweeps its channels in the order of its table
-            // of names (the lower offset first): the program hands the carrier alone, so the file sits at the carrier.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0), meas =>
+            // A carrier and a -20 dBc tone 300 kHz above it; channels 300 kHz apart (a third of a 900 kHz span), each one
+            // zero-span acquisition at its centre through an RBW of its 100 kHz width. The file's signal sits at the
+            // measurement's centre frequency (--rf), whichever channel the job sweeps first.
+            string file = IqFile.Signal(n => 0.1 + System.Numerics.Complex.FromPolarCoordinates(0.01, 2 * Math.PI * 300e3 * n / 1e6));
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", file, meas =>
             {
                 CarrierAndAdjacentChannels(meas);
-                ((Aclr)meas).ChannelParametersTable.RemoveRange(1, 2);
-            }, "MeasurementMethod=RBW");
+                foreach (AcpChannelParameters channel in ((Aclr)meas).ChannelParametersTable)
+                    channel.IntegBW = 100e3;
+            }, "--rf", "50e6", "MeasurementMethod=RBW", "Span=900e3");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TotalCarrierPower"), 1);
+            Assert.Equal(-20, RelativePower(run, "UpperOffset"), 1);
+            Assert.True(RelativePower(run, "LowerOffset") < -40);
         }
 
         [Fact]

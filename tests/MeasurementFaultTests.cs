@@ -63,12 +63,8 @@ namespace Mac.Tests
         [Fact]
         public void CdpCdma2kUplinkRunsThroughTheEngine()
         {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.CdpCdma2k", IqFile.Tone(0.05, 125e3), meas =>
-            {
-                CdpCdma2k cdp = (CdpCdma2k)meas;
-                cdp.InitializeMode = Cdma2kDemodCommon.InitializeModeType.RADIO_DEV_CHANGED;
-                cdp.Initialize(null);
-            }, "RadioLink=cdma2kUplink");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.CdpCdma2k", IqFile.Tone(0.05, 125e3), "RadioLink=cdma2kUplink",
+                "InitializeMode=RADIO_DEV_CHANGED");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(0.05 * Math.Sin(2 * Math.PI * 125e3 / run.Number("SampleRateSr")), run.Numbers("IqRawDataVr")[3], 6);
         }

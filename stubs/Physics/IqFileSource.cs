@@ -244,11 +244,11 @@ namespace Agilent.Physics
     {
         private string m_dataSourceLocation = string.Empty;
 
-        /// <summary>The data file; naming one starts a new run of it (InputSignal.Named).</summary>
+        /// <summary>The data file; naming another than the run's starts a new run of it (InputSignal.Named).</summary>
         public string DataSourceLocation
         {
             get { return m_dataSourceLocation; }
-            set { m_dataSourceLocation = InputSignal.Named(m_dataSourceLocation, value); }
+            set { m_dataSourceLocation = InputSignal.Named(value); }
         }
 
         public DataSource.LocationType DataSourceLocationType { get; set; }
@@ -303,27 +303,40 @@ namespace Agilent.Physics
 
     /// <summary>
     /// The file's signal at the analyzer's input sits at one RF for a run, shared by every capture and sweep engine:
-    /// the centre frequency of the run's first acquisition of it. A request or sweep that names the file as its data
-    /// source (a measurement setting its source, a new handler for one) starts a new run.
+    /// the RF the program gives (Start), else the centre frequency of the run's first acquisition of it. A request or
+    /// sweep that names another file than the run's as its data source starts a new run of that file.
     /// </summary>
     public static class InputSignal
     {
         private static readonly Dictionary<string, double> s_placed = new Dictionary<string, double>();
+        private static string s_current;
 
-        /// <summary>
-        /// An acquisition path names its data file path in place of previous: when that is another file, a new run of
-        /// it begins, placed by its next acquisition. Returns path.
-        /// </summary>
-        public static string Named(string previous, string path)
+        /// <summary>An acquisition path names its data file path: when that is another file than the run's, a new run
+        /// of it begins, placed by its next acquisition. Returns path.</summary>
+        public static string Named(string path)
         {
-            if (!string.IsNullOrEmpty(path) && path != previous)
+            if (!string.IsNullOrEmpty(path))
             {
                 lock (s_placed)
                 {
-                    s_placed.Remove(Key(path));
+                    if (Key(path) != s_current)
+                    {
+                        s_current = Key(path);
+                        s_placed.Remove(s_current);
+                    }
                 }
             }
             return path;
+        }
+
+        /// <summary>Starts a run of the file with its signal at rf (where the generator feeding the input sits).</summary>
+        public static void Start(string path, double rf)
+        {
+            lock (s_placed)
+            {
+                s_current = Key(path);
+                s_placed[s_current] = rf;
+            }
         }
 
         /// <summary>The RF at which the file's signal sits in this run, for an acquisition tuned to centre.</summary>

@@ -103,11 +103,11 @@ namespace Agilent.SA.GPSA
 
         // Signal source
         public SweepSpec.DataSourceType DataSourceType { get; set; }
-        /// <summary>The data file (with a File source); naming one starts a new run of it (InputSignal.Named).</summary>
+        /// <summary>The data file (with a File source); naming another than the run's starts a new run of it (InputSignal.Named).</summary>
         public string DataSourceParam
         {
             get { return m_dataSourceParam; }
-            set { m_dataSourceParam = Agilent.Physics.InputSignal.Named(m_dataSourceParam, value); }
+            set { m_dataSourceParam = Agilent.Physics.InputSignal.Named(value); }
         }
         public SweepSpec.SimulationType SimulationType { get; set; }
         public Agilent.Physics.DataSource.SimulationType PhysicsSimType { get; set; }

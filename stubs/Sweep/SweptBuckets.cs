@@ -103,11 +103,11 @@ namespace Agilent.SAPhysics.SweptBuckets
 
         // Signal source
         public Agilent.Physics.DataSource.LocationType DataSourceLocationType { get; set; }
-        /// <summary>The data file; naming one starts a new run of it (InputSignal.Named).</summary>
+        /// <summary>The data file; naming another than the run's starts a new run of it (InputSignal.Named).</summary>
         public string DataSourceLocation
         {
             get { return m_dataSourceLocation; }
-            set { m_dataSourceLocation = InputSignal.Named(m_dataSourceLocation, value); }
+            set { m_dataSourceLocation = InputSignal.Named(value); }
         }
         public Agilent.Physics.DataSource.SimulationType DataSourceSimulationType { get; set; }
 
