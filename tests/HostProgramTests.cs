@@ -72,18 +72,21 @@ namespace Mac.Tests
         }
 
         // BER from MacHost: the handler's uplink direction, set by path, keeps BER on; it reads its own file (the project's
-        // layout serves: a one-value line is passed over), 10.1 ms at 1.4 MHz's 1.92 MS/s times 2, demodulates it through
-        // the engine (whose frequency error, 0, replaces the -999 left when BER is off) and sets the decoder up from the
-        // TBS table.
+        // layout serves: a one-value line is passed over) at 1.4 MHz's 1.92 MS/s times 2. The engine demaps each 10 ms
+        // frame (20 slots, 38400 samples) into the zero soft bits of all 6 resource blocks as QPSK, 10 subframes of the
+        // decoder's 6-RB code word; the file holds two frames and the window after them (76861 samples), not a third,
+        // so 20 transport blocks of I_TBS 5 (504 bits) decode. All-zero soft bits decide the all-zero code word, whose
+        // CRC holds, and lock the PN9 search on its all-zero state: no CRC failure, no bit error.
         [Fact]
         public void LteBerRunsFromMacHost()
         {
-            string file = IqFile.Tone(0.1, 100e3, 3.84e6, 40000);
+            string file = IqFile.Tone(0.1, 100e3, 3.84e6, 77000);
             HostRun run = HostRun.Run("Agilent.SA.MAC.LteCevmMac", file, "EnableBer=True", "BerDecoderEnable=True",
-                "BebopHandler.LteLinkDirection=2", "BebopHandler.LteTransmissionBW=1", "BerDecoderTBS=26", "BerDecoderNRB=6",
+                "BebopHandler.LteLinkDirection=2", "BebopHandler.LteTransmissionBW=1", "BerDecoderTBS=5", "BerDecoderNRB=6",
                 "BerFilePath=" + Path.GetDirectoryName(file), "BerFilename=" + Path.GetFileName(file));
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(0, run.Number("BerFreqErr"));
+            Assert.Equal(new double[] { 20, 0, 20 * 504, 0 }, new[] { "BerTotalBlocks", "BerBlockErrors", "BerTotalTestBits",
+                "BerErrorBits" }.Select(run.Number));
         }
     }
 }

@@ -382,6 +382,22 @@ namespace Bebop
                 mediators.Add(name, lte);
             }
 
+            // LTE up link BER: the PUSCH bits of code word 0 demapped over the measurement interval (soft values and
+            // hard bits). The stand-in detects no allocation, so it demaps every resource block of the transmission
+            // bandwidth as QPSK: 12 subcarriers by 6 data symbols a slot (5 with extended CP), two bits each. The next
+            // analysis starts where the interval ends.
+            Declared lteUp = mediators["LTEUplink"];
+            lteUp.Outputs["lteDecodedSymSoftCW0V"] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
+            lteUp.Outputs["lteDecodedSymCW0BV"] = new ManagedBitVector { Data = new bool[0], Length = 0, CodeWordLength = 2 };
+            foreach (string name in new[] { "lteDecodedSymSoftCW0V", "lteDecodedSymCW0BV" })
+            {
+                lteUp.Lengths[name] = p => ResourceBlocks(Number(p, "lteTransmissionBW")) * 12
+                    * (Number(p, "lteCpLengthMode") == 3 ? 5 : 6) * 2 * Number(p, "lteMeasIntInSlots");
+            }
+            lteUp.Outputs["lteNextAnalysisStartIndex"] = 0;
+            lteUp.Values["lteNextAnalysisStartIndex"] = p =>
+                (int)Math.Round(Number(p, "lteMeasIntInSlots") * 0.5e-3 * Convert.ToDouble(p["fofdmSmpFreq"]));
+
             return mediators;
         }
 
@@ -436,6 +452,12 @@ namespace Bebop
                 if (outputs.ContainsKey(rule.Key))
                     outputs[rule.Key] = rule.Value(parameters);
             }
+        }
+
+        /// <summary>Resource blocks of an LTE transmission bandwidth code (1 to 6: 1.4, 3, 5, 10, 15, 20 MHz).</summary>
+        private static int ResourceBlocks(int bandwidth)
+        {
+            return bandwidth >= 1 && bandwidth <= 6 ? new[] { 6, 15, 25, 50, 75, 100 }[bandwidth - 1] : 0;
         }
 
         private static int Number(Hashtable parameters, string name)
