@@ -107,10 +107,8 @@ namespace Mac.Tests
         [Fact]
         public void HarmonicsReadsToneAtFundamental()
         {
-            // The file sits at the fundamental: harmonic 1 reads the tone, the others nothing. The program prepares
-            // the measurement's resources (its segments and DSP vectors).
-            HostRun run = HostRun.Run("Agilent.SA.MAC.Harmonics", IqFile.Tone(0.1, 0),
-                meas => ((Agilent.SA.MAC.MacEngineBase)meas).PrepareResources(), "SimulatedData=false");
+            // The file sits at the fundamental: harmonic 1 reads the tone, the others nothing.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Harmonics", IqFile.Tone(0.1, 0), "SimulatedData=false");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(10, run.Number("NumValidSegments"));
             Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("HarmonicPower")[0], 1);
