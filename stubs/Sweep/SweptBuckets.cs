@@ -60,10 +60,8 @@ namespace Agilent.SAPhysics.SweptBuckets
         }
     }
 
-    public class SweptBucketsRequest : PhysicsRequest
+    public class SweptBucketsRequest : FileSourceRequest
     {
-        private string m_dataSourceLocation;
-
         public SweptBucketsRequest()
         {
             CenterFrequency = 1.0e9;
@@ -74,7 +72,6 @@ namespace Agilent.SAPhysics.SweptBuckets
             SweepTime = 0.0;
             MechAttenuation = 10.0;
             ScalePerDiv = 10.0;
-            DataSourceLocation = string.Empty;
             HWAccListSweepConfig = new HWAccListSweepInfo[0];
         }
 
@@ -101,14 +98,7 @@ namespace Agilent.SAPhysics.SweptBuckets
         public bool SweepAccuracyMode { get; set; }
         public HWAccListSweepInfo[] HWAccListSweepConfig { get; set; }
 
-        // Signal source
-        public Agilent.Physics.DataSource.LocationType DataSourceLocationType { get; set; }
-        /// <summary>The data file; naming another than the run's starts a new run of it (InputSignal.Named).</summary>
-        public string DataSourceLocation
-        {
-            get { return m_dataSourceLocation; }
-            set { m_dataSourceLocation = InputSignal.Named(value); }
-        }
+        // Signal source (DataSourceLocationType, DataSourceLocation: FileSourceRequest)
         public Agilent.Physics.DataSource.SimulationType DataSourceSimulationType { get; set; }
 
         // Input path
