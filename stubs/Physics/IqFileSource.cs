@@ -208,16 +208,14 @@ namespace Agilent.Physics
             if (s_kernel == null)
             {
                 var table = new double[(KernelPhases + 1) * weights.Length];
-                double i0 = MathNet.Numerics.SpecialFunctions.BesselI0(KernelBeta);
                 for (int p = 0; p <= KernelPhases; p++)
                 {
                     for (int j = 0; j < weights.Length; j++)
                     {
                         double x = j + 1 - KernelHalfWidth - (double)p / KernelPhases;
-                        double t = x / KernelHalfWidth;
                         table[p * weights.Length + j] = x == 0 ? 1
-                            : Math.Sin(Math.PI * x) / (Math.PI * x) / i0
-                                * MathNet.Numerics.SpecialFunctions.BesselI0(KernelBeta * Math.Sqrt(Math.Max(0, 1 - t * t)));
+                            : Math.Sin(Math.PI * x) / (Math.PI * x)
+                                * Agilent.SA.BackusDsp.DspWindows.Kaiser((x / KernelHalfWidth + 1) / 2, KernelBeta);
                     }
                 }
                 s_kernel = table;
