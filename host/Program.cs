@@ -94,7 +94,7 @@ namespace MacHost
             // The file's signal sits at the RF given (where the generator feeding the input is tuned), else where the
             // run first acquires it.
             if (rf != null)
-                Agilent.Physics.InputSignal.Start(Path.GetFullPath(iqFile), double.Parse(rf, CultureInfo.InvariantCulture));
+                Agilent.Physics.InputSignal.Start(iqFile, double.Parse(rf, CultureInfo.InvariantCulture));
 
             MacFactory factory;
             if (remote != null)

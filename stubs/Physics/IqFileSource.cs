@@ -315,11 +315,12 @@ namespace Agilent.Physics
         {
             if (!string.IsNullOrEmpty(path))
             {
+                string key = Key(path);
                 lock (s_placed)
                 {
-                    if (Key(path) != s_current)
+                    if (key != s_current)
                     {
-                        s_current = Key(path);
+                        s_current = key;
                         s_placed.Remove(s_current);
                     }
                 }
@@ -340,13 +341,14 @@ namespace Agilent.Physics
         /// <summary>The RF at which the file's signal sits in this run, for an acquisition tuned to centre.</summary>
         public static double Place(string path, double centre)
         {
+            string key = Key(path);
             lock (s_placed)
             {
                 double rf;
-                if (!s_placed.TryGetValue(Key(path), out rf))
+                if (!s_placed.TryGetValue(key, out rf))
                 {
                     rf = centre;
-                    s_placed[Key(path)] = rf;
+                    s_placed[key] = rf;
                 }
                 return rf;
             }
