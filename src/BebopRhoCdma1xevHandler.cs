@@ -983,13 +983,13 @@ namespace Agilent.SA.MAC
                 // protect during enable
                 lock (m_lock)
                 {
+                    // A handler made with a server takes its interface on enabling and hands it back on disabling.
+                    base.Enabled = value;
                     if (value)
                     {
                         // initializing
                         m_NeedInit = true;
                         m_noError = true;
-                        // A handler made with a server takes its interface here.
-                        base.Enabled = true;
                         PrepareResources();
                     }
                     else
