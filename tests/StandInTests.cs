@@ -10,8 +10,9 @@ using Xunit;
 
 namespace Mac.Tests
 {
-    /// <summary>What the hardware and maths stand-ins owe the jobs: the file at one RF for a run, captures at the
-    /// rate and IF bandwidth asked for, the scaling src's FFT callers assume, the correction sets an engine owns.</summary>
+    /// <summary>What the hardware stand-ins owe the jobs: the file at one RF for a run, captures at the rate and IF
+    /// bandwidth asked for, the correction sets an engine owns. (The FFT scaling src's callers assume: CellularJobTests'
+    /// CombinedGsm ORFS carrier.)</summary>
     public class StandInTests
     {
         // The carrier tracking captures the file at the centre, which places it there; the spot sweep 100 kHz up sees
@@ -43,19 +44,6 @@ namespace Mac.Tests
             Assert.Equal(0, exitCode);
             string line = output.ToString().Split('\n').First(l => l.StartsWith("0.0.Occupied.1 = "));
             Assert.InRange(double.Parse(line.Substring(17), CultureInfo.InvariantCulture), 0.96e6, 1.0e6);
-        }
-
-        // ORFS at the carrier offset: the Tukey-windowed burst slice (613 samples), zero padded to 1024, through the
-        // FFT, the 30 kHz filter and the inverse FFT gives back the tone in the taper-free middle of the slice. The
-        // capture (2 ms) holds the 961.5 us slice.
-        [Fact]
-        public void CombinedGsmOrfsCarrierIsTonePower()
-        {
-            HostRun run = HostRun.Run("Agilent.SA.MAC.CombinedGsm", IqFile.Tone(0.05, 0, 10e6, 65536),
-                "ZeroSpanState=False", "HarmonicsState=False", "NumModOffsets=1", "ModulationOffsetFrequency=0",
-                "ModulationOffsetRbw=30000", "MeasCycleTime=0.002");
-            Assert.Equal(0, run.ExitCode);
-            Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("MultiOffsetAllResults")[0], 2);
         }
 
         // A swept scan of a range handed in: the range's own sweep handler gets the engine's correction groups, and
