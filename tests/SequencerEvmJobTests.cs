@@ -59,14 +59,18 @@ namespace Mac.Tests
             Assert.Equal("0", results["0.0.BwWlanTerminalEvm.0"]);
         }
 
-        [Fact]
-        public void GsmStepIsRefusedByTheLicenceCheck()
+        [Theory]
+        [InlineData("GSM", "Pfer")]
+        [InlineData("EDGE", "Pvt,Orfs,Evm,GsmLoopbackBer")]
+        public void GsmModeStepsAreRefusedByTheLicenceCheck(string radio, string meas)
         {
-            // GSM finds its mode interface (GSM and Gsm name one standard) and the step is refused by the licence check.
+            // GSM finds its mode interface (GSM and Gsm name one standard), as EDGE steps do in one sequence; each step
+            // builds its measurement and is refused by the licence check.
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "GSM", "--meas", "Pfer");
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", radio, "--meas", meas);
             Assert.Equal(0, exitCode);
-            Assert.True(results.ContainsKey("0.0.Pfer.0"));
+            foreach (string step in meas.Split(','))
+                Assert.True(results.ContainsKey("0.0." + step + ".0"), step);
             Assert.Equal("MEAS_MEASUREMENT_ERROR", results["SequenceIntegrity"]);
         }
 
