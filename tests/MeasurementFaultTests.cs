@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using Agilent.SA.MAC;
 using Xunit;
 
@@ -75,11 +73,11 @@ namespace Mac.Tests
         [InlineData("WlessLAN11b")]
         public void SequencerWlanEvmRuns(string radio)
         {
-            StringWriter output = new StringWriter();
-            int exitCode = MacHost.Program.Sequence(new List<string> { "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", radio,
-                "--meas", "EVM", "Duration=0.0002" }, output);
+            int exitCode;
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", radio,
+                "--meas", "EVM", "Duration=0.0002");
             Assert.Equal(0, exitCode);
-            Assert.Contains("SequenceIntegrity = INTEGRITY_OK", output.ToString());
+            Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
         }
 
         /// <summary>A capture buffer of interleaved I,Q counts one acquisition point a sample pair.</summary>

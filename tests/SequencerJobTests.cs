@@ -10,7 +10,7 @@ namespace Mac.Tests
     /// <summary>List-sequencer jobs run as `MacHost sequence` runs them (ListSequencerMac through MacFactory).</summary>
     public class SequencerJobTests
     {
-        static Dictionary<string, string> Sequence(out int exitCode, params string[] args)
+        internal static Dictionary<string, string> Sequence(out int exitCode, params string[] args)
         {
             return Sequence(out exitCode, null, args);
         }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Numerics;
 using Agilent.SA.MAC;
@@ -38,12 +36,11 @@ namespace Mac.Tests
             Func<double> gauss = () =>
                 Math.Sqrt(-2 * Math.Log(1 - random.NextDouble())) * Math.Cos(2 * Math.PI * random.NextDouble());
             string noise = IqFile.Signal(n => new Complex(gauss(), gauss()) * 0.05, 10e6, 20000);
-            StringWriter output = new StringWriter();
-            int exitCode = MacHost.Program.Sequence(new List<string> { "--iq", noise, "--radio", "WLAN",
-                "--meas", "Occupied", "Duration=0.001", "Wlan.Obw.ObwSpan=1e6", "Wlan.Obw.ObwResolutionBW=10000" }, output);
+            int exitCode;
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", noise, "--radio", "WLAN", "--meas", "Occupied",
+                "Duration=0.001", "Wlan.Obw.ObwSpan=1e6", "Wlan.Obw.ObwResolutionBW=10000");
             Assert.Equal(0, exitCode);
-            string line = output.ToString().Split('\n').First(l => l.StartsWith("0.0.Occupied.1 = "));
-            Assert.InRange(double.Parse(line.Substring(17), CultureInfo.InvariantCulture), 0.96e6, 1.0e6);
+            Assert.InRange(double.Parse(results["0.0.Occupied.1"], CultureInfo.InvariantCulture), 0.96e6, 1.0e6);
         }
 
         // A swept scan of a range handed in: the range's own sweep handler gets the engine's correction groups, and
