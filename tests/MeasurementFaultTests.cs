@@ -19,17 +19,8 @@ namespace Mac.Tests
         public void FormerlyThrowingGettersGiveAValue(string type, params string[] getters)
         {
             IMac kept = null;
-            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3), meas =>
-            {
-                kept = meas;
-                CombinedWcdma combined = meas as CombinedWcdma;
-                if (combined != null)
-                {
-                    combined.HoppingFreqList = new double[CombinedWcdma.MAX_FREQ_HOPPING_LIST];
-                    combined.HoppingStateList = new bool[CombinedWcdma.MAX_FREQ_HOPPING_LIST];
-                    combined.HoppingStateList[0] = true;
-                }
-            });
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3), meas => kept = meas,
+                type == "Agilent.SA.MAC.CombinedWcdma" ? CellularJobTests.OneHoppingFrequency : new string[0]);
             Assert.Equal(0, run.ExitCode);
             foreach (string getter in getters)
                 Assert.NotNull(kept.GetType().GetProperty(getter).GetValue(kept, null));
