@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using Agilent.SA.MAC;
 using Xunit;
 
@@ -21,17 +19,8 @@ namespace Mac.Tests
         public void FormerlyThrowingGettersGiveAValue(string type, params string[] getters)
         {
             IMac kept = null;
-            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3), meas =>
-            {
-                kept = meas;
-                CombinedWcdma combined = meas as CombinedWcdma;
-                if (combined != null)
-                {
-                    combined.HoppingFreqList = new double[CombinedWcdma.MAX_FREQ_HOPPING_LIST];
-                    combined.HoppingStateList = new bool[CombinedWcdma.MAX_FREQ_HOPPING_LIST];
-                    combined.HoppingStateList[0] = true;
-                }
-            });
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 100e3), meas => kept = meas,
+                type == "Agilent.SA.MAC.CombinedWcdma" ? CellularJobTests.OneHoppingFrequency : new string[0]);
             Assert.Equal(0, run.ExitCode);
             foreach (string getter in getters)
                 Assert.NotNull(kept.GetType().GetProperty(getter).GetValue(kept, null));
@@ -75,11 +64,11 @@ namespace Mac.Tests
         [InlineData("WlessLAN11b")]
         public void SequencerWlanEvmRuns(string radio)
         {
-            StringWriter output = new StringWriter();
-            int exitCode = MacHost.Program.Sequence(new List<string> { "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", radio,
-                "--meas", "EVM", "Duration=0.0002" }, output);
+            int exitCode;
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", radio,
+                "--meas", "EVM", "Duration=0.0002");
             Assert.Equal(0, exitCode);
-            Assert.Contains("SequenceIntegrity = INTEGRITY_OK", output.ToString());
+            Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
         }
 
         /// <summary>A capture buffer of interleaved I,Q counts one acquisition point a sample pair.</summary>
