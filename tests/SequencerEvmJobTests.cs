@@ -8,25 +8,11 @@ namespace Mac.Tests
     /// <summary>List-sequencer demodulation steps (EVM through the VSA engine stand-in) run as `MacHost sequence` runs them.</summary>
     public class SequencerEvmJobTests
     {
-        static Dictionary<string, string> Sequence(out int exitCode, params string[] args)
-        {
-            StringWriter output = new StringWriter();
-            exitCode = MacHost.Program.Sequence(new List<string>(args), output);
-            var results = new Dictionary<string, string>();
-            foreach (string line in output.ToString().Split('\n'))
-            {
-                int eq = line.IndexOf(" = ");
-                if (eq > 0)
-                    results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
-            }
-            return results;
-        }
-
         [Fact]
         public void BasicEvmRunsThroughTheEngine()
         {
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "NONE", "--meas", "BasicEvm");
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "NONE", "--meas", "BasicEvm");
             Assert.Equal(0, exitCode);
             Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
             // Result 1 is the frequency error in ppm, worked out from the engine's (empty) frequency error.
@@ -38,7 +24,7 @@ namespace Mac.Tests
         {
             // The EVM step is added by the GeneralModAcc bit and answers to BTEVM.
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "Bluetooth", "--meas", "GeneralModAcc,BTEVM");
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", "Bluetooth", "--meas", "GeneralModAcc,BTEVM");
             Assert.Equal(0, exitCode);
             Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
             // Result 20 is the radio format: no packet found leaves it not available.
@@ -50,7 +36,7 @@ namespace Mac.Tests
         {
             // A tone sampled at 50 MHz gives the IF bandwidth WLAN needs; the step reads the OFDM outputs to the end.
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", "WLAN",
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", "WLAN",
                 "--meas", "GeneralModAcc,BwWlanTerminalEvm", "Duration=0.0002");
             Assert.Equal(0, exitCode);
             Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);
@@ -67,7 +53,7 @@ namespace Mac.Tests
             // GSM finds its mode interface (GSM and Gsm name one standard), as EDGE steps do in one sequence; each step
             // builds its measurement and is refused by the licence check.
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", radio, "--meas", meas);
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3), "--radio", radio, "--meas", meas);
             Assert.Equal(0, exitCode);
             foreach (string step in meas.Split(','))
                 Assert.True(results.ContainsKey("0.0." + step + ".0"), step);
@@ -80,7 +66,7 @@ namespace Mac.Tests
             // A primary acquisition and one cooperating (a further antenna) are analysed as one two-stream burst:
             // streams 1 and 2 get a verdict (pass on the engine's empty EVM), stream 3 none.
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", "WLAN",
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 50e6, 10000), "--radio", "WLAN",
                 "--meas", "WLANSwitchMimoEvm", "Duration=0.0002", "Acquisitions=2", "Cooperation=OPT_AUX");
             Assert.Equal(0, exitCode);
             Assert.Equal("INTEGRITY_OK", results["SequenceIntegrity"]);

@@ -10,20 +10,6 @@ namespace Mac.Tests
     /// <summary>WLAN list-sequencer jobs (WLANListSequencerMac, chosen by a WlessLAN standard) run as `MacHost sequence` runs them.</summary>
     public class WlanSequencerJobTests
     {
-        static Dictionary<string, string> Sequence(out int exitCode, params string[] args)
-        {
-            StringWriter output = new StringWriter();
-            exitCode = MacHost.Program.Sequence(new List<string>(args), output);
-            var results = new Dictionary<string, string>();
-            foreach (string line in output.ToString().Split('\n'))
-            {
-                int eq = line.IndexOf(" = ");
-                if (eq > 0)
-                    results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
-            }
-            return results;
-        }
-
         // A 1 MHz tone sampled at 50 MHz (whole cycles in the file); the WLAN steps capture 20 MHz of it at 25 MHz.
         static string Tone()
         {
@@ -34,7 +20,7 @@ namespace Mac.Tests
         public void TxPowerMeasuresTheTonePower()
         {
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "TxPower", "Duration=0.0002");
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "TxPower", "Duration=0.0002");
             Assert.Equal(0, exitCode);
             // Result 0 is the channel power (ListSequencerWLANTxPowerResults.ChannelPower).
             Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.TxPower.0"], CultureInfo.InvariantCulture), 0.25);
@@ -44,7 +30,7 @@ namespace Mac.Tests
         public void SpectrumPeaksAtTheTone()
         {
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "Spectrum", "Duration=0.0002");
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "Spectrum", "Duration=0.0002");
             Assert.Equal(0, exitCode);
             // The trace: 3001 points over the capture's 20 MHz IF bandwidth about the centre.
             double[] trace = results["0.0.Spectrum.0"].Trim('[', ']').Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
@@ -61,7 +47,7 @@ namespace Mac.Tests
             // trace; the program's SEM settings describe it (60 MHz span, the spectrum's 100 kHz RBW). 25 MHz
             // sampling gives the 20 MHz spectrum span.
             int exitCode;
-            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 25e6, 10000), "--radio", "WlessLAN11a", "--meas", "Spectrum",
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 25e6, 10000), "--radio", "WlessLAN11a", "--meas", "Spectrum",
                 "Duration=0.0002", "Acquisitions=3", "WLAN11AG.SEM.SemChanSpan=60e6", "WLAN11AG.SEM.SemChanResBw=100e3");
             Assert.Equal(0, exitCode);
             // Result 1 is the reference channel power (read as noise, 0.24 dB below a tone's), 2 the peak frequency.
