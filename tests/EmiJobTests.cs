@@ -85,6 +85,16 @@ namespace Mac.Tests
             Assert.Equal(0, run.Number("DeltaFrequency"), 20.0);
         }
 
+        [Fact]
+        public void SpotFrequencyTracksCarrierWhereRfPlacesFile()
+        {
+            // The file's signal sits 50 kHz above the 1 GHz centre (--rf): the tone, 20 kHz above that, is tracked there.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", IqFile.Tone(0.1, 20e3, 1e6, 4000), "--rf", "1.00005e9",
+                "CarrierTracking=true");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(1e9 + 70e3, run.Number("CenterFrequency"), 20.0);
+        }
+
         // A 0.1 V carrier with a -40 dBc spur 300 kHz above it. With AM rejection (the default) the job measures the
         // phase: a spur of phase modulation (sidebands of -40 dBc each, peak phase 0.02 rad) reads -40 dBc; without it a
         // single-sideband spur does (with AM rejection it would show only its phase half, each sideband -46 dBc). The

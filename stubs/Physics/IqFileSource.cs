@@ -310,10 +310,11 @@ namespace Agilent.Physics
         private static string s_current;
 
         /// <summary>An acquisition path names its data file path: when that is another file than the run's, a new run
-        /// of it begins, placed by its next acquisition. Returns path.</summary>
+        /// of it begins, placed by its next acquisition (a name of no file, such as a default, begins none). Returns
+        /// path.</summary>
         public static string Named(string path)
         {
-            if (!string.IsNullOrEmpty(path))
+            if (!string.IsNullOrEmpty(path) && System.IO.File.Exists(path))
             {
                 string key = Key(path);
                 lock (s_placed)
