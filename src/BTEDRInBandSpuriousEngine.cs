@@ -900,9 +900,8 @@ namespace Agilent.SA.MAC
             {
                 // Sample standard deviation from running sums: sqrt((sum of x^2 - n * mean^2) / (n
                 // - 1)). This needs avgCount above 1, so there must be more than 2 *
-                // INTERPOLAT_WINDOW_NUM + 1 windows in total. Float rounding can leave a steady bin's
-                // difference just below zero (NaN under the root); it is taken as zero.
-                m_SpecMagStdevVas[i] = (float)Math.Sqrt(Math.Max(0.0, (double)((m_SpecMagStdevVas[i] - avgCount * m_SpecMagSquaredVas[i] * m_SpecMagSquaredVas[i]) / (avgCount - 1.0f))));
+                // INTERPOLAT_WINDOW_NUM + 1 windows in total.
+                m_SpecMagStdevVas[i] = (float)Math.Sqrt((double)((m_SpecMagStdevVas[i] - avgCount * m_SpecMagSquaredVas[i] * m_SpecMagSquaredVas[i]) / (avgCount - 1.0f)));
             }
             float magSquaredFactor = -999.9f;
             for (int index = 0; index < m_SpecMagSquaredVas.Length; index++)

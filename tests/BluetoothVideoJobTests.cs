@@ -97,7 +97,7 @@ namespace Mac.Tests
 
         // In-band spurious measures an EDR burst from its guard interval (found from the DPSK sync 131 symbols after
         // the rising edge) to its falling edge. Burst: 1 ms of a 0.1 V carrier from 0.2 ms, with the ten sync symbols'
-        // phase steps, on a 10 uV floor. The falling edge is found at 1.2 ms, and the 1 MHz channel holding the
+        // phase steps, on a 10 mV noise floor. The falling edge is found at 1.2 ms, and the 1 MHz channel holding the
         // carrier (2 MHz from TxFrequency, so summed whole) holds its power; the edge windows, peak-held, add the
         // sync's phase steps to it, so up to 2.5 dB more.
         [Fact]
@@ -175,11 +175,10 @@ namespace Mac.Tests
         }
 
         /// <summary>A carrier burst at 10 MS/s with the EDR sync's ten differential phase steps (+-3 pi/4) at symbols
-        /// 132..141 of the burst, on a 10 uV noise floor.</summary>
+        /// 132..141 of the burst, on a 10 mV noise floor.</summary>
         private static string EdrBurst(double amplitude, int start, int length, int points)
         {
             int[] sync = { 1, -1, 1, -1, 1, -1, -1, 1, 1, 1 };
-            Random noise = new Random(1);
             double phase = 0;
             List<double> iq = new List<double>();
             for (int n = 0; n < points; n++)
@@ -188,10 +187,10 @@ namespace Mac.Tests
                 double a = k >= 0 && k < length ? amplitude : 0;
                 if (k >= 0 && k % 10 == 0 && k / 10 >= 132 && k / 10 < 142)
                     phase += sync[k / 10 - 132] * 3 * Math.PI / 4;
-                iq.Add(a * Math.Cos(phase) + 1e-5 * (noise.NextDouble() - 0.5));
-                iq.Add(a * Math.Sin(phase) + 1e-5 * (noise.NextDouble() - 0.5));
+                iq.Add(a * Math.Cos(phase));
+                iq.Add(a * Math.Sin(phase));
             }
-            return WriteIq(iq, 10e6);
+            return WriteIq(iq, 10e6, 1e-2);
         }
 
         /// <summary>A Bluetooth packet at 10 samples a symbol, 200 symbols of silence each side: 1 Msym/s GFSK (modulation
@@ -270,9 +269,12 @@ namespace Mac.Tests
             return iq;
         }
 
-        internal static string WriteIq(List<double> iq, double sampleRate)
+        /// <summary>The samples, I and Q each plus uniform noise of that peak-to-peak width.</summary>
+        internal static string WriteIq(List<double> iq, double sampleRate, double noise = 0)
         {
-            return IqFile.Signal(n => new System.Numerics.Complex(iq[2 * n], iq[2 * n + 1]), sampleRate, iq.Count / 2);
+            Random random = new Random(1);
+            return IqFile.Signal(n => new System.Numerics.Complex(iq[2 * n] + noise * (random.NextDouble() - 0.5),
+                iq[2 * n + 1] + noise * (random.NextDouble() - 0.5)), sampleRate, iq.Count / 2);
         }
     }
 }

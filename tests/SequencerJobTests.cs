@@ -195,11 +195,11 @@ namespace Mac.Tests
         [Fact]
         public void BluetoothIbspMeasuresTheEdrPacketChannel()
         {
-            // A 2-DH1 packet at 0.05 V, 1 MHz below the 2.441 GHz capture: in the 2.440 GHz channel, 2 MHz from the Tx
-            // channel, so summed whole (band 4; the step's 11 MHz capture's first whole channel is 2.436 GHz). Its EDR
-            // part holds 76 % (-1.2 dB) of its power there; the spectrum, the mean plus about three deviations over the
-            // FFT windows and peak-held at the edges, reads up to 3.7 dB more.
-            string iq = BluetoothVideoJobTests.WriteIq(BluetoothVideoJobTests.BluetoothPacket(0.05, -1e6, 0.05), 10e6);
+            // A 2-DH1 packet at 0.05 V on a 10 mV noise floor, 1 MHz below the 2.441 GHz capture: in the 2.440 GHz
+            // channel, 2 MHz from the Tx channel, so summed whole (band 4; the step's 11 MHz capture's first whole channel
+            // is 2.436 GHz). Its EDR part holds 76 % (-1.2 dB) of its power there; the spectrum, the mean plus about three
+            // deviations over the FFT windows and peak-held at the edges, reads up to 3.7 dB more.
+            string iq = BluetoothVideoJobTests.WriteIq(BluetoothVideoJobTests.BluetoothPacket(0.05, -1e6, 0.05), 10e6, 1e-2);
             int exitCode;
             var results = Sequence(out exitCode, "--iq", iq, "--radio", "Bluetooth", "--meas", "IBSP", "Frequency=2.442e9", "Duration=0.0007");
             Assert.Equal(0, exitCode);
