@@ -22,18 +22,22 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("MultiOffsetResults")[result], 1);
         }
 
-        /// <summary>A Video trigger starts the capture 100 us early; the engine's timing of a slot on time, 100 us
-        /// (plus the interpolator time) into the capture, reads 0 chips once that margin is taken off.</summary>
-        [Fact]
-        public void TdEvmVideoTriggeredSlotOnTimeReadsZeroChips()
+        /// <summary>A Video or RF-burst trigger starts the capture 100 us early; the engine's timing of a slot on time,
+        /// 100 us (plus the interpolator time) into the capture, reads 0 chips once that margin is taken off. The RF
+        /// trigger (the video high-level-duration source) leaves the capture at the trigger, where the slot reads 0.</summary>
+        [Theory]
+        [InlineData("Video", 1e-4)]
+        [InlineData("RFBurst", 1e-4)]
+        [InlineData("RF", 0.0)]
+        public void TdEvmTriggeredSlotOnTimeReadsZeroChips(string source, double margin)
         {
             TdEvm meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.TdEvm", IqFile.Tone(0.05, 100e3), m => meas = (TdEvm)m, "TriggerSource=Video");
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TdEvm", IqFile.Tone(0.05, 100e3), m => meas = (TdEvm)m, "TriggerSource=" + source);
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(-1e-4, (double)meas.Variables["TriggerDelay"].Value);
-            double interp = (double)meas.Variables["TriggerInterpolatorTimeSr"].Value;
+            Assert.Equal(-margin, (double)meas.Variables["TriggerDelay"].Value);
+            double interp = margin == 0 ? 0 : (double)meas.Variables["TriggerInterpolatorTimeSr"].Value;
             meas.Variables["ActiveSlotIndicatorV"].Value = new float[] { 1, 0, 0, 0, 0, 0, 0, 0, 0 };
-            meas.Variables["TdscdmaAbsSubFrameRoughTimingV"].Value = new float[] { (float)(1e-4 + interp), 0, 0, 0, 0, 0, 0, 0, 0 };
+            meas.Variables["TdscdmaAbsSubFrameRoughTimingV"].Value = new float[] { (float)(margin + interp), 0, 0, 0, 0, 0, 0, 0, 0 };
             meas.ReprocessResults();
             Assert.Equal(0, meas.CalculatedTimeOffsetV[0], 2);
         }

@@ -732,7 +732,7 @@ namespace Agilent.SA.MAC.PhysicsEnums
 		Immediate = Free,
 		None = Free,
 		Burst = RFBurst,
-		RF = RFBurst,
+		RF = VideoHighLevelDuration,
 		VideoHighLevelDuration = 61
 	}
 
