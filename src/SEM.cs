@@ -224,6 +224,9 @@ namespace Agilent.SA.MAC
         // Number of Ofs/Neg/Pos/Both-Side Meas per Set-up 12 = Total Ofs(6)*2
         private const int NUM_OF_OFFSETS = 12;
 
+        // Entries of the offset table (SemInterface "OffsetParametersTable"), which SEMMeasurementDescriptor walks.
+        public const int MAX_NUM_OFFSET_PAIRS = 12;
+
         private const int TRACE_ARRAY_NUM = 26;
 
         private const int MAX_SWEEP_POINTS = 8192;

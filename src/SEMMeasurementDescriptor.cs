@@ -16,9 +16,6 @@ namespace Agilent.SA.MAC
 {
     public class SEMMeasurementDescriptor : VariableRBWSpectralMeasDescriptorBase
     {
-        /// <summary>Entries of the offset table (SemInterface "OffsetParametersTable").</summary>
-        public const int MAX_NUM_OFFSET_PAIRS = 12;
-
         public ArraySegmentEx<float> WlanRbw100KSemTrace
         {
             set { m_wlanRbw100kSemTrace = value; }
@@ -105,7 +102,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void GetOffsetValid()
         {
-            for ( int i = 0; i < MAX_NUM_OFFSET_PAIRS; i++ )
+            for ( int i = 0; i < Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS; i++ )
             {
                 mLowerOffsetLimitEnabled[i] = this.mOffsetParametersTable[i].State
                                               && ( Agilent.SA.MAC.Sem.OffsetSide.Pos != this.mOffsetParametersTable[i].OffsetSide );
@@ -120,8 +117,8 @@ namespace Agilent.SA.MAC
         /// These flags are indexed by offset pair and are refreshed on each Prepare by
         /// GetOffsetValid.
         /// </summary>
-        private bool[] mLowerOffsetLimitEnabled = new bool[MAX_NUM_OFFSET_PAIRS];
-        private bool[] mUpperOffsetLimitEnabled = new bool[MAX_NUM_OFFSET_PAIRS];
+        private bool[] mLowerOffsetLimitEnabled = new bool[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private bool[] mUpperOffsetLimitEnabled = new bool[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
 
         /// <summary>
         /// Extract Variable Values
@@ -277,7 +274,7 @@ namespace Agilent.SA.MAC
             mSpectrumPeakRef = measEngine.PeakFreqRefLevel;
 
 
-            for ( int i = 0; i < MAX_NUM_OFFSET_PAIRS; i++ )
+            for ( int i = 0; i < Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS; i++ )
             {
                 // The engine's offset arrays hold a lower and an upper value per offset pair,
                 // lower at even and upper at odd indices, starting from index 2. Slots 0 and 1 are
@@ -358,7 +355,7 @@ namespace Agilent.SA.MAC
         {
             this.mMeasOverallPassFail = -1.0;
 
-            for ( int i = 0; i < MAX_NUM_OFFSET_PAIRS; i++ )
+            for ( int i = 0; i < Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS; i++ )
             {
                 if ( mLowerOffsetLimitEnabled[i] )
                 {
@@ -432,7 +429,7 @@ namespace Agilent.SA.MAC
                 mSpectrumPeakRef = AveragingRemove.DoAverage( measDescr.mSpectrumPeakRef, mSpectrumPeakRef, numAvg, AveragingMethod.MaxHold );
                 mPeakFreqRef = AveragingRemove.DoAverage( measDescr.mPeakFreqRef, mPeakFreqRef, numAvg, AveragingMethod.MaxHold );
 
-                for ( int i = 0; i < MAX_NUM_OFFSET_PAIRS; i++ )
+                for ( int i = 0; i < Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS; i++ )
                 {
                     if ( this.mLowerOffsetLimitEnabled[i] )
                     {
@@ -2260,7 +2257,7 @@ namespace Agilent.SA.MAC
             mTotalRefPwr = Double.NaN;
             mPeakFreqRef = Double.NaN;
            
-            for ( int i = 0; i < MAX_NUM_OFFSET_PAIRS; i++ )
+            for ( int i = 0; i < Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS; i++ )
             {
                 this.mLowerOffsetLimitPassFail[i] = -1.0;
                 this.mUpperOffsetLimitPassFail[i] = -1.0;
@@ -2271,26 +2268,26 @@ namespace Agilent.SA.MAC
 
         #region Fields
 
-        private double[] mLowerOffsetRelIntPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mLowerOffsetAbsIntPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mLowerOffsetAbsIntPwrPDF = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mLowerOffsetRelPeakPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mLowerOffsetAbsPeakPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mLowerOffsetPeakFreq = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mLowerOffsetLimitDelta = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetRelIntPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetAbsIntPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetAbsIntPwrPDF = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetRelPeakPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetAbsPeakPwr = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetPeakFreq = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetLimitDelta = new double[MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetRelIntPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetAbsIntPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetAbsIntPwrPDF = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetRelPeakPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetAbsPeakPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetPeakFreq = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetLimitDelta = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetRelIntPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetAbsIntPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetAbsIntPwrPDF = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetRelPeakPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetAbsPeakPwr = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetPeakFreq = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetLimitDelta = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
 
         /// <summary>
         /// Each entry holds -1 when the side is disabled, 0 for a pass and 1 for a fail.
         /// </summary>
-        private double[] mLowerOffsetLimitPassFail = new double[MAX_NUM_OFFSET_PAIRS];
-        private double[] mUpperOffsetLimitPassFail = new double[MAX_NUM_OFFSET_PAIRS];
+        private double[] mLowerOffsetLimitPassFail = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
+        private double[] mUpperOffsetLimitPassFail = new double[Agilent.SA.MAC.Sem.MAX_NUM_OFFSET_PAIRS];
         private ArraySegmentEx<float> m_wlanRbw100kSemTrace;
         private float[] m_wlanRbw100kSemTraceResult;
 
