@@ -3893,7 +3893,7 @@ private bool IsParameterChangedForCalcResults()
       // the same capture lengths that the first demodulation accepted. The one difference is that
       // this test is strict: a capture exactly at the minimum passes there but not here.
       int addNumOfSlotInCDEProperties = 0;
-      if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
+      if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.PERFORMANCE_MEASURE)
       {
         addNumOfSlotInCDEProperties = DEFAULT_TOTAL_NUM_SLOTS;
       }
@@ -3975,7 +3975,7 @@ private bool IsParameterChangedForCalcResults()
     }
 
     int addNumOfSlotInCDEProperties = 0;
-    if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
+    if (this.AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.PERFORMANCE_MEASURE)
     {
       addNumOfSlotInCDEProperties = DEFAULT_TOTAL_NUM_SLOTS;
     }

@@ -4102,7 +4102,7 @@ namespace Agilent.SA.MAC
                 // ms = 5.07, truncated to 5, minus 4 gives 1 slot.
                 var totalNumSlots = (int)(RhoCalcLength / (2560 / 3.84e6)) - 4;
                 
-                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
+                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.TRIGGERED)
                 {
                     // Triggered mode sets aside a further 15 slots of length.
                     totalNumSlots -= NUM_OF_MAX_SLOTS_RHO;
@@ -4292,7 +4292,7 @@ namespace Agilent.SA.MAC
                 }
 
 				var triggeredModeSlot = 0;
-                if ( AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT )
+                if ( AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.TRIGGERED )
                 {
                     triggeredModeSlot = NUM_OF_MAX_SLOTS_RHO;
                 }

@@ -556,6 +556,10 @@ namespace Agilent.SA.MAC
         {
             FREE_RUN,
             DESIRED_SLOT,
+            // CdpWcdma's and CombinedWcdma's names for mode 1, which sets aside a frame of 15 slots as DESIRED_SLOT
+            // does in RhoWcdmaMac and the sequencer; CdpWcdma's capture adds those slots for mode 1.
+            PERFORMANCE_MEASURE = DESIRED_SLOT,
+            TRIGGERED = DESIRED_SLOT,
         };
 
         public enum WCDMATxDiversityModeType
