@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Mac.Tests
 {
-    /// <summary>WLAN list-sequencer jobs (WLANListSequencerMac, chosen by a WlessLAN standard) run as `MacHost sequence` runs them.</summary>
+    /// <summary>WLAN list-sequencer jobs (WLANListSequencerMac, chosen by a WlessLAN standard; ListSequencerMac for WLAN) run as `MacHost sequence` runs them.</summary>
     public class WlanSequencerJobTests
     {
         // A 1 MHz tone sampled at 50 MHz (whole cycles in the file); the WLAN steps capture 20 MHz of it at 25 MHz.
@@ -16,14 +16,18 @@ namespace Mac.Tests
             return IqFile.Tone(0.1, 1e6, 50e6, 10000);
         }
 
-        [Fact]
-        public void TxPowerMeasuresTheTonePower()
+        // TxPower's result 0 is the channel power (ListSequencerWLANTxPowerResults.ChannelPower). The general
+        // sequencer's WLAN radio (ListSequencerMac) has no main-channel measurement here: its capture and power
+        // channel take the WLAN EVM interface's 802.11a IF bandwidth (25 MHz); result 3 is the Tx power.
+        [Theory]
+        [InlineData("WlessLAN11a", "TxPower", 0)]
+        [InlineData("WLAN", "PowerAccumulation", 3)]
+        public void PowerMeasuresTheTonePower(string radio, string meas, int result)
         {
             int exitCode;
-            var results = SequencerJobTests.Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "TxPower", "Duration=0.0002");
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", Tone(), "--radio", radio, "--meas", meas, "Duration=0.0002");
             Assert.Equal(0, exitCode);
-            // Result 0 is the channel power (ListSequencerWLANTxPowerResults.ChannelPower).
-            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.TxPower.0"], CultureInfo.InvariantCulture), 0.25);
+            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0." + meas + "." + result], CultureInfo.InvariantCulture), 0.25);
         }
 
         [Fact]

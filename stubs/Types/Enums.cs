@@ -1415,7 +1415,8 @@ namespace Agilent.SA.Types
         StdJapan = 78,
         WLAN11Ac = 79,
         WLAN11Ad = 80,
-        WLANRadioStandard_80211a = 81,
+        // The WLAN EVM interface's 802.11a default, which the acquisition's IF bandwidth reads as WLAN_11A.
+        WLANRadioStandard_80211a = WLAN_11A,
         WLAN_11A = 82,
         WLAN_11AC = 83,
         WLAN_11AC_160 = 84,
