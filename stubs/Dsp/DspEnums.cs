@@ -39,12 +39,13 @@ namespace Agilent.SA.BackusDsp
         windowCorrEquivalentNoiseBW = 2,
     }
 
-    /// <summary>Zero padding flags of the DSP library's COM interface (cast to ZeroPadType by callers).</summary>
+    /// <summary>Zero padding flags of the DSP library's COM interface (cast to ZeroPadType by callers): noCorrection |
+    /// ifov2 is the 258 that the other ORFS conductors write as a number; ifov2 puts half the zeros before the data.</summary>
     [System.Flags]
     public enum _ZeroPadType
     {
-        noCorrection = 0,
-        ifov2 = 1,
+        noCorrection = 2,
+        ifov2 = 256,
     }
 
     /// <summary>How a window is scaled: not at all, or to mean 1 so a tone reads its amplitude (and power).</summary>
@@ -62,7 +63,8 @@ namespace Agilent.SA.BackusDsp
         Rms = 2,
     }
 
-    /// <summary>Zero padding: zeros always go after the data; plainly appended ones are no data (Inplace_ZeroPad2).</summary>
+    /// <summary>Zero padding: zeros go after the data (half before it with _ZeroPadType.ifov2); plainly appended ones are no
+    /// data (Inplace_ZeroPad2).</summary>
     [Flags]
     public enum ZeroPadType
     {

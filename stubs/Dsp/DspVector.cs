@@ -554,16 +554,21 @@ namespace Agilent.SA.BackusDsp
         }
 
         /// <summary>
-        /// Zeros appended up to new_points points (fewer points keep only the first new_points). Zeros plainly appended
-        /// are no data: the forward transform still scales by the data's points (spectra read as unpadded, as the
-        /// Bluetooth and WiMAX bin sums take them). With any other padding flag the zeros belong to the record, which
-        /// the transform scales by its full length (the ORFS conductors transform such spectra back to the signal).
+        /// Zeros added up to new_points points (fewer points keep only the first new_points): after the data, or half
+        /// before it with the ifov2 flag (the ORFS conductors' 258: their callers take the data from the middle of the
+        /// inverse transform). Zeros plainly appended are no data: the forward transform still scales by the data's
+        /// points (spectra read as unpadded, as the Bluetooth and WiMAX bin sums take them). With any other padding flag
+        /// the zeros belong to the record, which the transform scales by its full length (the ORFS conductors transform
+        /// such spectra back to the signal).
         /// </summary>
         public void Inplace_ZeroPad2(int new_points, ZeroPadType flags = ZeroPadType.ZeroPadAppend)
         {
             double[] v = Read();
             int data = m_unpaddedPoints > 0 ? m_unpaddedPoints : m_points;
+            int front = (flags & (ZeroPadType)_ZeroPadType.ifov2) != 0 ? Math.Max(0, new_points - m_points) / 2 * Width : 0;
             Array.Resize(ref v, new_points * Width);
+            Array.Copy(v, 0, v, front, v.Length - front);
+            Array.Clear(v, 0, front);
             Write(v, new_points, m_complex);
             if (new_points > data) m_unpaddedPoints = flags == ZeroPadType.ZeroPadAppend ? data : 0;
         }
