@@ -634,9 +634,7 @@ namespace MacHost
             var texts = new Dictionary<string, string>();
             foreach (var reader in readers)
             {
-                object value;
-                try { value = reader.Value(); }
-                catch (Exception ex) { value = "<" + ex.GetBaseException().Message + ">"; }
+                object value = Read(reader.Value);
                 texts[reader.Key] = Format(value);
                 if (values != null)
                     values[reader.Key] = value;
@@ -644,7 +642,16 @@ namespace MacHost
             return texts;
         }
 
-        /// <summary>A value as text: a collection as [item, ...] (past MaxItems items, "..."), a table entry as key=value.</summary>
+        /// <summary>What reader reads, or the message of the error it raises in angle brackets.</summary>
+        static object Read(Func<object> reader)
+        {
+            try { return reader(); }
+            catch (Exception ex) { return "<" + ex.GetBaseException().Message + ">"; }
+        }
+
+        /// <summary>A value as text: a collection as [item, ...] (past MaxItems items, "..."), a table entry as key=value, an
+        /// object of the Mac assembly that only holds values (a result record: no methods of its own, so it would print
+        /// its type name; not an engine or handler) as {Name=value, ...} of its public fields and properties.</summary>
         static string Format(object value)
         {
             if (value is IValObject)
@@ -656,6 +663,10 @@ namespace MacHost
             Type type = value.GetType();
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(KeyValuePair<,>))
                 return Format(type.GetProperty("Key").GetValue(value, null)) + "=" + Format(type.GetProperty("Value").GetValue(value, null));
+            if (type.Assembly == typeof(MacFactory).Assembly && !type.IsEnum && type.GetMethods().All(m => m.IsSpecialName || m.DeclaringType.Assembly != type.Assembly))
+                return "{" + string.Join(", ", type.GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => f.Name + "=" + Format(Read(() => f.GetValue(value))))
+                    .Concat(type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0 && p.GetGetMethod() != null)
+                    .Select(p => p.Name + "=" + Format(Read(() => p.GetValue(value, null)))))) + "}";
             if (value is string || !(value is IEnumerable))
                 return System.Convert.ToString(value, CultureInfo.InvariantCulture);
             var text = new System.Text.StringBuilder("[");

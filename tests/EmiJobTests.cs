@@ -113,8 +113,10 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), logPlot.CarrierPower, 2);
             int peak = Array.IndexOf(trace, trace.Max());
             Assert.Equal(300e3, 100e3 * Math.Pow(10, peak / 600.0), 3e3);
-            var spur = logPlot.PeakOffsetFreqAndResultsDictionary.First(p => Math.Abs(p.Key - 300e3) < 3e3);
-            Assert.InRange(spur.Value.Power, -41, -39);
+            // MacHost prints each spur's results record under its offset: "300049.9={Power=-39.9, ...}".
+            var spur = System.Text.RegularExpressions.Regex.Matches(run.Results["PeakOffsetFreqAndResultsDictionary"], @"([\d.E+]+)=\{Power=([^,]+)")
+                .Cast<System.Text.RegularExpressions.Match>().First(m => Math.Abs(double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) - 300e3) < 3e3);
+            Assert.InRange(double.Parse(spur.Groups[2].Value, CultureInfo.InvariantCulture), -41, -39);
         }
 
         [Fact]

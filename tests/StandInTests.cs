@@ -48,20 +48,15 @@ namespace Mac.Tests
         [Fact]
         public void FreqScanSweepsTheRangeHandedIn()
         {
-            float[] trace = null;
             HostRun run = HostRun.Run("Agilent.SA.MAC.FreqScan", IqFile.Tone(0.1, 20e3, 1e6, 4000), m =>
-            {
-                FreqScan scan = (FreqScan)m;
-                scan.RangeParametersArray = new ArrayList { new FreqScan.RangeParameters { RangeNumber = 1,
+                ((FreqScan)m).RangeParametersArray = new ArrayList { new FreqScan.RangeParameters { RangeNumber = 1,
                     StartFrequency = 0.9999e9, StopFrequency = 1.0001e9, Points = 201, ResolutionBW = 1e3,
-                    ResolutionBWX = 1e3, VideoBandwidth = 1e3, SweepTime = 0.01 } };
-                m.Completed += (s, e) =>
-                {
-                    FreqScan.RangeResults range = (FreqScan.RangeResults)scan.RangeResultsTable[1];
-                    trace = range.ResultTrace[0].ToArray().Take(range.ValidPoints).ToArray();
-                };
-            }, "ScanMode=Swept");
+                    ResolutionBWX = 1e3, VideoBandwidth = 1e3, SweepTime = 0.01 } }, "ScanMode=Swept");
             Assert.Equal(0, run.ExitCode);
+            // MacHost prints the range's results record: "[1={RangeNumber=1, ValidPoints=201, ResultTrace=[[...], ...]}]".
+            string text = run.Results["RangeResultsTable"];
+            text = text.Substring(text.IndexOf("ResultTrace=[[") + 14);
+            double[] trace = text.Substring(0, text.IndexOf(']')).Split(',').Take(201).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
             Assert.Equal(120, Array.IndexOf(trace, trace.Max()));
             Assert.Equal(IqFile.ToneDbm(0.1), trace.Max(), 1);
         }
