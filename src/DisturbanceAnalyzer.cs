@@ -235,7 +235,6 @@ namespace Agilent.SA.MAC
         // used by Mac integration with compiled mode
         // [UsedImplicitly] this property is automatically accessed through reflection
         // DO NOT REMOVE IT !!!!
-        [Category("DisturbanceAnalyzer Results")]
         public ArraySegmentEx<double>[] TraceResults
         {
             get { return m_traceResults; }

@@ -619,14 +619,11 @@ namespace Agilent.SA.MAC
         /// </summary>
         public bool RfInputRanging { get; set; }
 
-        [System.ComponentModel.Category("FreqCounter Results")]
         public double MaxPower { get; private set; }
-        [System.ComponentModel.Category("FreqCounter Results")]
         public double CounterResult { get; private set; }
 
         public DoubleArray Trace { get; private set; }
 
-        [System.ComponentModel.Category("FreqCounter Results")]
         public bool SigLow { get; private set; }
         public double TuningFreqError { get; private set; }
 

@@ -513,7 +513,6 @@ namespace Agilent.SA.MAC
 
 		#region Result Trace
 
-		[CategoryAttribute("FreqScan Results")]
 		public ArraySegmentEx<float>[] ResultTrace
 		{
 			get{return (ArraySegmentEx<float>[])m_Variables[NameStrings.ResultTrace].Value;}

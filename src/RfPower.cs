@@ -53,7 +53,6 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// The peak power occurring in the trace.
         /// </summary>
-        [System.ComponentModel.Category("RfPower Results")]
         public double TracePeak { get; private set; }
 
         /// <summary>

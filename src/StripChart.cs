@@ -248,7 +248,6 @@ namespace Agilent.SA.MAC
             }
         }
 
-        [System.ComponentModel.Category("RTDet Results")]
         public Agilent.Common.MemoryManager.ArraySegmentEx<float>[] TraceResults
         {
             get

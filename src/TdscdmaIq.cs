@@ -542,7 +542,6 @@ namespace Agilent.SA.MAC
                 m_Variables[NameStrings.NoiseFloor].Value = value;
             }
         }
-        [System.ComponentModel.Category("Results")]
         public bool[] SlotActiveState
         {
             get
@@ -556,7 +555,6 @@ namespace Agilent.SA.MAC
         }
         // Detected power of active slots.
         // If a slot is not detected, its power value is meaningless.
-        [System.ComponentModel.Category("Results")]
         public double[] SlotPower
         {
             get

@@ -1003,7 +1003,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double LowerToneFreq
     {
       get
@@ -1016,7 +1016,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double LowerToneAmpl
     {
       get
@@ -1029,7 +1029,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double UpperToneFreq
     {
       get
@@ -1042,7 +1042,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double UpperToneAmpl
     {
       get
@@ -1055,7 +1055,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double LowerThirdFreq
     {
       get
@@ -1068,7 +1068,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double LowerThirdAmpl
     {
       get
@@ -1081,7 +1081,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double UpperThirdFreq
     {
       get
@@ -1094,7 +1094,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double UpperThirdAmpl
     {
       get
@@ -1120,7 +1120,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public int MainTraceValid
     {
       get
@@ -1133,7 +1133,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double TOI
     {
       get
@@ -1146,7 +1146,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double TOILower
     {
       get
@@ -1159,7 +1159,7 @@ namespace Agilent.SA.MAC
       }
     }
 
-    [Category( "Toi Results" )]
+    [Category( "Toi Variables" )]
     public Double TOIUpper
     {
       get

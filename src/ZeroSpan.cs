@@ -414,7 +414,6 @@ namespace Agilent.SA.MAC
         #endregion
 
         #region Public Variables
-        [System.ComponentModel.Category("ZeroSpan Results")]
         public double[] TraceData
         {
             get { return (double[])m_Variables["TraceData"].Value; }
@@ -426,17 +425,14 @@ namespace Agilent.SA.MAC
             get { return (int)m_Variables["NumValidBuckets"].Value; }
             set { m_Variables["NumValidBuckets"].Value = value; }
         }
-        [System.ComponentModel.Category("ZeroSpan Results")]
         public double Power
         {
             get { return (double)m_Variables["Power"].Value; }
         }
-        [System.ComponentModel.Category("ZeroSpan Results")]
         public double AvgPower
         {
             get { return (double)m_Variables["AvgPower"].Value; }
         }
-        [System.ComponentModel.Category("ZeroSpan Results")]
         public double PeakPower
         {
             get { return (double)m_Variables["Peak Power"].Value; }
