@@ -14,7 +14,6 @@ namespace Agilent.SA.MAC
 	/// <summary>
 	/// Measures the amplitude probability distribution (APD) of the detector input
 	/// </summary>
-	[MacEngineAttribute("Apd Measurement Class", "Measurement")]
 	public class Apd : MacIQMeasBase
 	{
 		private double[] m_histogramData;

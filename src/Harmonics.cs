@@ -16,7 +16,6 @@ namespace Agilent.SA.MAC
     /// but modifies CF for each harmonic measured.
     /// It is capable of simulating data for testing purposes over a range of frequencies if desired.
     /// </summary>
-    [MacEngine("Harmonics Measurement Class", "Measurement")]
     public class Harmonics : MacSweptMeasBase
     {
         private const int MaxHarmonics = 10;

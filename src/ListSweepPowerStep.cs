@@ -14,7 +14,6 @@ namespace Agilent.SA.MAC
     /// the acquisition handler, averages it through a SweptResultsConductor and publishes power
     /// statistics and result traces as named variables.
     /// </summary>
-    [MacEngine("Swept List Power Step Measurement Class", "Measurement")]
     public class ListSweepPowerStep : MacSweepMeasBase
     {
         /// <summary>

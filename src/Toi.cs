@@ -22,7 +22,6 @@ namespace Agilent.SA.MAC
   /// counter result comes back through DoPostProcess or a thread event and is handed on by
   /// DoNextState.
   /// </summary>
-  [MacEngine("Third Order Intercept Measurement Class", "Measurement")]
   public class Toi : MacSweptMeasBase
   {
     // Class for X,Y sorting
