@@ -17,7 +17,8 @@ namespace Agilent.SA.MAC
 
     /// <summary>
     /// Holds a segment (possibly none yet) and forwards to it, so the holder can be handed around before the
-    /// segment's memory is allocated. Without a segment it reads as empty.
+    /// segment's memory is allocated. Without a segment it reads as empty: copies and resizes act on an empty
+    /// segment of their own, so the wrapper stays empty.
     /// </summary>
     public class ArraySegmentExWrapper<T> : IArraySegmentExWrapper<T>
     {
@@ -27,6 +28,8 @@ namespace Agilent.SA.MAC
         }
 
         public ArraySegmentEx<T> InnerObject { get; }
+
+        ArraySegmentEx<T> Segment => InnerObject ?? new ArraySegmentEx<T>();
 
         public T this[int index]
         {
@@ -57,7 +60,7 @@ namespace Agilent.SA.MAC
 
         public void Resize(int length)
         {
-            InnerObject.Resize(length);
+            Segment.Resize(length);
         }
 
         public void Clear()
@@ -67,32 +70,32 @@ namespace Agilent.SA.MAC
 
         public void CopyFrom<M>(M[] source, int sourceIndex, int destinationIndex, int count, bool resize = false)
         {
-            InnerObject.CopyFrom(source, sourceIndex, destinationIndex, count, resize);
+            Segment.CopyFrom(source, sourceIndex, destinationIndex, count, resize);
         }
 
         public void CopyFrom<M>(IArraySegmentEx<M> source, int sourceIndex, int destinationIndex, int count, bool resize = false)
         {
-            InnerObject.CopyFrom(source, sourceIndex, destinationIndex, count, resize);
+            Segment.CopyFrom(source, sourceIndex, destinationIndex, count, resize);
         }
 
         public void CopyFrom<M>(IArraySegmentEx<M> source)
         {
-            InnerObject.CopyFrom(source);
+            Segment.CopyFrom(source);
         }
 
         public void CopyTo<M>(IArraySegmentEx<M> destination, int sourceIndex, int destinationIndex, int count, bool resize = false)
         {
-            InnerObject.CopyTo(destination, sourceIndex, destinationIndex, count, resize);
+            Segment.CopyTo(destination, sourceIndex, destinationIndex, count, resize);
         }
 
         public void CopyTo<M>(IArraySegmentEx<M> destination)
         {
-            InnerObject.CopyTo(destination);
+            Segment.CopyTo(destination);
         }
 
         public void CopyTo<M>(IArraySegmentEx<M> destination, int destinationIndex)
         {
-            InnerObject.CopyTo(destination, destinationIndex);
+            Segment.CopyTo(destination, destinationIndex);
         }
 
         public IEnumerator<T> GetEnumerator()

@@ -56,12 +56,15 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void MonitorSpectrumCompletesWithThreeTraces()
+        public void MonitorSpectrumTracePeaksAtToneOnDefaults()
         {
-            // The measurement publishes three traces: the program asks the sweep for three.
-            HostRun run = HostRun.Run("Agilent.SA.MAC.MonitorSpectrum", IqFile.Tone(0.1, 100e3), "SimultaneousTraces=3");
+            // The default one trace: the measurement copies the second and third traces as empty ones.
+            float[] trace = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.MonitorSpectrum", IqFile.Tone(0.1, 100e3), meas =>
+                meas.Completed += (s, e) => trace = ((Agilent.SA.MAC.MonitorSpectrum)meas).ResultTrace[0].InnerObject.ToArray());
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(601, run.Number("NumValidBuckets"));
+            Assert.Equal(IqFile.ToneDbm(0.1), System.Linq.Enumerable.Max(trace), 1);
         }
 
         [Fact]
