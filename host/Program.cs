@@ -130,7 +130,6 @@ namespace MacHost
                 ((MacEngineBase)meas).ArrayManagerObserver.RaiseAllocateArraySegmentsEvent();
             else if (measBase != null)
                 measBase.AddParentArrayManagerObserver(new ArrayManagerObserver());
-            meas.Enabled = true;
             IVariables variables = engine.Variables;
             SetSetting(meas, variables, "DataSourceLocationType", "File");
             SetSetting(meas, variables, "DataSourceLocation", Path.GetFullPath(iqFile));
@@ -143,6 +142,9 @@ namespace MacHost
                 if (!SetSetting(meas, variables, name, setting.Substring(eq + 1)))
                     return Fail("unknown variable: " + name);
             }
+            // The program enables a measurement once it is set: enabling AnalogDemod allocates the buffers of the
+            // demodulation its MeasName names.
+            meas.Enabled = true;
             // An InitializeMode given is the program's initialization again for a changed radio (CdpCdma2k's reverse
             // link): the measurement is initialized anew in that mode.
             if (args.Skip(1).Any(setting => setting.StartsWith("InitializeMode=")))

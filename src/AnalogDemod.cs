@@ -77,7 +77,7 @@ namespace Agilent.SA.MAC
         private double m_simulateGroupDelayT;
         private object m_lock = new object();
 
-        private string m_name = m_suffixName;
+        private string m_name;
 
         private bool m_profiling;
         private Dictionary<string, double> m_profile;

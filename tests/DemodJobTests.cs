@@ -74,12 +74,13 @@ namespace Mac.Tests
         [Fact]
         public void AnalogDemodRFSpectrumPeaksAtTone()
         {
-            // Demodulation (and so the AF spectrum) is the engine's; the RF spectrum is this side's FFT of its capture of
-            // the file. A 400 kHz span plans a 500 kHz capture of the 1 MHz file: the 100 kHz tone lies at
-            // 500 + 100/400 * 1000, the flat top of the 3 kHz RBW a point either side.
+            // Demodulation (and so the AF spectrum) is the engine's, in buffers of the demodulation the program names
+            // (MeasName); the RF spectrum is this side's FFT of its capture of the file. A 400 kHz span plans a 500 kHz
+            // capture of the 1 MHz file: the 100 kHz tone lies at 500 + 100/400 * 1000, the flat top of the 3 kHz RBW a
+            // point either side.
             AnalogDemod meas = null;
             HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogDemod", IqFile.Tone(0.1, 100e3, 1e6, 4000),
-                m => meas = (AnalogDemod)m, "RFSpectrumSpan=4e5", "RFSpectrumRBW=3e3");
+                m => meas = (AnalogDemod)m, "MeasName=FM", "RFSpectrumSpan=4e5", "RFSpectrumRBW=3e3");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(2e-6, run.Number("SampleInterval_PreDemod"));
             double[] spectrum = meas.RFSpectrum.ToArray();
