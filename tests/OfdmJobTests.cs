@@ -75,6 +75,7 @@ namespace Mac.Tests
                 "DataSourceSimulationType=Replay");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("True", run.Results["CaptureSuccess"]);
+            Assert.Equal(4096, run.Number("ActualAcquisitionPoints"));
             // A constant I of 0.1 V is a tone at the centre: the middle of the 5001-point spectrum.
             Assert.Equal(IqFile.ToneDbm(0.1), meas.m_instSpectrum[2500], 1);
         }
