@@ -1,7 +1,7 @@
 // Stand-in for the analyzer's IQ acquisition requests (Agilent.SAPhysics.IQPairs and the RF settings they share with
 // the APD request): the request keeps what the MAC sets; PreviewSettings() answers the actual values; Process()
 // delivers the IQ file's signal (DataSourceLocationType File, DataSourceLocation the path) as tuned, filtered and
-// sampled by the settings (IqFileSource.Capture), on its own thread.
+// sampled by the settings (IqFileSource.Capture), from where its level trigger fires, on its own thread.
 using System;
 using Agilent.Physics;
 using Agilent.Physics.DataSource;
@@ -205,7 +205,34 @@ namespace Agilent.Physics
         /// <summary>The samples of an acquisition at CenterFrequency by the plan, or zeros when no file is set.</summary>
         protected float[] Acquire(IqFileData data, AcquisitionPlan plan)
         {
-            return IqFileSource.Capture(data, CenterFrequency, plan);
+            return IqFileSource.Capture(data, CenterFrequency, plan, data != null ? TriggerStart(data) : 0);
+        }
+
+        /// <summary>
+        /// Seconds into the (repeating) file where the capture starts: with a level trigger (video, RF burst, video
+        /// high-level duration), at the first sample whose power crosses TriggerLevel (dBm) on TriggerSlope, plus
+        /// TriggerDelay; otherwise, or when the level is never crossed, at the file's start.
+        /// </summary>
+        private double TriggerStart(IqFileData data)
+        {
+            if (TriggerSource != TriggerSource.Video && TriggerSource != TriggerSource.RFBurst
+                && TriggerSource != TriggerSource.VideoHighLevelDuration)
+            {
+                return 0;
+            }
+            bool falling = TriggerSlope == TriggerSlope.Falling || TriggerSlope == TriggerSlope.Negative;
+            double level = Math.Pow(10, TriggerLevel / 10) * 50 / 1000;
+            Func<int, bool> above = i => (double)data.Samples[2 * i] * data.Samples[2 * i]
+                + (double)data.Samples[2 * i + 1] * data.Samples[2 * i + 1] >= level;
+            for (int i = 0; i < data.Points; i++)
+            {
+                bool now = above(i);
+                if (now != above((i + data.Points - 1) % data.Points) && now != falling)
+                {
+                    return i * data.SampleInterval + TriggerDelay;
+                }
+            }
+            return 0;
         }
     }
 

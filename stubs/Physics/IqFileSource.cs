@@ -82,14 +82,15 @@ namespace Agilent.Physics
             }
         }
 
-        /// <summary>The file's samples repeated to fill the given number of IQ points (interleaved I,Q).</summary>
-        public static float[] Fill(IqFileData data, int points)
+        /// <summary>The file's samples repeated to fill the given number of IQ points (interleaved I,Q), from its point
+        /// first on.</summary>
+        public static float[] Fill(IqFileData data, int points, int first = 0)
         {
             var result = new float[Math.Max(0, points) * 2];
             int n = data.Samples.Length;
             for (int i = 0; i < result.Length; i++)
             {
-                result[i] = data.Samples[i % n];
+                result[i] = data.Samples[(2 * first + i) % n];
             }
             return result;
         }
@@ -103,9 +104,10 @@ namespace Agilent.Physics
         /// <summary>
         /// The samples of a capture tuned to centre (interleaved I,Q), or zeros when no file is set: the file's signal
         /// (repeating) where it sits (InputSignal), shifted by its distance from centre, through an IF filter of the
-        /// plan's bandwidth (nothing outside it passes) and resampled to the plan's sample interval.
+        /// plan's bandwidth (nothing outside it passes) and resampled to the plan's sample interval, from start seconds
+        /// into the file on.
         /// </summary>
-        public static float[] Capture(IqFileData data, double centre, AcquisitionPlan plan)
+        public static float[] Capture(IqFileData data, double centre, AcquisitionPlan plan, double start = 0)
         {
             if (data == null)
             {
@@ -115,9 +117,11 @@ namespace Agilent.Physics
             double fileRate = 1.0 / data.SampleInterval;
             double rate = 1.0 / plan.SampleInterval;
             // A file holds what an IF of 0.8 x its rate passes: a capture at its rate and RF, as wide, passes it as it is.
-            if (shift == 0 && Math.Abs(rate / fileRate - 1) < 1e-9 && plan.IFBandwidth >= 0.8 * fileRate * (1 - 1e-9))
+            double first = start * fileRate;
+            if (shift == 0 && Math.Abs(rate / fileRate - 1) < 1e-9 && plan.IFBandwidth >= 0.8 * fileRate * (1 - 1e-9)
+                && Math.Abs(first - Math.Round(first)) < 1e-6)
             {
-                return Fill(data, plan.Points);
+                return Fill(data, plan.Points, (int)(((long)Math.Round(first) % data.Points + data.Points) % data.Points));
             }
             // The file as one period of a band-limited signal: its spectrum through the file's own band and the IF
             // filter (each flat, then a cosine edge), on a grid Oversampling times finer than the file's samples.
@@ -166,7 +170,7 @@ namespace Agilent.Physics
                 double sn = Math.Sin(2 * Math.PI * turn);
                 if (m < period)
                 {
-                    double at = m * step;
+                    double at = (m + start * rate) * step;
                     long whole = (long)Math.Floor(at);
                     Kernel(at - whole, weights);
                     int index = (int)(((whole + 1 - KernelHalfWidth) % length + length) % length);

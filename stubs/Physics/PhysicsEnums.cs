@@ -111,6 +111,7 @@ namespace Agilent.Physics
         Pxi6 = 58,
         Pxi7 = 59,
         AuxExt1 = 60,
+        VideoHighLevelDuration = 61,
         EXTERNAL = 100,
         External2 = 101,
         FrameTrigger = 102,
