@@ -22,22 +22,26 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.05), run.Numbers("MultiOffsetResults")[result], 1);
         }
 
-        /// <summary>A Video or RF-burst trigger starts the capture 100 us early; the engine's timing of a slot on time,
-        /// 100 us (plus the interpolator time) into the capture, reads 0 chips once that margin is taken off. The RF
-        /// trigger (the video high-level-duration source) leaves the capture at the trigger, where the slot reads 0.</summary>
+        /// <summary>A slot's burst (675 us on of 5 ms, 1 ms into the file) triggers the capture. A Video or RF-burst
+        /// trigger starts it 100 us early, the RF trigger (the video high-level-duration source) at the trigger: the
+        /// burst's time in the data TdEvm took, as the engine's slot timing, reads 0 chips either way.</summary>
         [Theory]
-        [InlineData("Video", 1e-4)]
-        [InlineData("RFBurst", 1e-4)]
-        [InlineData("RF", 0.0)]
-        public void TdEvmTriggeredSlotOnTimeReadsZeroChips(string source, double margin)
+        [InlineData("Video")]
+        [InlineData("RFBurst")]
+        [InlineData("RF")]
+        [InlineData("VideoHighLevelDuration")]
+        public void TdEvmTriggeredBurstReadsZeroChips(string source)
         {
             TdEvm meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.TdEvm", IqFile.Tone(0.05, 100e3), m => meas = (TdEvm)m, "TriggerSource=" + source);
+            string burst = IqFile.Signal(n => n >= 12500 && n < 12500 + 8438 ? 0.1 : 0, 12.5e6, 62500);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TdEvm", burst, m => meas = (TdEvm)m, "TriggerSource=" + source,
+                "TriggerLevel=-30", "AcquisitionPoints=4096");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(-margin, (double)meas.Variables["TriggerDelay"].Value);
-            double interp = margin == 0 ? 0 : (double)meas.Variables["TriggerInterpolatorTimeSr"].Value;
+            int edge = 0;
+            while (meas.IqRawData[2 * edge] < 0.05)
+                edge++;
             meas.Variables["ActiveSlotIndicatorV"].Value = new float[] { 1, 0, 0, 0, 0, 0, 0, 0, 0 };
-            meas.Variables["TdscdmaAbsSubFrameRoughTimingV"].Value = new float[] { (float)(margin + interp), 0, 0, 0, 0, 0, 0, 0, 0 };
+            meas.Variables["TdscdmaAbsSubFrameRoughTimingV"].Value = new float[] { (float)(edge / meas.SampleRate), 0, 0, 0, 0, 0, 0, 0, 0 };
             meas.ReprocessResults();
             Assert.Equal(0, meas.CalculatedTimeOffsetV[0], 2);
         }
