@@ -37,6 +37,36 @@ namespace Bebop
             gelato.Outputs["spanFilterSamplingRate"] = 0.0;
             mediators.Add("GelatoDemod", gelato);
 
+            // FM stereo demodulation: scalar results of the MPX, mono, stereo, left, right, pilot and RDS signals (the
+            // waveforms are the caller's own buffers).
+            Declared fmStereo = new Declared();
+            foreach (string name in new[] { "analogCarrierPower", "carrierFreqOffset", "LeftToRightInDB",
+                "MonoToStereoInDB", "MPXModFreq", "MPXSINAD", "MPXDistortion", "monoModFreq", "monoSINAD",
+                "monoDistortion", "stereoModFreq", "stereoPhaseOffset", "stereoFreqError", "leftModFreq", "leftSINAD",
+                "leftDistortion", "leftTHD", "rightModFreq", "rightSINAD", "rightDistortion", "rightTHD", "pilotFreq" })
+            {
+                fmStereo.Outputs[name] = 0.0f;
+            }
+            foreach (string signal in new[] { "MPX", "mono", "stereo", "left", "right", "pilot", "RDS" })
+            {
+                foreach (string detector in new[] { "PosPeakHold", "PosPeakAvg", "NegPeakHold", "NegPeakAvg",
+                    "PosNegPeakAvg", "RMS" })
+                {
+                    fmStereo.Outputs[signal + detector + "Dev"] = 0.0f;
+                }
+            }
+            foreach (string name in new[] { "pilotDetected", "RDSDetected", "RDSGroupSyncFlag" })
+            {
+                fmStereo.Outputs[name] = false;
+            }
+            foreach (string name in new[] { "RDSFreqError", "RDSPhaseError", "RDSTimingOffset" })
+            {
+                fmStereo.Outputs[name] = 0.0;
+            }
+            fmStereo.Outputs["RDSBlockErrorCount"] = 0;
+            fmStereo.Outputs["RDSTotalBlockCount"] = 0;
+            mediators.Add("FMStereo", fmStereo);
+
             // Pulse analysis: settling samples the engine asks for ahead of the data.
             Declared pulse = new Declared();
             pulse.HWSetup["hwsettlingLengthInSample"] = 0;
