@@ -122,6 +122,10 @@ namespace MacHost
                 HandOver(meas, engine.Variables, "PlatformDatabase", Agilent.SA.Utils.IoUtils.SystemPlatformDatabase);
                 HandOver(meas, engine.Variables, "BebopServer", Agilent.SA.InstInterfaces.InstrumentServiceProvider.GetService<Agilent.SA.InstInterfaces.IBebopServer>());
             }
+            // The program creates an FM stereo measurement in that mode: AnalogDemod makes its stereo buffers in Initialize
+            // only when enableFMStereo is already on.
+            foreach (string setting in args.Skip(1).Where(setting => setting.StartsWith("enableFMStereo=")))
+                SetSetting(meas, engine.Variables, "enableFMStereo", setting.Substring("enableFMStereo=".Length));
             engine.Initialize(null);
             // The program attaches the measurement to its memory chain, which raises its segment allocation.
             // A served measurement's memory lives in the server: it allocates from its own chain there.
