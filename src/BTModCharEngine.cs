@@ -134,7 +134,7 @@ namespace Agilent.SA.MAC
 
             // LE packets are recognised by the LEFlag bit in the packet-type value; Invalid is
             // excluded first so that its bit pattern cannot select the LE path.
-            if (m_PacketType != BTEnums.PacketTypeEnum.Invalid && ((uint)m_PacketType & (uint)BTEnums.ULPPacket.Xtension) != 0)
+            if (m_PacketType != BTEnums.PacketTypeEnum.Invalid && ((uint)m_PacketType & (uint)BTEnums.PacketTypeEnum.LEFlag) != 0)
             {
                 m_payLoad = -1;
                 if (m_PacketType == BTEnums.PacketTypeEnum.ULPReference)

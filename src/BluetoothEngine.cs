@@ -502,7 +502,7 @@ namespace Agilent.SA.MAC
             // The burst window depends on the sync type. IQ detection uses preamble to payload
             // end, RF amplitude uses the detected power edges, and anything else uses the whole
             // power trace.
-            if(m_burstSyncType == BurstSyncType.Preamble)
+            if(m_burstSyncType == BurstSyncType.IQDetection)
             {
                 _outPowEngine.BurstStart = demodConductor.Preamble;
                 _outPowEngine.BurstEnd = demodConductor.PayloadDataEnd;
@@ -694,7 +694,7 @@ namespace Agilent.SA.MAC
         BTEDRDifferentialPhaseEncodingEngine edrDPEEngine;
         BebopBTDevmHandler edrCFSMAEngine;
 
-        private BTEnums.BurstSyncType m_burstSyncType = BTEnums.BurstSyncType.Preamble;
+        private BTEnums.BurstSyncType m_burstSyncType = BTEnums.BurstSyncType.IQDetection;
         private bool m_IQCompensation = true;
         private bool m_init99DEVM = true;
 

@@ -3300,12 +3300,12 @@ private bool IsParameterChangedForCompositeAnalysis()
     // The power threshold matters only in THRESHOLD_THEN_EVM mode, and the user vector only in
     // MANUAL_BASED_EVM mode. Editing the input of the mode that is not selected causes no rerun. A
     // mode switch is caught by the activeIDMode comparison above.
-    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.MANUAL_THRESHOLD
+    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.THRESHOLD_THEN_EVM
       && (float)m_LastExecutedParameters["activeIDPowerThresholdInDB"].Value != (float)m_Variables["activeIDPowerThresholdInDB"].Value)
     {
       isChanged = true;
     }
-    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.USER_ENTRY
+    if (this.ActiveIDMode == (int)WcdmaDemodCommon.ActiveIDModeType.MANUAL_BASED_EVM
       &&   Utilities.IsVectorChanged( (float[])m_LastExecutedParameters["activeFlagUserEntryV"].Value, (float[]) m_Variables["activeFlagUserEntryV"].Value))
     {
       isChanged = true;

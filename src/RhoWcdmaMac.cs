@@ -2418,7 +2418,7 @@ namespace Agilent.SA.MAC
                 // (slots + 4) × 666.7 µs. With 15 slots: 19 × 666.7 µs ≈ 12.67 ms.
                 acquisitionTime = (TotalNumSlots + NUM_EXTRA_ACQUISITION_SLOTS)
                                              * (NUM_CHIP_PER_SLOT / DEFAULT_CHIP_RATE);
-                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
+                if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.ALIGNED)
                 {
                     // ALIGNED adds 10 ms, which is 15 extra slots, matching
                     // NUM_EXTRA_SLOTS_ALIGNED in the required-points checks.
@@ -2570,7 +2570,7 @@ namespace Agilent.SA.MAC
             {
                 int extraSlots = 0;
                 // We don't need extra slots when the analysis mode is free run.
-                if (AnalysisMode ==(int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
+                if (AnalysisMode ==(int)WcdmaDemodCommon.AnalysisModeEnum.ALIGNED)
                 {
                     extraSlots = NUM_EXTRA_SLOTS_ALIGNED;
                 }
@@ -2631,7 +2631,7 @@ namespace Agilent.SA.MAC
 
             // calculate num required points
             int extraSlots = 0;
-            if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.DESIRED_SLOT)
+            if (AnalysisMode == (int)WcdmaDemodCommon.AnalysisModeEnum.ALIGNED)
             {
                 extraSlots = NUM_EXTRA_SLOTS_ALIGNED;
             }

@@ -556,10 +556,11 @@ namespace Agilent.SA.MAC
         {
             FREE_RUN,
             DESIRED_SLOT,
-            // CdpWcdma's and CombinedWcdma's names for mode 1, which sets aside a frame of 15 slots as DESIRED_SLOT
-            // does in RhoWcdmaMac and the sequencer; CdpWcdma's capture adds those slots for mode 1.
+            // CdpWcdma's, CombinedWcdma's and RhoWcdmaMac's names for mode 1, which sets aside a frame of 15 slots as
+            // DESIRED_SLOT does in the sequencer; CdpWcdma's capture adds those slots for mode 1.
             PERFORMANCE_MEASURE = DESIRED_SLOT,
             TRIGGERED = DESIRED_SLOT,
+            ALIGNED = DESIRED_SLOT,
         };
 
         public enum WCDMATxDiversityModeType
@@ -577,7 +578,10 @@ namespace Agilent.SA.MAC
             /// USER_ENTRY is fixed at 9, separate from the automatic modes. The same value is used
             /// in the other ID-mode enums.
             /// </summary>
-            USER_ENTRY = 9
+            USER_ENTRY = 9,
+            // CdpWcdma's names: the power threshold's mode and the user vector's mode.
+            THRESHOLD_THEN_EVM = MANUAL_THRESHOLD,
+            MANUAL_BASED_EVM = USER_ENTRY
         };
 
         public enum ModFormatIDModeType

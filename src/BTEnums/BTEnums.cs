@@ -24,6 +24,8 @@ namespace Agilent.SA.MAC.BTEnums {
         Preamble = 0,
         RFAmptd = 1,
         None = 2,
+        // BluetoothEngine's name for preamble sync: its burst window runs from the preamble that IQ detection finds.
+        IQDetection = Preamble,
     }
 
     /// <summary>
@@ -188,6 +190,8 @@ namespace Agilent.SA.MAC.BTEnums {
         [GuiName("Auto Detect")]
         [ScpiName("AUTO")]
         AutoDetect = 50,
+        /// <summary>The bit every LE packet number carries (the LE packet type extension offset).</summary>
+        LEFlag = ULPPacket.Xtension,
     }
 
     /// <summary>
