@@ -116,12 +116,9 @@ namespace MacHost
 
             IMacEngine engine = (IMacEngine)meas;
             // The program hands its platform database and VSA engine to a measurement that holds none (Orfs reads the
-            // database, the demodulators make their engine handlers, in Initialize).
-            if (remote == null)
-            {
-                HandOver(meas, engine.Variables, "PlatformDatabase", Agilent.SA.Utils.IoUtils.SystemPlatformDatabase);
-                HandOver(meas, engine.Variables, "BebopServer", Agilent.SA.InstInterfaces.InstrumentServiceProvider.GetService<Agilent.SA.InstInterfaces.IBebopServer>());
-            }
+            // database, the demodulators make their engine handlers, in Initialize), served or not.
+            HandOver(meas, engine.Variables, "PlatformDatabase", Agilent.SA.Utils.IoUtils.SystemPlatformDatabase);
+            HandOver(meas, engine.Variables, "BebopServer", Agilent.SA.InstInterfaces.InstrumentServiceProvider.GetService<Agilent.SA.InstInterfaces.IBebopServer>());
             // The program creates an FM stereo measurement in that mode: AnalogDemod makes its stereo buffers in Initialize
             // only when enableFMStereo is already on.
             foreach (string setting in args.Skip(1).Where(setting => setting.StartsWith("enableFMStereo=")))
@@ -171,7 +168,7 @@ namespace MacHost
             }
             // The program keeps its last capture in the capture buffer: here, the file's samples.
             PropertyInfo captureBuffer = meas.GetType().GetProperty("CaptureBuffer", BindingFlags.Public | BindingFlags.Instance);
-            if (remote == null && captureBuffer != null && captureBuffer.CanWrite && captureBuffer.PropertyType == typeof(Keysight.NativeMemory.Arrays.SingleArray))
+            if (captureBuffer != null && captureBuffer.CanWrite && captureBuffer.PropertyType == typeof(Keysight.NativeMemory.Arrays.SingleArray))
             {
                 string error;
                 float[] samples = Agilent.Physics.IqFileSource.Read(iqFile, out error).Samples;
@@ -185,8 +182,9 @@ namespace MacHost
             meas.Completed += listener.OnCompleted;
             meas.Aborted += listener.OnAborted;
             // The FFT spectrum and TD-SCDMA IQ measurements announce their end by an event of their own.
+            // (Added through the event's add method, which reaches a served measurement.)
             foreach (string name in new[] { "FftSpectrumCompleted", "IQCompleted" })
-                meas.GetType().GetEvent(name)?.AddEventHandler(meas, new EventHandler(listener.OnCompleted));
+                meas.GetType().GetEvent(name)?.GetAddMethod().Invoke(meas, new object[] { new EventHandler(listener.OnCompleted) });
             RunResults results = new RunResults(meas, variables);
             meas.Setup();
             meas.Execute();
@@ -215,13 +213,14 @@ namespace MacHost
         }
 
         /// <summary>Sets the variable, or else the writable property, of that name where it holds nothing (a property
-        /// that can't be read holds nothing before the program sets it).</summary>
+        /// that can't be read holds nothing before the program sets it). A property is read through its get method,
+        /// which reads a served measurement's null as null.</summary>
         static void HandOver(IMac meas, IVariables variables, string name, object value)
         {
             PropertyInfo property = meas.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
             if (variables.Contains(name) && ((IValObject)variables[name]).Value == null)
                 ((IValObject)variables[name]).Value = value;
-            else if (!variables.Contains(name) && property != null && property.CanWrite && (!property.CanRead || property.GetValue(meas, null) == null))
+            else if (!variables.Contains(name) && property != null && property.CanWrite && (!property.CanRead || property.GetGetMethod().Invoke(meas, null) == null))
                 property.SetValue(meas, value, null);
         }
 
@@ -297,9 +296,16 @@ namespace MacHost
             var pulse = meas as PulseAnalysis;
             if (pulse == null)
                 return;
-            pulse.DemodOutputData[PulseDemodName.PulseAcqDetectedPulseCount] = null;
-            pulse.DemodOutputData[PulseDemodName.MetricFMCurveFittingPolynomialCoefsV] = null;
-            pulse.DemodParameterData[PulseDemodName.PulseSpecFftLen] = 4096;
+            Hashtable outputs = pulse.DemodOutputData, parameters = pulse.DemodParameterData;
+            outputs[PulseDemodName.PulseAcqDetectedPulseCount] = null;
+            outputs[PulseDemodName.MetricFMCurveFittingPolynomialCoefsV] = null;
+            parameters[PulseDemodName.PulseSpecFftLen] = 4096;
+            // A served measurement's tables come as copies: they go back through its setters.
+            if (System.Runtime.Remoting.RemotingServices.IsTransparentProxy(pulse))
+            {
+                typeof(PulseAnalysis).GetProperty("DemodOutputData").GetSetMethod(true).Invoke(pulse, new object[] { outputs });
+                typeof(PulseAnalysis).GetProperty("DemodParameterData").GetSetMethod(true).Invoke(pulse, new object[] { parameters });
+            }
         }
 
         /// <summary>
@@ -587,6 +593,7 @@ namespace MacHost
                 foreach (object key in variables.Keys.Cast<object>().ToList())
                     ((IValObject)variables[key]).Changed -= OnChanged;
                 var values = new Dictionary<string, object>();
+                bool served = System.Runtime.Remoting.RemotingServices.IsTransparentProxy(meas);
                 Dictionary<string, string> after = Readings(meas, variables, values);
                 Func<string, bool> computed = key => written.Contains(key.Trim('[', ']')) || !before.ContainsKey(key) || before[key] != after[key];
                 var printed = new HashSet<string>();
@@ -600,8 +607,12 @@ namespace MacHost
                     string name = key.Substring(1, key.Length - 2);
                     object value = values[key];
                     // A variable a printed property shows (the same object, or the same value under a longer name) is skipped.
+                    // A served measurement's objects come as copies: a copy equals the object it copies (segments and native
+                    // arrays do); a plain array or table is the variable a property reads and shows.
                     if (after.ContainsKey(name) || printed.Any(p => values.ContainsKey(p) && (value != null && !value.GetType().IsValueType
-                        && ReferenceEquals(values[p], value) || p.Contains(name) && after[p] == after[key])))
+                        && (ReferenceEquals(values[p], value) || served && (value.Equals(values[p]) || (value is Array || value is IDictionary)
+                        && after[p] == after[key] && ReadsVariable(meas.GetType().GetProperty(p), name)))
+                        || p.Contains(name) && after[p] == after[key])))
                         continue;
                     output.WriteLine(name + " = " + after[key]);
                     printed.Add(name);
@@ -609,6 +620,19 @@ namespace MacHost
                 if (!printed.Contains("StatusBits") && variables.Contains("StatusBits"))
                     output.WriteLine("StatusBits = " + after["[StatusBits]"]);
             }
+        }
+
+        /// <summary>Whether the property's get method names the variable (loads its name, or a static field holding it), as
+        /// one that returns its value does.</summary>
+        static bool ReadsVariable(PropertyInfo property, string variable)
+        {
+            byte[] il = property?.GetGetMethod().GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+            // ldstr (0x72) or ldsfld (0x7E), then the string's or field's token
+            for (int i = 0; i + 4 < il.Length; i++)
+                if (il[i] == 0x72 && variable.Equals(Read(() => property.Module.ResolveString(BitConverter.ToInt32(il, i + 1))))
+                    || il[i] == 0x7E && variable.Equals(Read(() => property.Module.ResolveField(BitConverter.ToInt32(il, i + 1)).GetValue(null))))
+                    return true;
+            return false;
         }
 
         /// <summary>A result is a property named a result or in a results or outputs category, or one holding values (not
@@ -655,9 +679,10 @@ namespace MacHost
             catch (Exception ex) { return "<" + ex.GetBaseException().Message + ">"; }
         }
 
-        /// <summary>A value as text: a collection as [item, ...] (past MaxItems items, "..."), a table entry as key=value, an
-        /// object of the Mac assembly that only holds values (a result record: no methods of its own, so it would print
-        /// its type name; not an engine or handler) as {Name=value, ...} of its public fields and properties.</summary>
+        /// <summary>A value as text: a collection as [item, ...] (past MaxItems items, "..."; a table's entries sorted), a table
+        /// entry as key=value, an object of the Mac assembly that only holds values (a result record: no methods of its own,
+        /// so it would print its type name; not an engine or handler) as {Name=value, ...} of its public fields and
+        /// properties.</summary>
         static string Format(object value)
         {
             if (value is IValObject)
@@ -677,7 +702,9 @@ namespace MacHost
                 return System.Convert.ToString(value, CultureInfo.InvariantCulture);
             var text = new System.Text.StringBuilder("[");
             int count = 0;
-            foreach (object item in (IEnumerable)value)
+            // A table prints its entries sorted, an order a copy of it (a served measurement's) keeps.
+            IEnumerable items = value is IDictionary ? ((IEnumerable)value).Cast<object>().OrderBy(Format, StringComparer.Ordinal) : (IEnumerable)value;
+            foreach (object item in items)
             {
                 if (count++ == MaxItems)
                     return text.Append(", ...]").ToString();

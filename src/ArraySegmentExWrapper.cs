@@ -20,6 +20,7 @@ namespace Agilent.SA.MAC
     /// segment's memory is allocated. Without a segment it reads as empty: copies and resizes act on an empty
     /// segment of their own, so the wrapper stays empty.
     /// </summary>
+    [System.Serializable]
     public class ArraySegmentExWrapper<T> : IArraySegmentExWrapper<T>
     {
         public ArraySegmentExWrapper(ArraySegmentEx<T> innerObject)

@@ -17,6 +17,39 @@ namespace Mac.Tests
             TcpListener taken = new TcpListener(IPAddress.Any, 0);
             taken.Start();
             int port = ((IPEndPoint)taken.LocalEndpoint).Port;
+            try
+            {
+                Served(port, address =>
+                {
+                    Assert.NotEqual(port, address.Port);
+                    HostRun run = HostRun.Run("Agilent.SA.MAC.Obw", IqFile.Tone(0.1, 100e3), "--remote", "localhost:" + address.Port);
+                    Assert.Equal(0, run.ExitCode);
+                    Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MaxPower"), 1);
+                });
+            }
+            finally
+            {
+                taken.Stop();
+            }
+        }
+
+        // A served measurement gets the engine server as a local one does: TransmitAnalysis makes its engine handlers
+        // in the serve process and reads the tone's envelope.
+        [Fact]
+        public void TransmitAnalysisRunsItsEngineInAServedFactory()
+        {
+            Served(0, address =>
+            {
+                HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", IqFile.Tone(0.05, 250e3, 10e6, 8192),
+                    "--remote", "localhost:" + address.Port, "IFBW=8e6");
+                Assert.Equal(0, run.ExitCode);
+                Assert.Equal(0.05 * 0.05, run.Number("MaxRfEnvPower"), 6);
+            });
+        }
+
+        /// <summary>Starts MacHost serve on the port, calls use with the address it prints and stops it after.</summary>
+        static void Served(int port, Action<Uri> use)
+        {
             ProcessStartInfo start = new ProcessStartInfo("mono",
                 "\"" + new Uri(typeof(MacHost.Program).Assembly.CodeBase).LocalPath + "\" serve --port " + port)
             { UseShellExecute = false, RedirectStandardOutput = true };
@@ -25,15 +58,10 @@ namespace Mac.Tests
             {
                 Task<string> line = Task.Run(() => server.StandardOutput.ReadLine());
                 Assert.True(line.Wait(TimeSpan.FromSeconds(30)), "server did not start");
-                Uri address = new Uri(line.Result.Substring(line.Result.IndexOf("tcp:")));
-                Assert.NotEqual(port, address.Port);
-                HostRun run = HostRun.Run("Agilent.SA.MAC.Obw", IqFile.Tone(0.1, 100e3), "--remote", "localhost:" + address.Port);
-                Assert.Equal(0, run.ExitCode);
-                Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MaxPower"), 1);
+                use(new Uri(line.Result.Substring(line.Result.IndexOf("tcp:"))));
             }
             finally
             {
-                taken.Stop();
                 if (!server.HasExited)
                     server.Kill();
                 server.WaitForExit(10000);

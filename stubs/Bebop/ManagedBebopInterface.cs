@@ -428,12 +428,22 @@ namespace Bebop
     }
 
     /// <summary>
-    /// Hands out one engine interface a caller (the server the measurements look up).
+    /// Hands out one engine interface a caller (the server the measurements look up). It crosses to a served
+    /// measurement by value: the engine runs beside the measurement.
     /// </summary>
+    [Serializable]
     public class ManagedBebopServer : Agilent.SA.InstInterfaces.IBebopServer
     {
-        private readonly List<Agilent.SA.InstInterfaces.ManagedBebopInterfaceWrapper> _inUse =
+        /// <summary>Handed out by this copy of the server: a served measurement's copy starts with none.</summary>
+        [NonSerialized]
+        private List<Agilent.SA.InstInterfaces.ManagedBebopInterfaceWrapper> _inUse =
             new List<Agilent.SA.InstInterfaces.ManagedBebopInterfaceWrapper>();
+
+        [System.Runtime.Serialization.OnDeserialized]
+        private void StartEmpty(System.Runtime.Serialization.StreamingContext context)
+        {
+            _inUse = new List<Agilent.SA.InstInterfaces.ManagedBebopInterfaceWrapper>();
+        }
 
         public Agilent.SA.InstInterfaces.ManagedBebopInterfaceWrapper GetInterface()
         {

@@ -8,6 +8,7 @@ namespace Bebop
     /// (float[], double[], ArraySegmentEx&lt;float&gt;, NativeArray&lt;float&gt;, ...); callers take it
     /// back as the type they gave, so it is typed dynamic.
     /// </summary>
+    [Serializable]
     public class ManagedVector
     {
         public ManagedVector()

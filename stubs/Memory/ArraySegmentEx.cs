@@ -75,8 +75,23 @@ namespace Agilent.Common.MemoryManager
         [NonSerialized]
         internal object Owner;
 
+        /// <summary>Which segment this is: a copy made to cross to another process keeps it, and equals the segment.</summary>
+        readonly long _identity = System.Threading.Interlocked.Increment(ref s_lastIdentity);
+        static long s_lastIdentity;
+
         public ArraySegmentEx()
         {
+        }
+
+        public override bool Equals(object obj)
+        {
+            ArraySegmentEx<T> other = obj as ArraySegmentEx<T>;
+            return other != null && other._identity == _identity;
+        }
+
+        public override int GetHashCode()
+        {
+            return _identity.GetHashCode();
         }
 
         /// <summary>A segment over the whole of the given array.</summary>

@@ -9,12 +9,35 @@ namespace Keysight.NativeMemory.Arrays
 {
     /// <summary>
     /// A fixed-address array: a managed array pinned for the object's lifetime, so AsPointer/Handle stay valid
-    /// until Resize or Dispose.
+    /// until Resize or Dispose. It crosses to another process by value, pinned anew there.
     /// </summary>
+    [Serializable]
     public class NativeArray<T> : IEnumerable<T>, IDisposable where T : unmanaged
     {
         T[] _data;
+        [NonSerialized]
         GCHandle _pin;
+
+        /// <summary>Which array this is: a copy made to cross to another process keeps it, and equals the array.</summary>
+        readonly long _identity = System.Threading.Interlocked.Increment(ref s_lastIdentity);
+        static long s_lastIdentity;
+
+        [System.Runtime.Serialization.OnDeserialized]
+        void Pin(System.Runtime.Serialization.StreamingContext context)
+        {
+            _pin = GCHandle.Alloc(_data, GCHandleType.Pinned);
+        }
+
+        public override bool Equals(object obj)
+        {
+            NativeArray<T> other = obj as NativeArray<T>;
+            return other != null && other._identity == _identity;
+        }
+
+        public override int GetHashCode()
+        {
+            return _identity.GetHashCode();
+        }
 
         public NativeArray(int length)
         {
@@ -113,6 +136,7 @@ namespace Keysight.NativeMemory.Arrays
     }
 
     /// <summary>Native array of float.</summary>
+    [Serializable]
     public class SingleArray : NativeArray<float>
     {
         public SingleArray(int length) : base(length)
@@ -126,6 +150,7 @@ namespace Keysight.NativeMemory.Arrays
     }
 
     /// <summary>Native array of double.</summary>
+    [Serializable]
     public class DoubleArray : NativeArray<double>
     {
         public DoubleArray(int length) : base(length)

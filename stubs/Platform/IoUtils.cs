@@ -138,11 +138,13 @@ namespace Agilent.SA.Utils
         public const int MaxIQPoints = 1 << 20;
         public const double InputImpedanceOhms = 50.0;
 
+        /// <summary>Read only once made (a Hashtable reads safely from many threads), so it crosses to a served
+        /// measurement as a plain table.</summary>
         public static readonly Hashtable Database = Create();
 
         private static Hashtable Create()
         {
-            Hashtable db = Hashtable.Synchronized(new Hashtable());
+            Hashtable db = new Hashtable();
             db["FreqMax"] = 26.5e9;
             db["MaxIFBW"] = 40e6;
             db["NarrowIFBwMax"] = 10e6;

@@ -59,6 +59,7 @@ namespace Agilent.SA.PlatformDatabase
     }
 
     /// <summary>The stand-in LO's mapping, stored in the platform database under "LOMapping".</summary>
+    [Serializable]
     public sealed class LoMapping : ILoMapping
     {
         /// <summary>Spans up to this use the close-in rule.</summary>

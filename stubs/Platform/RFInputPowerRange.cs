@@ -24,6 +24,7 @@ namespace Agilent.SA
 
 namespace Agilent.SA.Utils
 {
+    [System.Serializable]
     public class RFInputPowerRange : IRFInputPowerRange
     {
         public const int InputCount = 2;

@@ -120,6 +120,7 @@ namespace Agilent.SA.GPSA
     }
 
     /// <summary>A trace kept from the sweep.</summary>
+    [Serializable]
     public class UserTrace
     {
         public UserTrace()

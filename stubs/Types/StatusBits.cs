@@ -3,6 +3,7 @@
 namespace Agilent.SA.Types
 {
     /// <summary>One bit of a SCPI status register: the register it belongs to, its bit number and its name.</summary>
+    [System.Serializable]
     public sealed class StatusBit
     {
         public StatusBit(string register, int bit, string name)
