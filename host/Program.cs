@@ -300,12 +300,9 @@ namespace MacHost
             outputs[PulseDemodName.PulseAcqDetectedPulseCount] = null;
             outputs[PulseDemodName.MetricFMCurveFittingPolynomialCoefsV] = null;
             parameters[PulseDemodName.PulseSpecFftLen] = 4096;
-            // A served measurement's tables come as copies: they go back through its setters.
-            if (System.Runtime.Remoting.RemotingServices.IsTransparentProxy(pulse))
-            {
-                typeof(PulseAnalysis).GetProperty("DemodOutputData").GetSetMethod(true).Invoke(pulse, new object[] { outputs });
-                typeof(PulseAnalysis).GetProperty("DemodParameterData").GetSetMethod(true).Invoke(pulse, new object[] { parameters });
-            }
+            // The tables go back through its setters: a served measurement's come as copies (a local one's are its own).
+            typeof(PulseAnalysis).GetProperty("DemodOutputData").GetSetMethod(true).Invoke(pulse, new object[] { outputs });
+            typeof(PulseAnalysis).GetProperty("DemodParameterData").GetSetMethod(true).Invoke(pulse, new object[] { parameters });
         }
 
         /// <summary>
@@ -702,13 +699,15 @@ namespace MacHost
                 return System.Convert.ToString(value, CultureInfo.InvariantCulture);
             var text = new System.Text.StringBuilder("[");
             int count = 0;
+            IEnumerable<string> items = ((IEnumerable)value).Cast<object>().Select(Format);
             // A table prints its entries sorted, an order a copy of it (a served measurement's) keeps.
-            IEnumerable items = value is IDictionary ? ((IEnumerable)value).Cast<object>().OrderBy(Format, StringComparer.Ordinal) : (IEnumerable)value;
-            foreach (object item in items)
+            if (value is IDictionary)
+                items = items.OrderBy(item => item, StringComparer.Ordinal);
+            foreach (string item in items)
             {
                 if (count++ == MaxItems)
                     return text.Append(", ...]").ToString();
-                text.Append(count > 1 ? ", " : "").Append(Format(item));
+                text.Append(count > 1 ? ", " : "").Append(item);
             }
             return text.Append("]").ToString();
         }
