@@ -71,6 +71,7 @@ namespace MacHost
             if (port == null)
                 return Fail(Usage);
             MacMetaFactory.Create("local", "localhost", port);
+            System.Runtime.Remoting.RemotingServices.Marshal(new Agilent.Physics.InputSignalStart(), "InputSignal");
             // A port in use is replaced by one the system chooses: the channel tells where it really listens.
             var channel = System.Runtime.Remoting.Channels.ChannelServices.RegisteredChannels
                 .OfType<System.Runtime.Remoting.Channels.Tcp.TcpChannel>().First();
@@ -91,20 +92,22 @@ namespace MacHost
             if (!File.Exists(iqFile))
                 return Fail("IQ file not found: " + iqFile);
             string type = args[0];
-            // The file's signal sits at the RF given (where the generator feeding the input is tuned), else where the
-            // run first acquires it.
-            if (rf != null)
-                Agilent.Physics.InputSignal.Start(iqFile, double.Parse(rf, CultureInfo.InvariantCulture));
+            // Each run starts a run of the file where it is acquired (a served one in the serve process): its signal
+            // sits at the RF given (where the generator feeding the input is tuned), else where the run first acquires it.
+            double placed = rf != null ? double.Parse(rf, CultureInfo.InvariantCulture) : double.NaN;
 
             MacFactory factory;
             if (remote != null)
             {
                 string[] hostPort = remote.Split(':');
                 factory = MacMetaFactory.Create("remote", hostPort[0], hostPort[1]);
+                ((Agilent.Physics.InputSignalStart)Activator.GetObject(typeof(Agilent.Physics.InputSignalStart),
+                    "tcp://" + remote + "/InputSignal")).Start(Path.GetFullPath(iqFile), placed);
             }
             else
             {
                 factory = new MacFactory();
+                Agilent.Physics.InputSignal.Start(iqFile, placed);
             }
             // The program creates a measurement by its type name; the list only offers those marked as measurements.
             Type measType = typeof(MacFactory).Assembly.GetType(type);

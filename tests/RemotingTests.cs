@@ -47,6 +47,22 @@ namespace Mac.Tests
             });
         }
 
+        // Each served run starts its own run of the file: a run at the default centre after one tuned to 1 GHz finds
+        // the tone where the file puts it.
+        [Fact]
+        public void EachServedRunStartsItsOwnRunOfTheFile()
+        {
+            Served(0, address =>
+            {
+                string tone = IqFile.Tone(0.1, 100e3);
+                string remote = "localhost:" + address.Port;
+                Assert.Equal(0, HostRun.Run("Agilent.SA.MAC.Obw", tone, "--remote", remote, "CenterFrequency=1e9").ExitCode);
+                HostRun run = HostRun.Run("Agilent.SA.MAC.Obw", tone, "--remote", remote);
+                Assert.Equal(0, run.ExitCode);
+                Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MaxPower"), 1);
+            });
+        }
+
         /// <summary>Starts MacHost serve on the port, calls use with the address it prints and stops it after.</summary>
         static void Served(int port, Action<Uri> use)
         {

@@ -333,13 +333,17 @@ namespace Agilent.Physics
             return path;
         }
 
-        /// <summary>Starts a run of the file with its signal at rf (where the generator feeding the input sits).</summary>
+        /// <summary>Starts a run of the file with its signal at rf (where the generator feeding the input sits), or,
+        /// when rf is NaN, where the run's next acquisition of it is tuned.</summary>
         public static void Start(string path, double rf)
         {
             lock (s_placed)
             {
                 s_current = Key(path);
-                s_placed[s_current] = rf;
+                if (double.IsNaN(rf))
+                    s_placed.Remove(s_current);
+                else
+                    s_placed[s_current] = rf;
             }
         }
 
@@ -362,6 +366,16 @@ namespace Agilent.Physics
         private static string Key(string path)
         {
             return System.IO.Path.GetFullPath(path);
+        }
+    }
+
+    /// <summary>The start of a run of the file in the process that acquires it, offered by a serve process beside its
+    /// factory: a client's run starts there (InputSignal.Start).</summary>
+    public sealed class InputSignalStart : MarshalByRefObject
+    {
+        public void Start(string path, double rf)
+        {
+            InputSignal.Start(path, rf);
         }
     }
 }
