@@ -954,7 +954,7 @@ namespace Agilent.SA.MAC
                 mUpperOffsetB_Abs_PassFail = LimitResult(mResults.ResultValues["ChannelB_Upper"].Enabled, mResults.ResultValues["ChannelB_Upper"].AbsolutePower, mResults.ResultValues["ChannelB_Upper"].AbsolutePSD,
                     mOffsetAbsLimitArray[1], mOffsetAbsLimitArray[1], mOffsetFailConditionArray[1], true);
 
-                mLowerOffsetC_Rel_PassFail = LimitResult(mResults.ResultValues["ChannelC_Lower"].Enabled, mResults.ResultValues["ChannelC_Lower"].RelativePower, mResults.ResultValues["ChannelC_Upper"].RelativePSD,
+                mLowerOffsetC_Rel_PassFail = LimitResult(mResults.ResultValues["ChannelC_Lower"].Enabled, mResults.ResultValues["ChannelC_Lower"].RelativePower, mResults.ResultValues["ChannelC_Lower"].RelativePSD,
                     mNegativeOffsetLimitArray[2], mPsdRelativeLimitArray[2], mOffsetFailConditionArray[2], false);
 
                 mLowerOffsetC_Abs_PassFail = LimitResult(mResults.ResultValues["ChannelC_Lower"].Enabled, mResults.ResultValues["ChannelC_Lower"].AbsolutePower, mResults.ResultValues["ChannelC_Lower"].AbsolutePSD,
@@ -1283,7 +1283,15 @@ namespace Agilent.SA.MAC
                 {
                     // The value passes only when it is strictly below the limit. Example: -45
                     // against a limit of -44 gives 0 (pass), while -44 against -44 gives 1 (fail).
-                    passFail = ((powerValue < powerLimitValue) ? 0.0 : 1.0);
+                    // PSD measurements compare the PSD value with the PSD limit.
+                    if (mMeasurementType != AclrMeasurementType.TPRef)
+                    {
+                        passFail = ((psdValue < psdLimitValue) ? 0.0 : 1.0);
+                    }
+                    else
+                    {
+                        passFail = ((powerValue < powerLimitValue) ? 0.0 : 1.0);
+                    }
                 }
             }
 
