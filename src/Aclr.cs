@@ -1354,6 +1354,7 @@ namespace Agilent.SA.MAC
             // The reference carrier power and PSD are stored as they come from the setup assistant
             // and do not pass through the invalid-value converter, unlike the leftmost and
             // rightmost values.
+            m_Variables[NameStrings.ReferenceCarrierIndex].Value = AclrEngineSetupAssistant.ReferenceCarrierIndex;
             m_Variables[NameStrings.ReferenceCarrierPower].Value = AclrEngineSetupAssistant.ReferenceCarrierPower;
             m_Variables[NameStrings.ReferenceCarrierPsd].Value = AclrEngineSetupAssistant.ReferenceCarrierPsd;
             m_Variables[NameStrings.LeftmostReferenceCarrierIndex].Value = AclrEngineSetupAssistant.LeftmostReferenceCarrierIndex;

@@ -14,6 +14,7 @@ namespace Agilent.SA.MAC
 
         public AclrPowerRefTypeSelection PowerRefType { get; set; }
 
+        public int ReferenceCarrierIndex { get; set; }
         public double ReferenceCarrierPower { get; set; }
         public double ReferenceCarrierPsd { get; set; }
 
@@ -106,7 +107,8 @@ namespace Agilent.SA.MAC
             PowerRefType = User.PowerRefType;
             var channelResultsTable = Engine.ChannelResultsTable;
 
-            // NaN stays the result if no enabled row matches the chosen reference carrier.
+            // NaN and -1 stay the result if no enabled row matches the chosen reference carrier.
+            ReferenceCarrierIndex = -1;
             ReferenceCarrierPower = double.NaN;
             ReferenceCarrierPsd = double.NaN;
 
@@ -159,6 +161,7 @@ namespace Agilent.SA.MAC
                         {
                             if (results.CarrierIndex == maxPowerCarriersInBlock)
                             {
+                                ReferenceCarrierIndex = maxPowerCarriersInBlock;
                                 ReferenceCarrierPower = results.AbsolutePower;
                                 ReferenceCarrierPsd = results.AbsolutePsd;
                             }
@@ -176,6 +179,7 @@ namespace Agilent.SA.MAC
                         {
                             if (results.CarrierIndex == carrierIndex)
                             {
+                                ReferenceCarrierIndex = carrierIndex;
                                 ReferenceCarrierPower = results.AbsolutePower;
                                 ReferenceCarrierPsd = results.AbsolutePsd;
                             }

@@ -11,6 +11,7 @@ namespace Agilent.SA.MAC
 
 		AclrPowerRefTypeSelection PowerRefType { get; set; }
 
+		int ReferenceCarrierIndex { get; set; }
 		double ReferenceCarrierPower { get; set; }
 		double ReferenceCarrierPsd { get; set; }
 

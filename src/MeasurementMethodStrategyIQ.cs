@@ -514,6 +514,7 @@ namespace Agilent.SA.MAC
                     if (this.AcpVariables.StoredReferenceAutoMode)
                     {
                         this.SetupAssistant.PowerRefType = AclrPowerRefTypeSelection.CarrierIndex;
+                        this.SetupAssistant.ReferenceCarrierIndex = acpChannelParameters.CarrierIndex ?? -1;
                         // The auto reference uses the engine's latest value, not the averaged one.
                         this.SetupAssistant.ReferenceCarrierPower = channelPowerEngine.ChannelPower;
                         this.SetupAssistant.ReferenceCarrierPsd = channelPowerEngine.PowerSpectralDensity;
@@ -521,6 +522,7 @@ namespace Agilent.SA.MAC
                     else
                     {
                         this.SetupAssistant.PowerRefType = AclrPowerRefTypeSelection.Manual;
+                        this.SetupAssistant.ReferenceCarrierIndex = -1;
                         this.SetupAssistant.ReferenceCarrierPower = AcpVariables.StoredPowerReference;
                         this.SetupAssistant.ReferenceCarrierPsd = AcpVariables.StoredPsdReference;
                     }

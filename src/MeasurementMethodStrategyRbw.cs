@@ -723,6 +723,7 @@ namespace Agilent.SA.MAC
                         (AcpChannelParameters)ChannelParametersTable[rbwPowerEngine.Name];
                     if (channelParameters.IsReference)
                     {
+                        SetupAssistant.ReferenceCarrierIndex = channelParameters.CarrierIndex ?? -1;
                         SetupAssistant.ReferenceCarrierPower = rbwPowerEngine.ResultPower;
                         SetupAssistant.ReferenceCarrierPsd = rbwPowerEngine.ResultPSD;
                     }

@@ -136,6 +136,19 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void AclrReportsTheReferenceCarrierIndex()
+        {
+            // The program numbers its one carrier 1; the job reports that carrier as its reference.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Aclr", IqFile.Tone(0.1, 0, 6.25e6, 8192), meas =>
+            {
+                CarrierAndAdjacentChannels(meas);
+                ((AcpChannelParameters)((Aclr)meas).ChannelParametersTable[0]).CarrierIndex = 1;
+            }, "MeasurementMethod=IbwSpeed", "TraceUpdateOn=true,false,false", "NoiseBandwidth=1.06");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(1, run.Number("ReferenceCarrierIndex"));
+        }
+
+        [Fact]
         public void AclrRbwCarrierIsTonePower()
         {
             // A carrier and a -20 dBc tone 300 kHz above it; channels 300 kHz apart (a third of a 900 kHz span), each one
