@@ -154,7 +154,7 @@ namespace Agilent.SA.MAC
                             {
                                 if (channelParam.IsReference)
                                 {
-                                    refCarrierIndex = (int)channelParam.CarrierIndex;
+                                    refCarrierIndex = channelParam.CarrierIndex ?? -1;
                                 }
                             }
                         }
