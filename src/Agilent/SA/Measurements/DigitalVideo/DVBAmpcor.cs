@@ -337,6 +337,8 @@ namespace Agilent.SA.Measurements.DigitalVideo
 				}
 			}
 
+			dlfty += yOffset;
+
 			for (i = 0; i < m_spectrum.Y.Length; i++)
 			{
 				m_spectrum.Y[i] = dlfty; 
@@ -425,6 +427,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
 				{
 					m_spectrum.Y[pointNumber] = SegmentYAtX(xyIndex, xval);
 				}
+				m_spectrum.Y[pointNumber] += yOffset;	// adjust for y offset
 			}
 			m_spectrum.NumValidPoints = m_spectrum.NumPoints;
 			m_changed = true;
