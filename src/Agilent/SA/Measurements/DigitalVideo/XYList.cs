@@ -122,7 +122,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
 
             // An x equal to LastX cannot satisfy [lower+1].X > x. The loop then settles where
             // [lower+1].X == x, so the result is Length-2 as described above.
-            while (this[lower].X > x || this[lower + 1].X <= x)
+            while (this[lower].X > x || (this[lower + 1].X <= x && lower + 1 < len - 1))
             {
                 if (this[lower].X > x)
                 {
@@ -131,6 +131,10 @@ namespace Agilent.SA.Measurements.DigitalVideo
                 else if (this[lower + 1].X < x)
                 {
                     lower += step;
+                }
+                else
+                {
+                    lower++;
                 }
                 if (step > 1)
                 {
