@@ -282,6 +282,7 @@ namespace Agilent.SA.MAC
                         DepthPosPeakAvg = m_Bebop.posPeakLevel * 100;
                         DepthNegPeak = m_Bebop.negPeakLevelHold * 100;
                         DepthNegPeakAvg = m_Bebop.negPeakLevel * 100;
+                        DepthMidPeak = (DepthPosPeak - DepthNegPeak) / 2.0;
                         DepthRMS = m_Bebop.rmsLevel * 100;
                     }
                     else
