@@ -486,9 +486,9 @@ namespace Agilent.SA.MAC
         /// </summary>
         public void AllocateBuffers(string demodName)
         {
-            // The choice rests on whether the name contains the FMStereo enum name. Any other
-            // name, such as AM, FM or PM, takes the large-buffer path.
-            int bufSize = demodName.Contains(DemodType.FMStereo.ToString()) ? BebopBufSize : ModLargeBufSize;
+            // The choice rests on enableFMStereo, the same mode Initialize and PrepareResources
+            // used, so only segments that were created are bound.
+            int bufSize = enableFMStereo ? BebopBufSize : ModLargeBufSize;
 
             // Each waveform segment is reset to zero length and then bound to its output key. The
             // getters below return whatever segment is bound under these keys.

@@ -89,6 +89,18 @@ namespace Mac.Tests
             Assert.InRange(spectrum[peak] - IqFile.ToneDbm(0.1), -0.2, 0.2);
         }
 
+        [Fact]
+        public void AnalogDemodRdsTakesTheStereoBuffers()
+        {
+            // FM RDS demodulates in the stereo buffers (enableFMStereo), as FMStereo does; the RF spectrum is this side's.
+            AnalogDemod meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.AnalogDemod", IqFile.Tone(0.1, 100e3, 1e6, 4000),
+                m => meas = (AnalogDemod)m, "MeasName=FMRDS", "enableFMStereo=true", "RFSpectrumSpan=4e5", "RFSpectrumRBW=3e3");
+            Assert.Equal(0, run.ExitCode);
+            double[] spectrum = meas.RFSpectrum.ToArray();
+            Assert.InRange(Array.IndexOf(spectrum, spectrum.Max()), 749, 751);
+        }
+
         // Pulse metrics, their statistics, histograms and trends come from the engine; the power trace and the PDF of
         // the magnitude are this side's, computed from the capture when the program asks for the results.
         [Fact]
