@@ -1838,18 +1838,18 @@ namespace Agilent.SA.MAC
         // This will update the TriggerDelay and TriggerHoldoff values in the
         // Physics Api. It is necessary to call this when switching trigger types
         // and when trigger delays in the applications are modified.
-        private void UpdateTriggerHoldoffValues()
+        private void UpdateTriggerHoldoffValues(object trigSourceValue = null)
         {
             double trigHoldoff = (double)m_Variables["TriggerHoldoff"].Value;
             TriggerHoldoffType holdType = (TriggerHoldoffType)m_Variables["TriggerHoldoffType"].Value;
             double trigDelay = (double)m_Variables["TriggerDelay"].Value;
             TriggerSlope slope = (TriggerSlope)m_Variables["TriggerSlope"].Value;
-            SetTriggerHoldoffValues(trigHoldoff, holdType, slope, trigDelay);
+            SetTriggerHoldoffValues(trigHoldoff, holdType, slope, trigDelay, trigSourceValue);
         }
 
-        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, TriggerSlope slope, double delay)
+        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, TriggerSlope slope, double delay, object trigSourceValue = null)
         {
-            TriggerSource trigSource = (TriggerSource)m_Variables["TriggerSource"].Value;
+            TriggerSource trigSource = (TriggerSource)(trigSourceValue ?? m_Variables["TriggerSource"].Value);
             RfBurstTriggerBandwidth rfTrigBand = (RfBurstTriggerBandwidth)m_Variables["RfBurstTriggerBandwidth"].Value;
             PeriodTrigSyncSource frameSync = (PeriodTrigSyncSource)m_Variables["FrameTriggerSync"].Value;
             // All four masks start at zero. They only become non-zero for a wideband RF burst
@@ -2030,7 +2030,7 @@ namespace Agilent.SA.MAC
 
             // Needed to correctly set the TriggerDelay and Holdoff values
             // dependent on Trigger Source
-            UpdateTriggerHoldoffValues();
+            UpdateTriggerHoldoffValues(nval);
 
             return nval;
         }
@@ -2584,7 +2584,7 @@ namespace Agilent.SA.MAC
             // AutoTriggerTime instead.
             m_Variables.Add("TriggerTimeout", 0.0);
             m_Variables.Add("UsePreSelector", m_Inputs != null ? m_Inputs.UsePreSelector : false);
-            m_Variables.Add("VideoDecimation", m_Inputs != null ? m_Inputs.VideoDecimation : 0.0);
+            m_Variables.Add("VideoDecimation", m_Inputs != null ? m_Inputs.VideoDecimation : 0);
             m_Variables.Add("VideoDecimationMode", m_Inputs != null ? m_Inputs.VideoDecimationMode : default(Agilent.Physics.AutoManual));
             m_Variables.Add("HWAccListIqConfig", new ListIqInfo[0]);
 

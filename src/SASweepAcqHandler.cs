@@ -2736,7 +2736,7 @@ namespace Agilent.SA.MAC
 		private object SetTriggerType(object nval)
 		{
 			m_SweepEngine.Inputs.TriggerType = (TriggerSource) nval;
-			UpdateTriggerHoldoffValues();
+			UpdateTriggerHoldoffValues(nval);
 			return m_SweepEngine.Inputs.TriggerType;
 		}
 
@@ -2785,7 +2785,7 @@ namespace Agilent.SA.MAC
 		/// Rebuilds the holdoff values purely from the stored MAC variables, for setters whose own
 		/// value is not one of the four inputs.
 		/// </summary>
-		private void UpdateTriggerHoldoffValues()
+		private void UpdateTriggerHoldoffValues(object triggerSourceValue = null)
 		{
 
 			double triggerHoldoff = (double)(m_Variables["TriggerHoldoff"].Value);
@@ -2793,7 +2793,7 @@ namespace Agilent.SA.MAC
 			double triggerDelayMac = (double)(m_Variables["TriggerDelay"].Value);
 			PhysicsEnums.TriggerSlope triggerSlopeMac = (PhysicsEnums.TriggerSlope)(m_Variables["TriggerSlope"].Value);
 
-			SetTriggerHoldoffValues(triggerHoldoff, triggerHoldoffType, triggerSlopeMac, triggerDelayMac);
+			SetTriggerHoldoffValues(triggerHoldoff, triggerHoldoffType, triggerSlopeMac, triggerDelayMac, triggerSourceValue);
 		}
 
 		/// <summary>
@@ -2804,9 +2804,9 @@ namespace Agilent.SA.MAC
 		/// </summary>
 		private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType triggerType, 
 			PhysicsEnums.TriggerSlope triggerSlope,
-			double delay)
+			double delay, object triggerSourceValue = null)
 		{ 
-			TriggerSource triggerSource = (TriggerSource)(m_Variables["TriggerSource"].Value);
+			TriggerSource triggerSource = (TriggerSource)(triggerSourceValue ?? m_Variables["TriggerSource"].Value);
 			RfBurstTriggerBandwidth triggerBandwidth = (RfBurstTriggerBandwidth)(m_Variables["RfBurstTriggerBandwidth"].Value);
 			PhysicsEnums.PeriodTrigSyncSource frameTriggerSync = (PhysicsEnums.PeriodTrigSyncSource)(m_Variables["FrameTriggerSync"].Value);
 			double triggerOutGlitchMaskHighTime = 0;

@@ -1799,7 +1799,7 @@ namespace Agilent.SA.MAC
             return newType;
         }
 
-        private void UpdateTriggerHoldoffValues()
+        private void UpdateTriggerHoldoffValues(object sourceValue = null)
         {
 
             double currHoldoff = (double)m_Variables["TriggerHoldoff"].Value;
@@ -1807,7 +1807,7 @@ namespace Agilent.SA.MAC
             double delay = (double)m_Variables["TriggerDelay"].Value;
             PhysicsEnums.TriggerSlope slope = (PhysicsEnums.TriggerSlope)m_Variables["TriggerSlope"].Value;
 
-            SetTriggerHoldoffValues(currHoldoff, type, slope, delay);
+            SetTriggerHoldoffValues(currHoldoff, type, slope, delay, sourceValue);
         }
 
         /// <summary>
@@ -1816,12 +1816,11 @@ namespace Agilent.SA.MAC
         /// trigger setter that touches any of these inputs sends them back through here, so the
         /// four values always reach the request together and never drift apart.
         /// </summary>
-        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, PhysicsEnums.TriggerSlope slope, double delay)
+        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, PhysicsEnums.TriggerSlope slope, double delay, object sourceValue = null)
         {
-            // Source, burst bandwidth and frame sync are read from the stored variables, not from
-            // the request. A setter that changes one of them must store the new value before
-            // calling here, or the masks are built from the old one.
-            PhysicsEnums.TriggerSource source = (PhysicsEnums.TriggerSource)m_Variables["TriggerSource"].Value;
+            // Burst bandwidth and frame sync are read from the stored variables, not from the
+            // request; so is the source, unless its setter passes the new one.
+            PhysicsEnums.TriggerSource source = (PhysicsEnums.TriggerSource)(sourceValue ?? m_Variables["TriggerSource"].Value);
             RfBurstTriggerBandwidth triggerBandwidth = (RfBurstTriggerBandwidth)m_Variables[NameStrings.RfBurstTriggerBandwidth].Value;
             PhysicsEnums.PeriodTrigSyncSource frameTrigSync = (PhysicsEnums.PeriodTrigSyncSource)m_Variables["FrameTriggerSync"].Value;
 
@@ -1994,9 +1993,9 @@ namespace Agilent.SA.MAC
             }
             m_Inputs.TriggerSource = source;
 
-            // The masks depend on the source, so they are rebuilt here. UpdateTriggerHoldoffValues
-            // reads the source from the variable, which the caller stores.
-            UpdateTriggerHoldoffValues();
+            // The masks depend on the source, so they are rebuilt here from the new one; the
+            // variable stores it only after this setter returns.
+            UpdateTriggerHoldoffValues(nval);
 
             return nval;
         }
