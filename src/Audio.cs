@@ -388,12 +388,13 @@ namespace Agilent.SA.MAC
             }
             else
             {
-                if (MeasurementMode == MMRXInputMeasurementMode.SignalLowOnly)
+                bool resetForAutorange = MeasurementMode == MMRXInputMeasurementMode.SignalLowOnly;
+                if (resetForAutorange)
                 {
                     // Resets the handler for the next measurement's short autorange capture: 32768
                     // points, no decimation.
                     _audioAcqHandler.MeasurementMode = MeasurementMode = MMRXInputMeasurementMode.Autorange;
-                    _audioAcqHandler.RequestedDecimation = 1;
+                    _audioAcqHandler.RequestedDecimation = RequestedDecimation = 1;
                     _audioAcqHandler.NumPoints = 32768;
                     _autorangeState = AutorangeState.Ongoing;
                 }
@@ -401,6 +402,7 @@ namespace Agilent.SA.MAC
                 // A signal that is too low completes without bebop, so the results stay at -999.
                 if (SigLow)
                 {
+                    if (resetForAutorange) NumPoints = 32768;
                     SafeInvokeCompletedEvent(this, EventArgs.Empty);
                     return;
                 }
@@ -409,6 +411,7 @@ namespace Agilent.SA.MAC
                 // SigHi covers both ADC clipping and FIR overflow on this final capture.
                 SigHi = _audioAcqHandler.AdcOverload || _audioAcqHandler.FirOutOfRange;
                 if (!m_Aborted) DoBebop();
+                if (resetForAutorange) NumPoints = 32768;
                 SafeInvokeCompletedEvent(this, EventArgs.Empty);
             }
         }
