@@ -13,11 +13,11 @@ namespace Agilent.SA.MAC
 				int count,
 				AveragingMethod averagingMethod)
 		{
-			// count 1 seeds the result with the reading for every method, so a hold or average
-			// starts from the first value.
+			// count 1 seeds the result with the reading (its magnitude for AbsLinear), so a hold
+			// or average starts from the first value.
 			if (count == 1)
 			{   // First time through
-				averaged = input;
+				averaged = (averagingMethod == AveragingMethod.AbsLinear) ? Math.Abs(input) : input;
 			}
 			else
 			{
@@ -63,8 +63,8 @@ namespace Agilent.SA.MAC
 				}
 				else if (averagingMethod == AveragingMethod.AbsMinHold)
 				{
-					// The seed stores the magnitude, but later replacements store the signed
-					// input, so the held value can be negative after the first update.
+					// Replacements keep the signed reading, so the hold reports the extreme
+					// with its sign, as the callers show it.
 					if (count <= 1)
 					{
 						averaged = Math.Abs(input);
