@@ -2069,8 +2069,8 @@ namespace Agilent.SA.MAC
 			m_Variables.Add(NameStrings.DataSourceSimulationType, m_Inputs != null ? m_Inputs.DataSourceSimulationType : Agilent.Physics.DataSource.SimulationType.Mixed);		// initial value: Agilent.Physics.DataSource.SimulationType.Mixed
 			m_Variables.Add(NameStrings.GainRange, m_Inputs != null ? m_Inputs.GainRange : new double[2] { 1.0, 1.0 });
 			m_Variables.Add(NameStrings.AccumulationMode, new Agilent.Physics.AccumulationModeEnum[2]);
-			m_Variables.Add(NameStrings.AccumulationCount, new int[2] { 0, 0 });
-			m_Variables.Add(NameStrings.AccumulationPeriod, new int[2] { 0, 0 });  // Just a Setting.
+			m_Variables.Add(NameStrings.AccumulationCount, 0);
+			m_Variables.Add(NameStrings.AccumulationPeriod, 0);  // Just a Setting.
 			m_Variables.Add(NameStrings.InputConfig, m_Inputs != null ? ConvertFromSAPhysicEnum(m_Inputs.InputConfig) : new InputConfigEnum[2] { InputConfigEnum.SingleEnded, InputConfigEnum.SingleEnded });
 			m_Variables.Add(NameStrings.InputImpedance, m_Inputs != null ? ConvertFromSAPhysicEnum(m_Inputs.InputImpedance) : new InputImpedanceEnum[2] { InputImpedanceEnum.FiftyOhm, InputImpedanceEnum.FiftyOhm });
 			// The default input mode is {Inputs1And2, InputDisabled}: receiver A acquires both
@@ -2598,10 +2598,15 @@ namespace Agilent.SA.MAC
                         // offset and length.
                         ReceiverDataChAFloat = ExReceiverDataChAFloat.InnerArray();
 						// The native array is refreshed only if a caller has already asked for it;
-						// otherwise it is built lazily on the next read. The copy assumes the
-						// segment length has not changed since the native array was allocated.
+						// otherwise it is built lazily on the next read. It is reallocated when
+						// the segment length has changed since it was allocated.
 						if (_receiverDataChAFloatEx2 != null)
 						{
+							if (_receiverDataChAFloatEx2.Length != ExReceiverDataChAFloat.Length)
+							{
+								_receiverDataChAFloatEx2.Dispose();
+								_receiverDataChAFloatEx2 = new SingleArray(ExReceiverDataChAFloat.Length);
+							}
 							NativeArray.CopyFrom(_receiverDataChAFloatEx2, ExReceiverDataChAFloat.InnerArray(),
                                 ExReceiverDataChAFloat.InnerLowerBound, 0, ExReceiverDataChAFloat.Length, true);
 						}
