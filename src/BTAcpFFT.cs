@@ -438,6 +438,11 @@ namespace Agilent.SA.MAC
             if (m_Aborted) return;
 
             GetAcquisitionResults();
+            if (m_IqRawData == null)
+            {
+                if (!m_Aborted) SafeInvokeCompletedEvent(this, EventArgs.Empty);
+                return;
+            }
 
             GetRFEnvelope(m_IqRawData, RF_Envelope);
             MaxRfEnvPower = GetMaxBinPower(RF_Envelope);
