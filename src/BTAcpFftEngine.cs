@@ -302,10 +302,10 @@ namespace Agilent.SA.MAC
             double CurrentRBW = enbw * m_SampleRate / segmentLength;
 
             int iqQty = m_IQV.Length / 2;
-            // The trailing -1 drops the last partial segment so that every segment copy stays
+            // Only segments that end inside m_IQV are counted, so that every segment copy stays
             // inside m_IQV. With 10000 I/Q pairs, 764 points and an offset of 0.5, this gives
-            // ceil(26.18) - 1 = 26.
-            int numSegments = (int)Math.Ceiling(((double)(iqQty) / (double)(segmentLength) / m_FftOffset)) - 1;
+            // floor(24.18) + 1 = 25.
+            int numSegments = (int)Math.Floor(((double)(iqQty - segmentLength) / (double)(segmentLength) / m_FftOffset)) + 1;
 
 
             int windowLength = segmentLength;
