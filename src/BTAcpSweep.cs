@@ -99,9 +99,8 @@ namespace Agilent.SA.MAC
             {
                 this.m_Variables["StatusBits"].Value = ((IMacEngine) base.m_AcqHandler).Variables["StatusBits"].Value;
                 // The envelope pass runs only once per setup, because SetupTask sets
-                // m_RfEnvelopeFlag and this block clears it. It also runs only when the index is
-                // 0.
-                if ((this.m_indexToExecute == 0) && this.m_RfEnvelopeFlag)
+                // m_RfEnvelopeFlag and this block clears it. It runs for any channel index.
+                if (this.m_RfEnvelopeFlag)
                 {
                     if ((this.IndexToExecute == 1) || (this.IndexToExecute == 0))
                     {
@@ -913,7 +912,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (double) this.m_Variables["GuardIntervalStart"].Value;
+                return Convert.ToDouble(this.m_Variables["GuardIntervalStart"].Value);
             }
             set
             {
@@ -925,7 +924,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (double) this.m_Variables["BurstFallingEdge"].Value;
+                return Convert.ToDouble(this.m_Variables["BurstFallingEdge"].Value);
             }
             set
             {

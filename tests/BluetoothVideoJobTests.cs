@@ -60,6 +60,16 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.05), run.Number("Pos1MHzTxPower"), 0.2);
         }
 
+        // The channel the job sweeps (IndexToExecute, by default 1: the +1 MHz channel) follows the envelope capture at
+        // TxFrequency and starts at its lowest bucket (2402.55 MHz), which holds a tone 550 kHz up.
+        [Fact]
+        public void BTAcpSweepMeasuresTheChannelsFirstBucket()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.BTAcpSweep", IqFile.Tone(0.05, 550e3, 10e6, 8192), "ResolutionBW=30e3");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.05), run.Number("Pos1MHzTxPower"), 0.2);
+        }
+
         // In-band spurious averages the upper five 100 kHz buckets of the +1 MHz channel: a tone 1.25 MHz up sits in
         // one of them (RBW under the spacing), so the result is its power less 10*log10(5).
         [Fact]
