@@ -189,16 +189,18 @@ namespace Agilent.SA.MAC {
                 // This is the relative input index of the first window tap. It may be negative
                 // before iOffset is added.
                 resampOffCalc = resampOffset - ((ResampWindowV.Length - 1) / 2);
-                // The point is cleared before the bounds test. If the loop stops here, this point
-                // stays zero and later points keep whatever the buffer held.
+                // The point is cleared before the bounds test. If the loop stops here, the output
+                // is cut back to the points already computed.
                 outputV[i] = 0;
                 outputV[i + 1] = 0;
                 // The start tap is converted to an absolute float index into interleaved I/Q.
                 resampOffCalc = iOffset + (resampOffCalc << 1);
                 // Since "+startIdx" after "clientClockDelay" furthers convolving window data
                 // further down inputData index, we need to add "ResampWindowV.Length"
-                if (((resampOffset - ((ResampWindowV.Length - 1) / 2)) + clientClockDelay + startIdx + ResampWindowV.Length) > inputLenCmplx)
+                if (((resampOffset - ((ResampWindowV.Length - 1) / 2)) + clientClockDelay + startIdx + ResampWindowV.Length) > inputLenCmplx) {
+                    outputV.Resize(i);
                     break;
+                }
                 // The sum of the windowed sinc weights is collected so the result can be
                 // normalised.
                 sumI = 0;
@@ -259,14 +261,14 @@ namespace Agilent.SA.MAC {
             else
                 iResamples = (int)Math.Floor((inputLen - clientClockDelay - startIdx - (double)ResampWindowV.Length + 1)
                              * ratio);
-            // A new array is assigned to the parameter here, so the caller's array is not the one
-            // that gets filled.
-            outputV = new double[iResamples];
+            // The caller's array is filled, so the point count is limited to its length.
+            if (iResamples > outputV.Length)
+                iResamples = outputV.Length;
             
-            iOffset = (((int)Math.Floor(clientClockDelay)) + startIdx) << 1;
+            iOffset = ((int)Math.Floor(clientClockDelay)) + startIdx;
             minTimeDelta = 1.0 / ratio;
             // There is one real sample per output point, so i and j move together.
-            for (int i = 0, j = 0; i < outputV.Length; i++, j++) {
+            for (int i = 0, j = 0; i < iResamples; i++, j++) {
                 resampPeriod = minTimeDelta * j;
                 resampOffset = (int)Math.Floor(resampPeriod + 0.5);
                 resampOffCalc = resampOffset - ((ResampWindowV.Length - 1) / 2);
@@ -803,12 +805,14 @@ namespace Agilent.SA.MAC {
             }
 
             // For example, 100 inputs with 25 taps give floor(76 × 3.2) - 1 = 242 points. The
-            // array is assigned to the parameter, not to the caller's array.
-            outputV = new double[(int)Math.Floor((inputLength - coeffsV[0].Length + 1) * resampRatio) - 1];
+            // count is limited to the length of the caller's array.
+            int outLen = (int)Math.Floor((inputLength - coeffsV[0].Length + 1) * resampRatio) - 1;
+            if (outLen > outputV.Length)
+                outLen = outputV.Length;
 
             double sum;
             // k counts real input samples and moves only when a branch's increment is 1.
-            for (int i = 0, k = 0; i < outputV.Length; i++) {
+            for (int i = 0, k = 0; i < outLen; i++) {
                 sum = 0;
                 int m = 0;
                 for (int j = coeffsV[0].Length - 1; j >= 0; j--) {
