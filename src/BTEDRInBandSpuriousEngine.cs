@@ -728,6 +728,12 @@ namespace Agilent.SA.MAC
             // Number of overlapping windows that fit in the samples. With 1000 samples, 100-point
             // windows and 0.8 overlap (a hop of 0.2): ceil(1000 / 100 / 0.2) - 1 = 49.
             int fftComputeTimes = (int)Math.Ceiling((double)sampleCount / (double)fftLengthPts / timeThreeFourthsOverlap) - 1;
+            // Both edge groups and at least two middle windows for the statistics must fit.
+            if (fftComputeTimes <= 2 * INTERPOLAT_WINDOW_NUM + 1)
+            {
+                m_ErrorStatus = IbspEnums.ErrorStatus.AcqTimeTooShort;
+                return;
+            }
 
             #region Calculate FFT
             int fftWindowLength = fftLengthPts;
