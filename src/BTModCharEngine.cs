@@ -159,8 +159,8 @@ namespace Agilent.SA.MAC
                     m_payLoad = GetDemodBits(m_PayloadDataStartSymbol, m_PayloadDataStartSymbol + 15);
                 }
                 CalcLEModCharDeltaF1();
-                // Both LE calculations run even if the first one fails, so ErrorStatus reflects
-                // the last failure, which is the delta f2 result.
+                // Both LE calculations run even if the first one fails, and delta f2 starts again
+                // from NoError, so ErrorStatus is the delta f2 result.
                 CalcLEModCharDeltaF2();
             }
             else
@@ -308,6 +308,8 @@ namespace Agilent.SA.MAC
 
         void CalcLEModCharDeltaF2()
         {
+            m_ErrorStatus = BTEnums.ErrorStatus.NoError;
+
             // verify parameters
             if (m_FreqModV == null
                 || m_Preamble < 0
