@@ -246,9 +246,9 @@ namespace Agilent.SA.MAC
                 // For the 4th group, the drift rate is taken relative to the carrier frequency.
                 if (i == 3)
                 {
-                    // The carrier frequency is subtracted from a value that is already relative to
-                    // it, so the carrier offset enters this drift rate twice.
-                    driftRate = deltaFreqDrift - m_CarrierFreq;
+                    // The drift is already relative to the carrier frequency, so it serves as
+                    // the drift rate directly.
+                    driftRate = deltaFreqDrift;
                     if (Math.Abs(driftRate) > Math.Abs(maxDriftRate))
                         maxDriftRate = driftRate;
                 }
