@@ -187,6 +187,10 @@ namespace Agilent.SA.MAC
             int[] allSptesOffset;
             ArraySegmentEx<float>[] StepsArray = LocateAllSteps(StepCount, Input.Iq, IntervalCentertime,
                                 IntervalWidth, fTrigger, filterlen, out allSptesOffset, out mIntegrityResult);
+            if (mIntegrityResult == IntegrityResult.MEAS_INSUFFICIENT_DATA)
+            {
+                return;
+            }
 
             //Estimate for Step
             for (int iStepCount = 0; iStepCount < StepCount; iStepCount++)
