@@ -91,11 +91,11 @@ namespace Agilent.SA.MAC
             {
                 float idealPhase = m * (float)(sampleInterval * i) + b;
                 float error = idealPhase - mPhaseTrace[i];
-                sumError += error;
+                sumError += Math.Abs(error);
             }
             // Zero samples make this 0/0, so the phase result is NaN.
             float avgError = sumError / numSamples;
-            float phaseError = avgError * (float)(2 * Math.PI);
+            float phaseError = avgError * (float)(180.0 / Math.PI);
             mPhaseResult = phaseError;
 
             phase.Dispose();

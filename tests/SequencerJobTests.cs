@@ -60,6 +60,19 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void PhaseFreqErrorMeasuresThePhaseDeviation()
+        {
+            // A 100 kHz tone phase-modulated by 0.1 rad at 10 kHz: its mean deviation from the fitted line is 0.2/pi rad.
+            string iq = IqFile.Signal(n => System.Numerics.Complex.FromPolarCoordinates(0.1,
+                2 * Math.PI * 100e3 * n / 1e6 + 0.1 * Math.Sin(2 * Math.PI * 10e3 * n / 1e6)), 1e6, 10000);
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", iq, "--radio", "NONE", "--meas", "PhaseFreqError");
+            Assert.Equal(0, exitCode);
+            // Result 2 is the phase error in degrees (ListSequencerBasicPhaseFreqResults.PhaseError).
+            Assert.Equal(0.2 / Math.PI * 180 / Math.PI, double.Parse(results["0.0.PhaseFreqError.2"], CultureInfo.InvariantCulture), 0.1);
+        }
+
+        [Fact]
         public void RawIqDataGivesTheTonePower()
         {
             int exitCode;
