@@ -137,7 +137,8 @@ namespace Agilent.SA.MAC
 
             // This overwrites any previous result. Amplitude correction and averaging later
             // replace it again.
-            mPowerResult = meas.AveragePower;
+            mPowerAcc = meas.AveragePower;
+            mPowerResult = mPowerAcc;
         }
 
         internal override void ClearMeasurementResults()
