@@ -639,7 +639,7 @@ namespace Agilent.SA.MAC
             m_Variables[NameStrings.MaxRmsDEVM].Value = 0f;
             m_Variables[NameStrings.MaxPeakDEVM].Value = 0f;
             m_Variables[NameStrings.NinetyNinthPercentileDEVM].Value = 0f;
-            m_Variables[NameStrings.DEVM99PassPercent].Value = 1f;
+            m_Variables[NameStrings.DEVM99PassPercent].Value = 100f;
             m_Variables[NameStrings.GuardInterval].Value = 0f;
             m_Variables[NameStrings.BlocksIterated].Value = 0;
             m_Variables[NameStrings.BlueToothEdrBER].Value = 0f;
@@ -714,7 +714,8 @@ namespace Agilent.SA.MAC
                 if (result)
                 {
                     result &= BebopInterface.getOutputData(m_outputData, true);
-                    ParseResults();
+                    if (result)
+                        ParseResults();
                 }
             }
             if (m_aborted)
