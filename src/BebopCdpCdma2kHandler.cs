@@ -706,9 +706,9 @@ namespace Agilent.SA.MAC
         m_Variables.Add("enableIS95Features", true);
         m_Variables.Add("estimateIQImpairments", false);
         m_Variables.Add("evmIncludingIQOffset", true);
-        // This default is boxed as a double, while the property getter casts to float;
-        // ResetTracesAndScalarResults stores 1.0f instead.
-        m_Variables.Add("iqVectorRatio", 1.0);
+        // This default is boxed as a float, matching the property getter's cast, as
+        // ResetTracesAndScalarResults also stores 1.0f.
+        m_Variables.Add("iqVectorRatio", 1.0f);
         m_Variables.Add("leastSignificantBitFirst", false);
         m_Variables.Add("MaximumCodeLevelDownlink", 7);
         m_Variables.Add("MaximumCodeLevelUplink", 5);
@@ -720,9 +720,9 @@ namespace Agilent.SA.MAC
         m_Variables.Add("pnOffset", 0);
         m_Variables.Add("qofFunction", 0);
         m_Variables.Add("samplingFrequency", 7.5e6);
-        // This default is a boxed double, while the SignalChipRate getter casts to float; the
-        // reset path stores a float.
-        m_Variables.Add("signalChipRate", 1.2288e6);
+        // This default is a boxed float, matching the SignalChipRate getter's cast; the
+        // reset path stores a float too.
+        m_Variables.Add("signalChipRate", (float)1.2288e6);
         m_Variables.Add("spectralInversion", true);
         m_Variables.Add("stateCodeWordBitV", boolTemp);
         m_Variables.Add("stateCodeWordBitVCwl", 2);
@@ -1354,7 +1354,7 @@ namespace Agilent.SA.MAC
                     (string)m_Variables["demodAnalysisIQPart"].Value);
                 m_parameterDataCau["minimumCodeLevel"]
                                                                     = minimumCodeLevelUplink;
-                ((ManagedBitVector)m_parameterDataCde["c2kUplinkLongCodeMask"])
+                ((ManagedBitVector)m_parameterDataCau["c2kUplinkLongCodeMask"])
                 .Data = m_Variables["longCodeMaskBitV"].Value;
                 m_parameterDataCau["maximumCodeLevel"]
                                                               = m_Variables["MaximumCodeLevelUplink"].Value;
