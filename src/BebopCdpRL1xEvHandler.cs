@@ -700,7 +700,7 @@ namespace Agilent.SA.MAC
             this.m_Variables["signalChipRate"].Value = 0;
             this.m_Variables["demodAnalysisCodeIndex"].Value = 0;
             this.m_Variables["demodAnalysisPCGOffset"].Value = 0;
-            this.m_Variables["demodAnalysisIQPart"].Value = 0;
+            this.m_Variables["demodAnalysisIQPart"].Value = "BEBOP_I";
             this.m_Variables["demodAnalysisCodeLevel"].Value = 4;
             this.m_Variables["demodAnalysisPCGInterval"].Value = 1;
             this.m_Variables["disableFrequencyCompensation"].Value = false;
