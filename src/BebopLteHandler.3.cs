@@ -197,7 +197,7 @@ namespace Agilent.SA.MAC
 							{
 								if (chanType[chanTypeArrIdx] >= 100.0f)
 								{
-									Array.Copy(arr, arrInIdx, m_LteDecodedSymCW0BV, arrOutIdx, bitsPerSym);
+									Array.Copy(arr, arrInIdx, m_LteDecodedSymCW0BV, arrOutIdx, Math.Min(bitsPerSym, length - arrOutIdx));
 									arrInIdx += bitsPerSym;
 									arrOutIdx += bitsPerSym;
 								}
