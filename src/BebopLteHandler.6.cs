@@ -343,12 +343,16 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            // The hardware-acceleration keys are written only when HardbopEnable is true. After it
-            // is turned off, the last true value and mode remain in the snapshot.
+            // The hardware-acceleration mode is written only when HardbopEnable is true. After it
+            // is turned off, the flag is written as false and the last mode remains in the snapshot.
             if (HardbopEnable)
             {
                 m_parameterDataSnapshot["HardbopEnable"] = HardbopEnable;
                 m_parameterDataSnapshot["lteHwAccMode"] = LteHwAccMode;
+            }
+            else
+            {
+                m_parameterDataSnapshot["HardbopEnable"] = false;
             }
         }
 
