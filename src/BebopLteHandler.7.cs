@@ -651,8 +651,8 @@ namespace Agilent.SA.MAC
 
         private static int NumberOfSubcarrier(int transmissionBWIndex)
         {
-            // Any index outside 1..6 falls back to the maximum RB count. Unlike NumberOfRB, the
-            // special 12 and 48 indices are not handled here, so they get the maximum.
+            // Any index outside 1..6, 12 and 48 falls back to the maximum RB count, as in
+            // NumberOfRB.
             int numOfRb = MAX_NUMBER_OF_RB_PER_SLOT;
             switch (transmissionBWIndex)
             {
@@ -673,6 +673,12 @@ namespace Agilent.SA.MAC
                     break;
                 case 6:        //20
                     numOfRb = MAX_NUMBER_OF_RB_PER_SLOT;
+                    break;
+                case 12:       //Special 2MHz
+                    numOfRb = 12;
+                    break;
+                case 48:       //Special 8MHz
+                    numOfRb = 48;
                     break;
             }
             // Each RB holds 12 subcarriers. Index 3 gives 25 RBs, which is 300 subcarriers.
