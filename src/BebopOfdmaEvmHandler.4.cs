@@ -367,7 +367,7 @@ namespace Agilent.SA.MAC
                     }
 
                     // Modulation format selection
-                    if (applyBurstAnalysisSubChannels == false)
+                    if (useZoneAutoModDetection)
                     {
                         // This if-statement only affects burst samples
                         this.parameterChanged |= this.ApplySubcarSel(this.m_BebopParameters, "fofdmSubcarSel",
