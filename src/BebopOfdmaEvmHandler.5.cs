@@ -420,9 +420,8 @@ namespace Agilent.SA.MAC
             WiMaxVsaOFDMAAmcType amcType = oZ.AmcType;
             int newVectorSize = 0;
             // Each AMC band pair expands into several engine cells: one for Type1_6, two for
-            // Type2_3, three for Type3_2 and up to four for Type4_2 (Type4_2 writes six per kept
-            // pair, so an odd count of skipped pairs is needed for its total to stay within this
-            // bound).
+            // Type2_3, three for Type3_2 and up to six for Type4_2 (Type4_2 writes six per kept
+            // pair and none per skipped pair).
             switch (amcType)
             {
                 case WiMaxVsaOFDMAAmcType.Type1_6:
@@ -435,7 +434,7 @@ namespace Agilent.SA.MAC
                     newVectorSize = origVectorSize * 3;
                     break;
                 case WiMaxVsaOFDMAAmcType.Type4_2:
-                    newVectorSize = origVectorSize * 4;
+                    newVectorSize = origVectorSize * 6;
                     break;
             }
             changedParams |= ResizeBebopParameterArrays(burstCnt, newVectorSize);
