@@ -185,7 +185,7 @@ namespace Agilent.SA.MAC
                     nBins = 1;
                     break;
                 case WiMaxVsaOFDMAAmcType.Type3_2:
-                    nBins = 4;
+                    nBins = 3;
                     break;
                 case WiMaxVsaOFDMAAmcType.Type2_3:
                 default:
