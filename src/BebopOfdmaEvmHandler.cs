@@ -1193,7 +1193,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (double)m_Variables["fofdmNormFactor"].Value;
+                return (double)m_Variables["fofdmPilotEVM"].Value;
             }
         }
 
