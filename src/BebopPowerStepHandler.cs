@@ -117,7 +117,7 @@ namespace Agilent.SA.MAC
         [Category( "Bebop PowerStep Handler Parameters" )]
         public float SignalChipRate
         {
-            get { return (float)m_Variables[ "signalChipRate" ].Value; }
+            get { return Convert.ToSingle( m_Variables[ "signalChipRate" ].Value ); }
             set { m_Variables[ "signalChipRate" ].Value = value; }
         }
 
