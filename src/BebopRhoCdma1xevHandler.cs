@@ -2249,7 +2249,6 @@ namespace Agilent.SA.MAC
                     {
                         m_noError = BebopInterface.getOutputData(m_outputsDataSlot_all2, false);
                         MakeUpOverall2Traces();
-                        m_thisSlotMeasured_all = true;
                     }
                 }
             }
