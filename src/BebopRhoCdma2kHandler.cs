@@ -476,13 +476,13 @@ namespace Agilent.SA.MAC
             #endregion
 
             #region Cdma2kModAcc Parameters
-            m_Variables.Add("IorQBurst", false);
+            m_Variables.Add("IorQBurst", 0);
             m_Variables.Add("activeFlagUserEntryV", initArrayF1);
             m_Variables.Add("activeIDMode", Cdma2kDemodCommon.ActiveIDModeType.FULL_AUTO);
             m_Variables.Add("activeIDPowerThresholdInDB", 0.0f);
             m_Variables.Add("alpha", 0.22f);
             m_Variables.Add("skipRxFilter", false);
-            m_Variables.Add("channelAnalysisPhaseOffset", 0.0);
+            m_Variables.Add("channelAnalysisPhaseOffset", 0.0f);
             m_Variables.Add("codeLevelForPkCDE", 8);
             m_Variables.Add("codeWordLength", 2);
             m_Variables.Add("compensateIQImpairments", false);

@@ -1291,7 +1291,7 @@ namespace Agilent.SA.MAC {
             m_Variables.Add(NameStrings.UplinkLongScramblingCodeNumber, 0);
             m_Variables.Add(NameStrings.ScramblerAutoDetectionFlag, false);
             m_Variables.Add(NameStrings.HSDPAConstellationVersion, 0);
-            m_Variables.Add(NameStrings.IorQBurst, false);
+            m_Variables.Add(NameStrings.IorQBurst, 0);
             m_Variables.Add(NameStrings.ActiveFlagUserEntryV, f);
             m_Variables.Add(NameStrings.ActiveIDMode, WcdmaDemodCommon.ActiveIDModeType.FULL_AUTO);
             // The test model id 0 (NO_MODEL) is the value that ApplyCompositeAnalysis treats as
@@ -1302,7 +1302,7 @@ namespace Agilent.SA.MAC {
             m_Variables.Add(NameStrings.SkipRxFilter, false);
             m_Variables.Add(NameStrings.AnalysisMode, WcdmaDemodCommon.AnalysisModeEnum.FREE_RUN);
             m_Variables.Add(NameStrings.CalculateEVMWithoutHeadAndTail, false);
-            m_Variables.Add(NameStrings.ChannelAnalysisPhaseOffset, 0.0);
+            m_Variables.Add(NameStrings.ChannelAnalysisPhaseOffset, 0.0f);
             m_Variables.Add(NameStrings.CodeLevelForPkCDE, 8);
             m_Variables.Add(NameStrings.CodeWordLength, 2);
             m_Variables.Add(NameStrings.CompensateIQImpairments, false);
@@ -1973,7 +1973,7 @@ namespace Agilent.SA.MAC {
             m_Variables[NameStrings.UplinkLongScramblingCodeNumber].Value = 0;
             m_Variables[NameStrings.ScramblerAutoDetectionFlag].Value = false;
             m_Variables[NameStrings.HSDPAConstellationVersion].Value = 0;
-            m_Variables[NameStrings.IorQBurst].Value = false;
+            m_Variables[NameStrings.IorQBurst].Value = 0;
             // The same one-element array is shared by several vector parameters, so they all point
             // to the same default buffer.
             m_Variables[NameStrings.ActiveFlagUserEntryV].Value = f; // ActiveFlagUserEntryV is a vector valued parameter.  This an instance where using an array is acceptable.
@@ -1984,7 +1984,7 @@ namespace Agilent.SA.MAC {
             m_Variables[NameStrings.SkipRxFilter].Value = false;
             m_Variables[NameStrings.AnalysisMode].Value = WcdmaDemodCommon.AnalysisModeEnum.FREE_RUN;
             m_Variables[NameStrings.CalculateEVMWithoutHeadAndTail].Value = false;
-            m_Variables[NameStrings.ChannelAnalysisPhaseOffset].Value = 0.0;
+            m_Variables[NameStrings.ChannelAnalysisPhaseOffset].Value = 0.0f;
             m_Variables[NameStrings.CodeLevelForPkCDE].Value = 8;
             m_Variables[NameStrings.CodeWordLength].Value = 2;
             m_Variables[NameStrings.CompensateIQImpairments].Value = false;
