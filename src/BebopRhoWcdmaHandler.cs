@@ -416,7 +416,13 @@ namespace Agilent.SA.MAC
                 if( (timeOffsetInChip <= 0.5) && (timeOffsetInChip >= -0.5) )
                 {
                     timeOffsetInChip = TimeOffsetInMultiChanEst();
-                    timeOffset = ConvertChipToUSec(timeOffsetInChip);
+                    if (timeOffsetInChip == -INVALID_TIMEOFFSET_VALUE)
+                    {
+                        timeOffset = INVALID_TIMEOFFSET_VALUE;
+                        SttdDiffResultValid = false;
+                    }
+                    else
+                        timeOffset = ConvertChipToUSec(timeOffsetInChip);
                 }
             }
 
