@@ -587,11 +587,12 @@ namespace Agilent.SA.MAC
                     newLength = packetSamples;
                 }
 
-                // The copy starts half a symbol before the preamble. With oversampling 10 and
+                // The copy starts half a symbol before the preamble, or at the first sample when
+                // the preamble is closer to the start than that. With oversampling 10 and
                 // preamble 100, startOffset is 95, so the output begins five samples early. Index
                 // plus startOffset stays below the old length because newLength is at most Length
                 // minus preamble, and startOffset is never above preamble.
-                int startOffset = preamble - oversampling / 2;
+                int startOffset = Math.Max(0, preamble - oversampling / 2);
                 // The copy runs front to back within the same buffer. The source index is never
                 // below the destination index, so each sample is read before it is overwritten.
                 for (int index = 0; index < newLength; index++)
