@@ -656,8 +656,8 @@ namespace Agilent.SA.MAC
             // Whole channels between the first and last bins. The 1e5 adds back the width of the
             // last bin before truncating to whole MHz.
             int bandPowerTotalChannel = (int)((lastChannelFreq - firstChannelFreq + 1e5) / 1e6);
-            // currFreq is the channel centre, 450 kHz above the first bin. TxFrequency is compared
-            // against it exactly, so it must land on the same grid.
+            // currFreq is the channel centre, 450 kHz above the first bin. The Tx channel is the
+            // one whose centre lies within half a channel of TxFrequency.
             double currFreq = firstChannelFreq + 450e3;
             int j = offset + startoffset;
 
@@ -678,9 +678,9 @@ namespace Agilent.SA.MAC
             for (int i = 0; i < bandPowerTotalChannel; i++)
             {
                 double powerValue;
-                // Channels more than 1 MHz from TX only go into BandPowers. The three within ±1
-                // MHz also set the reference and the adjacent results.
-                if ((Math.Abs(TxFrequency - currFreq)) > 1e6)
+                // Channels 1.5 MHz or more from TX only go into BandPowers. The three nearest
+                // also set the reference and the adjacent results.
+                if ((Math.Abs(TxFrequency - currFreq)) >= 1.5e6)
                 {
                     powerValue = inputArray[j];
                     for (int k = j + 1; k < j + IntegBinNum; k++)
@@ -688,16 +688,14 @@ namespace Agilent.SA.MAC
                 }
                 else
                 {
-                    // Exact floating-point equality. A channel centre that is slightly off falls
-                    // into the else branch and is reported as Pos1MHz.
-                    if (TxFrequency - currFreq == 1e6)
+                    if (TxFrequency - currFreq >= 0.5e6)
                     {
                         powerValue = inputArray[j];
                         for (int k = j + 1; k < j + IntegBinNum; k++)
                             powerValue += inputArray[k];
                         Neg1MHzTxPower = (double)(10 * Math.Log10(powerValue) + voltsToDbm);
                     }
-                    else if (TxFrequency - currFreq == 0)
+                    else if (Math.Abs(TxFrequency - currFreq) < 0.5e6)
                     {
                         powerValue = inputArray[j];
                         for (int k = j + 1; k < j + IntegBinNum; k++)

@@ -477,6 +477,7 @@ namespace Agilent.SA.MAC
             // Whole 1 MHz channels spanned by the buckets. The extra 0.1e6 counts the final
             // bucket's own width, so 791 buckets across 79 MHz give 79 channels.
             int totalChannels = (int)((this.mSpecTraceBucketsStopFreq - this.mSpecTraceBucketsStartFreq + 0.1e6) / 1e6);
+            totalChannels = Math.Min(totalChannels, (input.Length - specStartIndex - lowStart) / 10);
 
             // Centre of the first channel, used in the comparisons with the Tx frequency below.
             double start = leftOver + 0.45e6;
@@ -486,8 +487,8 @@ namespace Agilent.SA.MAC
             this.BandPowersStartFreq = start - 0.5e6;
             this.BandPowersStopFreq = this.BandPowersStartFreq + totalChannels * 1e6;
 
-            // First estimate of the Tx channel index. The loop overwrites it when a channel centre
-            // equals the Tx frequency exactly.
+            // First estimate of the Tx channel index. The loop overwrites it with the channel whose
+            // centre lies within half a channel of the Tx frequency.
             this.mTxRefIndex = (int)((this.mTxFrequency-start)/1e6);
 
             double volts2Dbm = ActiveInput.GetVoltsSqToDbm();
@@ -498,7 +499,7 @@ namespace Agilent.SA.MAC
             for (int i = 0; i < totalChannels; i++)
             {
                 // For each subsequent channel, specStop is advanced by 10
-                if (Math.Abs(this.mTxFrequency - start) > 1e6)
+                if (Math.Abs(this.mTxFrequency - start) >= 1.5e6)
                 {
                     bandPower = (double)vas[specStop];
                     for (int sample = specStop + 1; sample < specStop + 10; sample++)
@@ -506,7 +507,7 @@ namespace Agilent.SA.MAC
                         bandPower += vas[sample];
                     }
                 }
-                else if ((this.mTxFrequency - start) == 1e6)
+                else if ((this.mTxFrequency - start) >= 0.5e6)
                 {
                     bandPower = (double)vas[specStop];
                     for (int sample = specStop + 1; sample < specStop + 10; sample++)
@@ -515,7 +516,7 @@ namespace Agilent.SA.MAC
                     }
                     this.Neg1MHzTxPower = (10.0 * Math.Log10(bandPower)) + volts2Dbm;
                 }
-                else if ((this.mTxFrequency - start) == 0)
+                else if (Math.Abs(this.mTxFrequency - start) < 0.5e6)
                 {
                     this.mTxRefIndex = i;
 

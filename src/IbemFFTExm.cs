@@ -251,8 +251,7 @@ namespace Agilent.SA.MAC
             // counts whole MHz. Example: start and stop 9.9 MHz apart give (9.9e6 + 0.1e6) / 1e6 =
             // 10 bands.
             int iBPowerLength = (int)(((spectrumStopFreq - spectrumStartFreq) + 100e3) / 1e6);  			// number of valid band powers
-            // First band's nominal centre: 550 kHz + 450 kHz lands on a whole MHz, which the
-            // TxFrequency equality tests below rely on.
+            // First band's nominal centre: 550 kHz + 450 kHz lands on a whole MHz.
             double centerFreq = spectrumStartFreq + 450e3; //first band power center freq written out to new list
 
             // Absolute index in the backing array of the first bin of band 0; it advances by 10
@@ -277,10 +276,9 @@ namespace Agilent.SA.MAC
             for (int i = 0; i < iBPowerLength; i++)
             {
                 double sum;
-                // Bands more than 1 MHz from TxFrequency only go into the band power list. The
-                // three bands within 1 MHz also set the reference powers, and which one is set
-                // depends on exact floating-point equality of the offset.
-                if (Math.Abs(TxFrequency - centerFreq) > 1e6)
+                // Bands 1.5 MHz or more from TxFrequency only go into the band power list. The
+                // three nearest also set the reference powers; the Tx band lies within half a band.
+                if (Math.Abs(TxFrequency - centerFreq) >= 1.5e6)
                 {
                     sum = arr[iNumLow];  // V^2
                     for (int j = (iNumLow + 1); j < iNumLow + 10; j++)
@@ -288,7 +286,7 @@ namespace Agilent.SA.MAC
                         sum += arr[j]; // MHz: 10 points per MHz, startPlusOneMHz
                     }
                 }
-                else if ((TxFrequency - centerFreq) == 1e6)
+                else if ((TxFrequency - centerFreq) >= 0.5e6)
                 {
                     sum = arr[iNumLow];  // V^2
                     for (int j = (iNumLow + 1); j < iNumLow + 10; j++)
@@ -297,7 +295,7 @@ namespace Agilent.SA.MAC
                     }
                     Neg1MHzTxPower = (10.0 * Math.Log10(sum) + dbm);
                 }
-                else if ((TxFrequency - centerFreq) == 0)
+                else if (Math.Abs(TxFrequency - centerFreq) < 0.5e6)
                 {
                     sum = arr[iNumLow];  // V^2
                     for (int j = (iNumLow + 1); j < iNumLow + 10; j++)

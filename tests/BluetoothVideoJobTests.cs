@@ -47,6 +47,16 @@ namespace Mac.Tests
             Assert.Equal(0.1 * 0.1, run.Number("MaxRfEnvPower"), 6);
         }
 
+        // A TxFrequency 200 kHz off the 1 GHz channel centre still names that channel, the nearest, as the Tx channel.
+        [Fact]
+        public void BTAcpFFTTakesTheNearestChannelAsTheTxChannel()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.BTAcpFFT", IqFile.Tone(0.1, 250e3, 10e6, 8000), "TxFrequency=1.0002e9",
+                "AcquisitionTime=5e-4");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TxRefPower"), 1);
+        }
+
         // The swept forms sum ten 100 kHz zero-span buckets a channel; the file sits at TxFrequency (2402 MHz), so a
         // tone 950 kHz up lies in the +1 MHz channel (2402.5 to 2403.5 MHz). With an RBW well under the bucket spacing
         // only its own bucket sees it, and the channel holds the tone's power.

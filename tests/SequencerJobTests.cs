@@ -193,6 +193,17 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void BluetoothAcpTakesTheNearestChannelAsTheTxChannel()
+        {
+            // A Tx frequency 200 kHz off the 2.442 GHz channel centre: that channel, holding the tone, is the Tx channel.
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 1e6, 100e6, 10000), "--radio", "Bluetooth",
+                "--meas", "Acp", "Frequency=2.4422e9", "Duration=0.0001");
+            Assert.Equal(0, exitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), double.Parse(results["0.0.Acp.2"], CultureInfo.InvariantCulture), 1);
+        }
+
+        [Fact]
         public void MeasurementsRunOnAPoolThreadNamedBefore()
         {
             // The task manager runs each measurement on a pool thread, which keeps a name once given (set only once).
