@@ -428,8 +428,8 @@ namespace Agilent.SA.MAC
 
                 this.mNumOfExceptions = numExceedFarlimit + numExceedNearlimit;
                 // A single near-limit exception fails the test, but far-limit exceptions fail it
-                // only when there are three or more.
-                if (numExceedFarlimit >= 3 || numExceedNearlimit >= 1)
+                // only when there are more than three.
+                if (numExceedFarlimit > 3 || numExceedNearlimit >= 1)
                 {
                     this.mMeasOverallPassFail = 1;
                 }

@@ -360,8 +360,8 @@ namespace Agilent.SA.MAC
                 }
                 mNumOfExceptions = countAboveFarLimit + countAboveNearLimit;
                 // A single near-limit failure fails the test, while far-limit failures are
-                // tolerated up to two.
-                if ((countAboveFarLimit >= 3) || (countAboveNearLimit >= 1))
+                // tolerated up to three.
+                if ((countAboveFarLimit > 3) || (countAboveNearLimit >= 1))
                 {
                     mMeasOverallPassFail = 1;
                 }
