@@ -87,7 +87,7 @@ namespace Agilent.SA.MAC
             // trigger halfway between them in dB.
             m_Variables.Add(s_BurstPercent, 0.5);
             // Number of qualifying bursts to pass over before one is accepted. It is stored as an
-            // int, so the bool SlotSkip setter stores a boxed bool under this key.
+            // int, so the bool SlotSkip setter stores 1 or 0 under this key.
             m_Variables.Add(s_SlotSkip, 0);
             // Multiplied by (slotSkip + 1) to cap the number of search passes in the edge and
             // hybrid modes.
@@ -132,7 +132,7 @@ namespace Agilent.SA.MAC
         { set { m_Variables[s_BurstPercent].Value = value; } }
         [CategoryAttribute("BuestSearchMop Parameters")]
         public bool SlotSkip
-        { set { m_Variables[s_SlotSkip].Value = value; } }
+        { set { m_Variables[s_SlotSkip].Value = value ? 1 : 0; } }
         [CategoryAttribute("BuestSearchMop Parameters")]
         public int Attempts
         { set { m_Variables[s_Attempts].Value = value; } }
@@ -753,6 +753,8 @@ namespace Agilent.SA.MAC
            }
            else
            {
+               if (df == BurstResultEnum.FINISHED)
+                   m_Variables[r_error].Value = ErrorTypeEnum.NoBurst;
                io_start = 0;
                io_width = 1;
            }
@@ -1416,10 +1418,10 @@ namespace Agilent.SA.MAC
                 if (dn <= target_trg)
                 {
                     double avgPower = 0;
-                    // Reads avgPoints samples from n onward. avgPoints must be positive, since it
-                    // is also the divisor.
-                    for (int m = 0; m < avgPoints; m++) avgPower += signalV[n + m];
-                    avgPower /= avgPoints;
+                    // Reads up to avgPoints samples from n onward, stopping at the last sample.
+                    // avgPoints must be positive, since it also bounds the divisor.
+                    for (int m = 0; m < avgPoints && n + m <= burstFirstBeginI; m++) avgPower += signalV[n + m];
+                    avgPower /= System.Math.Min(avgPoints, burstFirstBeginI - n + 1);
                     if (avgPower < target_trg)
                     {
                         inActive = false;
