@@ -608,7 +608,7 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("modFormatsV",m_ModFormats);
 
 			m_Variables.Add("isSlotSync", false);
-			m_Variables.Add("clkAdjust", 0);
+			m_Variables.Add("clkAdjust", 0.0f);
 			m_Variables.Add("isSrmsEVM", true);
 			m_Variables.Add("antiAliasFiltEn", false);
 			m_Variables.Add("limitFreeRun", false);
@@ -1324,7 +1324,7 @@ namespace Agilent.SA.MAC
 						}
 						else if (((EVMMeasType.Equals("PLCH") || EVMMeasType.Equals("TimeSlot")) && m_TimeSlotLen == 1) || IsLimitFreeRun)
 						{
-							MeasuredV.Resize(12308 * m_TimeSlotLen);
+							MeasuredV.Resize(12308);
 							for (int i = 0; i < 12308; i++)
 							{
 								MeasuredV[i] = MeasuredVfromBebop[i];
@@ -1894,7 +1894,7 @@ namespace Agilent.SA.MAC
 						m_Variables[NameStrings.ResPeakMagErrIndex].Value = tmp15;
 					}
 					m_Variables[NameStrings.ResPhaseErr].Value = (double)m_Variables[NameStrings.ResPhaseErr].Value + (double)tmp16 / m_TimeSlotLen;
-					if ((double)m_Variables[NameStrings.ResPeakPhaseErr].Value < tmp17)
+					if (Math.Abs((double)m_Variables[NameStrings.ResPeakPhaseErr].Value) < Math.Abs(tmp17))
 					{
 						m_Variables[NameStrings.ResPeakPhaseErr].Value = (double)tmp17;
 						m_Variables[NameStrings.ResPeakPhaseErrIndex].Value = tmp18;
