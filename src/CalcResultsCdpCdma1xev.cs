@@ -305,11 +305,11 @@ namespace Agilent.SA.MAC
                 // get preamble parameter
                 GetPreamblePara(slotIndex, calcData);
 
-                // get channel type
-                GetChanType(slotIndex, calcData, calcEnvironment);
-
                 // get demodbits for chan data and mac channels
                 GetChanDataDemodBits(slotIndex, calcData, errorId, calcEnvironment);
+
+                // get channel type
+                GetChanType(slotIndex, calcData, calcEnvironment);
 
                 // get modu type 
                 GetModuType(slotIndex, calcData, calcEnvironment);
@@ -419,9 +419,10 @@ namespace Agilent.SA.MAC
                         countNonzeroChanslot += 1;
                     }
                 }
-                // Each stored symbol vector must pair with exactly one nonzero entry in the symbol
-                // length list. If the counts differ, the indexes below would read the wrong slot.
-                if (countNonzeroChanslot != symbleVList.Count)
+                // Each nonzero entry in the symbol length list must pair with a stored symbol
+                // vector; entries of 0 pair with vectors that hold no symbols. More nonzero entries
+                // than vectors would make the indexes below read the wrong slot.
+                if (countNonzeroChanslot > symbleVList.Count)
                 {
                     throw new System.ArgumentException("Symbol length list should be the "
                         + "same with measoffset and symbol slot list count");
@@ -441,11 +442,10 @@ namespace Agilent.SA.MAC
                 int iqindex = 0;
                 // move along slot by slot 
                 int nn = -1;
-                // The loop tests the current slot's validity, not slot j's, so it either walks
-                // every stored vector or none.
+                // The loop walks the stored vectors in order, one per valid slot.
                 for (int j = 0; j < totalMeas; j++)
                 {
-                    if (isCurrentSlotResultValid)
+                    if (nn + 1 < symbleVList.Count)
                     {
                         nn = nn + 1;
                         int maxSymbles = (int)symblelengthlist[nn];
@@ -836,9 +836,10 @@ namespace Agilent.SA.MAC
                         }
 
                         symbolInSlot = (int)symbolLengthList[indexSlot];  //how many symbled in this capture
-                        // A zero length means no further recorded entries exist, because the lists
-                        // are filled front to back. Any remaining slots are left with zero length.
-                        if ((wordCodeLength == 0) || (symbolInSlot == 0))
+                        // A slot with no symbols gets zero length. A slot with symbols but no word
+                        // length cannot be unpacked, so the walk stops and any remaining slots are
+                        // left with zero length.
+                        if ((wordCodeLength == 0) && (symbolInSlot != 0))
                         {
                             break;
                         }
@@ -1179,14 +1180,14 @@ namespace Agilent.SA.MAC
                 for (int l = 0; l < totalmeas; l++)
                 {
                     // Index l here is relative to the interval, while Excute indexes errorId by
-                    // absolute slot. The two agree only when MeasOffset is 0.
+                    // absolute slot, so the offset is added.
                     if ((string)calcData["burstSelection"].Value != "Data")
                     {
-                        useDataCaptures = IsValidResult(l, dataErrorId);
+                        useDataCaptures = IsValidResult(l + measoffset, dataErrorId);
                     }
                     else
                     {
-                        useDataCaptures = IsValidResult(l, errorId);
+                        useDataCaptures = IsValidResult(l + measoffset, errorId);
                     }
 
                     if (useDataCaptures)
@@ -1195,7 +1196,7 @@ namespace Agilent.SA.MAC
                         {
                             // Code 2000 marks an inactive data slot. IsValidResult still treats
                             // 2000 as valid, so the slot keeps producing results.
-                            errorId[l] = 2000;
+                            errorId[l + measoffset] = 2000;
                         }
                         // restore burst selection, commit current calculation
                         calcData["burstSelection"].Value = burstType;
@@ -1368,14 +1369,17 @@ namespace Agilent.SA.MAC
             // appends for the current valid slot.
             int theSlotSymbleLength = GetSoltSymbolLength(preambleLength, calcData);
 
+            // One demod bit vector is stored per valid slot, so their count gives this slot's entry.
+            System.Collections.ArrayList recordedDemodBits = (System.Collections.ArrayList)calcEnvironmentParameters[CalcResultsCdpCdma1xev.NameInternal.DemodBitsVectorList];
+            int recordIndex = (recordedDemodBits == null) ? 0 : recordedDemodBits.Count;
+
             // Fill in valid symbol length first
-            // Loop until find an empty spot for calc results
+            // Loop until find the spot for this slot's results
             for (int i = 0; i < symleList.Length; i++)
             {
-                // Zero marks a free entry. The lists are cleared on slot 0 and filled in order,
-                // one entry per valid slot. If a length of 0 is recorded, that place is taken
-                // again by the next slot.
-                if (symleList[i] == 0)
+                // The lists are cleared on slot 0 and filled in order, one entry per valid slot,
+                // so a recorded length of 0 keeps its place.
+                if (i == recordIndex)
                 {
                     symleList[i] = theSlotSymbleLength;
                     break; 
@@ -1388,10 +1392,10 @@ namespace Agilent.SA.MAC
             int wordCodeLength = GetWordCodeLength( (int)modFormatListV[0]);
 
             // Fill in valid word code length
-            // Loop until find an empty spot for calc results
+            // Loop until find the spot for this slot's results
             for (int i = 0; i < wfLengthList.Length; i++)
             {
-                if (wfLengthList[i] == 0)
+                if (i == recordIndex)
                 {
                     wfLengthList[i] = wordCodeLength;
                     break;
