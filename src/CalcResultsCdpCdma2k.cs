@@ -1003,8 +1003,8 @@ namespace Agilent.SA.MAC
 				else
 				{
 					// Bit-reverse order: a single value read at the channel's own level is
-					// repeated across every base slot the channel covers. Here the CDE vector is
-					// indexed without a length check.
+					// repeated across every base slot the channel covers. Without CDE data the
+					// error column keeps -999.
 					for(int channelIndex=0; channelIndex<numActiveChannels; channelIndex++)
 					{
 						int channelLevel = (int)activeChannelsList[channelIndex * 3 + 0];	// active chan level, average, min and etc..
@@ -1018,8 +1018,12 @@ namespace Agilent.SA.MAC
 						double tmpCdpValue = cdpVectorData[levelOffset + channelOffset];
 						double realCdpValue = Utilities.TranslateVoltSqrToDb(tmpCdpValue, isRelative, dbOffset, voltsSqToDbmConversion);
 					
-						double tmpCdeValue = cdeVectorData[levelOffset + channelOffset];
-						double realCdeValue = Utilities.TranslateVoltSqrToDb(tmpCdeValue, isRelative, dbOffset, voltsSqToDbmConversion);
+						double realCdeValue = -999;
+						if (cdeVectorData.Length != 0)
+						{
+							double tmpCdeValue = cdeVectorData[levelOffset + channelOffset];
+							realCdeValue = Utilities.TranslateVoltSqrToDb(tmpCdeValue, isRelative, dbOffset, voltsSqToDbmConversion);
+						}
 							
 						float tmpSymbolRate_used = tmpSymbolRate;
 						
@@ -1989,8 +1993,12 @@ namespace Agilent.SA.MAC
 						// get only I or Q
 						double tmpCdpData = cdpVectorData[levelOffset + 2 * channelOffset + IorQ];
 						double realCdpValue = Utilities.TranslateVoltSqrToDb(tmpCdpData, isRelative, dbOffset, voltsSqToDbmConversion);
-						double tmpCdeData = cdeVectorData[levelOffset + 2 * channelOffset + IorQ];
-						double realCdeValue = Utilities.TranslateVoltSqrToDb(tmpCdeData, isRelative, dbOffset, voltsSqToDbmConversion);
+						double realCdeValue = -999;
+						if (cdeVectorData.Length != 0)
+						{
+							double tmpCdeData = cdeVectorData[levelOffset + 2 * channelOffset + IorQ];
+							realCdeValue = Utilities.TranslateVoltSqrToDb(tmpCdeData, isRelative, dbOffset, voltsSqToDbmConversion);
+						}
 					
 						float tmpSymbolRate_used = tmpSymbolRate;
 					
