@@ -1336,9 +1336,10 @@ namespace Agilent.SA.MAC
             double totalSlotAveragePower_chip = totalPowerSlotInVoltSqr * 50.0 * 2.0;
             calcData["TotalSlotPowerByChipSr"].Value = Utilities.TranslateVoltSqrToDb(totalSlotAveragePower_chip, false, dbOffset);
             float totalPowerInDbm = (float)calcData["totalPowerFullLengthInDBm"].Value;
-            // Here the dBm value itself, not a linear value, is passed to the volts-squared to dB
-            // conversion.
-            calcData["TotalPowerByChipSr"].Value = Utilities.TranslateVoltSqrToDb(totalPowerInDbm, false, dbOffset);
+            // The dBm value is turned into the same linear scale as the slot power before the
+            // volts-squared to dB conversion.
+            double totalAveragePower_chip = Math.Pow(10, (totalPowerInDbm - 30) / 10.0) * 50.0 * 2.0;
+            calcData["TotalPowerByChipSr"].Value = Utilities.TranslateVoltSqrToDb(totalAveragePower_chip, false, dbOffset);
 
             calcData["numActiveChannels"].Value = numActiveChannels;
 
@@ -1434,7 +1435,7 @@ namespace Agilent.SA.MAC
             {
                 // The active state was bit-reversed when it was produced. Reversing it again
                 // restores natural code order, so it lines up with the power vector used below.
-                activeStateTemp = EVDOMacUitilities.BitReversedouble(activeStateTemp, 1, false);
+                activeStateTemp = EVDOMacUitilities.BitReversedouble(activeStateTemp, 1, iscombined);
             }
             double iAvgInactCdpPLin = 0;
             double qAvgInactCdpPLin = 0;
