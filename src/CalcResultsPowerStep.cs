@@ -40,12 +40,19 @@ namespace Agilent.SA.MAC
                     dTrace[i] = (fChipPtrI[i*2]*fChipPtrI[i*2]) + (fChipPtrI[(i*2)+1]*fChipPtrI[(i*2)+1]);
                 }
 
-                double[] dPowTrace = new double[dTrace.Length];
-                for(int i=0; i<dTrace.Length; i+=1)
+                double[] dPowTrace = new double[nNumSlot];
+                for(int i=0; i<nNumSlot; i+=1)
                 {
-                    // A zero-power chip has a squared magnitude of 0, so its log value is not a
+                    double dSum = 0;
+                    int nCount = 0;
+                    for(int j=i*NUM_OF_CHIPS_IN_SLOT; j<(i+1)*NUM_OF_CHIPS_IN_SLOT && j<dTrace.Length; j+=1)
+                    {
+                        dSum += dTrace[j];
+                        nCount += 1;
+                    }
+                    // A zero-power slot has a mean squared magnitude of 0, so its log value is not a
                     // finite dB figure.
-                    dPowTrace[i] = (10*Utilities.Log10((dTrace[i]))) + dInputOffsettoIQ;
+                    dPowTrace[i] = (10*Utilities.Log10((dSum / nCount))) + dInputOffsettoIQ;
                 }
 
                 CalcData["SlotAverageTrace"].Value = dPowTrace;
