@@ -194,8 +194,8 @@ namespace Agilent.SA.MAC
             //have 2 overlaps (pilot, mac, overlap, data, preamble, overlap...)
             //This only works when same data are deinterleaved more than once
             //This is not a general way
-            int[] pilotBurstStartIndexInChipV = new int[32];    //have 32 slots
-            int[] pilotBurstLengthInChipV = new int[32];        //have 32 slots
+            int[] pilotBurstStartIndexInChipV = new int[2 * (int)m_CalcData["totalNumSlots"].Value];    //two bursts per slot
+            int[] pilotBurstLengthInChipV = new int[2 * (int)m_CalcData["totalNumSlots"].Value];        //two bursts per slot
 
             int calNumSlots = (int)m_CalcData["totalNumSlots"].Value;
             // Two pilot bursts per slot, so the burst count passed to CalcTraceRmsMag is twice the
@@ -380,7 +380,7 @@ namespace Agilent.SA.MAC
                 m_CalcData["PilotPeakCdeCodeLevelSr"].Value = peakCdeCodeLevel;
                 m_CalcData["PilotPeakCdeCodeIndexSr"].Value = peakCdeCodeIndex;
                 m_CalcData["PilotICDEForAverageVr"].Value = m_EvdoCdeResultSlotPilot.CdpResultsArray[1].CdpTraceForAverage;
-                m_CalcData["PilotQCDEForAverageVr"].Value = m_EvdoCdeResultSlotPilot.CdpResultsArray[1].CdpTraceForAverage;
+                m_CalcData["PilotQCDEForAverageVr"].Value = m_EvdoCdeResultSlotPilot.CdpResultsArray[2].CdpTraceForAverage;
                 m_CalcData["PilotPeakCdeAxis"].Value = (int)peakCdeAxis;
                 //PilotRefPwrSr, PilotPeakCdeRefSr are the same as PilotCdeDenominatorSr
                 m_CalcData["PilotCdeDenominatorSr"].Value = m_EvdoCdeResultSlotPilot.IRefPowerInVoltMagSqrLatest;
