@@ -53,7 +53,7 @@ namespace Agilent.SA.MAC
 
             m_sweepParams = new SweepParms();
 
-            // Without frequency counting m_freqCount stays null, and Execute depends on it.
+            // Without frequency counting m_freqCount stays null, and Execute completes without it.
             if (IoUtils.IsFrequencyCountAvailable)
             {
                 m_freqCount = new FreqCount(factory, m_sweepParams, null, m_arrManObserver);
@@ -376,8 +376,17 @@ namespace Agilent.SA.MAC
             m_ioSettings.ApplySettings(m_sweepParams.SAInputOutputs);
 
             // The measurement completes through OnFreqCountPhysicsFreqCntComplete, which raises
-            // Completed. m_freqCount is only created when frequency counting is available.
-            m_freqCount.Execute(CenterFrequency, 0.1);
+            // Completed, or here on another thread when there is no counter (the callers wait for it
+            // under the lock they hold while calling Execute). m_freqCount is only created when
+            // frequency counting is available.
+            if (m_freqCount != null)
+            {
+                m_freqCount.Execute(CenterFrequency, 0.1);
+            }
+            else
+            {
+                System.Threading.ThreadPool.QueueUserWorkItem(delegate { EventHelper.SafeInvokeEvent(Completed, this, EventArgs.Empty); });
+            }
         }
 
         public void Abort()

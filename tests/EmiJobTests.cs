@@ -95,6 +95,28 @@ namespace Mac.Tests
             Assert.Equal(1e9 + 70e3, run.Number("CenterFrequency"), 20.0);
         }
 
+        [Fact]
+        public void SpotFrequencyAutoTuneFindsCarrierWithoutFrequencyCounter()
+        {
+            // On an instrument without frequency counting the carrier search ends on its full-range sweep, at once
+            // (the job waits up to 10 s for it).
+            System.Collections.Hashtable db = Agilent.SA.Utils.IoUtils.SystemPlatformDatabase;
+            db["FrequencyCountAvailable"] = false;
+            try
+            {
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                HostRun run = HostRun.Run("Agilent.SA.MAC.SpotFrequency", IqFile.Tone(0.1, 20e3, 1e6, 4000), "AutoTune=true");
+                Assert.Equal(0, run.ExitCode);
+                Assert.InRange(watch.Elapsed.TotalSeconds, 0, 5);
+                Assert.Equal("True", run.Results["CarrierFound"]);
+                Assert.Equal(IqFile.ToneDbm(0.1), run.Number("CarrierPower"), 2);
+            }
+            finally
+            {
+                db["FrequencyCountAvailable"] = true;
+            }
+        }
+
         // A 0.1 V carrier with a -40 dBc spur 300 kHz above it. With AM rejection (the default) the job measures the
         // phase: a spur of phase modulation (sidebands of -40 dBc each, peak phase 0.02 rad) reads -40 dBc; without it a
         // single-sideband spur does (with AM rejection it would show only its phase half, each sideband -46 dBc). The
