@@ -1176,9 +1176,9 @@ namespace Agilent.SA.MAC
             }
 
             m_acqHandler.LOMode = recommendedLoMode[0];
-            // Each capture is passed through DoFFT with a count of 3. DoFFT clears the trace each
-            // call, so the fit sees the last capture scaled by one third. That scaling moves both
-            // intercepts equally and cancels in the crossing formula.
+            // Each capture is passed through DoFFT with a count of 3. The trace is cleared first
+            // and each call adds its spectrum scaled by one third, so the fit sees the average.
+            m_magData.Clear();
             for (int i = 0; i < ACQ_COUNT_FOR_DETECTING_LO_SWITCHING_FREQ; ++i)
             {
                 DoIqAcquisition();
@@ -1194,6 +1194,7 @@ namespace Agilent.SA.MAC
             // If the run was aborted before this point, the rest is skipped and LOSwitchingFreq
             // keeps its previous value.
             m_acqHandler.LOMode = recommendedLoMode[1];
+            m_magData.Clear();
             for (int i = 0; i < ACQ_COUNT_FOR_DETECTING_LO_SWITCHING_FREQ; ++i)
             {
                 DoIqAcquisition();
@@ -1498,10 +1499,15 @@ namespace Agilent.SA.MAC
             if (length > m_magData.Length)
             {
                 m_magData.Resize(length);
+                m_magData.Clear();
             }
-            // m_magData is cleared on every call, so after this loop it holds this call's spectrum
-            // scaled by 1 / avgCount.
-            m_magData.Clear();
+            // With a count of 1, m_magData is cleared so it holds this call's spectrum. With a
+            // larger count, the caller clears it first and each call adds its spectrum scaled by
+            // 1 / avgCount.
+            if (avgCount == 1)
+            {
+                m_magData.Clear();
+            }
             for (int index = 0; index < length; ++index)
             {
                 float power = Agilent.SA.Dsp.MathUtilities.Square(m_dsp.ArraySegmentFloat[index * 2]) + Agilent.SA.Dsp.MathUtilities.Square(m_dsp.ArraySegmentFloat[index * 2 + 1]);
