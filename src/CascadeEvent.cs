@@ -15,9 +15,12 @@ namespace Agilent.SA.MAC
 
 		// IObserver implementation
 		public void Update(object source, EventArgs args) {
-			// Invokes the delegate with no null check, so with no handlers attached this throws;
+			// Invokes the delegate only when handlers are attached, so with none this does nothing;
 			// Notify is the guarded entry point.
-			m_evhNotify(source, args);
+			EventHandler evh = m_evhNotify;
+			if (evh != null) {
+				evh(source, args);
+			}
 		}
 
 		// ISubjectObserver implementation
