@@ -263,12 +263,12 @@ namespace Agilent.SA.MAC {
 			get { return (double[]) m_Variables["ScalarResults"].Value; }
 		}
 		[System.ComponentModel.Category("CcdfEngine Results")]
-		public double[] CcdfTrace {
-			get { return (double[]) m_Variables["CcdfTrace"].Value; }
+		public ArraySegmentEx<double> CcdfTrace {
+			get { return (ArraySegmentEx<double>) m_Variables["CcdfTrace"].Value; }
 		}
 		[System.ComponentModel.Category("CcdfEngine Results")]
-		public double[] GaussTrace {
-			get { return (double[]) m_Variables["GaussTrace"].Value; }
+		public ArraySegmentEx<double> GaussTrace {
+			get { return (ArraySegmentEx<double>) m_Variables["GaussTrace"].Value; }
 		}
 		
 		public class NameStrings {
