@@ -494,9 +494,9 @@ namespace Agilent.SA.MAC
             bool isPassPeakEvm = (evmPeakLimit < measEngine.PeakEvm);
             bool isPassRho = (rhoLimit > measEngine.Rho);
             bool isPassCde = (cdePeakLimit < measEngine.PeakCde);
-            // The peak CDE comparison is part of the overall verdict even when its own verdict is
+            // The peak CDE comparison is left out of the overall verdict when its own verdict is
             // reported as -1 below.
-            bool isFail = (isPassRmsEvm || isPassPeakEvm || isPassRho || isPassCde); //will be true if any of the measurements fail
+            bool isFail = (isPassRmsEvm || isPassPeakEvm || isPassRho || (isPassCde && !RC1_RC2state)); //will be true if any of the measurements fail
 
             PassFailEvmRms = Convert.ToDouble(isPassRmsEvm);
             PassFailEvmPeak = Convert.ToDouble(isPassPeakEvm);
