@@ -1331,8 +1331,7 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            // IsValidResult indexes errorComposite without the length check used just above, so a
-            // MeasOffset at or past the array length throws here rather than being skipped.
+            // IsValidResult treats a MeasOffset at or past the array length as an invalid slot.
             if (IsValidResult(measOffset) == false)
             {
                 // On an invalid slot the trace arrays are overwritten in place with negative
@@ -1417,8 +1416,13 @@ namespace Agilent.SA.MAC
         {
             int[] tmpErrorComposite = m_Bebop.ErrorCompositeAnalysisInSlot;
             // Only codes 0, 11, 12 and 2000 count as usable; any other nonzero composite-analysis
-            // code marks the slot invalid. slotIndex is not bounds-checked here, so callers must
-            // pass an index inside ErrorCompositeAnalysisInSlot.
+            // code marks the slot invalid. A slotIndex past the end of ErrorCompositeAnalysisInSlot
+            // is also invalid.
+            if (slotIndex >= tmpErrorComposite.Length)
+            {
+                return false;
+            }
+
             if ((tmpErrorComposite[slotIndex] != 0) && // handles the error cases
                 (tmpErrorComposite[slotIndex] != 11) &&
                 (tmpErrorComposite[slotIndex] != 12) &&
