@@ -679,6 +679,10 @@ namespace Agilent.SA.MAC
             m_Bebop.Initialize(RadioLink, NUM_OF_MAX_SLOTS_FULL_MODE);
             m_Bebop.AddParentArrayManagerObserver(ArrayManagerObserver);
 
+            if (m_BebopCompletedEventHandler != null)
+            {
+                m_Bebop.Completed -= m_BebopCompletedEventHandler;
+            }
             // The handler is kept in a field so Dispose can detach exactly this delegate.
             m_BebopCompletedEventHandler = EventHandlerFactory.Create(new EventHandler(OnBebopDone), true);
             m_Bebop.Completed += m_BebopCompletedEventHandler;
