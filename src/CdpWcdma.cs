@@ -3904,7 +3904,7 @@ private bool IsParameterChangedForCalcResults()
       // count used here are those recorded by the last capture, not the current settings.
       int numOfChipInTargetSlots = (int)((newTotalNumSlots + 1 + addNumOfSlotInCDEProperties) * 2560 * currentSamplingFrequency / newSignalChipRate);
 
-      if (currentAcquisitionPoints > numOfChipInTargetSlots)
+      if (currentSamplingFrequency > 0 && currentAcquisitionPoints > numOfChipInTargetSlots)
       {
         ret = false;
       }
@@ -4074,7 +4074,7 @@ private bool IsParameterChangedForCalcResults()
 
     // Setup and Execute on behalf of caller
     m_Bebop.Variables["Data"].Value = m_iqRawDataVr;
-    m_Bebop.Variables["AcquisitionPoints"].Value = CaptureBuffer.Length / 2;
+    m_Bebop.Variables["AcquisitionPoints"].Value = actualAcquisitionPoints;
     m_Bebop.Variables["samplingFrequency"].Value = this.SamplingFrequency ;
 
     // Do the Bebop work
