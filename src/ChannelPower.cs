@@ -1027,7 +1027,15 @@ namespace Agilent.SA.MAC
                     {
                         // m_rrcFilterEngine is created in SetupTask only when the global
                         // RRCFilterOnOff is set. A carrier that turns RRC on while the global flag
-                        // is off reaches this point with a null engine.
+                        // is off creates the engine here.
+                        if (m_rrcFilterEngine == null)
+                        {
+                            m_rrcFilterEngine = new FreqDomainFilterEngine(MAX_SWEEP_POINTS);
+                            m_rrcFilterEngine.AddParentArrayManagerObserver(this.ArrayManagerObserver);
+                        }
+                        m_rrcFilterEngine.NumberOfPoints = this.DataAmount;
+                        m_rrcFilterEngine.CenterFrequency = CenterFrequency;
+                        m_rrcFilterEngine.Span = Span;
                         m_rrcFilterEngine.FilterType = FreqDomainFilterEngine.FilterShape.RRC;
                         m_rrcFilterEngine.RollOffFactor = info.RRCFilterAlpha;
                         m_rrcFilterEngine.SymbolRate = info.RRCFilterBW;
