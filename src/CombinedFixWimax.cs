@@ -823,14 +823,14 @@ namespace Agilent.SA.MAC
 
 				if (!m_isPowerInvalid[burstIndex])
 				{
-					// A burst shorter than one FFT window ends the loop for this and all later
-					// bursts, not only for this one. Because of this return, the rbw branch below
-					// that handles a short burst is never taken.
+					// A burst shorter than one FFT window is analysed over its own length, and
+					// the rbw branch below handles that short burst.
+					int copyLengthInPoints = fftLengthInPoints;
 					if (tempLength < fftLengthInPoints)
-						return;
+						copyLengthInPoints = tempLength;
 
 					// trunk iqdata
-					m_iqRawDataAllVr.CopyTo(m_iqRawDataVr, tempStart * 2, 0, fftLengthInPoints*2, true);
+					m_iqRawDataAllVr.CopyTo(m_iqRawDataVr, tempStart * 2, 0, copyLengthInPoints*2, true);
 
 					double fftSpan;
 					if (TxPowerEnableList[burstIndex] || (TxOutputSpecOn && TxOutputEnableList[burstIndex]))
@@ -925,10 +925,9 @@ namespace Agilent.SA.MAC
 										else
 										{
 											m_channelPowerEngine.TraceDataArraySegmentFloat = m_spectrumTraceAll;
-											// This reads HoppingFreqList[burstIndex - 1], so it
-											// assumes burstIndex is at least 1 on this path. The
-											// loop comment notes that hopping bursts start from 2.
-											SetupChannelPowerEngine(HoppingFreqList[burstIndex - 1], rbw, noiseBwRatio, 3.0 * validSpan);
+											// All three trace parts are this burst, so the power
+											// is centred on this burst's frequency.
+											SetupChannelPowerEngine(HoppingFreqList[burstIndex], rbw, noiseBwRatio, 3.0 * validSpan);
 											m_channelPowerEngine.Execute(typeof(ArraySegmentEx<float>));
 											SemResultsTable[28 * burstIndex] = m_channelPowerEngine.ChannelPower;
 											SemResultsTable[28 * burstIndex + 1] = m_channelPowerEngine.PowerSpectralDensity + 60.0;
@@ -950,13 +949,12 @@ namespace Agilent.SA.MAC
 										m_spectrumTrace[burstIndex].CopyTo(m_spectrumTraceAll, 0, 2 * numofdata, numofdata);
 										ExecuteSemMeasurement(3.0 * validSpan, burstIndex, true, false);
 
-										if (TxPowerEnableList[burstIndex])
+										if (TxPowerEnableList[burstIndex - 1])
 										{
-											// For two- and three-burst groups, power is copied
-											// from the burst two places back, which is the first
-											// burst of the group.
-											SemResultsTable[28 * burstIndex] = TxPowerResultsTable[2 * (burstIndex - 2)];
-											SemResultsTable[28 * burstIndex + 1] = TxPowerResultsTable[2 * (burstIndex - 2) + 1];
+											// For a two-burst group, power is copied from the
+											// center burst, burstIndex - 1.
+											SemResultsTable[28 * burstIndex] = TxPowerResultsTable[2 * (burstIndex - 1)];
+											SemResultsTable[28 * burstIndex + 1] = TxPowerResultsTable[2 * (burstIndex - 1) + 1];
 										}
 										else
 										{
@@ -1628,7 +1626,7 @@ namespace Agilent.SA.MAC
 
 			for (int burstIndex = 0; burstIndex < BurstNumber; burstIndex++)
 			{
-				if (TxPowerEnableList[burstIndex])
+				if (TxPowerEnableList[burstIndex] && TxPowerResultsTable[2 * burstIndex] != INVALID_RESULT_VALUE)
 				{
 
 					if ((double)TxPowerResultsTable[2 * burstIndex] > maxPower)
@@ -2217,7 +2215,7 @@ namespace Agilent.SA.MAC
 		/// </summary>
 		public double BWRatio
 		{
-			get { return (double)m_Variables[NameStrings.BWRatio].Value; }
+			get { return Convert.ToDouble(m_Variables[NameStrings.BWRatio].Value); }
 			set { m_Variables[NameStrings.BWRatio].Value = value; }
 		}
 		/// <summary>
