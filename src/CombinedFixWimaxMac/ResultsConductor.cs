@@ -248,11 +248,11 @@ namespace Agilent.SA.MAC.CombinedFixWimaxMac
             int iNewLength = (nPairsBothSides + 1) * 2;
 
             //This only happens if user didn't set valid span
-            if (m_fullFftDataInVolts.Length <= iNewLength)
+            if (m_fullFftDataInVolts.Length < iNewLength + nStartIndex)
             {
-                // If the span covers the whole input, one value is dropped so the loop stays in
-                // range.
-                iNewLength = m_fullFftDataInVolts.Length - 1;
+                // If the span reaches past the end of the input, the length is cut to what follows
+                // the start index, less one value, so the loop stays in range.
+                iNewLength = m_fullFftDataInVolts.Length - nStartIndex - 1;
 
                 if (iNewLength <= 0)
                     return;

@@ -288,11 +288,11 @@ namespace Agilent.SA.MAC.CombinedWcdmaMac
             int iNewLength = (nPairsBothSides + 1) * 2;
 
             //This only happens if user didn't set valid span
-            if (m_FullFftData_Volts.Length <= iNewLength)
+            if (m_FullFftData_Volts.Length < iNewLength + nStartIndex)
             {
-                // When the requested span covers the whole input, one float is dropped so the copy
-                // cannot run off the end.
-                iNewLength = m_FullFftData_Volts.Length - 1;
+                // When the requested span reaches past the end of the input, the length is cut to
+                // what follows the start index, less one float, so the copy cannot run off the end.
+                iNewLength = m_FullFftData_Volts.Length - nStartIndex - 1;
 
                 if (iNewLength <= 0)
                     return;

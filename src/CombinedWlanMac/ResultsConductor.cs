@@ -425,9 +425,9 @@ namespace Agilent.SA.MAC.CombinedWlanMac
             endIndex = startIndex_I + numStartStopPts_I; // move to the right -1 to data end 
 
             int resizeLength = (numStartStopPts_I + 1) * 2; // 1 length total = start + and extra length for the middle point
-            if (m_FullFftData_Volts.Length <= resizeLength) // the resultant array will be too long if this < 0
+            if (m_FullFftData_Volts.Length < resizeLength + startIndex) // the resultant array will be too long if this < 0
             {
-                resizeLength = m_FullFftData_Volts.Length - 1;
+                resizeLength = m_FullFftData_Volts.Length - startIndex - 1;
                 if (resizeLength <= 0)
                 {   // we arent getting any valid data... just return
                     return;

@@ -399,11 +399,11 @@ namespace Agilent.SA.MAC.FFT
             int spanPntTmp = (halfFftPoints + 1) * 2;
 
             // last pair may go over fftDataPts
-            if (m_FullFftData_Volts.Length <= spanPntTmp)
+            if (m_FullFftData_Volts.Length < spanPntTmp + m_startBinNumber_I)
             {
-                // Trimmed to one float under the full length; if that leaves nothing, the span
-                // buffer keeps its old contents.
-                spanPntTmp = m_FullFftData_Volts.Length - 1;
+                // Trimmed to one float under what follows the start bin; if that leaves nothing,
+                // the span buffer keeps its old contents.
+                spanPntTmp = m_FullFftData_Volts.Length - m_startBinNumber_I - 1;
                                 
                 if (spanPntTmp <= 0)
                 {
