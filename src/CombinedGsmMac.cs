@@ -2484,7 +2484,7 @@ namespace Agilent.SA.MAC
                 secondMeasStartOffset = burstInterval - 0.000576923076923077 - eAttenGateRecovery - HALF_MARGIN;
                 // Falls back when any element would have no time, or when continuous bursts are
                 // used.
-                if (measCycleTime <= 0.0 || secondCycleTime <= 0.0 || secondMeasStartOffset < HALF_MARGIN || NumOfContBursts > 1)
+                if (!m_UseEAttenSwitch || measCycleTime <= 0.0 || secondCycleTime <= 0.0 || secondMeasStartOffset < HALF_MARGIN || NumOfContBursts > 1)
                 {
                     measCycleTime = MeasCycleTime;
                     m_UseEAttenSwitch = false;
@@ -4061,8 +4061,12 @@ namespace Agilent.SA.MAC
             SetVariables(NameStrings.EdgeEvmPeakMax, INVALID_RESULT_VALUE);
             SetVariables(NameStrings.EdgeMagErr, INVALID_RESULT_VALUE);
             SetVariables(NameStrings.EdgeMagErrMax, INVALID_RESULT_VALUE);
+            SetVariables(NameStrings.EdgeMagPeak, INVALID_RESULT_VALUE);
+            SetVariables(NameStrings.EdgeMagPeakMax, INVALID_RESULT_VALUE);
             SetVariables(NameStrings.EdgePhaseErr, INVALID_FREQ_VALUE);
             SetVariables(NameStrings.EdgePhaseErrMax, INVALID_FREQ_VALUE);
+            SetVariables(NameStrings.EdgePhasePeak, INVALID_FREQ_VALUE);
+            SetVariables(NameStrings.EdgePhasePeakMax, INVALID_FREQ_VALUE);
             SetVariables(NameStrings.EdgeFreqErr, INVALID_FREQ_VALUE);
             SetVariables(NameStrings.EdgeFreqErrMax, INVALID_FREQ_VALUE);
             SetVariables(NameStrings.EdgeIqOffset, INVALID_RESULT_VALUE);
