@@ -4325,7 +4325,7 @@ namespace Agilent.SA.MAC
 
             // The buffer length counts floats, two per sample, while acquisitionPoints counts
             // samples.
-            if (m_iqRawDataAllVr.Length < acquisitionPoints)
+            if (m_iqRawDataAllVr.Length < acquisitionPoints * 2)
             {
                 return true;
             }
