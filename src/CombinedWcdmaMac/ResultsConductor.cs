@@ -214,9 +214,8 @@ namespace Agilent.SA.MAC.CombinedWcdmaMac
             }
             else
             {
-                // The length used is the magnitude buffer's current length, not the new span's; it
-                // must already match or the sum covers the wrong bins.
-                ConvertToMagSqrAndAdd(m_FftData_Volts, magSqrData, destinationIndex, m_FftData_MagSqr.Length);
+                // The length used is the new span's bin count, two floats per bin.
+                ConvertToMagSqrAndAdd(m_FftData_Volts, magSqrData, destinationIndex, m_FftData_Volts.Length / 2);
             }
 
         }
