@@ -154,8 +154,8 @@ namespace Agilent.SA.MAC.CombinedWlanMac
                 m_dsp.ArraySegmentFloat.CopyTo(m_WindowedData, 0, 0, numRawDataPts);
 
 
-                // ENBW is computed from the float count, not the pair count passed to the window.
-                m_ENBW = DspVector.Misc_WindowEnbw(m_WindowShape, numRawDataPts);
+                // ENBW is computed from the pair count passed to the window.
+                m_ENBW = DspVector.Misc_WindowEnbw(m_WindowShape, numRawDataPts/2);
 
                 m_dsp.Points = m_WindowedData.Length/2; // the points here should really be frame points... 1/2 the total data points
 

@@ -324,7 +324,7 @@ namespace Agilent.SA.MAC.FFT
                 {
                     // Computed only when the shape or length changes, because the ENBW depends on
                     // nothing else here.
-                    m_ENBW = DspVector.Misc_WindowEnbw(m_WindowShape, rawDataLength);
+                    m_ENBW = DspVector.Misc_WindowEnbw(m_WindowShape, rawDataLength / 2);
                     m_lastWindowShape = m_WindowShape;
                     m_lastrawDataCount = rawDataLength;
                 }

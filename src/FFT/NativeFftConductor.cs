@@ -287,7 +287,7 @@ namespace Agilent.SA.MAC.FFT
                 if (m_lastWindowShape != m_WindowShape || m_lastrawDataCount != rawDataLength)
                 {
                     // Recomputed only when the window shape or the length changes.
-                    m_ENBW = DspVector.Misc_WindowEnbw(m_WindowShape, rawDataLength);
+                    m_ENBW = DspVector.Misc_WindowEnbw(m_WindowShape, rawDataLength / 2);
                     m_lastWindowShape = m_WindowShape;
                     m_lastrawDataCount = rawDataLength;
                 }
