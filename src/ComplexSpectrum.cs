@@ -862,7 +862,9 @@ namespace Agilent.SA.MAC
             m_Variables[NameStrings.MpData_Available].Value = MpAvailable;
 
             DoFFT();
-            UpdateComplexSpectrumResults();
+            // An FFT skipped for an oversized acquisition yields no spectrum results.
+            if (m_AcqData.Length <= 1048576)
+                UpdateComplexSpectrumResults();
 
             DoCompleteEvent();
 
@@ -1016,10 +1018,13 @@ namespace Agilent.SA.MAC
             m_FftConductor.WindowLengthInPoints = (int)m_Variables["Used_WindowLengthInPoints"].Value;
             m_FftConductor.FftLengthInPoints = (int)m_Variables["Used_FftLengthInPoints"].Value;
 
-            // More than 1048576 values skips the FFT. The duration timer is left running, and the
-            // spectrum results then come from the previous FFT output.
+            // More than 1048576 values skips the FFT. The duration timer is stopped, and no
+            // spectrum results are computed from this acquisition.
             if (m_AcqData.Length > 1048576)
+            {
+                m_fftDuration.Stop();
                 return;
+            }
 
             // The Mag/Phs/Delta conductor below gets the same m_AcqData reference and the same
             // window and FFT lengths, so both spectra line up bin for bin.
