@@ -14,6 +14,7 @@ namespace Agilent.SA.MAC
 
         public event TraceUpdateOnChanged DoTraceUpdateOnChanged;
         private CustomOfdmBebopHandler _bebop;
+        private int _capturedConfigIndex;
 
         /// <summary>
         /// Eight output tables are created up front, one per carrier slot, and each output wrapper
@@ -83,12 +84,9 @@ namespace Agilent.SA.MAC
             // gives 1e8 Hz.
             _bebop.SamplingFrequency = 1 / sampleInterval;
 
-            // StartAcquisition has already advanced the counter when a config reached its run
-            // count, so the capture just taken belongs to index count minus one. A config with
-            // more than one run leaves the counter unchanged until its last run, which means the
-            // earlier runs read the setting one index back. On the first of those runs the counter
-            // is still 0, so the index is -1.
-            CustomOfdmDemodSetting demodSetting = DemodSettings[_acqConfigCount - 1] as CustomOfdmDemodSetting;
+            // StartAcquisition records the index of the config it applied before advancing the
+            // counter, so the capture just taken is matched to that config on every run.
+            CustomOfdmDemodSetting demodSetting = DemodSettings[_capturedConfigIndex] as CustomOfdmDemodSetting;
             SetupBebopParams(demodSetting);
 
             // Parameters must be pushed with Setup before Execute, because Execute reads the
@@ -221,6 +219,7 @@ namespace Agilent.SA.MAC
             if(_acqConfigCount < AcqConfigs.Count)
             {
                 IQAcqConfigWithAtten acqConfigWithAtten = AcqConfigs[_acqConfigCount];
+                _capturedConfigIndex = _acqConfigCount;
 
                 acqConfigWithAtten.RunCount++;
 

@@ -138,6 +138,29 @@ namespace Mac.Tests
             Assert.Equal(0.05, run.Numbers("IqRawData")[0], 6);
         }
 
+        /// <summary>A capture config taken twice (RunNumber 2) is demodulated with its own carrier's settings on each run.</summary>
+        [Fact]
+        public void CustomOfdmRunsACaptureConfigTwice()
+        {
+            string iq = IqFile.Tone(0.05, 100e3, 10e6);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.CustomOfdm", iq, m =>
+            {
+                var setting = new Agilent.SA.MAC.CustomOfdmDemodSetting();
+                foreach (System.Reflection.PropertyInfo property in setting.GetType().GetProperties())
+                {
+                    if (property.PropertyType.IsArray && property.CanWrite)
+                        property.SetValue(setting, Array.CreateInstance(property.PropertyType.GetElementType(), 0));
+                }
+                setting.GuardIntervalPerSymbol = new[] { 0.125f };
+                Agilent.SA.MAC.MccMacIQMeasBase meas = (Agilent.SA.MAC.MccMacIQMeasBase)m;
+                meas.DemodSettings.Add(setting);
+                meas.AcqConfigs.Add(new Agilent.SA.MAC.Msr.IQAcqConfigWithAtten
+                    { DataSourceLocation = Path.GetFullPath(iq), AcquisitionTime = 100e-6, RunNumber = 2 });
+            });
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(0.05, run.Numbers("IqRawData")[0], 6);
+        }
+
         /// <summary>The job reports the rate of its capture: 1.25 x its 10 MHz IF bandwidth, not the file's 20 MHz.</summary>
         [Fact]
         public void WlanEvmReportsItsCaptureRate()
