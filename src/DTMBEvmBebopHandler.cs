@@ -537,9 +537,12 @@ namespace Agilent.SA.MAC
             if (!m_Enabled)
                 return;
 
-          // The analysis runs on the worker thread. This call only signals it and returns before
-          // results are available.
-          m_thread.SignalEvent("Execute");
+          // In async mode the analysis runs on the worker thread. This call only signals it and
+          // returns before results are available. In sync mode it runs here.
+          if (m_isSyncMode)
+              ExecuteTask();
+          else
+              m_thread.SignalEvent("Execute");
         }
 
         /// <summary>
@@ -571,7 +574,7 @@ namespace Agilent.SA.MAC
             ArrayManager<float> initArrayManF = new ArrayManager<float>(initArrayFloat);
             initArrayManF.AllocSegment(initArraySegF, initArrayFloat.Length);
 
-            m_Variables["alpha"].Value = 0.05;
+            m_Variables["alpha"].Value = 0.05f;
             m_Variables["codeWordLength"].Value = 2;
             m_Variables["measFilterType"].Value = "ROOT_RAISED_COSINE";
             m_Variables["refFilterType"].Value = "RAISED_COSINE";
