@@ -322,8 +322,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add("RmsPhaseError", 0.0d);
             m_Variables.Add("instSpectrumENBW", 0.0f);
             m_Variables.Add("clkErrorInHz", 0.0f);
-			m_Variables.Add("AI", 0.0d);
-            m_Variables.Add("QE", 0.0d);
+			m_Variables.Add("AI", 0.0f);
+            m_Variables.Add("QE", 0.0f);
         }
 
         /// <summary>
@@ -636,8 +636,8 @@ namespace Agilent.SA.MAC
             m_Variables["RmsPhaseError"].Value = 0.0d;
             m_Variables["clkErrorInHz"].Value = 0.0f;
             m_Variables["instSpectrumENBW"].Value = 0.0f;
-			m_Variables["AI"].Value = 0.0d;
-            m_Variables["QE"].Value = 0.0d;
+			m_Variables["AI"].Value = 0.0f;
+            m_Variables["QE"].Value = 0.0f;
             m_Variables["demodulateRefHeader"].Value = initArrayBool;
             m_Variables["demodulateRefSIData"].Value = initArrayBool;
             m_Variables["demodulateRefUIData"].Value = initArrayBool;

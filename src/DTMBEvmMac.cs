@@ -1201,10 +1201,9 @@ namespace Agilent.SA.MAC
             m_Variables.Add("instSpectrumV", null);
             m_Variables.Add("instSpectrumENBW", (float)0.0);
             m_Variables.Add("clkErrorInHz", (float)0.0);
-            // "AI" and "QE" start as double values, but their properties cast to float. A read
-            // before the engine has written them would fail the unboxing cast.
-            m_Variables.Add("AI", (double)0.0);
-            m_Variables.Add("QE", (double)0.0);
+            // "AI" and "QE" start as float values, matching the float cast in their properties.
+            m_Variables.Add("AI", (float)0.0);
+            m_Variables.Add("QE", (float)0.0);
 
             // Input/Output
             m_Variables.Add("DataSource", DataSourceType.Inputs);
@@ -1363,15 +1362,18 @@ namespace Agilent.SA.MAC
         {
             System.Diagnostics.Trace.WriteLine("MacDTMBEvmMac.ExecuteTask() called");
 
-            if (!m_Aborted)
+            lock (m_lock)
             {
-                if (DataSource == DataSourceType.Inputs)
+                if (!m_Aborted)
                 {
-                    m_IQAcqHandler.Execute();
-                }
-                else
-                {
-                    RunBebopEngineForCaptureBuffer();
+                    if (DataSource == DataSourceType.Inputs)
+                    {
+                        m_IQAcqHandler.Execute();
+                    }
+                    else
+                    {
+                        RunBebopEngineForCaptureBuffer();
+                    }
                 }
             }
         }

@@ -565,19 +565,22 @@ namespace Agilent.SA.MAC
 
             // After an abort, nothing is acquired or analysed until the next Setup clears
             // m_Aborted.
-            if (!m_Aborted)
+            lock (m_lock)
             {
-                // Live inputs go through the acquisition handler. Any other source analyses the
-                // stored capture buffer directly.
-                if (DataSource == CaptureBufferEnums.DataSourceType.Inputs)
+                if (!m_Aborted)
                 {
-                    m_IQAcqHandler.Execute();
-                }
-                else
-                {
-                    RunBebopEngineForCaptureBuffer();
-                }
-            }            
+                    // Live inputs go through the acquisition handler. Any other source analyses the
+                    // stored capture buffer directly.
+                    if (DataSource == CaptureBufferEnums.DataSourceType.Inputs)
+                    {
+                        m_IQAcqHandler.Execute();
+                    }
+                    else
+                    {
+                        RunBebopEngineForCaptureBuffer();
+                    }
+                }            
+            }
         }
         // Initialize
         //

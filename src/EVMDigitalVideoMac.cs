@@ -1235,13 +1235,16 @@ namespace Agilent.SA.MAC
             // Live inputs go through the acquisition handler, which reports through
             // ExecutePostAcqProcess. Any other source is processed from CaptureBuffer on this
             // thread.
-            if (DataSource == DataSourceType.Inputs)
+            lock (m_lock)
             {
-                m_IQAcqHandler.Execute();
-            }
-            else
-            {
-                RunBebopEngineForCaptureBuffer();
+                if (DataSource == DataSourceType.Inputs)
+                {
+                    m_IQAcqHandler.Execute();
+                }
+                else
+                {
+                    RunBebopEngineForCaptureBuffer();
+                }
             }
         }
 

@@ -2252,15 +2252,18 @@ namespace Agilent.SA.MAC
 		protected override void ExecuteTask()
 		{
 			Trace.WriteLine("ISDBTEvmMac.ExecuteTask() called");
-			if (!m_Aborted)
+			lock (m_lock)
 			{
-				if (CaptureBufferEnums.DataSourceType.Inputs == DataSource)
+				if (!m_Aborted)
 				{
-					m_IQAcqHandler.Execute();
-				}
-				else //otherwise is CaptureBuffer
-				{
-					RunBebopEngineForCaptureBuffer();
+					if (CaptureBufferEnums.DataSourceType.Inputs == DataSource)
+					{
+						m_IQAcqHandler.Execute();
+					}
+					else //otherwise is CaptureBuffer
+					{
+						RunBebopEngineForCaptureBuffer();
+					}
 				}
 			}
 		}
