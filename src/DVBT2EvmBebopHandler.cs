@@ -392,7 +392,7 @@ namespace Agilent.SA.MAC
             m_isSyncMode = isSync;
 
             // Only the asynchronous handler gets an engine thread. In sync mode m_thread stays
-            // null, and Execute would fail.
+            // null, and Execute runs the analysis directly.
             if (!isSync)
             {
                 m_thread = new EngineThread(this.ToString());
@@ -897,7 +897,13 @@ namespace Agilent.SA.MAC
                 return;
             }
 
-            // This returns at once. The analysis runs on the engine thread in ExecuteTask.
+            // In sync mode the analysis runs here in ExecuteTask. Otherwise this returns at once
+            // and the analysis runs on the engine thread in ExecuteTask.
+            if (m_isSyncMode)
+            {
+                ExecuteTask();
+                return;
+            }
             m_thread.SignalEvent("Execute");
         }
 
