@@ -910,6 +910,7 @@ namespace Agilent.SA.MAC
                                     }
                                     else
                                     {
+                                        DeWhiteningPDUHeader();
                                         m_PacketType = _packetTypeInput;
                                     }
                                     return true;
@@ -1827,33 +1828,29 @@ namespace Agilent.SA.MAC
                 case BTEnums.PacketTypeEnum.EDR2EV5:
                     var burstLength = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
                     // Burst length minus the 144 symbols before the payload, times 2 bits per
-                    // symbol, minus 16 CRC bits. The result is in octets. Values are unsigned, so
-                    // a short burst wraps around to a large number.
-                    edrPayloadLengthValue = (uint)(burstLength - 144);
-                    edrPayloadLengthValue = (2 * edrPayloadLengthValue - 16) / 8;
+                    // symbol, minus 16 CRC bits. The result is in octets. A short burst gives
+                    // zero.
+                    edrPayloadLengthValue = (uint)Math.Max((2 * (burstLength - 144) - 16) / 8, 0);
                     break;
 
                 case BTEnums.PacketTypeEnum.EDR3EV3:
                 case BTEnums.PacketTypeEnum.EDR3EV5:
                     var burstLength1 = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
-                    edrPayloadLengthValue = (uint)(burstLength1 - 148);
-                    edrPayloadLengthValue = (3 * edrPayloadLengthValue) / 8;
+                    edrPayloadLengthValue = (uint)Math.Max(3 * (burstLength1 - 148) / 8, 0);
                     break;
 
                 case BTEnums.PacketTypeEnum.EDR2DH1:
                 case BTEnums.PacketTypeEnum.EDR2DH3:
                 case BTEnums.PacketTypeEnum.EDR2DH5:
                     var burstLength2 = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
-                    edrPayloadLengthValue = (uint)(burstLength2 - 144);
-                    edrPayloadLengthValue = (2 * edrPayloadLengthValue - 16 - 16) / 8;
+                    edrPayloadLengthValue = (uint)Math.Max((2 * (burstLength2 - 144) - 16 - 16) / 8, 0);
                     break;
 
                 case BTEnums.PacketTypeEnum.EDR3DH1:
                 case BTEnums.PacketTypeEnum.EDR3DH3:
                 case BTEnums.PacketTypeEnum.EDR3DH5:
                     var burstLength3 = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
-                    edrPayloadLengthValue = (uint)(burstLength3 - 144);
-                    edrPayloadLengthValue = (3 * edrPayloadLengthValue - 16 - 16) / 8;
+                    edrPayloadLengthValue = (uint)Math.Max((3 * (burstLength3 - 144) - 16 - 16) / 8, 0);
                     break;
 
                 default:
