@@ -1096,8 +1096,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.CodeWordLength, 2);
             m_Variables.Add(NameStrings.MeasFilterType, "ROOT_RAISED_COSINE");
             m_Variables.Add(NameStrings.RefFilterType, "RAISED_COSINE");
-            m_Variables.Add(NameStrings.Alpha, 0.15);
-            m_Variables.Add(NameStrings.SymbolRate, 6.9E+6);
+            m_Variables.Add(NameStrings.Alpha, 0.15f);
+            m_Variables.Add(NameStrings.SymbolRate, 6.9E+6f);
             m_Variables.Add(NameStrings.ResultLengthInSymbol, 800);
             m_Variables.Add(NameStrings.SyncMode, 0);
             m_Variables.Add(NameStrings.SamplingFrequency, 7.5E+6f);
@@ -1108,10 +1108,10 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.EqualizerHold, false);
             m_Variables.Add(NameStrings.EqualizerLengthInSymbol, 11);
             m_Variables.Add(NameStrings.EqualizerReset, false);
-            m_Variables.Add(NameStrings.EqualizerAdaptationConstant, 0.1);
+            m_Variables.Add(NameStrings.EqualizerAdaptationConstant, 0.1f);
             m_Variables.Add(NameStrings.EvmRefPowerAsRMS, true);
             m_Variables.Add(NameStrings.SpectralInversionFlag, false);
-            m_Variables.Add(NameStrings.SyncTimingAdjust, 0.0);
+            m_Variables.Add(NameStrings.SyncTimingAdjust, 0.0f);
 
             m_Variables.Add(NameStrings.MAryModemPhaseOffset, 0.0);
 
@@ -1138,25 +1138,23 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.BurstStartIndex, 0);
             m_Variables.Add(NameStrings.DemodulatedBitV, null);
             m_Variables.Add(NameStrings.InsufficientInputData, false);
-            // The integer literals 0 here box as int. Properties that read these keys as float or
-            // double expect those types.
-            m_Variables.Add(NameStrings.IqGainImbalanceInDb, 0);
-            m_Variables.Add(NameStrings.IqQuadratureSkewInDegs, 0);
-            m_Variables.Add(NameStrings.MagnitudeNoiseSpectrumV, 0);
+            m_Variables.Add(NameStrings.IqGainImbalanceInDb, 0f);
+            m_Variables.Add(NameStrings.IqQuadratureSkewInDegs, 0f);
+            m_Variables.Add(NameStrings.MagnitudeNoiseSpectrumV, initArraySegF);
             m_Variables.Add(NameStrings.MeasuredSpectrumV, null);
-            m_Variables.Add(NameStrings.PhaseNoiseSpectrumV, 0);
-            m_Variables.Add(NameStrings.SymbolDroopRate, 0);
-            m_Variables.Add(NameStrings.SymbolErrorVectorSpectrumV, 0);
+            m_Variables.Add(NameStrings.PhaseNoiseSpectrumV, initArraySegF);
+            m_Variables.Add(NameStrings.SymbolDroopRate, 0.0);
+            m_Variables.Add(NameStrings.SymbolErrorVectorSpectrumV, initArraySegF);
             m_Variables.Add(NameStrings.SymbolEVMPointsPerDecision, 0);
-            m_Variables.Add(NameStrings.SymbolFrequencyOffset, 0);
-            m_Variables.Add(NameStrings.SymbolMagnitudeOffset, 0);
-            m_Variables.Add(NameStrings.SymbolPhaseOffset, 0);
+            m_Variables.Add(NameStrings.SymbolFrequencyOffset, 0.0);
+            m_Variables.Add(NameStrings.SymbolMagnitudeOffset, 0.0);
+            m_Variables.Add(NameStrings.SymbolPhaseOffset, 0.0);
             m_Variables.Add(NameStrings.SymbolReferenceBitsBV, null);
-            m_Variables.Add(NameStrings.SymbolRho, 0);
-            m_Variables.Add(NameStrings.SymbolRmsPhaseError2007, 0);
+            m_Variables.Add(NameStrings.SymbolRho, 0.0);
+            m_Variables.Add(NameStrings.SymbolRmsPhaseError2007, 0.0);
             m_Variables.Add(NameStrings.SyncWordFound, false);
-            m_Variables.Add(NameStrings.TimingEstimationOffset, 0);
-            m_Variables.Add(NameStrings.TotalFrequencyEstimation, 0);
+            m_Variables.Add(NameStrings.TimingEstimationOffset, 0.0);
+            m_Variables.Add(NameStrings.TotalFrequencyEstimation, 0.0);
             m_Variables.Add(NameStrings.UsedBurstOffsetInSamples, 0);
             m_Variables.Add(NameStrings.UsedBurstWidthInSamples, 0);
 
