@@ -1306,7 +1306,7 @@ namespace Agilent.SA.MAC
 		[Category("DigitalDemod Results")]
 		public float SymbolEvmSpectrumRbw
 		{
-			get { return ((float) m_Variables[NameStrings.SymbolErrorVectorSpectrumRBW].Value); }
+			get { return Convert.ToSingle(m_Variables[NameStrings.SymbolErrorVectorSpectrumRBW].Value); }
 		}
 
 		[Category("DigitalDemod Results")]
@@ -1449,7 +1449,7 @@ namespace Agilent.SA.MAC
 		[Category("DigitalDemod Results")]
 		public float ClockErrorInHz  
 		{
-			get { return((float) m_Variables[NameStrings.ClkErrorInHz].Value);}
+			get { return Convert.ToSingle(m_Variables[NameStrings.ClkErrorInHz].Value);}
 		}
 		[Category("DigitalDemod Results")]	
 		public float ClockDrift 
@@ -1883,7 +1883,10 @@ namespace Agilent.SA.MAC
 				return;
 
 			//Pre Processing
+			m_Variables[NameStrings.CaptureSuccess].Value = true;
 			RunPreProcessEngine();			//Pre process, such as spectrum
+			if (!CaptureSuccess)
+				return;
 
 			// Data is copied and actual values are saved before the engine runs, because the
 			// engine reads _iqRawDataV and ActualSampleInterval.
