@@ -1509,8 +1509,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                // m_error is never assigned here, so this property returns the field's initial
-                // value.
+                // This returns the engine error code reported by the last failed run.
                 return m_error;
             }
         }
@@ -1666,7 +1665,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.SpectralInversionFlag, false);
 
             //#0 -HM2558 -GD051.TDemod.? -Sync Timing Adjust
-            m_Variables.Add(NameStrings.SyncTimingAdjust, 0.0);
+            m_Variables.Add(NameStrings.SyncTimingAdjust, 0.0f);
 
             //#0 -HM2558 -GD051.TDemod.? -M-ary modem phase offset
             m_Variables.Add(NameStrings.MAryModemPhaseOffset, 0.0);
@@ -1776,49 +1775,49 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.InsufficientInputData, false);
 
             //#0 -HM2558 -GD051.TDemod.Output -Overall IQ Gain Imbalance (dB)
-            m_Variables.Add(NameStrings.IqGainImbalanceInDb, 0);
+            m_Variables.Add(NameStrings.IqGainImbalanceInDb, 0.0f);
 
             //#0 -HM2558 -GD051.TDemod.Output -Overall IQ Quadrature Offset (deg)
-            m_Variables.Add(NameStrings.IqQuadratureSkewInDegs, 0);
+            m_Variables.Add(NameStrings.IqQuadratureSkewInDegs, 0.0f);
 
             //#0 -HM2558 -GD051.TDemod.Output -Magnitude Noise Spectrum Array
-            m_Variables.Add(NameStrings.MagnitudeNoiseSpectrumV, 0);
+            m_Variables.Add(NameStrings.MagnitudeNoiseSpectrumV, initArraySegF);
 
             //#0 -HM2558 -GD051.TDemod.Output -Phase Noise Spectrum Array
-            m_Variables.Add(NameStrings.PhaseNoiseSpectrumV, 0);
+            m_Variables.Add(NameStrings.PhaseNoiseSpectrumV, initArraySegF);
 
             //#0 -HM2558 -GD051.TDemod.Output -Overall Symbol Droop Rate
-            m_Variables.Add(NameStrings.SymbolDroopRate, 0);
+            m_Variables.Add(NameStrings.SymbolDroopRate, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Symbol EVM Points Per Decision
             m_Variables.Add(NameStrings.SymbolEVMPointsPerDecision, 0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Frequency Offset [Hz]
-            m_Variables.Add(NameStrings.SymbolFrequencyOffset, 0);
+            m_Variables.Add(NameStrings.SymbolFrequencyOffset, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Magnitude Offset [value]
-            m_Variables.Add(NameStrings.SymbolMagnitudeOffset, 0);
+            m_Variables.Add(NameStrings.SymbolMagnitudeOffset, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Phase Offset [deg]
-            m_Variables.Add(NameStrings.SymbolPhaseOffset, 0);
+            m_Variables.Add(NameStrings.SymbolPhaseOffset, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Symbol Reference Bits Bead Vector
             m_Variables.Add(NameStrings.SymbolReferenceBitsBV, null);
 
             //#0 -HM2558 -GD051.TDemod.Output -Overall RHO
-            m_Variables.Add(NameStrings.SymbolRho, 0);
+            m_Variables.Add(NameStrings.SymbolRho, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -RMS Phase Error (Rev C)
-            m_Variables.Add(NameStrings.SymbolRmsPhaseError2007, 0);
+            m_Variables.Add(NameStrings.SymbolRmsPhaseError2007, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Sync Word Found
             m_Variables.Add(NameStrings.SyncWordFound, false);
 
             //#0 -HM2558 -GD051.TDemod.Output -Timing Estimation Offset[smp]
-            m_Variables.Add(NameStrings.TimingEstimationOffset, 0);
+            m_Variables.Add(NameStrings.TimingEstimationOffset, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Total Frequency Estimation
-            m_Variables.Add(NameStrings.TotalFrequencyEstimation, 0);
+            m_Variables.Add(NameStrings.TotalFrequencyEstimation, 0.0);
 
             //#0 -HM2558 -GD051.TDemod.Output -Burst Offset In Samples
             m_Variables.Add(NameStrings.UsedBurstOffsetInSamples, 0);
@@ -2218,7 +2217,7 @@ namespace Agilent.SA.MAC
             {
                 // The error code is requested only on failure. The result copy is then blocked
                 // through burstAnalysisFailed.
-                int errCode = BebopInterface.reportError();
+                m_error = BebopInterface.reportError();
                 burstAnalysisFailed = true;
             }
             
