@@ -443,6 +443,8 @@ namespace Agilent.SA.MAC
 
                 #region Add required Acquisition Handler event listerners.
                 // create event handlers once for this instance
+                m_AcqHandler.ADCOverload -= m_AcqADCOverloadEventHandler;
+                m_AcqHandler.RFPreselOverload -= m_AcqRFPreselOverloadEventHandler;
                 m_AcqADCOverloadEventHandler = EventHandlerFactory.Create(OnADCOverload, true);
                 m_AcqRFPreselOverloadEventHandler = EventHandlerFactory.Create(OnRFPreselOverload, true);
 
@@ -599,7 +601,7 @@ namespace Agilent.SA.MAC
             
             // Setup Mode/LO to make DANA work faster
             double f1 = CenterFrequency - (Span / 2.0);
-            double f2 = CenterFrequency - (Span / 2.0);
+            double f2 = CenterFrequency + (Span / 2.0);
 
             // this is IF, no need to have eMMW support
             m_AcqHandler.LoMode = Utilities.GetLoMode(f1, f2, Agilent.SA.Types.AcquisitionTech.Swept, PlatformDatabase);
@@ -708,6 +710,7 @@ namespace Agilent.SA.MAC
             m_TriggerSlope = (PhysicsEnums.TriggerSlope)(m_Variables["TriggerSlope"].Value);
             m_TriggerDelay = (Double)(m_Variables["TriggerDelay"].Value);
             m_TriggerDelayMode = (Boolean)(m_Variables["TriggerDelayState"].Value);
+            m_AutoTriggerTime = (Double)(m_Variables["AutoTriggerTime"].Value);
             m_AutoTriggerMode = (Boolean)(m_Variables["AutoTrigger"].Value);
             m_TriggerHoldoff = (Double)(m_Variables["TriggerHoldoff"].Value);
             m_TriggerHoldoffMode = (Boolean) (m_Variables[NameStrings.TriggerHoldoffMode].Value);
