@@ -297,7 +297,7 @@ namespace Agilent.SA.MAC
                     // with exactly zero magnitude gives negative infinity.
                     m_magResponse[i] = Math.Sqrt(m_fftedVec[2 * i] * m_fftedVec[2 * i] + m_fftedVec[2 * i + 1] * m_fftedVec[2 * i + 1]);
 
-                    m_magResponse[i] = 10 * Math.Log10(m_magResponse[i]);
+                    m_magResponse[i] = 20 * Math.Log10(m_magResponse[i]);
                 }
                 // m_zeroPaddedResponse, m_fftedVec, and m_magResponse are not released, but the lifetime of the arrays will be the same as this MAC
 
@@ -414,8 +414,12 @@ namespace Agilent.SA.MAC
                     var data = (Complex[])InputData;
                     var dataLen = data.Length;
                     var outdata = (Complex[])m_Variables[NameStrings.OutputData].Value;
-                    // If dataLen is less than FilterTap, the array size is negative and this
-                    // throws; there is no pass-through here.
+                    // If dataLen is less than FilterTap, the input is passed through unfiltered.
+                    if (dataLen < FilterTap)
+                    {
+                        m_Variables[NameStrings.OutputData].Value = InputData;
+                        return;
+                    }
                     if(outdata==null || outdata.Length!=(dataLen - FilterTap))
                     {
                         outdata = new Complex[dataLen - FilterTap];
