@@ -118,6 +118,10 @@ namespace Agilent.SA.MAC
 			}
 			this.m_FirstSampleIndex = (int)Math.Floor((double)this.CalculatePointIndex(num));
 			this.m_LastSampleIndex = (int)Math.Ceiling((double)this.CalculatePointIndex(num2));
+			if (this.m_FirstSampleIndex < 0)
+			{
+				this.m_FirstSampleIndex = 0;
+			}
 			// Clamp both ends to the last element so a slot running past the capture yields a
 			// short window, which the length check then rejects.
 			if (this.m_FirstSampleIndex >= this.m_iqCapturedData.Count)
@@ -195,8 +199,8 @@ namespace Agilent.SA.MAC
 				// With a margin of 1, idle part 0 starts at chip 401 and spans 222 chips.
 				float num6 = (float)((double)pStartX[j] + this.m_marginInChips);
 				float num7 = (float)((double)pRangeX[j] - this.m_marginInChips * 2.0);
-				float num8 = this.CalculatePointIndex(num6);
-				float pointIndexFloat = this.CalculatePointIndex(num7);
+				float num8 = (float)((double)num6 * this.m_overSampleRate);
+				float pointIndexFloat = (float)((double)num7 * this.m_overSampleRate);
 				int num9 = this.IndexRound(num8);
 				int num10 = this.IndexRound(pointIndexFloat);
 				num2 = 0.0;
