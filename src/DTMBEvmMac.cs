@@ -1379,8 +1379,8 @@ namespace Agilent.SA.MAC
         }
 
         /// <summary>
-        /// The engine is created only once, so calling Initialize again reuses it. The observer,
-        /// the completed handler and the couplings are still added on every call.
+        /// The engine is created only once, so calling Initialize again reuses it. The observer
+        /// and the couplings are still added on every call.
         /// </summary>
         public override void Initialize(IMac handler)
         {
@@ -1393,6 +1393,7 @@ namespace Agilent.SA.MAC
 
             m_Bebop.AddParentArrayManagerObserver(ArrayManagerObserver);
             m_Bebop.Initialize();
+            m_Bebop.Completed -= m_BebopCompletedEventHandler;
 
             // The engine completion is forwarded as this measurement's Completed event.
             m_BebopCompletedEventHandler = EventHandlerFactory.Create(new EventHandler(this.OnBebopDone), true);

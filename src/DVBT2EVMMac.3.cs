@@ -605,6 +605,7 @@ namespace Agilent.SA.MAC
             // This causes any communication issues to come up before Measurement processes being topped
             // 
             m_Bebop.Initialize();
+            m_Bebop.Completed -= m_BebopCompletedEventHandler;
 
             // Chain up Bebops Completed event
             m_BebopCompletedEventHandler = EventHandlerFactory.Create(new EventHandler(OnBebopDone), true);      // persistent

@@ -1277,6 +1277,7 @@ namespace Agilent.SA.MAC
             m_IQAcqHandler.Initialize(null);
 
             m_Bebop.Initialize();
+            m_Bebop.Completed -= m_BebopCompletedEventHandler;
             // The handler is kept in a field so Dispose can detach the same delegate instance.
             m_BebopCompletedEventHandler = EventHandlerFactory.Create(new EventHandler(OnBebopDone), true);
             m_Bebop.Completed += m_BebopCompletedEventHandler;

@@ -470,12 +470,13 @@ namespace Agilent.SA.MAC
             if (m_Bebop == null)
             {
                 // The handler is created only once; later Initialize calls reuse it but still add
-                // an observer and a Completed subscription.
+                // an observer.
                 m_Bebop = new MediaFLOEvmBebopHandler(true, BebopServer);
             }
             m_Bebop.AddParentArrayManagerObserver(ArrayManagerObserver);
 
             m_Bebop.Initialize();
+            m_Bebop.Completed -= m_BebopCompletedEventHandler;
 
             // Completed is routed to OnBebopDone, which normalizes and then raises this
             // measurement's own completion.
