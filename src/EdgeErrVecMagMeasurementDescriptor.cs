@@ -700,9 +700,9 @@ namespace Agilent.SA.MAC
 
           mAmpDroop = measDescriptor.mAmpDroop;
 
-          // The first T0 offset is stored as measured. Only later runs pass through
-          // AdjustTimeOffset before averaging.
-          mT0Offset = measDescriptor.mT0Offset;
+          // The first T0 offset passes through AdjustTimeOffset, the same as later runs, before
+          // averaging.
+          mT0Offset = AdjustTimeOffset(measDescriptor.mT0Offset);
           mAmpmTimeSkewSec = measDescriptor.mAmpmTimeSkewSec;
 
           mDetectedTSC = measDescriptor.mDetectedTSC;
