@@ -1535,8 +1535,8 @@ namespace Agilent.SA.MAC
 			base.InitializeCommon();
 			ResetTracesAndScalarResults();
 			// The engine handler is created once and reused when Initialize is called again. The
-			// Completed handler is added again on every call, so each extra Initialize adds
-			// another subscription.
+			// previous Completed handler is removed before a new one is added, so only one
+			// subscription remains.
 			if (m_Bebop == null)
 			{
 				m_Bebop = new EdgeEvmBebopHandler(true, this.BebopServer);
@@ -1547,6 +1547,8 @@ namespace Agilent.SA.MAC
 
 			// The Completed handler is stored in a field so that Dispose can remove the same
 			// delegate instance.
+			if (m_BebopCompletedEventHandler != null)
+				m_Bebop.Completed -= m_BebopCompletedEventHandler;
 			m_BebopCompletedEventHandler = (System.EventHandler) EventHandlerFactory.Create(new System.EventHandler(OnBebopDone), true);
 			m_Bebop.Completed += m_BebopCompletedEventHandler;
 
