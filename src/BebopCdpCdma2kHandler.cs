@@ -619,8 +619,8 @@ namespace Agilent.SA.MAC
         #region ctor
         /// <summary>
         /// In asynchronous mode, each task is registered under a name that Execute(string) builds
-        /// by prefixing "Execute"; in synchronous mode no thread exists, so the Execute methods
-        /// cannot be used.
+        /// by prefixing "Execute"; in synchronous mode no thread exists, so Execute runs its task
+        /// directly and Execute(string) cannot be used.
         /// </summary>
         public BebopCdpCdma2kHandler(bool isSync, Agilent.SA.InstInterfaces.IBebopServer bebopServer)
             : base(bebopServer)
@@ -1098,8 +1098,12 @@ namespace Agilent.SA.MAC
         public override void Execute()
         {
             if (!m_Enabled) return;
-            // m_thread exists only in asynchronous mode, so calling this on a handler built with
-            // isSync true throws.
+            // m_thread exists only in asynchronous mode; in synchronous mode the task runs here.
+            if (m_isSyncMode)
+            {
+                ExecuteTask();
+                return;
+            }
             m_thread.SignalEvent("Execute");
         }
 

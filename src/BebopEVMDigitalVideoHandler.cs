@@ -379,7 +379,11 @@ namespace Agilent.SA.MAC
       if (m_Enabled)
       {
         // Runs ExecuteTask on the worker thread; the call returns without waiting for results.
-        m_thread.SignalEvent("Execute");
+        // In sync mode there is no worker thread, and ExecuteTask runs here.
+        if (m_isSyncMode)
+          ExecuteTask();
+        else
+          m_thread.SignalEvent("Execute");
       }
     }
 

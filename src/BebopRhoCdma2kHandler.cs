@@ -696,7 +696,10 @@ namespace Agilent.SA.MAC
             if (!m_Enabled)
                 return;
 
-            m_thread.SignalEvent("Execute");
+            if (m_isSyncMode)
+                ExecuteTask();
+            else
+                m_thread.SignalEvent("Execute");
         }
 
         /// <summary>

@@ -442,8 +442,11 @@ namespace Agilent.SA.MAC {
                 return;
             }
 
-            // Only valid in async mode; in sync mode m_thread is null and the caller is expected
-            // to run ExecuteTask directly.
+            // In sync mode m_thread is null, so ExecuteTask runs here.
+            if (m_isSyncMode) {
+                ExecuteTask();
+                return;
+            }
             m_thread.SignalEvent("Execute");
         }
 

@@ -1389,6 +1389,11 @@ namespace Agilent.SA.MAC
 		public override void Execute()
 		{
 			if(!m_Enabled)return;
+			if(m_isSyncMode)
+			{
+				ExecuteTask();
+				return;
+			}
 			m_thread.SignalEvent("Execute");
 		}
         /// <summary>

@@ -932,7 +932,10 @@ namespace Agilent.SA.MAC
             if (!m_Enabled)
                 return;
             
-            m_thread.SignalEvent("Execute");
+            if (m_isSyncMode)
+                ExecuteTask();
+            else
+                m_thread.SignalEvent("Execute");
 		}
 
         public void Execute(string command)

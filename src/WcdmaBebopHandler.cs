@@ -1927,6 +1927,10 @@ namespace Agilent.SA.MAC {
                 return;
             }
 
+            if (m_isSyncMode) {
+                ExecuteTask();
+                return;
+            }
             m_thread.SignalEvent("Execute"); // Notes: SignalEvent is a method that is defined in the EngineThread class
         }
 
