@@ -383,8 +383,13 @@ namespace Agilent.SA.MAC
 		public override void Execute()
 		{
 			if(!m_Enabled) return;
-			// m_thread is created only in asynchronous mode, so in synchronous mode this call
-			// would dereference null.
+			// m_thread is created only in asynchronous mode, so synchronous mode runs the task
+			// directly on the calling thread.
+			if(m_isSyncMode)
+			{
+				ExecuteTask();
+				return;
+			}
 			m_thread.SignalEvent("Execute");
 		}
 
