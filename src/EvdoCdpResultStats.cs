@@ -329,8 +329,8 @@ namespace Agilent.SA.MAC {
 		}
 
 		private void CalcCdpByPhaseLatest(PhaseTypeID phase) {
-			// The entry count restarts for each phase. CalcTotalPowerOfThePhase reads this shared
-			// counter afterwards.
+			// The entry count restarts for each phase. CalcTotalPowerOfThePhase reads the count
+			// stored for the phase afterwards.
 			m_IndexOfData = 0;
 			if (m_SpreadCodeType == CodeOrder.BitReverse) {
 				// Starts from the four level-2 codes in the order 0, 2, 1, 3. Each call walks its
@@ -546,7 +546,7 @@ namespace Agilent.SA.MAC {
 
 			CdpResults r = m_CdpResultsArray[(int)phase];
 
-			for (i = 0; i < m_IndexOfData; ++i) {
+			for (i = 0; i < r.NumberOfMeasDataLatest; ++i) {
 				totalPower += r.CdpDataLatest[i];
 			}
 
