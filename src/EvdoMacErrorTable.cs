@@ -116,7 +116,7 @@ namespace Agilent.SA.MAC
 				"Muxed bits not found", StatusQuestionableIntegritySignal.DemodError));
 
 			// Other errors.
-			m_ErrorTable.Add(20000, new EvdoMacErrorInfo(10006, EvdoErrorLevel.WARNING, "Time reference pilot burst not active", StatusQuestionableIntegritySignal.DemodError));
+			m_ErrorTable.Add(20000, new EvdoMacErrorInfo(20000, EvdoErrorLevel.WARNING, "Time reference pilot burst not active", StatusQuestionableIntegritySignal.DemodError));
 		}
 
 		/// <summary>
