@@ -242,6 +242,7 @@ namespace Agilent.SA.MAC.FFT
 
             if (m_FftData_Volts == null)
             {
+                m_FftData_Volts = new ArraySegmentEx<float>();
                 this.PrepareResources();
             }
 
