@@ -76,10 +76,10 @@ namespace Agilent.SA.MAC
             // renamed key makes the casts and lookups fail.
             m_Variables.Add("Data", new ArraySegmentEx<float>());
             m_Variables.Add("Data Points Count", 0);
-            m_Variables.Add("MXAIFBW", 10000000.0);
-            m_Variables.Add("MXASamplingFrequency", 15000000.0);
-            m_Variables.Add("FSPIFBW", 10000000.0);
-            m_Variables.Add("FSPSamplingFrequency", 15000000.0);
+            m_Variables.Add("MXAIFBW", 10000000.0f);
+            m_Variables.Add("MXASamplingFrequency", 15000000.0f);
+            m_Variables.Add("FSPIFBW", 10000000.0f);
+            m_Variables.Add("FSPSamplingFrequency", 15000000.0f);
             m_Variables.Add("resampledV", new ArraySegmentEx<float>());
         }
         /**
@@ -198,8 +198,13 @@ namespace Agilent.SA.MAC
             if (!m_Enabled)
                 return;
 
-            // This returns at once. ExecuteTask runs on the worker thread and reports through
-            // OnCompleted().
+            // In sync mode ExecuteTask runs here. Otherwise this returns at once, ExecuteTask runs
+            // on the worker thread, and it reports through OnCompleted().
+            if (m_isSyncMode)
+            {
+                ExecuteTask();
+                return;
+            }
             m_thread.SignalEvent("Execute");
         }
 
@@ -270,13 +275,13 @@ namespace Agilent.SA.MAC
             SetInputData();
 
             // sets up bebop with new data and all settings
-            m_noError = BebopInterface.setParameterData(m_parameterData);
+            m_noError &= BebopInterface.setParameterData(m_parameterData);
             // The parameters are set and the engine re-initialized on every frame, after the new
             // input data is in place.
-            m_noError = BebopInterface.init();
+            m_noError &= BebopInterface.init();
 
             // process the frame through bebop
-            m_noError = BebopInterface.go();
+            m_noError &= BebopInterface.go();
 
             // look for an error during execution
             m_error = BebopInterface.reportError();
@@ -285,7 +290,7 @@ namespace Agilent.SA.MAC
             // no result from an earlier frame is left in it.
             ConstructOutputData(m_outputData);
             // get frame results from processing
-            m_noError = BebopInterface.getOutputData(m_outputData, true);
+            m_noError &= BebopInterface.getOutputData(m_outputData, true);
 
             // When the engine reports a failure, ResampledV is left as it is and still holds the
             // previous frame's result.
