@@ -794,7 +794,7 @@ namespace Agilent.SA.MAC
 
    					// The resampler converts from this analyzer's rate and bandwidth to the FSP
    					// rate and bandwidth. All parameters must be set before ExecuteTask.
-   					m_Bebop.DataPointsCount = AcquisitionPoints;
+   					m_Bebop.DataPointsCount = requiredDataPoints;
 					m_Bebop.MXAIFBW = (float)(m_IQAcqHandler.ActualIFBw);
 					m_Bebop.MXASamplingFrequency = (float)(1 / m_IQAcqHandler.SampleInterval);
 					m_Bebop.FSPIFBW = (float)(m_IQAcqHandler.ActualIFBw);
@@ -866,6 +866,7 @@ namespace Agilent.SA.MAC
 				}
 				else
 				{
+					ResampledV = m_resampledV;
 					if (m_IQAcqHandler.AcquisitionPoints > 0)
 					{
 						ResampledV.Resize(m_IQAcqHandler.AcquisitionPoints);
