@@ -58,8 +58,8 @@ namespace Agilent.SA.MAC
         public FreqDomainFilterEngine(int numPoints, double centerFreq, double span)
             : this()
         {
-            // This constructor sets the start and stop frequencies directly, but Setup recomputes
-            // them from the CenterFrequency and Span variables, whose defaults stay in place here.
+            // This constructor sets the start and stop frequencies directly, and also stores the
+            // center, span and point count in the variables that Setup recomputes them from.
             m_filterSpectrum = new double[numPoints];
             m_OutSpectrum = new double[numPoints];
 
@@ -68,6 +68,9 @@ namespace Agilent.SA.MAC
             m_startFreq = centerFreq - (span / 2);
             m_stopFreq = centerFreq + (span / 2);
             m_numPoints = numPoints;
+            m_Variables[NameStrings.CenterFrequency].Value = centerFreq;
+            m_Variables[NameStrings.Span].Value = span;
+            m_Variables[NameStrings.NumberOfPoints].Value = numPoints;
             // ValidSweptPoints defaults to the full point count so a trace that was not set still
             // passes the check in Filtering.
             m_Variables[NameStrings.ValidSweptPoints].Value = numPoints;
