@@ -778,14 +778,14 @@ namespace Agilent.SA.MAC
 					int rangeNumber = rangeParameters.RangeNumber;
 					for(int j = 0; j < rangeParameters.SubrangeCount; j++)
 					{
-						// Handlers are keyed by rangeNumber*10 + subrange, so the keys stay unique
-						// only while a range has at most 10 subranges.
-						var handler = ((SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*10 + j]);
+						// Handlers are keyed by rangeNumber*20 + subrange, so the keys stay unique
+						// while a range has at most 20 subranges.
+						var handler = ((SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*20 + j]);
 
 						if (handler == null)
 						{
 						    handler = new SASweepAcqHandler(PhysicsServerLocation, 40001, PhysicsEnums.DataFormatSwept.Double, false);
-							_saSweepAcqHandlersTable.Add(rangeNumber*10 + j, handler);
+							_saSweepAcqHandlersTable.Add(rangeNumber*20 + j, handler);
 						}
 						SetParameters(handler, _rangeParametersTable[i] as RangeParameters);
 						//2013.06.17 FreqScan sweeptime calculation error fix.
@@ -849,12 +849,12 @@ namespace Agilent.SA.MAC
 						#region StepType::Spectrum
 						for(int j = 0; j < rangeParametersObj.SubrangeCount; j++)
 						{
-							var handler = ((SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*10 + j]);
+							var handler = ((SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*20 + j]);
 
 							if (handler == null)
 							{
 							    handler = new SASweepAcqHandler(PhysicsServerLocation, 40001, PhysicsEnums.DataFormatSwept.Double, false);
-								_saSweepAcqHandlersTable.Add(rangeNumber*10 + j, handler);
+								_saSweepAcqHandlersTable.Add(rangeNumber*20 + j, handler);
 							}
 							SetParameters(handler, rangeParametersObj);
 							//2013.06.17 FreqScan sweeptime calculation error fix.
@@ -944,13 +944,13 @@ namespace Agilent.SA.MAC
 					if(rangeParametersObj.SteppedType == ScanEngineType.Discrete)
 					{
 						#region StepType::NORMAL
-						var handler = ((SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*10]);
+						var handler = ((SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*20]);
 
 						if (handler == null)
 						{
 						    // A discrete range uses only subrange slot 0.
 						    handler = new SASweepAcqHandler(PhysicsServerLocation, 40001, PhysicsEnums.DataFormatSwept.Double, false);
-							_saSweepAcqHandlersTable.Add(rangeNumber*10, handler);
+							_saSweepAcqHandlersTable.Add(rangeNumber*20, handler);
 						}
 						SetParameters(handler, rangeParametersObj);
 
@@ -1165,7 +1165,7 @@ namespace Agilent.SA.MAC
 			{
 				RangeParameters rangeParameters = (RangeParameters)_rangeParametersTable[_indexToExecute];
 				Int32 rangeNumber = rangeParameters.RangeNumber;
-				SASweepAcqHandler acqHandler = (SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*10 + _subrangeToExecute];
+				SASweepAcqHandler acqHandler = (SASweepAcqHandler)_saSweepAcqHandlersTable[rangeNumber*20 + _subrangeToExecute];
 				// In FFT fallout stepping, settings are copied into the shared handler only on the
 				// first phase. Phases 1 and 2 reconfigure the handler themselves, and a copy here
 				// would undo that.
@@ -1693,7 +1693,7 @@ namespace Agilent.SA.MAC
 			}
 			
 			// The FFT count is derived from the span divided by the chosen FFT width.
-			saSweepAcqHandler.SweepEngine.Inputs.FftPerSpan = Math.Min((int)(span / saSweepAcqHandler.SweepEngine.Inputs.FftWidth), 1);
+			saSweepAcqHandler.SweepEngine.Inputs.FftPerSpan = Math.Max((int)(span / saSweepAcqHandler.SweepEngine.Inputs.FftWidth), 1);
 		}
 
         private bool AnyEMIDetectorTurnedOn(RangeParameters rangeParameters)
@@ -1784,7 +1784,7 @@ namespace Agilent.SA.MAC
 						// TimeDomain results are stored without EMI amplitude compensation.
 						if(_scanType != ScanType.TimeDomain)
 						{
-							Emi.CompensateAmplitude(_compensatedResult, _startIndex, validPoints, rangeParameters.DetectorMode, rangeParameters.Detector2Mode, rangeParameters.Detector3Mode, rangeParameters.SimultaneousTraces, EmcStandard, rangeParameters.ResolutionBW, rangeParameters.ResolutionBWX);
+							Emi.CompensateAmplitude(_compensatedResult, _startIndex + _subrangeOffset, validPoints + _subrangeOffset, rangeParameters.DetectorMode, rangeParameters.Detector2Mode, rangeParameters.Detector3Mode, rangeParameters.SimultaneousTraces, EmcStandard, rangeParameters.ResolutionBW, rangeParameters.ResolutionBWX);
 						}
 
 						rangeResult.ResultTrace[0] = _compensatedResult[0];
@@ -1837,7 +1837,7 @@ namespace Agilent.SA.MAC
                                     _compensatedResult[2].Resize(rangeParameters.Points);
 									_saSweepAcqHandler.ExData3.CopyTo(_compensatedResult[2], _startIndex, _startIndex + _subrangeOffset, validPoints - _startIndex);
 								}
-								Emi.CompensateAmplitude(_compensatedResult, _startIndex, validPoints, rangeParameters.DetectorMode, rangeParameters.Detector2Mode, rangeParameters.Detector3Mode, rangeParameters.SimultaneousTraces, EmcStandard, rangeParameters.ResolutionBW, rangeParameters.ResolutionBWX);
+								Emi.CompensateAmplitude(_compensatedResult, _startIndex + _subrangeOffset, validPoints + _subrangeOffset, rangeParameters.DetectorMode, rangeParameters.Detector2Mode, rangeParameters.Detector3Mode, rangeParameters.SimultaneousTraces, EmcStandard, rangeParameters.ResolutionBW, rangeParameters.ResolutionBWX);
 								
 								rangeResult.ResultTrace[0] = _compensatedResult[0];
 								rangeResult.ResultTrace[1] = _compensatedResult[1];
