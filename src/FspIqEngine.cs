@@ -554,7 +554,7 @@ namespace Agilent.SA.MAC
         [System.ComponentModel.Category("FspIqEngine Results")]
         public double[] CcdfTrace
         {
-            get { return (double[])m_Variables[NameStrings.CcdfTrace].Value; }
+            get { return ToDoubleArray(m_Variables[NameStrings.CcdfTrace].Value); }
         }
 
 
@@ -564,7 +564,22 @@ namespace Agilent.SA.MAC
         [System.ComponentModel.Category("FspIqEngine Results")]
         public double[] GaussTrace
         {
-            get { return (double[])m_Variables[NameStrings.GaussTrace].Value; }
+            get { return ToDoubleArray(m_Variables[NameStrings.GaussTrace].Value); }
+        }
+
+        private static double[] ToDoubleArray(object value)
+        {
+            if (value is ArraySegmentEx<double>)
+            {
+                ArraySegmentEx<double> seg = (ArraySegmentEx<double>)value;
+                double[] result = new double[seg.Length];
+                for (int i = 0; i < seg.Length; i++)
+                {
+                    result[i] = seg[i];
+                }
+                return result;
+            }
+            return (double[])value;
         }
 
 
@@ -791,6 +806,10 @@ namespace Agilent.SA.MAC
                         {
                             // Convert to a constant impedance
                             double scale1 = Math.Sqrt(m_RFInputImpedance / curInputImpInOHm);
+                            for (int i = 0; i < 2 * ActualAcquisitioPoints; i++)
+                            {
+                                IQ_Volts[i] = (float)(IQ_Volts[i] * scale1);
+                            }
                         }
 
                         // Order matters here. AverageTraces sets MaxCurRfEnvPwr and MeanCurPwr,
