@@ -182,8 +182,7 @@ namespace Agilent.SA.MAC
             mPeakPhaseErrorResult = float.NaN;
             mPeakPhaseErrorMaxResult = float.NaN;
             // The symbol position fields are cleared to NaN, not int.MinValue. Casting NaN to int
-            // is unspecified in C#, so whether the formatter shows "---" depends on the runtime's
-            // conversion.
+            // is unspecified in C#, so the formatter checks for NaN before casting.
             mPeakPhaseErrorSymbolPosResult = float.NaN;
             mPeakPhaseErrorSymbolPosMaxResult = float.NaN;
             mFreqErrorResult = float.NaN;
@@ -290,14 +289,14 @@ namespace Agilent.SA.MAC
                     break;
 
                 case ListSequencerGmskPferResults.PeakPhaseError_SymbolPos:
-                    // int.MinValue is treated as the marker for no symbol position; any other
+                    // NaN or int.MinValue is treated as the marker for no symbol position; any other
                     // value is shown as a whole symbol index.
-                    retString = (int.MinValue == (int)mPeakPhaseErrorSymbolPosResult) ? "---" :
+                    retString = (float.IsNaN(mPeakPhaseErrorSymbolPosResult) || int.MinValue == (int)mPeakPhaseErrorSymbolPosResult) ? "---" :
                                  ((int)mPeakPhaseErrorSymbolPosResult).ToString();
                     break;
 
                 case ListSequencerGmskPferResults.PeakPhaseError_SymbolPos_Max:
-                    retString = (int.MinValue == (int)mPeakPhaseErrorSymbolPosMaxResult) ? "---" :
+                    retString = (float.IsNaN(mPeakPhaseErrorSymbolPosMaxResult) || int.MinValue == (int)mPeakPhaseErrorSymbolPosMaxResult) ? "---" :
                                  ((int)mPeakPhaseErrorSymbolPosMaxResult).ToString();
                     break;
 
@@ -454,8 +453,7 @@ namespace Agilent.SA.MAC
                 count++;
                 // The first descriptor seeds both the running and the max values, because NaN (the
                 // cleared state) would otherwise poison every later average. The detected training
-                // sequence code is not seeded here and is only updated from the second descriptor
-                // on.
+                // sequence code is seeded here as well.
                 if (count == 1) // first time, set values
                 {
                     mRmsPhaseErrorResult = descriptor.mRmsPhaseErrorResult;
@@ -468,8 +466,9 @@ namespace Agilent.SA.MAC
                     mFreqErrorMaxResult = descriptor.mFreqErrorResult;
                     mIQOriginOffsetResult = descriptor.mIQOriginOffsetResult;
                     mIQOriginOffsetMaxResult = descriptor.mIQOriginOffsetResult;
-                    mT0OffsetResult = descriptor.mT0OffsetResult;
-                    mT0OffsetMaxResult = descriptor.mT0OffsetResult;
+                    mT0OffsetResult = (float)AdjustTimeOffset(descriptor.mT0OffsetResult);
+                    mT0OffsetMaxResult = mT0OffsetResult;
+                    mDetectedTSCResult = descriptor.mDetectedTSCResult;
                 }
                 else
                 {
@@ -495,10 +494,9 @@ namespace Agilent.SA.MAC
                     // linearly.
                     mIQOriginOffsetResult = (float)AveragingRemove.DoAverage(descriptor.mIQOriginOffsetResult, mIQOriginOffsetResult, count, AveragingMethod.Logarithmic);
                     mIQOriginOffsetMaxResult = (float)AveragingRemove.DoAverage(descriptor.mIQOriginOffsetResult, mIQOriginOffsetMaxResult, count, AveragingMethod.MaxHold);
-                    // Only offsets from the second descriptor onward are wrapped; the first
-                    // descriptor's offset is stored unadjusted. A value near one end of the
-                    // acquisition is folded toward zero so that the linear average does not mix
-                    // offsets from opposite ends.
+                    // Offsets are wrapped here and for the first descriptor alike. A value near one
+                    // end of the acquisition is folded toward zero so that the linear average does not
+                    // mix offsets from opposite ends.
                     double t0Off = AdjustTimeOffset(descriptor.mT0OffsetResult);
                     mT0OffsetResult = (float)AveragingRemove.DoAverage(t0Off, mT0OffsetResult, count, AveragingMethod.Linear);
                     mT0OffsetMaxResult = (float)AveragingRemove.DoAverage(t0Off, mT0OffsetMaxResult, count, AveragingMethod.MaxHold);
