@@ -221,10 +221,12 @@ public class IBSDSPUtils {
 						filtVal = sinVal*filtV[n];
 					}
 			
-					filtSum +=	filtVal;
-					
-					outputV[j] += inputV[outIdx]*filtVal;	//I channel
-					outputV[j+1] += inputV[outIdx+1]*filtVal; //Q channel
+					if (outIdx >= 0) {
+						filtSum +=	filtVal;
+						
+						outputV[j] += inputV[outIdx]*filtVal;	//I channel
+						outputV[j+1] += inputV[outIdx+1]*filtVal; //Q channel
+					}
 
 					outIdx += 2;
 				}
@@ -302,9 +304,11 @@ public class IBSDSPUtils {
 						filtVal = sinVal*filtV[n];
 					}
 			
-					filtSum +=	filtVal;
-					
-					outputV[j] += inputV[outIdx]*filtVal;
+					if (outIdx >= 0) {
+						filtSum +=	filtVal;
+						
+						outputV[j] += inputV[outIdx]*filtVal;
+					}
 					
 					outIdx += 1;
 				}
@@ -357,10 +361,10 @@ public class IBSDSPUtils {
 			double tmp1;
 			
 			for (int i=startIdx, j=0; i<=stopIdx; i+=2, j+=2) {
-				// j counts doubles, not pairs, so the phase here advances by 2*freqOffs/fs per
-				// sample.
-				sinVal = Math.Sin(TWO_PI * freqOffs * j/fs);
-				cosVal = Math.Cos(TWO_PI * freqOffs * j/fs);
+				// j counts doubles, not pairs, so it is halved to give the sample index for the
+				// phase.
+				sinVal = Math.Sin(TWO_PI * freqOffs * (j>>1)/fs);
+				cosVal = Math.Cos(TWO_PI * freqOffs * (j>>1)/fs);
 				// Multiplies by e^(-jθ): I' = I·cos + Q·sin, Q' = Q·cos − I·sin.
 				tmp0 = (inputV[i] * cosVal) + (inputV[i+1] * sinVal);
 				tmp1 = (inputV[i+1] * cosVal) - (inputV[i] * sinVal);

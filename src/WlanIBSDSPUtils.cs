@@ -256,11 +256,14 @@ namespace Agilent.SA.MAC
 						// The sinc-times-window coefficients change with each fractional offset.
 						// Their sum is therefore collected per output and divided out below, to
 						// keep unity DC gain.
-						sumCoeff += filtCoeff;
+						if (startSample >= 0)
+						{
+							sumCoeff += filtCoeff;
 
-						// apply on each input vector
-						outputV[i] += inputV[startSample] * filtCoeff;
-						outputV[i + 1] += inputV[startSample + 1] * filtCoeff;
+							// apply on each input vector
+							outputV[i] += inputV[startSample] * filtCoeff;
+							outputV[i + 1] += inputV[startSample + 1] * filtCoeff;
+						}
 
 						// loop update
 						timeOffset += 1;
@@ -370,10 +373,13 @@ namespace Agilent.SA.MAC
 							filtCoeff = ((Math.Sin(Math.PI * timeOffset)) / (Math.PI * timeOffset)) * streamDelayWindow[M];
 						}
 
-						sumCoeff += filtCoeff;
+						if (startSample >= 0)
+						{
+							sumCoeff += filtCoeff;
 
-						// apply on each input vector
-						outputV[i] += inputV[startSample] * filtCoeff;
+							// apply on each input vector
+							outputV[i] += inputV[startSample] * filtCoeff;
+						}
 
 						// loop update
 						timeOffset += 1;
@@ -476,8 +482,8 @@ namespace Agilent.SA.MAC
 			// correct the frequency
 			for (int i = startIdx, j = 0; i <= stopIdx; i += 2, j += 2)
 			{
-				coeffIm = Math.Sin(TWO_PI * freqOffs * j / fs);
-				coeffRe = Math.Cos(TWO_PI * freqOffs * j / fs);
+				coeffIm = Math.Sin(TWO_PI * freqOffs * (j >> 1) / fs);
+				coeffRe = Math.Cos(TWO_PI * freqOffs * (j >> 1) / fs);
 
 				// multiply by the conjugate
 				outputRe = inputV[i] * coeffRe + inputV[i + 1] * coeffIm;
