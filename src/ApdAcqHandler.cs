@@ -3050,6 +3050,13 @@ namespace Agilent.SA.MAC
                 // the most recent fast capture.
                 SetFastCaptureParameters();
             }
+            else
+            {
+                // A normal acquisition after a fast capture gets the user's point count and
+                // pipelining back.
+                m_Inputs.AcquisitionPoints = AcquisitionPoints;
+                m_AcqBuffer.PipelinedAcqEnabled = PipelinedAcqEnabled;
+            }
 
             // Allow XRay events to be recorded by the ApdAcq only
             if (InstrumentEventLogger.IsRecording)
@@ -3313,7 +3320,7 @@ namespace Agilent.SA.MAC
             // FastCaptureLength.
             m_Inputs.AcquisitionPoints = FastCaptureLength;
             m_Inputs.CaptureBitPacking = MacEnumConverter.ToPhysicsEnum(FastCaptureDataFormat);
-            // Pipelined acquisition is turned off for fast capture and is not turned back on here.
+            // Pipelined acquisition is off for fast capture; Execute restores it for a normal one.
             m_AcqBuffer.PipelinedAcqEnabled = false; // do not capture data in preserve
         }
 

@@ -2440,9 +2440,15 @@ namespace Agilent.SA.MAC
             StatusBits.Clear();
 
             // The fast-capture parameters overwrite the request's block size, block count and bit
-            // packing. The BlockSize and BlocksPerCapture variables are not updated.
+            // packing. The BlockSize and BlocksPerCapture variables are not updated, so a normal
+            // acquisition gets them back.
             if (FastCaptureActivated)
                 SetFastCaptureParameters();
+            else
+            {
+                m_Inputs.BlockSize = BlockSize;
+                m_Inputs.BlocksPerCapture = BlocksPerCapture;
+            }
             
             if (m_Debug.TraceVerbose)
 			{

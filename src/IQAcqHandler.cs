@@ -66,6 +66,7 @@ namespace Agilent.SA.MAC
         private WaitForTriggerEventHandler m_WaitForTriggerEventHandler;
         private int _capturedSegments;
         private SingleArray _dataFloatEx2;
+        private long _dataFloatEx2Length;
 
         #region ----- Properties -----
 
@@ -834,6 +835,7 @@ namespace Agilent.SA.MAC
                 if (_dataFloatEx2 == null)
                 {
                     _dataFloatEx2 = new SingleArray(ExDataFloat.Length);
+                    _dataFloatEx2Length = ExDataFloat.Length;
                     NativeArray.CopyFrom(_dataFloatEx2, ExDataFloat.InnerArray(), ExDataFloat.InnerLowerBound,
                                          0, ExDataFloat.Length, true);
                 }
@@ -1729,8 +1731,7 @@ namespace Agilent.SA.MAC
         private object SetTriggerSource(object nval)
         {
             // A user RF burst source is sent as WBBurst when the wideband burst bandwidth is
-            // selected. The holdoff mask logic below still gets the mapped value cast back to the
-            // user enum.
+            // selected. The holdoff mask logic below gets the user's source.
             var triggerSource = (Agilent.Physics.TriggerSource)nval;
             if (triggerSource == Agilent.Physics.TriggerSource.RFBurst && RfBurstTriggerBandwidth == RfBurstTriggerBandwidth.Wideband)
             {
@@ -1749,7 +1750,7 @@ namespace Agilent.SA.MAC
             var holdoffType = (TriggerHoldoffType)m_Variables["TriggerHoldoffType"].Value;
             var delay = (double)m_Variables["TriggerDelay"].Value;
             var slope = (PhysicsEnums.TriggerSlope)m_Variables["TriggerSlope"].Value;
-            SetTriggerHoldoffParams(holdoff, holdoffType, slope, delay, (PhysicsEnums.TriggerSource)triggerSource);
+            SetTriggerHoldoffParams(holdoff, holdoffType, slope, delay, (PhysicsEnums.TriggerSource)(Agilent.Physics.TriggerSource)nval);
             return nval;
         }
         /// <summary>
@@ -1767,10 +1768,13 @@ namespace Agilent.SA.MAC
             {
                 m_Inputs.TriggerSource = Agilent.Physics.TriggerSource.RFBurst;
             }
-            // The 200 ns wideband masks depend on the bandwidth, so the holdoff outputs must be
-            // rebuilt.
-            UpdateTriggerHoldoffValues();
+            // The 200 ns wideband masks depend on the bandwidth, so the holdoff outputs are
+            // rebuilt by OnChangeRfBurstTriggerBandwidth once the new value is stored.
             return nval;
+        }
+        private void OnChangeRfBurstTriggerBandwidth(object sender, EventArgs e)
+        {
+            UpdateTriggerHoldoffValues();
         }
         private  object SetRfBurstTriggerLevelType(object nval)
         {
@@ -2421,6 +2425,7 @@ namespace Agilent.SA.MAC
             // A change handler, not a setter: the buffer flag follows the variable after it is
             // stored.
             m_Variables["PipelinedAcqEnabled"].Changed += OnChangePipelinedAcqEnabled;
+            m_Variables["RfBurstTriggerBandwidth"].Changed += OnChangeRfBurstTriggerBandwidth;
         }
         protected virtual RfIQAcqBuffer CreateConcreteRfIQAcqBuffer(string hostName)
         {
@@ -2756,8 +2761,8 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            // Segment parameters are sent only with fast capture. Without it only bit packing is
-            // reset, and the other fast settings stay on the request.
+            // Segment parameters are sent only with fast capture. Without it bit packing, point
+            // count and pipelining are restored, and the segment settings stay on the request.
             if (FastCaptureActivated)
             {
                 SetFastCaptureParameters();
@@ -3032,10 +3037,16 @@ namespace Agilent.SA.MAC
                 {
                     ExDataFloat = outputThis.DataFloat;
                     DataFloat = ExDataFloat.InnerArray();
-                    // The existing native copy is refreshed in place instead of being rebuilt. Its
-                    // size comes from its first creation.
+                    // The existing native copy is refreshed in place, and rebuilt only when the
+                    // point count changes.
                     if (_dataFloatEx2 != null)
                     {
+                        if (_dataFloatEx2Length != ExDataFloat.Length)
+                        {
+                            _dataFloatEx2.Dispose();
+                            _dataFloatEx2 = new SingleArray(ExDataFloat.Length);
+                            _dataFloatEx2Length = ExDataFloat.Length;
+                        }
                         NativeArray.CopyFrom(_dataFloatEx2, ExDataFloat.InnerArray(), ExDataFloat.InnerLowerBound, 0,
                                              ExDataFloat.Length, true);
                     }
@@ -3197,6 +3208,8 @@ namespace Agilent.SA.MAC
         private void RestoreNonFastCaptureParameters()
         {
             m_Inputs.CaptureBitPacking = Agilent.Physics.CaptureBitPackingEnum.None;
+            m_Inputs.AcquisitionPoints = AcquisitionPoints;
+            m_AcqBuffer.PipelinedAcqEnabled = PipelinedAcqEnabled;
         }
 
         /// <summary>

@@ -67,6 +67,31 @@ namespace Mac.Tests
             Assert.NotEmpty(handler.ErrorsAndWarnings.Keys.Cast<object>());
         }
 
+        // A normal APD acquisition after a fast capture uses the user's point count again.
+        [Fact]
+        public void ApdAcquisitionAfterFastCaptureUsesUserPoints()
+        {
+            ApdAcqHandler handler = new ApdAcqHandler("localhost");
+            handler.Initialize(null);
+            handler.AddParentArrayManagerObserver(new ArrayManagerObserver());
+            handler.Enabled = true;
+            handler.DataSourceLocationType = Agilent.SA.MAC.PhysicsEnums.LocationType.File;
+            handler.DataSourceLocation = IqFile.Tone(0.1, 100e3, 1e6, 512);
+            handler.DataFormat = Agilent.SA.MAC.PhysicsEnums.DataFormat.Float;
+            handler.AcquisitionPoints = 1000;
+            handler.Setup();
+            AutoResetEvent data = new AutoResetEvent(false);
+            handler.NewData += (s, e) => data.Set();
+            handler.FastCaptureActivated = true;
+            handler.FastCaptureLength = 3000;
+            handler.Execute();
+            Assert.True(data.WaitOne(TimeSpan.FromSeconds(20)));
+            handler.FastCaptureActivated = false;
+            handler.Execute();
+            Assert.True(data.WaitOne(TimeSpan.FromSeconds(20)));
+            Assert.Equal(1000, handler.Histogram.Sum());
+        }
+
         // Issue 6: a swept acquisition gives the tone as the peak at its frequency, at its power.
         [Fact]
         public void SweptAcquisitionFindsToneAtItsFrequencyAndPower()
