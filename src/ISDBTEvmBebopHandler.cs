@@ -1142,6 +1142,8 @@ namespace Agilent.SA.MAC
             m_parameterData[NameStrings.BpfFlag]               = m_Variables[NameStrings.BpfFlag].Value;
             m_parameterData[NameStrings.SegmentNum]            = m_Variables[NameStrings.SegmentNum].Value;
             m_parameterData[NameStrings.SymTimeAdj]            = m_Variables[NameStrings.SymTimeAdj].Value;
+            m_parameterData[NameStrings.PartialReception]      = m_Variables[NameStrings.PartialReception].Value;
+            m_parameterData[NameStrings.IsTsbMode]             = m_Variables[NameStrings.IsTsbMode].Value;
 
             m_parameterData[NameStrings.NumSuperSeg] = m_Variables[NameStrings.NumSuperSeg].Value;
             m_parameterData[NameStrings.NumTypeA] = m_Variables[NameStrings.NumTypeA].Value;
