@@ -27,6 +27,7 @@ namespace Agilent.SA.MAC
 		private ISDBTEvmBebopHandler m_Bebop;
 		private EventHandler m_BebopCompletedEventHandler;
 		private int m_NumDemodSymbols;
+		private bool m_TMCCSymbolsPreset;
 		private bool m_isISDBTRefContellation;
 		private double m_SampleInterval;
 
@@ -1946,6 +1947,7 @@ namespace Agilent.SA.MAC
 					SafeInvokeCompletedEvent(this, EventArgs.Empty);
 					TMCCCounter = 0;
 					NumDemodSymbols = 408;
+					m_TMCCSymbolsPreset = true;
 					this.AcquisitionTime = GetAcquisitionTime();
 					m_IQAcqHandler.AcquisitionTime = this.AcquisitionTime;
 					m_Bebop.IsRestart = true;
@@ -2211,7 +2213,9 @@ namespace Agilent.SA.MAC
 				// The user's count is saved in m_NumDemodSymbols and replaced with 408 so that the
 				// first pass captures enough symbols to decode TMCC. OnBebopDone restores the
 				// saved count.
-				m_NumDemodSymbols = this.NumDemodSymbols;
+				if (!m_TMCCSymbolsPreset || this.NumDemodSymbols != 408)
+					m_NumDemodSymbols = this.NumDemodSymbols;
+				m_TMCCSymbolsPreset = false;
 				this.NumDemodSymbols = 408;
 			}
 			else if (AutoDetectFlag)
