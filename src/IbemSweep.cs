@@ -539,7 +539,7 @@ namespace Agilent.SA.MAC
             m_AcqHandler.VbwAvgTypeAuto = false;
             m_AcqHandler.VbwAvgType = Agilent.SA.GPSA.AverageType.Off;
             
-            if (m_gateView)  
+            if (m_gateView && m_indexToExecute == 0)  
             {   
                 // The gate view takes its zero-span timing from GateViewSweepTime and its trigger
                 // from the gate settings, and uses the hardware gate off with a 50 MHz video
@@ -580,8 +580,11 @@ namespace Agilent.SA.MAC
             // This is re-armed on every setup, so each run for channel 0 starts with an envelope
             // capture.
             m_RfEnvelopeFlag = true;
+            m_IntegBinNum = 0;
+            m_holdNum = 0;
             
-            m_AcqHandler.CenterFrequency = TxFrequency;
+            m_AcqHandler.CenterFrequency = (m_indexToExecute == 0) ? TxFrequency :
+                                           m_startFrequency + 1e6 * m_indexToExecute;
             m_AcqHandler.ADCDither = true;
             
             ((IMac)m_AcqHandler).Setup();

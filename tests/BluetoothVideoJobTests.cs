@@ -57,7 +57,7 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TxRefPower"), 1);
         }
 
-        // The swept forms sum ten 100 kHz zero-span buckets a channel; the file sits at TxFrequency (2402 MHz), so a
+        // The swept forms sum ten 100 kHz zero-span buckets a channel; the file sits at TxFrequency (2402 MHz, --rf), so a
         // tone 950 kHz up lies in the +1 MHz channel (2402.5 to 2403.5 MHz). With an RBW well under the bucket spacing
         // only its own bucket sees it, and the channel holds the tone's power.
         [Theory]
@@ -65,7 +65,18 @@ namespace Mac.Tests
         [InlineData("Agilent.SA.MAC.IbemSweep")]
         public void BluetoothSweepChannelHoldsTonePower(string type)
         {
-            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 950e3, 10e6, 8192), "ResolutionBW=30e3");
+            HostRun run = HostRun.Run(type, IqFile.Tone(0.05, 950e3, 10e6, 8192), "--rf", "2.402e9", "ResolutionBW=30e3");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.05), run.Number("Pos1MHzTxPower"), 0.2);
+        }
+
+        // The +1 MHz channel's first bucket (2402.55 MHz) is swept there too, not at TxFrequency: a tone 550 kHz up
+        // sits in it.
+        [Fact]
+        public void IbemSweepChannelFirstBucketHoldsTonePower()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.IbemSweep", IqFile.Tone(0.05, 550e3, 10e6, 8192), "--rf", "2.402e9",
+                "ResolutionBW=30e3");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.05), run.Number("Pos1MHzTxPower"), 0.2);
         }
