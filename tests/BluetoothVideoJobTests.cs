@@ -97,7 +97,7 @@ namespace Mac.Tests
         public void IbspSweepUpperHalfAveragesTonePower()
         {
             HostRun run = HostRun.Run("Agilent.SA.MAC.Ibsp.IbspSweep", IqFile.Tone(0.05, 1250e3, 10e6, 8192),
-                "ResolutionBW=30e3");
+                "--rf", "2.402e9", "ResolutionBW=30e3");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.05) - 10 * Math.Log10(5), run.Number("Pos500kHzTxPower"), 1);
         }

@@ -441,7 +441,7 @@ namespace Agilent.SA.MAC.Ibsp
             m_AcqHandler.VbwAvgType = Agilent.SA.GPSA.AverageType.PowerAvg;
 
             // Gate View
-            if (m_gateView)
+            if (m_gateView && m_indexToExecute == 0)
             {
                 SetPhysicsParams();
                 m_AcqHandler.SweepTime = m_gateViewSweepTime;
@@ -472,9 +472,11 @@ namespace Agilent.SA.MAC.Ibsp
                 PhysicsNormalSetting();
             }
             m_RfEnvelopeFlag = true;
-            // The first acquisition is centred on the carrier. DoPostProcess later moves the
-            // centre onto the sweep grid.
-            m_AcqHandler.CenterFrequency = this.TxFrequency;
+            m_IntegBinNum = 0;
+            m_holdNum = 0;
+            // For channel 0 the first acquisition is centred on the carrier and DoPostProcess later
+            // moves the centre onto the sweep grid; other channels start on their first sub-bin.
+            m_AcqHandler.CenterFrequency = m_indexToExecute == 0 ? this.TxFrequency : m_startFrequency + 1e6 * m_indexToExecute;
             m_AcqHandler.ADCDither = true;
             m_AcqHandler.Setup();
 

@@ -392,7 +392,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         
             // Gate view is a zero-span capture triggered from the gate settings; the trigger delay
             // is forced off so the gate delay is not applied twice.
-            if (m_gateView) //Gate View, this does not add on the basic gate delay setting.
+            if (m_gateView && m_indexToExecute == 0) //Gate View, this does not add on the basic gate delay setting.
             {
                 SetPhysicsParams();
 
@@ -424,9 +424,11 @@ namespace Agilent.SA.MAC.WlanIbsp
             // Re-armed on every setup so each new measurement starts with a fresh envelope
             // capture.
             m_RfEnvelopeFlag = true;
+            m_IntegBinNum = 0;
+            m_MaxHoldNum = 0;
 
             // This setting must be after the PhysicsNormalSetting, otherwise it will not start the trigger.
-            m_AcqHandler.CenterFrequency = TxFrequency;
+            m_AcqHandler.CenterFrequency = m_indexToExecute == 0 ? TxFrequency : StartFrequency + ChanBW * m_indexToExecute;
 
             m_AcqHandler.ADCDither = true;
 
