@@ -466,8 +466,8 @@ namespace Agilent.SA.MAC
             // -999 is the "no result" marker used for all power outputs.
             m_Variables.Add("TxRefPower", -999.0);
             m_Variables.Add("MaxRfEnvPower", -999.0);
-            m_Variables.Add("GuardIntervalStart", 0);
-            m_Variables.Add("BurstFallingEdge", 0);
+            m_Variables.Add("GuardIntervalStart", 0.0);
+            m_Variables.Add("BurstFallingEdge", 0.0);
             m_Variables.Add("Pos500kHzTxPower", -999.0);
             m_Variables.Add("Neg500kHzTxPower", -999.0);
             m_Variables.Add("IQ_Data_MagSqr", null);
