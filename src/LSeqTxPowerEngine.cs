@@ -249,9 +249,8 @@ namespace Agilent.SA.MAC
             channelPowerEngine.TraceStopFrequency = TraceStopFrequency;
             channelPowerEngine.IbwCenterFrequency = IbwCenterFrequency;
             channelPowerEngine.IntegrationBW = IntegrationBW;
-            // The PSD bandwidth is taken from IntegrationBW here, so the PsdBW property has no
-            // effect on the result.
-            channelPowerEngine.PsdBW = IntegrationBW;
+            // The PSD bandwidth is taken from the PsdBW property.
+            channelPowerEngine.PsdBW = PsdBW;
             channelPowerEngine.ResolutionBW = ResolutionBW;
             channelPowerEngine.NoiseBW = NoiseBW;
 
