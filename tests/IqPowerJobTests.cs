@@ -39,6 +39,15 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void ListPowerStepMeanFollowsTheInputImpedance()
+        {
+            // At 75 ohm the job scales the volts by sqrt(75 / 50): the mean reads 10*log10(1.5) dB higher.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.ListPowerStep", IqFile.Tone(0.1, 100e3, 1.875e6), "RFInputImpedance=75");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(10 * Math.Log10(0.1 * 0.1 * 1.5) + 10, run.Number("MeanCurPwr"), 1);
+        }
+
+        [Fact]
         public void TxPowerIsTonePower()
         {
             // The tone sits well inside the job's channel low-pass filter.

@@ -239,11 +239,15 @@ namespace Agilent.SA.MAC.ListPowerStepMac
             double scalar = Math.Sqrt(m_RFInputImpedance / normalInput);
             if (m_RFInputImpedance != normalInput)
             {
+                float[] scaledIQ = new float[m_ActualIQPoints * 2];
                 for (int i = 0; i < m_ActualIQPoints; i++)
                 {
                     I_Volts[i] = (float)((float)I_Volts[i] * scalar);
                     Q_Volts[i] = (float)((float)Q_Volts[i] * scalar);
+                    scaledIQ[i * 2] = I_Volts[i];
+                    scaledIQ[i * 2 + 1] = Q_Volts[i];
                 }
+                m_IQ_Volts = scaledIQ;
             }
                    
         }
