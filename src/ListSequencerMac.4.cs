@@ -786,7 +786,7 @@ namespace Agilent.SA.MAC
 							}
 							totalPointsRetrieved += samplesToRetrieve;
 
-							int firstWantedSlowIQPoint = (2 * ad.SlowIQDecimationFactor - 2);
+							int firstWantedSlowIQPoint = 2 * (ad.SlowIQDecimationFactor - 1 - ((totalPointsRetrieved - samplesToRetrieve) % ad.SlowIQDecimationFactor));
 							for (int j = firstWantedSlowIQPoint; j < samplesToRetrieve * 2; j += 2 * ad.SlowIQDecimationFactor)
 							{
 								bw.Write(buf[j]);
