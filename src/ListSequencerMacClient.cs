@@ -755,13 +755,13 @@ namespace Agilent.SA.MAC
             base.m_Variables.Add("List Seq Trig2 Output Polarity", Slope.Positive);
             base.m_Variables.Add("List Seq Trig3 Output Polarity", Slope.Positive);
             base.m_Variables.Add("List Seq Trig4 Output Polarity", Slope.Positive);
-            // The four output-type entries are seeded with Slope values, but Trig1OutType to
-            // Trig4OutType cast them to ListSequencerTriggerOutputType. The unboxing cast only
+            // The four output-type entries are seeded with ListSequencerTriggerOutputType values,
+            // which Trig1OutType to Trig4OutType cast back. The unboxing cast only
             // succeeds while these stored objects are of that enum type.
-            base.m_Variables.Add("List Seq Trig1 Output Type", Slope.Positive);
-            base.m_Variables.Add("List Seq Trig2 Output Type", Slope.Positive);
-            base.m_Variables.Add("List Seq Trig3 Output Type", Slope.Positive);
-            base.m_Variables.Add("List Seq Trig4 Output Type", Slope.Positive);
+            base.m_Variables.Add("List Seq Trig1 Output Type", default(ListSequencerTriggerOutputType));
+            base.m_Variables.Add("List Seq Trig2 Output Type", default(ListSequencerTriggerOutputType));
+            base.m_Variables.Add("List Seq Trig3 Output Type", default(ListSequencerTriggerOutputType));
+            base.m_Variables.Add("List Seq Trig4 Output Type", default(ListSequencerTriggerOutputType));
             base.m_Variables.Add("List Seq Trig Holdoff Type", ListSequencerTrigHoldoffType.ResetHoldoffToSlotTime);
             // A holdoff time of zero goes with the holdoff state off by default; the time is kept
             // independently of the flag.
