@@ -1180,7 +1180,7 @@ namespace Agilent.SA.MAC
             double sweepTime = span / dataCreationRate;
             // When the auto sweep time from the preview is known, it replaces the computed time
             // under the condition shown.
-            if (!Double.IsNaN(m_sweepAcqHandler.AutoSweepTimeSec) && dataCreationRate > m_sweepAcqHandler.AutoSweepTimeSec)
+            if (!Double.IsNaN(m_sweepAcqHandler.AutoSweepTimeSec) && sweepTime < m_sweepAcqHandler.AutoSweepTimeSec)
             {
                 sweepTime = m_sweepAcqHandler.AutoSweepTimeSec;
             }
