@@ -237,7 +237,7 @@ namespace Agilent.SA.MAC
                 windowedRange.Sort();
 
                 //Get the middle value.
-                var currentMedian = windowedRange[(windowedRange.Count - 3) / 2];
+                var currentMedian = windowedRange[(windowedRange.Count - 1) / 2];
                 medianList.Add(currentMedian);
                 maxAmplitudeList.Add(maxInWindowedData);
                 maxIndexList.Add(maxIndex);
