@@ -193,8 +193,15 @@ namespace Agilent.SA.MAC
             var b = ((Math.Pow(x1, 2) - Math.Pow(x2, 2)) * y0 + (Math.Pow(x2, 2) - Math.Pow(x0, 2)) * y1 + (Math.Pow(x0, 2) - Math.Pow(x1, 2)) * y2) / ((x0 - x1) * (x1 - x2) * (x2 - x0));
             var c = ((x2 * x1 * (x2 - x1) * y0) + (x0 * x2 * (x0 - x2) * y1) + (x1 * x0 * (x1 - x0) * y2)) / ((x0 - x1) * (x1 - x2) * (x2 - x0));
 
-            // Vertex of y = a x² + b x + c; a is zero for collinear points and the vertex is then
-            // infinite.
+            // Vertex of y = a x² + b x + c; collinear points have no vertex, so the middle point is
+            // reported.
+            if ((y1 - y0) * (x2 - x1) == (y2 - y1) * (x1 - x0) || a == 0)
+            {
+                offsetFreq = x1;
+                power = y1;
+                return;
+            }
+
             offsetFreq = -b / (2 * a);
 
             power = ((4 * a * c) - Math.Pow(b, 2)) / (4 * a);
