@@ -11,8 +11,8 @@ namespace Agilent.SA.MAC
         /// </summary>
         public static double? AccumulateFreqDomainTrace(double startPosition, double stopPosition, int avgTraceLength, Func<int, double> avgValueGetFunc, Func<double, double> powerConverterFunc)
         {
-            var roundedStart = (int)Math.Round(startPosition);
-            var roundedStop = (int)Math.Round(stopPosition);
+            var roundedStart = (int)Math.Floor(startPosition + 0.5);
+            var roundedStop = (int)Math.Floor(stopPosition + 0.5);
             // For a negative position the remainder is negative. For example, -0.3 rounds to bin 0
             // and weights it by 0.5 + 0.3 = 0.8.
             var startRatio = startPosition % 1;
