@@ -945,7 +945,10 @@ namespace Agilent.SA.MAC
             // table is fetched so its vector objects exist, then the table is filled and sent, and
             // only then is the engine initialised.
             SetBebopMeasurement();
-            GetBebopParameterHashtable();
+            if (m_noError)
+            {
+                GetBebopParameterHashtable();
+            }
             if (!m_Aborted && m_noError)
             {
                 lock (m_lock)
@@ -1328,11 +1331,11 @@ namespace Agilent.SA.MAC
             if (!m_Aborted)
             {
                 // check for updates to Bebop parameters
-                if (m_applyBebopParamsNeeded)           // if not -- no need to call Apply
+                if (m_applyBebopParamsNeeded || m_needInit)           // if not -- no need to call Apply
                 {
-                    // Apply is only called when parameters are flagged as changed, and the flag is
-                    // cleared even if Apply failed. Any failure is then reported through m_noError
-                    // in ExecuteTask.
+                    // Apply is called when parameters are flagged as changed or the engine needs
+                    // re-initialising, and the flag is cleared even if Apply failed. Any failure is
+                    // then reported through m_noError in ExecuteTask.
                     Apply();
                     PrepareOutputData();
                     m_applyBebopParamsNeeded = false; 
@@ -1363,9 +1366,12 @@ namespace Agilent.SA.MAC
             System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ApplySamplingFrequency", "LseqTdBebopHandler");
             m_parameterData["samplingFrequency"] = m_Variables["SamplingFrequencyLocal"].Value;
             m_noError = BebopInterface.setParameterData(m_parameterData);
-            // The result of setParameterData is overwritten by init, so only an init failure is
-            // seen by ExecuteTask.
-            m_noError = BebopInterface.init();
+            // init is only called when setParameterData succeeded, so either failure is seen by
+            // ExecuteTask.
+            if (m_noError)
+            {
+                m_noError = BebopInterface.init();
+            }
         }
 
         /// <summary>Lseq calls this method when the measurement is terminated due to error or user action.</summary>
