@@ -112,7 +112,7 @@ namespace Agilent.SA.MAC
         [System.ComponentModel.Category("Lseq Cdma1xev ModAcc Parameters")]
         public float TimingEstimationNumChipsScalingFactor
         {
-            get { return (float)m_Variables["timingEstimationNumChipsScalingFactor"].Value; }
+            get { return Convert.ToSingle(m_Variables["timingEstimationNumChipsScalingFactor"].Value); }
             set { m_Variables["timingEstimationNumChipsScalingFactor"].Value = value; }
         }
         [System.ComponentModel.Category("Lseq Cdma1xev ModAcc Parameters")]
@@ -1106,7 +1106,6 @@ namespace Agilent.SA.MAC
             {
                 Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask Aborted", "LseqCdma1xEVRlModAccBebopHandler");
                 setFalseToSlotMeasValidFlags();
-                OnCompleted();
                 return;
             }
             if (!m_noError)
@@ -1114,7 +1113,6 @@ namespace Agilent.SA.MAC
                 Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask find error", "LseqCdma1xEVRlModAccBebopHandler");
                 m_NeedInit = true;
                 setFalseToSlotMeasValidFlags();
-                OnCompleted();
                 return;
             }
 
