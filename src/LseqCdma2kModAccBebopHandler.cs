@@ -909,14 +909,14 @@ namespace Agilent.SA.MAC
         public void Rc1Rc2Analysis()
         {
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteRc1Rc2 Begin", "LseqCdma2kModAccBebopHandler");
-            int indexShot = DemodAnalysisPCGOffset;
+            int indexShot = 0;
 
             SetInputData();
             ClearErrorCompositeAnalysisInSlot();
             BebopInterface.go();
-            // indexShot indexes the two-element slot arrays, so this path assumes
-            // DemodAnalysisPCGOffset is 0. An offset of 1 would make the retry at indexShot + 1
-            // fall outside the arrays.
+            // indexShot indexes the two-element slot arrays, so it starts at 0 whatever
+            // DemodAnalysisPCGOffset holds, and the retry at indexShot + 1 stays inside the
+            // arrays.
             m_errorCompositeAnalysisInSlot[indexShot] = BebopInterface.reportError();
             m_noError = BebopInterface.getOutputData((Hashtable)m_outputDataSlot[indexShot], true);
 
