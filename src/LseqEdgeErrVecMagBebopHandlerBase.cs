@@ -1296,6 +1296,7 @@ namespace Agilent.SA.MAC
 		{
 			m_parameterData.Clear();
 			m_outputData.Clear();
+			AddElementsOutputData();
 		}
 
 		protected bool m_ApplyBebopNeeded;
@@ -1597,6 +1598,11 @@ namespace Agilent.SA.MAC
 		{
 			if (!m_Enabled)
 			{
+				return;
+			}
+			if (m_isSyncMode)
+			{
+				ExecuteTask();
 				return;
 			}
 			m_thread.SignalEvent("Execute"); // Start to run task using non-blocking mode.
