@@ -263,8 +263,8 @@ namespace Agilent.SA.MAC
 		protected virtual void ExecuteTask()
 		{
 			// This is the first cycle after PrepareResources. The engine is re-initialised only if
-			// some setting differs from the last-look copy, and the flag is cleared either way, so
-			// later cycles take the cheaper branch below.
+			// some setting differs from the last-look copy, and the flag is cleared unless the run
+			// was aborted, so later cycles take the cheaper branch below.
 			if (m_applyBebopInputNeeded)
 			{
 				if(IsInitNeeded())
@@ -272,11 +272,17 @@ namespace Agilent.SA.MAC
 					ApplyBebopInputs();
 					// The last-look copy is updated only after ApplyBebopInputs has sent the
 					// values and called init. If ApplyBebopInputs returns early on abort, the copy
-					// still advances, and the skipped settings are not seen as changed on the next
+					// is left as it was, so the skipped settings are seen as changed on the next
 					// cycle.
-					UpdateLastlook();
+					if (!m_aborted)
+					{
+						UpdateLastlook();
+					}
 				}
-				m_applyBebopInputNeeded = false;
+				if (!m_aborted)
+				{
+					m_applyBebopInputNeeded = false;
+				}
 			}
 			else
 			{
