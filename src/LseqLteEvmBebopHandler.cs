@@ -567,15 +567,12 @@ namespace Agilent.SA.MAC
         {
             SpeedMarker.Mark("ClteBebopHandler.ExecuteTask.Start");
 
-            // First run after setup: the full parameter set is sent only if some compared setting
-            // differs from the last look. The flag is cleared either way.
+            // First run after setup: the full parameter set is always sent. The flag is cleared
+            // afterwards.
             if (m_ApplyBebopNeeded)
             {
-                if (IsInitNeeded())
-                {
-                    ApplyBebopInputs();        // should be called after bebop setup
-                    UpdateLastlook();
-                }
+                ApplyBebopInputs();        // should be called after bebop setup
+                UpdateLastlook();
                 m_ApplyBebopNeeded = false;
             }
             else
