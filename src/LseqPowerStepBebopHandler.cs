@@ -873,6 +873,8 @@ namespace Agilent.SA.MAC
 
                         numEvmSlotIndexMax = j * 2 + halfSlotIndex;
 
+                        m_errorCompositeAnalysisInSlot[numEvmSlotIndexMax] = BebopInterface.reportError();
+
                         m_noError = BebopInterface.getOutputData((System.Collections.Hashtable)m_outputDataSlot[numEvmSlotIndexMax], false);
 
                         // only retrieve capture by capture traces after a new capture is performed
@@ -886,6 +888,7 @@ namespace Agilent.SA.MAC
                     }
                 }
             }
+            m_applyCompositeAnalysisNeeded = true;
             System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "AnalyzeComposite End", "LseqPowerStepBebopHandler");
         }
         
