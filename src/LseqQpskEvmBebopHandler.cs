@@ -378,7 +378,7 @@ namespace Agilent.SA.MAC
             if (m_applyCompositeAnalysisNeeded == true)
             {
                 Apply();
-                m_applyCompositeAnalysisNeeded = false;
+                m_applyCompositeAnalysisNeeded = m_Aborted;
             }
             else
             {
