@@ -180,7 +180,7 @@ namespace Agilent.SA.MAC
 
         /// <summary>
         /// Registers every variable with its default. The last-look table is seeded to match,
-        /// except windowType (1 here versus 2), which IsInitNeeded does not compare anyway.
+        /// except windowType (1 here versus 2).
         /// </summary>
         protected override void ConstructVariables()
         {
@@ -345,8 +345,13 @@ namespace Agilent.SA.MAC
                 return;
             }
 
-            // m_thread exists only when constructed with isSync false. In sync mode this call
-            // would hit a null thread.
+            // m_thread exists only when constructed with isSync false. In sync mode the task
+            // runs directly on the calling thread.
+            if (m_isSyncMode)
+            {
+                ExecuteTask();
+                return;
+            }
             m_thread.SignalEvent("Execute");
         }
 
@@ -469,8 +474,11 @@ namespace Agilent.SA.MAC
                 Apply();
                 // The last-look record is refreshed only after Apply, so IsInitNeeded compares
                 // against what was last sent to the engine.
-                UpdateLastlook();
-                m_ApplyBebopNeeded = false;
+                if (!m_aborted)
+                {
+                    UpdateLastlook();
+                    m_ApplyBebopNeeded = false;
+                }
             }
 
             // The analysis runs on every call, whether or not the engine was re-initialized.
@@ -494,7 +502,8 @@ namespace Agilent.SA.MAC
             ManagedVector mvRBWIndex = new ManagedVector();
             mvRBWIndex.Data = m_Variables["RBWIndex"].Value;
             mvRBWIndex.Type = "Real";
-            mvRBWIndex.Length = RBWIndex.Length;
+            float[] rbwIndexArray = m_Variables["RBWIndex"].Value as float[];
+            mvRBWIndex.Length = rbwIndexArray != null ? rbwIndexArray.Length : RBWIndex.Length;
 
             m_noError = BebopInterface.setInputData("RBWIndex", mvRBWIndex);
 
@@ -528,12 +537,16 @@ namespace Agilent.SA.MAC
 
         /// <summary>
         /// Returns true when any setting differs from the values recorded at the last engine init,
-        /// so the engine is re-initialized only on change. windowType is never compared here, so
-        /// changing only the window does not by itself force a new init.
+        /// so the engine is re-initialized only on change.
         /// </summary>
         protected bool IsInitNeeded()
         {
             if (SamplingFrequency != (double)m_parameterDataLastlook["samplingFrequency"])
+            {
+                return true;
+            }
+
+            if (windowType != (int)m_parameterDataLastlook["windowType"])
             {
                 return true;
             }
@@ -626,6 +639,7 @@ namespace Agilent.SA.MAC
             mvRBWV.Length = (m_Variables["RBWV"].Value as float[]).Length;
 
             m_parameterDataLastlook["RBWV"] = mvRBWV;
+            m_parameterDataLastlook["windowType"] = windowType;
             m_parameterDataLastlook["enableInterpolation"] = enableInterpolation;
             m_parameterDataLastlook["detectorInterp"] = detectorInterp;
             m_parameterDataLastlook["averageType"] = averageType;
