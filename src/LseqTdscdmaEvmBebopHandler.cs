@@ -567,7 +567,7 @@ public class LseqTdscdmaEvmBebopHandler : LseqTdscdmaBebopHandler
 				// From here on the base analysis sees one padded burst rather than the whole
 				// capture, so AcquisitionPoints must match the buffer length set just above.
 				Data = m_resampledSlotV;
-				AcquisitionPoints = NUM_BURST_SAMPLES_IQ;
+				AcquisitionPoints = NUM_BURST_SAMPLES;
 
 				SetInputData();
 
@@ -709,13 +709,16 @@ public class LseqTdscdmaEvmBebopHandler : LseqTdscdmaBebopHandler
 			// wherePeak picks which slot supplies the code level and index, so each pair comes
 			// from the same slot as its peak value. wherePeak is reused for the active-code peak.
 			int wherePeak = 0;
-			m_Variables["PeakCdeValue"].Value = ArrayMax(allPeakCdeValue, ref wherePeak);
-			// When numSlotsHere is zero, the arrays are empty and this index is out of range.
-			m_Variables["PeakCdeCodeLevel"].Value = allPeakCdeCodeLevel[wherePeak];
-			m_Variables["PeakCdeCodeIndex"].Value = allPeakCdeCodeIndex[wherePeak];
-			m_Variables["PeakActiveCdeValue"].Value = ArrayMax(allPeakActiveCdeValue, ref wherePeak);
-			m_Variables["PeakActiveCdeCodeLevel"].Value = allPeakActiveCdeCodeLevel[wherePeak];
-			m_Variables["PeakActiveCdeCodeIndex"].Value = allPeakActiveCdeCodeIndex[wherePeak];
+			// When numSlotsHere is zero, the arrays are empty and these results are not updated.
+			if (numSlotsHere > 0)
+			{
+				m_Variables["PeakCdeValue"].Value = ArrayMax(allPeakCdeValue, ref wherePeak);
+				m_Variables["PeakCdeCodeLevel"].Value = allPeakCdeCodeLevel[wherePeak];
+				m_Variables["PeakCdeCodeIndex"].Value = allPeakCdeCodeIndex[wherePeak];
+				m_Variables["PeakActiveCdeValue"].Value = ArrayMax(allPeakActiveCdeValue, ref wherePeak);
+				m_Variables["PeakActiveCdeCodeLevel"].Value = allPeakActiveCdeCodeLevel[wherePeak];
+				m_Variables["PeakActiveCdeCodeIndex"].Value = allPeakActiveCdeCodeIndex[wherePeak];
+			}
 
 		}// if not abort
 	}
