@@ -1048,6 +1048,7 @@ namespace Agilent	.SA	.MAC				{
 			// After a clear they become empty arrays, so a caller can tell "never run" (length 1)
 			// from "cleared" (length 0).
 			m_Variables.Add("TdscdmaAbsSubFrameRoughTimingV", dataInit);
+			m_Variables.Add("TdscdmaSubFrameRoughTimingV", dataInit);
 			m_Variables.Add("TdscdmaFailedFlowId", 0);
 			m_Variables.Add("PassFail", false);
 			
@@ -1691,11 +1692,10 @@ namespace Agilent	.SA	.MAC				{
 					
             if (m_Aborted == false)
             {
-				// The full parameter push runs once after Initialize or PrepareResources. After
-				// that, only a change in sampling frequency is sent, through
-				// ApplySamplingFrequency. Other parameter changes still depend on Apply's
-				// m_needInit check.
-				if (m_applyBebopParamsNeeded){
+				// The full parameter push runs after Initialize or PrepareResources, and again
+				// whenever Setup, Enabled or a failed run sets m_needInit. Otherwise only a
+				// change in sampling frequency is sent, through ApplySamplingFrequency.
+				if (m_applyBebopParamsNeeded || m_needInit){
 					Apply();
 					m_applyBebopParamsNeeded = false;
 				} else {
