@@ -1066,7 +1066,7 @@ namespace Agilent.SA.MAC
 
 			m_Variables.Add("3gppDownlinkPrimaryScramblingCodeNumber", 0);
 			m_Variables.Add("scramblerAutoDetectionFlag", false);
-			m_Variables.Add("IorQBurst", false);
+			m_Variables.Add("IorQBurst", 0);
 			m_Variables.Add("minimumCodeLevelDownlink", 2);
 			m_Variables.Add("ModFormatUserEntryValue", WcdmaDemodCommon.NextBopModFormatType.QPSK);
 			m_Variables.Add("modFormatIDModeChannel", 0);
@@ -1257,8 +1257,12 @@ namespace Agilent.SA.MAC
 		{
 			if(!m_Enabled)
 				return;
-			// In sync mode m_thread is never created, so this call throws NullReferenceException
-			// when the handler is enabled.
+			// In sync mode m_thread is never created, so the task runs on the calling thread.
+			if(m_isSyncMode)
+			{
+				ExecuteTask();
+				return;
+			}
 			m_thread.SignalEvent("Execute");
 		}
 
@@ -1291,7 +1295,7 @@ namespace Agilent.SA.MAC
 			m_Variables["3gppDownlinkPrimaryScramblingCodeNumber"].Value = (int)0;
 			m_Variables["3gppUplinkLongScramblingCodeNumber"].Value = (int)0;
 			m_Variables["scramblerAutoDetectionFlag"].Value = (bool)false;
-			m_Variables["IorQBurst"].Value = (bool)false;
+			m_Variables["IorQBurst"].Value = (int)0;
 			m_Variables["activeFlagUserEntryV"].Value = (float[])dummyFloat;
 			m_Variables["activeIDMode"].Value = WcdmaDemodCommon.ActiveIDModeType.FULL_AUTO;
 			m_Variables["TestModelId"].Value = WcdmaTestModelEntry.TestModelIdOf3gpp.NO_MODEL;
@@ -1520,12 +1524,10 @@ namespace Agilent.SA.MAC
                                 m_modFormatUserEntryVector[index] = (float)modFormatUserEntry[index];
                             }
 
-                            // These casts assume the parameter table already holds ManagedVector
-                            // entries under these keys. After ClearBebopInterface empties the
-                            // table, the entries must be refilled before this runs, or the casts
-                            // yield null and the writes below throw.
-                            ManagedVector activeFlagUserEntryV = (ManagedVector)m_parameterDataCde["activeFlagUserEntryV"];
-                            ManagedVector modFormatUserEntryV = (ManagedVector)m_parameterDataCde["modFormatUserEntryV"];
+                            // An entry missing from the parameter table, as after
+                            // ClearBebopInterface empties it, is created afresh in it.
+                            ManagedVector activeFlagUserEntryV = GetParameterVector("activeFlagUserEntryV");
+                            ManagedVector modFormatUserEntryV = GetParameterVector("modFormatUserEntryV");
 
                             activeFlagUserEntryV.Data = m_activeFlagUserEntryVector;
                             activeFlagUserEntryV.DataStartIndex = 0;
@@ -1554,7 +1556,7 @@ namespace Agilent.SA.MAC
                                 m_activeFlagUserEntryVector[index] = (float)activeFlagUserEntry[index];
                             }
 
-                            ManagedVector activeFlagUserEntryV = (ManagedVector)m_parameterDataCde["activeFlagUserEntryV"];
+                            ManagedVector activeFlagUserEntryV = GetParameterVector("activeFlagUserEntryV");
                             
                             activeFlagUserEntryV.Data = m_activeFlagUserEntryVector;
                             activeFlagUserEntryV.DataStartIndex = 0;
@@ -1573,7 +1575,7 @@ namespace Agilent.SA.MAC
 					Utilities.AllocateArray(ref m_testModelEntryVector, 1024 - 4);
 					WcdmaTestModelEntry.GenTestModel(testModelID, minimumCodeLevel, ref m_testModelEntryVector);
 
-					ManagedVector activeFlagUserEntryV = (ManagedVector)m_parameterDataCde["activeFlagUserEntryV"];
+					ManagedVector activeFlagUserEntryV = GetParameterVector("activeFlagUserEntryV");
 					activeFlagUserEntryV.Data = m_testModelEntryVector;
 					activeFlagUserEntryV.DataStartIndex = 0;
 					activeFlagUserEntryV.Length = m_testModelEntryVector.Length;
@@ -1584,7 +1586,7 @@ namespace Agilent.SA.MAC
 
 					if (modFormatIDMode == 9)
 					{
-						ManagedVector modFormatUserEntryV = (ManagedVector)m_parameterDataCde["modFormatUserEntryV"];
+						ManagedVector modFormatUserEntryV = GetParameterVector("modFormatUserEntryV");
 						float[] modFormatUserEntry = (float[])m_Variables["modFormatUserEntryV"].Value;
 						// Unlike the NO_MODEL path, this hands the caller's array straight to the
 						// engine vector without copying, and uses its full length.
@@ -1683,6 +1685,14 @@ namespace Agilent.SA.MAC
 			// handler property.
 			m_parameterDataCde["evmLengthInChips"] = -1;
 		}//ApplyBebopParametersHastable
+
+		private ManagedVector GetParameterVector(string key)
+		{
+			ManagedVector vector = m_parameterDataCde[key] as ManagedVector;
+			if (vector == null)
+				m_parameterDataCde[key] = vector = new ManagedVector();
+			return vector;
+		}
 
 		public string ConvertToBebopIQPartString(string iqPart)
 		{
