@@ -242,12 +242,12 @@ namespace Agilent.SA.MAC
 		}
 
 		/// <summary>
-		/// One trace set per slot index, 0..m_maxTotalNumSlots - 1. Initialize must run before
+		/// One trace set per slot index, 0..m_maxTotalNumSlots. Initialize must run before
 		/// CompositeAnalysis indexes m_TracesSlot.
 		/// </summary>
 		protected void ConstructSlotTraces()
 		{
-			for (int i = 0; i < m_maxTotalNumSlots; i++)
+			for (int i = 0; i < m_maxTotalNumSlots + 1; i++)
 			{
 				m_TracesSlot[i] = new Variables();
 				AddTraceElements((Variables)m_TracesSlot[i]);
@@ -256,7 +256,7 @@ namespace Agilent.SA.MAC
 
 		protected void DestructSlotTraces()
 		{
-			for (int i = 0; i < m_maxTotalNumSlots; i++)
+			for (int i = 0; i < m_maxTotalNumSlots + 1; i++)
 			{
 				((Variables)m_TracesSlot[i]).Clear();
 			}
