@@ -581,7 +581,7 @@ namespace Agilent.SA.MAC
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmBurstMode", true);
 
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmEqTraining", (int)m_Variables["fofdmEqTraining"].Value);
-                    m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmGuardInt", (double)m_Variables["fofdmGuardInt"].Value);
+                    m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmGuardInt", Convert.ToDouble(m_Variables["fofdmGuardInt"].Value));
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "ofdm11acGuardIntervalSel", (int)m_Variables["ofdm11acGuardIntervalSel"].Value);
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmResLenMax", (int)m_Variables["fofdmResLenMax"].Value);
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmMeasInt", (int)m_Variables["fofdmMeasInt"].Value);
@@ -609,7 +609,7 @@ namespace Agilent.SA.MAC
                     }
 
                     int acqLen = (int)m_Variables["AcquisitionPoints"].Value;
-                    double smpFreq = (double)m_Variables["fofdmSmpFreq"].Value;
+                    double smpFreq = Convert.ToDouble(m_Variables["fofdmSmpFreq"].Value);
                     // Search length is in seconds: points divided by sample rate. For example
                     // 40000 points at 40 MHz gives 0.001 s.
                     double srchLen = (double)acqLen / (double)smpFreq;
@@ -619,7 +619,7 @@ namespace Agilent.SA.MAC
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "ofdm11acFFTLen", (int)m_Variables["ofdm11acFFTLen"].Value);
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSubcarNum", (int)m_Variables["fofdmSubcarNum"].Value);
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSubcarSel", (int)m_Variables["fofdmSubcarSel"].Value);
-                    m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSubcarSpacing", (double)m_Variables["fofdmSubcarSpacing"].Value);
+                    m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSubcarSpacing", Convert.ToDouble(m_Variables["fofdmSubcarSpacing"].Value));
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSymTimeAdj", (double)m_Variables["fofdmSymTimeAdj"].Value);
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSymTimeAdjSel", (int)m_Variables["fofdmSymTimeAdjSel"].Value);
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmTrkAmp", (bool)m_Variables["fofdmTrkAmp"].Value);
