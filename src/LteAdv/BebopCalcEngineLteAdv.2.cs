@@ -184,9 +184,8 @@ namespace Agilent.SA.MAC.LteAdv
             IsErrorVectorTimeTraceActive = original.IsErrorVectorTimeTraceActive;
             IsRmsErrorVectorSpectrumTraceActive = original.IsRmsErrorVectorSpectrumTraceActive;
             IsRmsErrorVectorTimeTraceActive = original.IsRmsErrorVectorTimeTraceActive;
-            // The downlink decode-info flag is taken from the original's decoded-symbol-table flag
-            // rather than from its own downlink flag.
-            IsDlDecodeInfoTableActive = original.IsDecodedSymbolTableActive;
+            // The downlink decode-info flag is taken from the original's own downlink flag.
+            IsDlDecodeInfoTableActive = original.IsDlDecodeInfoTableActive;
             IsUlDecodeInfoTableActive = original.IsUlDecodeInfoTableActive;
             IsCopyAutoToManualVectorsCached = original.IsCopyAutoToManualVectorsCached;
             IsUERSWeightsActive = original.IsUERSWeightsActive;
