@@ -152,7 +152,7 @@ namespace Agilent.SA.MAC.LteAdv
                             lock (engine.CalcEngineOutputData)
                             {
                                 Hashtable outputData = this.ThreadDataList[engine.CurrentCC];
-                                engine.AverageResults(outputData, AverageCount);
+                                engine.AverageResults(outputData, -1);
                             }
                         }
                         // A count of -1 is passed when averaging is off, here and for the
