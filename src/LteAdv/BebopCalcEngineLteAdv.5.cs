@@ -423,9 +423,9 @@ namespace Agilent.SA.MAC.LteAdv
             double ltePowerInTimeDomain = double.NaN;
             double timeDomainPower = (double)bebopOutputData["ltePowerInTimeDomain"];
             
-            // This branch tests averageCount itself and not the weight used elsewhere, so both a
-            // count of 0 and a count of 1 take the single-shot path with no history.
-            if (averageCount <= 1)
+            // This branch tests the weight used elsewhere, so only the first capture takes the
+            // single-shot path with no history.
+            if (averageingCount <= 1)
             {
                 if (double.IsNaN(timeDomainPower) || (timeDomainPower <= 0))
                 {
@@ -452,7 +452,7 @@ namespace Agilent.SA.MAC.LteAdv
                 {
                     double oldTimeDomainPower = Math.Pow(10, oldTimeDomainPowerFilter / 10);
                     timeDomainPower *= 20;
-                    ltePowerInTimeDomain = ((oldTimeDomainPower * (averageCount - 1)) + timeDomainPower) / averageCount;
+                    ltePowerInTimeDomain = ((oldTimeDomainPower * (averageingCount - 1)) + timeDomainPower) / averageingCount;
                     ltePowerInTimeDomain = Math.Log10(ltePowerInTimeDomain) * 10;
                 }
             }
@@ -923,9 +923,9 @@ namespace Agilent.SA.MAC.LteAdv
                     if (bebopOutputData.ContainsKey("ltePowerPerUserV"))
                     {
                         System.Array powerPerUserV = (((Bebop.ManagedVector)(bebopOutputData["ltePowerPerUserV"])).Data);
-                        // This call passes averageCount rather than the linear weight used for the
-                        // other per-user vectors.
-                        this.AverageVectorLinear(averageCount, powerPerUserV, PowerPerUserV, MaxUserNumber);
+                        // This call passes the same linear weight used for the other per-user
+                        // vectors.
+                        this.AverageVectorLinear(averageingCount, powerPerUserV, PowerPerUserV, MaxUserNumber);
                         CalcEngineOutputData["ltePowerPerUserV"] = PowerPerUserV;
                     }
                     // for the decoded table
@@ -1883,8 +1883,8 @@ namespace Agilent.SA.MAC.LteAdv
                     if (bebopOutputData.ContainsKey("ltePowerPerUserV"))
                     {
                         System.Array powerPerUserV = (((Bebop.ManagedVector)(bebopOutputData["ltePowerPerUserV"])).Data);
-                        // This uplink call passes the linear weight, whereas the downlink call
-                        // above passes averageCount.
+                        // This uplink call passes the linear weight, as the downlink call above
+                        // does.
                         AverageVectorLinear(averageingCount, powerPerUserV, PowerPerUserV, MaxUserNumber);
                         CalcEngineOutputData["ltePowerPerUserV"] = PowerPerUserV;
                     }
