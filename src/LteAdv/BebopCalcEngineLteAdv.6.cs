@@ -454,7 +454,7 @@ namespace Agilent.SA.MAC.LteAdv
 
             // The antenna-port include flags are indexed alongside localSyms2Rb in the downlink
             // loop, so the two arrays are expected to be at least as long as each other.
-            Array localSyms2Ant = (Array)((Array)data).Clone();
+            Array localSyms2Ant = data == null ? null : (Array)((Array)data).Clone();
             const int LOCAL_PSYNC_POS = 150; //for each slot, including UE local sync signal.
             const int LOCAL_TYPE_RANGE = 249;
             short iaArrayIdx; //antenna index
