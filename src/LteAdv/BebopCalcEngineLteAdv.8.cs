@@ -90,9 +90,9 @@ namespace Agilent.SA.MAC.LteAdv
                 {
                     if (AverageType == 2)
                     {
-                        // The max path compares the new value without powOffs against an old value
-                        // that has it. The two paths are only consistent when the offset is zero.
-                        av = Math.Max(oldValue , newValue);
+                        // The max path compares the new value with powOffs against an old value
+                        // that has it, so both are on the same scale.
+                        av = Math.Max(oldValue , newValue + powOffs);
                     }
                     else
                     {
@@ -194,6 +194,10 @@ namespace Agilent.SA.MAC.LteAdv
                                     oldValue = fDef;
                                 }
                             }
+                            else if (newValue == INVALID_RESULT_VALUE)
+                            {
+                                newValue = fDef;
+                            }
                             if (AverageType == 2)
                             {
                                 av = Math.Max(oldValue, newValue);
@@ -256,8 +260,8 @@ namespace Agilent.SA.MAC.LteAdv
         /// </summary>
         public void AccumulateVector(int averageCount, Array arrayEvmPerUserV, ArraySegmentEx<float> targetArraySegmentEx)
         {
-            // av is declared outside the loop. An invalid element is given the last good value
-            // written in this call, not NaN, unless no good element came before it.
+            // av is declared outside the loop and reset for each element, so an invalid element
+            // is written as NaN.
             float av = float.NaN;
             float newValue = 0f;
             if (averageCount <= 1)
@@ -268,6 +272,7 @@ namespace Agilent.SA.MAC.LteAdv
             for (int i = 0; i < arrayEvmPerUserV.Length; ++i)
             {
                 newValue = (float)arrayEvmPerUserV.GetValue(i);
+                av = float.NaN;
                 if (averageCount <= 1)
                 {
                     if (newValue != INVALID_RESULT_VALUE && !float.IsNaN(newValue))
