@@ -1108,7 +1108,7 @@ namespace Agilent.SA.MAC
             var mv = o as Bebop.ManagedVector;
             if (mv != null && mv.Data != null && mv.Data is T)
                 return (T)(object)mv.Data;
-            return default(T);
+            return defValue;
         }
 
         #region [ Debugging support ]
