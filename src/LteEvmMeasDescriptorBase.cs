@@ -596,11 +596,11 @@ namespace Agilent.SA.MAC
 
             m_EVMPk = mLteEvmMeasEngine.BebopHandler.FofdmEVMPk;
 
-            // isDL is true when the link direction equals Direction.UPLINK, and every branch below
+            // isDL is true when the link direction is not LteLinkDir.UPLINK, and every branch below
             // keys off this flag: power, cell-ID and timing-offset results are filled only when it
             // is true, and the per-subcarrier flatness only when it is false. Changing the
             // comparison swaps which results each device gets.
-            var isDL = (mLteEvmMeasEngine.BebopHandler.LteLinkDirection == (int) Direction.UPLINK) ? true : false;
+            var isDL = (mLteEvmMeasEngine.BebopHandler.LteLinkDirection != (int) LteLinkDir.UPLINK) ? true : false;
 
             // fix bebop return for sync type
             var syncType = DoPostProcessSyncType(isDL);
@@ -1135,9 +1135,9 @@ namespace Agilent.SA.MAC
                                         repeatNumber, AveragingMethod.Linear);
                 }
 
-                // The loop bound is the current run's vector length, which can differ from this
-                // object's own array after CollectResultsFromMeasEngine replaced it.
-                for (var i = 0; i < current.m_LteTimingOffsetPerAntennaAvgV.Length; i++)
+                // The loop bound is the shorter of the current run's vector and this object's own
+                // array, which can differ after CollectResultsFromMeasEngine replaced either.
+                for (var i = 0; i < Math.Min(current.m_LteTimingOffsetPerAntennaAvgV.Length, m_LteTimingOffsetPerAntennaAvgV.Length); i++)
                 {
                     m_LteTimingOffsetPerAntennaAvgV[i] = (float)AveragingRemove.DoAverage(current.m_LteTimingOffsetPerAntennaAvgV[i], m_LteTimingOffsetPerAntennaAvgV[i],
                                         repeatNumber, AveragingMethod.Linear);
