@@ -935,8 +935,8 @@ namespace Agilent.SA.MAC
                     m_combinedMagSqrDataAvg[mStopPointOfPrimary + modifiedPoints] = engSecondary.RawMagSqrData[end + modifiedPoints];
                 }
                 // Trailing samples not covered by the secondary are zero-filled, but only when the
-                // primary stop lies before the secondary start.
-                if (mStopPointOfPrimary < start)
+                // primary stop lies before the secondary stop.
+                if (mStopPointOfPrimary < end)
                 {
                     for (int i = (mStopPointOfPrimary + modifiedPoints); i <= (engSecondary.ActualAcquisitionPoints - 1); i++)
                     {
