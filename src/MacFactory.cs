@@ -164,7 +164,9 @@ namespace Agilent.SA.MAC
                 if (file.Extension == ".dll")
                 {
                     string filename = file.FullName;
-                    Assembly assem = Assembly.LoadFrom(filename);
+                    Assembly assem;
+                    try { assem = Assembly.LoadFrom(filename); }
+                    catch (BadImageFormatException) { continue; }
                     string[] types = GetMeasTypes(assem);
                     if (types != null)
                     {
@@ -192,7 +194,9 @@ namespace Agilent.SA.MAC
                 if (file.Extension == ".dll")
                 {
                     string filename = file.FullName;
-                    Assembly assem = Assembly.LoadFrom(filename);
+                    Assembly assem;
+                    try { assem = Assembly.LoadFrom(filename); }
+                    catch (BadImageFormatException) { continue; }
                     string[] types = GetMeasTypes(assem);
                     if (types != null)
                     {
@@ -222,7 +226,7 @@ namespace Agilent.SA.MAC
         private IMac CreateIMacMeas(Assembly assem, string type, object[] args)
         {
             if (assem == null)
-                assem = Assembly.Load(type);
+                assem = Assembly.GetExecutingAssembly();
 
             Type classType = assem.GetType(type);
             object obj = Activator.CreateInstance(classType, BindingFlags.OptionalParamBinding, null, args, null);
