@@ -917,6 +917,7 @@ namespace Agilent.SA.MAC
             m_AcqHandler.FeGainMode = (ManualAutoOff)m_Variables["FrontEndGainMode"].Value;
             m_AcqHandler.MechAttenuation = (double)m_Variables["MechAttenuation"].Value;
             m_AcqHandler.ElecAttenuation = (double)m_Variables["ElecAttenuation"].Value;
+            m_AcqHandler.EAttenBypass = (bool)m_Variables["ElecAttBypass"].Value;
             m_AcqHandler.SecondInputAttenuation = (double)m_Variables["SecondInputAttenuation"].Value;
             m_AcqHandler.TriggerSource = (TriggerSource)m_Variables["TriggerSource"].Value;
             m_AcqHandler.TriggerLevel = (double)m_Variables["TriggerLevel"].Value;
