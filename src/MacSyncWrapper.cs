@@ -66,6 +66,11 @@ namespace Agilent.SA.MAC
         private bool m_isAborted = false;
 
         /// <summary>
+        /// True once m_engine has raised Completed for the current Execute.
+        /// </summary>
+        private bool m_isCompleted = false;
+
+        /// <summary>
         /// m_engine name
         /// </summary>
         private string m_name;
@@ -179,11 +184,12 @@ namespace Agilent.SA.MAC
                 {
                     m_isValid = false;
                     m_isAborted = false;
+                    m_isCompleted = false;
                     m_engine.Setup();
                     m_engine.Execute();
 
                     // note this may toss up right away if m_engine is single-threaded since it uses Token, not Event, mech
-                    completed = Monitor.Wait(m_executionLock, m_timeOut);
+                    completed = m_isCompleted || Monitor.Wait(m_executionLock, m_timeOut);
                 }
 
                 if (!completed)
@@ -372,6 +378,7 @@ namespace Agilent.SA.MAC
             // completion so that it can return its results.
             lock (m_executionLock)
             {
+                m_isCompleted = true;
                 Monitor.Pulse(m_executionLock);
             }
         }
