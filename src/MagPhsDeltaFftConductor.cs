@@ -230,9 +230,10 @@ namespace Agilent.SA.MAC
             }
             catch (Exception e)
             {
-                // Any exception is only reported through a debug assert. The caller still gets
-                // fftData with whatever it held before.
+                // Any exception is reported through a debug assert and then passed on to the
+                // caller.
                 AssertUtil.DebugAssert("ExecuteFFT", false, "Exception Caught in MagPhsDeltaFftConductor", e.ToString());
+                throw;
             }
         }
     }
