@@ -321,7 +321,7 @@ namespace Agilent.SA.MAC
             {
                 if (this.m_interAvgTempTrace.Length != m_interAvgTrace.Length)
                     this.m_interAvgTempTrace.Resize(m_interAvgTrace.Length);
-                for (int i = 0; i < this.m_interAvgPrevTrace.Length; i++)
+                for (int i = 0; i < this.m_interAvgTrace.Length; i++)
                     this.m_interAvgTempTrace[i] = m_interAvgTrace[i];
                 m_AvgCount++;
                 // Execute starts the next sweep, so DoPostProcess is called again.
@@ -337,11 +337,16 @@ namespace Agilent.SA.MAC
                     this.m_interAvgTempTrace.Resize(m_interAvgTrace.Length);
                 if (this.m_interAvgPrevTrace.Length != m_interAvgTrace.Length)
                     this.m_interAvgPrevTrace.Resize(m_interAvgTrace.Length);
-                // The held trace is converted into m_interAvgPrevTrace and the new sweep into
-                // m_interAvgTempTrace. This must happen before the blend loop, which reads both
-                // buffers as linear power. Both buffers are first resized to the sweep length so
-                // the indexes line up.
-                ConvertDbmToWatt(this.m_interAvgTempTrace, this.m_interAvgPrevTrace);
+                // The held trace is placed in m_interAvgPrevTrace as linear power (converted from
+                // dBm after the seeding sweep, copied as already linear afterwards) and the new
+                // sweep is converted into m_interAvgTempTrace. This must happen before the blend
+                // loop, which reads both buffers as linear power. Both buffers are first resized
+                // to the sweep length so the indexes line up.
+                if (m_AvgCount == 1)
+                    ConvertDbmToWatt(this.m_interAvgTempTrace, this.m_interAvgPrevTrace);
+                else
+                    for (int i = 0; i < this.m_interAvgTrace.Length; i++)
+                        this.m_interAvgPrevTrace[i] = m_interAvgTempTrace[i];
                 ConvertDbmToWatt(this.m_interAvgTrace, this.m_interAvgTempTrace);
 
                 // Running mean in linear power: new = sweep/(n+1) + previous·n/(n+1). For example,
@@ -359,6 +364,7 @@ namespace Agilent.SA.MAC
             else
             {
                 // last average
+                ConvertWattToDBm(m_interAvgTempTrace, m_interAvgTrace);
                 AnalysisTrace(m_AcqHandler.NumValidBuckets);
                 // The count is reset so a following run starts a new average instead of continuing
                 // the old one.
@@ -418,7 +424,7 @@ namespace Agilent.SA.MAC
                 iTmp = (int)Math.Ceiling((LuminanceFreq - LuminaceSearchRange / 2 - tmpStart) / tmpSpan);
                 for (int i = 0; i < (int)Math.Ceiling(this.LuminaceSearchRange / tmpSpan); i++)
                 {
-                    if (this.m_interAvgTrace[(int)(iTmp + i)] > ResVisionLevel)
+                    if (iTmp + i >= 0 && iTmp + i < NumberOfPoints && this.m_interAvgTrace[(int)(iTmp + i)] > ResVisionLevel)
                     {
                         this.ResVisionLevel = this.m_interAvgTrace[(int)(iTmp + i)];
                         // The frequency is held as an offset from the sweep start, not as an
@@ -430,7 +436,7 @@ namespace Agilent.SA.MAC
                 iTmp = (int)Math.Ceiling((ChromaFreq - ChromaSearchRange / 2 - tmpStart) / tmpSpan);
                 for (int i = 0; i < (int)Math.Ceiling(this.ChromaSearchRange / tmpSpan); i++)
                 {
-                    if (this.m_interAvgTrace[(int)(iTmp + i)] > ResChromaLevel)
+                    if (iTmp + i >= 0 && iTmp + i < NumberOfPoints && this.m_interAvgTrace[(int)(iTmp + i)] > ResChromaLevel)
                     {
                         this.ResChromaLevel = this.m_interAvgTrace[(int)(iTmp + i)];
                         this.ResChromaFreq = tmpSpan * (iTmp + i);
@@ -439,7 +445,7 @@ namespace Agilent.SA.MAC
                 iTmp = (int)Math.Ceiling((Audio1Freq - Audio1SearchRange / 2 - tmpStart) / tmpSpan);
                 for (int i = 0; i < (int)Math.Ceiling(this.Audio1SearchRange / tmpSpan); i++)
                 {
-                    if (this.m_interAvgTrace[(int)(iTmp + i)] > ResAudio1Level)
+                    if (iTmp + i >= 0 && iTmp + i < NumberOfPoints && this.m_interAvgTrace[(int)(iTmp + i)] > ResAudio1Level)
                     {
                         this.ResAudio1Level = this.m_interAvgTrace[(int)(iTmp + i)];
                         this.ResAudio1Freq = tmpSpan * (iTmp + i);
