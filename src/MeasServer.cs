@@ -222,6 +222,7 @@ namespace Agilent.SA.MAC
         public void Setup()
         {
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "Setup", "MeasServer");
+            m_Acquisitions.Clear();
             foreach (int key in m_Measurements.Keys)
             {
                 if (m_Measurements[key] is IMacEngine)
