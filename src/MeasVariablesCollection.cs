@@ -51,6 +51,11 @@ namespace Agilent.SA.MAC
                 return Variables.CreateNullEquivalentValue<T>();
             }
 
+            if (m_variablesCollection[variablesKey] == null)
+            {
+                return Variables.CreateNullEquivalentValue<T>();
+            }
+
             // This will return null if the ValType can't be converted to a T.
             return ((IVariables)m_variablesCollection[variablesKey]).SafeGetValue<T>(itemKey);
         }
