@@ -233,6 +233,7 @@ namespace Agilent.SA.MAC
                 if ((inputIntegrity & IntegrityResult.ACQ_ERROR_MASK) != 0)
                 {
                     this.mMeasurementIntegrity = inputIntegrity;
+                    this.CountDownSkippedCooperation();
                     this.NotifyAnalysisStepCompelted();
                 }
                 else
@@ -306,6 +307,7 @@ namespace Agilent.SA.MAC
                                 this.ClearMeasurementResults();
                                 this.mMeasurementIntegrity |= IntegrityResult.MEAS_MEASUREMENT_ERROR;
                                 AssertUtil.DebugAssert("MacMeasEngineLibrary", false, ex.Message, ex.StackTrace, ex);
+                                this.CountDownSkippedCooperation();
                             }
                             // Set even after an exception, so the caller sees a finished attempt
                             // and reads the error from the integrity.
@@ -316,6 +318,7 @@ namespace Agilent.SA.MAC
                     else
                     {
                         this.ClearMeasurementResults();
+                        this.CountDownSkippedCooperation();
                         this.NotifyAnalysisStepCompelted();
                     }
                 }
@@ -424,6 +427,33 @@ namespace Agilent.SA.MAC
                 }
             }
             return flag;
+        }
+
+        /// <summary>
+        /// Counts a non-primary cooperating acquisition that produced no calculation against the
+        /// primary, marking the group with its integrity, so the group still completes.
+        /// </summary>
+        private void CountDownSkippedCooperation()
+        {
+            MeasurementDescriptorBase primary = this.PrimaryCooperator as MeasurementDescriptorBase;
+            if (!this.mCanCooperated || this.CooperationType == ListSequencerCooperationType.NO_COOPERATION || this.CooperationType == ListSequencerCooperationType.PRIMARY_ACQUISITION || primary == null || primary.mRemainedCooperatedCount <= 0)
+                return;
+            primary.mMeasurementIntegrity |= this.mMeasurementIntegrity | IntegrityResult.MEAS_MEASUREMENT_ERROR;
+            --primary.mRemainedCooperatedCount;
+            if (primary.mRemainedCooperatedCount != 0)
+                return;
+            try
+            {
+                primary.CompleteCooperation();
+                primary.CollectResultsFromMeasEngine();
+                primary.PostProcess();
+            }
+            catch (Exception ex)
+            {
+                primary.ClearMeasurementResults();
+                primary.mMeasurementIntegrity |= IntegrityResult.MEAS_MEASUREMENT_ERROR;
+                AssertUtil.DebugAssert("MacMeasEngineLibrary", false, ex.Message, ex.StackTrace, ex);
+            }
         }
 
         protected virtual void NotifyAnalysisStepCompelted()
