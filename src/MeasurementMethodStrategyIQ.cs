@@ -434,7 +434,7 @@ namespace Agilent.SA.MAC
 
                     // Once the count passes AverageNumber, the weight stays fixed at
                     // AverageNumber, which turns the running average into an exponential one.
-                    if (this.AcpVariables.AverageMode == AclrEnum.AverageMode.RmsVideoVoltage &&
+                    if (this.AcpVariables.AverageMode == Aclr.AverageModeSelection.EXP &&
                         this.AcpVariables.AverageCounter > this.AcpVariables.AverageNumber)
                     {
                         AverageChannelPowerWattTable[acpChannelResults.Name] =
