@@ -296,8 +296,10 @@ namespace Agilent.SA.MAC
             m_MagErrV_MV = new ManagedVector();
             m_PhaseErrV_MV = new ManagedVector();
 
-            // These keys are added without checking; calling Initialize twice throws on the
-            // duplicate key.
+            // The keys hold the same segments on every call, so a second Initialize finds them
+            // registered already.
+            if (m_Variables.Contains("MeasuredV"))
+                return;
             m_Variables.Add("MeasuredV", m_MeasuredV_AS);
             m_Variables.Add("ReferenceV", m_ReferenceV_AS);
             m_Variables.Add("ErrorV", m_ErrorV_AS);

@@ -309,6 +309,8 @@ namespace Agilent.SA.MAC
             // The same segment object is registered here and filled in place later, so holders of
             // the variable see new data without re-reading it.
             this.m_Variables.Add(NameStrings.IqRawDataVr, m_iqRawDataVr);
+            this.m_Variables.Add("modFormatsV", m_ModFormats_AS);
+            this.m_Variables.Add(NameStrings.DeciReferenceV, m_DeciReferenceV);
             this.m_Variables.Add("IQAcquisitionTable", m_emptyTable);  //interface from IQAcqHandler
             this.m_Variables.Add(NameStrings.MirrorSpectrumFlag, false);
 
@@ -486,11 +488,10 @@ namespace Agilent.SA.MAC
             InitializeParams();
 
             this.m_Variables["IqRawDataVr"].Value = m_iqRawDataVr;
-            // These two names are registered only in Initialize, not in ConstructVariables. They
-            // do not exist before Initialize, and the ModFormatsV and ReferenceV properties depend
-            // on them.
-            this.m_Variables.Add("modFormatsV", m_ModFormats_AS);
-            this.m_Variables.Add("DeciReferenceV", m_DeciReferenceV);
+            // These two names are registered in ConstructVariables and their values are set again
+            // here. The ModFormatsV and ReferenceV properties depend on them.
+            this.m_Variables["modFormatsV"].Value = m_ModFormats_AS;
+            this.m_Variables["DeciReferenceV"].Value = m_DeciReferenceV;
 
             // Coupling runs last because modFormatsV must already be registered.
             VariablesCoupling();

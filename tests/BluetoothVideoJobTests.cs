@@ -33,6 +33,16 @@ namespace Mac.Tests
             Assert.Equal(0.1 * Math.Sin(phase), iq[3], 5);
         }
 
+        /// <summary>Initialized a second time, as the program may, the MediaFLO job still runs and reads the file.</summary>
+        [Fact]
+        public void MediaFLOEvmRunsWhenInitializedAgain()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.MediaFLOEvmMac", IqFile.Tone(0.1, 100e3, 10e6),
+                m => ((Agilent.SA.MAC.IMacEngine)m).Initialize(null), "IFBW=8e6");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(0.1, run.Numbers("IqRawDataV")[0], 5);
+        }
+
         // Bluetooth ACP and in-band emission integrate the FFT spectrum into 1 MHz channels; TxFrequency names the
         // channel at the centre (1 GHz) holding the tone; the zero-padded FFT reads it at its power. With a capture time
         // set, the RF envelope (allocated with the measurement's resources) peaks at the tone's power in V^2.
