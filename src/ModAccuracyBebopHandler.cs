@@ -947,7 +947,7 @@ namespace Agilent.SA.MAC
                 m_parameterData["ofdmDoBurstSearching"] = false; // No dynamic lookback and Auto are defined for this parameter. We need it to be false all the time
                 m_parameterData["ofdmEqTraining"] = m_Variables["ofdmEqTraining"].Value;
 
-                float fGuardIntervalLength = (float)((double)m_Variables["ofdmGuardIntervalLength"].Value);
+                float fGuardIntervalLength = (float)Convert.ToDouble(m_Variables["ofdmGuardIntervalLength"].Value);
                 m_parameterData["ofdmGuardIntervalLength"] = fGuardIntervalLength;
 
                 m_parameterData["ofdmMaximumResultLength"] = m_Variables["ofdmMaximumResultLength"].Value;
@@ -956,12 +956,12 @@ namespace Agilent.SA.MAC
                 m_parameterData["ofdmMirrorFreq"] = m_Variables["ofdmMirrorFreq"].Value;
                 m_parameterData["ofdmResultLengthAuto"] = m_Variables["ofdmResultLengthAuto"].Value;
                 m_parameterData["ofdmResultLengthIn"] = m_Variables["ofdmResultLengthIn"].Value;
-                float fSmpFreq = (float)((double)m_Variables["ofdmSamplingFrequency"].Value); // must be 40 all the time
+                float fSmpFreq = (float)Convert.ToDouble(m_Variables["ofdmSamplingFrequency"].Value); // must be 40 all the time
                 m_parameterData["ofdmSamplingFrequency"] = fSmpFreq; 
                 m_parameterData["ofdmStd"] = m_Variables["ofdmStd"].Value; // OFDMStandard
                 m_parameterData["ofdmSubcarrierIndex"] = m_Variables["ofdmSubcarrierIndex"].Value;
                 m_parameterData["ofdmSubcarrierSelect"] = m_Variables["ofdmSubcarrierSelect"].Value;
-                float fSubcarrierSpacing = (float)((double)m_Variables["ofdmSubcarrierSpacing"].Value);// must be 312.5E3 all the time
+                float fSubcarrierSpacing = (float)Convert.ToDouble(m_Variables["ofdmSubcarrierSpacing"].Value);// must be 312.5E3 all the time
 
                 m_parameterData["ofdmSubcarrierSpacing"] = fSubcarrierSpacing; 
                 double dSymTimeAdj = (double)m_Variables["ofdmSymbolTimeAdjust"].Value;
@@ -1002,7 +1002,7 @@ namespace Agilent.SA.MAC
                 m_parameterDataN["ofdmDoBurstSearching"] = false;     // No dynamic lookback and Auto are defined for this parameter. We need it to be false all the time
                 m_parameterDataN["fofdmEqTraining"] = m_Variables["fofdmEqTraining"].Value;
 
-                double dGuardIntervalLength = (double)m_Variables["fofdmGuardInt"].Value;
+                double dGuardIntervalLength = Convert.ToDouble(m_Variables["fofdmGuardInt"].Value);
                 float fGuardIntervalLength = (float)dGuardIntervalLength;
                 // Bebop handle accepts double type
                 m_parameterDataN["fofdmGuardInt"] = dGuardIntervalLength;
@@ -1035,7 +1035,7 @@ namespace Agilent.SA.MAC
                 m_parameterDataN["fofdmResLen"] = m_Variables["fofdmResLen"].Value;
 
                 // Convert into double
-                double m_smpFreq = (double)(m_Variables["fofdmSmpFreq"].Value);
+                double m_smpFreq = Convert.ToDouble(m_Variables["fofdmSmpFreq"].Value);
                 // fSmpFreq must be set to 40E6 all the time in Bebop because Bebop hard code to allow only 40Mhz
                 m_parameterDataN["fofdmSmpFreq"] = m_smpFreq;
 
@@ -1045,7 +1045,7 @@ namespace Agilent.SA.MAC
                 m_parameterDataN["fofdmSubcarNum"] = m_Variables["fofdmSubcarNum"].Value;
                 m_parameterDataN["fofdmSubcarSel"] = m_Variables["fofdmSubcarSel"].Value;
                 // Convert into double
-                double m_subcarrierSpacing = (double)(m_Variables["fofdmSubcarSpacing"].Value);
+                double m_subcarrierSpacing = Convert.ToDouble(m_Variables["fofdmSubcarSpacing"].Value);
                 // fSubcarrierSpacing must be set to 312.5E3 in Bebop all the time because Bebop hard code to allow only 312.5 kHz
                 m_parameterDataN["fofdmSubcarSpacing"] = m_subcarrierSpacing;
 
@@ -1076,7 +1076,7 @@ namespace Agilent.SA.MAC
                 m_noError = BebopInterface.getParameterData( m_parameterDataDSSS, true );
 
 				// DSSS parameters                
-				double d_chipRate = (double)( m_Variables["DsssChipRate"].Value );
+				double d_chipRate = Convert.ToDouble( m_Variables["DsssChipRate"].Value );
 				float chipRate = (float)( d_chipRate );
 				// The DSSS engine uses its own key names, so this maps the handler's Dsss names
 				// onto keys such as symbolRate and alpha. Rates and frequencies go over as floats.
@@ -1089,7 +1089,7 @@ namespace Agilent.SA.MAC
                 m_parameterDataDSSS["wlanEqFilt"] = m_Variables["DsssEqFilter"].Value;
                 m_parameterDataDSSS["wlanEqFiltLen"] = m_Variables["DsssEqFiltLen"].Value;
 
-                double d_alpha = (double)( m_Variables["DsssEqFiltAlpha"].Value );
+                double d_alpha = Convert.ToDouble( m_Variables["DsssEqFiltAlpha"].Value );
                 m_parameterDataDSSS["alpha"] = (float)( d_alpha );
 
                 // --------------------------------------------------------------------------
@@ -1120,7 +1120,7 @@ namespace Agilent.SA.MAC
                 m_parameterDataDSSS["wlanResLenAuto"] = m_Variables["DsssResultLengthAuto"].Value;
                 m_parameterDataDSSS["wlanResLenMax"] = m_Variables["DsssResLenMax"].Value;
 
-                double d_smpFreq = (double)( m_Variables["DsssSmpFreq"].Value );
+                double d_smpFreq = Convert.ToDouble( m_Variables["DsssSmpFreq"].Value );
                 m_parameterDataDSSS["samplingFrequency"] = (float)( d_smpFreq );
 
                 m_parameterDataDSSS["wlanTrkPhase"] = m_Variables["DsssTrkPhase"].Value;
