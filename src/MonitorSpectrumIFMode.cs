@@ -312,9 +312,12 @@ namespace Agilent.SA.MAC
 		public MonitorSpectrumIFMode()
 		{
 			Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "Constructor IFMonitorSpectrum", "IFMonitorSpectrumMac");
+            m_stopWatch = new Stopwatch();
+            // All profiling output is appended to this single file. The file is created on the
+            // first write.
+            m_fileName = @"C:\temp\EMCMonitorSpectrumProfile_Mac.txt";
             // If swept DIFT2 is not available, the constructor returns early and the physics
-            // factory, the listen handler, the stopwatch and the file name are never created. The
-            // repeat count then stays 0.
+            // factory and the listen handler are never created. The repeat count then stays 0.
             using (HwDataHandler hwData = new HwDataHandler(PhysicsServerLocation))
             {
                 hwData.Setup();
@@ -329,10 +332,6 @@ namespace Agilent.SA.MAC
             _listen = new AnalogDemodListen(_physics);
             m_measRepeatCount = -1;
             _usePrefilter = false;
-            m_stopWatch = new Stopwatch();
-            // All profiling output is appended to this single file. The file is created on the
-            // first write.
-            m_fileName = @"C:\temp\EMCMonitorSpectrumProfile_Mac.txt";            
 		}
 		#endregion
 
@@ -796,6 +795,8 @@ namespace Agilent.SA.MAC
 			// re-use the output listen dsp to stop the tuning dac
 			// kinda' hacky... since this isn't the use of the dsp we originally
 			// designed it for, but for the moment it's the easiest way to do this...
+			if (_listen == null)
+				return;
 			_listen.AudioEnable = false;
 			_listen.CenterFrequency = CenterFrequency;
 		    _listen.UseRFPreselector = SAInputOutputs.UseRFPreselector;
