@@ -50,6 +50,7 @@ namespace Agilent.SA.MAC.Msr
             : base( (BebopCalcEngine)original )
         {
             SampleInterval = original.SampleInterval;          
+            _burstSync = original._burstSync;
         }
 
         #endregion Constructors
