@@ -436,10 +436,9 @@ namespace Agilent.SA.MAC.Msr
             #region LTE Power average.
             double newPowerInTimeDomain = double.NaN;
             double newPowerInTimeDomainFromBebop = (double)bebopOutputData["ltePowerInTimeDomain"];
-            // This block compares averageCount, not newAverageCount. On the first capture it
-            // stores a log power with powOffs applied, and later captures are averaged over
-            // averageCount.
-            if (averageCount <= 1)
+            // This block compares newAverageCount. On the first capture it stores a log power
+            // with powOffs applied, and later captures are averaged over newAverageCount.
+            if (newAverageCount <= 1)
             {
                 if (newPowerInTimeDomainFromBebop > 0 &&
                     !double.IsNaN(newPowerInTimeDomainFromBebop))
@@ -458,8 +457,8 @@ namespace Agilent.SA.MAC.Msr
                     double linearOldPower = Math.Pow(10.0, oldPowerInTimeDomain / 10.0);
                     // The new linear sample is multiplied by 20 before it is averaged.
                     newPowerInTimeDomainFromBebop = 20.0 * newPowerInTimeDomainFromBebop;
-                    newPowerInTimeDomain = ((linearOldPower * (averageCount - 1)) +
-                        newPowerInTimeDomainFromBebop) / averageCount;
+                    newPowerInTimeDomain = ((linearOldPower * (newAverageCount - 1)) +
+                        newPowerInTimeDomainFromBebop) / newAverageCount;
                     newPowerInTimeDomain = Math.Log10(newPowerInTimeDomain) * 10.0;
                 }
             }
