@@ -338,9 +338,9 @@ namespace Agilent.SA.MAC.Msr
 
             // Note conversion unit is dbm
             double maxPower = double.NaN;
-            // This uses averageCount, not thisAvgCnt, for both the first-pass test and the
-            // divisor, so the weighting here differs from the other results.
-            if (averageCount <= 1) /* first time */
+            // This uses thisAvgCnt for both the first-pass test and the divisor, like the other
+            // results.
+            if (thisAvgCnt <= 1) /* first time */
             {
                 if (newPwr > 0 && !double.IsNaN(newPwr))
                 {
@@ -357,7 +357,7 @@ namespace Agilent.SA.MAC.Msr
                     double thisAvgpow = Math.Pow(10.0, (oldVal / 10.0));
                     newPwr = 20.0 * newPwr;
 
-                    maxPower = ((thisAvgpow * (averageCount - 1)) + newPwr) / averageCount;
+                    maxPower = ((thisAvgpow * (thisAvgCnt - 1)) + newPwr) / thisAvgCnt;
 
                     maxPower = (Math.Log10(maxPower) * 10);
                 }
