@@ -161,10 +161,9 @@ namespace Agilent.SA.MAC.Msr
 
             double nRMPowerdBm = Double.NaN;
             double fofdmPowerInTimeDomain = (double)bebopOutputData["nbiotPowerInTimeDomain"];//Linear Watt,  proper averaging
-            // This branch tests averageCount, not n. Both the first and second captures
-            // (averageCount 0 or 1) therefore report the instantaneous power, and averaging starts
-            // from the third.
-            if (averageCount <= 1)
+            // Like the other results, this uses n: the first capture reports the instantaneous
+            // power, and averaging starts from the second.
+            if (n <= 1)
             {
                 // Zero, negative and NaN powers leave the result NaN instead of feeding Log10.
                 if (fofdmPowerInTimeDomain > 0 && !double.IsNaN(fofdmPowerInTimeDomain))
@@ -185,9 +184,8 @@ namespace Agilent.SA.MAC.Msr
                     // meanCorrectionDbm. Example: 0.001 in engine units becomes 0.02 and reads
                     // 10·log10(0.02) ≈ -16.99 dBm, the same as the first branch gives.
                     fofdmPowerInTimeDomain = 20.0 * fofdmPowerInTimeDomain;
-                    // This is a running mean with weights (k-1)/k and 1/k, where k is
-                    // averageCount.
-                    nRMPowerdBm = (fofdmPowerInTimeDomainInWatt * (averageCount - 1) + fofdmPowerInTimeDomain) / averageCount;
+                    // This is a running mean with weights (n-1)/n and 1/n.
+                    nRMPowerdBm = (fofdmPowerInTimeDomainInWatt * (n - 1) + fofdmPowerInTimeDomain) / n;
                     nRMPowerdBm = Math.Log10(nRMPowerdBm) * 10; //Convert Linear average to Log (dBm)
                 }
             }
@@ -484,13 +482,7 @@ namespace Agilent.SA.MAC.Msr
                 // averaged value is referenced to the trigger.
                 preDemodStart = preDemodStart * ce.SampleInterval - ce.TriggerInterpolatorTime;
                 ce.CalcEngineOutputData["fofdmPreDemodStartInst"] = preDemodStart;
-                if ((int)ce.TriggerSource != 0/*None*/)
-                {
-                    preDemodStart -= ce.CaptureMargin;
-                }
                 ce.CalcEngineOutputData["fofdmPreDemodPts"] = preDemodPts;
-
-                AveragingLinearWithDouble("fofdmPreDemodStart", ce.CalcEngineOutputData, preDemodStart, avgCountOneBased);
             }
 
             ce.CalcEngineOutputData["fofdmNormFactor"] = bebopOutputData["fofdmNormFactor"];
