@@ -332,18 +332,19 @@ namespace Agilent.SA.MAC.Msr
                     AveragingRemove.DoAverage(_calculatedSlotTimeOffset, (double)CalcEngineOutputData[ScalarResultsNameStrings.TimeOffsetAvg], localAverageCount, AveragingMethod.Linear);
                 CalcEngineOutputData[ScalarResultsNameStrings.TimeOffsetMax] =
                     AveragingRemove.DoAverage(_calculatedSlotTimeOffset, (double)CalcEngineOutputData[ScalarResultsNameStrings.TimeOffsetMax], localAverageCount, AveragingMethod.AbsMaxHold);
-                // The code length can be int.MinValue when Bebop's level index falls outside
-                // CodeLevelTable. It is passed on as is.
-                CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeLength] =
-                    AveragingRemove.DoAverage(_calculatedPeakCdeCodeLevel, (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeLength], localAverageCount, AveragingMethod.AbsMaxHold);             
-                // Code indices are held with AbsMaxHold, so the published index is the largest
-                // seen over the run, not the one from the most recent capture.
-                CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeIndex] =
-                    AveragingRemove.DoAverage(peakCdeCodeIndex, (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeIndex], localAverageCount, AveragingMethod.AbsMaxHold);
-                CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeLength] =
-                    AveragingRemove.DoAverage(_calculatedPeakActiveCdeCodeLevel, (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeLength], localAverageCount, AveragingMethod.AbsMaxHold);
-                CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeIndex] =
-                    AveragingRemove.DoAverage(peakActiveCdeCodeIndex, (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeIndex], localAverageCount, AveragingMethod.AbsMaxHold);
+                // The code length and index are those of the capture whose peak the Max entry
+                // holds. The code length can be int.MinValue when Bebop's level index falls
+                // outside CodeLevelTable. It is passed on as is.
+                bool peakCdeHeld = (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdeMax] == peakCde;
+                bool peakActiveCdeHeld = (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdeMax] == peakActiveCde;
+                CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeLength] = peakCdeHeld ?
+                    (double)_calculatedPeakCdeCodeLevel : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeLength];
+                CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeIndex] = peakCdeHeld ?
+                    (double)peakCdeCodeIndex : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeIndex];
+                CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeLength] = peakActiveCdeHeld ?
+                    (double)_calculatedPeakActiveCdeCodeLevel : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeLength];
+                CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeIndex] = peakActiveCdeHeld ?
+                    (double)peakActiveCdeCodeIndex : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeIndex];
                 // The channel count is averaged linearly, so the published count can be
                 // fractional.
                 CalcEngineOutputData[ScalarResultsNameStrings.NumberOfActiveChannels] =
@@ -577,13 +578,13 @@ namespace Agilent.SA.MAC.Msr
                             // Without a frame trigger, 0.1 ms is removed from the absolute time
                             // before converting to chips. Example: 0.7755 ms gives 1.28e6 ×
                             // 0.6755e-3 − 864 = 0.64 chips for the slot at index 1.
-                            _calculatedTimeOffsetV[i] = TDSCDMA_CHIP_RATE *(_calculatedTimeOffsetAbsV[i]-.0001) - SlotBoundary[i];
+                            _calculatedTimeOffsetV[i] = TDSCDMA_CHIP_RATE *(_calculatedTimeOffsetAbsV[i]-.0001 - (.005 * AnalysisSubframe)) - SlotBoundary[i];
                         }
                         else
                         {
                             // With a frame trigger the absolute timing is used without the 0.1 ms
                             // shift.
-                            _calculatedTimeOffsetV[i] = TDSCDMA_CHIP_RATE * _calculatedTimeOffsetAbsV[i] - SlotBoundary[i];
+                            _calculatedTimeOffsetV[i] = TDSCDMA_CHIP_RATE * (_calculatedTimeOffsetAbsV[i] - (.005 * AnalysisSubframe)) - SlotBoundary[i];
                         }
                     }
                 }
