@@ -48,7 +48,7 @@ namespace Agilent.SA.MAC.Msr
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
+			if (disposing && _bebopHandler != null)
 			{
 				_bebopHandler.Enabled = false;
 				_bebopHandler.Dispose();
