@@ -405,19 +405,6 @@ namespace Agilent.SA.MAC
         public override void PrepareResources()
         {
             base.PrepareResources();
- 
-            // release memory
-            foreach (Pipeline pipeline in _pipelineManager.Pipelines)
-            {
-                pipeline.Buffer.Resize(0);
-            }
-            _rawMainTimeV.Resize(0);
-            _lteEqFreqPerSlotV2D.Resize(0);
-            _ltePwrPerRbAvg.Resize(0);
-            _ltePwrMarginPerRbAvg.Resize(0);
-            _lteSpecFlatRippleResults.Resize(0);
-            _lteSpecFlatECFreqResults.Resize(0);
-            _lteEqFreqPerSlotAvg.Resize(0);
         }
  
         public override void ReleaseResources()
@@ -430,6 +417,19 @@ namespace Agilent.SA.MAC
             CalcEngines.Clear();
             for (int iPipeline = 0; iPipeline < _pipelineCount; ++iPipeline)
                 InitCalcEngines[iPipeline] = null;
+ 
+            // release memory
+            foreach (Pipeline pipeline in pipelines)
+            {
+                if (pipeline.Buffer != null) pipeline.Buffer.Resize(0);
+            }
+            _rawMainTimeV.Resize(0);
+            _lteEqFreqPerSlotV2D.Resize(0);
+            _ltePwrPerRbAvg.Resize(0);
+            _ltePwrMarginPerRbAvg.Resize(0);
+            _lteSpecFlatRippleResults.Resize(0);
+            _lteSpecFlatECFreqResults.Resize(0);
+            _lteEqFreqPerSlotAvg.Resize(0);
  
             // diagnostics
             _diagTraceInfoQueue = null;
