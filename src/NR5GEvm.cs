@@ -10,6 +10,7 @@ namespace Agilent.SA.MAC
 	public class NR5GEvm : MccMacIQMeasBase
 	{
 		private NR5GEvmBebopHandler _bebop;
+		private int _curAcqConfigIndex;
 		/// <summary>
 		/// The carrier index passed here is the setting's CcNum, so it matches the _outputList slot
 		/// that was just filled.
@@ -90,10 +91,9 @@ namespace Agilent.SA.MAC
 			// 100 MHz.
 			this._bebop.SamplingFrequency = 1.0 / actualSampleInterval;
 
-			// _acqConfigCount was already advanced in StartAcquisition when this config reached
-			// its RunNumber, so the config just acquired is at index _acqConfigCount - 1. This
-			// assumes DemodSettings lines up index for index with AcqConfigs.
-			NR5GEvmDemodSetting thisCcDemodSetting = this.DemodSettings[this._acqConfigCount - 1] as NR5GEvmDemodSetting;
+			// StartAcquisition records the index of the config just acquired before it may advance
+			// _acqConfigCount. This assumes DemodSettings lines up index for index with AcqConfigs.
+			NR5GEvmDemodSetting thisCcDemodSetting = this.DemodSettings[this._curAcqConfigIndex] as NR5GEvmDemodSetting;
 			// The parameters must be pushed before Setup and Execute, because each carrier can
 			// carry different demodulation settings on the same engine instance.
 			this.SetupBebopParams(thisCcDemodSetting);
@@ -220,6 +220,7 @@ namespace Agilent.SA.MAC
 			// moves past it on the third run. After the last config no acquisition starts.
 			if (this._acqConfigCount < this.AcqConfigs.Count)
 			{
+				this._curAcqConfigIndex = this._acqConfigCount;
 				IQAcqConfigWithAtten thisConfig = (IQAcqConfigWithAtten)this.AcqConfigs[this._acqConfigCount];
 				thisConfig.RunCount++;
 				if (thisConfig.RunCount >= thisConfig.RunNumber)

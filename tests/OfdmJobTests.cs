@@ -139,19 +139,21 @@ namespace Mac.Tests
         }
 
         /// <summary>A capture config taken twice (RunNumber 2) is demodulated with its own carrier's settings on each run.</summary>
-        [Fact]
-        public void CustomOfdmRunsACaptureConfigTwice()
+        [Theory]
+        [InlineData("CustomOfdm")]
+        [InlineData("NR5GEvm")]
+        public void CaptureConfigTakenTwiceIsDemodulatedEachRun(string type)
         {
             string iq = IqFile.Tone(0.05, 100e3, 10e6);
-            HostRun run = HostRun.Run("Agilent.SA.MAC.CustomOfdm", iq, m =>
+            HostRun run = HostRun.Run("Agilent.SA.MAC." + type, iq, m =>
             {
-                var setting = new Agilent.SA.MAC.CustomOfdmDemodSetting();
+                var setting = (Agilent.SA.MAC.IMccDemodSetting)Activator.CreateInstance(m.GetType().Assembly.GetType("Agilent.SA.MAC." + type + "DemodSetting"));
                 foreach (System.Reflection.PropertyInfo property in setting.GetType().GetProperties())
                 {
                     if (property.PropertyType.IsArray && property.CanWrite)
                         property.SetValue(setting, Array.CreateInstance(property.PropertyType.GetElementType(), 0));
                 }
-                setting.GuardIntervalPerSymbol = new[] { 0.125f };
+                setting.GetType().GetProperty("GuardIntervalPerSymbol").SetValue(setting, new[] { 0.125f });
                 Agilent.SA.MAC.MccMacIQMeasBase meas = (Agilent.SA.MAC.MccMacIQMeasBase)m;
                 meas.DemodSettings.Add(setting);
                 meas.AcqConfigs.Add(new Agilent.SA.MAC.Msr.IQAcqConfigWithAtten
