@@ -53,7 +53,11 @@ namespace Agilent.SA.MAC
             }
 
             // first look up the shape in the hash table
-            bool isContains = m_RBWNoiseBWTable.Contains(m_RbwShape[rbwShape]);
+            bool isContains = m_RbwShape[rbwShape] != null && m_RBWNoiseBWTable.Contains(m_RbwShape[rbwShape]);
+            if (!isContains)
+            {
+                return 1.06; // default values found on PXA
+            }
 
             // next look up the closest RBW value in the table
             Hashtable shapeTable = (Hashtable)m_RBWNoiseBWTable[m_RbwShape[rbwShape]];
