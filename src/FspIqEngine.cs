@@ -569,17 +569,8 @@ namespace Agilent.SA.MAC
 
         private static double[] ToDoubleArray(object value)
         {
-            if (value is ArraySegmentEx<double>)
-            {
-                ArraySegmentEx<double> seg = (ArraySegmentEx<double>)value;
-                double[] result = new double[seg.Length];
-                for (int i = 0; i < seg.Length; i++)
-                {
-                    result[i] = seg[i];
-                }
-                return result;
-            }
-            return (double[])value;
+            ArraySegmentEx<double> seg = value as ArraySegmentEx<double>;
+            return seg != null ? seg.StdArray : (double[])value;
         }
 
 
