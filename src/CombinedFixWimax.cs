@@ -330,7 +330,7 @@ namespace Agilent.SA.MAC
 			m_Variables.Add( NameStrings.TrackPhase, true);
 			m_Variables.Add( NameStrings.TrackTiming, false);
 			m_Variables.Add( NameStrings.SrchLen, 0.0048);
-			m_Variables.Add( NameStrings.BWRatio, 1);
+			m_Variables.Add( NameStrings.BWRatio, 1.0);
 			m_Variables.Add( NameStrings.ModFormat, OFDMEvmBebopHandler.DataModFmtType.BPSK);
 			m_Variables.Add( NameStrings.DataModSel, OFDMEvmBebopHandler.BurstInfoSelType.AUTO);
 			m_Variables.Add( NameStrings.EqTraining, OFDMEvmBebopHandler.EqTraininType.CHAN_EST);

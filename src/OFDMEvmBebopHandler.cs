@@ -369,7 +369,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("TrackTiming", false);
             m_Variables.Add("SrchLen", 0.0048);
             m_Variables.Add("ModBW", (Double)(1E7));
-            m_Variables.Add("BWRatio", 1);
+            m_Variables.Add("BWRatio", 1.0);
             m_Variables.Add("ModFormat", DataModFmtType.BPSK);
             m_Variables.Add("DataModSel", BurstInfoSelType.AUTO);
             m_Variables.Add("EqTraining", EqTraininType.CHAN_EST);
@@ -380,7 +380,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ResLenSel", BurstInfoSelType.DECODE);
             m_Variables.Add("ResLen", 60);
             m_Variables.Add("ResLenMax", 60);
-            m_Variables.Add("SmpFreq", (Single)(22500000d));
+            m_Variables.Add("SmpFreq", (Double)(22500000d));
             m_Variables.Add("SubcarSel", SubCarSelTyp.ALL);
             m_Variables.Add("SubcarNum", 1);
             m_Variables.Add("SubchanIdx", 16);
@@ -428,7 +428,7 @@ namespace Agilent.SA.MAC
             }
             if (!m_parameterDataLastlook.ContainsKey("BWRatio"))
             {
-                m_parameterDataLastlook.Add("BWRatio", 1);
+                m_parameterDataLastlook.Add("BWRatio", 1.0);
             }
             if (!m_parameterDataLastlook.ContainsKey("ModFormat"))
             {
@@ -472,7 +472,7 @@ namespace Agilent.SA.MAC
             }
             if (!m_parameterDataLastlook.ContainsKey("SmpFreq"))
             {
-                m_parameterDataLastlook.Add("SmpFreq", (Single)(22500000d));
+                m_parameterDataLastlook.Add("SmpFreq", (Double)(22500000d));
             }
             if (!m_parameterDataLastlook.ContainsKey("SubcarSel"))
             {
@@ -687,7 +687,7 @@ namespace Agilent.SA.MAC
             m_parameterData["wmanBWRatio"] = m_Variables["BWRatio"].Value;
             m_parameterData["fofdmDataModFmt"] = (Int32)m_Variables["ModFormat"].Value;
             m_parameterData["fofdmDataModSel"] = (Int32)m_Variables["DataModSel"].Value;
-            m_parameterData["fofdmEqTraining"] = m_Variables["EqTraining"].Value;
+            m_parameterData["fofdmEqTraining"] = (Int32)m_Variables["EqTraining"].Value;
             m_parameterData["fofdmGuardInt"] = m_Variables["GuardInt"].Value;
             m_parameterData["fofdmMeasInt"] = m_Variables["MeasInt"].Value;
             m_parameterData["fofdmMeasOffset"] = m_Variables["MeasOffset"].Value;
