@@ -363,7 +363,9 @@ namespace Agilent.SA.MAC {
                 // noise-correction settings, which read the acquisition handler it configures.
                 base.SetupTask();
 
-                m_OccupiedBWEngine.NoiseCorrections = this.NoiseCorrections;
+                if (m_OccupiedBWEngine != null) {
+                    m_OccupiedBWEngine.NoiseCorrections = this.NoiseCorrections;
+                }
 
                 if (this.NoiseCorrections) {
                     AverageType averageType = ConvertAvgType(AverageType);
