@@ -109,8 +109,8 @@ namespace Agilent.SA.MAC
 			Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "Entering Execute", "OccupiedBWCalcEngine");
 
 			// Trace averaging and hold are only applied when averaging is on and the type is not
-			// NonAverage. Otherwise the incoming trace is measured as it stands.
-			if (m_averageState && (m_averageType != AverageTypeSelection.NonAverage))
+			// NonAverage. With averaging off, only noise corrections, if enabled, are applied.
+			if ((m_averageState && (m_averageType != AverageTypeSelection.NonAverage)) || (!m_averageState && NoiseCorrections))
 			{
 				CalculateTraceData(dataType);
 			}
@@ -750,7 +750,7 @@ namespace Agilent.SA.MAC
 		/// </summary>
 		private void CalculateTraceData(Type dataType)
 		{
-			if (m_averageCount <= 0) return;
+			if (m_averageState && m_averageCount <= 0) return;
 
 			//Resize
 			var dataLength=0;
