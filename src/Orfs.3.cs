@@ -570,7 +570,10 @@ namespace Agilent.SA.MAC
                             m_offsetRbwTarget[index] = ModOffsetRbwTarget[modIndex];
 
                             modNumTemp--;
-                            modIndex++;
+                            if (modNumTemp != 0)
+                            {
+                                modIndex++;
+                            }
                             m_info[index].ModSel = true;
                             m_info[index].IsModException = isModException;
                             m_info[index].TransSel = false;
@@ -584,7 +587,10 @@ namespace Agilent.SA.MAC
                             // modulation is exhausted. In that case modIndex points at its last
                             // element, and the frequency comparison alone decides nothing.
                             transNumTemp--;
-                            transIndex++;
+                            if (transNumTemp != 0)
+                            {
+                                transIndex++;
+                            }
                             m_info[index].ModSel = false;
                             m_info[index].IsModException = false;
                             m_info[index].TransSel = true;
