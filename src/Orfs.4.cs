@@ -230,6 +230,10 @@ namespace Agilent.SA.MAC
                 }
 
                 // diftCapabilities stays null when neither swept DIFT is available.
+                if (diftCapabilities == null)
+                {
+                    return;
+                }
                 supportedFilterTypes = (string[])diftCapabilities["SupportedFilterShapes"];
                 foreach (string type in supportedFilterTypes)
                 {
