@@ -425,14 +425,6 @@ namespace Agilent.SA.MAC
                     return;
                 }
 
-                if (m_averageCount + 1 < m_averageNumber)
-                {
-                    if (m_Aborted)
-                        return;
-
-                    m_sweepAcqHandler.Execute();
-                }
-
                 //
                 // Output results for simplified ORFS measurement
                 //
@@ -447,6 +439,14 @@ namespace Agilent.SA.MAC
                     System.Diagnostics.Trace.WriteLine("ProcessSingleOffsetResults(): SASweepAcqHandler.NumValidBuckets is too small. (value = " + validPoints + ")");
                     ExecuteSweptMeas();
                     return;
+                }
+
+                if (m_averageCount + 1 < m_averageNumber)
+                {
+                    if (m_Aborted)
+                        return;
+
+                    m_sweepAcqHandler.Execute();
                 }
 
                 m_dtdTrace.Resize(validPoints);
