@@ -998,7 +998,7 @@ namespace Agilent.SA.MAC
             if (bin < 0)
             {
                 filterBin += -bin * 2;
-                inFactBin += -bin * 2; //bin must be positive
+                inFactBin += -bin; //bin must be positive
                 bin = 0;
             }
 
