@@ -120,7 +120,7 @@ namespace Agilent.SA.MAC.OrfsMac
                 // arrays were sized for.
                 if (FftLengthInPoints > _maxFftPoints) FftLengthInPoints = _maxFftPoints;
                 // RawData.Count param equals the capture points count
-                int rawDataCount = RawData.Count;
+                int rawDataCount = Math.Min(RawData.Count, CalcData.Count);
 
                 // Copies no more than CalcData holds, so a capture longer than the maximum FFT is
                 // cut off rather than overflowing.
@@ -135,7 +135,7 @@ namespace Agilent.SA.MAC.OrfsMac
                 const int resultinplace = 34;
                 _dspVector.Inplace_WindowTukey(AlphaForTukeyWindow, (WindowCorrType)resultinplace);
 
-                // Sets the point count again after windowing, to the capture length in complex
+                // Sets the point count again after windowing, to the copied length in complex
                 // points.
                 _dspVector.Points = rawDataCount / 2;
 
