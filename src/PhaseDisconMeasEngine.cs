@@ -662,9 +662,8 @@ namespace Agilent.SA.MAC
                         + descrambledChipV[2 * j + 1] * descrambledChipV[2 * j + 1]);
                 }
 
-                // The divisor is the nominal window length rather than the clamped count, so a
-                // clamped window reads lower in power.
-                avg /= measIntervalPts;
+                // The divisor is the clamped count, so a clamped window keeps its average power.
+                avg /= ((stop - start) > 0) ? (stop - start) : measIntervalPts;
 
                 m_slotPowerResults[i] =
                     (float)m_slopeMop.magSqTodBm(avg, PhaseDisconMeasEngine.LIMIT_LEVEL, inputRange) + m_AmpCorr;
