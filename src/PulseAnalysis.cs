@@ -2011,9 +2011,10 @@ namespace Agilent.SA.MAC
                 return;
             }
 
-            var totalLength = GetAdjustedTrendTrace(name, _histogramTraceBuffer);
+            GetAdjustedTrendTrace(name, _histogramTraceBuffer);
+            var totalLength = _histogramTraceBuffer.Length;
             // The histogram uses the trend trace after any mean, slope or curvature removal, so it
-            // matches the trend view. The bin count, however, comes from the full stored count.
+            // matches the trend view. The bin count comes from the number of values shown.
             CalcMetricsHistogram(name, totalLength, _histogramTraceBuffer, targetTrace, IsHistogramAutoRange, IsTrendMeanRemoved,out numberOfBins, out binDelta, out binStart);
         }
 
@@ -2026,9 +2027,9 @@ namespace Agilent.SA.MAC
                 return;
             }
 
-            // This is sized from the same stored count GetHistogramTrace uses, so both report the
+            // This is sized from the same shown count GetHistogramTrace uses, so both report the
             // same bin layout.
-            var totalLength = (int)_accumulationArrayTable[name + OFFSET_ACC];
+            var totalLength = Math.Min((int)_accumulationArrayTable[name + OFFSET_ACC], TrendBufferLength);
             int numberOfBins;
             float binEnd;
             CalcHistogramBinParameters(name, totalLength, IsHistogramAutoRange, IsTrendMeanRemoved, out numberOfBins, out binDelta, out binStart, out binEnd);
