@@ -3027,7 +3027,10 @@ namespace Agilent.SA.MAC
                 case BurstSyncType.Symbol:
                 case BurstSyncType.RFAmptd:
                 case BurstSyncType.None:
-                    ProcessResults();
+                    lock (m_lock)
+                    {
+                        ProcessResults();
+                    }
                     break;
                 default:
                     break;

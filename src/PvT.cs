@@ -993,7 +993,10 @@ namespace Agilent.SA.MAC
 
         protected override void ExecutePostAcqProcess()
         {
-            ProcessResults();
+            lock (m_lock)
+            {
+                ProcessResults();
+            }
         }
 
         // Instance initializer..

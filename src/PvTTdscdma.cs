@@ -1279,7 +1279,10 @@ namespace Agilent.SA.MAC
 
         protected override void ExecutePostAcqProcess()
         {
-            ProcessResults();
+            lock (m_lock)
+            {
+                ProcessResults();
+            }
         }
 
         private void ProcessResults()

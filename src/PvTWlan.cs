@@ -469,7 +469,10 @@ namespace Agilent.SA.MAC
         {
             // We try to execute the ProcessResults inside the object so that only one function
             // can be bypassed for the BC Bypass
-            ProcessResults();
+            lock (m_lock)
+            {
+                ProcessResults();
+            }
         }
         #endregion
 
