@@ -654,7 +654,7 @@ namespace Agilent.SA.MAC
             RampDownStartLevel_dBm = RampDownStartLevel + tVttoDbm;
             RampDownStopLevel_dBm = RampDownStopLevel + tVttoDbm;
 
-            int pmean_offset = 0;
+            int pmean_offset = PvtEnhancedState ? Math.Max(0, Convert.ToInt32(RampUpStartTime / m_IQAcqHandler.SampleInterval)) : 0;
             double pMean = 0.0;
             double pMax = m_EntireMagSqr[pmean_offset];
             int sitmean;
@@ -669,8 +669,8 @@ namespace Agilent.SA.MAC
                 sitmean = Convert.ToInt32(BurstTime / m_IQAcqHandler.SampleInterval);
             }
 
-            // The loop reads sitmean samples from index 0 without checking them against the trace
-            // length.
+            sitmean = Math.Min(sitmean, m_EntireMagSqr.Length - pmean_offset);
+            // The loop reads sitmean samples from pmean_offset, limited to the trace length.
             for (int i = pmean_offset; i < pmean_offset + sitmean; i++)
             {
 

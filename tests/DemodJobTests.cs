@@ -17,6 +17,15 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MeanPower"), 1);
         }
 
+        /// <summary>A burst time longer than the capture (10.7 ms) averages the trace, not what lies past its end.</summary>
+        [Fact]
+        public void PvTWlanAveragesNoFurtherThanTheTrace()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.PvTWlan", IqFile.Tone(0.1, 100e3), "BurstTime=0.02");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("MeanPower"), 1);
+        }
+
         [Fact]
         public void QpskevmKeepsFileSamples()
         {
