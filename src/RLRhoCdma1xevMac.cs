@@ -744,7 +744,7 @@ namespace Agilent.SA.MAC
 
             // Add Bebop Handler Parameters
 
-            m_Variables.Add("timingEstimationNumChipsScalingFactor", 1);
+            m_Variables.Add("timingEstimationNumChipsScalingFactor", 1f);
             // This is the default code level passed to the engine for the peak CDE search.
             m_Variables.Add("codeLevelForPkCDE", 4);
             m_Variables.Add("ActiveAutoMan", true);
@@ -777,8 +777,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add("globalPhaseOffsetInDegs", (double)0);
             m_Variables.Add("globalQuadratureError", (double)0);
             m_Variables.Add("globalReferenceV", initArraySegF);
-            m_Variables.Add("globalRho", (float)0);
-            m_Variables.Add("globalRmsEVM", (float)0);
+            m_Variables.Add("globalRho", (double)0);
+            m_Variables.Add("globalRmsEVM", (double)0);
             m_Variables.Add("globalRmsFrequencyError", (double)0);
             m_Variables.Add("globalRmsMagnitudeError", (double)0);
             m_Variables.Add("globalRmsPhaseError", (double)0);
@@ -1042,6 +1042,10 @@ namespace Agilent.SA.MAC
             m_Bebop.AddParentArrayManagerObserver(this.ArrayManagerObserver);
 
             // The handler is stored in a field so that Dispose can unsubscribe the same instance.
+            if (m_BebopCompletedEventHandler != null)
+            {
+                m_Bebop.Completed -= m_BebopCompletedEventHandler;
+            }
             m_BebopCompletedEventHandler = (System.EventHandler)EventHandlerFactory.Create(new System.EventHandler(this.OnBebopDone), true);
             m_Bebop.Completed += m_BebopCompletedEventHandler;
 
@@ -1133,8 +1137,8 @@ namespace Agilent.SA.MAC
             m_Variables["globalPhaseOffsetInDegs"].Value = (double)0;
             m_Variables["globalQuadratureError"].Value = (double)0;
             m_Variables["globalReferenceV"].Value = initArraySegF;
-            m_Variables["globalRho"].Value = (float)0;
-            m_Variables["globalRmsEVM"].Value = (float)0;
+            m_Variables["globalRho"].Value = (double)0;
+            m_Variables["globalRmsEVM"].Value = (double)0;
             m_Variables["globalRmsFrequencyError"].Value = (double)0;
             m_Variables["globalRmsMagnitudeError"].Value = (double)0;
             m_Variables["globalRmsPhaseError"].Value = (double)0;
