@@ -605,6 +605,11 @@ namespace Agilent.SA.MAC
             if (disposing)
             {
                 // Free managed resources.
+                if (_acqHandler != null)
+                {
+                    _acqHandler.Completed -= OnAcqDoneEventHandler;
+                }
+
                 if (_recordingWait != null)
                 {
                     _recordingWait.Dispose();
