@@ -196,6 +196,21 @@ namespace Agilent.SA.MAC
             return "";
         }
 
+        // Gets the remote manager index whose IpAndInstrumentPort matches the handler's key, or -1.
+        private int GetRemoteManagerIndex(RemoteRfAndBbIQAcqHandler handler)
+        {
+            string key = GetCurrentInstanceIPAddress(handler);
+            for (int i = 0; i < _remoteManager.Count; i++)
+            {
+                if (_remoteManager[i].IpAndInstrumentPort == key)
+                {
+                    return i;
+                }
+            }
+
+            return -1;
+        }
+
         private void AdjustRemoteAcqDataBufferAndIPAddress(string ipAddress, int instrumentPort, int chassisID,bool isGroupMaster)
         {
             m_RfAcqHandler.AdjustRemoteAcqDataBufferAndIPAddress(ipAddress, instrumentPort, chassisID, isGroupMaster);
@@ -254,10 +269,9 @@ namespace Agilent.SA.MAC
                         {
                             if (_listRemoteRfAndBbIQAcqHandler.Count == 3)
                             {
-                                // The remote manager entry is read at the same position as this
-                                // handler in the list, so the two collections are expected to be
-                                // in the same order.
-                                if (_remoteManager[indexCounter].PXIeModuleID == 1)
+                                // The remote manager entry is the one whose IpAndInstrumentPort
+                                // matches this handler's key.
+                                if (_remoteManager[GetRemoteManagerIndex(handler)].PXIeModuleID == 1)
                                 {
                                     handler.Variables["RFCenterFrequency"].Value = Variables["RFCenterFrequency"].Value;
                                 }
@@ -272,7 +286,7 @@ namespace Agilent.SA.MAC
                             }
                             else if (_listRemoteRfAndBbIQAcqHandler.Count == 7)
                             {
-                                if (_remoteManager[indexCounter].PXIeChassisID == CHASSIS1_ID)
+                                if (_remoteManager[GetRemoteManagerIndex(handler)].PXIeChassisID == CHASSIS1_ID)
                                 {
                                     handler.Variables["RFCenterFrequency"].Value = Variables["RFCenterFrequency"].Value;
                                 }
