@@ -604,12 +604,15 @@ namespace Agilent.SA.MAC
                 double sampleRate = 1.0d / (double)m_Variables["SampleInterval"].Value;
 
                 m_Variables["SampleRateSr"].Value = sampleRate;
+                m_Variables["ActualAcquisitionPointsSr"].Value = capLen / 2;
                 // Buffered data has no acquisition status, so an empty table stands in for
                 // StatusBits.
                 m_Variables["StatusBits"].Value = m_emptyTable;
 
                 // Pass data to Bebop
                 m_Bebop.Variables["Data"].Value = m_iqRawData;
+                m_Bebop.Variables["TriggerInterpolatorTimeSr"].Value = m_Variables["TriggerInterpolatorTimeSr"].Value;
+                m_Bebop.Variables["AcquisitionPoints"].Value = capLen / 2;
                 m_Bebop.Variables["samplingFrequency"].Value = sampleRate;
                 if (!m_Aborted)
                     ProcessData();
