@@ -2465,7 +2465,7 @@ namespace Agilent.SA.MAC
 		private object SetNoiseCorrectionsAdaptive(object nval)
 		{
 			m_SweepEngine.Inputs.NoiseCorrectionsAdaptive = (bool) nval;
-			return m_SweepEngine.Inputs.NoiseCorrections;
+			return m_SweepEngine.Inputs.NoiseCorrectionsAdaptive;
 		}
 
 		private object SetAverageCount(object nval)
@@ -4382,11 +4382,11 @@ namespace Agilent.SA.MAC
 		{
 			if (this.PlatformDatabase != null && this.PlatformDatabase.SafeGet<bool>("RFInputHighPowerProtectionBreakerExists"))
 			{
-				StatusBits.Add(StatusQuestionableIntegrity.InputOverload, string.Empty);
+				StatusBits[StatusQuestionableIntegrity.InputOverload] = string.Empty;
 			}
 			else
 			{
-                StatusBits.Add(StatusQuestionableIntegrity.ADCOverRange, "ADC Over Range");
+                StatusBits[StatusQuestionableIntegrity.ADCOverRange] = "ADC Over Range";
 			}
 			// The indexer overwrites any entry already present, so repeated overloads keep a
 			// single 1084 entry.
