@@ -133,7 +133,7 @@ namespace Agilent.SA.MAC
             // the unwidened channel span for the engine.
             this.mSpan = CalculateMeasSpan((double)this.m_Variables["ChanSpan"].Value);
             this.mResolutionBW = CalculateRBW((double)this.m_Variables["ChanResBw"].Value);
-            // Must run after mResolutionBW is set, because it starts from that value.
+            // It starts from the channel RBW setting, not the narrowed mResolutionBW.
             this.mMaximumResBW = CalculateMaximumRBW();
             this.mVideoBW = (double)this.m_Variables["ChanVideoBw"].Value;
             this.mNoiseBWRatio = (double)this.m_Variables["ChanNoiseBwRatio"].Value;
@@ -192,12 +192,12 @@ namespace Agilent.SA.MAC
         }
 
         /// <summary>
-        /// Returns the widest RBW among the channel value already in mResolutionBW and all enabled
+        /// Returns the widest RBW among the channel RBW setting and all enabled
         /// offsets.
         /// </summary>
         private double CalculateMaximumRBW()
         {
-            double ret = mResolutionBW;
+            double ret = (double)this.m_Variables["ChanResBw"].Value;
             foreach ( Agilent.SA.MAC.Sem.OffsetParameters tmp in mOffsetParametersTable )
             {
                 if ( tmp.State && ( ret < tmp.ResBw ) )
@@ -337,6 +337,7 @@ namespace Agilent.SA.MAC
                         // When the engine produced no trace, a single NaN marks the result as
                         // unavailable instead of leaving old data in place.
                         m_wlanRbw100kSemTrace = new ArraySegmentEx<float>();
+                        AllocSegment<float>(m_wlanRbw100kSemTrace, 1);
                         m_wlanRbw100kSemTrace[0] = float.NaN;
                         m_wlanRbw100kSemTraceResult = new float[1];
                         m_wlanRbw100kSemTraceResult[0] = float.NaN;
@@ -470,20 +471,20 @@ namespace Agilent.SA.MAC
                     if (numAvg == 1)
                     {
                         m_wlanRbw100kSemTrace = new ArraySegmentEx<float>();
-                        AllocSegment<float>(m_wlanRbw100kSemTrace, meanMeasEng.WlanSemTraceRbw100K.Length);
+                        AllocSegment<float>(m_wlanRbw100kSemTrace, measDescr.m_wlanRbw100kSemTraceResult.Length);
                     }
 
                     // The loop below only averages when the lengths match. A mismatch asserts in
                     // debug builds and skips that run's trace.
                     AssertUtil.DebugAssert("measEngine.WlanSemTraceRbw100K.Length should be consistent",
-                        m_wlanRbw100kSemTrace.Length == meanMeasEng.WlanSemTraceRbw100K.Length);
+                        m_wlanRbw100kSemTrace.Length == measDescr.m_wlanRbw100kSemTraceResult.Length);
 
-                    if (m_wlanRbw100kSemTrace.Length == meanMeasEng.WlanSemTraceRbw100K.Length)
+                    if (m_wlanRbw100kSemTrace.Length == measDescr.m_wlanRbw100kSemTraceResult.Length)
                     {
                         for (int k = 0; k < m_wlanRbw100kSemTrace.Length; k++)
                         {
                             m_wlanRbw100kSemTrace[k] =
-                                (float)AveragingRemove.DoAverage(meanMeasEng.WlanSemTraceRbw100K[k],
+                                (float)AveragingRemove.DoAverage(measDescr.m_wlanRbw100kSemTraceResult[k],
                                 m_wlanRbw100kSemTrace[k], numAvg, AveragingMethod.Logarithmic);
                         }
 

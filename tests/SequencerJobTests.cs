@@ -101,6 +101,17 @@ namespace Mac.Tests
             Assert.InRange(double.Parse(results["0.0." + meas + ".2"], CultureInfo.InvariantCulture), 1e9 + 95e3, 1e9 + 105e3);
         }
 
+        // At another channel RBW WLAN's SEM makes no 100 kHz trace: the step marks it unavailable and measures on.
+        [Fact]
+        public void WlanSemMeasuresAtAnotherChannelRbw()
+        {
+            int exitCode;
+            var results = Sequence(out exitCode, "--iq", IqFile.Tone(0.1, 100e3, 10e6, 10000), "--radio", "WLAN", "--meas", "Sem",
+                "Wlan.Sem.SemChanResBw=30e3");
+            Assert.Equal(0, exitCode);
+            Assert.InRange(double.Parse(results["0.0.Sem.1"], CultureInfo.InvariantCulture), IqFile.ToneDbm(0.1) - 0.5, IqFile.ToneDbm(0.1));
+        }
+
         [Fact]
         public void BluetoothObwFindsTheToneOffset()
         {
