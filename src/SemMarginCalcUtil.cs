@@ -73,7 +73,7 @@ namespace Agilent.SA.MAC
                 double tmpPos = (regionResultHolder.StartFrequency - regionResultHolder.TraceStartFrequency) / freqDelta;
                 // startPos is the first whole point at or above the start frequency; tmpPos
                 // becomes its fraction from the point before.
-                startPos = (int) Math.Ceiling(tmpPos);
+                startPos = Math.Max(0, (int) Math.Ceiling(tmpPos));
                 tmpPos -= (startPos - 1);
 
                 if (startPos > 0 && traceAmount > startPos)
@@ -176,7 +176,7 @@ namespace Agilent.SA.MAC
             if (AreEqual(regionResultHolder.StartFrequency, regionResultHolder.TraceStartFrequency) == false && freqDelta > 0)
             {
                 double tmpPos = (regionResultHolder.StartFrequency - regionResultHolder.TraceStartFrequency) / freqDelta;
-                startPos = (int) Math.Ceiling(tmpPos);
+                startPos = Math.Max(0, (int) Math.Ceiling(tmpPos));
                 tmpPos -= (startPos - 1);
 
                 if (startPos > 0 && resultTrace.Length > startPos)
