@@ -123,6 +123,7 @@ namespace Agilent.SA.MAC.Sequencer
 			Add(m_NoiseCorrection);
 			Add(m_NoisePowAcqNeeded);
 			Add(m_BoundaryFrequencyArray);
+			Add(m_PowerRefType);
 			Add(m_Span);
 			Add(m_DetectorMode);
 			Add(m_VideoBW);
