@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 using Keysight.NativeMemory;
 using Agilent.Common.MemoryManager;
@@ -63,6 +64,7 @@ namespace Agilent.SA.MAC.Sequencer
         private int mNumberOfMeasurementCompletionsRemaining;
         private object mSyncObj;
         private float[] m_CachedSimultionBuffer;
+        private static readonly ConditionalWeakTable<AcquisitionDescriptor, object> sBtOriginalFrequency = new ConditionalWeakTable<AcquisitionDescriptor, object>();
 
         private int mAnalysisStepPassFail = -1;
         #endregion
@@ -410,13 +412,20 @@ namespace Agilent.SA.MAC.Sequencer
                 case ListSequencerRadioStandard.Bluetooth:
                     BluetoothInterface btif = mAcquisition.AcqModeInterface as BluetoothInterface;
                     double saveFreq = mAcquisition.Frequency;
+                    object origFreq;
+                    if (saveFreq == 2.441e9 && sBtOriginalFrequency.TryGetValue(mAcquisition, out origFreq))
+                        saveFreq = (double)origFreq;
 
                     // ACP, IBEM and IBSP run at the fixed 2.441 GHz. The acquisition frequency is
                     // changed itself, so every measurement created after this line, and the
                     // acquisition, see 2.441 GHz. saveFreq carries the original value to those
                     // that need it.
                     if (((measBitmap & (int)ListSequencerMeasBitMap.Acp) != 0) || ((measBitmap & (int)ListSequencerMeasBitMap.IBEM) != 0) || ((measBitmap & (int)ListSequencerMeasBitMap.IBSP) != 0))
+                    {
+                        sBtOriginalFrequency.Remove(mAcquisition);
+                        sBtOriginalFrequency.Add(mAcquisition, saveFreq);
                         mAcquisition.Frequency = 2.441e9;
+                    }
 
                     if ((measBitmap & (int)ListSequencerMeasBitMap.Acp) != 0)
                         mMeasurements.Add(new BtACPMeasurementDescriptor(ListSequencerMeasBitMap.Acp, this, btif.BtAcp, saveFreq, mAcquisition.Frequency));
