@@ -1022,6 +1022,7 @@ namespace Agilent.SA.MAC.Sequencer
             // By default, EVM includes the IQ offset.
             this.Add("evmIncludingIQOffset", true);
             this.Add("iqVectorRatio", 1f);
+            this.Add("mAryModemPhaseOffset", 0d);
             this.Add("maximumCodeLevel", 9);
             // Default result type is RELATIVE.
             this.Add("MeasType", WcdmaDemodCommon.MeasResultsType.RELATIVE);
@@ -1068,6 +1069,7 @@ namespace Agilent.SA.MAC.Sequencer
             this.Add("fineTimingFlag", false);
             this.Add("SCCPCHCodeIndex", 3);
             this.Add("SCCPCHCodeLevel", 8);
+            this.Add("RunSCHProjection", false);
         }
     }
 }
