@@ -84,7 +84,7 @@ namespace Agilent.SA.MAC.Sequencer
 		{
 			get
 			{
-				return (float)this["symbolRate"].Value;
+				return System.Convert.ToSingle(this["symbolRate"].Value);
 			}
 			set
 			{
@@ -97,7 +97,7 @@ namespace Agilent.SA.MAC.Sequencer
 		{
 			get
 			{
-				return (float)this["ifFrequency"].Value;
+				return System.Convert.ToSingle(this["ifFrequency"].Value);
 			}
 			set
 			{
