@@ -124,6 +124,7 @@ namespace Agilent.SA.MAC.Sequencer
             // Entries with the "TDSCDMA PVT" prefix are read by properties whose names drop the
             // prefix, such as BebopDemod and MBDFlag.
             Add("TDSCDMA PVT BebopDemod", true);
+            Add("TDSCDMA PVT Radio Device", default(RadioDevice));
             Add("TDSCDMA PVT MBDFlag", true);
             // Boxed as the AverageType enum. The getter unboxes to that enum, so storing a plain
             // int here would throw.
