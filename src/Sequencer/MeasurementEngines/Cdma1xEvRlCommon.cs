@@ -16,7 +16,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
         /// Frame interval equals 16 slots times the slot interval.
         /// </summary>
         public const Double FRAME_INTERVAL_IN_SEC = 0.02666666666666667;
-        public const Double SLOT_INTERVAL_IN_SEC = 0.0008333333333333334;
+        public const Double SLOT_INTERVAL_IN_SEC = 0.0016666666666666668;
         public const Double NUM_OF_MERGIN_SLOTS_FOR_BEBOP = 5;
         public const Double NUM_OF_CHIPS_IN_HALF_SLOT = 1024;
         public const Int32 MAX_NUMBER_OF_DATA = 512;
