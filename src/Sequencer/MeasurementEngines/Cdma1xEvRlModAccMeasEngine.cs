@@ -323,7 +323,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     m_avgResults.Clear();
                     m_avgResults.rmsEvm = (hs1stResult.rmsEvm + hs2ndResult.rmsEvm) / 2.0;
                     m_avgResults.peakEvm = (hs1stResult.peakEvm < hs2ndResult.peakEvm)
-                        ? hs1stResult.peakEvm : hs1stResult.peakEvm;
+                        ? hs2ndResult.peakEvm : hs1stResult.peakEvm;
                     m_avgResults.rmsMagErr = (hs1stResult.rmsMagErr + hs2ndResult.rmsMagErr) / 2.0;
                     m_avgResults.rmsPhaseErr = (hs1stResult.rmsPhaseErr + hs2ndResult.rmsPhaseErr) / 2.0;
                     m_avgResults.rmsFreqErr = (hs1stResult.rmsFreqErr + hs2ndResult.rmsFreqErr) / 2.0;
@@ -341,7 +341,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     // Both peaks are converted to dBm with the same offset before comparing, so
                     // the order is the same as comparing the raw V^2 values. On a tie the second
                     // half is kept.
-                    if (hs1stPkCdpDbm < hs2ndPkCdpDbm)
+                    if (hs1stPkCdpDbm > hs2ndPkCdpDbm)
                     {
                         m_avgResults.peakCdeValue = hs1stResult.peakCdeValue;
                         m_avgResults.peakCdeCodeIndex = hs1stResult.peakCdeCodeIndex;
@@ -397,7 +397,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             m_avgResults.totalPowerForRriVSqr += hs2ndResult.totalPowerForRriVSqr;
                         }
                     }
-                    m_avgResults.totalPowerForRriVSqr = hs1stResult.totalPowerForRriVSqr + hs2ndResult.totalPowerForRriVSqr;
+                    else m_avgResults.totalPowerForRriVSqr = hs1stResult.totalPowerForRriVSqr + hs2ndResult.totalPowerForRriVSqr;
                     m_avgResults.unnormalizedRriPowerInVSqr = hs1stResult.unnormalizedRriPowerInVSqr ;
 
                     m_avgResults.rriPilotPowerInVSqr = hs1stResult.rriPilotPowerInVSqr + hs2ndResult.rriPilotPowerInVSqr;
@@ -1766,9 +1766,9 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
             int numMaxFlags = (int)(Math.Pow(2, maxCodeL));
             int offSet = getLevelOffset(maxCodeL) * 2;
-            // Here i counts the interleaved I/Q slots of the flag array but runs only to
-            // 2^maxCodeL, so it reaches just the first half of the 2*2^maxCodeL entries.
-            for (int i = 0; i < numMaxFlags; i++)
+            // Here i counts the interleaved I/Q slots of the flag array and runs over all
+            // 2*2^maxCodeL entries.
+            for (int i = 0; i < 2 * numMaxFlags; i++)
             {
                 if (m_activeStateData[i] == 0)
                 {
