@@ -521,6 +521,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // Fills m_parameterData with the engine's parameter set, so later writes replace
                 // existing entries with the engine's expected keys.
                 m_noError = BebopInterface.getParameterData(this.m_parameterData, true);
+                m_isRestarted = true;
             }
         }
 
