@@ -108,6 +108,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             this.mIntegrityResult |= BebopErrorToIntegrityResult(this.m_Bebop.Error);
 
 
+            this.ResTimeOffset = Double.NaN;
+
             if (this.mIntegrityResult != IntegrityResult.INTEGRITY_OK)
             {
                 return;
