@@ -757,7 +757,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                                 // Offsets up to 700 kHz use every second sample at 2.5 MHz and the
                                 // matching filter. Larger offsets keep 5 MHz, because the shifted
                                 // signal must stay inside the sampled band.
-                                if(freqOffset <= 700e3)
+                                if(Math.Abs(freqOffset) <= 700e3)
                                 {
                                     decBy2 = true;
                                 }
@@ -903,8 +903,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         }
 
                         // An offset absent from m_offsetInfo keeps NaN powers and passes.
-                        if (j == m_offsetInfo.Length)
-                            continue;
+                        if (j != m_offsetInfo.Length)
+                        {
 
                         // Attempt to pull the actual results
                         this.m_modulationOffsetResults[i].NegAbsPower = m_offsetInfo[j].ModPwr[0] + AmplitudeCorrection;
@@ -943,6 +943,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                                 m_modulationOffsetResults[i].PassFail = true;
                             else
                                 m_modulationOffsetResults[i].PassFail = false;
+                        }
                         }
                     }
                 }
