@@ -307,12 +307,12 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 			// Issue here as trigger delay is dynamic.
 			if (FrameTriggerOn) // Issue I-040 in TDM PVT LE COnfig TCAS
 			{
-				// Only when the frame trigger is on and the source is not input 1 is the stored
-				// delay applied, negated. In every other case the handler gets zero.
+				// Only when the frame trigger is on and the source is not input 1 is the run's
+				// trigger delay applied, negated. In every other case the handler gets zero.
 				if (TriggerSource != (ListSequencerTriggerInput)1)
 				{
 					m_TdLBerBebopHandler.FrameTriggerDelayInSeconds = // Issue I-040 in TDM PVT LE COnfig TCAS
-						(float)(-m_triggerDelay);
+						(float)(-TriggerDelay);
 				}
 				else
 				{
