@@ -1657,7 +1657,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 					rateArray[i] = GetDataRate(dataCarrierNum, mcs, guardInterval, HESubcarrierSpacing, false);
 				}
 				else
-					rateArray[i] = elements;
+					rateArray[i] = double.NaN;
 			}
 			Ax_DataRate = rateArray;
 		}
