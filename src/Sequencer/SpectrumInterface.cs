@@ -77,7 +77,7 @@ namespace Agilent.SA.MAC.Sequencer
          /// </summary>
          protected override void DoConstructVariables()
         {
-            this.Add<Agilent.SA.MAC.PhysicsEnums.DetectorMode>("ChannelDetector", Agilent.SA.MAC.PhysicsEnums.DetectorMode.RosenFell);
+            this.Add<Detector>("ChannelDetector", Detector.RosenFell);
             this.Add<string>("ChanFilterType", "Gaussian");
             this.Add<double>("ChanSpan", 20e6);
             this.Add<double>("ChanNoiseBwRatio", 1);

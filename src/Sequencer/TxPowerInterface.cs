@@ -19,8 +19,7 @@ namespace Agilent.SA.MAC.Sequencer
         }
         
         /// <summary>
-        /// The value is registered as DetectorMode but read back as Detector, so assignments must
-        /// stay castable between the two.
+        /// The value is registered and read back as Detector.
         /// </summary>
         public Detector DetectorMode
         {
@@ -116,7 +115,7 @@ namespace Agilent.SA.MAC.Sequencer
         /// </summary>
         protected override void DoConstructVariables()
         {
-            this.Add<Agilent.SA.MAC.PhysicsEnums.DetectorMode>("DetectorMode", Agilent.SA.MAC.PhysicsEnums.DetectorMode.RosenFell);
+            this.Add<Detector>("DetectorMode", Detector.RosenFell);
             this.Add<string>("ResolutionBWType", "Gaussian");
             this.Add<double>("Span", 20e6);
             this.Add<double>("NoiseBwRatio", 1);
