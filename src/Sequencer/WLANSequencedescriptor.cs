@@ -52,7 +52,7 @@ namespace Agilent.SA.MAC.Sequencer
 
             // The base fill runs first. The WLAN loop below overwrites its glitch mask and trigger
             // source values, so reversing the order would lose those overrides.
-            base.PopulateAquisitionInfo(acqInfoArray, rfburstSlope, videoSlope, ext1Slope, ext1Level, ext2Slope, ext2Level, ext3Slope, ext3Level, ext4Slope, ext4Level, trig1Polarity, trig1OutType, trig2Polarity, trig2OutType, trig3Polarity, trig3OutType, trig4Polarity, trig4OutType, triggerTimeOut, triggerTimeOutState, trigHoldoffState, trigHoldoffType, trigHoldoffTime, mpAdapterInputMode, mpAdapterGlobalInputPort, sequencerInputMode, globalInputPort, null);
+            base.PopulateAquisitionInfo(acqInfoArray, rfburstSlope, videoSlope, ext1Slope, ext1Level, ext2Slope, ext2Level, ext3Slope, ext3Level, ext4Slope, ext4Level, trig1Polarity, trig1OutType, trig2Polarity, trig2OutType, trig3Polarity, trig3OutType, trig4Polarity, trig4OutType, triggerTimeOut, triggerTimeOutState, trigHoldoffState, trigHoldoffType, trigHoldoffTime, mpAdapterInputMode, mpAdapterGlobalInputPort, sequencerInputMode, globalInputPort, platformDatabase);
 
             // The loop is bounded by NumberOfAcquisitions, not by the array length. acqInfoArray
             // must hold at least that many entries, or indexing throws IndexOutOfRangeException.
