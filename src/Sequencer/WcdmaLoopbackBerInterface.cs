@@ -71,6 +71,7 @@ namespace Agilent.SA.MAC.Sequencer
             this.Add<bool>("estimateIQImpairments", false);
             this.Add<bool>("evmIncludingIQOffset", true);
             this.Add<float>("iqVectorRatio", 1f);
+            this.Add<double>("mAryModemPhaseOffset", 0);
             this.Add<int>("maximumCodeLevel", 9);
             this.Add<WcdmaDemodCommon.MeasResultsType>("MeasType", WcdmaDemodCommon.MeasResultsType.RELATIVE);
             this.Add<bool>("MichCodeEnable", false);
@@ -114,6 +115,7 @@ namespace Agilent.SA.MAC.Sequencer
             this.Add<int>("TFCIInput", 3);
             // The key contains spaces. ShowTFCIAndCRCFlag must use this exact string.
             this.Add<bool>("Advanced Wcdma LBER Show CRC Flag and TFCI Word", false);
+            this.Add<bool>("RunSCHProjection", false);
         }
 
         #region Wcdma Loopback BER Handler Params
