@@ -14,7 +14,22 @@ namespace Shared.SA
         {
         }
 
-        public override KArrayFloat FloatData => ArrayFactory.WrapFloatArray(DspVector.ArraySegmentFloat);
+        private KArrayFloat _floatData;
+        private object _floatDataSource;
+
+        public override KArrayFloat FloatData
+        {
+            get
+            {
+                var segment = DspVector.ArraySegmentFloat;
+                if (_floatData == null || !Equals(_floatDataSource, segment))
+                {
+                    _floatData = ArrayFactory.WrapFloatArray(segment);
+                    _floatDataSource = segment;
+                }
+                return _floatData;
+            }
+        }
 
         public override void SetData(KArrayFloat data, bool isComplex)
         {
