@@ -60,7 +60,7 @@ namespace Shared.SA.Core.Logics
         /// </summary>
         public ChpResults DoMeasurement(CancellationToken cancellationToken, ChpParameters parameters)
         {
-            int averageNumber = parameters.IsAverageEnabled ? parameters.AverageNumber : 1;
+            int averageNumber = parameters.IsAverageEnabled ? Math.Max(1, parameters.AverageNumber) : 1;
             ChpTrace chpTrace = null;
             for (int i = 0; i < averageNumber; i++)
             {
