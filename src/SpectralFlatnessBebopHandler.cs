@@ -752,12 +752,12 @@ namespace Agilent.SA.MAC
     {
       DataModFmt modKind = (DataModFmt)m_Variables[OfdmNameStrings.DataModFmtIn].Value;
       int modFmtInBebop = 0;
-      // Maps the enum to the engine's format code. BPSK, QPSK and any unknown value all map to 1,
-      // and QAM16 through QAM256 map to 2 through 4.
+      // Maps the enum to the engine's format code. BPSK maps to 0, QPSK and any unknown value map
+      // to 1, and QAM16 through QAM256 map to 2 through 4.
       switch (modKind)
       {
         case DataModFmt.BPSK:
-          modFmtInBebop = 1;
+          modFmtInBebop = 0;
           break;
         case DataModFmt.QPSK:
           modFmtInBebop = 1;
