@@ -736,6 +736,7 @@ namespace Agilent.SA.MAC {
       if (m_bebopSuccess) {
         // Transfer Bebop results
         TransferBebopResults();
+        m_dataValid = true;
         m_bebopSuccess = false;
       }
       else {
