@@ -2130,7 +2130,7 @@ namespace Agilent.SA.MAC
         {
             // The noise correction helper array has c_NumberOfRanges + 1 entries (indices 0 to
             // 20). The range number is used directly as the index into it.
-            return NoiseCorrections && rangeNumber >= 0 && rangeNumber <= c_NumberOfRanges + 1;
+            return NoiseCorrections && rangeNumber >= 0 && rangeNumber <= c_NumberOfRanges;
         }
 
         #endregion
