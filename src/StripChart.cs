@@ -561,8 +561,7 @@ namespace Agilent.SA.MAC
                     break;
                 }
 
-                // m_AutoTriggerTime is not set by CopyParameters, so it keeps its field value
-                // here.
+                // m_AutoTriggerTime is set by CopyParameters from the variable table.
                 this.m_AcqHandler.AutoTriggerTime = this.m_AutoTriggerTime;
                 this.m_AcqHandler.AutoTrigger = this.m_AutoTriggerMode;
                 this.m_AcqHandler.TriggerHoldoff = this.m_TriggerHoldoff;
@@ -800,6 +799,8 @@ namespace Agilent.SA.MAC
             this.m_TriggerDelayMode = (bool)this.m_Variables["TriggerDelayState"].Value;
 
             this.m_AutoTriggerMode = (bool)this.m_Variables["AutoTrigger"].Value;
+
+            this.m_AutoTriggerTime = (double)this.m_Variables["AutoTriggerTime"].Value;
 
             this.m_TriggerHoldoff = (double)this.m_Variables["TriggerHoldoff"].Value;
 
