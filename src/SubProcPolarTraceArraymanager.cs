@@ -139,7 +139,7 @@ namespace Agilent.SA.MAC
 				if(iter < scaleCycle - 1)
 				{
 					scaleLimit = -iter;
-					scaleUpperLimit = scaleCycle;
+					scaleUpperLimit = Math.Min(scaleCycle, numOfIniDataPoints - iter - 1);
 
 					peak = Math.Abs(iTraceV[iter]);
 					
@@ -280,7 +280,7 @@ namespace Agilent.SA.MAC
 				if(iter < scaleCycle - 1)
 				{
 					scaleLimit = -iter;
-					scaleUpperLimit = scaleCycle;
+					scaleUpperLimit = Math.Min(scaleCycle, numOfIniDataPoints - iter - 1);
 				}
 				else if( iter > numOfIniDataPoints - scaleCycle - 1)
 
@@ -324,15 +324,16 @@ namespace Agilent.SA.MAC
 			//trace length =ini*m_pointsPerChip+1 
 			m_pointsDisplay = ((int)(m_pointsDisplay) - 1) * m_pointsPerChip + 1;	
 
-			// Make sure there are enough points available for display
-			if((m_iFinalTraceV.Length - m_offsetPoints) < m_pointsDisplay)
+			// Make sure there are enough points available for display; IQPoints 0 (the default)
+			// displays all of them
+			if(m_pointsDisplay <= 0 || (m_iFinalTraceV.Length - m_offsetPoints) < m_pointsDisplay)
 			{
 				m_pointsDisplay = m_iFinalTraceV.Length - m_offsetPoints;
 			}
 
 			// Copy into display trace buffers
-			TraceOffsetCopy(m_iFinalTraceV, iCalculatedTraceV, m_offsetPoints);
-			TraceOffsetCopy(m_qFinalTraceV, qCalculatedTraceV, m_offsetPoints);
+			TraceOffsetCopy(m_iFinalTraceV, iCalculatedTraceV, m_offsetPoints, m_pointsDisplay);
+			TraceOffsetCopy(m_qFinalTraceV, qCalculatedTraceV, m_offsetPoints, m_pointsDisplay);
 		  
 			// Use the rotation operator if required
 			if (m_iqRotationFlag)
@@ -368,6 +369,16 @@ namespace Agilent.SA.MAC
 
 			dst.Resize(src.Length - offsetPoints);
 			for (int loop = 0; loop < (src.Length - offsetPoints); loop++)
+			{
+				dst[loop] = src[offsetPoints + loop];
+			}
+		}
+
+		private static void TraceOffsetCopy(ArraySegmentEx<float> src, ArraySegmentEx<float> dst, int offsetPoints, int points)
+		{
+			int count = Math.Max(0, Math.Min(points, src.Length - offsetPoints));
+			dst.Resize(count);
+			for (int loop = 0; loop < count; loop++)
 			{
 				dst[loop] = src[offsetPoints + loop];
 			}
