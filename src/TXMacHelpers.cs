@@ -228,7 +228,7 @@ namespace Agilent.SA.MAC
                     // that many seconds are skipped. A delay of zero or more skips nothing. For
                     // example, -2e-6 s at 1e-7 s per sample skips 20 samples, which is 40 floats.
                     triggerDelay = triggerDelay >= 0.0 ? 0.0 : Math.Abs(triggerDelay);
-                    rawDataStartIndex = (int)(2 * triggerDelay / SampleInterval);
+                    rawDataStartIndex = 2 * (int)(triggerDelay / SampleInterval);
                 }
 
                 ArraySegmentEx<float> rawData = (ArraySegmentEx<float>)macVariables["IQ_Volts_Trace"].Value;

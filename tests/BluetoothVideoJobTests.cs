@@ -120,6 +120,18 @@ namespace Mac.Tests
             Assert.Equal(0.05 * 0.05, run.Number("MaxRfEnvPower"), 6);
         }
 
+        // A trigger delay of -1.5 samples: the spectrum's window starts on a whole sample, so the tone 250 kHz up
+        // peaks 250 kHz above the centre bin (51 of 103) of the 1024-point FFT at 10 MHz.
+        [Fact]
+        public void TransmitAnalysisSpectrumKeepsTheToneSideWithAPreTrigger()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", IqFile.Tone(0.05, 250e3, 10e6, 8192), "IFBW=8e6",
+                "TriggerDelay=-1.5e-7");
+            Assert.Equal(0, run.ExitCode);
+            double[] spectrum = run.Numbers("FftData_MagSqrLog");
+            Assert.Equal(51 + Math.Round(250e3 / (10e6 / 1024)), Array.IndexOf(spectrum, spectrum.Max()));
+        }
+
         // The Exm form merges AcquisitionNumber acquisitions, DeltaCenterFreq apart, into TotalChannel bands. The file
         // sits at the first acquisition's centre (TxFrequency), so a tone 3 MHz down shows in one band; the second
         // acquisition, 7 MHz up, sees it 10 MHz down, outside its 10 MHz capture. (With the default 81 channels in one
