@@ -413,13 +413,13 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                // This reads and writes the key "receiverMode", while ConstructVariables and the
-                // engine transfer use "ReceiverMode".
-                return (bool)m_Variables["receiverMode"].Value;
+                // This reads and writes the key "ReceiverMode", as ConstructVariables and the
+                // engine transfer do.
+                return (bool)m_Variables["ReceiverMode"].Value;
             }
             set
             {
-                m_Variables["receiverMode"].Value = value;
+                m_Variables["ReceiverMode"].Value = value;
             }
         }
 
@@ -1070,8 +1070,8 @@ namespace Agilent.SA.MAC
             public const string PhaseRotateCodeChannelEntryV = "PhaseRotateCodeChannelEntryV";
             public const string CompensateIQImb = "CompensateIQImb";
             /// <summary>
-            /// This constant is "ReceiverMode", but the ReceiverMode property reads and writes
-            /// "receiverMode". ConstructVariables adds "ReceiverMode", and the parameter transfer
+            /// This constant is "ReceiverMode", the key the ReceiverMode property reads and writes.
+            /// ConstructVariables adds "ReceiverMode", and the parameter transfer
             /// reads that key.
             /// </summary>
             public const string ReceiverMode = "ReceiverMode";
