@@ -2104,7 +2104,7 @@ namespace Agilent.SA.MAC
                 m_Variables["CalculatedCdpIndBm"].Value = m_cdpSummarySubProc.SresCdpIndBm;
                 m_Variables["CalculatedCdpIndB"].Value = m_cdpSummarySubProc.SresCdpIndB;
                 m_Variables["CalculatedCdeIndBm"].Value = m_cdpSummarySubProc.SresCdeIndBm;
-                m_Variables["CalculatedCdeIndB"].Value = m_cdpSummarySubProc.SresCdpIndB;
+                m_Variables["CalculatedCdeIndB"].Value = m_cdpSummarySubProc.SresCdeIndB;
                 m_Variables["CalculatedNumOfActiveChannel"].Value = m_cdpSummarySubProc.SresNumOfActiveChannel;
                 m_Variables["CalculatedTotalPower"].Value = m_cdpSummarySubProc.SresTotalPower;
                 m_Variables["CalculatedValueOfPeakActiveCDE"].Value = m_cdpSummarySubProc.SresValueOfPeakActiveCDE;
