@@ -542,9 +542,9 @@ namespace Agilent.SA.MAC
             unnormIFlat.Resize(generatedPointCount);
             unnormQFlat.Resize(generatedPointCount);
 
-            // Iterates over the full decision data even when generatedPointCount was capped to
-            // MaxLength.
-            for (n = 0; n < globalDecisionData.Length - 1; n += 2)
+            // Iterates over the decision data only up to generatedPointCount, which may have
+            // been capped to MaxLength.
+            for (n = 0; n < generatedPointCount * 2; n += 2)
             {
                 normIFlat[n/2] = (globalDecisionData[n])/rmsReferenceIq;
                 normQFlat[n/2] = (globalDecisionData[n + 1])/rmsReferenceIq;
