@@ -359,10 +359,12 @@ namespace Agilent.SA.MAC
             }
             senseTraceMax = m_slopeMop.magSqTodBm(senseTraceMax, LIMIT_LEVEL);
 
-            // A peak below the noise floor returns before the defaults are written, so this
-            // carrier keeps whatever state and power it had from the previous measurement.
+            // A peak below the noise floor marks this carrier inactive with a power of -999
+            // before returning.
             if (senseTraceMax < NoiseFloor)
             {
+                SlotActiveState[m_carrierIndex] = false;
+                SlotPower[m_carrierIndex] = -999;
                 return;
             }
             // Thresholds depend on the peak: a weak trace uses an absolute -48 dBm detection

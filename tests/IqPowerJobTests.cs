@@ -81,6 +81,15 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void TdscdmaIqBelowTheNoiseFloorFindsNoSlot()
+        {
+            // A tone at -67 dBm, under the -60 dBm noise floor: the carrier's slot power is that of no active slot.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TdscdmaIq", IqFile.Tone(1e-4, 5e3, 1e6, 6000), "NoiseFloor=-60");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(-999, run.Numbers("SlotPower")[0]);
+        }
+
+        [Fact]
         public void ComplexSpectrumPeakIsTonePower()
         {
             // The tone sits on FFT bin 100 of 1024, so no scalloping loss.
