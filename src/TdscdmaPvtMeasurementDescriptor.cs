@@ -488,17 +488,17 @@ namespace Agilent.SA.MAC
                 else
                 {
                     sumOfBurstWidth = AveragingRemove.DoAverage(
-                        sumOfBurstWidth,
                         tdPvtMeas.mSlotWidthTime,
+                        sumOfBurstWidth,
                         index, AveragingMethod.Linear);
                     sumOfBurstStartTime = AveragingRemove.DoAverage(
-                        sumOfBurstStartTime,
                         tdPvtMeas.mBurstStartTime,
+                        sumOfBurstStartTime,
                         index, AveragingMethod.Linear);
-                    // Max-hold is taken against this object's mMaxBurstStartTime, not the running
-                    // maxOfMaxBurstStartTime, so each pass compares only with the stored field.
+                    // Max-hold is taken against the running maxOfMaxBurstStartTime, so each pass
+                    // compares with the maximum found so far.
                     maxOfMaxBurstStartTime = AveragingRemove.DoAverage(
-                        mMaxBurstStartTime,
+                        maxOfMaxBurstStartTime,
                         tdPvtMeas.mMaxBurstStartTime,
                         index, AveragingMethod.MaxHold); // for paging and demo
                     // Averages the points before the primary start, walking backwards from each
@@ -509,22 +509,23 @@ namespace Agilent.SA.MAC
                     for (int i = 1; i <= numPoints; i++)
                     {
                         m_combinedMagSqrDataAvg[mStartPointOfPrimary - i] = (float)AveragingRemove.DoAverage(
-                            m_combinedMagSqrDataAvg[mStartPointOfPrimary - i],
                             tdPvtMeas.m_combinedMagSqrDataAvg[tdPvtMeas.mStartPointOfPrimary - i],
+                            m_combinedMagSqrDataAvg[mStartPointOfPrimary - i],
                             index,
                             AveragingMethod.Linear);
                     }
 
                     // Averages from the primary start onward, shifting the other trace's index by
-                    // the difference in starts. The upper bound is cut back by the larger start so
+                    // the difference in starts. The upper bound stops where either trace ends, so
                     // that the shifted read stays inside the other trace. Example: with starts 100
-                    // and 120 and a length of 1000, i runs 100..880 and reads 120..900.
-                    numPoints = Math.Max(mStartPointOfPrimary, tdPvtMeas.mStartPointOfPrimary);
-                    for (int i = mStartPointOfPrimary; i <= m_combinedMagSqrDataAvg.Length - numPoints; i++)
+                    // and 120 and a length of 1000, i runs 100..979 and reads 120..999.
+                    numPoints = Math.Min(m_combinedMagSqrDataAvg.Length,
+                        tdPvtMeas.m_combinedMagSqrDataAvg.Length - tdPvtMeas.mStartPointOfPrimary + mStartPointOfPrimary);
+                    for (int i = mStartPointOfPrimary; i < numPoints; i++)
                     {
                         m_combinedMagSqrDataAvg[i] = (float)AveragingRemove.DoAverage(
-                            m_combinedMagSqrDataAvg[i],
                             tdPvtMeas.m_combinedMagSqrDataAvg[i - mStartPointOfPrimary + tdPvtMeas.mStartPointOfPrimary],
+                            m_combinedMagSqrDataAvg[i],
                             index,
                             AveragingMethod.Linear);
                     }
