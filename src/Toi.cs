@@ -202,7 +202,7 @@ namespace Agilent.SA.MAC
       Hashtable database = Util.GetSystemPlatformDatabase();
 
       // The counter is created only when the platform reports one. Without it m_count stays null
-      // and the counter steps return at once.
+      // and the counter steps are skipped.
       if ( (bool) database[ "FrequencyCountAvailable" ] )
       {
         m_count = new FreqCount( physicsRequestFactory, m_parms, m_pdb, m_arrManObserver );
@@ -672,6 +672,8 @@ namespace Agilent.SA.MAC
       }
       if ( m_count == null )
       {
+        // No counter: keep the swept tone frequencies and go on to the zero-span steps.
+        RefineLowerThirdAmpl();
         return;
       }
 

@@ -98,6 +98,27 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void ToiWithoutFrequencyCounterGoesOnToZeroSpan()
+        {
+            // Without a frequency counter the swept tone frequencies stay, and the zero-span steps (on by default) end
+            // the run.
+            System.Collections.Hashtable db = Agilent.SA.Utils.IoUtils.SystemPlatformDatabase;
+            db["FrequencyCountAvailable"] = false;
+            try
+            {
+                HostRun run = HostRun.Run("Agilent.SA.MAC.Toi", IqFile.Signal(n =>
+                    System.Numerics.Complex.FromPolarCoordinates(0.1, -2 * System.Math.PI * 50e3 * n * 1e-6) +
+                    System.Numerics.Complex.FromPolarCoordinates(0.1, 2 * System.Math.PI * 50e3 * n * 1e-6)));
+                Assert.Equal(0, run.ExitCode);
+                Assert.Equal(1e9 + 50e3, run.Number("UpperToneFreq"), 0);
+            }
+            finally
+            {
+                db["FrequencyCountAvailable"] = true;
+            }
+        }
+
+        [Fact]
         public void FSPSweepTraceReadsToneAtCentre()
         {
             // A 2 kHz span inside the 10 kHz resolution filter: every point reads the tone's power.
