@@ -1699,15 +1699,14 @@ namespace Agilent.SA.MAC
                             
                             double tempLevel = 0.0;
 
-                            // Only the first TTRFL_TUNING_LOOP_NUMBER (3) of the
-                            // TTRFL_RANGE3_AVER_NUMBER entries are summed, and the sum is divided
-                            // by 3 to match.
-                            for (int i = 0; i < TTRFL_TUNING_LOOP_NUMBER; i++)
+                            // All TTRFL_RANGE3_AVER_NUMBER entries are summed, and the sum is
+                            // divided by the same count.
+                            for (int i = 0; i < TTRFL_RANGE3_AVER_NUMBER; i++)
                             {
                                 tempLevel = tempLevel + _range3LvlArray[i];
                             }
 
-                            levelInDbm = 10.0 * Math.Log10(tempLevel / 3.0);
+                            levelInDbm = 10.0 * Math.Log10(tempLevel / TTRFL_RANGE3_AVER_NUMBER);
                             _snr = levelInDbm - _noiseIndBm + 10.0 * Math.Log10(Rbw / _fftBinWidth);
                         }
                         else
@@ -1775,6 +1774,10 @@ namespace Agilent.SA.MAC
                             // manual calibration; otherwise the CalFactor1 step runs with the
                             // current input setup.
                             SetupPmIsolation();
+                        }
+                        else
+                        {
+                            _savedDcCoupledState = m_IQAcqHandler.SAInputOutputs.DCCoupled;
                         }
 
                         remeasure = true;
