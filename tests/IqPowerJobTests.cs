@@ -57,6 +57,19 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void TxPowerManualBurstWidthLongerThanTheCaptureTakesAllOfIt()
+        {
+            // A 0.7 ms burst late in the 2 ms capture, measured over a manual width of 3 ms: the window ends at the
+            // capture's end and takes all of it, so the burst's power over the whole capture.
+            string path = IqFile.Signal(n => System.Numerics.Complex.FromPolarCoordinates(n >= 1200 && n < 1900 ? 0.1 : 1e-4,
+                2 * Math.PI * 5e3 * n / 1e6), 1e6, 2000);
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TxPower", path, "MeasMethod=MeasuredBurstWidth",
+                "MeasuredBurstWidthAutoMan=false", "BurstWidthInput=0.003");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1) + 10 * Math.Log10(0.35), run.Number("CurrentOutputPwr_Averaged"), 0.1);
+        }
+
+        [Fact]
         public void EtcTimingPeakIsTonePeak()
         {
             // Buffering is on by default and BufferCount numbers the capture (1 for the first); the file is at the

@@ -417,6 +417,8 @@ namespace Agilent.SA.MAC.TxPowerMac
 
 			// Compute Stop time point of the time slots window
 			winLenB = (int)Math.Floor((dTSStartTime + TS_SINGLE_TIME[m_AnalysisTimeSlotIndex]) / m_AcquisitionTime * m_AcquisitionPoints);
+			if (winLenB > m_IQData_MagSqr.Length)
+				winLenB = m_IQData_MagSqr.Length;
 			// A slot that rounds to nothing collapses to one point, which the < 2 check below
 			// treats as no slot found.
 			if (winLenB < winLenA)
@@ -455,11 +457,15 @@ namespace Agilent.SA.MAC.TxPowerMac
 
 		/// <summary>
 		/// Automatic burst width: the width, window and mean power all come from the first
-		/// threshold crossing found by GetFullBurstWidthParams.
+		/// threshold crossing found by GetFullBurstWidthParams, or in TD-SCDMA mode from the joined
+		/// bursts found by GetFullBurstWidthParamsTdscdma.
 		/// </summary>
 		private void CalculateMeasuredBurstWidthAuto()
 		{
-			GetFullBurstWidthParams();
+			if (m_MeasModeTdscdma)
+				GetFullBurstWidthParamsTdscdma();
+			else
+				GetFullBurstWidthParams();
 
 			// Notify the user that burst could not be found within the given window
 			// +++ 2011-01-14 GPIB Test M9420_7_Standard_Mode_7.5.2_1_Starting_Power_Error_11631. Use <2 to check no width.
@@ -479,8 +485,8 @@ namespace Agilent.SA.MAC.TxPowerMac
 			m_MeasuredBurstWidth = m_FullBurstWidth;
 			m_MeasuredBurstWidthStartTime = m_SampleInterval * m_FullBurstStartPoint;
 			m_MeasuredBurstWidthStopTime = m_MeasuredBurstWidthStartTime + m_MeasuredBurstWidth;
-			// The sum counts samples from the burst start up to but not including the first sample
-			// below threshold, which equals m_FullBurstPoints.
+			// Outside TD-SCDMA mode the sum counts samples from the burst start up to but not
+			// including the first sample below threshold, which equals m_FullBurstPoints.
 			m_CurrentOutputPwr_Averaged = m_FullBurstWidthSum / m_MeasuredBurstPoints;
 			m_CurrentOutputPwr_Averaged = ConvertToLog10(m_CurrentOutputPwr_Averaged);
 			m_IsBurstFound = true;
@@ -533,6 +539,8 @@ namespace Agilent.SA.MAC.TxPowerMac
 				// Example: 10000 points at 10 MHz with a 200 us width gives winLenA = 10000 - 2000
 				// = 8000 and winLenB = 10000, so the sum reads up to index 9999.
 				winLenA = m_AcquisitionPoints - (int)(m_MeasuredBurstWidth * m_SampleRate);
+				if (winLenA < 0)
+					winLenA = 0;
 				winLenB = m_AcquisitionPoints;
 				m_MeasuredBurstPoints = winLenB - winLenA + 1;
 			}
