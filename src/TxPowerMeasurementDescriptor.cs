@@ -191,9 +191,10 @@ namespace Agilent.SA.MAC
         }
         private void DoClearMeasurementResults()
         {
-            // Clearing leaves the two per-limit pass/fail values untouched; they are reset only
-            // when limits are checked.
+            // Clearing also resets the two per-limit pass/fail values to not evaluated.
             mMeasOverallPassFail = -1;
+            mTxpPwrPassFail = -1;
+            mTxpPSDPassFail = -1;
             mChannelPowerResult = double.NaN;
             mPowerSpectralDensityResult = double.NaN;
             
