@@ -613,9 +613,8 @@ namespace Agilent.SA.MAC
             {
                 srcValueV2 = srcArray[i];
 
-                // With a float floor of 0, negative values map to -999 dBm. An input of exactly 0
-                // is passed to Log10 and gives negative infinity.
-                if (srcValueV2 < floor)
+                // With a float floor of 0, zero and negative values map to -999 dBm.
+                if (srcValueV2 <= floor)
                     dstValueDbm = _dBmFLOOR;
                 else
                 {
@@ -660,7 +659,7 @@ namespace Agilent.SA.MAC
             {
                 srcValueV2 = srcArray[i];
 
-                if (srcValueV2 < floor)
+                if (srcValueV2 <= floor)
                     dstValueDbm = _dBmFLOOR;
                 else
                 {
@@ -1047,9 +1046,11 @@ namespace Agilent.SA.MAC
             {
                 // One region point per output point: restrict the copy to the region and to the output trace.
 
+                int traceIndexBegin = 0;
                 if (traceIndexStart > outputTraceIndexStart)
                 {
                     decimationCount -= (traceIndexStart - outputTraceIndexStart);
+                    traceIndexBegin = traceIndexStart - outputTraceIndexStart;
                     outputTraceIndexStart = traceIndexStart;
                 }
                 if (traceIndexStop < outputTraceIndexStop)
@@ -1058,13 +1059,12 @@ namespace Agilent.SA.MAC
                     outputTraceIndexStop = traceIndexStop;
                 }
 
-                int traceIndexBegin = 0;
                 // When the trace begins before the output start, its leading points are skipped,
                 // so the copy begins at output index 0.
                 if (outputTraceIndexStart < 0)
                 {
                     decimationCount += outputTraceIndexStart;
-                    traceIndexBegin = -outputTraceIndexStart;
+                    traceIndexBegin -= outputTraceIndexStart;
                     outputTraceIndexStart = 0;
                 }
                 // Trims the copy so it never writes past the end of the output.

@@ -120,6 +120,16 @@ namespace Mac.Tests
             Assert.Equal(0.05 * 0.05, run.Number("MaxRfEnvPower"), 6);
         }
 
+        // A burst, then silence: the silent samples' power reads the -999 dBm floor.
+        [Fact]
+        public void TransmitAnalysisFloorsSilentSamples()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.TransmitAnalysis", IqFile.Signal(n => n < 512 ? 0.05 : 0, 10e6, 8192),
+                "IFBW=8e6");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(-999, run.Numbers("IQ_Data_MagSqrLog").Min());
+        }
+
         // A trigger delay of -1.5 samples: the spectrum's window starts on a whole sample, so the tone 250 kHz up
         // peaks 250 kHz above the centre bin (51 of 103) of the 1024-point FFT at 10 MHz.
         [Fact]
