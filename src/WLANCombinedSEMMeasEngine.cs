@@ -788,9 +788,10 @@ namespace Agilent.SA.MAC
                         }
                     }
 
-                    // Limit buffers are reallocated only when the trace length differs from
-                    // CalcRefTraceLength.
-                    if (CalcRefTraceLength != m_AcqTrace.Length)
+                    // Limit buffers are reallocated only when their length differs from the trace
+                    // length.
+                    if (regionResultHolder.CalcOffsetLimitAbsTrace.Length != m_AcqTrace.Length ||
+                        regionResultHolder.CalcOffsetLimitRelTrace.Length != m_AcqTrace.Length)
                     {
                         int arrayLength = m_AcqTrace.Length;
 
