@@ -2708,7 +2708,7 @@ namespace Agilent.SA.MAC {
             m_parameterDataCdm["useMultiChannelEstimator"] = m_Variables[NameStrings.UseMultiChannelEstimator].Value;
             m_parameterDataCdm["analysisMode"] = m_Variables[NameStrings.AnalysisMode].Value;
             m_parameterDataCdm["desiredSlotIndex"] = m_Variables[NameStrings.DesiredSlotIndex].Value;
-            m_parameterDataCdm["multicarrierFilter"] = m_Variables[NameStrings.MultiCarrierFilter].Value;
+            m_parameterDataCdm["multiCarrierFilter"] = m_Variables[NameStrings.MultiCarrierFilter].Value;
             m_parameterDataCdm["disableSlotBySlotFreqCompen"] = m_Variables[NameStrings.DisableSlotBySlotFreqCompen].Value;
 
             m_noError = BebopInterface.setParameterData(m_parameterDataCdm);
