@@ -65,8 +65,8 @@ namespace Agilent.SA.MAC
             TdscdmaLoopbackBerMeasEngine tdscdmaLoopbackBerMeasEngine = (TdscdmaLoopbackBerMeasEngine)mMeasEngine;
             mMeasurementIntegrity |= tdscdmaLoopbackBerMeasEngine.Integrity;
 
-            // Counts are taken only on a clean integrity result. On any integrity flag everything
-            // is zeroed, including BER, which then reads 0 rather than NaN.
+            // Counts are taken only on a clean integrity result. On any integrity flag the counts
+            // and flags are zeroed and BER is NaN, which shows as "--- %".
             if (mMeasurementIntegrity == IntegrityResult.INTEGRITY_OK)
             {
                 // The CRC flag is encoded as 10 (true) or 20 (false) and later added to the TFCI
@@ -89,7 +89,7 @@ namespace Agilent.SA.MAC
             {
                 mTotalBits = 0;
                 mFailedBits = 0;
-                mBER = 0;
+                mBER = float.NaN;
                 mDTCHCRCFlag = 0;
                 mTFCIWordOutput = 0;
             }

@@ -108,9 +108,9 @@ namespace Agilent.SA.MAC
                 mTFCIWordOutput = -1;
                 mTotalBits = 0;
                 mFailedBits = 0;
-                // A measurement that failed reports BER as 0 rather than NaN, so the text result
-                // shows "0%" instead of "--- %".
-                mBER = 0.0f;
+                // A measurement that failed reports BER as NaN, so the text result
+                // shows "--- %".
+                mBER = Single.NaN;
             }
         }
 
