@@ -92,6 +92,7 @@ namespace Agilent.SA.MAC
                 // Band usage is enabled exactly when the zone is AMC, and disabled again when it
                 // changes to any other type.
                 PutUseBands = m_eType == WiMaxVsaOFDMADownlinkZoneType.vsaOFDMADownlinkZoneTypeAMC;
+                m_nNumSubchannels = GetMaxNumSubch();
             }
         }
         /// <summary>

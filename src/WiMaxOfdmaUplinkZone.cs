@@ -34,6 +34,7 @@ namespace Agilent.SA.MAC
                     PutUseBands = true ;
                 else
                     PutUseBands = false;
+                m_nNumSubchannels = GetMaxNumSubch();
             }
         }
         
@@ -49,8 +50,8 @@ namespace Agilent.SA.MAC
             {
                 m_eFftSize = value;
 
-                // The subchannel count is refreshed on every FFT change; changing ZoneType or
-                // AmcType afterwards does not refresh it, so set FftSize last.
+                // The subchannel count is refreshed on every FFT or ZoneType change; changing
+                // AmcType afterwards does not refresh it.
                 m_nNumSubchannels = GetMaxNumSubch();
             }
         }
