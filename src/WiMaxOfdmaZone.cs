@@ -114,7 +114,7 @@ namespace Agilent.SA.MAC
         /// <returns></returns>
         public int GetAmcBinsPerSubch()
         {
-            // Bins per subchannel; Type3_2 gives 4 because of its extra slot.
+            // Bins per subchannel; Type3_2 gives 3.
             int nBinsPerSubch = 0;
 
             switch (this.m_eAmcType)
@@ -126,7 +126,7 @@ namespace Agilent.SA.MAC
                     nBinsPerSubch = 1;
                     break;
                 case WiMaxVsaOFDMAAmcType.Type3_2:
-                    nBinsPerSubch = 4;
+                    nBinsPerSubch = 3;
                     break;
                 case WiMaxVsaOFDMAAmcType.Type2_3:
                 default:
