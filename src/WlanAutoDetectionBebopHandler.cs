@@ -278,8 +278,10 @@ namespace Agilent.SA.MAC
         /// </summary>
         public override void PrepareResources()
         {
-            // Cached parameters and outputs are dropped before the mediator is set again.
+            // Cached parameters and outputs are dropped and the outputs seeded again before the
+            // mediator is set again.
             ClearBebopInterface();
+            ConstructOutputAutoDetection(m_outputData);
             InitBebopMediator();
         }
 
@@ -350,7 +352,7 @@ namespace Agilent.SA.MAC
             m_parameterChanged |= ApplyBebopParameter(m_paraRadioStdAutoDetection, "fofdmMirrorFreq", (bool)m_Variables["fofdmMirrorFreq"].Value);
 
             // Sample rate of the input signal
-            double fofdmSmpFreq = (double)m_Variables["fofdmSmpFreq"].Value;
+            double fofdmSmpFreq = Convert.ToDouble(m_Variables["fofdmSmpFreq"].Value);
 
             m_parameterChanged |= ApplyBebopParameter(m_paraRadioStdAutoDetection, "fofdmSmpFreq", fofdmSmpFreq);
 
