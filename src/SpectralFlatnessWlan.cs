@@ -295,6 +295,9 @@ namespace Agilent.SA.MAC {
     private bool m_disposed = false;
 
     private double m_sampleRate = 1d;
+    // The trigger delay the capture takes: the user's, moved earlier for the standard in SetupTask.
+    private double m_triggerDelay;
+    private bool m_triggerDelayState;
     // This is used for the mode 'CaptureBuffer'
     private int m_maxIQPoints = IoUtils.MaxIQPoints;
     private int m_actualAcquisitionPoints = 0;
@@ -499,7 +502,9 @@ namespace Agilent.SA.MAC {
 
       // The trigger delay is moved earlier to capture the preamble ahead of the trigger. It moves
       // 2 µs for the n/ac/ax/ah standards and 1 µs for a/g. When a delay is already enabled, the
-      // offset adds to it on every setup.
+      // offset adds to it; the user's setting stays as set.
+      m_triggerDelay = TriggerDelay;
+      m_triggerDelayState = TriggerDelayState;
       if (TriggerSource != Agilent.SA.MAC.PhysicsEnums.TriggerSource.Immediate) {
         // Calculate Trigger delay to compensate additional fft cost 
         if (RadioStd == RadioStandType.STD_N_20 || RadioStd == RadioStandType.STD_N_40
@@ -510,22 +515,22 @@ namespace Agilent.SA.MAC {
           || RadioStd == RadioStandType.STD_AH_1 || RadioStd == RadioStandType.STD_AH_2
           || RadioStd == RadioStandType.STD_AH_4 || RadioStd == RadioStandType.STD_AH_8
           || RadioStd == RadioStandType.STD_AH_16) {
-          if (TriggerDelayState) {
-            TriggerDelay -= 2e-6;
+          if (m_triggerDelayState) {
+            m_triggerDelay -= 2e-6;
           }
           else {
-            TriggerDelayState = true;
-            TriggerDelay = (-2e-6);
+            m_triggerDelayState = true;
+            m_triggerDelay = (-2e-6);
           }
         }
 
         else if (RadioStd == RadioStandType.STD_A || RadioStd == RadioStandType.G_OFDM) {
-          if (TriggerDelayState) {
-            TriggerDelay -= 1e-6;
+          if (m_triggerDelayState) {
+            m_triggerDelay -= 1e-6;
           }
           else {
-            TriggerDelayState = true;
-            TriggerDelay = (-1e-6);
+            m_triggerDelayState = true;
+            m_triggerDelay = (-1e-6);
           }
         }
       }
@@ -574,6 +579,12 @@ namespace Agilent.SA.MAC {
       // Setup Bebop
       m_bebop.Setup();
       m_IoSettings.Dirty = false;
+    }
+
+    protected override void SetupParameterForIqAcqHandler() {
+      base.SetupParameterForIqAcqHandler();
+      m_IQAcqHandler.TriggerDelay = m_triggerDelay;
+      m_IQAcqHandler.TriggerDelayState = m_triggerDelayState;
     }
 
     public override void Execute() {

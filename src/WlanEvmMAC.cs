@@ -498,6 +498,8 @@ namespace Agilent.SA.MAC
             // The hardware delay is 28 sample intervals rounded up to the next 0.1 us and negated;
             // for a 10 ns interval that is 280 ns, so hwdDelay is -3e-7 s.
             double hwdDelay = -(System.Math.Ceiling(28 * sampleInterval * 10000000)) / 10000000.0;
+            double triggerDelay = TriggerDelay;
+            bool triggerDelayState = TriggerDelayState;
 
             // An immediate trigger gets no standard-specific delay, so _specialDelay keeps its
             // last value and TriggerDelay is passed through unchanged.
@@ -520,18 +522,18 @@ namespace Agilent.SA.MAC
 
                 // When the user already has a trigger delay on, the special delay is added to it;
                 // otherwise the user's value is replaced outright, not summed with a stale value.
-                if (TriggerDelayState == true)
-                    TriggerDelay += _specialDelay;
+                if (triggerDelayState == true)
+                    triggerDelay += _specialDelay;
                 else
                 {
-                    TriggerDelayState = true;
-                    TriggerDelay = _specialDelay;
+                    triggerDelayState = true;
+                    triggerDelay = _specialDelay;
                 }
             }
             // Copied after the adjustment above, so the acquisition handler sees the shifted delay
             // and not the user's raw setting.
-            m_IQAcqHandler.TriggerDelay = TriggerDelay;
-            m_IQAcqHandler.TriggerDelayState = TriggerDelayState;
+            m_IQAcqHandler.TriggerDelay = triggerDelay;
+            m_IQAcqHandler.TriggerDelayState = triggerDelayState;
 
             m_bebop.Variables["WlanBebopEnableMFG"].Value = false;
 
