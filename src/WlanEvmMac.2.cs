@@ -443,7 +443,7 @@ namespace Agilent.SA.MAC
                     line = streamReader.ReadLine();
                     // The format is decided from the first data line only, and the whole file is
                     // read with that format.
-                    if (line.Contains("\t") || line.Contains(","))
+                    if (line != null && (line.Contains("\t") || line.Contains(",")))
                     {
                         isDataMagPhase = true;
                     }
@@ -513,17 +513,17 @@ namespace Agilent.SA.MAC
                         }
                         else
                         {
-                            for (int iiii = 0; iiii < numbOfLines / 2; iiii++)
+                            for (int iiii = 0; iiii < numbOfLines; iiii++)
                             {
                                 line = streamReader.ReadLine();
 
                                 m_iqRawDataVr[iiii] = (float)Convert.ToDouble(line);
                             }
-                            for (int iiii = numbOfLines / 2; iiii < numbOfLines; iiii++)
+                            for (int iiii = numbOfLines; iiii < 2 * numbOfLines; iiii++)
                             {
                                 line = streamReader.ReadLine();
 
-                                m_iqRawDataSeg2Vr[iiii - numbOfLines / 2] = (float)Convert.ToDouble(line);
+                                m_iqRawDataSeg2Vr[iiii - numbOfLines] = (float)Convert.ToDouble(line);
                             }
                         }
                     }
@@ -564,15 +564,14 @@ namespace Agilent.SA.MAC
                         ims1.PostErrorMsg(ScpiStatusNumber.FileNameNotFound, DataSourceLocation);
                     }
                 }
-                // ExitExecutePostAcqProcess resets the capture counter and sets CaptureSuccess
-                // before demodulation runs on the loaded data.
+                // ExitExecutePostAcqProcess resets the capture counter, sets CaptureSuccess and
+                // raises the completed event after demodulation runs on the loaded data.
                 m_newAcq = true;
-                ExitExecutePostAcqProcess(true);
                 RunBebop();
 
                 if (!m_Aborted)
                 {
-                    SafeInvokeCompletedEvent(this, EventArgs.Empty);
+                    ExitExecutePostAcqProcess(true);
                 }
 
                 return;

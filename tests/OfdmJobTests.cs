@@ -173,6 +173,26 @@ namespace Mac.Tests
             Assert.Equal(80e-9, run.Number("Actual_SampleInterval"), 12);
         }
 
+        /// <summary>
+        /// A two-segment standard made from a file of one value a line takes segment 1's values, then segment 2's, and
+        /// the job ends once the engine has run on them.
+        /// </summary>
+        [Fact]
+        public void WlanEvmTwo80CaptureFromFileFillsBothSegments()
+        {
+            StringBuilder text = new StringBuilder("1E-08\n");
+            for (int n = 1; n <= 16; n++)
+                text.Append(n).Append('\n');
+            string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(path, text.ToString());
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanEvmMac", path, "DataSource=CaptureBuffer",
+                "DataSourceSimulationType=MakeCaptureFromFile", "RadioStd=AC80p80");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(new double[] { 1, 2, 3, 4, 5, 6, 7, 8 }, run.Numbers("IqRawDataVr"));
+            Assert.Equal(new double[] { 9, 10, 11, 12, 13, 14, 15, 16 }, run.Numbers("IqRawDataVrSeg2"));
+            Assert.Equal("True", run.Results["BebopSuccess"]);
+        }
+
         /// <summary>With no linked analyzers the local capture is the whole capture: the job takes the file's samples.</summary>
         [Fact]
         public void WlanEvmMimoCapturesWithNoRemoteInstruments()
