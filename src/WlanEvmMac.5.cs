@@ -536,7 +536,7 @@ namespace Agilent.SA.MAC
             for (int i = 0; i < resizeLen; i++) {
                 // Only tones whose type is at or above EmptyToneRU take the next computed EVM in
                 // order. All other tones are marked invalid.
-                if (m_Ofdm11axSubcarTypeVr[i] >= (int)WlanModAccuracyBebopHandler.Ofdm11axSubcarType.EmptyToneRU) {
+                if (m_Ofdm11axSubcarTypeVr[i] >= (int)WlanModAccuracyBebopHandler.Ofdm11axSubcarType.EmptyToneRU && k < iqSize) {
                     aseEVC[i] = temp[k];
                     k = k + 1;
                 }
@@ -715,12 +715,13 @@ namespace Agilent.SA.MAC
             int resuldLen = acturalResultLen;
 
             // The output can grow only up to its MaxLength. When there are more symbols than that,
-            // the loop below writes past the resized length.
+            // only the first MaxLength symbols are written.
             if ((aseEVS.Length != resuldLen) && (resuldLen > 0)) {
                 if (aseEVS.MaxLength > resuldLen) {
                     aseEVS.Resize(resuldLen);
                  }else{
                     aseEVS.Resize(aseEVS.MaxLength);
+                    resuldLen = aseEVS.MaxLength;
                      }
             }
 
@@ -793,6 +794,7 @@ namespace Agilent.SA.MAC
                     aseEVS.Resize(resuldLen);
                 } else {
                     aseEVS.Resize(aseEVS.MaxLength);
+                    resuldLen = aseEVS.MaxLength;
                 }
             }
 
