@@ -74,7 +74,7 @@ namespace Agilent.SA.MAC
                 // The engine variable is cast straight to the handler's enum. A value of any other
                 // type would throw here.
                 WlanModAccuracyBebopHandler.HdrState11n hdr = (WlanModAccuracyBebopHandler.HdrState11n)m_bebop.Variables["ofdm11acVHTSIGAStat"].Value;
-                if (hdr == WlanModAccuracyBebopHandler.HdrState11n.HdrStatOK)
+                if (hdr != WlanModAccuracyBebopHandler.HdrState11n.HdrStatOK)
                 {
                     errorInfo = m_macErrorTable.GetErrorInfo(3002);
                     // Unlike the lookup above, this one does not test StatusId for null, so error
