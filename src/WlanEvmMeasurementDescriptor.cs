@@ -2329,7 +2329,7 @@ namespace Agilent.SA.MAC
                     break;
                 case 10:
                 case 11:
-                    MOD = 6;
+                    MOD = 5;
                     break;
                 default:
                     MOD = 997;
