@@ -974,9 +974,9 @@ namespace Agilent.SA.MAC
             for (int i = 0; i < streamChannelResultLen; i++)
             {
                 
-                // Impulse-response vectors also go through CalculateFreqResponse, so they are
-                // stored as 10*log10 of the power of each complex pair, not as the raw samples.
-                CalculateFreqResponse((float[])(((ManagedVector[])outputData["fofdmEqImpV"])[i].Data), "EqualizationImpulseResponseVectorArray" + i.ToString());
+                // Impulse-response vectors go through CalculateEqImpl, so the taps are stored as
+                // the engine gives them.
+                CalculateEqImpl((float[])(((ManagedVector[])outputData["fofdmEqImpV"])[i].Data), "EqualizationImpulseResponseVectorArray" + i.ToString());
             }
             m_Variables["fofdmMeasIntOut"].Value = outputData["fofdmMeasIntOut"];
             // OnCompleted fires only after every result variable has been written, so listeners

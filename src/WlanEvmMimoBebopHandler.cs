@@ -708,12 +708,12 @@ namespace Agilent.SA.MAC
                   foreach (string strRt in _channelResultNames)
                   {
                       // Special cases take whole vectors or scalars from the engine. A `continue`
-                      // here skips the result without advancing i1.
+                      // here skips the result; sync correlation first moves i1 past its slots.
                       switch(strRt)
                       {
                           case "ofdm11acSyncCorrV":
                               if (m_outputData[strRt] == null)
-                                  continue;
+                                  { i1 += ChannelNumber; continue; }
 
                               _tempMV = (ManagedVector)m_outputData[strRt];
                               _tempFA = (float[])_tempMV.Data;
@@ -721,7 +721,7 @@ namespace Agilent.SA.MAC
                               // The vector is accepted only when it holds exactly one value per
                               // channel.
                               if (_tempFA == null || _tempFA.Length != ChannelNumber)
-                                  continue;
+                                  { i1 += ChannelNumber; continue; }
                               
                               for (int j = 0; j < ChannelNumber; j++)
                               {
@@ -859,7 +859,7 @@ namespace Agilent.SA.MAC
                   for (int i = 0; i < ChannelStreamNumber; i++)
                   {
                       float[] tmpFA = (float[])tmpMV[i].Data;
-                      CalculateFreqResponse(tmpFA, WlanEvmMimoBebopHandlerNameStrings.EqualizationImpulseResponseVectorArray+i.ToString());
+                      CalculateEqImpl(tmpFA, WlanEvmMimoBebopHandlerNameStrings.EqualizationImpulseResponseVectorArray+i.ToString());
                   }
               }
               #endregion
