@@ -1490,8 +1490,7 @@ namespace Agilent.SA.MAC
 
 
                             // For 4x4 with two segments, channels 5 to 8 fill segment 2 slots 0 to
-                            // 3. The local fallback copies instead write at offsets 4 to 7 times
-                            // m_acquisitionPoints.
+                            // 3. The local fallback copies write to the same slots.
                             index = _remoteConnInfoManager.FindRemoteIndexByChanNum(5);
                             if (index > -1)
                             {
@@ -1500,7 +1499,7 @@ namespace Agilent.SA.MAC
                             else
                             {
                                 AssertUtil.DebugAssert("Cannot find channel 5 data.");
-                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, 4 * m_acquisitionPoints, m_acquisitionPoints);
+                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, 0, m_acquisitionPoints);
                             }
                             index = _remoteConnInfoManager.FindRemoteIndexByChanNum(6);
                             if (index > -1)
@@ -1510,7 +1509,7 @@ namespace Agilent.SA.MAC
                             else
                             {
                                 AssertUtil.DebugAssert("Cannot find channel 6 data.");
-                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, 5 * m_acquisitionPoints, m_acquisitionPoints);
+                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, m_acquisitionPoints, m_acquisitionPoints);
                             }
                             index = _remoteConnInfoManager.FindRemoteIndexByChanNum(7);
                             if (index > -1)
@@ -1520,7 +1519,7 @@ namespace Agilent.SA.MAC
                             else
                             {
                                 AssertUtil.DebugAssert("Cannot find channel 7 data.");
-                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, 6 * m_acquisitionPoints, m_acquisitionPoints);
+                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, 2 * m_acquisitionPoints, m_acquisitionPoints);
                             }
                             index = _remoteConnInfoManager.FindRemoteIndexByChanNum(8);
                             if (index > -1)
@@ -1530,7 +1529,7 @@ namespace Agilent.SA.MAC
                             else
                             {
                                 AssertUtil.DebugAssert("Cannot find channel 8 data.");
-                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, 7 * m_acquisitionPoints, m_acquisitionPoints);
+                                m_iqRawDataSeg2Vr.CopyFrom(m_IQAcqHandler.DataFloat, 0, 3 * m_acquisitionPoints, m_acquisitionPoints);
                             }
                         }
                         else
@@ -1683,7 +1682,7 @@ namespace Agilent.SA.MAC
                     else
                     {
                         int maxCount = AverageCounter > AverageNumber ? AverageNumber : AverageCounter;
-                        AveragingRemove.DoAverage(trace[i], this.m_flatnessAveragedTrace[i], maxCount, AveragingMethod.Logarithmic);
+                        this.m_flatnessAveragedTrace[i] = (float)AveragingRemove.DoAverage(trace[i], this.m_flatnessAveragedTrace[i], maxCount, AveragingMethod.Logarithmic);
                     }
                 }
             }
@@ -1748,9 +1747,9 @@ namespace Agilent.SA.MAC
             // dB. Amplitudes 1.0 and 0.5 average to 0.75, which is about -2.5 dB. Segment A must
             // list at least one subcarrier, otherwise n is zero.
             double referenceLevelDB = 20.0 * Math.Log10(averagePower / n);
-            // This flag becomes true when any in-band value crosses a limit in either segment, and
+            // This flag becomes false when any in-band value crosses a limit in either segment, and
             // that value is returned and stored per stream.
-            bool specFlatnessPassFail = false;
+            bool specFlatnessPassFail = true;
             // use dB unit to get spectral flatness in in-band segment
 
             for (int i = 0; i < m_specFlatnessVr.Length; i++)
@@ -1780,7 +1779,7 @@ namespace Agilent.SA.MAC
             }
             if ((MinInSegA < LowerLimitSegmentA) || (MaxInSegA > UpperLimitSegmentA))
             {
-                specFlatnessPassFail = true;
+                specFlatnessPassFail = false;
             }
             // A positive value here means the maximum lies above the upper limit. A negative value
             // is the remaining headroom.
@@ -1808,7 +1807,7 @@ namespace Agilent.SA.MAC
             }
             if ((MinInSegB < LowerLimitSegmentB) || (MaxInSegB > UpperLimitSegmentB))
             {
-                specFlatnessPassFail = true;
+                specFlatnessPassFail = false;
             }
             MaxToUpperInSegB = MaxInSegB - UpperLimitSegmentB;
             MinToLowerInSegB = MinInSegB - LowerLimitSegmentB;
