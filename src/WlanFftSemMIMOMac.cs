@@ -304,7 +304,7 @@ namespace Agilent.SA.MAC
                 {
                     // Turns the linear average from AverageMimoTrace back into dB; only needed
                     // when linear averaging took place.
-                    for (int i = 0; i < lenPerAcq; i++)
+                    for (int i = 0; i < avgMimoChanSeg.Length; i++)
                     {
                         avgMimoChanSeg[i] = (float)(10.0 * System.Math.Log10(avgMimoChanSeg[i]));
                     }
@@ -320,7 +320,7 @@ namespace Agilent.SA.MAC
                 {
                     // With four steps, each step after the first advances by lenPerAcq-1, so step
                     // k begins writing at (lenPerAcq-1)*k.
-                    currAcqStart = (lenPerAcq - 1) * m_acqCount;
+                    currAcqStart = (lenPerAcq - 1) * m_acqCount + 1;
                     float sp = Math.Max(m_mergedMimoSpectrum[chan][currAcqStart - 1], avgMimoChanSeg[0]);
                     m_mergedMimoSpectrum[chan][currAcqStart - 1] = sp;
                     m_mergedMimoSpectrum[chan].CopyFrom(avgMimoChanSeg, 1, currAcqStart, lenPerAcq - 1);
@@ -640,7 +640,7 @@ namespace Agilent.SA.MAC
                         int chanNum = MaxChanNum();
                         // Samples are stored channel after channel in equal blocks. For example, 2
                         // channels with 8001 lines give 4000 values per channel; any remainder
-                        // lines would index past the last channel.
+                        // lines are left unread.
                         int acqDataLen = (FileHeight1-1) / chanNum;
                         int chan, acq;
                         this.m_acqPerChan = new float[chanNum][];
@@ -648,7 +648,7 @@ namespace Agilent.SA.MAC
                         {
                             m_acqPerChan[chan] = new float[acqDataLen];
                         }
-                        for (int lines = 0; lines < FileHeight1-1; lines++)
+                        for (int lines = 0; lines < acqDataLen * chanNum; lines++)
                         {
                             chan = lines / acqDataLen;
                             acq = lines - chan * acqDataLen;
@@ -658,8 +658,9 @@ namespace Agilent.SA.MAC
                         sr.Close();
                     }
                     // Also runs when the line count fails the check, in which case m_acqPerChan
-                    // keeps its earlier contents.
-                    ProcessReadData();
+                    // keeps its earlier contents, provided a file has been read before.
+                    if (m_acqPerChan != null)
+                        ProcessReadData();
                     if (!m_Aborted)
                         SafeInvokeCompletedEvent(this, EventArgs.Empty);
                 }
