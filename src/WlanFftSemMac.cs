@@ -166,6 +166,7 @@ namespace Agilent.SA.MAC
             ObwResult = -999;
             m_acqCount = 0;
             currAcqStart = 0;
+            AverageCounter = 1;
             // Assumed true until ProcessResult finds a missing or empty capture.
             CaptureSuccess = true;
 
@@ -446,6 +447,12 @@ namespace Agilent.SA.MAC
         public void CalculateSpectrum()
         {
             int i;
+
+            if (m_fftDirective == null)
+            {
+                m_fftDirective = new XobtFftDirective(PlatformDatabase, ArrayManagerObserver, Types.FftConfigType.NoOverlapFft);
+                m_fftDirective.AddParentArrayManagerObserver(ArrayManagerObserver);
+            }
 
             // The trace is sized to one acquisition's spectrum, not the stitched total.
             m_sweepParams.DataAmount = lenPerAcq;
@@ -785,7 +792,7 @@ namespace Agilent.SA.MAC
             }
             else if ((AcquisitionNumber == 4) && (m_acqCount != 0))
             {
-                currAcqStart = lenPerAcq * m_acqCount;
+                currAcqStart = (lenPerAcq - 1) * m_acqCount + 1;
                 float max = Math.Max(m_avgSpectrum[currAcqStart - 1], m_instSpectrum[0]);
                 m_avgSpectrum[currAcqStart - 1] = max;
 
@@ -793,6 +800,7 @@ namespace Agilent.SA.MAC
             }
             else if (AcquisitionNumber == 4)
             {
+                m_avgSpectrum.CopyFrom(m_instSpectrum, 0, 0, lenPerAcq);
             }
             else if (AcquisitionNumber == 6)
             {

@@ -81,6 +81,22 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void WlanFftSemFirstAveragedRunSeedsTheAverage()
+        {
+            // With averaging on, the first run's capture starts the average (count 1): the tone's power, kept linear.
+            StringBuilder text = new StringBuilder("3.3333333333333335E-08\n");
+            for (int n = 0; n < 4096; n++)
+                text.Append("0.1\n0\n");
+            string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(path, text.ToString());
+            Agilent.SA.MAC.WlanFftSemMac meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMac", path, m => meas = (Agilent.SA.MAC.WlanFftSemMac)m,
+                "DataSourceSimulationType=Replay", "Average State=True", "Average Number=2");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), 10 * Math.Log10(meas.m_instSpectrum[2500]), 1);
+        }
+
+        [Fact]
         public void WlanIbspFftPowersAreTheTones()
         {
             // 8 channels of 1 MHz across an 8 MHz capture (at 10 MHz from the 50 MHz file): a 0.1 V tone at -2.35 MHz
