@@ -12,10 +12,10 @@ namespace Agilent.SA.MAC.WlanIbSpurious
         public const string TxRefIndex = "TxRefIndex";
         public const string TxRefPower = "TxRefPower";
         /// <summary>
-        /// This value carries a trailing semicolon, so lookups with it do not match the key
+        /// This value matches the key
         /// "TotalPower".
         /// </summary>
-        public const string TotalPower = "TotalPower;";
+        public const string TotalPower = "TotalPower";
         public const string Pos1TxPower = "Pos1TxPower";
         public const string Neg1TxPower = "Neg1TxPower";
         public const string Pos2TxPower = "Pos2TxPower";
