@@ -45,9 +45,12 @@ namespace Agilent.SA.MAC
 
         /// <summary>
         /// The directive is static, so all instances share it. Initialize creates it only once, and
-        /// Dispose on any instance clears it for every instance.
+        /// it is disposed when the last instance that initialized it is disposed.
         /// </summary>
         public static XobtFftDirective m_fftDirective;
+        private static readonly object s_fftDirectiveLock = new object();
+        private static int s_fftDirectiveUsers;
+        private bool m_usesFftDirective;
         public readonly SweepParms m_sweepParams;
         public FftSweepProcessor m_converter;
         protected int m_acqCount;
@@ -242,7 +245,7 @@ namespace Agilent.SA.MAC
 
             // The FFT length per acquisition is IFBW/RBW. For example, an IFBW of 40 MHz with a 10
             // kHz RBW gives 4000 bins. The buffer is resized only when that length changes.
-            int fftLenAcq = (int)(IFBW / ResolutionBW);
+            int fftLenAcq = (int)(IFBW / ResolutionBW + 0.5f);
 
             if (m_avgMgrSqr.Length != fftLenAcq)
                 m_avgMgrSqr.Resize(fftLenAcq);
@@ -253,14 +256,14 @@ namespace Agilent.SA.MAC
             if (m_integSpectrum.Length != entireSpectrumPoints)
                 m_integSpectrum.Resize(entireSpectrumPoints);
 
-            // RmsAveraging maps to LastValue. Any other selection keeps the previously chosen
+            // RmsAveraging maps to Linear on the power values. Any other selection keeps the previously chosen
             // method, which is Linear at first.
             if (AverageType == WlanIbspEnums.AverageTypeSelection.MaxHold)
                 avgMethod = AveragingMethod.MaxHold;
             else if (AverageType == WlanIbspEnums.AverageTypeSelection.MinHold)
                 avgMethod = AveragingMethod.MinHold;
             else if (AverageType == WlanIbspEnums.AverageTypeSelection.RmsAveraging)
-                avgMethod = AveragingMethod.LastValue;
+                avgMethod = AveragingMethod.Linear;
 
             m_sweepParams.Detector1 = DetectType;
             m_sweepParams.ResolutionBW = ResolutionBW;
@@ -293,14 +296,22 @@ namespace Agilent.SA.MAC
         #region IDisposable Members
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
+            lock (s_fftDirectiveLock)
             {
-                if (m_fftDirective != null)
-                    m_fftDirective.Dispose();
+                if (m_usesFftDirective)
+                {
+                    m_usesFftDirective = false;
+                    s_fftDirectiveUsers--;
+                }
+                if (s_fftDirectiveUsers == 0)
+                {
+                    if (disposing && m_fftDirective != null)
+                        m_fftDirective.Dispose();
+                    // The reference is cleared even on the finalizer path, so that the next Initialize
+                    // builds a new directive.
+                    m_fftDirective = null;
+                }
             }
-            // The reference is cleared even on the finalizer path, so that the next Initialize
-            // builds a new directive.
-            m_fftDirective = null;
             base.Dispose(disposing);
         }
         #endregion
@@ -310,12 +321,20 @@ namespace Agilent.SA.MAC
         public override void Initialize(IMac handler)
         {
             base.Initialize(handler);
-            if (m_fftDirective == null)
+            lock (s_fftDirectiveLock)
             {
-                m_fftDirective = new XobtFftDirective(PlatformDatabase, ArrayManagerObserver);
-                // Forcing a single chunk makes InpLength cover one whole FFT block, and
-                // CalculateSpectrum uses that as its hop.
-                m_fftDirective.ForceSingleChunk = true;
+                if (m_fftDirective == null)
+                {
+                    m_fftDirective = new XobtFftDirective(PlatformDatabase, ArrayManagerObserver);
+                    // Forcing a single chunk makes InpLength cover one whole FFT block, and
+                    // CalculateSpectrum uses that as its hop.
+                    m_fftDirective.ForceSingleChunk = true;
+                }
+                if (!m_usesFftDirective)
+                {
+                    m_usesFftDirective = true;
+                    s_fftDirectiveUsers++;
+                }
             }
             m_converter = new FftSweepProcessor(ArrayManagerObserver);
         }
@@ -404,7 +423,7 @@ namespace Agilent.SA.MAC
 
         private void CalculateSpectrum()
         {
-            // The value is rounded here. SetupTask and ProcessResult truncate the same ratio
+            // The value is rounded here, as in SetupTask. ProcessResult truncates the same ratio
             // instead.
             int fftLenAcq = (int)(IFBW / ResolutionBW + 0.5f);
             m_sweepParams.DataAmount = fftLenAcq;
@@ -532,6 +551,7 @@ namespace Agilent.SA.MAC
                 return;
             }
             m_acqCount = 0;
+            AverageCounter = 1;
             // The center frequency is restored so the next run starts at the first step again.
             m_IQAcqHandler.CenterFrequency = StartCenterFreq;
             CalculatePowers();
@@ -561,7 +581,7 @@ namespace Agilent.SA.MAC
                 {
                     float y_idx = (float)Math.Pow(10, m_traceSegments[0].Y[idx] / 10); //Get the linear value, do averaging, then convert back to dB values after averaging
                     m_avgMgrSqr[idx]
-                        = (float)AveragingRemove.DoAverage(m_avgMgrSqr[idx], y_idx, AverageCounter, avgMethod);
+                        = (float)AveragingRemove.DoAverage(y_idx, m_avgMgrSqr[idx], AverageCounter, avgMethod);
                 }
             }
         }
