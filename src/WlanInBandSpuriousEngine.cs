@@ -600,6 +600,11 @@ namespace Agilent.SA.MAC
 			// Example: 10000 samples, a 3820-sample window and overlap 0.8 give step fraction 0.2,
 			// and ceil(10000 / 3820 / 0.2) - 1 = 13 slots.
 			int slots = (int)Math.Ceiling((double)burstValidLength / (double)fftIqDataLen / overlapLap)-1;
+			if (slots - 2*INTERPOLAT_WINDOW_NUM < 2)
+			{
+				m_ErrorStatus = WlanIbspEnums.ErrorStatus.AcqTimeTooShort;
+				return;
+			}
 			int fftWindowLength = (int) fftIqDataLen;
 			int fftLength;
 			int nextPow2 = (int) Math.Ceiling(Math.Log((double)fftWindowLength, 2));
