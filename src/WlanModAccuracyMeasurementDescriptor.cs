@@ -179,7 +179,7 @@ namespace Agilent.SA.MAC
                     DsssRmsPhaseErrResult = AveragingRemove.DoAverage(measurement.DsssRmsPhaseErrResult, DsssRmsPhaseErrResult, pointsAveraged, AveragingMethod.Linear);
                     DsssPeakPhaseErrResult = AveragingRemove.DoAverage(measurement.DsssPeakPhaseErrResult, DsssPeakPhaseErrResult, pointsAveraged, AveragingMethod.MaxHold);            // deg
 
-                    DsssPeakPhaseErrIndexResult = AveragingRemove.DoAverage(measurement.DsssFreqErrResult, DsssFreqErrResult, pointsAveraged, AveragingMethod.Linear);      // Hz
+                    DsssPeakPhaseErrIndexResult = AveragingRemove.DoAverage(measurement.DsssPeakPhaseErrIndexResult, DsssPeakPhaseErrIndexResult, pointsAveraged, AveragingMethod.Linear);      // index
 
                     DssschipPeakEvmResult = AveragingRemove.DoAverage(measurement.DssschipPeakEvmResult, DssschipPeakEvmResult, pointsAveraged, AveragingMethod.MaxHold);        // dB
                     DsssDataRateResult = AveragingRemove.DoAverage(measurement.DsssDataRateResult, DsssDataRateResult, pointsAveraged, AveragingMethod.Linear);              // Mbps
@@ -311,9 +311,7 @@ namespace Agilent.SA.MAC
                     }
                     else
                     {
-                        if (m_evmSymbolTrace.Length != measurement.m_evmSymbolTrace.Length)
-                            break;
-
+                        if (m_evmSymbolTrace.Length == measurement.m_evmSymbolTrace.Length)
                         for (int i = 0; i < measurement.m_evmSymbolTrace.Length; i++)
                         {
                             m_evmSymbolTrace[i] = (float)AveragingRemove.DoAverage(measurement.m_evmSymbolTrace[i],
