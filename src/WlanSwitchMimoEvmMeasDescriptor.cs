@@ -166,6 +166,7 @@ namespace Agilent.SA.MAC
                     maxRequiredIfbwNoise = minRequiredIfbw;
                     break;
 
+                case StdRadio.AC80:
                 case StdRadio.AC160:
                     minRequiredSampleInterval = 5.0E-9;
                     minRequiredIfbw = 160.0E6;  //160MHz IFBW required for 11ac 160MHz signal
