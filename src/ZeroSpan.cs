@@ -725,6 +725,7 @@ namespace Agilent.SA.MAC
         {
             SetPhysicsIOParams();
             CopyParameters();
+            PreSetupTask();
             SetupAcqHandler();
 
             // Clearing Dirty records that the IO settings have now been applied to both children.
@@ -889,10 +890,9 @@ namespace Agilent.SA.MAC
             m_preAcqHandler.NoiseCorrections = m_NoiseCorrections;
             m_preAcqHandler.ReferenceLevel = m_RefLevel;
             m_preAcqHandler.ScalePerDiv = m_ScaleDiv;
-            // These two lines assign to m_acqHandler, not m_preAcqHandler, so the pre-acquisition
-            // never receives the preselector or low-band bypass values.
-            m_acqHandler.UsePreSelector = UsePreSelector;
-            m_acqHandler.LowBandSwitchBypass = LowBandSwitchBypass;
+            // The pre-acquisition receives the same preselector and low-band bypass values.
+            m_preAcqHandler.UsePreSelector = m_UsePreSelector;
+            m_preAcqHandler.LowBandSwitchBypass = m_LowBandSwitchBypass;
             m_preAcqHandler.DetectorMode = m_detectorMode;
 
             m_preAcqHandler.ResolutionBW = m_resolutionBandwidth;
