@@ -1838,19 +1838,19 @@ namespace Agilent.SA.MAC
         // This will update the TriggerDelay and TriggerHoldoff values in the
         // Physics Api. It is necessary to call this when switching trigger types
         // and when trigger delays in the applications are modified.
-        private void UpdateTriggerHoldoffValues(object trigSourceValue = null)
+        private void UpdateTriggerHoldoffValues(object trigSourceValue = null, object rfTrigBandValue = null)
         {
             double trigHoldoff = (double)m_Variables["TriggerHoldoff"].Value;
             TriggerHoldoffType holdType = (TriggerHoldoffType)m_Variables["TriggerHoldoffType"].Value;
             double trigDelay = (double)m_Variables["TriggerDelay"].Value;
             TriggerSlope slope = (TriggerSlope)m_Variables["TriggerSlope"].Value;
-            SetTriggerHoldoffValues(trigHoldoff, holdType, slope, trigDelay, trigSourceValue);
+            SetTriggerHoldoffValues(trigHoldoff, holdType, slope, trigDelay, trigSourceValue, rfTrigBandValue);
         }
 
-        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, TriggerSlope slope, double delay, object trigSourceValue = null)
+        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, TriggerSlope slope, double delay, object trigSourceValue = null, object rfTrigBandValue = null)
         {
             TriggerSource trigSource = (TriggerSource)(trigSourceValue ?? m_Variables["TriggerSource"].Value);
-            RfBurstTriggerBandwidth rfTrigBand = (RfBurstTriggerBandwidth)m_Variables["RfBurstTriggerBandwidth"].Value;
+            RfBurstTriggerBandwidth rfTrigBand = (RfBurstTriggerBandwidth)(rfTrigBandValue ?? m_Variables["RfBurstTriggerBandwidth"].Value);
             PeriodTrigSyncSource frameSync = (PeriodTrigSyncSource)m_Variables["FrameTriggerSync"].Value;
             // All four masks start at zero. They only become non-zero for a wideband RF burst
             // trigger, for a frame or period trigger synced to a burst, or through the holdoff
@@ -2056,7 +2056,7 @@ namespace Agilent.SA.MAC
 
             // Needed to correctly set the TriggerDelay and Holdoff values
             // dependent on Trigger Source
-            UpdateTriggerHoldoffValues();
+            UpdateTriggerHoldoffValues(null, nval);
 
             return nval;
         }

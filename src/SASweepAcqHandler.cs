@@ -2696,7 +2696,7 @@ namespace Agilent.SA.MAC
 		private object SetRfBurstTriggerBandwidth(object nval)
 		{
 			m_SweepEngine.Inputs.RfBurstTriggerBandwidth = (RfBurstTriggerBandwidth)nval;
-			UpdateTriggerHoldoffValues();
+			UpdateTriggerHoldoffValues(null, nval);
 			return m_SweepEngine.Inputs.RfBurstTriggerBandwidth;
 		}
 
@@ -2785,7 +2785,7 @@ namespace Agilent.SA.MAC
 		/// Rebuilds the holdoff values purely from the stored MAC variables, for setters whose own
 		/// value is not one of the four inputs.
 		/// </summary>
-		private void UpdateTriggerHoldoffValues(object triggerSourceValue = null)
+		private void UpdateTriggerHoldoffValues(object triggerSourceValue = null, object triggerBandwidthValue = null)
 		{
 
 			double triggerHoldoff = (double)(m_Variables["TriggerHoldoff"].Value);
@@ -2793,21 +2793,22 @@ namespace Agilent.SA.MAC
 			double triggerDelayMac = (double)(m_Variables["TriggerDelay"].Value);
 			PhysicsEnums.TriggerSlope triggerSlopeMac = (PhysicsEnums.TriggerSlope)(m_Variables["TriggerSlope"].Value);
 
-			SetTriggerHoldoffValues(triggerHoldoff, triggerHoldoffType, triggerSlopeMac, triggerDelayMac, triggerSourceValue);
+			SetTriggerHoldoffValues(triggerHoldoff, triggerHoldoffType, triggerSlopeMac, triggerDelayMac, triggerSourceValue, triggerBandwidthValue);
 		}
 
 		/// <summary>
 		/// Works out the trigger delay, trigger holdoff and glitch-mask times that go to the sweep
 		/// engine from the current holdoff, holdoff type, slope and delay. Source, RF burst
-		/// bandwidth and frame sync are read from the stored variables, so every trigger setter
-		/// routes through here to keep these six engine inputs consistent with each other.
+		/// bandwidth and frame sync are read from the stored variables (the source and bandwidth
+		/// setters pass their new values), so every trigger setter routes through here to keep
+		/// these six engine inputs consistent with each other.
 		/// </summary>
 		private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType triggerType, 
 			PhysicsEnums.TriggerSlope triggerSlope,
-			double delay, object triggerSourceValue = null)
+			double delay, object triggerSourceValue = null, object triggerBandwidthValue = null)
 		{ 
 			TriggerSource triggerSource = (TriggerSource)(triggerSourceValue ?? m_Variables["TriggerSource"].Value);
-			RfBurstTriggerBandwidth triggerBandwidth = (RfBurstTriggerBandwidth)(m_Variables["RfBurstTriggerBandwidth"].Value);
+			RfBurstTriggerBandwidth triggerBandwidth = (RfBurstTriggerBandwidth)(triggerBandwidthValue ?? m_Variables["RfBurstTriggerBandwidth"].Value);
 			PhysicsEnums.PeriodTrigSyncSource frameTriggerSync = (PhysicsEnums.PeriodTrigSyncSource)(m_Variables["FrameTriggerSync"].Value);
 			double triggerOutGlitchMaskHighTime = 0;
 			double triggerOutGlitchMaskLowTime = 0;

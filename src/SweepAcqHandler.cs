@@ -1700,7 +1700,7 @@ namespace Agilent.SA.MAC
 
         private object SetImageProtect(object nval)
         {
-            m_Inputs.ImageProtect = (ImageProtectMode)m_Variables["ImageProtect"].Value;
+            m_Inputs.ImageProtect = (ImageProtectMode)nval;
             return nval;
         }
 
@@ -1799,7 +1799,7 @@ namespace Agilent.SA.MAC
             return newType;
         }
 
-        private void UpdateTriggerHoldoffValues(object sourceValue = null)
+        private void UpdateTriggerHoldoffValues(object sourceValue = null, object bandwidthValue = null)
         {
 
             double currHoldoff = (double)m_Variables["TriggerHoldoff"].Value;
@@ -1807,7 +1807,7 @@ namespace Agilent.SA.MAC
             double delay = (double)m_Variables["TriggerDelay"].Value;
             PhysicsEnums.TriggerSlope slope = (PhysicsEnums.TriggerSlope)m_Variables["TriggerSlope"].Value;
 
-            SetTriggerHoldoffValues(currHoldoff, type, slope, delay, sourceValue);
+            SetTriggerHoldoffValues(currHoldoff, type, slope, delay, sourceValue, bandwidthValue);
         }
 
         /// <summary>
@@ -1816,12 +1816,12 @@ namespace Agilent.SA.MAC
         /// trigger setter that touches any of these inputs sends them back through here, so the
         /// four values always reach the request together and never drift apart.
         /// </summary>
-        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, PhysicsEnums.TriggerSlope slope, double delay, object sourceValue = null)
+        private void SetTriggerHoldoffValues(double holdoff, TriggerHoldoffType type, PhysicsEnums.TriggerSlope slope, double delay, object sourceValue = null, object bandwidthValue = null)
         {
-            // Burst bandwidth and frame sync are read from the stored variables, not from the
-            // request; so is the source, unless its setter passes the new one.
+            // Frame sync is read from the stored variables, not from the request; so are the
+            // source and the burst bandwidth, unless their setters pass the new ones.
             PhysicsEnums.TriggerSource source = (PhysicsEnums.TriggerSource)(sourceValue ?? m_Variables["TriggerSource"].Value);
-            RfBurstTriggerBandwidth triggerBandwidth = (RfBurstTriggerBandwidth)m_Variables[NameStrings.RfBurstTriggerBandwidth].Value;
+            RfBurstTriggerBandwidth triggerBandwidth = (RfBurstTriggerBandwidth)(bandwidthValue ?? m_Variables[NameStrings.RfBurstTriggerBandwidth].Value);
             PhysicsEnums.PeriodTrigSyncSource frameTrigSync = (PhysicsEnums.PeriodTrigSyncSource)m_Variables["FrameTriggerSync"].Value;
 
             double triggerMaskHigh = 0, triggerMaskLow = 0;
@@ -2016,9 +2016,9 @@ namespace Agilent.SA.MAC
                 m_Inputs.TriggerSource = Agilent.Physics.TriggerSource.RFBurst;
             }
 
-            // RfBurstTriggerBandwidth is read from the variable inside the rebuild, so the masks
-            // follow the new bandwidth only once it has been stored.
-            UpdateTriggerHoldoffValues();
+            // The masks are rebuilt from the new bandwidth; the variable stores it only after this
+            // setter returns.
+            UpdateTriggerHoldoffValues(null, nval);
 
             return nval;
         }
