@@ -358,7 +358,7 @@ namespace Agilent.SA.MAC
 			}
 		}
 
-		private static void TraceOffsetCopy(ArraySegmentEx<float> src, ArraySegmentEx<float> dst, int offsetPoints)
+		private static void TraceOffsetCopy(ArraySegmentEx<float> src, ArraySegmentEx<float> dst, int offsetPoints, int points = int.MaxValue)
 		{
 			// An offset past the end gives an empty trace instead of a negative resize.
 			if (src.Length < offsetPoints)
@@ -367,16 +367,7 @@ namespace Agilent.SA.MAC
 				return;
 			}
 
-			dst.Resize(src.Length - offsetPoints);
-			for (int loop = 0; loop < (src.Length - offsetPoints); loop++)
-			{
-				dst[loop] = src[offsetPoints + loop];
-			}
-		}
-
-		private static void TraceOffsetCopy(ArraySegmentEx<float> src, ArraySegmentEx<float> dst, int offsetPoints, int points)
-		{
-			int count = Math.Max(0, Math.Min(points, src.Length - offsetPoints));
+			int count = Math.Min(points, src.Length - offsetPoints);
 			dst.Resize(count);
 			for (int loop = 0; loop < count; loop++)
 			{
