@@ -280,7 +280,7 @@ namespace Agilent.SA.MAC
                 // are dropped.
                 if (resultsPacket.ResultValues.ContainsKey(acpChannelResults.Name))
                 {
-                    PowerResults powerResults = (PowerResults)resultsPacket.ResultValues[acpChannelResults.Name];
+                    PowerResults powerResults = resultsPacket.ResultValues[acpChannelResults.Name];
                     if (powerResults != null)
                     {
                         powerResults.AbsolutePower = acpChannelResults.AbsolutePower;
@@ -320,7 +320,7 @@ namespace Agilent.SA.MAC
                 {
                     if (resultsPacket.ResultValues.ContainsKey(acpChannelResults.Name))
                     {
-                        PowerResults powerResults = (PowerResults)resultsPacket.ResultValues[acpChannelResults.Name];
+                        PowerResults powerResults = resultsPacket.ResultValues[acpChannelResults.Name];
                         if (powerResults != null)
                         {
                             powerResults.AbsolutePower = Double.NaN;

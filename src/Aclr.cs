@@ -1076,7 +1076,7 @@ namespace Agilent.SA.MAC
 
             SetupOnMeasurementMethod();
 
-            ((IMac) AclrEngine).Setup();
+            AclrEngine.Setup();
 
             // Don't dirty just from setting up SAInputOutputs
             IoSettings.Dirty = false;

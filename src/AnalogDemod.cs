@@ -186,7 +186,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void SetValidity(Validity validity)
         {
-            if (((int)ResultValidity < (int)validity) || (int)validity == (int)Validity.Valid)
+            if (((int)ResultValidity < (int)validity) || validity == (int)Validity.Valid)
                 ResultValidity = validity;
         }
 
@@ -196,7 +196,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void SetParameterValidity(ParamsValidity validity)
         {
-            if (((int)ParameterValidity < (int)validity) || (int)validity == (int)ParamsValidity.Valid)
+            if (((int)ParameterValidity < (int)validity) || validity == (int)ParamsValidity.Valid)
                 this.ParameterValidity = validity;
         }
 
@@ -1811,7 +1811,7 @@ namespace Agilent.SA.MAC
             }
 
             // Only Include the first adjacent channel for AM traces. Don't include for other traces.
-            if ((int)this.ModulationFormat == (int)AnalogModulation.AM)
+            if (ModulationFormat == (int)AnalogModulation.AM)
                 m_Bebop.AMChannelSpan = (float)channelBW;
             else
                 m_Bebop.AMChannelSpan = 0;
@@ -2014,7 +2014,7 @@ namespace Agilent.SA.MAC
             }
 
             // Only Include the first adjacent channel for AM traces. Don't include for other traces.
-            if ((int)this.ModulationFormat == (int)AnalogModulation.AM)
+            if (ModulationFormat == (int)AnalogModulation.AM)
                 m_Bebop.AMChannelSpan = (float)channelBW;
             else
                 m_Bebop.AMChannelSpan = 0;
@@ -2846,178 +2846,178 @@ namespace Agilent.SA.MAC
         /// </summary>
         protected void PutSpecInVariables()
         {
-            m_Variables["ModulationFormat"] = (IValObject)m_spec.ModulationFormat;
-            m_Variables["LowPassFilterState"] = (IValObject)m_spec.LowPassFilterState;
-            m_Variables["LowPassFilterBW"] = (IValObject)m_spec.LowPassFilterBW;
-            m_Variables["LowPassFilterOrder"] = (IValObject)m_spec.LowPassFilterOrder;
-            m_Variables["LowPassFilterType"] = (IValObject)m_spec.LowPassFilterType;
-            m_Variables["LowPassFilterPreWrapFlag"] = (IValObject)m_spec.LowPassFilterPreWrapFlag;
-            m_Variables["LowPassFilterPreWrapFreq"] = (IValObject)m_spec.LowPassFilterPreWrapFreq;
+            m_Variables["ModulationFormat"] = m_spec.ModulationFormat;
+            m_Variables["LowPassFilterState"] = m_spec.LowPassFilterState;
+            m_Variables["LowPassFilterBW"] = m_spec.LowPassFilterBW;
+            m_Variables["LowPassFilterOrder"] = m_spec.LowPassFilterOrder;
+            m_Variables["LowPassFilterType"] = m_spec.LowPassFilterType;
+            m_Variables["LowPassFilterPreWrapFlag"] = m_spec.LowPassFilterPreWrapFlag;
+            m_Variables["LowPassFilterPreWrapFreq"] = m_spec.LowPassFilterPreWrapFreq;
 
-            m_Variables["HighPassFilterState"] = (IValObject)m_spec.HighPassFilterState;
-            m_Variables["HighPassFilterBW"] = (IValObject)m_spec.HighPassFilterBW;
-            m_Variables["HighPassFilterOrder"] = (IValObject)m_spec.HighPassFilterOrder;
-            m_Variables["HighPassFilterType"] = (IValObject)m_spec.HighPassFilterType;
-            m_Variables["DeEmphasisTao"] = (IValObject)m_spec.DeEmphasisTao;
-            m_Variables["DeEmphasisState"] = (IValObject)m_spec.DeEmphasisState;
-            m_Variables["CCITTWeightFilterState"] = (IValObject)m_spec.CCITTWeightFilterState;
-            m_Variables["BandPassFilterType"] = (IValObject)m_spec.BandPassFilterType;
-            m_Variables["AutoCarrierFrequency"] = (IValObject)m_spec.AutoCarrierFrequency;
-            m_Variables["AutoCarrierPhase"] = (IValObject)m_spec.AutoCarrierPhase;
-            m_Variables["DistortionFFTRBW"] = (IValObject)m_spec.DistortionFFTRBW;
-            m_Variables["ResultValidity"] = (IValObject)m_spec.ResultValidity;
-            m_Variables["ParameterValidity"] = (IValObject)m_spec.ParameterValidity;
+            m_Variables["HighPassFilterState"] = m_spec.HighPassFilterState;
+            m_Variables["HighPassFilterBW"] = m_spec.HighPassFilterBW;
+            m_Variables["HighPassFilterOrder"] = m_spec.HighPassFilterOrder;
+            m_Variables["HighPassFilterType"] = m_spec.HighPassFilterType;
+            m_Variables["DeEmphasisTao"] = m_spec.DeEmphasisTao;
+            m_Variables["DeEmphasisState"] = m_spec.DeEmphasisState;
+            m_Variables["CCITTWeightFilterState"] = m_spec.CCITTWeightFilterState;
+            m_Variables["BandPassFilterType"] = m_spec.BandPassFilterType;
+            m_Variables["AutoCarrierFrequency"] = m_spec.AutoCarrierFrequency;
+            m_Variables["AutoCarrierPhase"] = m_spec.AutoCarrierPhase;
+            m_Variables["DistortionFFTRBW"] = m_spec.DistortionFFTRBW;
+            m_Variables["ResultValidity"] = m_spec.ResultValidity;
+            m_Variables["ParameterValidity"] = m_spec.ParameterValidity;
 
-            m_Variables["DoRFSpectrum"] = (IValObject)m_spec.DoRFSpectrum;
-            m_Variables["RFSpectrumSpan"] = (IValObject)m_spec.RFSpectrumSpan;
-            m_Variables["RFSpectrumRBW"] = (IValObject)m_spec.RFSpectrumRBW;
-            m_Variables["RFSpectrum"] = (IValObject)m_spec.RFSpectrum;
-            m_Variables["DoWaveform"] = (IValObject)m_spec.DoWaveform;
-            m_Variables["WaveformSweepTime"] = (IValObject)m_spec.WaveformSweepTime;
-            m_Variables["WaveformOffsetTime"] = (IValObject)m_spec.WaveformOffsetTime;
-            m_Variables["WaveformPoints"] = (IValObject)m_spec.WaveformPoints;
-            m_Variables["ChannelBW"] = (IValObject)m_spec.ChannelBW;
-            m_Variables["Waveform"] = (IValObject)m_spec.Waveform;
-            m_Variables["StabilizeWaveform"] = (IValObject)m_spec.StabilizeWaveform;
-            m_Variables["DemodTime"] = (IValObject)m_spec.DemodTime;
-            m_Variables["DoAFSpectrum"] = (IValObject)m_spec.DoAFSpectrum;
-            m_Variables["AFRBW"] = (IValObject)m_spec.AFRBW;
-            m_Variables["AFStartFreq"] = (IValObject)m_spec.AFStartFreq;
-            m_Variables["AFStopFreq"] = (IValObject)m_spec.AFStopFreq;
-            m_Variables["AFSpectrum"] = (IValObject)m_spec.AFSpectrum;
-            m_Variables["CarrierPower"] = (IValObject)m_spec.CarrierPower;
-            m_Variables["CarrierFreqError"] = (IValObject)m_spec.CarrierFreqError;
-            m_Variables["ModulationRate"] = (IValObject)m_spec.ModulationRate;
-            m_Variables["SINAD"] = (IValObject)m_spec.SINAD;
-            m_Variables["SNR"] = (IValObject)m_spec.SNR;
-            m_Variables["DistOverTotalPower"] = (IValObject)m_spec.DistOverTotalPower;
-            m_Variables["THD"] = (IValObject)m_spec.THD;
-            m_Variables["DeviationPosPeak"] = (IValObject)m_spec.DeviationPosPeak;
-            m_Variables["DeviationPosPeakAvg"] = (IValObject)m_spec.DeviationPosPeakAvg;
-            m_Variables["DeviationNegPeak"] = (IValObject)m_spec.DeviationNegPeak;
-            m_Variables["DeviationNegPeakAvg"] = (IValObject)m_spec.DeviationNegPeakAvg;
-            m_Variables["DeviationMidPeak"] = (IValObject)m_spec.DeviationMidPeak;
-            m_Variables["DeviationRMS"] = (IValObject)m_spec.DeviationRMS;
-            m_Variables["DepthPosPeak"] = (IValObject)m_spec.DepthPosPeak;
-            m_Variables["DepthPosPeakAvg"] = (IValObject)m_spec.DepthPosPeakAvg;
-            m_Variables["DepthNegPeak"] = (IValObject)m_spec.DepthNegPeak;
-            m_Variables["DepthNegPeakAvg"] = (IValObject)m_spec.DepthNegPeakAvg;
-            m_Variables["DepthMidPeak"] = (IValObject)m_spec.DepthMidPeak;
-            m_Variables["DepthRMS"] = (IValObject)m_spec.DepthRMS;
-            m_Variables["DetectorMode"] = (IValObject)m_spec.DetectorMode;
-            m_Variables["DetectAllFlag"] = (IValObject)m_spec.DetectAllFlag;
-            m_Variables["ResultOpt"] = (IValObject)m_spec.ResultOpt;
-            m_Variables["BebopServer"] = (IValObject)m_spec.BebopServer;
-            m_Variables["ModulationSignalType"] = (IValObject)m_spec.ModulationSignelType;
-            m_Variables["IQRawDataWaveform"] = (IValObject)m_spec.RawIqDataWaveform;
-            m_Variables["AlignedIqDataWaveform"] = (IValObject)m_spec.AlignedIqDataWaveform;
-            m_Variables["DemodRawDataWaveform"] = (IValObject)m_spec.RawDemodDataWaveform;
-            m_Variables["SampleInterval_PreDemod"] = (IValObject)m_spec.SampleInterval_PreDemod;
-            m_Variables["SampleInterval_PostDemod"] = (IValObject)m_spec.SampleInterval_PostDemod;
-            m_Variables["SignalingMode"] = (IValObject)m_spec.SignalingMode;
-            m_Variables["SignalingToneFreq"] = (IValObject)m_spec.SignalingToneFreq;
+            m_Variables["DoRFSpectrum"] = m_spec.DoRFSpectrum;
+            m_Variables["RFSpectrumSpan"] = m_spec.RFSpectrumSpan;
+            m_Variables["RFSpectrumRBW"] = m_spec.RFSpectrumRBW;
+            m_Variables["RFSpectrum"] = m_spec.RFSpectrum;
+            m_Variables["DoWaveform"] = m_spec.DoWaveform;
+            m_Variables["WaveformSweepTime"] = m_spec.WaveformSweepTime;
+            m_Variables["WaveformOffsetTime"] = m_spec.WaveformOffsetTime;
+            m_Variables["WaveformPoints"] = m_spec.WaveformPoints;
+            m_Variables["ChannelBW"] = m_spec.ChannelBW;
+            m_Variables["Waveform"] = m_spec.Waveform;
+            m_Variables["StabilizeWaveform"] = m_spec.StabilizeWaveform;
+            m_Variables["DemodTime"] = m_spec.DemodTime;
+            m_Variables["DoAFSpectrum"] = m_spec.DoAFSpectrum;
+            m_Variables["AFRBW"] = m_spec.AFRBW;
+            m_Variables["AFStartFreq"] = m_spec.AFStartFreq;
+            m_Variables["AFStopFreq"] = m_spec.AFStopFreq;
+            m_Variables["AFSpectrum"] = m_spec.AFSpectrum;
+            m_Variables["CarrierPower"] = m_spec.CarrierPower;
+            m_Variables["CarrierFreqError"] = m_spec.CarrierFreqError;
+            m_Variables["ModulationRate"] = m_spec.ModulationRate;
+            m_Variables["SINAD"] = m_spec.SINAD;
+            m_Variables["SNR"] = m_spec.SNR;
+            m_Variables["DistOverTotalPower"] = m_spec.DistOverTotalPower;
+            m_Variables["THD"] = m_spec.THD;
+            m_Variables["DeviationPosPeak"] = m_spec.DeviationPosPeak;
+            m_Variables["DeviationPosPeakAvg"] = m_spec.DeviationPosPeakAvg;
+            m_Variables["DeviationNegPeak"] = m_spec.DeviationNegPeak;
+            m_Variables["DeviationNegPeakAvg"] = m_spec.DeviationNegPeakAvg;
+            m_Variables["DeviationMidPeak"] = m_spec.DeviationMidPeak;
+            m_Variables["DeviationRMS"] = m_spec.DeviationRMS;
+            m_Variables["DepthPosPeak"] = m_spec.DepthPosPeak;
+            m_Variables["DepthPosPeakAvg"] = m_spec.DepthPosPeakAvg;
+            m_Variables["DepthNegPeak"] = m_spec.DepthNegPeak;
+            m_Variables["DepthNegPeakAvg"] = m_spec.DepthNegPeakAvg;
+            m_Variables["DepthMidPeak"] = m_spec.DepthMidPeak;
+            m_Variables["DepthRMS"] = m_spec.DepthRMS;
+            m_Variables["DetectorMode"] = m_spec.DetectorMode;
+            m_Variables["DetectAllFlag"] = m_spec.DetectAllFlag;
+            m_Variables["ResultOpt"] = m_spec.ResultOpt;
+            m_Variables["BebopServer"] = m_spec.BebopServer;
+            m_Variables["ModulationSignalType"] = m_spec.ModulationSignelType;
+            m_Variables["IQRawDataWaveform"] = m_spec.RawIqDataWaveform;
+            m_Variables["AlignedIqDataWaveform"] = m_spec.AlignedIqDataWaveform;
+            m_Variables["DemodRawDataWaveform"] = m_spec.RawDemodDataWaveform;
+            m_Variables["SampleInterval_PreDemod"] = m_spec.SampleInterval_PreDemod;
+            m_Variables["SampleInterval_PostDemod"] = m_spec.SampleInterval_PostDemod;
+            m_Variables["SignalingMode"] = m_spec.SignalingMode;
+            m_Variables["SignalingToneFreq"] = m_spec.SignalingToneFreq;
 
-            m_Variables["enableFMStereo"] = (IValObject)m_spec.enableFMStereo;
-            m_Variables["enableRDSDecode"] = (IValObject)m_spec.enableRDSDecode;
-            m_Variables["FFTWindowType"] = (IValObject)m_spec.FFTWindowType;
-            m_Variables["bpFilterType"] = (IValObject)m_spec.bpFilterType;
-            m_Variables["estimateStereoFreq"] = (IValObject)m_spec.estimateStereoFreq;
+            m_Variables["enableFMStereo"] = m_spec.enableFMStereo;
+            m_Variables["enableRDSDecode"] = m_spec.enableRDSDecode;
+            m_Variables["FFTWindowType"] = m_spec.FFTWindowType;
+            m_Variables["bpFilterType"] = m_spec.bpFilterType;
+            m_Variables["estimateStereoFreq"] = m_spec.estimateStereoFreq;
 
-            m_Variables["Mono Signal Bandwidth"] = (IValObject)m_spec.MonoBW;
-            m_Variables["MPX Signal Bandwidth"] = (IValObject)m_spec.MPXBW;
-            m_Variables["carrierFreqOffset"] = (IValObject)m_spec.carrierFreqOffset;
-            m_Variables["LeftToRightInDB"] = (IValObject)m_spec.LeftToRightInDB;
-            m_Variables["MonoToStereoInDB"] = (IValObject)m_spec.MonoToStereoInDB;
+            m_Variables["Mono Signal Bandwidth"] = m_spec.MonoBW;
+            m_Variables["MPX Signal Bandwidth"] = m_spec.MPXBW;
+            m_Variables["carrierFreqOffset"] = m_spec.carrierFreqOffset;
+            m_Variables["LeftToRightInDB"] = m_spec.LeftToRightInDB;
+            m_Variables["MonoToStereoInDB"] = m_spec.MonoToStereoInDB;
 
-            m_Variables["MPXDevPosPeakHold"] = (IValObject)m_spec.MPXDevPosPeakHold;
-            m_Variables["MPXDevPosPeakAvg"] = (IValObject)m_spec.MPXDevPosPeakAvg;
-            m_Variables["MPXDevNegPeakHold"] = (IValObject)m_spec.MPXDevNegPeakHold;
-            m_Variables["MPXDevNegPeakAvg"] = (IValObject)m_spec.MPXDevNegPeakAvg;
-            m_Variables["MPXDevMidPeak"] = (IValObject)m_spec.MPXDevMidPeak;
-            m_Variables["MPXDevRMS"] = (IValObject)m_spec.MPXDevRMS;
-            m_Variables["MPXModFreq"] = (IValObject)m_spec.MPXModFreq;
-            m_Variables["MPXSINAD"] = (IValObject)m_spec.MPXSINAD;
-            m_Variables["MPXDistortion"] = (IValObject)m_spec.MPXDistortion;
-            m_Variables["MPXTHD"] = (IValObject)m_spec.MPXTHD;
+            m_Variables["MPXDevPosPeakHold"] = m_spec.MPXDevPosPeakHold;
+            m_Variables["MPXDevPosPeakAvg"] = m_spec.MPXDevPosPeakAvg;
+            m_Variables["MPXDevNegPeakHold"] = m_spec.MPXDevNegPeakHold;
+            m_Variables["MPXDevNegPeakAvg"] = m_spec.MPXDevNegPeakAvg;
+            m_Variables["MPXDevMidPeak"] = m_spec.MPXDevMidPeak;
+            m_Variables["MPXDevRMS"] = m_spec.MPXDevRMS;
+            m_Variables["MPXModFreq"] = m_spec.MPXModFreq;
+            m_Variables["MPXSINAD"] = m_spec.MPXSINAD;
+            m_Variables["MPXDistortion"] = m_spec.MPXDistortion;
+            m_Variables["MPXTHD"] = m_spec.MPXTHD;
 
-            m_Variables["monoDevPosPeakHold"] = (IValObject)m_spec.monoDevPosPeakHold;
-            m_Variables["monoDevPosPeakAvg"] = (IValObject)m_spec.monoDevPosPeakAvg;
-            m_Variables["monoDevNegPeakHold"] = (IValObject)m_spec.monoDevNegPeakHold;
-            m_Variables["monoDevNegPeakAvg"] = (IValObject)m_spec.monoDevNegPeakAvg;
-            m_Variables["monoDevMidPeak"] = (IValObject)m_spec.monoDevMidPeak;
-            m_Variables["monoDevRMS"] = (IValObject)m_spec.monoDevRMS;
-            m_Variables["monoModFreq"] = (IValObject)m_spec.monoModFreq;
-            m_Variables["monoSINAD"] = (IValObject)m_spec.monoSINAD;
-            m_Variables["monoDistortion"] = (IValObject)m_spec.monoDistortion;
-            m_Variables["monoTHD"] = (IValObject)m_spec.monoTHD;
+            m_Variables["monoDevPosPeakHold"] = m_spec.monoDevPosPeakHold;
+            m_Variables["monoDevPosPeakAvg"] = m_spec.monoDevPosPeakAvg;
+            m_Variables["monoDevNegPeakHold"] = m_spec.monoDevNegPeakHold;
+            m_Variables["monoDevNegPeakAvg"] = m_spec.monoDevNegPeakAvg;
+            m_Variables["monoDevMidPeak"] = m_spec.monoDevMidPeak;
+            m_Variables["monoDevRMS"] = m_spec.monoDevRMS;
+            m_Variables["monoModFreq"] = m_spec.monoModFreq;
+            m_Variables["monoSINAD"] = m_spec.monoSINAD;
+            m_Variables["monoDistortion"] = m_spec.monoDistortion;
+            m_Variables["monoTHD"] = m_spec.monoTHD;
 
-            m_Variables["stereoDevPosPeakHold"] = (IValObject)m_spec.stereoDevPosPeakHold;
-            m_Variables["stereoDevPosPeakAvg"] = (IValObject)m_spec.stereoDevPosPeakAvg;
-            m_Variables["stereoDevNegPeakHold"] = (IValObject)m_spec.stereoDevNegPeakHold;
-            m_Variables["stereoDevNegPeakAvg"] = (IValObject)m_spec.stereoDevNegPeakAvg;
-            m_Variables["stereoDevMidPeak"] = (IValObject)m_spec.stereoDevMidPeak;
-            m_Variables["stereoDevRMS"] = (IValObject)m_spec.stereoDevRMS;
-            m_Variables["stereoModFreq"] = (IValObject)m_spec.stereoModFreq;
-            m_Variables["stereoPhaseOffset"] = (IValObject)m_spec.stereoPhaseOffset;
-            m_Variables["stereoFreqError"] = (IValObject)m_spec.stereoFreqError;
+            m_Variables["stereoDevPosPeakHold"] = m_spec.stereoDevPosPeakHold;
+            m_Variables["stereoDevPosPeakAvg"] = m_spec.stereoDevPosPeakAvg;
+            m_Variables["stereoDevNegPeakHold"] = m_spec.stereoDevNegPeakHold;
+            m_Variables["stereoDevNegPeakAvg"] = m_spec.stereoDevNegPeakAvg;
+            m_Variables["stereoDevMidPeak"] = m_spec.stereoDevMidPeak;
+            m_Variables["stereoDevRMS"] = m_spec.stereoDevRMS;
+            m_Variables["stereoModFreq"] = m_spec.stereoModFreq;
+            m_Variables["stereoPhaseOffset"] = m_spec.stereoPhaseOffset;
+            m_Variables["stereoFreqError"] = m_spec.stereoFreqError;
 
-            m_Variables["leftDevPosPeakHold"] = (IValObject)m_spec.leftDevPosPeakHold;
-            m_Variables["leftDevPosPeakAvg"] = (IValObject)m_spec.leftDevPosPeakAvg;
-            m_Variables["leftDevNegPeakHold"] = (IValObject)m_spec.leftDevNegPeakHold;
-            m_Variables["leftDevNegPeakAvg"] = (IValObject)m_spec.leftDevNegPeakAvg;
-            m_Variables["leftDevMidPeak"] = (IValObject)m_spec.leftDevMidPeak;
-            m_Variables["leftDevRMS"] = (IValObject)m_spec.leftDevRMS;
-            m_Variables["leftModFreq"] = (IValObject)m_spec.leftModFreq;
-            m_Variables["leftSINAD"] = (IValObject)m_spec.leftSINAD;
-            m_Variables["leftDistortion"] = (IValObject)m_spec.leftDistortion;
-            m_Variables["leftTHD"] = (IValObject)m_spec.leftTHD;
+            m_Variables["leftDevPosPeakHold"] = m_spec.leftDevPosPeakHold;
+            m_Variables["leftDevPosPeakAvg"] = m_spec.leftDevPosPeakAvg;
+            m_Variables["leftDevNegPeakHold"] = m_spec.leftDevNegPeakHold;
+            m_Variables["leftDevNegPeakAvg"] = m_spec.leftDevNegPeakAvg;
+            m_Variables["leftDevMidPeak"] = m_spec.leftDevMidPeak;
+            m_Variables["leftDevRMS"] = m_spec.leftDevRMS;
+            m_Variables["leftModFreq"] = m_spec.leftModFreq;
+            m_Variables["leftSINAD"] = m_spec.leftSINAD;
+            m_Variables["leftDistortion"] = m_spec.leftDistortion;
+            m_Variables["leftTHD"] = m_spec.leftTHD;
 
-            m_Variables["rightDevPosPeakHold"] = (IValObject)m_spec.rightDevPosPeakHold;
-            m_Variables["rightDevPosPeakAvg"] = (IValObject)m_spec.rightDevPosPeakAvg;
-            m_Variables["rightDevNegPeakHold"] = (IValObject)m_spec.rightDevNegPeakHold;
-            m_Variables["rightDevNegPeakAvg"] = (IValObject)m_spec.rightDevNegPeakAvg;
-            m_Variables["rightDevMidPeak"] = (IValObject)m_spec.rightDevMidPeak;
-            m_Variables["rightDevRMS"] = (IValObject)m_spec.rightDevRMS;
-            m_Variables["rightModFreq"] = (IValObject)m_spec.rightModFreq;
-            m_Variables["rightSINAD"] = (IValObject)m_spec.rightSINAD;
-            m_Variables["rightDistortion"] = (IValObject)m_spec.rightDistortion;
-            m_Variables["rightTHD"] = (IValObject)m_spec.rightTHD;
+            m_Variables["rightDevPosPeakHold"] = m_spec.rightDevPosPeakHold;
+            m_Variables["rightDevPosPeakAvg"] = m_spec.rightDevPosPeakAvg;
+            m_Variables["rightDevNegPeakHold"] = m_spec.rightDevNegPeakHold;
+            m_Variables["rightDevNegPeakAvg"] = m_spec.rightDevNegPeakAvg;
+            m_Variables["rightDevMidPeak"] = m_spec.rightDevMidPeak;
+            m_Variables["rightDevRMS"] = m_spec.rightDevRMS;
+            m_Variables["rightModFreq"] = m_spec.rightModFreq;
+            m_Variables["rightSINAD"] = m_spec.rightSINAD;
+            m_Variables["rightDistortion"] = m_spec.rightDistortion;
+            m_Variables["rightTHD"] = m_spec.rightTHD;
 
-            m_Variables["pilotDetected"] = (IValObject)m_spec.pilotDetected;
-            m_Variables["pilotDevPosPeakHold"] = (IValObject)m_spec.pilotDevPosPeakHold;
-            m_Variables["pilotDevPosPeakAvg"] = (IValObject)m_spec.pilotDevPosPeakAvg;
-            m_Variables["pilotDevNegPeakHold"] = (IValObject)m_spec.pilotDevNegPeakHold;
-            m_Variables["pilotDevNegPeakAvg"] = (IValObject)m_spec.pilotDevNegPeakAvg;
-            m_Variables["pilotDevMidPeak"] = (IValObject)m_spec.pilotDevMidPeak;
-            m_Variables["pilotDevRMS"] = (IValObject)m_spec.pilotDevRMS;
-            m_Variables["pilotModFreq"] = (IValObject)m_spec.pilotModFreq;
+            m_Variables["pilotDetected"] = m_spec.pilotDetected;
+            m_Variables["pilotDevPosPeakHold"] = m_spec.pilotDevPosPeakHold;
+            m_Variables["pilotDevPosPeakAvg"] = m_spec.pilotDevPosPeakAvg;
+            m_Variables["pilotDevNegPeakHold"] = m_spec.pilotDevNegPeakHold;
+            m_Variables["pilotDevNegPeakAvg"] = m_spec.pilotDevNegPeakAvg;
+            m_Variables["pilotDevMidPeak"] = m_spec.pilotDevMidPeak;
+            m_Variables["pilotDevRMS"] = m_spec.pilotDevRMS;
+            m_Variables["pilotModFreq"] = m_spec.pilotModFreq;
 
-            m_Variables["RDSDetected"] = (IValObject)m_spec.RDSDetected;
-            m_Variables["RDSGroupSyncFlag"] = (IValObject)m_spec.RDSGroupSyncFlag;
-            m_Variables["RDSDevPosPeakHold"] = (IValObject)m_spec.RDSDevPosPeakHold;
-            m_Variables["RDSDevPosPeakAvg"] = (IValObject)m_spec.RDSDevPosPeakAvg;
-            m_Variables["RDSDevNegPeakHold"] = (IValObject)m_spec.RDSDevNegPeakHold;
-            m_Variables["RDSDevNegPeakAvg"] = (IValObject)m_spec.RDSDevNegPeakAvg;
-            m_Variables["RDSDevMidPeak"] = (IValObject)m_spec.RDSDevMidPeak;
-            m_Variables["RDSDevRMS"] = (IValObject)m_spec.RDSDevRMS;
-            m_Variables["RDSFreqError"] = (IValObject)m_spec.RDSFreqError;
-            m_Variables["RDSPhaseError"] = (IValObject)m_spec.RDSPhaseError;
-            m_Variables["RDSTimingOffset"] = (IValObject)m_spec.RDSTimingOffset;
-            m_Variables["RDSErrBlockCount"] = (IValObject)m_spec.RDSErrBlockCount;
-            m_Variables["RDSTotalBlockCount"] = (IValObject)m_spec.RDSTotalBlockCount;
+            m_Variables["RDSDetected"] = m_spec.RDSDetected;
+            m_Variables["RDSGroupSyncFlag"] = m_spec.RDSGroupSyncFlag;
+            m_Variables["RDSDevPosPeakHold"] = m_spec.RDSDevPosPeakHold;
+            m_Variables["RDSDevPosPeakAvg"] = m_spec.RDSDevPosPeakAvg;
+            m_Variables["RDSDevNegPeakHold"] = m_spec.RDSDevNegPeakHold;
+            m_Variables["RDSDevNegPeakAvg"] = m_spec.RDSDevNegPeakAvg;
+            m_Variables["RDSDevMidPeak"] = m_spec.RDSDevMidPeak;
+            m_Variables["RDSDevRMS"] = m_spec.RDSDevRMS;
+            m_Variables["RDSFreqError"] = m_spec.RDSFreqError;
+            m_Variables["RDSPhaseError"] = m_spec.RDSPhaseError;
+            m_Variables["RDSTimingOffset"] = m_spec.RDSTimingOffset;
+            m_Variables["RDSErrBlockCount"] = m_spec.RDSErrBlockCount;
+            m_Variables["RDSTotalBlockCount"] = m_spec.RDSTotalBlockCount;
 
-            m_Variables["MonoWaveform"] = (IValObject)m_spec.MonoWaveform;
-            m_Variables["StereoWaveform"] = (IValObject)m_spec.StereoWaveform;
-            m_Variables["LWaveform"] = (IValObject)m_spec.LWaveform;
-            m_Variables["RWaveform"] = (IValObject)m_spec.RWaveform;
+            m_Variables["MonoWaveform"] = m_spec.MonoWaveform;
+            m_Variables["StereoWaveform"] = m_spec.StereoWaveform;
+            m_Variables["LWaveform"] = m_spec.LWaveform;
+            m_Variables["RWaveform"] = m_spec.RWaveform;
 
-            m_Variables["MonoSpectrum"] = (IValObject)m_spec.MonoSpectrum;
-            m_Variables["StereoSpectrum"] = (IValObject)m_spec.StereoSpectrum;
-            m_Variables["LSpectrum"] = (IValObject)m_spec.LSpectrum;
-            m_Variables["RSpectrum"] = (IValObject)m_spec.RSpectrum;
+            m_Variables["MonoSpectrum"] = m_spec.MonoSpectrum;
+            m_Variables["StereoSpectrum"] = m_spec.StereoSpectrum;
+            m_Variables["LSpectrum"] = m_spec.LSpectrum;
+            m_Variables["RSpectrum"] = m_spec.RSpectrum;
 
-            m_Variables["RDSMsgV"] = (IValObject)m_spec.RDSMsgV;
-            m_Variables["RDSMsgVLen"] = (IValObject)m_spec.RDSMsgVLen;
+            m_Variables["RDSMsgV"] = m_spec.RDSMsgV;
+            m_Variables["RDSMsgVLen"] = m_spec.RDSMsgVLen;
             }
 
         public class LocalNames

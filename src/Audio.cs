@@ -952,7 +952,7 @@ namespace Agilent.SA.MAC
             }
 
             //Compute Sampling Rate for windowing and Capture Time for captureNumber
-            samplingRate = MAX_SAMPLING_RATE / (double)decimation;
+            samplingRate = MAX_SAMPLING_RATE / decimation;
 
             // The floor only affects capture time; decimation and cycle count were already chosen
             // from the raw estimate. Example, Level at 10 Hz: 40/19 = 2.1 s at 12500 Hz, so 26315

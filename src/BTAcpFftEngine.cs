@@ -305,7 +305,7 @@ namespace Agilent.SA.MAC
             // Only segments that end inside m_IQV are counted, so that every segment copy stays
             // inside m_IQV. With 10000 I/Q pairs, 764 points and an offset of 0.5, this gives
             // floor(24.18) + 1 = 25.
-            int numSegments = (int)Math.Floor(((double)(iqQty - segmentLength) / (double)(segmentLength) / m_FftOffset)) + 1;
+            int numSegments = (int)Math.Floor(((iqQty - segmentLength) / (double)(segmentLength) / m_FftOffset)) + 1;
 
 
             int windowLength = segmentLength;
@@ -314,8 +314,8 @@ namespace Agilent.SA.MAC
             int NFFT;
             // The FFT length is the next power of two at or above the window length. For example,
             // 764 gives 10 bits and an NFFT of 1024.
-            int numBits = (int)Math.Ceiling(Math.Log((double)windowLength, 2));
-            NFFT = (int)Math.Pow(2, (double)numBits);
+            int numBits = (int)Math.Ceiling(Math.Log(windowLength, 2));
+            NFFT = (int)Math.Pow(2, numBits);
 
             m_FftConductor.RawDataInterval = 1.0 / m_SampleRate;
             m_FftConductor.WindowLengthInPoints = windowLength;

@@ -97,7 +97,7 @@ namespace Agilent.SA.MAC
             }
             else if (base.m_AcqHandler.Data != null)
             {
-                this.m_Variables["StatusBits"].Value = ((IMacEngine) base.m_AcqHandler).Variables["StatusBits"].Value;
+                this.m_Variables["StatusBits"].Value = m_AcqHandler.Variables["StatusBits"].Value;
                 // The envelope pass runs only once per setup, because SetupTask sets
                 // m_RfEnvelopeFlag and this block clears it. It runs for any channel index.
                 if (this.m_RfEnvelopeFlag)
@@ -120,7 +120,7 @@ namespace Agilent.SA.MAC
                     this.m_currentBinPower = this.GetMaxBinPower();
                     // GetMaxBinPower returns 10^((dBm-10)/10), so 10*log10(x)+10 restores the peak
                     // in dBm. For example, -20 dBm gives 1e-3 and then -20 again.
-                    this.m_Variables["MaxRfEnvPower"].Value = (10.0 * Math.Log10((double) this.m_currentBinPower)) + 10.0;
+                    this.m_Variables["MaxRfEnvPower"].Value = (10.0 * Math.Log10(m_currentBinPower)) + 10.0;
                     // Switches from the envelope acquisition to the normal zero-span settings
                     // before the first sub-bin is tuned.
                     this.PhysicsNormalSetting();
@@ -129,7 +129,7 @@ namespace Agilent.SA.MAC
                     // Example: m_startFrequency 2401.55 MHz with index 0 and sub-bin 0 gives
                     // 2401.55 MHz, and sub-bin 9 gives 2402.45 MHz.
                     base.m_AcqHandler.CenterFrequency = (this.m_startFrequency + (1000000.0 * this.m_indexToExecute)) + (100000.0 * this.m_IntegBinNum);
-                    ((IMac) base.m_AcqHandler).Setup();
+                    m_AcqHandler.Setup();
                     base.ExecuteTask();
                 }
                 else
@@ -151,7 +151,7 @@ namespace Agilent.SA.MAC
                                 this.m_IntegBinNum++;
                                 this.m_holdNum = 0;
                                 base.m_AcqHandler.CenterFrequency = (this.m_startFrequency + (1000000.0 * this.m_indexToExecute)) + (100000.0 * this.m_IntegBinNum);
-                                ((IMac) base.m_AcqHandler).Setup();
+                                m_AcqHandler.Setup();
                             }
                         }
                         else
@@ -538,7 +538,7 @@ namespace Agilent.SA.MAC
             this.m_RfEnvelopeFlag = true;
             base.m_AcqHandler.CenterFrequency = this.TxFrequency;
             base.m_AcqHandler.ADCDither = true;
-            ((IMac) base.m_AcqHandler).Setup();
+            m_AcqHandler.Setup();
             if (this.SpecTraceOut != null)
             {
                 if (this.SpecTraceOut.Count != (this.m_totalChannel * 10))
@@ -739,7 +739,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (double) this.m_startFrequency;
+                return m_startFrequency;
             }
             set
             {

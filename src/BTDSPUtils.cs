@@ -162,7 +162,7 @@ namespace Agilent.SA.MAC {
                 iResamples = (int)Math.Floor((inputLenCmplx - clientClockDelay - startIdx - ((ResampWindowV.Length - 1) / 2))
                              * ratio);
             else
-                iResamples = (int)Math.Floor((inputLenCmplx - clientClockDelay - startIdx - (double)ResampWindowV.Length + 1)
+                iResamples = (int)Math.Floor((inputLenCmplx - clientClockDelay - startIdx - ResampWindowV.Length + 1)
                              * ratio);
 
             //If for some reason the size requested is too large, set it back
@@ -259,7 +259,7 @@ namespace Agilent.SA.MAC {
                 iResamples = (int)Math.Floor((inputLen - clientClockDelay - startIdx - ((ResampWindowV.Length - 1) / 2))
                              * ratio);
             else
-                iResamples = (int)Math.Floor((inputLen - clientClockDelay - startIdx - (double)ResampWindowV.Length + 1)
+                iResamples = (int)Math.Floor((inputLen - clientClockDelay - startIdx - ResampWindowV.Length + 1)
                              * ratio);
             // The caller's array is filled, so the point count is limited to its length.
             if (iResamples > outputV.Length)
@@ -587,7 +587,7 @@ namespace Agilent.SA.MAC {
             for (int i = windowSize; i < inputV.Length; i++) {
                 sum += inputV[i];
                 sum -= inputV[i - windowSize];
-                avg = sum / (double)windowSize;
+                avg = sum / windowSize;
                 if (avg >= edgeVsqr && lastAvg < edgeVsqr) {
                     // The reported edge is the first sample of the window whose average crossed
                     // the threshold.
@@ -613,7 +613,7 @@ namespace Agilent.SA.MAC {
                     }
                     // The falling-edge search starts from the average of the window that begins at
                     // the rising edge.
-                    lastAvg = (double)sum / (double)w_size;
+                    lastAvg = (double)sum / w_size;
 
                     int j = risingEdge + w_size;
                     // The window slides one sample at a time. The first average at or below the

@@ -381,7 +381,7 @@ namespace Agilent.SA.MAC
             // The sync is expected right after the 126 preamble and header symbols. The search
             // covers 100 µs (1000 points at 10 MS/s), clipped to the samples left before the
             // falling edge.
-            int estimatedEdrSyncIdx = measStartIndex + (int)(((double)BT_PREAMBLE_AND_HDR_LENGTH_SYMBOLS) * m_oversampling);
+            int estimatedEdrSyncIdx = measStartIndex + (int)(BT_PREAMBLE_AND_HDR_LENGTH_SYMBOLS * m_oversampling);
             double tempX = m_SampleRate * EDR_SYNC_SEARCH_TIME;
             int TEMP_EDR_SYNC_SEARCH_PTS = (int)tempX;
             int EDR_SYNC_SEARCH_PTS = (m_BurstFallingEdge - estimatedEdrSyncIdx > TEMP_EDR_SYNC_SEARCH_PTS ? TEMP_EDR_SYNC_SEARCH_PTS : m_BurstFallingEdge - estimatedEdrSyncIdx);
@@ -512,7 +512,7 @@ namespace Agilent.SA.MAC
             for (int magIndex = 0; magIndex < lookUpWindowPts; magIndex++)
             {
                 avgSumBefore += m_MagSquaredV[magIndex];
-                avgAfter = avgSumBefore / (double)(magIndex + 1);
+                avgAfter = avgSumBefore / (magIndex + 1);
                 if ((avgAfter > risingEdgeThresh) && (avgBefore < risingEdgeThresh))
                 {
                     risingEdge = magIndex;
@@ -529,7 +529,7 @@ namespace Agilent.SA.MAC
                 {
                     avgSumBefore += m_MagSquaredV[magIndex];
                     avgSumBefore -= m_MagSquaredV[magIndex - lookUpWindowPts];
-                    avgAfter = avgSumBefore / (double)(lookUpWindowPts);
+                    avgAfter = avgSumBefore / lookUpWindowPts;
                     if ((avgAfter >= risingEdgeThresh) && (avgBefore < risingEdgeThresh))
                     {
                         risingEdge = magIndex - lookUpWindowPts;
@@ -554,7 +554,7 @@ namespace Agilent.SA.MAC
                 {
                     avgSumBefore += m_MagSquaredV[magIndex];
                 }
-                avgBefore = avgSumBefore / (double)surplus;
+                avgBefore = avgSumBefore / surplus;
                 int k = risingEdge + surplus;                   
                 for (int magIndex = k; magIndex < m_MagSquaredV.Length; magIndex++)
                 {
@@ -727,7 +727,7 @@ namespace Agilent.SA.MAC
             int sampleCount = m_BurstFallingEdgeEnd - m_GuardIntervalStart + 1;
             // Number of overlapping windows that fit in the samples. With 1000 samples, 100-point
             // windows and 0.8 overlap (a hop of 0.2): ceil(1000 / 100 / 0.2) - 1 = 49.
-            int fftComputeTimes = (int)Math.Ceiling((double)sampleCount / (double)fftLengthPts / timeThreeFourthsOverlap) - 1;
+            int fftComputeTimes = (int)Math.Ceiling(sampleCount / (double)fftLengthPts / timeThreeFourthsOverlap) - 1;
             // Both edge groups and at least two middle windows for the statistics must fit.
             if (fftComputeTimes <= 2 * INTERPOLAT_WINDOW_NUM + 1)
             {
@@ -748,7 +748,7 @@ namespace Agilent.SA.MAC
             m_FftConductor.WindowLengthInPoints = fftWindowLength;
 
             m_FftConductor.FftLengthInPoints = fftLengthNextPow2;
-            double freqDelta = m_SampleRate / ((double)fftLengthNextPow2 - 1.0);
+            double freqDelta = m_SampleRate / (fftLengthNextPow2 - 1.0);
             #endregion
 
             #region Allocation

@@ -344,10 +344,10 @@ namespace Agilent.SA.MAC
                     // Converged when the weighted frequency and phase corrections fall below 1e-3
                     // rad and the amplitude correction falls below the dB tolerance. A NaN from a
                     // singular solve fails this test and keeps iterating.
-                    if (Epsilon * Math.Abs((double)((Complex)AComplexLinearSystem.x[0]).Imaginary)
-                                            + Math.Abs((double)((Complex)AComplexLinearSystem.x[1]).Imaginary)
+                    if (Epsilon * Math.Abs((double)AComplexLinearSystem.x[0].Imaginary)
+                                            + Math.Abs((double)AComplexLinearSystem.x[1].Imaginary)
                                             < FrequencyAccuracyRequired
-                        && Math.Abs(((Complex)AComplexLinearSystem.x[1]).Real) < AmpAccuracyMinVolts)
+                        && Math.Abs(AComplexLinearSystem.x[1].Real) < AmpAccuracyMinVolts)
                     {
                         Estimated = true;
                     }
@@ -828,11 +828,11 @@ namespace Agilent.SA.MAC
                     // report deviation from carrier frequency
                     if (mFreqPhaseMeas)
                     {
-                        mFreqResult[iCnt] = (float)(mFreqResult[iCnt] - mFreqResult[0]);
+                        mFreqResult[iCnt] = mFreqResult[iCnt] - mFreqResult[0];
                         // Phase relative to step 0 with the drift expected at step 0's frequency
                         // over the time between the two centers removed, then wrapped to degrees.
-                        mPhaseResult[iCnt] = (float)(Degrees((float)(mPhaseResult[iCnt]
-                            - refPhase - radPerSec * (centerTime[iCnt] - refTime))));
+                        mPhaseResult[iCnt] = Degrees((float)(mPhaseResult[iCnt]
+                            - refPhase - radPerSec * (centerTime[iCnt] - refTime)));
                     }
                     else
                     {

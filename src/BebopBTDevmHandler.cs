@@ -932,7 +932,7 @@ namespace Agilent.SA.MAC
             // This returns a fraction in the range 0..1, and the caller scales it by 100. For
             // example, 20 earlier failures plus 5 new ones against 1000 + 250 symbols gives (1250
             // - 25) / 1250 = 0.98.
-            return ((float)(m_totalDEVMLength - totalMoreThanLimit) / (float)m_totalDEVMLength);   // PassPercent is fraction, not percentage
+            return ((m_totalDEVMLength - totalMoreThanLimit) / (float)m_totalDEVMLength);   // PassPercent is fraction, not percentage
         }
         #endregion
 

@@ -43,197 +43,197 @@ namespace Agilent.SA.MAC
         [Category("Cdma2k Demod Handler Parameters")]
         public string RadioLink
         {
-          get { return (string) (m_radioLink); }
-          set { m_radioLink = (string) (value); }
+          get { return m_radioLink; }
+          set { m_radioLink = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public ArraySegmentEx<float> Data
         {
           get { return (ArraySegmentEx<float>) (m_Variables["Data"].Value); }
-          set { m_Variables["Data"].Value = (object) value; }
+          set { m_Variables["Data"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int AcquisitionPoints
         {
           get { return (int) (m_Variables["AcquisitionPoints"].Value); }
-          set { m_Variables["AcquisitionPoints"].Value = (object) value; }
+          set { m_Variables["AcquisitionPoints"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public float[] ActiveFlagUserEntryV
         {
           get { return (float[]) (m_Variables["activeFlagUserEntryV"].Value); }
-          set { m_Variables["activeFlagUserEntryV"].Value = (object) value; }
+          set { m_Variables["activeFlagUserEntryV"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int ActiveIDMode
         {
           get { return (int) (m_Variables["activeIDMode"].Value); }
-          set { m_Variables["activeIDMode"].Value = (object) value; }
+          set { m_Variables["activeIDMode"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public float ActiveIDPowerThresholdInDB
         {
           get { return (float) (m_Variables["activeIDPowerThresholdInDB"].Value); }
-          set { m_Variables["activeIDPowerThresholdInDB"].Value = (object) value; }
+          set { m_Variables["activeIDPowerThresholdInDB"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public float Alpha
         {
           get { return (float) (m_Variables["alpha"].Value); }
-          set { m_Variables["alpha"].Value = (object) value; }
+          set { m_Variables["alpha"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool SkipRxFilter
         {
           get { return (bool) (m_Variables["skipRxFilter"].Value); }
-          set { m_Variables["skipRxFilter"].Value = (object) value; }
+          set { m_Variables["skipRxFilter"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int CodeLevelForPkCDE
         {
           get { return (int) (m_Variables["codeLevelForPkCDE"].Value); }
-          set { m_Variables["codeLevelForPkCDE"].Value = (object) value; }
+          set { m_Variables["codeLevelForPkCDE"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int CodeWordLength
         {
           get { return (int) (m_Variables["codeWordLength"].Value); }
-          set { m_Variables["codeWordLength"].Value = (object) value; }
+          set { m_Variables["codeWordLength"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool CompensateIQImpairments
         {
           get { return (bool) (m_Variables["compensateIQImpairments"].Value); }
-          set { m_Variables["compensateIQImpairments"].Value = (object) value; }
+          set { m_Variables["compensateIQImpairments"].Value = value; }
         }
     
         [Category("Cdma2k Demod Handler Parameters")]
         public int DemodAnalysisCodeIndex
         {
           get { return (int) (m_Variables["demodAnalysisCodeIndex"].Value); }
-          set { m_Variables["demodAnalysisCodeIndex"].Value = (object) value; }
+          set { m_Variables["demodAnalysisCodeIndex"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int DemodAnalysisCodeLevel
         {
           get { return (int) (m_Variables["demodAnalysisCodeLevel"].Value); }
-          set { m_Variables["demodAnalysisCodeLevel"].Value = (object) value; }
+          set { m_Variables["demodAnalysisCodeLevel"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public string DemodAnalysisIQPart
         {
           get { return (string) (m_Variables["demodAnalysisIQPart"].Value); }
-          set { m_Variables["demodAnalysisIQPart"].Value = (object) value; }
+          set { m_Variables["demodAnalysisIQPart"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int DemodAnalysisPCGInterval
         {
           get { return (int) (m_Variables["demodAnalysisPCGInterval"].Value); }
-          set { m_Variables["demodAnalysisPCGInterval"].Value = (object) value; }
+          set { m_Variables["demodAnalysisPCGInterval"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int DemodAnalysisPCGOffset
         {
           get { return (int) (m_Variables["demodAnalysisPCGOffset"].Value); }
-          set { m_Variables["demodAnalysisPCGOffset"].Value = (object) value; }
+          set { m_Variables["demodAnalysisPCGOffset"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int DesiredSlotIndex
         {
           get { return (int) (m_Variables["desiredSlotIndex"].Value); }
-          set { m_Variables["desiredSlotIndex"].Value = (object) value; }
+          set { m_Variables["desiredSlotIndex"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool DisableFrequencyCompensation
         {
           get { return (bool) (m_Variables["disableFrequencyCompensation"].Value); }
-          set { m_Variables["disableFrequencyCompensation"].Value = (object) value; }
+          set { m_Variables["disableFrequencyCompensation"].Value = value; }
         }
     
         [Category("Cdma2k Demod Handler Parameters")]
         public bool DisablePhaseCompensation
         {
           get { return (bool) (m_Variables["disablePhaseCompensation"].Value); }
-          set { m_Variables["disablePhaseCompensation"].Value = (object) value; }
+          set { m_Variables["disablePhaseCompensation"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool EnableDemodOnlyMode
         {
           get { return (bool) (m_Variables["enableDemodOnlyMode"].Value); }
-          set { m_Variables["enableDemodOnlyMode"].Value = (object) value; }
+          set { m_Variables["enableDemodOnlyMode"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool EnableOneXEVDVFeatures
         {
           get { return (bool) (m_Variables["enableOneXEVDVFeatures"].Value); }
-          set { m_Variables["enableOneXEVDVFeatures"].Value = (object) value; }
+          set { m_Variables["enableOneXEVDVFeatures"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool EnableIS95Features
         {
           get { return (bool) (m_Variables["enableIS95Features"].Value); }
-          set { m_Variables["enableIS95Features"].Value = (object) value; }
+          set { m_Variables["enableIS95Features"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool EnableMultiChannelTimingCompensation
         {
           get { return (bool) (m_Variables["enableMultiChannelTimingCompensation"].Value); }
-          set { m_Variables["enableMultiChannelTimingCompensation"].Value = (object) value; }
+          set { m_Variables["enableMultiChannelTimingCompensation"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool EstimateIQImpairments
         {
           get { return (bool) (m_Variables["estimateIQImpairments"].Value); }
-          set { m_Variables["estimateIQImpairments"].Value = (object) value; }
+          set { m_Variables["estimateIQImpairments"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool EvmIncludingIQOffset
         {
           get { return (bool) (m_Variables["evmIncludingIQOffset"].Value); }
-          set { m_Variables["evmIncludingIQOffset"].Value = (object) value; }
+          set { m_Variables["evmIncludingIQOffset"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public float IqVectorRatio
         {
           get { return (float) (m_Variables["iqVectorRatio"].Value); }
-          set { m_Variables["iqVectorRatio"].Value = (object) value; }
+          set { m_Variables["iqVectorRatio"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool LeastSignificantBitFirst
         {
           get { return (bool) (m_Variables["leastSignificantBitFirst"].Value); }
-          set { m_Variables["leastSignificantBitFirst"].Value = (object) value; }
+          set { m_Variables["leastSignificantBitFirst"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int MaximumCodeLevelDownlink
         {
           get { return (int) (m_Variables["MaximumCodeLevelDownlink"].Value); }
-          set { m_Variables["MaximumCodeLevelDownlink"].Value = (object) value; }
+          set { m_Variables["MaximumCodeLevelDownlink"].Value = value; }
         }
 
         /// <summary>
@@ -242,91 +242,91 @@ namespace Agilent.SA.MAC
         public int MaximumCodeLevelUplink
         {
             get { return (int)(m_Variables["MaximumCodeLevelUplink"].Value); }
-            set { m_Variables["MaximumCodeLevelUplink"].Value = (object)value; }
+            set { m_Variables["MaximumCodeLevelUplink"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int MinimumCodeLevelDownlink
         {
           get { return (int) (m_Variables["minimumCodeLevelDownlink"].Value); }
-          set { m_Variables["minimumCodeLevelDownlink"].Value = (object) value; }
+          set { m_Variables["minimumCodeLevelDownlink"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int MinimumCodeLevelUplink
         {
             get { return (int)(m_Variables["minimumCodeLevelUplink"].Value); }
-            set { m_Variables["minimumCodeLevelUplink"].Value = (object)value; }
+            set { m_Variables["minimumCodeLevelUplink"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int ModFormatIDMode
         {
           get { return (int) (m_Variables["modFormatIDMode"].Value); }
-          set { m_Variables["modFormatIDMode"].Value = (object) value; }
+          set { m_Variables["modFormatIDMode"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public float[] ModFormatUserEntryV
         {
           get { return (float[]) (m_Variables["modFormatUserEntryV"].Value); }
-          set { m_Variables["modFormatUserEntryV"].Value = (object) value; }
+          set { m_Variables["modFormatUserEntryV"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int ModFormatIDModeChannel
         {
             get { return (int)(m_Variables["modFormatIDModeChannel"].Value); }
-            set { m_Variables["modFormatIDModeChannel"].Value = (object)value; }
+            set { m_Variables["modFormatIDModeChannel"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int PnOffset
         {
           get { return (int) (m_Variables["pnOffset"].Value); }
-          set { m_Variables["pnOffset"].Value = (object) value; }
+          set { m_Variables["pnOffset"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int QofFunction
         {
           get { return (int) (m_Variables["qofFunction"].Value); }
-          set { m_Variables["qofFunction"].Value = (object) value; }
+          set { m_Variables["qofFunction"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public double SamplingFrequency
         {
           get { return (double) (m_Variables["samplingFrequency"].Value); }
-          set { m_Variables["samplingFrequency"].Value = (object) value; }
+          set { m_Variables["samplingFrequency"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public float SignalChipRate
         {
           get { return (float) (m_Variables["signalChipRate"].Value); }
-          set { m_Variables["signalChipRate"].Value = (object) value; }
+          set { m_Variables["signalChipRate"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool SpectralInversion
         {
           get { return (bool) (m_Variables["spectralInversion"].Value); }
-          set { m_Variables["spectralInversion"].Value = (object) value; }
+          set { m_Variables["spectralInversion"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool[] StateCodeWordBitV
         {
           get { return (bool[]) (m_Variables["stateCodeWordBitV"].Value); }
-          set { m_Variables["stateCodeWordBitV"].Value = (object) value; }
+          set { m_Variables["stateCodeWordBitV"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool[] LongCodeMaskBitV
         {
             get { return (bool[])(m_Variables["longCodeMaskBitV"].Value); }
-            set { m_Variables["longCodeMaskBitV"].Value = (object)value; }
+            set { m_Variables["longCodeMaskBitV"].Value = value; }
         }
 
 
@@ -334,35 +334,35 @@ namespace Agilent.SA.MAC
         public int StateCodeWordBitVCwl
         {
           get { return (int) (m_Variables["stateCodeWordBitVCwl"].Value); }
-          set { m_Variables["stateCodeWordBitVCwl"].Value = (object) value; }
+          set { m_Variables["stateCodeWordBitVCwl"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int SyncModeSelectionDownlink
         {
           get { return (int) (m_Variables["syncModeSelectionDownlink"].Value); }
-          set { m_Variables["syncModeSelectionDownlink"].Value = (object) value; }
+          set { m_Variables["syncModeSelectionDownlink"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public int TotalNumSlots
         {
           get { return (int) (m_Variables["totalNumSlots"].Value); }
-          set { m_Variables["totalNumSlots"].Value = (object) value; }
+          set { m_Variables["totalNumSlots"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool UseClientCodeWords
         {
           get { return (bool) (m_Variables["useClientCodeWords"].Value); }
-          set { m_Variables["useClientCodeWords"].Value = (object) value; }
+          set { m_Variables["useClientCodeWords"].Value = value; }
         }
 
         [Category("Cdma2k Demod Handler Parameters")]
         public bool UseMultiChannelEstimator
         {
           get { return (bool) (m_Variables["useMultiChannelEstimator"].Value); }
-          set { m_Variables["useMultiChannelEstimator"].Value = (object) value; }
+          set { m_Variables["useMultiChannelEstimator"].Value = value; }
         }
 
 

@@ -299,8 +299,8 @@ namespace Agilent.SA.MAC
             /// LAST_UNUSED_UE_SPECIFIC_RS at 700 these are 800 and 801; moving that member moves
             /// these codes.
             /// </summary>
-            CHAN_CSI_RS = ((int)LteChanType.LAST_UNUSED_UE_SPECIFIC_RS + 100),
-            CHAN_DMRS = ((int)LteChanType.LAST_UNUSED_UE_SPECIFIC_RS + 101)
+            CHAN_CSI_RS = (LteChanType.LAST_UNUSED_UE_SPECIFIC_RS + 100),
+            CHAN_DMRS = (LteChanType.LAST_UNUSED_UE_SPECIFIC_RS + 101)
         };
 
         // NOTE ANY CHANGES TO THIS ENUM SHOULD BE MIRRORED IN CcKysLteChanType/
@@ -552,11 +552,11 @@ namespace Agilent.SA.MAC
             /// Two NB-IoT members reuse LTE values, inactive as 20 and unused NRS as 21, so those
             /// codes mean the same in both tables.
             /// </summary>
-            CHAN_INACTIVE = (int)LteChanType.CHAN_INACTIVE, //(int)LteChanType.CHAN_INACTIVE = 20
+            CHAN_INACTIVE = LteChanType.CHAN_INACTIVE, //(int)LteChanType.CHAN_INACTIVE = 20
             CHAN_UNDEFINED = 1010,
             CHAN_LTE_ALLOC_CRS = 1021, 
             CHAN_LTE_UNUSED_CRS = 1022, 
-            CHAN_UNUSED_NRS = (int)LteChanType.CHAN_UNUSED_DC, //(int)LteChanType.CHAN_UNUSED_DC = 21
+            CHAN_UNUSED_NRS = LteChanType.CHAN_UNUSED_DC, //(int)LteChanType.CHAN_UNUSED_DC = 21
 
             // NPXSCH block, primarily NPDSCH types
 

@@ -299,7 +299,7 @@ namespace Agilent.SA.MAC
             AddVariableAndDataSnapshot("lteCEMode", 0, true, true);
             // The explicit cast makes the boxed type int. A value unboxed as another type would
             // throw.
-            AddVariableAndDataSnapshot("lteAbsoluteSubframeNumber", (int)1, true, true);
+            AddVariableAndDataSnapshot("lteAbsoluteSubframeNumber", 1, true, true);
             AddVariableAndDataSnapshot("ltePDSCHNabs", 2, true, false);
             AddVariableAndDataSnapshot("evmIncludeMPDCCH", 0, true, true);
             AddVariableAndDataSnapshot("lteMPDCCHStartSymbol", 2, true, false);

@@ -250,7 +250,7 @@ namespace Agilent.SA.MAC
             {
                 // The cast to IDictionary gives access to Contains, so names missing from either
                 // side are skipped and cannot throw.
-                if (((IDictionary)m_Variables).Contains(snapshotVariableName) && m_parameterDataSnapshot.Contains(snapshotVariableName))
+                if (m_Variables.Contains(snapshotVariableName) && m_parameterDataSnapshot.Contains(snapshotVariableName))
                 {
                     object currentVariableValue = m_Variables[snapshotVariableName].Value;
                     // Values of different types are never compared and do not count as a change.

@@ -454,7 +454,7 @@ namespace Agilent.SA.MAC
             // examined; e.g. 6 RBs and a length of 100 give 16 slots covering 96 entries.
             // NumberOfRB must not return 0 here, or the division throws.
             int numRBs = NumberOfRB(transmissionBW);
-            int numSlots = (int)(vSize / numRBs);
+            int numSlots = vSize / numRBs;
 
             int eInBandEmissionsOffset = eInBandEmissionsV.DataStartIndex;
             int eInBandLimitsOffset = eInBandLimitsV.DataStartIndex;

@@ -98,7 +98,7 @@ namespace Agilent.SA.MAC
       AddVariableAndDataSnapshot("lteEnableSoftDemapper", false, runSnapshotOnRestart, runSnapshotOnParm);
       // This is registered without a snapshot, so it is not captured on restart or on a parameter
       // change.
-      m_Variables.Add("lteNextAnalysisStartIndex", (int)0);
+      m_Variables.Add("lteNextAnalysisStartIndex", 0);
 
       m_Variables.Add("lteDecodedSymCW0BV", m_LteDecodedSymCW0BV);
       m_Variables.Add("lteDecodedSymSoftCW0V", m_LteDecodedSymSoftCW0V);
@@ -140,7 +140,7 @@ namespace Agilent.SA.MAC
 
       // The flags are passed as literals here, so this call does not depend on the shared flag
       // variables. It is snapshotted on restart only.
-      AddVariableAndDataSnapshot("lteManualSyncIndex", (int)0, true, false);
+      AddVariableAndDataSnapshot("lteManualSyncIndex", 0, true, false);
       // This variable and the accelerator mode below are snapshotted both on restart and on a
       // parameter change.
       AddVariableAndDataSnapshot("HardbopEnable", false, true, true);

@@ -697,7 +697,7 @@ namespace Agilent.SA.MAC
             // count. For example, 1000 acquisition points give a Length of 2000. With the default
             // of 0 points, the length is 0.
             m_inputVector.Length = (int) (m_Variables[NameStrings.AcquisitionPoints].Value) * 2;
-            object obj = (object)m_inputVector;
+            object obj = m_inputVector;
 
             if (m_aborted) return;
             // The key names Bebop's sampled-input vector and has to match the engine's own name

@@ -1620,7 +1620,7 @@ namespace Agilent.SA.MAC
             // acquired points.
             m_inputDataVector.Length = nToCapture * 2;
 
-            object o = (object)m_inputDataVector;
+            object o = m_inputDataVector;
             m_noError = BebopInterface.setInputData( "variableSampledV", o );
 
             if ( !m_noError )
@@ -2536,7 +2536,7 @@ namespace Agilent.SA.MAC
             EVDOFwdSlotTypeExaminer.SlotTypeID activeness;
             // The slot type is examined once per slot. Later CalcGos calls reuse the cached type
             // until SetFalseToSlotMeasValidFlags or a table rebuild resets it to NOT_EXAMINED.
-            if ((int)m_thisSlotType == (int)BebopRhoCdma1xevHandler.SlotExaminedType.SLOT_TYPE_NOT_EXAMINED)
+            if (m_thisSlotType == (int)BebopRhoCdma1xevHandler.SlotExaminedType.SLOT_TYPE_NOT_EXAMINED)
             {
                 // Without a ready examiner the slot counts as a failed examination, and the final
                 // else branch then skips every measurement unless a type was cached before.

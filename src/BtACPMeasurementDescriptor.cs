@@ -501,7 +501,7 @@ namespace Agilent.SA.MAC
                 // For each subsequent channel, specStop is advanced by 10
                 if (Math.Abs(this.mTxFrequency - start) >= 1.5e6)
                 {
-                    bandPower = (double)vas[specStop];
+                    bandPower = vas[specStop];
                     for (int sample = specStop + 1; sample < specStop + 10; sample++)
                     {
                         bandPower += vas[sample];
@@ -509,7 +509,7 @@ namespace Agilent.SA.MAC
                 }
                 else if ((this.mTxFrequency - start) >= 0.5e6)
                 {
-                    bandPower = (double)vas[specStop];
+                    bandPower = vas[specStop];
                     for (int sample = specStop + 1; sample < specStop + 10; sample++)
                     {
                         bandPower += vas[sample];
@@ -520,7 +520,7 @@ namespace Agilent.SA.MAC
                 {
                     this.mTxRefIndex = i;
 
-                    bandPower = (double)vas[specStop];
+                    bandPower = vas[specStop];
                     for (int sample = specStop + 1; sample < specStop + 10; sample++)
                     {
                         bandPower += vas[sample];
@@ -529,7 +529,7 @@ namespace Agilent.SA.MAC
                 }
                 else
                 {
-                    bandPower = (double)vas[specStop];
+                    bandPower = vas[specStop];
                     for (int sample = specStop + 1; sample < specStop + 10; sample++)
                     {
                         bandPower += vas[sample];

@@ -745,7 +745,7 @@ namespace Agilent.SA.MAC
            // A result is stored only if the burst plus a 5% margin and one sample fits inside the
            // trace. Example: width 100 gives 106, so start + 106 must be less than N. Otherwise
            // r_start and r_width keep their previous values.
-           int ioffset = (int)((double)(io_width) * 1.05) + 1;
+           int ioffset = (int)(io_width * 1.05) + 1;
            if ((df == BurstResultEnum.FINISHED) && (ioffset + io_start) < N)  
            {
                m_Variables[r_start].Value = io_start;

@@ -248,7 +248,7 @@ namespace Agilent.SA.MAC {
             m_Variables.Add(NameStrings.IsFrameSync, false);
             m_Variables.Add(NameStrings.TriggerDelayCalc,  0.0);
             // -999 marks the transmitter id as not yet decoded.
-            m_Variables.Add(NameStrings.TxID, (int)(-999));  // tx id is invalid at default                 
+            m_Variables.Add(NameStrings.TxID, -999);  // tx id is invalid at default                 
         }
 
         protected void ConstructOutputData(Hashtable outputData) {
@@ -316,7 +316,7 @@ namespace Agilent.SA.MAC {
             outputData.Add(NameStrings.SyncCurrentSlot, 0);
             outputData.Add(NameStrings.IsFrameSync, false);
             outputData.Add(NameStrings.TriggerDelayCalc, 0.0);
-            outputData.Add(NameStrings.TxID, (int)(-999));
+            outputData.Add(NameStrings.TxID, -999);
         }
         #endregion
 
@@ -525,7 +525,7 @@ namespace Agilent.SA.MAC {
             m_Variables[NameStrings.SyncCurrentSlot].Value = 0;
             m_Variables[NameStrings.IsFrameSync].Value = false;
             m_Variables[NameStrings.TriggerDelayCalc].Value = doubleArray;
-            m_Variables[NameStrings.TxID].Value = (int)(-999);
+            m_Variables[NameStrings.TxID].Value = -999;
 
             m_MeasuredV_AS.Resize(0);
             m_ReferenceV_AS.Resize(0);
@@ -563,7 +563,7 @@ namespace Agilent.SA.MAC {
             if (DecodeTS0) {
                 // TS0 decoding always demodulates 53 symbols and ignores the NumDemodSymbols
                 // setting; plain EVM uses the configured count.
-                m_parameterData[NameStrings.NumDemodSymbols] = (int)53;
+                m_parameterData[NameStrings.NumDemodSymbols] = 53;
             }
             else {
                 m_parameterData[NameStrings.NumDemodSymbols] = m_Variables[NameStrings.NumDemodSymbols].Value;

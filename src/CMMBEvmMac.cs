@@ -551,7 +551,7 @@ namespace Agilent.SA.MAC
 		#region Constructor, Dispose and ConstructVariables
 		protected override void ConstructVariables()
 		{
-			((IDictionary)m_Variables).Clear();
+            m_Variables.Clear();
 
 			base.ConstructVariables();
 
@@ -883,7 +883,7 @@ namespace Agilent.SA.MAC
 
 			m_IQAcqHandler.Setup();
 			m_Bebop.Setup();
-			((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            m_IoSettings.Dirty = false;
 			RegionIndex = -999;
 			TransIndex = -999;
 			// One MER entry for each of the 40 slots.
@@ -1089,12 +1089,12 @@ namespace Agilent.SA.MAC
 			{
 				if (m_Bebop.TxID < 128)
 				{
-					RegionIndex = (int)m_Bebop.TxID;
+					RegionIndex = m_Bebop.TxID;
 					
 				}
 				else
 				{
-					TransIndex = (int)m_Bebop.TxID;
+					TransIndex = m_Bebop.TxID;
 				}
 			}
 			else
@@ -1792,34 +1792,34 @@ namespace Agilent.SA.MAC
 				// computed from the power ratio rather than from averaged percentages.
 				tmp1 = tmp1 + errPwr[i];
 				tmp2 = tmp2 + refPwr[i];
-				tmp3 = tmp3 + (double)DataEVM[i] / (double)NumSegments;
-				tmp4 = tmp4 + (double)ContPilotEVM[i] / (double)NumSegments;
-				tmp5 = tmp5 + (double)ScatPilotEVM[i] / (double)NumSegments;
+				tmp3 = tmp3 + DataEVM[i] / (double)NumSegments;
+				tmp4 = tmp4 + ContPilotEVM[i] / (double)NumSegments;
+				tmp5 = tmp5 + ScatPilotEVM[i] / (double)NumSegments;
 				if (tmp6 < EVMPk[i])
 				{
-					tmp6 = (double)EVMPk[i];
+					tmp6 = EVMPk[i];
 					tmp7 = (int)EVMSubcarIndex[i];
 				}
-				tmp8 = tmp8 + (double)DataMER[i] / (double)NumSegments;
-				tmp9 = tmp9 + (double)ContPilotMER[i] / (double)NumSegments;
-				tmp10 = tmp10 + (double)ScatPilotMER[i] / (double)NumSegments;
+				tmp8 = tmp8 + DataMER[i] / (double)NumSegments;
+				tmp9 = tmp9 + ContPilotMER[i] / (double)NumSegments;
+				tmp10 = tmp10 + ScatPilotMER[i] / (double)NumSegments;
 				// Peak MER is the worst, or lowest, value. Its search starts at 999 so any real
 				// MER replaces it.
-				if (tmp11 > (float)MERPk[i])
+				if (tmp11 > MERPk[i])
 				{
-					tmp11 = (float)MERPk[i];
+					tmp11 = MERPk[i];
 					tmp12 = (int)MERSubcarIndex[i];
 				}
-				tmp13 = tmp13 + (double)MagE[i] / (double)NumSegments;
-				if (tmp14 < (float)PeakMagE[i])
+				tmp13 = tmp13 + MagE[i] / (double)NumSegments;
+				if (tmp14 < PeakMagE[i])
 				{
-					tmp14 = (float)PeakMagE[i];
+					tmp14 = PeakMagE[i];
 					tmp15 = (int)PeakMagEIndex[i];
 				}
-				tmp16 = tmp16 + (double)PhaseE[i] / (double)NumSegments;
-				if (Math.Abs(tmp17) < Math.Abs((float)PeakPhaseE[i]))
+				tmp16 = tmp16 + PhaseE[i] / (double)NumSegments;
+				if (Math.Abs(tmp17) < Math.Abs(PeakPhaseE[i]))
 				{
-					tmp17 = (float)PeakPhaseE[i];
+					tmp17 = PeakPhaseE[i];
 					tmp18 = (int)PeakPhaseEIndex[i];
 				}
 			}
@@ -1847,21 +1847,21 @@ namespace Agilent.SA.MAC
 						ResAvgMERVsCarrV[i] = (float)((20 * Math.Log10(100.0 / ResAvgEVMVsCarrV[i])));
 
 					}
-					m_Variables[NameStrings.ResDataEVM].Value = (double)tmp3 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResContPilotEVM].Value = (double)tmp4 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResScatPilotEVM].Value = (double)tmp5 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakEVM].Value = (double)tmp6;
+					m_Variables[NameStrings.ResDataEVM].Value = (double)tmp3 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResContPilotEVM].Value = (double)tmp4 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResScatPilotEVM].Value = (double)tmp5 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakEVM].Value = tmp6;
 					m_Variables[NameStrings.ResPeakEVMIndex].Value = tmp7;
-					m_Variables[NameStrings.ResDataMER].Value = (double)tmp8 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResContPilotMER].Value = (double)tmp9 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResScatPilotMER].Value = (double)tmp10 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakMER].Value = (double)tmp11;
+					m_Variables[NameStrings.ResDataMER].Value = (double)tmp8 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResContPilotMER].Value = (double)tmp9 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResScatPilotMER].Value = (double)tmp10 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakMER].Value = tmp11;
 					m_Variables[NameStrings.ResPeakMERIndex].Value = tmp12;
-					m_Variables[NameStrings.ResMagErr].Value = (double)tmp13 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakMagErr].Value = (double)tmp14;
+					m_Variables[NameStrings.ResMagErr].Value = (double)tmp13 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakMagErr].Value = tmp14;
 					m_Variables[NameStrings.ResPeakMagErrIndex].Value = tmp15;
-					m_Variables[NameStrings.ResPhaseErr].Value = (double)tmp16 / (float)m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakPhaseErr].Value = (double)tmp17;
+					m_Variables[NameStrings.ResPhaseErr].Value = (double)tmp16 / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakPhaseErr].Value = tmp17;
 					m_Variables[NameStrings.ResPeakPhaseErrIndex].Value = tmp18;
 				}
 				else
@@ -1876,7 +1876,7 @@ namespace Agilent.SA.MAC
 					m_Variables[NameStrings.ResScatPilotEVM].Value = (double)m_Variables[NameStrings.ResScatPilotEVM].Value + (double)tmp5 / m_TimeSlotLen;
 					if ((double)m_Variables[NameStrings.ResPeakEVM].Value < tmp6)
 					{
-						m_Variables[NameStrings.ResPeakEVM].Value = (double)tmp6;
+						m_Variables[NameStrings.ResPeakEVM].Value = tmp6;
 						m_Variables[NameStrings.ResPeakEVMIndex].Value = tmp7;
 					}
 					m_Variables[NameStrings.ResDataMER].Value = (double)m_Variables[NameStrings.ResDataMER].Value + (double)tmp8 / m_TimeSlotLen;
@@ -1884,19 +1884,19 @@ namespace Agilent.SA.MAC
 					m_Variables[NameStrings.ResScatPilotMER].Value = (double)m_Variables[NameStrings.ResScatPilotMER].Value + (double)tmp10 / m_TimeSlotLen;
 					if ((double)m_Variables[NameStrings.ResPeakMER].Value > tmp11)
 					{
-						m_Variables[NameStrings.ResPeakMER].Value = (double)tmp11;
+						m_Variables[NameStrings.ResPeakMER].Value = tmp11;
 						m_Variables[NameStrings.ResPeakMERIndex].Value = tmp12;
 					}
 					m_Variables[NameStrings.ResMagErr].Value = (double)m_Variables[NameStrings.ResMagErr].Value + (double)tmp13 / m_TimeSlotLen;
 					if ((double)m_Variables[NameStrings.ResPeakMagErr].Value < tmp14)
 					{
-						m_Variables[NameStrings.ResPeakMagErr].Value = (double)tmp14;
+						m_Variables[NameStrings.ResPeakMagErr].Value = tmp14;
 						m_Variables[NameStrings.ResPeakMagErrIndex].Value = tmp15;
 					}
 					m_Variables[NameStrings.ResPhaseErr].Value = (double)m_Variables[NameStrings.ResPhaseErr].Value + (double)tmp16 / m_TimeSlotLen;
 					if (Math.Abs((double)m_Variables[NameStrings.ResPeakPhaseErr].Value) < Math.Abs(tmp17))
 					{
-						m_Variables[NameStrings.ResPeakPhaseErr].Value = (double)tmp17;
+						m_Variables[NameStrings.ResPeakPhaseErr].Value = tmp17;
 						m_Variables[NameStrings.ResPeakPhaseErrIndex].Value = tmp18;
 					}
 

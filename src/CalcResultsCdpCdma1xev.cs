@@ -1024,7 +1024,7 @@ namespace Agilent.SA.MAC
                     moduTypes[slotIndex - measOffset] = (float)4;
                     break;
             }
-            calcData["ModFormatResultList"].Value = (ArraySegmentEx<float>)moduTypes;
+            calcData["ModFormatResultList"].Value = moduTypes;
         }
 
         /// <summary>
@@ -1575,7 +1575,7 @@ namespace Agilent.SA.MAC
                     }
                     // A match at position k maps to frame offset (first slot + k + 1) mod 4.
                     // Example: first slot 10, k = 2 gives 13 % 4 = 1.
-                    int indexint = (int)((fistSlotNumber + k + 1) % 4);
+                    int indexint = (fistSlotNumber + k + 1) % 4;
                     if (satisfyI)
                     {
                         corelation[indexint] = corelation[indexint] + 1;
@@ -1890,7 +1890,7 @@ namespace Agilent.SA.MAC
                     }
                 }
             }
-            calcData["ChannelType"].Value = (ArraySegmentEx<float>)macChanTypeV;
+            calcData["ChannelType"].Value = macChanTypeV;
         }
 
         /// <summary>
@@ -2029,20 +2029,20 @@ namespace Agilent.SA.MAC
             int wordCodeLength = 0;
             switch (moduTypeData)
             {
-                case (int)0x0b:
-                case (int)0x0c:
+                case 0x0b:
+                case 0x0c:
                     wordCodeLength = 1; // 1bit per symbol
                     break;
-                case (int)0x14:
+                case 0x14:
                     wordCodeLength = 2;
                     break;
-                case (int)0x16:
+                case 0x16:
                     wordCodeLength = 3;
                     break;
-                case (int)0x20:
+                case 0x20:
                     wordCodeLength = 4;
                     break;
-                case (int)0x22:
+                case 0x22:
                     wordCodeLength = 6;
                     break;
             }
@@ -2400,7 +2400,7 @@ namespace Agilent.SA.MAC
 
             // Get channel list
             ArraySegmentEx<float> activeChannelsList = calcData["activeChannelListV"].Value as ArraySegmentEx<float>;
-            calcData["activeChannelListV"].Value = (ArraySegmentEx<float>)activeChannelsList;
+            calcData["activeChannelListV"].Value = activeChannelsList;
             int numActiveChannels;
 
             if (activeChannelsList.Length == 0)
@@ -2578,7 +2578,7 @@ namespace Agilent.SA.MAC
             System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "GenOvsfDataCompositeOn", "ProcDownlink");
 
             int maxSymbolLevel = maxCodeLevel;
-            int maxSymbolrate = (int) System.Math.Pow(2, (double) maxSymbolLevel);
+            int maxSymbolrate = (int) System.Math.Pow(2, maxSymbolLevel);
             double xx = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(maxSymbolLevel);
             double yy = xx;
             double zz = xx;
@@ -2955,7 +2955,7 @@ namespace Agilent.SA.MAC
 
             // Calculate total power
             int maxSymbolLevel = maxCodeLevel;
-            numAllocatedCodes = (int)System.Math.Pow(2, (double)maxSymbolLevel);
+            numAllocatedCodes = (int)System.Math.Pow(2, maxSymbolLevel);
             int measOffsetInList = 2 * EVDOMacUitilities.GetLevelOffset(minCodeLevel, maxCodeLevel);
 
             for (nIndex = 0; nIndex < numAllocatedCodes * 2; nIndex++)

@@ -694,7 +694,7 @@ namespace Agilent.SA.MAC
                 }
                 sum2 = sum2 + TotalslotBitLengthTemp[i];
             }
-            calcData["ChanDemodBitLength"].Value = (double[])(FinialSlotBitLengthTemp);
+            calcData["ChanDemodBitLength"].Value = FinialSlotBitLengthTemp;
         }
 
 
@@ -864,40 +864,40 @@ namespace Agilent.SA.MAC
                         {
                             codeDomainPower[2 * levelIndex] = re_p_dB;
                             codeDomainError[2 * levelIndex] = re_e_dB;
-                            symbolRate_v[2 * levelIndex] = (double)symbolRateTmp;
-                            symbolWidth_v[2 * levelIndex] = (float)symbolWidth;
-                            activeState[2 * levelIndex] = (double)modFormat;
+                            symbolRate_v[2 * levelIndex] = symbolRateTmp;
+                            symbolWidth_v[2 * levelIndex] = symbolWidth;
+                            activeState[2 * levelIndex] = modFormat;
                         }
                         else if (tempModType == 1)
                         {
                             codeDomainPower[2 * levelIndex + 1] = im_p_dB;
                             codeDomainError[2 * levelIndex + 1] = im_e_dB;
-                            symbolRate_v[2 * levelIndex + 1] = (double)symbolRateTmp;
-                            symbolWidth_v[2 * levelIndex + 1] = (float)symbolWidth;
-                            activeState[2 * levelIndex + 1] = (double)tempIm_VSym;
+                            symbolRate_v[2 * levelIndex + 1] = symbolRateTmp;
+                            symbolWidth_v[2 * levelIndex + 1] = symbolWidth;
+                            activeState[2 * levelIndex + 1] = tempIm_VSym;
                         }
                         else
                         {
                             codeDomainPower[2 * levelIndex] = re_p_dB;
                             codeDomainError[2 * levelIndex] = re_e_dB;
-                            symbolRate_v[2 * levelIndex] = (double)symbolRateTmp;
-                            symbolWidth_v[2 * levelIndex] = (float)symbolWidth;
-                            activeState[2 * levelIndex] = (double)modFormat;
+                            symbolRate_v[2 * levelIndex] = symbolRateTmp;
+                            symbolWidth_v[2 * levelIndex] = symbolWidth;
+                            activeState[2 * levelIndex] = modFormat;
 
                             codeDomainPower[2 * levelIndex + 1] = im_p_dB;
                             codeDomainError[2 * levelIndex + 1] = im_e_dB;
-                            symbolRate_v[2 * levelIndex + 1] = (double)symbolRateTmp;
-                            symbolWidth_v[2 * levelIndex + 1] = (float)symbolWidth;
-                            activeState[2 * levelIndex + 1] = (double)tempIm_VSym;
+                            symbolRate_v[2 * levelIndex + 1] = symbolRateTmp;
+                            symbolWidth_v[2 * levelIndex + 1] = symbolWidth;
+                            activeState[2 * levelIndex + 1] = tempIm_VSym;
                         }
                     }
                     else
                     {
                         codeDomainPower[levelIndex] = cx_p_dB;
                         codeDomainError[levelIndex] = cx_e_dB;
-                        symbolRate_v[levelIndex] = (double)symbolRateTmp;
-                        symbolWidth_v[levelIndex] = (float)symbolWidth;
-                        activeState[levelIndex] = (double)tempCx_VSym;
+                        symbolRate_v[levelIndex] = symbolRateTmp;
+                        symbolWidth_v[levelIndex] = symbolWidth;
+                        activeState[levelIndex] = tempCx_VSym;
                     }
                 }
             }
@@ -909,11 +909,11 @@ namespace Agilent.SA.MAC
             symbolWidth_v = EVDOMacUitilities.BitReversedouble(symbolWidth_v, 1, iqcombined);
             symbolRate_v = EVDOMacUitilities.BitReversedouble(symbolRate_v, 1, iqcombined);
 
-            calcData["CodeDomainPowerVr"].Value = (double[])(codeDomainPower);
-            calcData["CodeDomainErrorVr"].Value = (double[])(codeDomainError);
-            calcData["SymbolRateVr"].Value = (double[])(symbolRate_v);
-            calcData["SymbolWidthVr"].Value = (double[])(symbolWidth_v);
-            calcData["ActiveStateVr"].Value = (double[])(activeState);
+            calcData["CodeDomainPowerVr"].Value = codeDomainPower;
+            calcData["CodeDomainErrorVr"].Value = codeDomainError;
+            calcData["SymbolRateVr"].Value = symbolRate_v;
+            calcData["SymbolWidthVr"].Value = symbolWidth_v;
+            calcData["ActiveStateVr"].Value = activeState;
         }
         /// <summary>
         /// GenOvsfDataCompositeOff
@@ -1007,9 +1007,9 @@ namespace Agilent.SA.MAC
                     {
                         codeDomainPower[i] = Cx_P_dB;
                         codeDomainError[i] = Error_dB;
-                        symbolRate_v[i] = (double)symRate_dH;
-                        symbolWidth_v[i] = (float)maxSymbolWidth;
-                        activeState[i] = (double)activeState_d;
+                        symbolRate_v[i] = symRate_dH;
+                        symbolWidth_v[i] = maxSymbolWidth;
+                        activeState[i] = activeState_d;
                     }
                     else
                     {
@@ -1018,12 +1018,12 @@ namespace Agilent.SA.MAC
                         codeDomainError[2 * i] = Re_E_dB;
                         codeDomainError[2 * i + 1] = Im_E_dB;
 
-                        symbolRate_v[2 * i] = (double)symRate_dH;
-                        symbolRate_v[2 * i + 1] = (double)symRate_dH;
-                        symbolWidth_v[2 * i] = (float)maxSymbolWidth;
-                        symbolWidth_v[2 * i + 1] = (float)maxSymbolWidth;
-                        activeState[2 * i] = (double)activeState_d;
-                        activeState[2 * i + 1] = (double)activeState_d;
+                        symbolRate_v[2 * i] = symRate_dH;
+                        symbolRate_v[2 * i + 1] = symRate_dH;
+                        symbolWidth_v[2 * i] = maxSymbolWidth;
+                        symbolWidth_v[2 * i + 1] = maxSymbolWidth;
+                        activeState[2 * i] = activeState_d;
+                        activeState[2 * i + 1] = activeState_d;
                     }
                 }
             }
@@ -1054,42 +1054,42 @@ namespace Agilent.SA.MAC
                     {
                         // In combined mode ArrayMult is 1 and dataIndex is 0, so this reduces to
                         // levelIndex.
-                        symbolRate_v[ArrayMult * levelIndex + dataIndex] = (double)symRate_dH;
-                        activeState[ArrayMult * levelIndex + dataIndex] = (double)activeStateHigh;
-                        symbolWidth_v[ArrayMult * levelIndex + dataIndex] = (float)symbolWidth;
+                        symbolRate_v[ArrayMult * levelIndex + dataIndex] = symRate_dH;
+                        activeState[ArrayMult * levelIndex + dataIndex] = activeStateHigh;
+                        symbolWidth_v[ArrayMult * levelIndex + dataIndex] = symbolWidth;
                     }
                     else
                     {
                         if (tempModType == 0)
                         {
-                            symbolRate_v[2 * levelIndex] = (double)symRate_dH;
-                            activeState[2 * levelIndex] = (double)activeStateHigh;
-                            symbolWidth_v[2 * levelIndex] = (float)symbolWidth;
+                            symbolRate_v[2 * levelIndex] = symRate_dH;
+                            activeState[2 * levelIndex] = activeStateHigh;
+                            symbolWidth_v[2 * levelIndex] = symbolWidth;
                         }
                         else if (tempModType == 1)
                         {
-                            symbolRate_v[2 * levelIndex + 1] = (double)symRate_dH;
-                            activeState[2 * levelIndex + 1] = (double)activeStateHigh;
-                            symbolWidth_v[2 * levelIndex + 1] = (float)symbolWidth;
+                            symbolRate_v[2 * levelIndex + 1] = symRate_dH;
+                            activeState[2 * levelIndex + 1] = activeStateHigh;
+                            symbolWidth_v[2 * levelIndex + 1] = symbolWidth;
                         }
                         else
                         {
-                            symbolRate_v[2 * levelIndex] = (double)symRate_dH;
-                            activeState[2 * levelIndex] = (double)activeStateHigh;
-                            symbolWidth_v[2 * levelIndex] = (float)symbolWidth;
-                            symbolRate_v[2 * levelIndex + 1] = (double)symRate_dH;
-                            activeState[2 * levelIndex + 1] = (double)activeStateHigh;
-                            symbolWidth_v[2 * levelIndex + 1] = (float)symbolWidth;
+                            symbolRate_v[2 * levelIndex] = symRate_dH;
+                            activeState[2 * levelIndex] = activeStateHigh;
+                            symbolWidth_v[2 * levelIndex] = symbolWidth;
+                            symbolRate_v[2 * levelIndex + 1] = symRate_dH;
+                            activeState[2 * levelIndex + 1] = activeStateHigh;
+                            symbolWidth_v[2 * levelIndex + 1] = symbolWidth;
                         }
                     }
                 }
             }
 
-            calcData["CodeDomainPowerVr"].Value = (double[])(codeDomainPower);
-            calcData["CodeDomainErrorVr"].Value = (double[])(codeDomainError);
-            calcData["SymbolRateVr"].Value = (double[])(symbolRate_v);
-            calcData["SymbolWidthVr"].Value = (double[])(symbolWidth_v);
-            calcData["ActiveStateVr"].Value = (double[])(activeState);
+            calcData["CodeDomainPowerVr"].Value = codeDomainPower;
+            calcData["CodeDomainErrorVr"].Value = codeDomainError;
+            calcData["SymbolRateVr"].Value = symbolRate_v;
+            calcData["SymbolWidthVr"].Value = symbolWidth_v;
+            calcData["ActiveStateVr"].Value = activeState;
         }
 
 
@@ -1449,7 +1449,7 @@ namespace Agilent.SA.MAC
             int inactPowerOffset = 2 * EVDOMacUitilities.GetLevelOffset(minCodeLevel, baseCodeLevel);
             for (int i = 0; i < symbolWidth; ++i)
             {
-                double check = (double)activeStateTemp[ArrayMult * i];
+                double check = activeStateTemp[ArrayMult * i];
                 if (check == 0 || isComposite == false)
                 {
                     double Re_P = cdpVectorData[inactPowerOffset + 2 * i];
@@ -1457,7 +1457,7 @@ namespace Agilent.SA.MAC
                     iMaxInactCdpPLin = Math.Max(iMaxInactCdpPLin, Re_P);
                     iInactCount += 1;
                 }
-                double check1 = (double)activeStateTemp[ArrayMult * i + (ArrayMult - 1)];
+                double check1 = activeStateTemp[ArrayMult * i + (ArrayMult - 1)];
                 if (check1 == 0 || isComposite == false)
                 {
                     double Im_P = cdpVectorData[inactPowerOffset + 2 * i + 1];

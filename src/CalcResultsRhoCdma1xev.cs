@@ -381,7 +381,7 @@ namespace Agilent.SA.MAC
                 m_CalcData["PilotPeakCdeCodeIndexSr"].Value = peakCdeCodeIndex;
                 m_CalcData["PilotICDEForAverageVr"].Value = m_EvdoCdeResultSlotPilot.CdpResultsArray[1].CdpTraceForAverage;
                 m_CalcData["PilotQCDEForAverageVr"].Value = m_EvdoCdeResultSlotPilot.CdpResultsArray[2].CdpTraceForAverage;
-                m_CalcData["PilotPeakCdeAxis"].Value = (int)peakCdeAxis;
+                m_CalcData["PilotPeakCdeAxis"].Value = peakCdeAxis;
                 //PilotRefPwrSr, PilotPeakCdeRefSr are the same as PilotCdeDenominatorSr
                 m_CalcData["PilotCdeDenominatorSr"].Value = m_EvdoCdeResultSlotPilot.IRefPowerInVoltMagSqrLatest;
             }
@@ -418,7 +418,7 @@ namespace Agilent.SA.MAC
                 m_CalcData["MacGlobalPhaseErrorSr"].Value = (double)m_SlotResultsMac["globalRmsPhaseError"];
                 m_CalcData["MacGlobalIqOffsetSr"].Value = (double)m_SlotResultsMac["globalIQOffset"];
                 m_CalcData["MacFrequenceErrorSr"].Value = (double)m_SlotResultsMac["globalRmsFrequencyError"];
-                m_CalcData["MacTimeOffsetSr"].Value = (double)timeOffset;
+                m_CalcData["MacTimeOffsetSr"].Value = timeOffset;
                 m_CalcData["MacNumActiveChSr"].Value = (int)m_SlotResultsMac["numActiveChannels"];
 
                 m_CalcData["MacGlobalRhoNumeratorSr"].Value = (double)m_SlotResultsMac["globalRhoNumerator"];
@@ -585,7 +585,7 @@ namespace Agilent.SA.MAC
                 totalPowerInDbm = Utilities.TranslateVoltSqrToDb(totalCapPower, false, 0.0);
                 m_CalcData["DataTotalPowerInDbmSr"].Value = totalPowerInDbm;
                 m_CalcData["DataGlobalRhoDenominatorSr"].Value = globalRhoDenominator == 0.0 ? 1.0 : globalRhoDenominator;
-                m_CalcData["DataTimeOffsetSr"].Value = (double)timeOffset;
+                m_CalcData["DataTimeOffsetSr"].Value = timeOffset;
 
                 //get peak, max inactive
                 GetCodeLevel(BurstType.Data, m_SubType,
@@ -710,7 +710,7 @@ namespace Agilent.SA.MAC
                 m_CalcData["PreambleGlobalPhaseErrorSr"].Value = (double)m_SlotResultsPreamble["globalRmsPhaseError"];
                 m_CalcData["PreambleGlobalIqOffsetSr"].Value = (double)m_SlotResultsPreamble["globalIQOffset"];
                 m_CalcData["PreambleFrequenceErrorSr"].Value = (double)m_SlotResultsPreamble["globalRmsFrequencyError"];
-                m_CalcData["PreambleTimeOffsetSr"].Value = (double)timeOffset;
+                m_CalcData["PreambleTimeOffsetSr"].Value = timeOffset;
 
                 m_CalcData["PreambleGlobalRhoNumeratorSr"].Value = (double)m_SlotResultsPreamble["globalRhoNumerator"];
                 m_CalcData["PreambleNumActiveChSr"].Value = (int)m_SlotResultsPreamble["numActiveChannels"];
@@ -796,7 +796,7 @@ namespace Agilent.SA.MAC
                 m_CalcData["Overall1GlobalPhaseErrorSr"].Value = (double)m_SlotResultsOverall1["globalRmsPhaseError"];
                 m_CalcData["Overall1GlobalIqOffsetSr"].Value = (double)m_SlotResultsOverall1["globalIQOffset"];
                 m_CalcData["Overall1FrequenceErrorSr"].Value = (double)m_SlotResultsOverall1["globalRmsFrequencyError"];
-                m_CalcData["Overall1TimeOffsetSr"].Value = (double)timeOffset;
+                m_CalcData["Overall1TimeOffsetSr"].Value = timeOffset;
 
                 m_CalcData["Overall1GlobalRhoNumeratorSr"].Value = (double)m_SlotResultsOverall1["globalRhoNumerator"];
                 globalRhoDenominator = (double)m_SlotResultsOverall1["globalRhoDenominator"];
@@ -814,7 +814,7 @@ namespace Agilent.SA.MAC
                 m_CalcData["Overall2GlobalPhaseErrorSr"].Value = (double)m_SlotResultsOverall2["globalRmsPhaseError"];
                 m_CalcData["Overall2GlobalIqOffsetSr"].Value = (double)m_SlotResultsOverall2["globalIQOffset"];
                 m_CalcData["Overall2FrequenceErrorSr"].Value = (double)m_SlotResultsOverall2["globalRmsFrequencyError"];
-                m_CalcData["Overall2TimeOffsetSr"].Value = (double)timeOffset;
+                m_CalcData["Overall2TimeOffsetSr"].Value = timeOffset;
 
                 m_CalcData["Overall2GlobalRhoNumeratorSr"].Value = (double)m_SlotResultsOverall2["globalRhoNumerator"];
                 globalRhoDenominator = (double)m_SlotResultsOverall2["globalRhoDenominator"];
@@ -1299,7 +1299,7 @@ namespace Agilent.SA.MAC
                         // Tau is in chips. Example: tau 0.5 at 1.2288 Mcps is about 0.407 us,
                         // stored as about 4.07e-7 s.
                         double timeOffset = 1e-6 * ChipToUSec(activeChannelTauV[channelIndex], chipRate);
-                        double phaseOffset = (double)activeChannelThetaV[channelIndex];
+                        double phaseOffset = activeChannelThetaV[channelIndex];
 
                         // Timing and phase columns are relative to the first listed channel, so
                         // row 0 always holds 0 for both.
@@ -1899,14 +1899,14 @@ namespace Agilent.SA.MAC
             // The CDP vector holds every code of every level from min to max, with two floats per
             // code. Example: data levels 4 to 5 give (16+32)*2 = 96 floats.
             for (int lvl = minLevel; lvl <= maxLevel; lvl++)
-                codeNum += (int)Math.Pow(2.0, (double)lvl);
+                codeNum += (int)Math.Pow(2.0, lvl);
             codeNum *= 2;   // for two real number for each CDP
             AssertUtil.DebugAssert("CalcResultsRhoCdma1xev",
                 codeNum == unnormalizedCdpv.Length,
                 "CalcTotalPowerFromCDPV", "");
             // codeLevel(MinLevel to maxLevel), codeNumber(total number of code in current codelevel)
             int levelOffset = EVDOMacUitilities.GetLevelOffset(minLevel, targetLevel) * 2;
-            int codeLevelPow2 = (int)Math.Pow(2.0, (double)targetLevel) * 2;  // two real number for each CDP
+            int codeLevelPow2 = (int)Math.Pow(2.0, targetLevel) * 2;  // two real number for each CDP
 
             double totalPower = 0;
             for (int k = 0; k < codeLevelPow2; k++)

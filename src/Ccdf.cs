@@ -320,7 +320,7 @@ namespace Agilent.SA.MAC
         {
             // atten parameters are based on defaults for testing
             m_Variables[PhysicsVariableNames.PhysicsCenterFrequency].Value = 1.0e9;
-            m_Variables[PhysicsVariableNames.PhysicsAcquisitionPoints].Value = (int)0;
+            m_Variables[PhysicsVariableNames.PhysicsAcquisitionPoints].Value = 0;
             if (TddlteMode)
             {
                 m_Variables[PhysicsVariableNames.PhysicsAcquisitionTime].Value = 20.0e-3;
@@ -370,7 +370,7 @@ namespace Agilent.SA.MAC
             }
             m_Variables[PhysicsVariableNames.PhysicsVideoDecimation].Value = 1;
             m_Variables[PhysicsVariableNames.PhysicsAutoTriggerTime].Value = 1.0e-6;
-            m_Variables[PhysicsVariableNames.PhysicsAutoTrigger].Value = (bool)false;
+            m_Variables[PhysicsVariableNames.PhysicsAutoTrigger].Value = false;
 			m_Variables[PhysicsVariableNames.PhysicsIfDithering].Value = false;
 			m_Variables[PhysicsVariableNames.PhysicsImageProtection].Value = false;
             m_IQAcqHandler.DataSourceLocation = (string)m_Variables[PhysicsVariableNames.PhysicsDataSourceLocation].Value;
@@ -455,7 +455,7 @@ namespace Agilent.SA.MAC
             SetupIqAcq();
 
             // No new hardware settings since polling. So set Dirty flag false for measurement I/O settings
-            ((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            m_IoSettings.Dirty = false;
         }
 
         /////////////////////////////////////////////////////////////////////////////////
@@ -833,12 +833,12 @@ namespace Agilent.SA.MAC
             if (maxLevel <= -20)
             {
                 m_burstSearchMop.TrigType = BurstSearchMop.TrigTypeEnum.Absolute;
-                m_burstSearchMop.AbsLevel = (double)-48;
+                m_burstSearchMop.AbsLevel = -48;
             }
             else
             {
                 m_burstSearchMop.TrigType = BurstSearchMop.TrigTypeEnum.DBDownMax;
-                m_burstSearchMop.Level = (double)-30;
+                m_burstSearchMop.Level = -30;
             }
 
             if (SingleSlotTriggerSource())
@@ -924,7 +924,7 @@ namespace Agilent.SA.MAC
 
                 m_burstSearchMop.operateTDSCDMA(m_MagSqrData, m_IQAcqHandler.AcquisitionTime);
 
-                if ((int)m_burstSearchMop.R_error == 0)
+                if (m_burstSearchMop.R_error == 0)
                 {
                     bool flag = true;
                     if (SingleSlotTriggerSource())

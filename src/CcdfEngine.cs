@@ -115,7 +115,7 @@ namespace Agilent.SA.MAC {
 			m_Variables.Add("AcquisitionPoints", 0);
 			m_Variables.Add("ActualIFBW", 0.0);
 			m_Variables.Add("CurrentCounts", 0);
-			m_Variables.Add("IFBW",(double)6.7E+06);
+			m_Variables.Add("IFBW", 6.7E+06);
 			m_Variables.Add("TargetCounts", 0);
 			m_Variables.Add("SampleTime",0.0);
 			
@@ -615,7 +615,7 @@ namespace Agilent.SA.MAC {
 				accumulalte += inputArray[subIndex];
 			}
 			
-		    return (double) accumulalte;
+		    return accumulalte;
 		}
 	}
 }

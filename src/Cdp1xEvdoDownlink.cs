@@ -1397,7 +1397,7 @@ namespace Agilent.SA.MAC
         {
             // Only keys present in dest are copied, so source must hold every key of
             // m_LastExecutedParameters or the indexer lookup fails.
-            foreach (string destKey in ((IDictionary)dest).Keys)
+            foreach (string destKey in dest.Keys)
             {
                 // activeFlagUserEntryV is copied element by element into the existing destination
                 // array rather than by reference, and the cast assumes both sides hold float[].

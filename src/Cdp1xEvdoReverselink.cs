@@ -272,7 +272,7 @@ namespace Agilent.SA.MAC
         protected override void ConstructVariables()
         {
 
-            ((IDictionary)m_Variables).Clear();
+            m_Variables.Clear();
             base.ConstructVariables();
 
             // One-element placeholders stand in until the engine or the calculation stage replaces
@@ -944,7 +944,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void CopyVariables(IVariables source, IVariables dest)
         {
-            foreach ( string key in ((IDictionary)dest).Keys )
+            foreach ( string key in dest.Keys )
             {
                 if ( key == "activeFlagUserEntryV" || key == "modFormatUserEntryV"  )
                 {
@@ -1539,7 +1539,7 @@ namespace Agilent.SA.MAC
             }
 
             m_Bebop.Variables["Data"].Value = m_iqRawDataVr;
-            m_Bebop.Variables["AcquisitionPoints"].Value = ((NativeArray<float>)CaptureBuffer).Length / 2;
+            m_Bebop.Variables["AcquisitionPoints"].Value = CaptureBuffer.Length / 2;
             m_Bebop.Variables["samplingFrequency"].Value = SamplingFrequency;
 
             if (!m_Aborted)

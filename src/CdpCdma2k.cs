@@ -431,15 +431,15 @@ namespace Agilent.SA.MAC
             m_Variables.Add("activeIDPowerThresholdInDB", 0.0f);
             m_Variables.Add("alpha", (float)0.15);
             m_Variables.Add("skipRxFilter", false);
-            m_Variables.Add("codeLevelForPkCDE", (int)6);
-            m_Variables.Add("codeWordLength", (int)2);
+            m_Variables.Add("codeLevelForPkCDE", 6);
+            m_Variables.Add("codeWordLength", 2);
             m_Variables.Add("compensateIQImpairments", false);
-            m_Variables.Add("demodAnalysisCodeIndex", (int)0);
-            m_Variables.Add("demodAnalysisCodeLevel", (int)6);
+            m_Variables.Add("demodAnalysisCodeIndex", 0);
+            m_Variables.Add("demodAnalysisCodeLevel", 6);
             m_Variables.Add("demodAnalysisIQPart", "Q_PART");
-            m_Variables.Add("demodAnalysisPCGInterval", (int)1);
-            m_Variables.Add("demodAnalysisPCGOffset", (int)0);
-            m_Variables.Add("desiredSlotIndex", (int)0);
+            m_Variables.Add("demodAnalysisPCGInterval", 1);
+            m_Variables.Add("demodAnalysisPCGOffset", 0);
+            m_Variables.Add("desiredSlotIndex", 0);
             m_Variables.Add("disableFrequencyCompensation", false);
             m_Variables.Add("disablePhaseCompensation", false);
             m_Variables.Add("enableDemodOnlyMode", false);
@@ -452,24 +452,24 @@ namespace Agilent.SA.MAC
             m_Variables.Add("leastSignificantBitFirst", false);
             m_Variables.Add("MaximumCodeLevelDownlink", 7);
             m_Variables.Add("MaximumCodeLevelUplink", 5);
-            m_Variables.Add("minimumCodeLevelDownlink", (int)2);
-            m_Variables.Add("minimumCodeLevelUplink", (int)1);
+            m_Variables.Add("minimumCodeLevelDownlink", 2);
+            m_Variables.Add("minimumCodeLevelUplink", 1);
             m_Variables.Add("modFormatIDMode", Cdma2kDemodCommon.ModFormatIDModeType.FULL_AUTO);
             m_Variables.Add("modFormatUserEntryV", float1);
             m_Variables.Add("modFormatIDModeChannel", Cdma2kDemodCommon.ModFormatIDModeType.FULL_AUTO);
-            m_Variables.Add("pnOffset", (int)0);
-            m_Variables.Add("qofFunction", (int)0);
-            m_Variables.Add("samplingFrequency", (double)7.5e6);
+            m_Variables.Add("pnOffset", 0);
+            m_Variables.Add("qofFunction", 0);
+            m_Variables.Add("samplingFrequency", 7.5e6);
             m_Variables.Add("signalChipRate", (float)1.2288e6);
             m_Variables.Add("spectralInversion", true);
             m_Variables.Add("stateCodeWordBitV", bool1);
             m_Variables.Add("stateCodeWordBitVCwl", 2);
             m_Variables.Add("longCodeMaskBitV", bool1);
             m_Variables.Add("syncModeSelectionDownlink", Cdma2kDemodCommon.NextBopSyncModeDownlinkType.PICH);
-            m_Variables.Add("totalNumSlots", (int)5);
+            m_Variables.Add("totalNumSlots", 5);
             m_Variables.Add("useClientCodeWords", false);
             m_Variables.Add("useMultiChannelEstimator", false);
-            m_Variables.Add("BebopServer", (IBebopServer)null);
+            m_Variables.Add("BebopServer", null);
         }
 
         private void ConstructOutputVariables()
@@ -572,7 +572,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("NumPilotBitsSr", 0);
 
             m_Variables.Add("ErrorCompositeAnalysisInSlot", int1);
-            m_Variables.Add("ErrorChannelAnalysis", (int)0);
+            m_Variables.Add("ErrorChannelAnalysis", 0);
             m_Variables.Add("ErrorCaptureThroughAnalysis", 0);
             m_Variables.Add("IsPassOnPostProcess", false);
 
@@ -603,15 +603,15 @@ namespace Agilent.SA.MAC
             m_LastExecutedParameters.Add("activeIDPowerThresholdInDB", 0.0f);
             m_LastExecutedParameters.Add("alpha", (float)0.15);
             m_LastExecutedParameters.Add("skipRxFilter", false);
-            m_LastExecutedParameters.Add("codeLevelForPkCDE", (int)6);
-            m_LastExecutedParameters.Add("codeWordLength", (int)2);
+            m_LastExecutedParameters.Add("codeLevelForPkCDE", 6);
+            m_LastExecutedParameters.Add("codeWordLength", 2);
             m_LastExecutedParameters.Add("compensateIQImpairments", false);
-            m_LastExecutedParameters.Add("demodAnalysisCodeIndex", (int)0);
-            m_LastExecutedParameters.Add("demodAnalysisCodeLevel", (int)6);
+            m_LastExecutedParameters.Add("demodAnalysisCodeIndex", 0);
+            m_LastExecutedParameters.Add("demodAnalysisCodeLevel", 6);
             m_LastExecutedParameters.Add("demodAnalysisIQPart", "Q_PART");
-            m_LastExecutedParameters.Add("demodAnalysisPCGInterval", (int)1);
-            m_LastExecutedParameters.Add("demodAnalysisPCGOffset", (int)0);
-            m_LastExecutedParameters.Add("desiredSlotIndex", (int)0);
+            m_LastExecutedParameters.Add("demodAnalysisPCGInterval", 1);
+            m_LastExecutedParameters.Add("demodAnalysisPCGOffset", 0);
+            m_LastExecutedParameters.Add("desiredSlotIndex", 0);
             m_LastExecutedParameters.Add("disableFrequencyCompensation", false);
             m_LastExecutedParameters.Add("disablePhaseCompensation", false);
             m_LastExecutedParameters.Add("enableDemodOnlyMode", false);
@@ -624,21 +624,21 @@ namespace Agilent.SA.MAC
             m_LastExecutedParameters.Add("leastSignificantBitFirst", false);
             m_LastExecutedParameters.Add("MaximumCodeLevelDownlink", 7);
             m_LastExecutedParameters.Add("MaximumCodeLevelUplink", 5);
-            m_LastExecutedParameters.Add("minimumCodeLevelDownlink", (int)2);
-            m_LastExecutedParameters.Add("minimumCodeLevelUplink", (int)1);
+            m_LastExecutedParameters.Add("minimumCodeLevelDownlink", 2);
+            m_LastExecutedParameters.Add("minimumCodeLevelUplink", 1);
             m_LastExecutedParameters.Add("modFormatIDMode", Cdma2kDemodCommon.ModFormatIDModeType.FULL_AUTO);
             m_LastExecutedParameters.Add("modFormatUserEntryV", float1);
             m_LastExecutedParameters.Add("modFormatIDModeChannel", Cdma2kDemodCommon.ModFormatIDModeType.FULL_AUTO);
-            m_LastExecutedParameters.Add("pnOffset", (int)0);
-            m_LastExecutedParameters.Add("qofFunction", (int)0);
-            m_LastExecutedParameters.Add("samplingFrequency", (double)7.5e6);
+            m_LastExecutedParameters.Add("pnOffset", 0);
+            m_LastExecutedParameters.Add("qofFunction", 0);
+            m_LastExecutedParameters.Add("samplingFrequency", 7.5e6);
             m_LastExecutedParameters.Add("signalChipRate", (float)1.2288e6);
             m_LastExecutedParameters.Add("spectralInversion", true);
             m_LastExecutedParameters.Add("stateCodeWordBitV", bool1);
             m_LastExecutedParameters.Add("stateCodeWordBitVCwl", 2);
             m_LastExecutedParameters.Add("longCodeMaskBitV", bool1);
             m_LastExecutedParameters.Add("syncModeSelectionDownlink", Cdma2kDemodCommon.NextBopSyncModeDownlinkType.PICH);
-            m_LastExecutedParameters.Add("totalNumSlots", (int)5);
+            m_LastExecutedParameters.Add("totalNumSlots", 5);
             m_LastExecutedParameters.Add("useClientCodeWords", false);
             m_LastExecutedParameters.Add("useMultiChannelEstimator", false);
 
@@ -983,7 +983,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void CopyVariables(IVariables source, IVariables dest)
         {
-            foreach (string keyName in ((IDictionary)dest).Keys)
+            foreach (string keyName in dest.Keys)
             {
                 if(keyName == "activeFlagUserEntryV") {
                     CopyVector((float[])dest[keyName].Value, (float[])source[keyName].Value);
@@ -1250,7 +1250,7 @@ namespace Agilent.SA.MAC
 
             m_Bebop.Setup();
 
-            ((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            m_IoSettings.Dirty = false;
         }
 
         // called by MacEngine.Execute()
@@ -1478,7 +1478,7 @@ namespace Agilent.SA.MAC
             NativeArray.CopyTo(CaptureBuffer, m_iqRawData.InnerArray(), 0, m_iqRawData.InnerLowerBound, CaptureBuffer.Length);
             m_Variables["StatusBits"].Value = m_emptyTable;
             m_Variables["IqRawDataVr"].Value = m_iqRawData;
-            m_Variables["SampleRateSr"].Value = (double)SamplingFrequency;
+            m_Variables["SampleRateSr"].Value = SamplingFrequency;
             m_Variables["ActualAcquisitionPointsSr"].Value = CaptureBuffer.Length;   // CaptureBuffer.Length is a two-sided length.
 
             if (needAcqPointCdp > CaptureBuffer.Length / 2)

@@ -438,7 +438,7 @@ namespace Agilent.SA.MAC
 			{
 				// The vector is already in dBm, so unlike the per-channel values no conversion is
 				// applied.
-				dval = (float)pptr[itmp+m_subFrameIndex*9];
+				dval = pptr[itmp + m_subFrameIndex * 9];
 			}
 
 			return dval;

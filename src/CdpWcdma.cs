@@ -2114,7 +2114,7 @@ protected override void ConstructVariables()
   m_Variables.Add( "syncWithInvertedSCH", true );
   m_Variables.Add( "tDPCHDetectionMode", WcdmaDemodCommon.ModFormatIDModeType.FULL_AUTO );
   m_Variables.Add( "tDPCHUserEntryValue", 0 );
-  m_Variables.Add( "totalNumSlots", (int)DEFAULT_TOTAL_NUM_SLOTS);
+  m_Variables.Add( "totalNumSlots", DEFAULT_TOTAL_NUM_SLOTS);
   m_Variables.Add( "txDiversityMode", WcdmaDemodCommon.WCDMATxDiversityModeType.DISABLED );
   m_Variables.Add( "useClientCodeWords", false );
   m_Variables.Add( "useMultiChannelEstimator", false );
@@ -2421,7 +2421,7 @@ private void ConstructLastExecutedParameterVariables()
   m_LastExecutedParameters.Add( "syncWithInvertedSCH", true );
   m_LastExecutedParameters.Add( "tDPCHDetectionMode", WcdmaDemodCommon.ModFormatIDModeType.FULL_AUTO );
   m_LastExecutedParameters.Add( "tDPCHUserEntryValue", 0 );
-  m_LastExecutedParameters.Add( "totalNumSlots", (int)DEFAULT_TOTAL_NUM_SLOTS);
+  m_LastExecutedParameters.Add( "totalNumSlots", DEFAULT_TOTAL_NUM_SLOTS);
   m_LastExecutedParameters.Add( "txDiversityMode", WcdmaDemodCommon.WCDMATxDiversityModeType.DISABLED );
   m_LastExecutedParameters.Add( "useClientCodeWords", false );
   m_LastExecutedParameters.Add( "useMultiChannelEstimator", false );
@@ -2688,7 +2688,7 @@ public override void Initialize(IMac handler)
 
   // The Completed handler is attached only in CONSTRUCTION mode. This keeps an Initialize in any
   // other mode from adding a second subscription that would calculate results twice.
-  if ((int)InitializeMode == (int)WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
+  if (InitializeMode == (int)WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
   {
       m_BebopCompletedEventHandler = EventHandlerFactory.Create(
         new EventHandler( this.OnBebopDone), true);
@@ -2705,7 +2705,7 @@ public override void Initialize(IMac handler)
   ConstructRelations();
   // The calculation environment is created once, in CONSTRUCTION mode. PrepareResources and
   // ReleaseResources then prepare it and release it on each enable cycle.
-  if ((int)InitializeMode == (int)WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
+  if (InitializeMode == (int)WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
   {
     WcdmaCalcResults.CreateEnvironment(m_calcEnvironment);
   }
@@ -3053,9 +3053,9 @@ private void CopyVector(float[] vec1, float[] vec2)
 private void CopyVariables(IVariables source, IVariables dest)
 {
   string key;
-  foreach (string key1 in ((IDictionary)dest).Keys)
+  foreach (string key1 in dest.Keys)
   {
-    key = (string)key1;
+    key = key1;
     if (key == "activeFlagUserEntryV")
     {
       // The user's active-flag vector is copied element by element into the snapshot's own array
@@ -3215,7 +3215,7 @@ private WcdmaDemodCommon.DemodPostProcessType DecidePostProcessType(WcdmaDemodCo
 {
   WcdmaDemodCommon.DemodPostProcessType retPostProcessType = WcdmaDemodCommon.DemodPostProcessType.NO_POSTPROCESS;
 
-  if ((int)flowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
+  if (flowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
   {
     // A composite-level change wins even when channel or result settings changed in the same pass.
     // CopyVariables then records all of them as executed, so none of them is detected again on a
@@ -3677,8 +3677,8 @@ private bool IsParameterChangedForCalcResults()
     // rather than a measured one.
     WcdmaDemodCommon.SetupEqualizer(this.EqualizerOn, this.PlatformDatabase, this.m_IQAcqHandler, m_lteFreqChResponseConverter, this.SamplingFrequency, this.MirrorSpectrumOn);
 
-    // Commit fixed I/O properties
-    ((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            // Commit fixed I/O properties
+            m_IoSettings.Dirty = false;
   }
 
     /// <summary>
@@ -3718,7 +3718,7 @@ private bool IsParameterChangedForCalcResults()
   {
       // In the slot-by-slot mode, message will be sent to bebopHandler in Completed event handler method
       Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask", "CdpWcdma");
-      if ((int)this.DemodExecutionMode == (int)WcdmaDemodCommon.DemodExecutionModeType.DEMOD_RESTARTING)
+      if (DemodExecutionMode == (int)WcdmaDemodCommon.DemodExecutionModeType.DEMOD_RESTARTING)
       {
         if (this.DataSource == CaptureBufferEnums.DataSourceType.Inputs)
         {
@@ -3745,7 +3745,7 @@ private bool IsParameterChangedForCalcResults()
      {
        TransferParameterVariablesToBebop();
 
-       if ((int)DemodFlowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT )
+       if (DemodFlowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT )
        {
          m_Bebop.SetAnalysisMode("CompositeAnalysis");
          m_Bebop.ApplyCompositeAnalysis();
@@ -3781,7 +3781,7 @@ private bool IsParameterChangedForCalcResults()
       TransferParameterVariablesToBebop();
 
       // Execute lower level driver for demodulation
-      if ((int)DemodFlowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
+      if (DemodFlowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
       {
         m_Bebop.ExecuteTaskCdpMeasure();
       }
@@ -3829,7 +3829,7 @@ private bool IsParameterChangedForCalcResults()
       // The decision compares live settings against the snapshot from the last completed run. For
       // that reason the snapshot must not be refreshed before this call.
       WcdmaDemodCommon.DemodPostProcessType postProcessType = DecidePostProcessType(DemodFlowMode);
-      if ((int)DemodFlowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
+      if (DemodFlowMode == (int)WcdmaDemodCommon.DemodFlowModeType.SLOT_BY_SLOT)
       {
         if(postProcessType == WcdmaDemodCommon.DemodPostProcessType.COMPOSITE_ANALYSIS_REQUIRED)
         {
@@ -4108,7 +4108,7 @@ private bool IsParameterChangedForCalcResults()
     }
 
     // Completed comes last so that listeners never see a mix of old and new results.
-    if ((int)this.DemodExecutionMode == (int)WcdmaDemodCommon.DemodExecutionModeType.DEMOD_RESTARTING)
+    if (DemodExecutionMode == (int)WcdmaDemodCommon.DemodExecutionModeType.DEMOD_RESTARTING)
     {
       SafeInvokeCompletedEvent(this, EventArgs.Empty);
     }

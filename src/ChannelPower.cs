@@ -591,7 +591,7 @@ namespace Agilent.SA.MAC
             m_channelPowerEngine.Completed += this.m_channelPowerEngineCompleted;
             m_channelPowerEngine.Aborted += this.m_channelPowerEngineAborted;
 
-            ((IMacEngine)m_AcqHandler).Initialize(null);
+            m_AcqHandler.Initialize(null);
             InitializeNoiseCorrectionsHelper();
         }
 
@@ -784,7 +784,7 @@ namespace Agilent.SA.MAC
             // forced gate length.
             if (!Agilent.SA.Utils.PlatformUtils.LOCanSweep(PlatformDatabase))
             {
-                ((ISweepFftConfig)m_AcqHandler).SweepAllowFft = true;
+                m_AcqHandler.SweepAllowFft = true;
                 m_AcqHandler.SweepMode = Agilent.SA.MAC.PhysicsEnums.SweepMode.FFT;
                 m_AcqHandler.GateLengthFftForced = true;
 

@@ -443,7 +443,7 @@ namespace Agilent.SA.MAC
 			m_Bebop.Initialize(handler);
 			// The Completed handler only sets m_BebopSucess. ExecuteDemodMeasurement reads that
 			// flag right after Execute.
-			m_BebopCompletedEventHandler = (EventHandler)EventHandlerFactory.Create(new EventHandler(OnBebopDone), true);
+			m_BebopCompletedEventHandler = EventHandlerFactory.Create(new EventHandler(OnBebopDone), true);
 			m_Bebop.Completed += m_BebopCompletedEventHandler;
 
 			ResetTracesAndScalarResults();
@@ -557,8 +557,8 @@ namespace Agilent.SA.MAC
 				}
 			}
 
-			// clear Dirty 
-			((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            // clear Dirty 
+            m_IoSettings.Dirty = false;
 		}
 
 		/// <summary>
@@ -1092,7 +1092,7 @@ namespace Agilent.SA.MAC
 
 			// The forward search span is capped at the burst length, so a large ATU cannot push
 			// the search past the end of the burst.
-			int maxAtu = (int)Math.Min(length, atu);
+			int maxAtu = Math.Min(length, atu);
 			// Threshold on the block-mean difference, scaled by 1/sqrt(symbolWidth). With
 			// symbolWidth 32 it is 0.000375 / 5.657, or about 6.63e-5.
 			double thresholdValue = 0.000375 / Math.Sqrt(symbolWidth);
@@ -1629,15 +1629,15 @@ namespace Agilent.SA.MAC
 				if (TxPowerEnableList[burstIndex] && TxPowerResultsTable[2 * burstIndex] != INVALID_RESULT_VALUE)
 				{
 
-					if ((double)TxPowerResultsTable[2 * burstIndex] > maxPower)
-						maxPower = (double)TxPowerResultsTable[2 * burstIndex];
-					if ((double)TxPowerResultsTable[2 * burstIndex +1] > maxPsd)
-						maxPsd = (double)TxPowerResultsTable[2 * burstIndex + 1];
+					if (TxPowerResultsTable[2 * burstIndex] > maxPower)
+						maxPower = TxPowerResultsTable[2 * burstIndex];
+					if (TxPowerResultsTable[2 * burstIndex + 1] > maxPsd)
+						maxPsd = TxPowerResultsTable[2 * burstIndex + 1];
 
 					// The average is taken in linear power, not in dB. For example, 0 dBm and 10
 					// dBm average to 5.5 mW, about 7.4 dBm.
-					power += Math.Pow(10.0, (double)TxPowerResultsTable[2 * burstIndex ] / 10.0);
-					psd += Math.Pow(10.0, (double)TxPowerResultsTable[2 * burstIndex + 1]  / 10.0);
+					power += Math.Pow(10.0, TxPowerResultsTable[2 * burstIndex] / 10.0);
+					psd += Math.Pow(10.0, TxPowerResultsTable[2 * burstIndex + 1] / 10.0);
 					enabledBurstCount++;
 				}
 			}

@@ -544,11 +544,11 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.EAttenGateRecovery, 2E-6);
             
             m_Variables.Add(NameStrings.AverageState, false);
-            m_Variables.Add(NameStrings.AverageNumber, (int)(10));
+            m_Variables.Add(NameStrings.AverageNumber, 10);
             m_Variables.Add(NameStrings.AverageCounter, 0);
-            m_Variables.Add(NameStrings.AverageDemodNumber, (int)(10));
-            m_Variables.Add(NameStrings.AverageOrfsNumber, (int)(10));
-            m_Variables.Add(NameStrings.AveragePvTNumber, (int)(10));
+            m_Variables.Add(NameStrings.AverageDemodNumber, 10);
+            m_Variables.Add(NameStrings.AverageOrfsNumber, 10);
+            m_Variables.Add(NameStrings.AveragePvTNumber, 10);
 
             m_Variables.Add(NameStrings.BebopStateActive, true);
             m_Variables.Add(NameStrings.OrfsStateActive, true);
@@ -960,8 +960,8 @@ namespace Agilent.SA.MAC
                 }
                 
             }
-            
-            ((SAInputOutputPropertiesBase)base.m_IoSettings).Dirty = false;
+
+            m_IoSettings.Dirty = false;
         }
 
         /// <summary> 

@@ -964,7 +964,7 @@ namespace Agilent.SA.MAC
 
 			set
 			{
-                m_Variables[NameStrings.samplingFrequency].Value = (double)value;
+                m_Variables[NameStrings.samplingFrequency].Value = value;
 			}			
 		}
 
@@ -4163,7 +4163,7 @@ namespace Agilent.SA.MAC
                     m_resultsTable[i] = new CwcdResults();
                 }
             }
-            ((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            m_IoSettings.Dirty = false;
         }
 
         private void SetupRhoCalcEngine()
@@ -5928,7 +5928,7 @@ namespace Agilent.SA.MAC
             /// </summary>
             private void CopyValueFromBebop(string srcKey, string dstKey)
             {
-                if (((IDictionary)m_outputVariables).Contains(dstKey))
+                if (m_outputVariables.Contains(dstKey))
                 {
                     m_outputVariables[dstKey].Value = m_bebop.Variables[srcKey].Value;
                 }
@@ -5963,7 +5963,7 @@ namespace Agilent.SA.MAC
 
 				// This literal must stay equal to NameStrings.SlotCpichPower, because
 				// StoreRhoResults reads it under that name.
-				if (((IDictionary)m_outputVariables).Contains("ClotCpichPower"))
+				if (m_outputVariables.Contains("ClotCpichPower"))
 				{
 					m_outputVariables["ClotCpichPower"].Value = slotCpichPower;
 				}

@@ -1157,7 +1157,7 @@ namespace Agilent.SA.MAC
             Console.WriteLine("DataSourceLocation: " + m_IQAcqHandler.DataSourceLocation);
             Console.WriteLine("DataSourceLocationType: " + m_IQAcqHandler.DataSourceLocationType);
             Console.WriteLine("DataSourceSimulationType: " + m_IQAcqHandler.DataSourceSimulationType);
-            Console.WriteLine("SignalInput: " + ((ISAInputOutputProperties)m_IQAcqHandler.SAInputOutputs).RFSignalInput.ToString());
+            Console.WriteLine("SignalInput: " + m_IQAcqHandler.SAInputOutputs.RFSignalInput.ToString());
         }
 
         private void DebugPrintgFftSettings()

@@ -38,7 +38,7 @@ namespace Agilent.SA.MAC
             {
                 // Every read copies the handler's current table into the variable. The value is
                 // never stale, but it is shared with the handler.
-                m_Variables["IQAcquisitionTable"].Value = (Hashtable)m_IQAcqHandler.Variables.Table;
+                m_Variables["IQAcquisitionTable"].Value = m_IQAcqHandler.Variables.Table;
                 return (Hashtable)m_Variables["IQAcquisitionTable"].Value;
             }
         }

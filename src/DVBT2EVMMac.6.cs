@@ -518,7 +518,7 @@ namespace Agilent.SA.MAC
 				{
                     // In mixed mode, one period is FEFIntvl frames plus one FEF part. FEFLen is in
                     // samples, so it is divided by ClockRate.
-                    period = (FrameLenBase * m_L1_Post_FEFIntvl_Base) + (((double)m_L1_Post_FEFLen_Base) / ClockRate);
+                    period = (FrameLenBase * m_L1_Post_FEFIntvl_Base) + (m_L1_Post_FEFLen_Base / ClockRate);
 				}
 				else
 				{
@@ -532,7 +532,7 @@ namespace Agilent.SA.MAC
 				{
                     // The lite FEF length is split into a high part and a low 22-bit part.
                     // Example: MSB 1 and low 100 give 4194404 samples.
-                    period = (FrameLenLite * m_L1_Post_FEFIntvl_Lite) + ((((double)m_L1_Post_FEFLenMSB_Lite * System.Math.Pow(2, 22)) + m_L1_Post_FEFLen_Lite) / ClockRate);
+                    period = (FrameLenLite * m_L1_Post_FEFIntvl_Lite) + (((m_L1_Post_FEFLenMSB_Lite * System.Math.Pow(2, 22)) + m_L1_Post_FEFLen_Lite) / ClockRate);
 				}
 				else
 				{

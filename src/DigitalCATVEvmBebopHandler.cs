@@ -1543,7 +1543,7 @@ namespace Agilent.SA.MAC
             // 40000 interleaved I/Q values.
             m_inputDataVector.Length = acqPoints * 2;
             m_inputDataVector.DataStartIndex = 0;
-            Object inputDataVectorAsObject = (Object)m_inputDataVector;
+            Object inputDataVectorAsObject = m_inputDataVector;
             if (!m_aborted)
             {
                 m_noError = BebopInterface.setInputData(NameStrings.VariableSampledV, inputDataVectorAsObject);
@@ -1795,15 +1795,15 @@ namespace Agilent.SA.MAC
                             {
                                 // The value is the boxed int stored in m_Variables. The extra
                                 // Object cast does not change it.
-                                if ((int)(Object)m_Variables[NameStrings.ResultLengthInSymbol].Value <= MAX_NUM_OF_MER_CALC)
+                                if ((int)m_Variables[NameStrings.ResultLengthInSymbol].Value <= MAX_NUM_OF_MER_CALC)
                                 {
                                     CalculateMER();
                                 }
                                 else
                                 {
-                                    m_Variables[NameStrings.SymbolRmsMER].Value = (Object)m_inactiveValue_Double;
-                                    m_Variables[NameStrings.SymbolPeakMER].Value = (Object)m_inactiveValue_Double;
-                                    m_Variables[NameStrings.SymbolPeakMERIndex].Value = (Object)m_inactiveValue_Int;
+                                    m_Variables[NameStrings.SymbolRmsMER].Value = m_inactiveValue_Double;
+                                    m_Variables[NameStrings.SymbolPeakMER].Value = m_inactiveValue_Double;
+                                    m_Variables[NameStrings.SymbolPeakMERIndex].Value = m_inactiveValue_Int;
                                     // The MER vector is set to the one-element -999f segment, so
                                     // consumers see a non-empty vector carrying the inactive
                                     // marker.
@@ -1895,22 +1895,22 @@ namespace Agilent.SA.MAC
                 // The RMS MER is total reference power over total error power, so the symbol count
                 // cancels. Example: a reference sum of 800 and an error sum of 8 give
                 // 10*log10(100) = 20 dB.
-                m_Variables[NameStrings.SymbolRmsMER].Value = (Object)(10.0 * Math.Log10(mer_Denominator / mer_Numerator));
+                m_Variables[NameStrings.SymbolRmsMER].Value = 10.0 * Math.Log10(mer_Denominator / mer_Numerator);
                 // The peak MER uses the average reference power against the single largest error
                 // power, matching the per-symbol formula at peakMERIndex.
-                m_Variables[NameStrings.SymbolPeakMER].Value = (Object)(10.0 * Math.Log10(mer_Denominator / vectorSize / peakMER));
-                m_Variables[NameStrings.SymbolPeakMERIndex].Value = (Object)peakMERIndex;
+                m_Variables[NameStrings.SymbolPeakMER].Value = 10.0 * Math.Log10(mer_Denominator / vectorSize / peakMER);
+                m_Variables[NameStrings.SymbolPeakMERIndex].Value = peakMERIndex;
                 // The shared m_symbolMERV segment is published itself. A later call to
                 // CalculateMER overwrites the contents that callers see.
-                m_Variables[NameStrings.SymbolMERV].Value = (Object)m_symbolMERV;
+                m_Variables[NameStrings.SymbolMERV].Value = m_symbolMERV;
             }
             else
             {
                 // Inactive markers: -999 as a double for the scalar results, -999 as an int for
                 // the index, and the one-element segment holding -999f for the vector.
-                m_Variables[NameStrings.SymbolRmsMER].Value = (Object)m_inactiveValue_Double;
-                m_Variables[NameStrings.SymbolPeakMER].Value = (Object)m_inactiveValue_Double;
-                m_Variables[NameStrings.SymbolPeakMERIndex].Value = (Object)m_inactiveValue_Int;
+                m_Variables[NameStrings.SymbolRmsMER].Value = m_inactiveValue_Double;
+                m_Variables[NameStrings.SymbolPeakMER].Value = m_inactiveValue_Double;
+                m_Variables[NameStrings.SymbolPeakMERIndex].Value = m_inactiveValue_Int;
                 m_Variables[NameStrings.SymbolMERV].Value = _initArraySegF;
             }
         }

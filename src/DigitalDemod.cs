@@ -333,9 +333,9 @@ namespace Agilent.SA.MAC
 			_bebop.AddParentArrayManagerObserver(this.ArrayManagerObserver);
 
 			_bebop.Initialize(handler);
-            _bebopCompletedEventHandler = EventHandlerFactory.Create((EventHandler)OnBebopDone, true);
+            _bebopCompletedEventHandler = EventHandlerFactory.Create(OnBebopDone, true);
 			_bebop.Completed += _bebopCompletedEventHandler;
-			_bebopAbortedEventHandler = EventHandlerFactory.Create((EventHandler) OnBebopAborted, true);
+			_bebopAbortedEventHandler = EventHandlerFactory.Create(OnBebopAborted, true);
 			_bebop.Aborted += _bebopAbortedEventHandler;
 		}
 
@@ -1756,7 +1756,7 @@ namespace Agilent.SA.MAC
 			SetupBebopHandler();
 			
 			this.SampleInterval = m_IQAcqHandler.SampleInterval;
-			((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            m_IoSettings.Dirty = false;
 		}
 		/// <summary>
 		/// Works out how much extra capture the engine needs and widens the acquisition to fit. It

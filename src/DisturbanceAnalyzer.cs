@@ -363,7 +363,7 @@ namespace Agilent.SA.MAC
             // The base initialization runs first, then the acquisition handler's own engine
             // initialization.
             base.Initialize(handler);
-            ((IMacEngine)m_AcqHandler).Initialize(null);
+            m_AcqHandler.Initialize(null);
         }
 
         #endregion
@@ -581,7 +581,7 @@ namespace Agilent.SA.MAC
                 m_AcqHandler.VbwAvgTypeAuto = false;
 
                 // Can be done at any time before a sweep.
-                ((IMac)m_AcqHandler).Setup();
+                m_AcqHandler.Setup();
             }
 
             // Cleared even when there is no acquisition handler, so the IO settings are treated as

@@ -416,7 +416,7 @@ namespace Agilent.SA.MAC
             _inputVectorMeasured.Length = (int)dataLength * 2;
             _inputVectorMeasured.DataStartIndex = 0;
 
-            object inputObj = (object)_inputVectorMeasured;
+            object inputObj = _inputVectorMeasured;
             _noError = this.BebopInterface.setInputData("variableSampledV", inputObj);
 
             // 2. DpdReferenceVector
@@ -432,7 +432,7 @@ namespace Agilent.SA.MAC
             // container's array length and is not doubled.
             _inputVectorReference.Length = dpdReferenceVectorContainer.Data.Length;
             _inputVectorReference.DataStartIndex = 0;
-            object inputObj1 = (object)_inputVectorReference;
+            object inputObj1 = _inputVectorReference;
             _noError = this.BebopInterface.setInputData("variableSampledV1", inputObj1);
 
             ScpiDiagLogger.SegmentStop(this, "Execute", null, "DpdBebopHandler.Apply.End");

@@ -260,7 +260,7 @@ namespace Agilent.SA.MAC
                 // Centres the taps inside the 2048-point buffer; for example, 101 taps start at
                 // floor((2048-101)/2) = 973. The offset only adds a linear phase, which leaves the
                 // magnitude unchanged.
-                m_zeroPaddedResponse.CopyFrom(m_windowingedResponse, 0, (int)(Math.Floor((double)(ZERO_PAD_SIZE - FilterTap) / 2.0)), FilterTap);
+                m_zeroPaddedResponse.CopyFrom(m_windowingedResponse, 0, (int)(Math.Floor((ZERO_PAD_SIZE - FilterTap) / 2.0)), FilterTap);
 
                 #endregion
 
@@ -291,7 +291,7 @@ namespace Agilent.SA.MAC
                 m_dsp.ArraySegmentDouble.CopyTo(m_fftedVec, 0, 0, ZERO_PAD_SIZE * 2);
                 m_magResponse.Resize((int)(ZERO_PAD_SIZE));
 
-                for (int i = 0; i < (int)(ZERO_PAD_SIZE); i++)
+                for (int i = 0; i < ZERO_PAD_SIZE; i++)
                 {
                     // Bins are interleaved real/imag pairs; magnitude is converted to dB. A bin
                     // with exactly zero magnitude gives negative infinity.
@@ -328,7 +328,7 @@ namespace Agilent.SA.MAC
 
                 // Linear interpolation in dB between the last bin above and the first bin below
                 // the target gives a fractional bin.
-                double finalTargetLocation = (double)(target3dBIndex) + (target3dB - mag1) / (mag2 - mag1);
+                double finalTargetLocation = target3dBIndex + (target3dB - mag1) / (mag2 - mag1);
 
                 // ratio of the target band edge to the measured -3 dB frequency
                 double Fc2 = Fc / (SampleRate / 2048 * finalTargetLocation);

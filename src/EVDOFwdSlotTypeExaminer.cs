@@ -108,13 +108,13 @@ namespace Agilent.SA.MAC
 			float num2;
 			if (examineHalfSlot)
 			{
-				num = (float)(slotIndex * 1024 * 2);
-				num2 = (float)((slotIndex + 1) * 1024 * 2);
+				num = slotIndex * 1024 * 2;
+				num2 = (slotIndex + 1) * 1024 * 2;
 			}
 			else
 			{
-				num = (float)(slotIndex * 2048 * 2);
-				num2 = (float)((slotIndex + 1) * 2048 * 2);
+				num = slotIndex * 2048 * 2;
+				num2 = (slotIndex + 1) * 2048 * 2;
 			}
 			this.m_FirstSampleIndex = (int)Math.Floor((double)this.CalculatePointIndex(num));
 			this.m_LastSampleIndex = (int)Math.Ceiling((double)this.CalculatePointIndex(num2));
@@ -141,7 +141,7 @@ namespace Agilent.SA.MAC
 			int num = (this.m_LastSampleIndex - this.m_FirstSampleIndex + 1) / 2;
 			// A window shorter than about one slot (2047 samples) or half-slot (1023 samples),
 			// scaled by oversampling, is reported as SlotExamFail instead of being measured.
-			if ((!halfSlotExam && (double)num < 2047.0 * this.m_overSampleRate) || (halfSlotExam && (double)num < 1023.0 * this.m_overSampleRate))
+			if ((!halfSlotExam && num < 2047.0 * this.m_overSampleRate) || (halfSlotExam && num < 1023.0 * this.m_overSampleRate))
 			{
 				result = EVDOFwdSlotTypeExaminer.SlotTypeID.SlotExamFail;
 				return result;
@@ -197,8 +197,8 @@ namespace Agilent.SA.MAC
 			{
 				// Each part is shrunk by the margin on both sides to stay clear of burst edges.
 				// With a margin of 1, idle part 0 starts at chip 401 and spans 222 chips.
-				float num6 = (float)((double)pStartX[j] + this.m_marginInChips);
-				float num7 = (float)((double)pRangeX[j] - this.m_marginInChips * 2.0);
+				float num6 = (float)(pStartX[j] + this.m_marginInChips);
+				float num7 = (float)(pRangeX[j] - this.m_marginInChips * 2.0);
 				float num8 = (float)((double)num6 * this.m_overSampleRate);
 				float pointIndexFloat = (float)((double)num7 * this.m_overSampleRate);
 				int num9 = this.IndexRound(num8);
@@ -208,10 +208,10 @@ namespace Agilent.SA.MAC
 				{
 					// Part positions are relative to the window start, since the array begins at
 					// m_FirstSampleIndex.
-					num2 += (double)array[k + num9];
+					num2 += array[k + num9];
 				}
 				num += num2;
-				num5 += (float)num10;
+				num5 += num10;
 			}
 			// When no samples were summed, return zero power instead of dividing by zero.
 			if ((double)num5 > 1E-30)

@@ -1493,7 +1493,7 @@ namespace Agilent.SA.MAC
 				// The index in the result vector is converted by samplePerSymbol
 				m_Variables["symbolPeakEVMIndex"].Value = (symbolPeakEVMIndex / SamplesPerSymbol);
 
-				TotalNumSymbols = (int)System.Math.Ceiling((double)TotalNumSymbols / (double)SamplesPerSymbol);
+				TotalNumSymbols = (int)System.Math.Ceiling(TotalNumSymbols / (double)SamplesPerSymbol);
 			}
 			m_Variables["TotalNumSymbols"].Value = TotalNumSymbols;
 		}
@@ -1549,7 +1549,7 @@ namespace Agilent.SA.MAC
 			// delegate instance.
 			if (m_BebopCompletedEventHandler != null)
 				m_Bebop.Completed -= m_BebopCompletedEventHandler;
-			m_BebopCompletedEventHandler = (System.EventHandler) EventHandlerFactory.Create(new System.EventHandler(OnBebopDone), true);
+			m_BebopCompletedEventHandler = EventHandlerFactory.Create(new System.EventHandler(OnBebopDone), true);
 			m_Bebop.Completed += m_BebopCompletedEventHandler;
 
 			// Initialize parameters.
@@ -1772,7 +1772,7 @@ namespace Agilent.SA.MAC
 			m_Variables.Add(NameStrings.IFBWSr, 0.0);	// Scalar : IFBW
 			m_Variables.Add(NameStrings.TriggerDelaySr, 0.0);	// Scalar : Trigger Delay
 			m_Variables.Add(NameStrings.TriggerInterpolatorTimeSr, 0.0);	// Scalar :  Trigger Inteploator Time
-			m_Variables.Add("BebopServer", (Agilent.SA.InstInterfaces.IBebopServer)null);
+			m_Variables.Add("BebopServer", null);
 
 			m_Variables.Add(NameStrings.IsSyncFailured, true);	// Scalar : Is Sync Failured
 			m_Variables.Add(NameStrings.ErrorAndWarning, emptyTraceArrayInt);	// Scalar : Error And Warning
@@ -2034,7 +2034,7 @@ namespace Agilent.SA.MAC
 
 			// Assign parameters for MsekAnalyzer.
 			m_Bebop.Variables["Data"].Value = m_iqRawData;
-			m_Bebop.Variables["AcquisitionPoints"].Value = (int)actualAcqPts;
+			m_Bebop.Variables["AcquisitionPoints"].Value = actualAcqPts;
 			// Records the measured rate so the next TransferParameterToBebop sends it to the
 			// engine in place of the default rate.
 			m_Variables["samplingFrequency"].Value = sampleRateSr; // Confirmed this update is needed to get proper values
@@ -2211,7 +2211,7 @@ namespace Agilent.SA.MAC
 					{
 						if (tsc < 10 || tsc > 22) 
 						{
-							m_Variables["TSC"].Value = (int)-999;	// error value
+							m_Variables["TSC"].Value = -999;	// error value
 						}
 					}
 				}

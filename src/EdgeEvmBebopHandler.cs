@@ -1095,27 +1095,27 @@ namespace Agilent.SA.MAC
             #region Bebop Parameter
 			//Parameter
 			m_Variables.Add("symbolRate", 270833.335);
-			m_Variables.Add("samplesPerSymbol", (int)(4));
+			m_Variables.Add("samplesPerSymbol", 4);
 			m_Variables.Add("stateCodeWordBitV", tempBooleanV);
 			m_Variables.Add("multiCarrierTolerantFilterOnFlag", false);
 			m_Variables.Add("useDefaultGrayCodeWords", false);
 			m_Variables.Add("samplingFrequency", EdgeEvmCommon.DefValue.DefaultSamplingRate);
-			m_Variables.Add("ampmCurveFitOrder", (int)(7));
+			m_Variables.Add("ampmCurveFitOrder", 7);
 			m_Variables.Add("gatedAnalysisFlag" , false);
-			m_Variables.Add("codeWordLength" , (int)2);
-			m_Variables.Add("slotSyncMode", (int)0);
+			m_Variables.Add("codeWordLength" , 2);
+			m_Variables.Add("slotSyncMode", 0);
 			m_Variables.Add("spectralInversionFlag" , false);
-			m_Variables.Add("manualTscIndex", (int)0);
+			m_Variables.Add("manualTscIndex", 0);
 			m_Variables.Add("useClientCodeWords", false);
 			m_Variables.Add("derivedSpecFlag" , false);
-			m_Variables.Add("syncMode" , (int)0);
+			m_Variables.Add("syncMode" , 0);
 			m_Variables.Add("compensatePolarTimeSkew"  , false);
-			m_Variables.Add("manualSlotIndex", (int)0);
-			m_Variables.Add("manualSymbolDelay", (int)0);
-			m_Variables.Add("onePortNAMode" , (int)0);
-			m_Variables.Add("tscSyncMode", (int)2);
+			m_Variables.Add("manualSlotIndex", 0);
+			m_Variables.Add("manualSymbolDelay", 0);
+			m_Variables.Add("onePortNAMode" , 0);
+			m_Variables.Add("tscSyncMode", 2);
 			m_Variables.Add("mAryModemPhaseOffset", (double)0);
-			m_Variables.Add("amamCurveFitOrder" , (int)7);
+			m_Variables.Add("amamCurveFitOrder" , 7);
 			m_Variables.Add("burstThresholdInDB" , (double) -30);
 			m_Variables.Add("leastSignificantBitFirst" , false);
 			m_Variables.Add("iqVectorRatio" , (float)1.0);
@@ -1137,11 +1137,11 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("calculateAllGsmT0Flag" , false);
 			m_Variables.Add("flexibleInputLengthFlag" , true);
 			m_Variables.Add("tailSymbolV" , tempFloatV);
-			m_Variables.Add("highSymbolRateFilterType" ,(int)0);
-			m_Variables.Add("normalSymbolRateFilterType",(int)0);
+			m_Variables.Add("highSymbolRateFilterType" , 0);
+			m_Variables.Add("normalSymbolRateFilterType", 0);
 			m_Variables.Add("calculateAllEcpFlag" , false);
 			m_Variables.Add("autoModFmt_NonTscSync", false);
-			m_Variables.Add("burstFormatForNonTsc", (int)0);
+			m_Variables.Add("burstFormatForNonTsc", 0);
 			m_Variables.Add("SelectiveSyncForTscSyncFlag" , false);
 			m_Variables.Add("SSyncTsc_selectNb8PskSlotFlag" , false);
 			m_Variables.Add("SSyncTsc_selectNb16QamSlotFlag" , false);
@@ -1162,7 +1162,7 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("SSyncNonTsc_selectHsrQpskFlag" , false);
 			m_Variables.Add("SSyncNonTsc_selectHsr16QamFlag" , false);
 			m_Variables.Add("SSyncNonTsc_selectHsr32QamFlag" , false);
-			m_Variables.Add("freqEstMethodInTscSyncBlock" , (int)0);
+			m_Variables.Add("freqEstMethodInTscSyncBlock" , 0);
 			m_Variables.Add("GmskHalfSymbolOffsetBugFixFlag" , false);
 			m_Variables.Add("alphaOfAlphaQpsk" , (float)1.0);
 			m_Variables.Add("alphaQpskSymbolRotationInPiRad" , (float)0.5);
@@ -1220,27 +1220,27 @@ namespace Agilent.SA.MAC
 			#region Bebop Handler lastlook parameter
 			//Input and parameter lastlook variables for Bebop Handler
 			m_parameterDataLastlook.Add ("symbolRate", 270833.335);
-			m_parameterDataLastlook.Add("samplesPerSymbol" , (int)(4));
+			m_parameterDataLastlook.Add("samplesPerSymbol" , 4);
 			m_parameterDataLastlook.Add("stateCodeWordBitV", tempBooleanV);
 			m_parameterDataLastlook.Add("multiCarrierTolerantFilterOnFlag", false);
 			m_parameterDataLastlook.Add("useDefaultGrayCodeWords", false);
 			m_parameterDataLastlook.Add("samplingFrequency" , EdgeEvmCommon.DefValue.DefaultSamplingRate);
-			m_parameterDataLastlook.Add("ampmCurveFitOrder" , (int)(7));
+			m_parameterDataLastlook.Add("ampmCurveFitOrder" , 7);
 			m_parameterDataLastlook.Add("gatedAnalysisFlag" , false);
-			m_parameterDataLastlook.Add("codeWordLength" , (int)2);
-			m_parameterDataLastlook.Add("slotSyncMode" , (int)0);
+			m_parameterDataLastlook.Add("codeWordLength" , 2);
+			m_parameterDataLastlook.Add("slotSyncMode" , 0);
 			m_parameterDataLastlook.Add("spectralInversionFlag" , false);
-			m_parameterDataLastlook.Add("manualTscIndex" , (int)0);
+			m_parameterDataLastlook.Add("manualTscIndex" , 0);
 			m_parameterDataLastlook.Add("useClientCodeWords" , false);
 			m_parameterDataLastlook.Add("derivedSpecFlag" , false);
-			m_parameterDataLastlook.Add("syncMode" , (int)0);
+			m_parameterDataLastlook.Add("syncMode" , 0);
 			m_parameterDataLastlook.Add("compensatePolarTimeSkew" , false);
-			m_parameterDataLastlook.Add("manualSlotIndex" , (int)0);
-			m_parameterDataLastlook.Add("manualSymbolDelay" , (int)0);
-			m_parameterDataLastlook.Add("onePortNAMode" , (int)0);
+			m_parameterDataLastlook.Add("manualSlotIndex" , 0);
+			m_parameterDataLastlook.Add("manualSymbolDelay" , 0);
+			m_parameterDataLastlook.Add("onePortNAMode" , 0);
 			m_parameterDataLastlook.Add("tscSyncMode" , 2);	//enumBurstSync
 			m_parameterDataLastlook.Add("mAryModemPhaseOffset" , (double)0);
-			m_parameterDataLastlook.Add("amamCurveFitOrder" , (int)7);
+			m_parameterDataLastlook.Add("amamCurveFitOrder" , 7);
 			m_parameterDataLastlook.Add("burstThresholdInDB" , (double)-30);
 			m_parameterDataLastlook.Add("leastSignificantBitFirst" , false);
 			m_parameterDataLastlook.Add("iqVectorRatio" , (float)1.0);
@@ -1262,11 +1262,11 @@ namespace Agilent.SA.MAC
 			m_parameterDataLastlook.Add("calculateAllGsmT0Flag" , false);
 			m_parameterDataLastlook.Add("flexibleInputLengthFlag" , false);
 			m_parameterDataLastlook.Add("tailSymbolV" , tempFloatV);
-			m_parameterDataLastlook.Add("highSymbolRateFilterType" , (int)0); //enumRootNyquist
-			m_parameterDataLastlook.Add("normalSymbolRateFilterType", (int)0); // enumNoFiltering
+			m_parameterDataLastlook.Add("highSymbolRateFilterType" , 0); //enumRootNyquist
+			m_parameterDataLastlook.Add("normalSymbolRateFilterType", 0); // enumNoFiltering
 			m_parameterDataLastlook.Add("calculateAllEcpFlag" , false);
 			m_parameterDataLastlook.Add("autoModFmt_NonTscSync", false);
-			m_parameterDataLastlook.Add("burstFormatForNonTsc", (int)0);
+			m_parameterDataLastlook.Add("burstFormatForNonTsc", 0);
 			m_parameterDataLastlook.Add("SelectiveSyncForTscSyncFlag" , false);
 			m_parameterDataLastlook.Add("SSyncTsc_selectNb8PskSlotFlag" , false);
 			m_parameterDataLastlook.Add("SSyncTsc_selectNb16QamSlotFlag" , false);
@@ -1287,7 +1287,7 @@ namespace Agilent.SA.MAC
 			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsrQpskFlag" , false);
 			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsr16QamFlag" , false);
 			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsr32QamFlag" , false);
-			m_parameterDataLastlook.Add("freqEstMethodInTscSyncBlock" , (int)0);
+			m_parameterDataLastlook.Add("freqEstMethodInTscSyncBlock" , 0);
 			m_parameterDataLastlook.Add("GmskHalfSymbolOffsetBugFixFlag" , false);
 			m_parameterDataLastlook.Add("alphaOfAlphaQpsk" , (float)1.0);
 			m_parameterDataLastlook.Add("alphaQpskSymbolRotationInPiRad" , (float)0.5);
@@ -1421,27 +1421,27 @@ namespace Agilent.SA.MAC
 
 			//Parameter
 			m_Variables["symbolRate"].Value = 270833.335;
-			m_Variables["samplesPerSymbol"].Value = (int)(4);
+			m_Variables["samplesPerSymbol"].Value = 4;
 			m_Variables["stateCodeWordBitV"].Value = tempBooleanV;
 			m_Variables["multiCarrierTolerantFilterOnFlag"].Value = false;
 			m_Variables["useDefaultGrayCodeWords"].Value = false;
 			m_Variables["samplingFrequency"].Value = EdgeEvmCommon.DefValue.DefaultSamplingRate;
-			m_Variables["ampmCurveFitOrder"].Value = (int)(7);
+			m_Variables["ampmCurveFitOrder"].Value = 7;
 			m_Variables["gatedAnalysisFlag"].Value = false;
-			m_Variables["codeWordLength"].Value = (int)2;
-			m_Variables["slotSyncMode"].Value = (int)0;
+			m_Variables["codeWordLength"].Value = 2;
+			m_Variables["slotSyncMode"].Value = 0;
 			m_Variables["spectralInversionFlag"].Value = false;
-			m_Variables["manualTscIndex"].Value = (int)0;
+			m_Variables["manualTscIndex"].Value = 0;
 			m_Variables["useClientCodeWords"].Value = false;
 			m_Variables["derivedSpecFlag"].Value = false;
-			m_Variables["syncMode"].Value = (int)0;
+			m_Variables["syncMode"].Value = 0;
 			m_Variables["compensatePolarTimeSkew"].Value = false;
-			m_Variables["manualSlotIndex"].Value = (int)0;
-			m_Variables["manualSymbolDelay"].Value = (int)0;
-			m_Variables["onePortNAMode"].Value = (int)0;
+			m_Variables["manualSlotIndex"].Value = 0;
+			m_Variables["manualSymbolDelay"].Value = 0;
+			m_Variables["onePortNAMode"].Value = 0;
 			m_Variables["tscSyncMode"].Value = 2;
 			m_Variables["mAryModemPhaseOffset"].Value = (double)0;
-			m_Variables["amamCurveFitOrder"].Value = (int)7;
+			m_Variables["amamCurveFitOrder"].Value = 7;
 			m_Variables["burstThresholdInDB"].Value = (double) -30;
 			m_Variables["leastSignificantBitFirst"].Value = false;
 			m_Variables["iqVectorRatio"].Value = (float)1.0;
@@ -1463,11 +1463,11 @@ namespace Agilent.SA.MAC
 			m_Variables["calculateAllGsmT0Flag"].Value = false;
 			m_Variables["flexibleInputLengthFlag"].Value = true;
 			m_Variables["tailSymbolV"].Value = tempFloatV;
-			m_Variables["highSymbolRateFilterType"].Value =(int)0;
-			m_Variables["normalSymbolRateFilterType"].Value =(int)0;
+			m_Variables["highSymbolRateFilterType"].Value = 0;
+			m_Variables["normalSymbolRateFilterType"].Value = 0;
 			m_Variables["calculateAllEcpFlag"].Value = false;
 			m_Variables["autoModFmt_NonTscSync"].Value = false;
-			m_Variables["burstFormatForNonTsc"].Value = (int)0;
+			m_Variables["burstFormatForNonTsc"].Value = 0;
 			m_Variables["SelectiveSyncForTscSyncFlag"].Value = false;
 			m_Variables["SSyncTsc_selectNb8PskSlotFlag"].Value = false;
 			m_Variables["SSyncTsc_selectNb16QamSlotFlag"].Value = false;
@@ -1488,7 +1488,7 @@ namespace Agilent.SA.MAC
 			m_Variables["SSyncNonTsc_selectHsrQpskFlag"].Value = false;
 			m_Variables["SSyncNonTsc_selectHsr16QamFlag"].Value = false;
 			m_Variables["SSyncNonTsc_selectHsr32QamFlag"].Value = false;
-			m_Variables["freqEstMethodInTscSyncBlock"].Value = (int)0;
+			m_Variables["freqEstMethodInTscSyncBlock"].Value = 0;
 			m_Variables["GmskHalfSymbolOffsetBugFixFlag"].Value = false;
 			m_Variables["alphaOfAlphaQpsk"].Value = (float)1.0;
 			m_Variables["alphaQpskSymbolRotationInPiRad"].Value = (float)0.5;
@@ -2351,7 +2351,7 @@ namespace Agilent.SA.MAC
 				// Tail bit string must be generated in straight binary code
 				// First Bit(LSD) is 1 THEN Last symbol bit   falls into second
 				// first bit of symbol (reading left to right)
-				int codeWord = (int)1<<(int)(codeWordLen-1);
+				int codeWord = 1 << codeWordLen - 1;
 				int symbol = 0;
 				for (iter=0; iter < codeWordLen; iter++)
 				{
@@ -2368,7 +2368,7 @@ namespace Agilent.SA.MAC
 					symbol = changeSymbolMapping8Psk(symbol);
 
 				//Convert symbol to float
-				m_tailBitsFloatV[symbolIndex + symbolOffset] = (float)symbol;
+				m_tailBitsFloatV[symbolIndex + symbolOffset] = symbol;
 			}
 			// Data is pointed at the same 42-element array on every call. Each call fills only its
 			// own slice, so earlier slices written in the same pass stay intact.

@@ -123,87 +123,87 @@ namespace Agilent.SA.MAC
 			// Including each parameters as a variable for easy auto reset.
 
 			// parameters
-			m_Variables.Add("symbolRate",         (double)       270833.335);
-			m_Variables.Add("samplesPerSymbol",      	     (int)        4);
+			m_Variables.Add("symbolRate", 270833.335);
+			m_Variables.Add("samplesPerSymbol", 4);
 			m_Variables.Add("stateCodeWordBitV",       boolArray);
-			m_Variables.Add("multiCarrierTolerantFilterOnFlag",   (bool)     false); 
-			m_Variables.Add("useDefaultGrayCodeWords",       (bool)     false);
-			m_Variables.Add("samplingFrequency",       (double)    Agilent.SA.MAC.EdgeEvmCommon.DefValue.DefaultSamplingRate);		
-			m_Variables.Add("ampmCurveFitOrder",             (int)        7);
-			m_Variables.Add("gatedAnalysisFlag",       (bool)     false);			
+			m_Variables.Add("multiCarrierTolerantFilterOnFlag", false); 
+			m_Variables.Add("useDefaultGrayCodeWords", false);
+			m_Variables.Add("samplingFrequency", DefValue.DefaultSamplingRate);		
+			m_Variables.Add("ampmCurveFitOrder", 7);
+			m_Variables.Add("gatedAnalysisFlag", false);			
 			
 			
 			// parameters new added from RC1_BL2:			
-			m_Variables.Add("codeWordLength",         (int)          2);
-			m_Variables.Add("slotSyncMode",         (int)     	 0);
-			m_Variables.Add("spectralInversionFlag", (bool)      false);
-			m_Variables.Add("manualTscIndex",         (int)          0);
-			m_Variables.Add("useClientCodeWords",     (bool)      false);
-			m_Variables.Add("derivedSpecFlag",     (bool)      false);
+			m_Variables.Add("codeWordLength", 2);
+			m_Variables.Add("slotSyncMode", 0);
+			m_Variables.Add("spectralInversionFlag", false);
+			m_Variables.Add("manualTscIndex", 0);
+			m_Variables.Add("useClientCodeWords", false);
+			m_Variables.Add("derivedSpecFlag", false);
 			
 			// NEW parameters:
-			m_Variables.Add("syncMode",         (int)     	 0);
-			m_Variables.Add("compensatePolarTimeSkew",       (bool)     false);
-			m_Variables.Add("manualSlotIndex",         (int)          0);
-			m_Variables.Add("manualSymbolDelay",         (int)          0);
-			m_Variables.Add("onePortNAMode",         (int)          0);
-			m_Variables.Add("tscSyncMode",        (int)          2);
-			m_Variables.Add("mAryModemPhaseOffset",    (double)          0.0);
-			m_Variables.Add("amamCurveFitOrder",          (int)            7);
-			m_Variables.Add("burstThresholdInDB",     (double)     (-30.0));
-			m_Variables.Add("leastSignificantBitFirst",     (bool)          false);
-			m_Variables.Add("iqVectorRatio",     (float)              1.0F);
-			m_Variables.Add("compensateDroop",   (bool)         true);
-			m_Variables.Add("fastT0ModeFlag",   (bool)         false);
-			m_Variables.Add("demodEdgeSlotFlag",   (bool)         true);
-			m_Variables.Add("demodGsmNormalSlotFlag",   (bool)         false);
-			m_Variables.Add("demodGsmAccessSlotFlag",   (bool)         false);
-			m_Variables.Add("demodGsmSyncSlotFlag",   (bool)         false);
-			m_Variables.Add("demodEdgeNb16QamSlotFlag",   (bool)         false);
-			m_Variables.Add("demodEdgeNb32QamSlotFlag",   (bool)         false);
-			m_Variables.Add("demodEdgeHbQpskSlotFlag",   (bool)         false);
-			m_Variables.Add("demodEdgeHb16QamSlotFlag",   (bool)         false);
-			m_Variables.Add("demodEdgeHb32QamSlotFlag",   (bool)         false);
-			m_Variables.Add("demodOscDLSlotFlag",   (bool)         false);
-			m_Variables.Add("highSymbolRateModeFlag",   (bool)         false);
-			m_Variables.Add("enableEvoFeatures",   (bool)         true);
-			m_Variables.Add("calculateAllGsmT0Flag",   (bool)         false);			
-			m_Variables.Add("flexibleInputLengthFlag",   (bool)         true);
+			m_Variables.Add("syncMode", 0);
+			m_Variables.Add("compensatePolarTimeSkew", false);
+			m_Variables.Add("manualSlotIndex", 0);
+			m_Variables.Add("manualSymbolDelay", 0);
+			m_Variables.Add("onePortNAMode", 0);
+			m_Variables.Add("tscSyncMode", 2);
+			m_Variables.Add("mAryModemPhaseOffset", 0.0);
+			m_Variables.Add("amamCurveFitOrder", 7);
+			m_Variables.Add("burstThresholdInDB", -30.0);
+			m_Variables.Add("leastSignificantBitFirst", false);
+			m_Variables.Add("iqVectorRatio", 1.0F);
+			m_Variables.Add("compensateDroop", true);
+			m_Variables.Add("fastT0ModeFlag", false);
+			m_Variables.Add("demodEdgeSlotFlag", true);
+			m_Variables.Add("demodGsmNormalSlotFlag", false);
+			m_Variables.Add("demodGsmAccessSlotFlag", false);
+			m_Variables.Add("demodGsmSyncSlotFlag", false);
+			m_Variables.Add("demodEdgeNb16QamSlotFlag", false);
+			m_Variables.Add("demodEdgeNb32QamSlotFlag", false);
+			m_Variables.Add("demodEdgeHbQpskSlotFlag", false);
+			m_Variables.Add("demodEdgeHb16QamSlotFlag", false);
+			m_Variables.Add("demodEdgeHb32QamSlotFlag", false);
+			m_Variables.Add("demodOscDLSlotFlag", false);
+			m_Variables.Add("highSymbolRateModeFlag", false);
+			m_Variables.Add("enableEvoFeatures", true);
+			m_Variables.Add("calculateAllGsmT0Flag", false);			
+			m_Variables.Add("flexibleInputLengthFlag", true);
 			m_Variables.Add("tailSymbolV",             floatArray);
-			m_Variables.Add("highSymbolRateFilterType",   (int)         0);
+			m_Variables.Add("highSymbolRateFilterType", 0);
 
-			m_Variables.Add("calculateAllEcpFlag",   (bool)         false);
-			m_Variables.Add("autoModFmt_NonTscSync",   (bool)         false);
-			m_Variables.Add("burstFormatForNonTsc",   (int)         0);
+			m_Variables.Add("calculateAllEcpFlag", false);
+			m_Variables.Add("autoModFmt_NonTscSync", false);
+			m_Variables.Add("burstFormatForNonTsc", 0);
 			
-			m_Variables.Add("SelectiveSyncForTscSyncFlag",     (bool)          false);
-			m_Variables.Add("SSyncTsc_selectNb8PskSlotFlag",   (bool)          false);
-			m_Variables.Add("SSyncTsc_selectNb16QamSlotFlag",  (bool)          false);
-			m_Variables.Add("SSyncTsc_selectNb32QamSlotFlag",  (bool)          false);
-			m_Variables.Add("SSyncTsc_selectHbQpskSlotFlag",   (bool)          false);
-			m_Variables.Add("SSyncTsc_selectHb16QamSlotFlag",  (bool)          false);
-			m_Variables.Add("SSyncTsc_selectHb32QamSlotFlag",  (bool)          false);
-			m_Variables.Add("SSyncTsc_selectNbGmskSlotFlag",   (bool)          false);
-			m_Variables.Add("SSyncTsc_selectAccessGmskSlotFlag",   (bool)          false);
-			m_Variables.Add("SSyncTsc_selectSyncGmskSlotFlag",     (bool)          false);                         
-			m_Variables.Add("SSyncTsc_selectNbOscDLSlotFlag",     (bool)          false);                         
+			m_Variables.Add("SelectiveSyncForTscSyncFlag", false);
+			m_Variables.Add("SSyncTsc_selectNb8PskSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectNb16QamSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectNb32QamSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectHbQpskSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectHb16QamSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectHb32QamSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectNbGmskSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectAccessGmskSlotFlag", false);
+			m_Variables.Add("SSyncTsc_selectSyncGmskSlotFlag", false);                         
+			m_Variables.Add("SSyncTsc_selectNbOscDLSlotFlag", false);                         
 			                                 
-			m_Variables.Add("SelectiveSyncForNonTscSyncFlag",     (bool)          false);
-			m_Variables.Add("SSyncNonTsc_selectNsrGmskFlag",      (bool)          false);
-			m_Variables.Add("SSyncNonTsc_selectNsr8PskFlag",      (bool)          false);
-			m_Variables.Add("SSyncNonTsc_selectNsr16QamFlag",     (bool)          false);
-			m_Variables.Add("SSyncNonTsc_selectNsr32QamFlag",     (bool)          false);
-			m_Variables.Add("SSyncNonTsc_selectNsrOscDlFlag",     (bool)          false);                                        
-			m_Variables.Add("SSyncNonTsc_selectHsrQpskFlag",      (bool)          false);
-			m_Variables.Add("SSyncNonTsc_selectHsr16QamFlag",     (bool)          false);
-			m_Variables.Add("SSyncNonTsc_selectHsr32QamFlag",     (bool)          false);
+			m_Variables.Add("SelectiveSyncForNonTscSyncFlag", false);
+			m_Variables.Add("SSyncNonTsc_selectNsrGmskFlag", false);
+			m_Variables.Add("SSyncNonTsc_selectNsr8PskFlag", false);
+			m_Variables.Add("SSyncNonTsc_selectNsr16QamFlag", false);
+			m_Variables.Add("SSyncNonTsc_selectNsr32QamFlag", false);
+			m_Variables.Add("SSyncNonTsc_selectNsrOscDlFlag", false);                                        
+			m_Variables.Add("SSyncNonTsc_selectHsrQpskFlag", false);
+			m_Variables.Add("SSyncNonTsc_selectHsr16QamFlag", false);
+			m_Variables.Add("SSyncNonTsc_selectHsr32QamFlag", false);
 			
-			m_Variables.Add("freqEstMethodInTscSyncBlock",   (int)         0);
+			m_Variables.Add("freqEstMethodInTscSyncBlock", 0);
 
 
 			// Outputs
 			m_Variables.Add("ampmTimeSkewInSymbols",     (float)     0);
-			m_Variables.Add("TSC",                       (int  )     0);
+			m_Variables.Add("TSC", 0);
 			m_Variables.Add("symbolRmsPhaseError", (double)  0);
 			m_Variables.Add("symbolDroopRate", (double)  0);
 			m_Variables.Add("symbolPeakMagnitudeError", (double)  0);
@@ -215,95 +215,95 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("symbolRmsEVM", (double)  0);
 			m_Variables.Add("symbolRmsMagnitudeError", (double)  0);
 			m_Variables.Add("symbolRmsFrequencyError", (double)  0);
-			m_Variables.Add("symbolPeakEVMIndex", (int)  0);
+			m_Variables.Add("symbolPeakEVMIndex", 0);
 			
 			
 			float[]    dataFloatV   = new float[1];
 
 			// Data
 			m_Variables.Add("Data",      dataFloatV);
-			m_Variables.Add("AcquisitionPoints", (int)0);
+			m_Variables.Add("AcquisitionPoints", 0);
 			
 
 
 			// The lastlook table starts with the same defaults as the variables, except
 			// flexibleInputLengthFlag. m_isRestarted starts as true, so the first execute still
 			// applies everything.
-			m_parameterDataLastlook.Add("symbolRate",         (double)       270833.335);
-			m_parameterDataLastlook.Add("samplesPerSymbol",      	     (int)        4);
+			m_parameterDataLastlook.Add("symbolRate", 270833.335);
+			m_parameterDataLastlook.Add("samplesPerSymbol", 4);
 			m_parameterDataLastlook.Add("stateCodeWordBitV",       boolArray);
-			m_parameterDataLastlook.Add("multiCarrierTolerantFilterOnFlag",   (bool)     false); 
-			m_parameterDataLastlook.Add("useDefaultGrayCodeWords",       (bool)     false);
-			m_parameterDataLastlook.Add("samplingFrequency",       (double)    Agilent.SA.MAC.EdgeEvmCommon.DefValue.DefaultSamplingRate);		
-			m_parameterDataLastlook.Add("ampmCurveFitOrder",             (int)        7);
-			m_parameterDataLastlook.Add("gatedAnalysisFlag",       (bool)     false);			
+			m_parameterDataLastlook.Add("multiCarrierTolerantFilterOnFlag", false); 
+			m_parameterDataLastlook.Add("useDefaultGrayCodeWords", false);
+			m_parameterDataLastlook.Add("samplingFrequency", DefValue.DefaultSamplingRate);		
+			m_parameterDataLastlook.Add("ampmCurveFitOrder", 7);
+			m_parameterDataLastlook.Add("gatedAnalysisFlag", false);			
 			
 			// parameters new added from RC1_BL2:			
-			m_parameterDataLastlook.Add("codeWordLength",         (int)          2);
-			m_parameterDataLastlook.Add("slotSyncMode",         (int)     	 0);
-			m_parameterDataLastlook.Add("spectralInversionFlag", (bool)      false);
-			m_parameterDataLastlook.Add("manualTscIndex",         (int)          0);
-			m_parameterDataLastlook.Add("useClientCodeWords",     (bool)      false);
-			m_parameterDataLastlook.Add("derivedSpecFlag",     (bool)      false);
+			m_parameterDataLastlook.Add("codeWordLength", 2);
+			m_parameterDataLastlook.Add("slotSyncMode", 0);
+			m_parameterDataLastlook.Add("spectralInversionFlag", false);
+			m_parameterDataLastlook.Add("manualTscIndex", 0);
+			m_parameterDataLastlook.Add("useClientCodeWords", false);
+			m_parameterDataLastlook.Add("derivedSpecFlag", false);
 			
 			// NEW parameters:
-			m_parameterDataLastlook.Add("syncMode",         (int)     	 0);
-			m_parameterDataLastlook.Add("compensatePolarTimeSkew",       (bool)     false);
-			m_parameterDataLastlook.Add("manualSlotIndex",         (int)          0);
-			m_parameterDataLastlook.Add("manualSymbolDelay",         (int)          0);
-			m_parameterDataLastlook.Add("onePortNAMode",         (int)          0);
-			m_parameterDataLastlook.Add("tscSyncMode",        (int)          2);
-			m_parameterDataLastlook.Add("mAryModemPhaseOffset",    (double)          0.0);
-			m_parameterDataLastlook.Add("amamCurveFitOrder",          (int)            7);
-			m_parameterDataLastlook.Add("burstThresholdInDB",     (double)     (-30.0));
-			m_parameterDataLastlook.Add("leastSignificantBitFirst",     (bool)          false);
-			m_parameterDataLastlook.Add("iqVectorRatio",     (float)              1.0F);
-			m_parameterDataLastlook.Add("compensateDroop",   (bool)         true);
-			m_parameterDataLastlook.Add("fastT0ModeFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodEdgeSlotFlag",   (bool)         true);
-			m_parameterDataLastlook.Add("demodGsmNormalSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodGsmAccessSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodGsmSyncSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodEdgeNb16QamSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodEdgeNb32QamSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodEdgeHbQpskSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodEdgeHb16QamSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodEdgeHb32QamSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("demodOscDLSlotFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("highSymbolRateModeFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("enableEvoFeatures",   (bool)         true);
-			m_parameterDataLastlook.Add("calculateAllGsmT0Flag",   (bool)         false);			
-			m_parameterDataLastlook.Add("flexibleInputLengthFlag",   (bool)         false);
+			m_parameterDataLastlook.Add("syncMode", 0);
+			m_parameterDataLastlook.Add("compensatePolarTimeSkew", false);
+			m_parameterDataLastlook.Add("manualSlotIndex", 0);
+			m_parameterDataLastlook.Add("manualSymbolDelay", 0);
+			m_parameterDataLastlook.Add("onePortNAMode", 0);
+			m_parameterDataLastlook.Add("tscSyncMode", 2);
+			m_parameterDataLastlook.Add("mAryModemPhaseOffset", 0.0);
+			m_parameterDataLastlook.Add("amamCurveFitOrder", 7);
+			m_parameterDataLastlook.Add("burstThresholdInDB", -30.0);
+			m_parameterDataLastlook.Add("leastSignificantBitFirst", false);
+			m_parameterDataLastlook.Add("iqVectorRatio", 1.0F);
+			m_parameterDataLastlook.Add("compensateDroop", true);
+			m_parameterDataLastlook.Add("fastT0ModeFlag", false);
+			m_parameterDataLastlook.Add("demodEdgeSlotFlag", true);
+			m_parameterDataLastlook.Add("demodGsmNormalSlotFlag", false);
+			m_parameterDataLastlook.Add("demodGsmAccessSlotFlag", false);
+			m_parameterDataLastlook.Add("demodGsmSyncSlotFlag", false);
+			m_parameterDataLastlook.Add("demodEdgeNb16QamSlotFlag", false);
+			m_parameterDataLastlook.Add("demodEdgeNb32QamSlotFlag", false);
+			m_parameterDataLastlook.Add("demodEdgeHbQpskSlotFlag", false);
+			m_parameterDataLastlook.Add("demodEdgeHb16QamSlotFlag", false);
+			m_parameterDataLastlook.Add("demodEdgeHb32QamSlotFlag", false);
+			m_parameterDataLastlook.Add("demodOscDLSlotFlag", false);
+			m_parameterDataLastlook.Add("highSymbolRateModeFlag", false);
+			m_parameterDataLastlook.Add("enableEvoFeatures", true);
+			m_parameterDataLastlook.Add("calculateAllGsmT0Flag", false);			
+			m_parameterDataLastlook.Add("flexibleInputLengthFlag", false);
 			m_parameterDataLastlook.Add("tailSymbolV",             floatArray);
-			m_parameterDataLastlook.Add("highSymbolRateFilterType",   (int)         0);
+			m_parameterDataLastlook.Add("highSymbolRateFilterType", 0);
 
-			m_parameterDataLastlook.Add("calculateAllEcpFlag",   (bool)         false);
-			m_parameterDataLastlook.Add("autoModFmt_NonTscSync",   (bool)         false);
-			m_parameterDataLastlook.Add("burstFormatForNonTsc",   (int)         0);
+			m_parameterDataLastlook.Add("calculateAllEcpFlag", false);
+			m_parameterDataLastlook.Add("autoModFmt_NonTscSync", false);
+			m_parameterDataLastlook.Add("burstFormatForNonTsc", 0);
 			
-			m_parameterDataLastlook.Add("SelectiveSyncForTscSyncFlag",     (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectNb8PskSlotFlag",   (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectNb16QamSlotFlag",  (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectNb32QamSlotFlag",  (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectHbQpskSlotFlag",   (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectHb16QamSlotFlag",  (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectHb32QamSlotFlag",  (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectNbGmskSlotFlag",   (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectAccessGmskSlotFlag",   (bool)          false);
-			m_parameterDataLastlook.Add("SSyncTsc_selectSyncGmskSlotFlag",     (bool)          false);                         
-			m_parameterDataLastlook.Add("SSyncTsc_selectNbOscDLSlotFlag",     (bool)          false);                         
+			m_parameterDataLastlook.Add("SelectiveSyncForTscSyncFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectNb8PskSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectNb16QamSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectNb32QamSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectHbQpskSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectHb16QamSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectHb32QamSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectNbGmskSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectAccessGmskSlotFlag", false);
+			m_parameterDataLastlook.Add("SSyncTsc_selectSyncGmskSlotFlag", false);                         
+			m_parameterDataLastlook.Add("SSyncTsc_selectNbOscDLSlotFlag", false);                         
 			                                 
-			m_parameterDataLastlook.Add("SelectiveSyncForNonTscSyncFlag",     (bool)          false);
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsrGmskFlag",      (bool)          false);
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsr8PskFlag",      (bool)          false);
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsr16QamFlag",     (bool)          false);
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsr32QamFlag",     (bool)          false);
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsrOscDlFlag",     (bool)          false);                                        
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsrQpskFlag",      (bool)          false);
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsr16QamFlag",     (bool)          false);
-			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsr32QamFlag",     (bool)          false);
+			m_parameterDataLastlook.Add("SelectiveSyncForNonTscSyncFlag", false);
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsrGmskFlag", false);
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsr8PskFlag", false);
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsr16QamFlag", false);
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsr32QamFlag", false);
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectNsrOscDlFlag", false);                                        
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsrQpskFlag", false);
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsr16QamFlag", false);
+			m_parameterDataLastlook.Add("SSyncNonTsc_selectHsr32QamFlag", false);
 			
-			m_parameterDataLastlook.Add("freqEstMethodInTscSyncBlock",   (int)         0);
+			m_parameterDataLastlook.Add("freqEstMethodInTscSyncBlock", 0);
 		}
 
 		public override bool Enabled
@@ -420,89 +420,89 @@ namespace Agilent.SA.MAC
 			bool[]     boolArray    = new bool[1];
 			
 			// parameters
-			m_Variables["symbolRate"].Value        	   = (double)      270833.335;
-			m_Variables["samplesPerSymbol"].Value      = (int)            4;
+			m_Variables["symbolRate"].Value        	   = 270833.335;
+			m_Variables["samplesPerSymbol"].Value      = 4;
 			m_Variables["stateCodeWordBitV"].Value     = boolArray;
-			m_Variables["multiCarrierTolerantFilterOnFlag"].Value = (bool)false;
-			m_Variables["useDefaultGrayCodeWords"].Value   = (bool)false;
-			m_Variables["samplingFrequency"].Value     = (double)Agilent.SA.MAC.EdgeEvmCommon.DefValue.DefaultSamplingRate;
-			m_Variables["ampmCurveFitOrder"].Value     = (int)7;
-			m_Variables["gatedAnalysisFlag"].Value		=	(bool)		false;		
+			m_Variables["multiCarrierTolerantFilterOnFlag"].Value = false;
+			m_Variables["useDefaultGrayCodeWords"].Value   = false;
+			m_Variables["samplingFrequency"].Value     = DefValue.DefaultSamplingRate;
+			m_Variables["ampmCurveFitOrder"].Value     = 7;
+			m_Variables["gatedAnalysisFlag"].Value		= false;		
 			
 
 			// parameters new added from RC1_BL2:			
-			m_Variables["codeWordLength"].Value			=   (int)			2;
-			m_Variables["slotSyncMode"].Value			=   (int)   	 	0;
-			m_Variables["spectralInversionFlag"].Value		=   (bool)  false;
-			m_Variables["manualTscIndex"].Value			=   (int)  		0;
-			m_Variables["useClientCodeWords"].Value			=   (bool)  false;
-			m_Variables["derivedSpecFlag"].Value = (bool)      false;
+			m_Variables["codeWordLength"].Value			= 2;
+			m_Variables["slotSyncMode"].Value			= 0;
+			m_Variables["spectralInversionFlag"].Value		= false;
+			m_Variables["manualTscIndex"].Value			= 0;
+			m_Variables["useClientCodeWords"].Value			= false;
+			m_Variables["derivedSpecFlag"].Value = false;
 			
 			// NEW parameters:
-			m_Variables["syncMode"].Value			=   (int)   	 0;
-			m_Variables["compensatePolarTimeSkew"].Value =   (bool)        false;
-			m_Variables["manualSlotIndex"].Value			=   (int)			0;
-			m_Variables["manualSymbolDelay"].Value			=   (int)			0;
+			m_Variables["syncMode"].Value			= 0;
+			m_Variables["compensatePolarTimeSkew"].Value = false;
+			m_Variables["manualSlotIndex"].Value			= 0;
+			m_Variables["manualSymbolDelay"].Value			= 0;
 			
-			m_Variables["onePortNAMode"].Value = (int)0;		
-			m_Variables["tscSyncMode"].Value			=    (int)				2;
-			m_Variables["mAryModemPhaseOffset"].Value = (double)  0.0;
-			m_Variables["amamCurveFitOrder"].Value			=    (int)				7;
-			m_Variables["burstThresholdInDB"].Value		=    (double)			-30.0;
-			m_Variables["leastSignificantBitFirst"].Value		=    (bool)			false;
-			m_Variables["iqVectorRatio"].Value =    (float)          1.0F;
-			m_Variables["compensateDroop"].Value =   (bool)         true;
-			m_Variables["fastT0ModeFlag"].Value =   (bool)         false;
-			m_Variables["demodEdgeSlotFlag"].Value =   (bool)         true;
-			m_Variables["demodGsmNormalSlotFlag"].Value =   (bool)         false;
-			m_Variables["demodGsmAccessSlotFlag"].Value =   (bool)         false;
-			m_Variables["demodGsmSyncSlotFlag"].Value =   (bool)         false;
-			m_Variables["demodEdgeNb16QamSlotFlag"].Value =   (bool)         false;
-			m_Variables["demodEdgeNb32QamSlotFlag"].Value =   (bool)         false;
-			m_Variables["demodEdgeHbQpskSlotFlag"].Value =   (bool)         false;
-			m_Variables["demodEdgeHb16QamSlotFlag"].Value =   (bool)         false;
-			m_Variables["demodEdgeHb32QamSlotFlag"].Value =   (bool)         false; 
-			m_Variables["demodOscDLSlotFlag"].Value =   (bool)         false;
-			m_Variables["highSymbolRateModeFlag"].Value =   (bool)         false;
-			m_Variables["enableEvoFeatures"].Value =   (bool)         true;
-			m_Variables["calculateAllGsmT0Flag"].Value =   (bool)         false;		
+			m_Variables["onePortNAMode"].Value = 0;		
+			m_Variables["tscSyncMode"].Value			= 2;
+			m_Variables["mAryModemPhaseOffset"].Value = 0.0;
+			m_Variables["amamCurveFitOrder"].Value			= 7;
+			m_Variables["burstThresholdInDB"].Value		= -30.0;
+			m_Variables["leastSignificantBitFirst"].Value		= false;
+			m_Variables["iqVectorRatio"].Value = 1.0F;
+			m_Variables["compensateDroop"].Value = true;
+			m_Variables["fastT0ModeFlag"].Value = false;
+			m_Variables["demodEdgeSlotFlag"].Value = true;
+			m_Variables["demodGsmNormalSlotFlag"].Value = false;
+			m_Variables["demodGsmAccessSlotFlag"].Value = false;
+			m_Variables["demodGsmSyncSlotFlag"].Value = false;
+			m_Variables["demodEdgeNb16QamSlotFlag"].Value = false;
+			m_Variables["demodEdgeNb32QamSlotFlag"].Value = false;
+			m_Variables["demodEdgeHbQpskSlotFlag"].Value = false;
+			m_Variables["demodEdgeHb16QamSlotFlag"].Value = false;
+			m_Variables["demodEdgeHb32QamSlotFlag"].Value = false; 
+			m_Variables["demodOscDLSlotFlag"].Value = false;
+			m_Variables["highSymbolRateModeFlag"].Value = false;
+			m_Variables["enableEvoFeatures"].Value = true;
+			m_Variables["calculateAllGsmT0Flag"].Value = false;		
 			// This default is true, while the lastlook table starts with false.
 			// flexibleInputLengthFlag is not checked in IsInitNeeded.
-			m_Variables["flexibleInputLengthFlag"].Value =   (bool)         true;
+			m_Variables["flexibleInputLengthFlag"].Value = true;
 			m_Variables["tailSymbolV"].Value             =   floatArray;
-			m_Variables["highSymbolRateFilterType"].Value =   (int)			0;
-			m_Variables["calculateAllEcpFlag"].Value =   (bool)         false;
-			m_Variables["autoModFmt_NonTscSync"].Value =   (bool)         false;
-			m_Variables["burstFormatForNonTsc"].Value =   (int)         0;
+			m_Variables["highSymbolRateFilterType"].Value = 0;
+			m_Variables["calculateAllEcpFlag"].Value = false;
+			m_Variables["autoModFmt_NonTscSync"].Value = false;
+			m_Variables["burstFormatForNonTsc"].Value = 0;
 			
-			m_Variables["SelectiveSyncForTscSyncFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectNb8PskSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectNb16QamSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectNb32QamSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectHbQpskSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectHb16QamSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectHb32QamSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectNbGmskSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectAccessGmskSlotFlag"].Value =   (bool)          false;
-			m_Variables["SSyncTsc_selectSyncGmskSlotFlag"].Value =   (bool)          false;                         
-			m_Variables["SSyncTsc_selectNbOscDLSlotFlag"].Value =   (bool)          false;                         
+			m_Variables["SelectiveSyncForTscSyncFlag"].Value = false;
+			m_Variables["SSyncTsc_selectNb8PskSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectNb16QamSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectNb32QamSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectHbQpskSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectHb16QamSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectHb32QamSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectNbGmskSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectAccessGmskSlotFlag"].Value = false;
+			m_Variables["SSyncTsc_selectSyncGmskSlotFlag"].Value = false;                         
+			m_Variables["SSyncTsc_selectNbOscDLSlotFlag"].Value = false;                         
 			                                 
-			m_Variables["SelectiveSyncForNonTscSyncFlag"].Value =   (bool)          false;
-			m_Variables["SSyncNonTsc_selectNsrGmskFlag"].Value =   (bool)          false;
-			m_Variables["SSyncNonTsc_selectNsr8PskFlag"].Value =   (bool)          false;
-			m_Variables["SSyncNonTsc_selectNsr16QamFlag"].Value =   (bool)          false;
-			m_Variables["SSyncNonTsc_selectNsr32QamFlag"].Value =   (bool)          false;
-			m_Variables["SSyncNonTsc_selectNsrOscDlFlag"].Value =   (bool)          false;                                        
-			m_Variables["SSyncNonTsc_selectHsrQpskFlag"].Value =   (bool)          false;
-			m_Variables["SSyncNonTsc_selectHsr16QamFlag"].Value =   (bool)          false;
-			m_Variables["SSyncNonTsc_selectHsr32QamFlag"].Value =   (bool)          false;
+			m_Variables["SelectiveSyncForNonTscSyncFlag"].Value = false;
+			m_Variables["SSyncNonTsc_selectNsrGmskFlag"].Value = false;
+			m_Variables["SSyncNonTsc_selectNsr8PskFlag"].Value = false;
+			m_Variables["SSyncNonTsc_selectNsr16QamFlag"].Value = false;
+			m_Variables["SSyncNonTsc_selectNsr32QamFlag"].Value = false;
+			m_Variables["SSyncNonTsc_selectNsrOscDlFlag"].Value = false;                                        
+			m_Variables["SSyncNonTsc_selectHsrQpskFlag"].Value = false;
+			m_Variables["SSyncNonTsc_selectHsr16QamFlag"].Value = false;
+			m_Variables["SSyncNonTsc_selectHsr32QamFlag"].Value = false;
 			
-			m_Variables["freqEstMethodInTscSyncBlock"].Value =   (int)         0;
+			m_Variables["freqEstMethodInTscSyncBlock"].Value = 0;
 			
 			
 			// Outputs
 			m_Variables["ampmTimeSkewInSymbols"].Value = (float)  0;
-			m_Variables["TSC"].Value = (int)  0;
+			m_Variables["TSC"].Value = 0;
 			m_Variables["symbolRmsPhaseError"].Value = (double)  0;
 			m_Variables["symbolDroopRate"].Value = (double)  0;
 			m_Variables["symbolPeakMagnitudeError"].Value = (double)  0;
@@ -514,7 +514,7 @@ namespace Agilent.SA.MAC
 			m_Variables["symbolRmsEVM"].Value = (double)  0;
 			m_Variables["symbolRmsMagnitudeError"].Value = (double)  0;
 			m_Variables["symbolRmsFrequencyError"].Value = (double)  0;
-			m_Variables["symbolPeakEVMIndex"].Value = (int)  0;			
+			m_Variables["symbolPeakEVMIndex"].Value = 0;			
 
 			// Data
 			m_Variables["Data"].Value 				 = floatArray;
@@ -690,14 +690,14 @@ namespace Agilent.SA.MAC
 				outputData.Add("symbolRmsPhaseError", (double)0); // deg
 				outputData.Add("symbolRmsFrequencyError", (double)0); // Hz
 				outputData.Add("symbolPeakEVM", (double)0); // dB
-				outputData.Add("symbolPeakEVMIndex", (int)0);
+				outputData.Add("symbolPeakEVMIndex", 0);
 				outputData.Add("symbolPeakMagnitudeError", (double)0); // dB
 				outputData.Add("symbolPeakPhaseError", (double)0); // deg			
 				outputData.Add("symbolIQOffset", (double)0); // dB for EDGE, pct for WCDMA
 				outputData.Add("symbolDroopRate", (double)0); // dB
 				outputData.Add("GSMT0", (float)0); // microsec
 				outputData.Add("ampmTimeSkewInSymbols", (float)0);
-				outputData.Add("TSC", (int)0);				
+				outputData.Add("TSC", 0);				
 				
 			}
 		}

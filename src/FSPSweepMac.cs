@@ -353,7 +353,7 @@ namespace Agilent.SA.MAC
 
             if (m_AcqHandler != null)
             {
-                ((ISweepFftConfig)m_AcqHandler).SweepFftConfigType = FftConfigType.TfifSplitFftMux;
+                m_AcqHandler.SweepFftConfigType = FftConfigType.TfifSplitFftMux;
             }
 
             // The engine is run on the engine thread, started by the ExecuteEngine signal in

@@ -390,7 +390,7 @@ namespace Agilent.SA.MAC
             // Needs m_numPoints >= 2; with one point this divides by zero. Example: span 3.84 MHz
             // over 1001 points gives 3840 Hz per point.
             double freqResolution = (m_stopFreq - m_startFreq) / (m_numPoints - 1);
-            double symbolTime = (double)1 / m_filterSymbolRate;
+            double symbolTime = 1 / m_filterSymbolRate;
             // FilterOffset moves the filter center away from the trace center while the span stays
             // fixed.
             double centerFreq = (m_stopFreq + m_startFreq) / 2 + m_filterOffset;

@@ -792,7 +792,7 @@ namespace Agilent.SA.MAC
 						_dataAmountArray[rangeNumber-1][j] = j == rangeParameters.SubrangeCount -1 ? GetLastSubrangePoint(rangeParameters.Points) : OPTIMUM_BUCKET_SIZE;															
 						// fix for the issue#941. SA X-Series: FreqScan Sweep Time Configuration wrong value
 						//The Sweep time of RbbParams needs to be corrected due to bucket management.
-						handler.SweepTime = ((double)_dataAmountArray[rangeNumber-1][j] / (double)rangeParameters.Points) * rangeParameters.SweepTime;		
+						handler.SweepTime = (_dataAmountArray[rangeNumber - 1][j] / (double)rangeParameters.Points) * rangeParameters.SweepTime;		
 
 						double startFreq = rangeParameters.StartFrequency;
 						double stopFreq = rangeParameters.StopFrequency;
@@ -861,7 +861,7 @@ namespace Agilent.SA.MAC
 							_dataAmountArray[rangeNumber-1][j] = j == rangeParametersObj.SubrangeCount -1 ? GetLastSubrangePoint(rangeParametersObj.Points) : OPTIMUM_BUCKET_SIZE;
 							// fix for the issue#941. SA X-Series: FreqScan Sweep Time Configuration wrong value
 							//The Sweep time of RbbParams needs to be corrected due to bucket management.
-							handler.SweepTime = ((double)_dataAmountArray[rangeNumber-1][j] / (double)rangeParametersObj.Points) * rangeParametersObj.SweepTime;
+							handler.SweepTime = (_dataAmountArray[rangeNumber - 1][j] / (double)rangeParametersObj.Points) * rangeParametersObj.SweepTime;
 							double startFreq = rangeParametersObj.StartFrequency;
 							double stopFreq = rangeParametersObj.StopFrequency;
 							double span = stopFreq - startFreq;
@@ -1021,7 +1021,7 @@ namespace Agilent.SA.MAC
 					// END. update for Ampcor/MaintAmpcor
 
 					m_AcqHandler.VbwAvgTypeAuto = false;
-					((IMac)m_AcqHandler).Setup();
+                    m_AcqHandler.Setup();
 				}
 				#endregion
 				IoSettings.Dirty = false;
@@ -1159,7 +1159,7 @@ namespace Agilent.SA.MAC
                 {
                     return;
                 }
-                ((IMac)m_AcqHandler).Execute();
+                m_AcqHandler.Execute();
 			}
 			else
 			{
@@ -1276,7 +1276,7 @@ namespace Agilent.SA.MAC
 		{
 			Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "Initialize", "FreqScanMac");
 			base.Initialize (handler);
-			((IMacEngine)m_AcqHandler).Initialize(null);
+            m_AcqHandler.Initialize(null);
 		}
 
 		protected override void DoADCOverload()
@@ -1593,7 +1593,7 @@ namespace Agilent.SA.MAC
             saSweepHandler.RFPresel_DDSFrequency = RFPresel_DDSFrequency;
             saSweepHandler.RFPresel_FilterTuningFrequency = RFPresel_FilterTuningFrequency;
 
-            ((ISAInputOutputProperties)saSweepHandler.SAInputOutputs).RFInputPort = rangeParameters.SignalInput;
+            saSweepHandler.SAInputOutputs.RFInputPort = rangeParameters.SignalInput;
 
             // BEGIN. Include inputs and outputs	
             SynchronizeInputOutputParameter(saSweepHandler);
@@ -2021,8 +2021,8 @@ namespace Agilent.SA.MAC
 
 		public void SynchronizeInputOutputParameter(SASweepAcqHandler saSweepAcqHandler)
         {
-			ISAInputOutputProperties target = (ISAInputOutputProperties)saSweepAcqHandler.SAInputOutputs;
-			ISAInputOutputProperties source = (ISAInputOutputProperties)IoSettings;
+			ISAInputOutputProperties target = saSweepAcqHandler.SAInputOutputs;
+			ISAInputOutputProperties source = IoSettings;
 
 			target.AmpcorApplyCorrections = source.AmpcorApplyCorrections;
             target.AmpcorFrequencyInterpolation = source.AmpcorFrequencyInterpolation;

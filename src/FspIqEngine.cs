@@ -858,8 +858,8 @@ namespace Agilent.SA.MAC
                         {
                             double magSq = MathUtilities.Square(filtered[i*2]) + MathUtilities.Square(filtered[i*2+1]); // for partial sum (result: A)
                             m_TotalMagSq += magSq;
-                            RawIQData[i * 2] = (float)(filtered[i * 2]);
-                            RawIQData[i * 2 + 1] = (float)(filtered[i * 2 + 1]);
+                            RawIQData[i * 2] = filtered[i * 2];
+                            RawIQData[i * 2 + 1] = filtered[i * 2 + 1];
                             RawIQDataMagSqr[i] = (float)(magSq);
 
 
@@ -1040,7 +1040,7 @@ namespace Agilent.SA.MAC
                 // trace[10]=8 with percent=10 give (9 + 2/4)*0.01 = 0.095 dB. This requires
                 // segmentIndex >= 1. The caller never passes 0, because 0 is turned into NaN
                 // there.
-                return ((double)prevIndex + (ccdfTrace[prevIndex] - percent)/(ccdfTrace[prevIndex] - ccdfTrace[segmentIndex]))*TRACE_RES;
+                return (prevIndex + (ccdfTrace[prevIndex] - percent)/(ccdfTrace[prevIndex] - ccdfTrace[segmentIndex]))*TRACE_RES;
             }
             else
             {
@@ -1067,7 +1067,7 @@ namespace Agilent.SA.MAC
             for (int i = startIndex; i <= endIndex; i++)
                 sum += inputArray[i];
 
-            return ((double)sum);
+            return sum;
         }
         
 

@@ -367,7 +367,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("CodeOrder", Agilent.SA.MAC.EVDO.CodeOrder.Hadmard);
             // Slot count feeds the required sample count: one slot at the defaults needs about
             // 6250 complex samples.
-            m_Variables.Add("totalNumSlots", (int)1);
+            m_Variables.Add("totalNumSlots", 1);
             m_Variables.Add("spectralInversion", true);
             m_Variables.Add("alpha", 0.15f);
             m_Variables.Add("evmIncludingIQOffset", true);
@@ -375,16 +375,16 @@ namespace Agilent.SA.MAC
             // Default chip rate and sampling frequency set the samples-per-chip ratio used in
             // CopyAndCheckCaptureBuffer, about 3.0518 samples per chip for 3.75e6 / 1.2288e6.
             m_Variables.Add("signalChipRate", 1.2288e6f);
-            m_Variables.Add("modFormatIDMode", (int)0);
-            m_Variables.Add("EVDODownSubtype", (int)2);
+            m_Variables.Add("modFormatIDMode", 0);
+            m_Variables.Add("EVDODownSubtype", 2);
             m_Variables.Add("samplingFrequency", 3.75e6);
             m_Variables.Add("enableMultiChannelTimingCompensation", false);
-            m_Variables.Add("maximumCodeLevel", (int)7);
-            m_Variables.Add("analysisMode", (int)0);
-            m_Variables.Add("pnOffset", (int)0);
+            m_Variables.Add("maximumCodeLevel", 7);
+            m_Variables.Add("analysisMode", 0);
+            m_Variables.Add("pnOffset", 0);
             m_Variables.Add("burstSelection", "Pilot");
             m_Variables.Add("EVDOPreambleAutoDetect", true);
-            m_Variables.Add("EVDOPreambleLength", (int)512);
+            m_Variables.Add("EVDOPreambleLength", 512);
             m_Variables.Add("activeIDPowerThresholdInDB", -20.0F);
             m_Variables.Add("desiredSlotIndex", 0);
             m_Variables.Add("DemodExecutionMode", DemodExecutionMode.DEMOD_RESTARTING);

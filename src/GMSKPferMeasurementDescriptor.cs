@@ -213,21 +213,21 @@ namespace Agilent.SA.MAC
                 mMeasurementIntegrity |= IntegrityResult.MEAS_SYNC_ERROR;
                 return;
             }
-            mDetectedTSCResult = (float)engine.DetectedTSC;
+            mDetectedTSCResult = engine.DetectedTSC;
             // Each engine value seeds both its average field and its max field, because a single
             // acquisition is its own average and its own maximum.
-            mRmsPhaseErrorResult = (float)engine.RmsPhaseError;
-            mRmsPhaseErrorMaxResult = (float)engine.RmsPhaseError;
-            mPeakPhaseErrorResult = (float)engine.PeakPhaseError;
-            mPeakPhaseErrorMaxResult = (float)engine.PeakPhaseError;
-            mPeakPhaseErrorSymbolPosResult = (float)engine.PeakPhaseErrorSymbolPos;
-            mPeakPhaseErrorSymbolPosMaxResult = (float)engine.PeakPhaseErrorSymbolPos;
-            mFreqErrorResult = (float)engine.FreqError;
-            mFreqErrorMaxResult = (float)engine.FreqError;
-            mIQOriginOffsetResult = (float)engine.IQOriginOffset;
-            mIQOriginOffsetMaxResult = (float)engine.IQOriginOffset;
-            mT0OffsetResult = (float)engine.T0Offset;
-            mT0OffsetMaxResult = (float)engine.T0Offset;
+            mRmsPhaseErrorResult = engine.RmsPhaseError;
+            mRmsPhaseErrorMaxResult = engine.RmsPhaseError;
+            mPeakPhaseErrorResult = engine.PeakPhaseError;
+            mPeakPhaseErrorMaxResult = engine.PeakPhaseError;
+            mPeakPhaseErrorSymbolPosResult = engine.PeakPhaseErrorSymbolPos;
+            mPeakPhaseErrorSymbolPosMaxResult = engine.PeakPhaseErrorSymbolPos;
+            mFreqErrorResult = engine.FreqError;
+            mFreqErrorMaxResult = engine.FreqError;
+            mIQOriginOffsetResult = engine.IQOriginOffset;
+            mIQOriginOffsetMaxResult = engine.IQOriginOffset;
+            mT0OffsetResult = engine.T0Offset;
+            mT0OffsetMaxResult = engine.T0Offset;
         }
         internal override void ClearMeasurementResults()
         {

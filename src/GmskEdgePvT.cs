@@ -6354,13 +6354,13 @@ namespace Agilent.SA.MAC
 
         public void StoreBebopParams(string filePath)
         {
-            BebopDebug.StoreBebopParams((BebopHandlerBase)m_Edge2Bebop, filePath);
-            BebopDebug.StoreBebopInputSignal((BebopHandlerBase)m_Edge2Bebop, filePath);
+            BebopDebug.StoreBebopParams(m_Edge2Bebop, filePath);
+            BebopDebug.StoreBebopInputSignal(m_Edge2Bebop, filePath);
         }
 
         public void StoreBebopOutputs(string filePath)
         {
-            BebopDebug.StoreBebopOutputs((BebopHandlerBase)m_Edge2Bebop, filePath);
+            BebopDebug.StoreBebopOutputs(m_Edge2Bebop, filePath);
         }
 
         private void SaveIqDataToFile(string path)
@@ -6423,11 +6423,11 @@ namespace Agilent.SA.MAC
             // 10000 samples give a 117-sample state and 9883 filtered samples.
             for (state_idx = 0; state_idx < (lpfTaps - 1); state_idx++)
             {
-                float val = (float)m_IQAcqHandler.DataFloat[inputIqIdx];
+                float val = m_IQAcqHandler.DataFloat[inputIqIdx];
                 m_dspV_state.ArraySegmentFloat[dspVMeasIdx] = (float)val; // real
                 dspVMeasIdx++;
                 inputIqIdx++;
-                val = (float)m_IQAcqHandler.DataFloat[inputIqIdx];
+                val = m_IQAcqHandler.DataFloat[inputIqIdx];
                 m_dspV_state.ArraySegmentFloat[dspVMeasIdx] = (float)val; // imag
                 dspVMeasIdx++;
                 inputIqIdx++;
@@ -6436,17 +6436,17 @@ namespace Agilent.SA.MAC
 
             // Meas IQ data
 
-            int measIqLength = (int)(Entire_AcquisitionPoints - (lpfTaps - 1));
+            int measIqLength = Entire_AcquisitionPoints - (lpfTaps - 1);
             m_dspV_meas.Points = measIqLength;
 
             dspVMeasIdx = 0;
             for (int i = 0; i < measIqLength; i++)
             {
-                float val = (float)m_IQAcqHandler.DataFloat[inputIqIdx];
+                float val = m_IQAcqHandler.DataFloat[inputIqIdx];
                 m_dspV_meas.ArraySegmentFloat[dspVMeasIdx] = (float)val; // real
                 dspVMeasIdx++;
                 inputIqIdx++;
-                val = (float)m_IQAcqHandler.DataFloat[inputIqIdx];
+                val = m_IQAcqHandler.DataFloat[inputIqIdx];
                 m_dspV_meas.ArraySegmentFloat[dspVMeasIdx] = (float)val; // imag
                 dspVMeasIdx++;
                 inputIqIdx++;

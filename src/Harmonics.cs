@@ -279,7 +279,7 @@ namespace Agilent.SA.MAC
             // Kept at 50 MHz so the video filter stays wider than any harmonic RBW and does not
             // smooth the detected power.
             m_AcqHandler.VideoBW = 50E6; // Set VBW above RBW for each harmonic.
-            ((IMac)m_AcqHandler).Setup();
+            m_AcqHandler.Setup();
 
             // Setup is complete. Start acquisition.
             LaunchAcquisition();
@@ -542,7 +542,7 @@ namespace Agilent.SA.MAC
 
             //Emulate processing as it would happen in the source if we were using hardware
             //If UseMPAdapter is false, don't call acqusition pipe , call ampcor handler here as the old code
-            if (!((ISAInputOutputProperties)IoSettings).UseMPAdapter)
+            if (!IoSettings.UseMPAdapter)
             {
                 // The ampcor path chosen must match the one a hardware acquisition would use, so
                 // simulated data is corrected the same way.

@@ -161,25 +161,25 @@ namespace Agilent.SA.MAC
             m_variables.Add(NameStrings.FlattopRbwNoiseTable, new SortedList());
             m_variables.Add(NameStrings.GaussianRbwNoiseTable, new SortedList());
 
-            m_variables.Add(NameStrings.SweptDIFT1Available, (bool)false);
-            m_variables.Add(NameStrings.SweptDIFT2Available, (bool)false);
+            m_variables.Add(NameStrings.SweptDIFT1Available, false);
+            m_variables.Add(NameStrings.SweptDIFT2Available, false);
             m_variables.Add(NameStrings.DIFB10MAvailable, false);
             m_variables.Add(NameStrings.DIFB25MAvailable, false);
-            m_variables.Add(NameStrings.DIFB40MAvailable, (bool)false);
+            m_variables.Add(NameStrings.DIFB40MAvailable, false);
             m_variables.Add(NameStrings.WBDIFAvailable, false);
             m_variables.Add(NameStrings.WBDIFExtendedAvailable, false);
             m_variables.Add(NameStrings.AuxWBDIFAvailable, false);
 
             // A null capability table means the path is absent. Execute and
             // IsArbitrarySampleRateEnabled both rely on that null test.
-            m_variables.Add(NameStrings.SweptDIFT1Capabilities, (Hashtable)null);
-            m_variables.Add(NameStrings.SweptDIFT2Capabilities, (Hashtable)null);
-            m_variables.Add(NameStrings.DIFB10MCapabilities, (Hashtable)null);
-            m_variables.Add(NameStrings.DIFB25MCapabilities, (Hashtable)null);
-            m_variables.Add(NameStrings.DIFB40MCapabilities, (Hashtable)null);
-            m_variables.Add(NameStrings.WBDIFCapabilities, (Hashtable)null);
-            m_variables.Add(NameStrings.WBDIFExtendedCapabilities, (Hashtable)null);
-            m_variables.Add(NameStrings.AuxWBDIFCapabilities, (Hashtable)null);
+            m_variables.Add(NameStrings.SweptDIFT1Capabilities, null);
+            m_variables.Add(NameStrings.SweptDIFT2Capabilities, null);
+            m_variables.Add(NameStrings.DIFB10MCapabilities, null);
+            m_variables.Add(NameStrings.DIFB25MCapabilities, null);
+            m_variables.Add(NameStrings.DIFB40MCapabilities, null);
+            m_variables.Add(NameStrings.WBDIFCapabilities, null);
+            m_variables.Add(NameStrings.WBDIFExtendedCapabilities, null);
+            m_variables.Add(NameStrings.AuxWBDIFCapabilities, null);
 
             m_variables.Add(NameStrings.ADCDitherHighAvail, false);
             m_variables.Add(NameStrings.WBDIFMaxIFBw, 140e6);

@@ -984,7 +984,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private object SetArbitrarySampleRate(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None)
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None)
             {
                 m_Inputs.ArbitrarySampleRate = (bool)nval;
             }
@@ -1007,7 +1007,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private object SetChannelFilterAlpha(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None
                 || IFAutomation == MiscEnums.IFAutomationType.IFPathOnly)
             {
                 m_Inputs.ChannelFilterAlpha = (double)nval;
@@ -1016,7 +1016,7 @@ namespace Agilent.SA.MAC
         }
         private object SetChannelFilterBandwidth(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None
                 || IFAutomation == MiscEnums.IFAutomationType.IFPathOnly)
             {
                 m_Inputs.ChannelFilterBandwidth = (double)nval;
@@ -1025,7 +1025,7 @@ namespace Agilent.SA.MAC
         }
         private object SetChannelFilterShape(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None
                 || IFAutomation == MiscEnums.IFAutomationType.IFPathOnly)
             {
                 m_Inputs.ChannelFilterShape = (ChannelFilterShapeEnum)nval;
@@ -1034,7 +1034,7 @@ namespace Agilent.SA.MAC
         }
         private object SetChannelFilterMode(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None
                 || IFAutomation == MiscEnums.IFAutomationType.IFPathOnly)
             {
                 m_Inputs.ChannelFilterMode = (ChannelFilterTapMode)nval;
@@ -1043,7 +1043,7 @@ namespace Agilent.SA.MAC
         }
         private object SetChannelFilterDelay(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None
                 || IFAutomation == MiscEnums.IFAutomationType.IFPathOnly)
             {
                 m_Inputs.ChannelFilterDelay = (double)nval;
@@ -1052,7 +1052,7 @@ namespace Agilent.SA.MAC
         }
         private object SetChannelFilterTapCount(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None
                 || IFAutomation == MiscEnums.IFAutomationType.IFPathOnly)
             {
                 m_Inputs.ChannelFilterTapCount = (int)nval;
@@ -1061,7 +1061,7 @@ namespace Agilent.SA.MAC
         }
         private object SetChannelFilterTaps(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None
                 || IFAutomation == MiscEnums.IFAutomationType.IFPathOnly)
             {
                 m_Inputs.ChannelFilterTaps = (double[])nval;
@@ -1153,7 +1153,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private object SetFilterShape(object nval)
         {
-            if ((int)IFAutomation != (int)MiscEnums.IFAutomationType.None
+            if (IFAutomation != (int)MiscEnums.IFAutomationType.None
                 && IFAutomation != MiscEnums.IFAutomationType.IFPathOnly)
             {
                 switch ((RBWType)nval)
@@ -1308,7 +1308,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         private object SetIFType(object nval)
         {
-            if ((int)IFAutomation == (int)MiscEnums.IFAutomationType.None)
+            if (IFAutomation == (int)MiscEnums.IFAutomationType.None)
             {
                 m_Inputs.IFType = (Agilent.Physics.IFTypes)nval;
             }
@@ -1618,7 +1618,7 @@ namespace Agilent.SA.MAC
                     // Clearing the holdoff here means the hardware never sees both a holdoff and a
                     // mask for the same setting.
                     holdoff = 0.0;
-                    if ((int)slope == (int)PhysicsEnums.TriggerSlope.Positive)
+                    if (slope == (int)PhysicsEnums.TriggerSlope.Positive)
                     {
                         // Period and Frame triggers are timed from the frame-sync edge, so they
                         // subtract the frame-sync mask instead of the trigger mask.
@@ -2431,7 +2431,7 @@ namespace Agilent.SA.MAC
         {
             RfIQAcqBuffer buffer = new RfIQAcqBuffer(m_Inputs);
             // Observe ArrayManager
-            buffer.AddParentArrayManagerObserver((IArrayManagerObserver)m_arrManObserver);
+            buffer.AddParentArrayManagerObserver(m_arrManObserver);
 
             return buffer;
         }

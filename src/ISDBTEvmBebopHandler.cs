@@ -382,31 +382,31 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.ModPerSegV, null);
 
 
-            m_Variables.Add(NameStrings.CarrierSpacing, (double)(0.0));
-            m_Variables.Add(NameStrings.DataPowerRatio, (double)(0.0));
+            m_Variables.Add(NameStrings.CarrierSpacing, 0.0);
+            m_Variables.Add(NameStrings.DataPowerRatio, 0.0);
             m_Variables.Add(NameStrings.DemodSymbolsBV, bArray);
-            m_Variables.Add(NameStrings.EVM, (double)(0.0));
-            m_Variables.Add(NameStrings.FrequencyError, (double)(0.0));
-            m_Variables.Add(NameStrings.MER, (double)(0.0));
+            m_Variables.Add(NameStrings.EVM, 0.0);
+            m_Variables.Add(NameStrings.FrequencyError, 0.0);
+            m_Variables.Add(NameStrings.MER, 0.0);
             m_Variables.Add(NameStrings.PeakEVMCarrierValuesV, fArray);
             m_Variables.Add(NameStrings.PeakEVMValuesV, fArray);
             m_Variables.Add(NameStrings.SpectrumV, fArray);
-            m_Variables.Add(NameStrings.TMCCPowerRatio, (double)(0.0));
+            m_Variables.Add(NameStrings.TMCCPowerRatio, 0.0);
             m_Variables.Add(NameStrings.WsubI, fArray);
 
             m_Variables.Add(NameStrings.MERvsSegmentV, fArray);
             m_Variables.Add(NameStrings.MERvsLayerV, fArray);
             m_Variables.Add(NameStrings.PeakMERvsSegmentV, fArray);
             m_Variables.Add(NameStrings.PeakMERLocvsSegmentV, fArray);
-            m_Variables.Add(NameStrings.MERvsData, (double)(0.0));
-            m_Variables.Add(NameStrings.MERvsPilot, (double)(0.0));
-            m_Variables.Add(NameStrings.MERvsTMCC, (double)(0.0));
-            m_Variables.Add(NameStrings.MERvsAC1, (double)(0.0));
-            m_Variables.Add(NameStrings.MERvsAC2, (double)(0.0));
+            m_Variables.Add(NameStrings.MERvsData, 0.0);
+            m_Variables.Add(NameStrings.MERvsPilot, 0.0);
+            m_Variables.Add(NameStrings.MERvsTMCC, 0.0);
+            m_Variables.Add(NameStrings.MERvsAC1, 0.0);
+            m_Variables.Add(NameStrings.MERvsAC2, 0.0);
             m_Variables.Add(NameStrings.AutoFFTSize, 3);
             m_Variables.Add(NameStrings.AutoGI, 4);
-            m_Variables.Add(NameStrings.AIdB, (double)(0.0));
-            m_Variables.Add(NameStrings.QE, (double)(0.0));
+            m_Variables.Add(NameStrings.AIdB, 0.0);
+            m_Variables.Add(NameStrings.QE, 0.0);
 
             // Scalar Output Data
             m_Variables.Add(NameStrings.OverallMER, 0.0f);
@@ -567,20 +567,20 @@ namespace Agilent.SA.MAC
             PeakPhaseEvsLayerV_MV.Data = m_PeakPhaseEvsLayerV_AS;
             PeakPhaseEvsSuperSegV_MV.Data = m_PeakPhaseEvsSuperSegV_AS;
 
-            outputData.Add(NameStrings.CarrierSpacing, (double)(0.0));
-            outputData.Add(NameStrings.DataPowerRatio, (double)(0.0));
+            outputData.Add(NameStrings.CarrierSpacing, 0.0);
+            outputData.Add(NameStrings.DataPowerRatio, 0.0);
             outputData.Add(NameStrings.DemodSymbolsBV, new ManagedBitVector());
             outputData.Add(NameStrings.CHImpulseResponseV, ChanImpulseResp_MV);
             outputData.Add(NameStrings.CHFreqResponseV, ChanFreqResp_MV);
-            outputData.Add(NameStrings.EVM, (double)(0.0));
-            outputData.Add(NameStrings.FrequencyError, (double)(0.0));
-            outputData.Add(NameStrings.MER, (double)(0.0));
+            outputData.Add(NameStrings.EVM, 0.0);
+            outputData.Add(NameStrings.FrequencyError, 0.0);
+            outputData.Add(NameStrings.MER, 0.0);
             outputData.Add(NameStrings.MeasuredV, MeasuredV_MV);
             outputData.Add(NameStrings.PeakEVMCarrierValuesV, new ManagedVector());
             outputData.Add(NameStrings.PeakEVMValuesV, new ManagedVector());
             outputData.Add(NameStrings.ReferenceV, ReferenceV_MV);
             outputData.Add(NameStrings.SpectrumV, new ManagedVector());
-            outputData.Add(NameStrings.TMCCPowerRatio, (double)(0.0));
+            outputData.Add(NameStrings.TMCCPowerRatio, 0.0);
             outputData.Add(NameStrings.WsubI, new ManagedVector());
             outputData.Add(NameStrings.MERvsCarrier, MERVsCarrier_MV);
             outputData.Add(NameStrings.MERvsSegmentV, new ManagedVector());
@@ -591,17 +591,17 @@ namespace Agilent.SA.MAC
             outputData.Add(NameStrings.DataSegRefV, DataSegRefV_MV);
 
 
-            outputData.Add(NameStrings.MERvsData, (double)(0.0));
-            outputData.Add(NameStrings.MERvsPilot, (double)(0.0));
-            outputData.Add(NameStrings.MERvsTMCC, (double)(0.0));
-            outputData.Add(NameStrings.MERvsAC1, (double)(0.0));
-            outputData.Add(NameStrings.MERvsAC2, (double)(0.0));
+            outputData.Add(NameStrings.MERvsData, 0.0);
+            outputData.Add(NameStrings.MERvsPilot, 0.0);
+            outputData.Add(NameStrings.MERvsTMCC, 0.0);
+            outputData.Add(NameStrings.MERvsAC1, 0.0);
+            outputData.Add(NameStrings.MERvsAC2, 0.0);
             // Default 3 and 4 match the initial values in ConstructVariables so a read before any
             // run sees consistent auto-detected settings.
             outputData.Add(NameStrings.AutoFFTSize, 3);
             outputData.Add(NameStrings.AutoGI, 4);
-            outputData.Add(NameStrings.AIdB, (double)(0.0));
-            outputData.Add(NameStrings.QE, (double)(0.0));
+            outputData.Add(NameStrings.AIdB, 0.0);
+            outputData.Add(NameStrings.QE, 0.0);
 
             // Scalar Output Data
 
@@ -981,31 +981,31 @@ namespace Agilent.SA.MAC
             m_Variables[NameStrings.TrkPhase].Value = true;
             m_Variables[NameStrings.TrkTiming].Value = true;
 
-            m_Variables[NameStrings.CarrierSpacing].Value = (double)(0.0);
-            m_Variables[NameStrings.DataPowerRatio].Value = (double)(0.0);
+            m_Variables[NameStrings.CarrierSpacing].Value = 0.0;
+            m_Variables[NameStrings.DataPowerRatio].Value = 0.0;
             m_Variables[NameStrings.DemodSymbolsBV].Value = bArray;
-            m_Variables[NameStrings.EVM].Value = (double)(0.0);
-            m_Variables[NameStrings.FrequencyError].Value = (double)(0.0);
-            m_Variables[NameStrings.MER].Value = (double)(0.0);
+            m_Variables[NameStrings.EVM].Value = 0.0;
+            m_Variables[NameStrings.FrequencyError].Value = 0.0;
+            m_Variables[NameStrings.MER].Value = 0.0;
             m_Variables[NameStrings.PeakEVMCarrierValuesV].Value = fArray;
             m_Variables[NameStrings.PeakEVMValuesV].Value = fArray;
             m_Variables[NameStrings.SpectrumV].Value = fArray;
-            m_Variables[NameStrings.TMCCPowerRatio].Value = (double)(0.0);
+            m_Variables[NameStrings.TMCCPowerRatio].Value = 0.0;
             m_Variables[NameStrings.WsubI].Value = fArray;
 
             m_Variables[NameStrings.MERvsSegmentV].Value = fArray;
             m_Variables[NameStrings.MERvsLayerV].Value = fArray;
             m_Variables[NameStrings.PeakMERvsSegmentV].Value = fArray;
             m_Variables[NameStrings.PeakMERLocvsSegmentV].Value = fArray;
-            m_Variables[NameStrings.MERvsData].Value = (double)(0.0);
-            m_Variables[NameStrings.MERvsPilot].Value = (double)(0.0);
-            m_Variables[NameStrings.MERvsTMCC].Value = (double)(0.0);
-            m_Variables[NameStrings.MERvsAC1].Value = (double)(0.0);
-            m_Variables[NameStrings.MERvsAC2].Value = (double)(0.0);
+            m_Variables[NameStrings.MERvsData].Value = 0.0;
+            m_Variables[NameStrings.MERvsPilot].Value = 0.0;
+            m_Variables[NameStrings.MERvsTMCC].Value = 0.0;
+            m_Variables[NameStrings.MERvsAC1].Value = 0.0;
+            m_Variables[NameStrings.MERvsAC2].Value = 0.0;
             m_Variables[NameStrings.AutoFFTSize].Value = 3;
             m_Variables[NameStrings.AutoGI].Value = 4;
-            m_Variables[NameStrings.AIdB].Value = (double)(0.0);
-            m_Variables[NameStrings.QE].Value = (double)(0.0);
+            m_Variables[NameStrings.AIdB].Value = 0.0;
+            m_Variables[NameStrings.QE].Value = 0.0;
 
             // Resizing to 0 keeps the reserved capacity, so the next run reuses the same buffers.
             m_MeasuredV_AS.Resize(0);

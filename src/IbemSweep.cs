@@ -586,8 +586,8 @@ namespace Agilent.SA.MAC
             m_AcqHandler.CenterFrequency = (m_indexToExecute == 0) ? TxFrequency :
                                            m_startFrequency + 1e6 * m_indexToExecute;
             m_AcqHandler.ADCDither = true;
-            
-            ((IMac)m_AcqHandler).Setup();
+
+            m_AcqHandler.Setup();
             
             if (SpecTraceOut != null)
             {
@@ -739,7 +739,7 @@ namespace Agilent.SA.MAC
 
             // The status is copied from the engine before any processing, so it is published even
             // when this pass only re-arms the sweep.
-            m_Variables["StatusBits"].Value = ((IMacEngine)m_AcqHandler).Variables["StatusBits"].Value;
+            m_Variables["StatusBits"].Value = m_AcqHandler.Variables["StatusBits"].Value;
 
             // This branch is the first stage for channel 0. The sweep just finished is the
             // zero-span envelope, so it is stored and converted, and no bin power is taken from
@@ -779,7 +779,7 @@ namespace Agilent.SA.MAC
                                               100000 * m_IntegBinNum;
                 m_AcqHandler.ResolutionBW = ResolutionBW;
                 m_AcqHandler.VideoBW = VideoBW;
-                ((IMac)m_AcqHandler).Setup();
+                m_AcqHandler.Setup();
 
                 base.ExecuteTask();
                 return;
@@ -808,7 +808,7 @@ namespace Agilent.SA.MAC
                         m_AcqHandler.CenterFrequency = m_startFrequency +
                                                       1e6 * m_indexToExecute +
                                                       100000 * m_IntegBinNum;
-                        ((IMac)m_AcqHandler).Setup();
+                        m_AcqHandler.Setup();
                     }
                 }
                 else

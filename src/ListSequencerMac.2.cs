@@ -295,7 +295,7 @@ namespace Agilent.SA.MAC
             {
                 // The global RF port applies to every acquisition unless the input mode is
                 // Independent. In that mode each acquisition's own port replaces it.
-                RfInputPort path = ((SAInputOutputPropertiesBase)m_IoSettings).RFInputPort;
+                RfInputPort path = m_IoSettings.RFInputPort;
                 for (int i = 0; i < numAcq; i++)
                 {
                     acqDesc = Sequence.Acquisition(i);

@@ -65,7 +65,7 @@ namespace Agilent.SA.MAC
             bool returnValue = true;
 
 
-            RfInputPort rfPort = ((SAInputOutputPropertiesBase)m_IoSettings).RFInputPort;
+            RfInputPort rfPort = m_IoSettings.RFInputPort;
 
             if (IoUtils.AutoFeGainAvailable())
             {

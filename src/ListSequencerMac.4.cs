@@ -624,7 +624,7 @@ namespace Agilent.SA.MAC
 							BasicPowerMeasurementDescriptor pwrMeas = null;
 							for (int k = 0; k < ad.NumberOfPowerAccumulations; k++)
 							{
-								pwrMeas = (BasicPowerMeasurementDescriptor)ad.PhysicalPowerAccMeas(k);
+								pwrMeas = ad.PhysicalPowerAccMeas(k);
 								pwrMeas.Power = ad.PowerResultsRemoveNoiseFloor(eventArgs.Acquisitions[i].PowerAccumulations[k]);
                                 pwrMeas.ADCOverRange = eventArgs.Acquisitions[i].PwrAccADCOverRange[k];
 								pwrMeas.RunMeasurement();

@@ -275,7 +275,7 @@ namespace Agilent.SA.MAC
                 SetPhysicsParams();
                 m_AcqHandler.Setup();
             }
-            ((SAInputOutputPropertiesBase)m_IoSettings).Dirty = false;
+            m_IoSettings.Dirty = false;
         }
 
         protected override void DoPartialDataProcess()

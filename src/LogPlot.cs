@@ -245,7 +245,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.LowPassFilterMargin, 0.1);
             m_Variables.Add(NameStrings.LowPassFilterMode, LowPassFilterModeType.Highest);
 
-            m_Variables.Add("Average Number", (int)10);
+            m_Variables.Add("Average Number", 10);
 
         }
         #endregion // Variables
@@ -391,13 +391,13 @@ namespace Agilent.SA.MAC
             SetupDefaultParameters();
 
             m_iqAcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.OnceAndAskSAForOptions;
-            m_ioSettings.AddToReplicateList((ISAInputOutputProperties)m_iqAcqHandler.SAInputOutputs);
+            m_ioSettings.AddToReplicateList(m_iqAcqHandler.SAInputOutputs);
             m_sweepAcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.OnceAndAskSAForOptions;
-            m_ioSettings.AddToReplicateList((ISAInputOutputProperties)m_sweepAcqHandler.SAInputOutputs);
+            m_ioSettings.AddToReplicateList(m_sweepAcqHandler.SAInputOutputs);
             m_carrierSearchEngine.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.OnceAndAskSAForOptions;
-            m_ioSettings.AddToReplicateList((ISAInputOutputProperties)m_carrierSearchEngine.SAInputOutputs);
+            m_ioSettings.AddToReplicateList(m_carrierSearchEngine.SAInputOutputs);
             m_carrierTrackingEngine.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.OnceAndAskSAForOptions;
-            m_ioSettings.AddToReplicateList((ISAInputOutputProperties)m_carrierTrackingEngine.SAInputOutputs);
+            m_ioSettings.AddToReplicateList(m_carrierTrackingEngine.SAInputOutputs);
             ApplySAInputOutputSettings();
 
             m_iqAcqHandler.ElecAttBypass = false;
@@ -981,7 +981,7 @@ namespace Agilent.SA.MAC
                 // Find the SampleRate (1/sampleInterval)
                 double sampleRate = 1 / m_iqAcqHandler.SampleInterval;
                 //adjust Ifbw not to be in the flat region
-                bool isIfbwAllowedInCoveragedOfOnePointPulse = ((IsPulseMode && startFreq < PulseMaxOffset && ((IQAcqHandler)m_iqAcqHandler).ActualIFBw > maxIFBWforPulse));
+                bool isIfbwAllowedInCoveragedOfOnePointPulse = ((IsPulseMode && startFreq < PulseMaxOffset && m_iqAcqHandler.ActualIFBw > maxIFBWforPulse));
                 // A sample rate above the nominal one would make the FFT bins wider than the
                 // display bucket. In pulse mode, the actual IF bandwidth must also stay below the
                 // pulse limit while the offset is still inside the pulse region.
@@ -999,7 +999,7 @@ namespace Agilent.SA.MAC
 
             double sampleRat = 1 / m_iqAcqHandler.SampleInterval;
             //Make IQ Acquisition condition
-            return new IQAcqCondition(region, ((IQAcqHandler)m_iqAcqHandler).ActualIFBw, nominalDataRate, sampleRat, fftLength, 1, 0, 0, 0, LOMode.Default);
+            return new IQAcqCondition(region, m_iqAcqHandler.ActualIFBw, nominalDataRate, sampleRat, fftLength, 1, 0, 0, 0, LOMode.Default);
         }
 
         /// <summary>
@@ -1156,8 +1156,8 @@ namespace Agilent.SA.MAC
         {
             int startBucket = (int)Math.Floor((TracePoints - 1) * Math.Log10(startFreq / StartOffset) / Math.Log10(StopOffset / StartOffset));
             int stopBucket = (int)Math.Floor((TracePoints - 1) * Math.Log10(stopFreq / StartOffset) / Math.Log10(StopOffset / StartOffset));
-            double startBucketWidth = GetOffsetFreqFromBucket((double)(startBucket + 1)) - GetOffsetFreqFromBucket((double)(startBucket));
-            double stopBucketWidth = GetOffsetFreqFromBucket((double)(stopBucket)) - GetOffsetFreqFromBucket((double)(stopBucket - 1));
+            double startBucketWidth = GetOffsetFreqFromBucket(startBucket + 1) - GetOffsetFreqFromBucket(startBucket);
+            double stopBucketWidth = GetOffsetFreqFromBucket(stopBucket) - GetOffsetFreqFromBucket(stopBucket - 1);
 
             // Two extra bucket widths at each end leave room for the half-bucket integration edges
             // in ProcessSweptTrace.
@@ -1212,7 +1212,7 @@ namespace Agilent.SA.MAC
             m_carrierTrackingEngine.SearchSpan = SearchSpan;
             m_carrierTrackingEngine.SearchAccuracy = SearchAccuracy;
             m_carrierTrackingEngine.MechAttenStepSize = MechAttenStepSize;
-            double ampcor = ((SAInputOutputPropertiesBase)m_ioSettings).UseMPAdapter ?
+            double ampcor = m_ioSettings.UseMPAdapter ?
                 GetMPAdapterAmpcorValue(CenterFrequency) : GetAmpcorValue(CenterFrequency);
             // Ampcor is evaluated only at the carrier frequency. AmplitudeAdjustment is applied
             // with the opposite sign.
@@ -1408,7 +1408,7 @@ namespace Agilent.SA.MAC
             // 1.5 values from it.
             m_iqAcqHandler.AcquisitionPoints = (Int32)(condition.AcqPoints * IQ_ACQ_LENGTH_FACTOR);
             m_iqAcqHandler.LOMode = condition.LOMode;
-            double ampcor = ((SAInputOutputPropertiesBase)m_ioSettings).UseMPAdapter ?
+            double ampcor = m_ioSettings.UseMPAdapter ?
                 GetMPAdapterAmpcorValue(CenterFrequency) : GetAmpcorValue(CenterFrequency);
             m_iqAcqHandler.ExternalAtten = -1d * AmplitudeAdjustment + ampcor;
 

@@ -1161,7 +1161,7 @@ namespace Agilent.SA.MAC
                 // An empty source array gives a zero-length vector.
                 for (int index = 0; index < array.Length; ++index)
                 {
-                    data[index] = (float)array[index];
+                    data[index] = array[index];
                 }
 
                 result.Data = data;

@@ -874,7 +874,7 @@ namespace Agilent.SA.MAC
         protected override void ConstructVariables()
         {
             // To resolve the error that the m_Variables has no attribute 'AcquisitionPoints'
-            m_Variables.Add("AcquisitionPoints", (object)0);
+            m_Variables.Add("AcquisitionPoints", 0);
             // Each hash table entry is the entry name, initial value, 
             // optional list of enumeration strings (required for enum entries)
 
@@ -1603,7 +1603,7 @@ namespace Agilent.SA.MAC
                     // bit count is BER times the payload in bits. Example: 0.001 on 27 bytes gives
                     // 0.1 percent and 0.216 bits.
                     m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.BerRes].Value = ber * 100;
-                    m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ErrorBitsRes].Value = (float)(ber * payloadLength * 8);
+                    m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ErrorBitsRes].Value = ber * payloadLength * 8;
                 }
             }
 
@@ -1623,18 +1623,18 @@ namespace Agilent.SA.MAC
                 {
                     if (basicbits == -999)
                     {
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRBitsPerSymbolRes].Value = (int)0;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRBitsPerSymbolRes].Value = 0;
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ModulationRes].Value = "NONE";
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = (int)(-999);
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.RadioFormatRes].Value = (int)(-999);
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = -999;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.RadioFormatRes].Value = -999;
                         int payloadLength = 0;
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PayloadLengthRes].Value = payloadLength;
                     }
                     else
                     {
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRBitsPerSymbolRes].Value = (int)1;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRBitsPerSymbolRes].Value = 1;
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ModulationRes].Value = "GFSK";
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = (int)packettype;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = packettype;
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.RadioFormatRes].Value = 2;//GFSK
                         int payloadLength = (int)m_outputData[LseqBluetoothEvmBebopHandler.NameStrings.GFSKDetectedPayloadLengthInBytesResult];
                         if (payloadLength == -999) payloadLength = 0;
@@ -1649,9 +1649,9 @@ namespace Agilent.SA.MAC
                     // skipped by its sync word check.
                     if (!syncWordFound)
                     {
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRBitsPerSymbolRes].Value = (int)1;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRBitsPerSymbolRes].Value = 1;
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ModulationRes].Value = "GFSK";
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = (int)packettype;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = packettype;
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.RadioFormatRes].Value = 2;//GFSK
                         int payloadLength = (int)m_outputData[LseqBluetoothEvmBebopHandler.NameStrings.GFSKDetectedPayloadLengthInBytesResult];
                         if (payloadLength == -999) payloadLength = 0;
@@ -1663,10 +1663,10 @@ namespace Agilent.SA.MAC
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRBitsPerSymbolRes].Value = (int)m_outputData[LseqBluetoothEvmBebopHandler.NameStrings.DetectedCodeWordLengthResult];
                         string mode = (string)m_outputData[LseqBluetoothEvmBebopHandler.NameStrings.DetectedModulationFormatResult];
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ModulationRes].Value = mode;
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = (int)packettype;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PacketTypeRes].Value = packettype;
                         // The engine's radio format code is stored as it is; only
                         // BEBOP_RADIO_FORMAT_BT_DPSK goes on to the EDR measurements below.
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.RadioFormatRes].Value = (int)basicbits;
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.RadioFormatRes].Value = basicbits;
                         int payloadLength = (int)m_outputData[LseqBluetoothEvmBebopHandler.NameStrings.BlueToothEdrPayloadLengthInBytesResult];
                         if (payloadLength == -999) payloadLength = 0;
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PayloadLengthRes].Value = payloadLength;
@@ -1781,7 +1781,7 @@ namespace Agilent.SA.MAC
                     // Guard time is the sample gap from the end of the header to the payload sync,
                     // less one symbol, divided by the sample rate. Example: 10 MHz sampling at 1
                     // Msym/s with indices 1000 and 1060 gives (60 - 10) / 1e7 = 5 µs.
-                    m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRGuardIntervalRes].Value = (float)((sync_index - head_index - samplingFreq / symbolRate) / samplingFreq);
+                    m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.EDRGuardIntervalRes].Value = (sync_index - head_index - samplingFreq / symbolRate) / samplingFreq;
 
                     if ((measurementtype & BEBOP_MEASURE_TYPE_BER_MASK) != 0)
                     {
@@ -1789,7 +1789,7 @@ namespace Agilent.SA.MAC
                         m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.BerRes].Value = ber * 100;
                         // Uses the payload length stored above for this packet, which came from
                         // the EDR payload length result.
-                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ErrorBitsRes].Value = (float)(ber * (int)m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PayloadLengthRes].Value * 8);
+                        m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ErrorBitsRes].Value = ber * (int)m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.PayloadLengthRes].Value * 8;
                     }
                 }
             }
@@ -1991,7 +1991,7 @@ namespace Agilent.SA.MAC
                 {
                     float ber = (float)m_outputData[LseqBluetoothEvmBebopHandler.NameStrings.GFSKBERResult];
                     m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.BerRes].Value = ber * 100;
-                    m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ErrorBitsRes].Value = (float)(ber * payloadLength * 8);
+                    m_Variables[LseqBluetoothEvmBebopHandler.NameStrings.ErrorBitsRes].Value = ber * payloadLength * 8;
                 }
                 // end result processing for GFSK
             }
@@ -2095,7 +2095,7 @@ namespace Agilent.SA.MAC
             // Returns the fraction (0..1) of all symbols seen since the last engine init whose
             // DEVM is at or below the limit. Example: 100 earlier symbols at 90% pass count as 10
             // failed; 50 new symbols with 5 over the limit give (150 - 15) / 150 = 0.9.
-            return (float)(m_totalDEVMLength - Passed) / (float)m_totalDEVMLength;
+            return (m_totalDEVMLength - Passed) / (float)m_totalDEVMLength;
         }
 
         private string GetModFormat(PacketTypeEnum paketType)

@@ -392,37 +392,37 @@ namespace Agilent.SA.MAC
             bool[] boolVector = new bool[1];
 
 
-            m_Variables.Add("samplingFrequency", (double)7.5e6);
+            m_Variables.Add("samplingFrequency", 7.5e6);
             m_Variables.Add("signalChipRate", 1.2288E+6f);
-            m_Variables.Add("timingEstimationNumChipsScalingFactor", (int)1);
-            m_Variables.Add("minimumCodeLevel", (int)2);
+            m_Variables.Add("timingEstimationNumChipsScalingFactor", 1);
+            m_Variables.Add("minimumCodeLevel", 2);
             m_Variables.Add("spectralInversion", true);
             m_Variables.Add("useMultiChannelEstimator", false);
             m_Variables.Add("enableMultiChannelTimingCompensation", false);
             m_Variables.Add("evmIncludingIQOffset", true);
             m_Variables.Add("EVDOUpLongCodeMaskBV", boolVector);
-            m_Variables.Add("modFormatIDMode", (int)0);
-            m_Variables.Add("syncModeSelection", (int)0);
-            m_Variables.Add("codeLevelForPkCDE", (int)0);
+            m_Variables.Add("modFormatIDMode", 0);
+            m_Variables.Add("syncModeSelection", 0);
+            m_Variables.Add("codeLevelForPkCDE", 0);
             m_Variables.Add("doPreFrequencyEstimationFlag", false);
-            m_Variables.Add("syncConfig", (int)1);
-            m_Variables.Add("EVDOUpSubtype", (int)0);
-            m_Variables.Add("maximumCodeLevel", (int)6);
+            m_Variables.Add("syncConfig", 1);
+            m_Variables.Add("EVDOUpSubtype", 0);
+            m_Variables.Add("maximumCodeLevel", 6);
             m_Variables.Add("ActiveAutoMan", true);
             m_Variables.Add("activeIDPowerThresholdInDB", 0.0f);
             m_Variables.Add("activeIDThresholdSettingMode", true);
             m_Variables.Add("totalNumSlots", 1);
-            m_Variables.Add("MeasOffset", (int)0);
+            m_Variables.Add("MeasOffset", 0);
             m_Variables.Add("alpha", 0.15f);
-            m_Variables.Add("analysisMode", (int)1);
-            m_Variables.Add("desiredSlotIndex", (int)0);
-            m_Variables.Add("activeIDMode", (int)0);
+            m_Variables.Add("analysisMode", 1);
+            m_Variables.Add("desiredSlotIndex", 0);
+            m_Variables.Add("activeIDMode", 0);
             m_Variables.Add("activeFlagUserEntryV", floatVector);
             m_Variables.Add("modFormatUserEntryV", floatVector);
             // not-parameter vars
             m_Variables.Add("Data", null);
-            m_Variables.Add("AcquisitionPoints", (int)0);
-            m_Variables.Add("Bebop Error ID", (int)0);
+            m_Variables.Add("AcquisitionPoints", 0);
+            m_Variables.Add("Bebop Error ID", 0);
 
             // Bebop output (used for traces)
             m_Variables.Add("activeChannelListV", floatVector);
@@ -430,16 +430,16 @@ namespace Agilent.SA.MAC
             m_Variables.Add("activeChannelThetaV", floatVector);
             m_Variables.Add("activeFlagBV", boolVector);
             m_Variables.Add("channelAnalysisDespreadSymbolPowerV", MeasEngineBase.InitArraySegF);
-            m_Variables.Add("firstPcgIndex", (int)0);
-            m_Variables.Add("globalEVMPointsPerDecision", (int)1);
+            m_Variables.Add("firstPcgIndex", 0);
+            m_Variables.Add("globalEVMPointsPerDecision", 1);
             m_Variables.Add("globalGainImbalance", (double)0);
             m_Variables.Add("globalIQOffset", (double)0);
             m_Variables.Add("globalPeakEVM", (double)0);
-            m_Variables.Add("globalPeakEVMIndex", (int)0);
-            m_Variables.Add("globalPeakMagErrorIndex", (int)0);
+            m_Variables.Add("globalPeakEVMIndex", 0);
+            m_Variables.Add("globalPeakMagErrorIndex", 0);
             m_Variables.Add("globalPeakMagnitudeError", (double)0);
             m_Variables.Add("globalPeakPhaseError", (double)0);
-            m_Variables.Add("globalPeakPhaseErrorIndex", (int)0);
+            m_Variables.Add("globalPeakPhaseErrorIndex", 0);
             m_Variables.Add("globalPhaseOffsetInDegs", (double)0);
             m_Variables.Add("globalQuadratureError", (double)0);
             m_Variables.Add("globalRho", (double)0);
@@ -450,9 +450,9 @@ namespace Agilent.SA.MAC
             m_Variables.Add("modFormatListV", floatVector);
             m_Variables.Add("normalizedCDEV", MeasEngineBase.InitArraySegF);
             m_Variables.Add("normalizedCDPV", MeasEngineBase.InitArraySegF);
-            m_Variables.Add("numActiveChannels", (int)0);
-            m_Variables.Add("peakCdeCodeIndex", (int)0);
-            m_Variables.Add("peakCdeCodeLevel", (int)0);
+            m_Variables.Add("numActiveChannels", 0);
+            m_Variables.Add("peakCdeCodeIndex", 0);
+            m_Variables.Add("peakCdeCodeLevel", 0);
             m_Variables.Add("peakCdeIQPart", Agilent.SA.MAC.EVDO.DemodIQPartType.DemodQPart);
             m_Variables.Add("peakCdeValue", (float)0);
             m_Variables.Add("syncFrequencyErrorInHz", (double)0);
@@ -461,7 +461,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("totalPowerInThisSlotInDBm", (float)0);
             m_Variables.Add("unnormalizedCDEV", MeasEngineBase.InitArraySegF);
             m_Variables.Add("unnormalizedCDPV", MeasEngineBase.InitArraySegF);
-            m_Variables.Add("NumOfActiveSlotsSr", (int)0);
+            m_Variables.Add("NumOfActiveSlotsSr", 0);
             bool[] boolVectorActiveSlot = new bool[2];
             m_Variables.Add("IsActiveSlotVr", boolVectorActiveSlot);
 
@@ -501,16 +501,16 @@ namespace Agilent.SA.MAC
             traceVariables.Add("activeChannelTauV", floatVector);
             traceVariables.Add("activeChannelThetaV", floatVector);
             traceVariables.Add("activeFlagBV", boolVector);
-            traceVariables.Add("firstPcgIndex", (int)0);
-            traceVariables.Add("globalEVMPointsPerDecision", (int)1);
+            traceVariables.Add("firstPcgIndex", 0);
+            traceVariables.Add("globalEVMPointsPerDecision", 1);
             traceVariables.Add("globalGainImbalance", (double)0);
             traceVariables.Add("globalIQOffset", (double)0);
             traceVariables.Add("globalPeakEVM", (double)0);
-            traceVariables.Add("globalPeakEVMIndex", (int)0);
-            traceVariables.Add("globalPeakMagErrorIndex", (int)0);
+            traceVariables.Add("globalPeakEVMIndex", 0);
+            traceVariables.Add("globalPeakMagErrorIndex", 0);
             traceVariables.Add("globalPeakMagnitudeError", (double)0);
             traceVariables.Add("globalPeakPhaseError", (double)0);
-            traceVariables.Add("globalPeakPhaseErrorIndex", (int)0);
+            traceVariables.Add("globalPeakPhaseErrorIndex", 0);
             traceVariables.Add("globalPhaseOffsetInDegs", (double)0);
             traceVariables.Add("globalQuadratureError", (double)0);
             traceVariables.Add("globalRho", (double)0);
@@ -521,9 +521,9 @@ namespace Agilent.SA.MAC
             traceVariables.Add("modFormatListV", MeasEngineBase.InitArraySegF);
             traceVariables.Add("normalizedCDEV", MeasEngineBase.InitArraySegF);
             traceVariables.Add("normalizedCDPV", MeasEngineBase.InitArraySegF);
-            traceVariables.Add("numActiveChannels", (int)0);
-            traceVariables.Add("peakCdeCodeIndex", (int)0);
-            traceVariables.Add("peakCdeCodeLevel", (int)0);
+            traceVariables.Add("numActiveChannels", 0);
+            traceVariables.Add("peakCdeCodeIndex", 0);
+            traceVariables.Add("peakCdeCodeLevel", 0);
             traceVariables.Add("peakCdeIQPart", Agilent.SA.MAC.EVDO.DemodIQPartType.DemodQPart);
             traceVariables.Add("peakCdeValue", (float)0);
             traceVariables.Add("syncFrequencyErrorInHz", (double)0);
@@ -578,16 +578,16 @@ namespace Agilent.SA.MAC
             outputData.Add("activeChannelTauV", new Bebop.ManagedVector());
             outputData.Add("activeChannelThetaV", new Bebop.ManagedVector());
             outputData.Add("activeFlagBV", new Bebop.ManagedVector());
-            outputData.Add("firstPcgIndex", (int)0);
-            outputData.Add("globalEVMPointsPerDecision", (int)1);
+            outputData.Add("firstPcgIndex", 0);
+            outputData.Add("globalEVMPointsPerDecision", 1);
             outputData.Add("globalGainImbalance", (double)0);
             outputData.Add("globalIQOffset", (double)0);
             outputData.Add("globalPeakEVM", (double)0);
-            outputData.Add("globalPeakEVMIndex", (int)0);
-            outputData.Add("globalPeakMagErrorIndex", (int)0);
+            outputData.Add("globalPeakEVMIndex", 0);
+            outputData.Add("globalPeakMagErrorIndex", 0);
             outputData.Add("globalPeakMagnitudeError", (double)0);
             outputData.Add("globalPeakPhaseError", (double)0);
-            outputData.Add("globalPeakPhaseErrorIndex", (int)0);
+            outputData.Add("globalPeakPhaseErrorIndex", 0);
             outputData.Add("globalPhaseOffsetInDegs", (double)0);
             outputData.Add("globalQuadratureError", (double)0);
             outputData.Add("globalRho", (double)0);
@@ -598,12 +598,12 @@ namespace Agilent.SA.MAC
             outputData.Add("modFormatListV", new Bebop.ManagedVector());
             outputData.Add("normalizedCDEV", bebopVectorNormalizedCDEV);
             outputData.Add("normalizedCDPV", bebopVectorNormalizedCDPV);
-            outputData.Add("numActiveChannels", (int)0);
-            outputData.Add("peakCdeCodeIndex", (int)0);
-            outputData.Add("peakCdeCodeLevel", (int)0);
+            outputData.Add("numActiveChannels", 0);
+            outputData.Add("peakCdeCodeIndex", 0);
+            outputData.Add("peakCdeCodeLevel", 0);
             // peakCdeIQPart is seeded as int 1 for the engine, while the variables use the
             // DemodIQPartType enum. The engine's output replaces this value.
-            outputData.Add("peakCdeIQPart", (int)1);
+            outputData.Add("peakCdeIQPart", 1);
             outputData.Add("peakCdeValue", (float)0);
             outputData.Add("syncFrequencyErrorInHz", (double)0);
             outputData.Add("timeOffset", (double)0);
@@ -782,32 +782,32 @@ namespace Agilent.SA.MAC
             m_Variables["totalNumSlots"].Value = 1;
 
 
-            m_Variables["samplingFrequency"].Value = (double)7.5e6;
+            m_Variables["samplingFrequency"].Value = 7.5e6;
             m_Variables["signalChipRate"].Value = 1.2288E+6f;
-            m_Variables["timingEstimationNumChipsScalingFactor"].Value = (int)1;
-            m_Variables["minimumCodeLevel"].Value = (int)2;
+            m_Variables["timingEstimationNumChipsScalingFactor"].Value = 1;
+            m_Variables["minimumCodeLevel"].Value = 2;
             m_Variables["spectralInversion"].Value = true;
             m_Variables["useMultiChannelEstimator"].Value = false;
             m_Variables["enableMultiChannelTimingCompensation"].Value = false;
             m_Variables["evmIncludingIQOffset"].Value = true;
             m_Variables["EVDOUpLongCodeMaskBV"].Value = boolVector;
-            m_Variables["modFormatIDMode"].Value = (int)0;
-            m_Variables["syncModeSelection"].Value = (int)0;
-            m_Variables["codeLevelForPkCDE"].Value = (int)0;
+            m_Variables["modFormatIDMode"].Value = 0;
+            m_Variables["syncModeSelection"].Value = 0;
+            m_Variables["codeLevelForPkCDE"].Value = 0;
             // The reset value for pre-frequency estimation is true, while ConstructVariables
             // starts it at false.
             m_Variables["doPreFrequencyEstimationFlag"].Value = true;
-            m_Variables["syncConfig"].Value = (int)1;
-            m_Variables["EVDOUpSubtype"].Value = (int)0;
-            m_Variables["maximumCodeLevel"].Value = (int)6;
+            m_Variables["syncConfig"].Value = 1;
+            m_Variables["EVDOUpSubtype"].Value = 0;
+            m_Variables["maximumCodeLevel"].Value = 6;
             m_Variables["ActiveAutoMan"].Value = true;
             m_Variables["activeIDPowerThresholdInDB"].Value = 0.0f;
             m_Variables["activeIDThresholdSettingMode"].Value = true;
-            m_Variables["totalNumSlots"].Value = (int)1;
+            m_Variables["totalNumSlots"].Value = 1;
             m_Variables["alpha"].Value = (float)0.15;
-            m_Variables["analysisMode"].Value = (int)1;
-            m_Variables["desiredSlotIndex"].Value = (int)0;
-            m_Variables["activeIDMode"].Value = (int)0;
+            m_Variables["analysisMode"].Value = 1;
+            m_Variables["desiredSlotIndex"].Value = 0;
+            m_Variables["activeIDMode"].Value = 0;
             m_Variables["activeFlagUserEntryV"].Value = floatVector;
             m_Variables["modFormatUserEntryV"].Value = floatVector;
 
@@ -999,7 +999,7 @@ namespace Agilent.SA.MAC
                 }
                 for (int j = 0; j < newArray.Length; j++)
                 {
-                    float nA = (int)(newArray[j]);
+                    float nA = newArray[j];
                     tempArray[j] = nA;
                 }
                 mV.Data = tempArray;

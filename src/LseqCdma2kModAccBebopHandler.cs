@@ -1014,7 +1014,7 @@ namespace Agilent.SA.MAC
                 double timeOffset = (double)bebopResults["timeOffset"];
                 // The flex demodulator reports the time offset in seconds, so it is scaled by 1e6
                 // here. The other branch publishes the engine's value unscaled.
-                m_Variables["timeOffset"].Value = (object)(timeOffset * 1e6);
+                m_Variables["timeOffset"].Value = timeOffset * 1e6;
             }
             else 
             {
@@ -1127,7 +1127,7 @@ namespace Agilent.SA.MAC
             // Example: 6 gives remainder 0 with quotient 3, then remainder 1 with quotient 1, so
             // the array ends in 1,1,0. Digits above the highest set bit stay 0.
             int[] BinLonmCodeMask = new int[MeasModAccBebopConsts.MAX_PN_42];
-            long CurrentVal = (long)longCodeMask;
+            long CurrentVal = longCodeMask;
             for (int i = 0; i < MeasModAccBebopConsts.MAX_PN_42; i++)
             {
                 long remainder = 0;
@@ -1143,7 +1143,7 @@ namespace Agilent.SA.MAC
                 }
 
                 BinLonmCodeMask[MeasModAccBebopConsts.MAX_PN_42 - 1 - i] = (int)remainder;
-                CurrentVal = (long)quotient;
+                CurrentVal = quotient;
             }
 
             return BinLonmCodeMask;

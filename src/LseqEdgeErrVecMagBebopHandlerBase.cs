@@ -1325,17 +1325,17 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("ampmCurveFitOrder", AmPmCurveFitOrder);
 			m_Variables.Add("gatedAnalysisFlag", false);
 			m_Variables.Add("codeWordLength", 2);
-			m_Variables.Add("slotSyncMode", (int)BURST_SYNC_AUTO);
+			m_Variables.Add("slotSyncMode", BURST_SYNC_AUTO);
 			m_Variables.Add("spectralInversionFlag", false);
-			m_Variables.Add("manualTscIndex", (int)0);
+			m_Variables.Add("manualTscIndex", 0);
 			m_Variables.Add("useClientCodeWords", false);
 			m_Variables.Add("derivedSpecFlag", false);
-			m_Variables.Add("syncMode", (int)BURST_SYNC_AUTO);
+			m_Variables.Add("syncMode", BURST_SYNC_AUTO);
 			m_Variables.Add("compensatePolarTimeSkew", false);
-			m_Variables.Add("manualSlotIndex", (int)0);
-			m_Variables.Add("manualSymbolDelay", (int)0);
-			m_Variables.Add("onePortNAMode", (int)0);
-			m_Variables.Add("tscSyncMode", (int)FRAME_SYNC_AUTO);
+			m_Variables.Add("manualSlotIndex", 0);
+			m_Variables.Add("manualSymbolDelay", 0);
+			m_Variables.Add("onePortNAMode", 0);
+			m_Variables.Add("tscSyncMode", FRAME_SYNC_AUTO);
 			m_Variables.Add("mAryModemPhaseOffset", (double)0);
 			m_Variables.Add("amamCurveFitOrder", AmAmCurveFitOrder);
 
@@ -1415,17 +1415,17 @@ namespace Agilent.SA.MAC
 			m_parameterDataLastlook.Add("ampmCurveFitOrder", AmPmCurveFitOrder);
 			m_parameterDataLastlook.Add("gatedAnalysisFlag", false);
 			m_parameterDataLastlook.Add("codeWordLength", 2);
-			m_parameterDataLastlook.Add("slotSyncMode", (int)BURST_SYNC_AUTO);
+			m_parameterDataLastlook.Add("slotSyncMode", BURST_SYNC_AUTO);
 			m_parameterDataLastlook.Add("spectralInversionFlag", false);
-			m_parameterDataLastlook.Add("manualTscIndex", (int)0);
+			m_parameterDataLastlook.Add("manualTscIndex", 0);
 			m_parameterDataLastlook.Add("useClientCodeWords", false);
 			m_parameterDataLastlook.Add("derivedSpecFlag", false);
-			m_parameterDataLastlook.Add("syncMode", (int)BURST_SYNC_AUTO);
+			m_parameterDataLastlook.Add("syncMode", BURST_SYNC_AUTO);
 			m_parameterDataLastlook.Add("compensatePolarTimeSkew", false);
-			m_parameterDataLastlook.Add("manualSlotIndex", (int)0);
-			m_parameterDataLastlook.Add("manualSymbolDelay", (int)0);
-			m_parameterDataLastlook.Add("onePortNAMode", (int)0);
-			m_parameterDataLastlook.Add("tscSyncMode", (int)FRAME_SYNC_AUTO);
+			m_parameterDataLastlook.Add("manualSlotIndex", 0);
+			m_parameterDataLastlook.Add("manualSymbolDelay", 0);
+			m_parameterDataLastlook.Add("onePortNAMode", 0);
+			m_parameterDataLastlook.Add("tscSyncMode", FRAME_SYNC_AUTO);
 			m_parameterDataLastlook.Add("mAryModemPhaseOffset", (double)0);
 			m_parameterDataLastlook.Add("amamCurveFitOrder", AmAmCurveFitOrder);
 
@@ -1799,7 +1799,7 @@ namespace Agilent.SA.MAC
 			createTailBitsV();
 			// The tail symbols go in as the built vector, not the "tailSymbolV" variable from
 			// m_Variables, which is never copied here.
-			m_parameterData["tailSymbolV"] = (Bebop.ManagedVector)m_tailBitsV;
+			m_parameterData["tailSymbolV"] = m_tailBitsV;
 
 			m_noError = BebopInterface.setParameterData(m_parameterData);
 			m_noError = BebopInterface.init();
@@ -2272,10 +2272,10 @@ namespace Agilent.SA.MAC
 			m_parameterDataLastlook["calculateAllGsmT0Flag"] = CalculateAllGsmT0Flag;
 			// The cast matches the (int) unboxing in IsInitNeeded; a value boxed as another type
 			// would make that cast throw.
-			m_parameterDataLastlook["highSymbolRateFilterType"] = (int)HsrPulseShapeFilter;
+			m_parameterDataLastlook["highSymbolRateFilterType"] = HsrPulseShapeFilter;
 			m_parameterDataLastlook["calculateAllEcpFlag"] = CalculateAllEcpFlag;
 			m_parameterDataLastlook["autoModFmt_NonTscSync"] = AutoModFmt_NonTscSync;
-			m_parameterDataLastlook["burstFormatForNonTsc"] = (int)BurstFormatForNonTsc;
+			m_parameterDataLastlook["burstFormatForNonTsc"] = BurstFormatForNonTsc;
 
 			m_parameterDataLastlook["SelectiveSyncForTscSyncFlag"] = SelectiveSyncForTscSyncFlag;
 			m_parameterDataLastlook["SSyncTsc_selectNb8PskSlotFlag"] = SSyncTsc_selectNb8PskSlotFlag;

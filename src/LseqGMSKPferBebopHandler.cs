@@ -50,7 +50,7 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("GSMT0", (float)0);
 			// TSC is boxed as an int and the other results as floats. The property getters and the
 			// reset must cast to these same types, or unboxing throws InvalidCastException.
-			m_Variables.Add("TSC", (int)0);
+			m_Variables.Add("TSC", 0);
 			}
 
 
@@ -71,7 +71,7 @@ namespace Agilent.SA.MAC
 			m_outputData.Add("iqOffset", (float)0);
 			m_outputData.Add("rmsPhase", (float)0);
 			m_outputData.Add("GSMT0", (float)0);
-			m_outputData.Add("TSC", (int)0);
+			m_outputData.Add("TSC", 0);
 			}
 
 
@@ -124,7 +124,7 @@ namespace Agilent.SA.MAC
 			m_Variables["frequencyError"].Value = (float)0;
 			m_Variables["iqOffset"].Value = (float)0;
 			m_Variables["GSMT0"].Value = (float)0;
-			m_Variables["TSC"].Value = (int)0;
+			m_Variables["TSC"].Value = 0;
 			}
 		#endregion Public Functions
 

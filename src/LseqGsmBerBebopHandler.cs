@@ -95,9 +95,9 @@ namespace Agilent.SA.MAC
             if (m_error != 0)
             {
                 m_Variables[NameStrings.BER].Value = (float)0;
-                m_Variables[NameStrings.NumberOfTestedBits].Value = (int)0;
-                m_Variables[NameStrings.NumberOfFailedBits].Value = (int)0;
-                m_Variables[NameStrings.MatchingPatternID].Value = (int)0;
+                m_Variables[NameStrings.NumberOfTestedBits].Value = 0;
+                m_Variables[NameStrings.NumberOfFailedBits].Value = 0;
+                m_Variables[NameStrings.MatchingPatternID].Value = 0;
             }
             else
             {
@@ -184,9 +184,9 @@ namespace Agilent.SA.MAC
             // This zeroes the same four results as the error path in ExecuteTask, using the same
             // types.
             m_Variables[NameStrings.BER].Value = (float)0;
-            m_Variables[NameStrings.NumberOfTestedBits].Value = (int)0;
-            m_Variables[NameStrings.NumberOfFailedBits].Value = (int)0;
-            m_Variables[NameStrings.MatchingPatternID].Value = (int)0;
+            m_Variables[NameStrings.NumberOfTestedBits].Value = 0;
+            m_Variables[NameStrings.NumberOfFailedBits].Value = 0;
+            m_Variables[NameStrings.MatchingPatternID].Value = 0;
         }
 		protected override bool IsInitNeeded()
 		{
@@ -197,7 +197,7 @@ namespace Agilent.SA.MAC
 
 			// The default of 2 matches the last-look seed, so a fresh handler needs no init
 			// because of loopback mode alone.
-			if ((int)LoopbackMode != (int)m_parameterDataLastlook[NameStrings.LoopbackMode])
+			if (LoopbackMode != (int)m_parameterDataLastlook[NameStrings.LoopbackMode])
 			{
 				return true;
 			}
@@ -205,22 +205,22 @@ namespace Agilent.SA.MAC
 			// Arrays are compared by reference, not by content. Assigning a new array with the
 			// same bits still forces an init, and changing bits inside the array already held does
 			// not.
-			if ((bool[])BitPatternID1 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID1])
+			if (BitPatternID1 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID1])
 			{
 				return true;
 			}
 
-			if ((bool[])BitPatternID2 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID2])
+			if (BitPatternID2 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID2])
 			{
 				return true;
 			}
 
-			if ((bool[])BitPatternID3 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID3])
+			if (BitPatternID3 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID3])
 			{
 				return true;
 			}
 
-			if ((bool[])BitPatternID4 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID4])
+			if (BitPatternID4 != (bool[])m_parameterDataLastlook[NameStrings.BitPatternID4])
 			{
 				return true;
 			}

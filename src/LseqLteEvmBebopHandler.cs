@@ -138,16 +138,16 @@ namespace Agilent.SA.MAC
                 bool blockDisabled = true;
 
                 // These three TDD settings are compared for both link directions.
-                AddVariableAndDataLastlook("lteTDDLinkAllocation", (object)0, blockEnabled, blockDisabled);
-                AddVariableAndDataLastlook("lteTDDSpeSubframe", (object)0, blockEnabled, blockDisabled);
+                AddVariableAndDataLastlook("lteTDDLinkAllocation", 0, blockEnabled, blockDisabled);
+                AddVariableAndDataLastlook("lteTDDSpeSubframe", 0, blockEnabled, blockDisabled);
 
-                AddVariableAndDataLastlook("lteOppDirectionPresent", (object)false, blockEnabled, blockDisabled);
+                AddVariableAndDataLastlook("lteOppDirectionPresent", false, blockEnabled, blockDisabled);
 
                 // block 2500
                 blockEnabled = true;
                 blockDisabled = false;
                 // Block 2500: compared only while the link direction is downlink.
-                AddVariableAndDataLastlook("ltePhichMiDefinition", (object)0, blockEnabled, blockDisabled);
+                AddVariableAndDataLastlook("ltePhichMiDefinition", 0, blockEnabled, blockDisabled);
                 AddVariableAndDataLastlook("lteDataBurstSlotSecondFrameV", new float[1], blockEnabled, blockDisabled);
                 AddVariableAndDataLastlook("lteDataBurstActiveSecondFrameV", new float[1], blockEnabled, blockDisabled);
                 AddVariableAndDataLastlook("lteDataBurstLengthSecondFrameV", new float[1], blockEnabled, blockDisabled);
@@ -185,24 +185,24 @@ namespace Agilent.SA.MAC
             bool blockEnabled = true;
             bool blockDisabled = true;
             // Common block: these settings count as changes for both directions.
-            AddVariableAndDataLastlook("fofdmSmpFreq", (object)15.36E6, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("fofdmSmpFreq", 15.36E6, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteLinkDirection", m_prevLinkDirection, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteTransmissionBW", (object)3, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteSyncType", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteCellId", (object)0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteTransmissionBW", 3, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteSyncType", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteCellId", 0, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteCellIdMode", 1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMeasIntInSlots", (object)20, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMeasIntInSymbols", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMeasOffsetInSlots", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMeasOffsetInSymbols", (object)0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMeasIntInSlots", 20, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMeasIntInSymbols", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMeasOffsetInSlots", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMeasOffsetInSymbols", 0, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteResLenInSlots", 20, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteAnalysisBoundary", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteRbAutoDetectMode", (object)2, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteAnalysisBoundary", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteRbAutoDetectMode", 2, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteAutoDetectPowerLevels", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMIncludeInactive", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteUseDataBurstAnalysis", true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteUseMcFilt", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteResamplingRate", (object)1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteUseMcFilt", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteResamplingRate", 1, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMIncludePXSCH", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMIncludePXCCH", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMIncludeRS", true, blockEnabled, blockDisabled);
@@ -221,46 +221,46 @@ namespace Agilent.SA.MAC
             blockDisabled = false;
             AddVariableAndDataLastlook("lteAutoDetectPowerLevelsInPwrMode", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePwrBstAuto", true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteRaRntiRangeMinVal", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteRaRntiRangeMaxVal", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteTpcRntiRangeMinVal", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteTpcRntiRangeMaxVal", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePilotPRS", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteNumTxAntenna", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteAntennaPort", (object)1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteRaRntiRangeMinVal", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteRaRntiRangeMaxVal", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteTpcRntiRangeMinVal", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteTpcRntiRangeMaxVal", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePilotPRS", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteNumTxAntenna", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteAntennaPort", 1, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteUseAntenna", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteIncludeInactivePaths", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteAntennaDetThresholdDb", -36.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteSyncSigAntennaPort", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePDSCHCellSpecificRatio", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteDciDetectInclude", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePBCHBitVectorSelect", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePCFICHBitVectorSelect", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePDCCHBitVectorSelect", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePDSCHBitVectorSelect", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMIMODecoding", (object)3, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMIMOAnalysis", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteNormalizeEqChanFreqResp", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEVMIncludePSCH", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEVMIncludeSSCH", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEVMIncludePBCH", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEVMIncludePCFICH", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEVMIncludePHICH", (object)true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePSCHScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteSSCHScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePBCHScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePCFICHScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteDLRSScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePDCCHScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePDCCHScaleFactorIncr", (object)1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteSyncSigAntennaPort", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePDSCHCellSpecificRatio", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteDciDetectInclude", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePBCHBitVectorSelect", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePCFICHBitVectorSelect", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePDCCHBitVectorSelect", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePDSCHBitVectorSelect", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMIMODecoding", 3, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMIMOAnalysis", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteNormalizeEqChanFreqResp", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEVMIncludePSCH", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEVMIncludeSSCH", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEVMIncludePBCH", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEVMIncludePCFICH", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEVMIncludePHICH", true, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePSCHScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteSSCHScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePBCHScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePCFICHScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteDLRSScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePDCCHScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePDCCHScaleFactorIncr", 1.0, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePDCCHAllocAutoDetect", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePdcchAllocConst", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePDCCHSymbolsPerSlotV", new float[] { 3, 0, 3, 0, 3, 0, 3, 0, 3, 0, 3, 0, 3, 0, 3, 0, 3, 0, 3, 0 }, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePHICHScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePHICHScaleFactorIncr", (object)1.122018456, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePHICHScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePHICHScaleFactorIncr", 1.122018456, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePHICHDespread", false, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePhichAlloc", (object)3, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePhichDurationMode", (object)1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePhichAlloc", 3, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePhichDurationMode", 1, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltepowerBoostRoundingFlag", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteDataBurstPrecodingV", new float[1], blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteDataBurstNumLayersV", new float[1], blockEnabled, blockDisabled);
@@ -274,18 +274,18 @@ namespace Agilent.SA.MAC
             AddVariableAndDataLastlook("lteDataBurstLayer1EnabledV", new float[1], blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteDataBurstLayer2EnabledV", new float[1], blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteDataBurstLayer3EnabledV", new float[1], blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteUseSecondFrameAlloc", (object)false, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteUsePerAntennaEPRE", (object)false, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePositioningRsActive", (object)false, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEvmIncludePositioningRs", (object)false, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePositioningRsScaleFactor", (object)1.0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePositioningRsBandwidth", (object)6, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePositioningRsConfigIndex", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePositioningRsNumSubframes", (object)0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMbsfnActive", (object)false, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteUseSecondFrameAlloc", false, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteUsePerAntennaEPRE", false, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePositioningRsActive", false, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEvmIncludePositioningRs", false, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePositioningRsScaleFactor", 1.0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePositioningRsBandwidth", 6, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePositioningRsConfigIndex", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePositioningRsNumSubframes", 0, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMbsfnActive", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteMbsfnAreaId", 0, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteNonMbsfnRegionLength", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteMbsfnRSScaleFactor", (object)1d, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteNonMbsfnRegionLength", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteMbsfnRSScaleFactor", 1d, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEvmIncludeMBSFNRS", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteMbsfnSfConfigV", new float[1], blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEvmIncludePMCH", false, blockEnabled, blockDisabled);
@@ -293,7 +293,7 @@ namespace Agilent.SA.MAC
             AddVariableAndDataLastlook("ltePmchScaleFactorV", new float[1], blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePmchModTypeV", new float[1], blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteAntennaElementSpacing", 0.5, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteNumElementsPerAntennaGroup", (object)4, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteNumElementsPerAntennaGroup", 4, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteCellRSCompForUERS", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteUserRNTIV", new float[1], blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteUseUESpecificRS", false, blockEnabled, blockDisabled);
@@ -309,9 +309,9 @@ namespace Agilent.SA.MAC
             blockDisabled = true;
             AddVariableAndDataLastlook("lteULHalfSubcarShift", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePuschDftSwap", false, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEqMethod", (object)1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEqMethod", 1, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteUlSelectedUser", 1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("ltePUSCHBitVectorSelect", (object)1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("ltePUSCHBitVectorSelect", 1, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMIncludePUCCHRS", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMIncludePRACH", false, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMIncludeSRS", false, blockEnabled, blockDisabled);
@@ -399,17 +399,17 @@ namespace Agilent.SA.MAC
             // block 4000
             blockEnabled = true;
             blockDisabled = true;
-            AddVariableAndDataLastlook("lteCpLengthMode", (object)1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteCpLengthMode", 1, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteExtendFreqLockRange", false, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("fofdmEqTraining", (object)3, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("fofdmEqTraining", 3, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEqTrainingMovingAvg", true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEqTrainingMovingAvgLength", (object)19, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteSymTimeAdjMode", (object)1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEqTrainingMovingAvgLength", 19, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteSymTimeAdjMode", 1, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("fofdmSymTimeAdj", -3.125, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEvmWindowLengthMode", (object)1, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEvmWindowLengthSamp", (object)32, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEvmWindowLengthMode", 1, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEvmWindowLengthSamp", 32, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("ltePowerBoostNormalize", true, blockEnabled, blockDisabled);
-            AddVariableAndDataLastlook("lteEVMMinimization", (object)2, blockEnabled, blockDisabled);
+            AddVariableAndDataLastlook("lteEVMMinimization", 2, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMMinimizationAmp", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMMinimizationTiming", true, blockEnabled, blockDisabled);
             AddVariableAndDataLastlook("lteEVMMinimizationFreq", true, blockEnabled, blockDisabled);
@@ -421,41 +421,41 @@ namespace Agilent.SA.MAC
             // Result scalars. ExecuteTask overwrites them from m_outputData, and
             // ResetBebopTracesAndScalarResults zeroes them. The int and double defaults must match
             // the casts in the result getters.
-            m_Variables.Add("AcquisitionPoints", (object)0);
-            m_Variables.Add("fofdmMeasIntOut", (object)0);
-            m_Variables.Add("fofdmFreqErr", (object)0.0);
-            m_Variables.Add("fofdmIQOffset", (object)0.0);
-            m_Variables.Add("fofdmIOffset", (object)0.0);
-            m_Variables.Add("fofdmQOffset", (object)0.0);
-            m_Variables.Add("fofdmSyncCorr", (object)0.0);
-            m_Variables.Add("fofdmCPE", (object)0.0);
-            m_Variables.Add("fofdmSymClkErr", (object)0.0);
-            m_Variables.Add("fofdmIQGainImb", (object)0.0);
-            m_Variables.Add("fofdmIQQuadErr", (object)0.0);
-            m_Variables.Add("fofdmIQTimingSkew", (object)0.0);
-            m_Variables.Add("fofdmEVM", (object)0.0);
-            m_Variables.Add("fofdmEVMPk", (object)0.0);
-            m_Variables.Add("fofdmEVMPkIdx", (object)0);
-            m_Variables.Add("fofdmEVMSubcarPkIdx", (object)0);
-            m_Variables.Add("fofdmDataEVM", (object)0.0);
-            m_Variables.Add("fofdmPilotEVM", (object)0.0);
-            m_Variables.Add("lte3gppPxschQpskEVM", (object)0.0);
-            m_Variables.Add("lte3gppPxschQam16EVM", (object)0.0);
-            m_Variables.Add("lte3gppPxschQam64EVM", (object)0.0);
+            m_Variables.Add("AcquisitionPoints", 0);
+            m_Variables.Add("fofdmMeasIntOut", 0);
+            m_Variables.Add("fofdmFreqErr", 0.0);
+            m_Variables.Add("fofdmIQOffset", 0.0);
+            m_Variables.Add("fofdmIOffset", 0.0);
+            m_Variables.Add("fofdmQOffset", 0.0);
+            m_Variables.Add("fofdmSyncCorr", 0.0);
+            m_Variables.Add("fofdmCPE", 0.0);
+            m_Variables.Add("fofdmSymClkErr", 0.0);
+            m_Variables.Add("fofdmIQGainImb", 0.0);
+            m_Variables.Add("fofdmIQQuadErr", 0.0);
+            m_Variables.Add("fofdmIQTimingSkew", 0.0);
+            m_Variables.Add("fofdmEVM", 0.0);
+            m_Variables.Add("fofdmEVMPk", 0.0);
+            m_Variables.Add("fofdmEVMPkIdx", 0);
+            m_Variables.Add("fofdmEVMSubcarPkIdx", 0);
+            m_Variables.Add("fofdmDataEVM", 0.0);
+            m_Variables.Add("fofdmPilotEVM", 0.0);
+            m_Variables.Add("lte3gppPxschQpskEVM", 0.0);
+            m_Variables.Add("lte3gppPxschQam16EVM", 0.0);
+            m_Variables.Add("lte3gppPxschQam64EVM", 0.0);
 
-            m_Variables.Add("lteDetCpLengthMode", (object)0);
-            m_Variables.Add("lteReportedEvmSymTimeAdj", (object)0);
-            m_Variables.Add("lteAnalysisStartSlotIdx", (object)0);
-            m_Variables.Add("lteDetCellIdSector", (object)0);
-            m_Variables.Add("lteDetCellIdGroup", (object)0);
-            m_Variables.Add("lteDetCellId", (object)0);
-            m_Variables.Add("lteDetResLenInSlots", (object)0);
+            m_Variables.Add("lteDetCpLengthMode", 0);
+            m_Variables.Add("lteReportedEvmSymTimeAdj", 0);
+            m_Variables.Add("lteAnalysisStartSlotIdx", 0);
+            m_Variables.Add("lteDetCellIdSector", 0);
+            m_Variables.Add("lteDetCellIdGroup", 0);
+            m_Variables.Add("lteDetCellId", 0);
+            m_Variables.Add("lteDetResLenInSlots", 0);
 
-            m_Variables.Add("lteRSTP", (object)0.0);
-            m_Variables.Add("lteOSTP", (object)0.0);
-            m_Variables.Add("lteRSRP", (object)0.0);
-            m_Variables.Add("lteRSRQ", (object)0.0);
-            m_Variables.Add("fofdmPreDemodStart", (object)0.0);
+            m_Variables.Add("lteRSTP", 0.0);
+            m_Variables.Add("lteOSTP", 0.0);
+            m_Variables.Add("lteRSRP", 0.0);
+            m_Variables.Add("lteRSRQ", 0.0);
+            m_Variables.Add("fofdmPreDemodStart", 0.0);
         }
 
         /// <summary>
@@ -2651,7 +2651,7 @@ namespace Agilent.SA.MAC
                 if (m_Variables.Contains(key) && m_parameterDataLastlook.Contains(key))
                 {
                     object tempVal = m_Variables[key].Value;
-                    Object templ = (Object)m_parameterDataLastlook[key];
+                    Object templ = m_parameterDataLastlook[key];
                     if (tempVal.GetType() == templ.GetType())
                     {
                         if (tempVal.GetType() == typeof(float[]))

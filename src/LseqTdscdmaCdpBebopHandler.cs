@@ -194,8 +194,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add(CdpNameStrings.DemodAnalysisCodeLevel, 0);
             m_Variables.Add(CdpNameStrings.DemodAnalysisCodeIndex, 0);
 
-            m_Variables.Add(CdpNameStrings.SpreadCodeLen, (int)16);
-            m_Variables.Add(CdpNameStrings.CodeChannel, (int)0);
+            m_Variables.Add(CdpNameStrings.SpreadCodeLen, 16);
+            m_Variables.Add(CdpNameStrings.CodeChannel, 0);
 
             return;
         }

@@ -351,26 +351,26 @@ public class LseqTdscdmaEvmBebopHandler : LseqTdscdmaBebopHandler
 	/// </summary>
 	protected override void GetBebopResultHashtable()
 	{
-		m_Variables["GlobalRho"].Value = (double) GetDoubleFromBebop("globalRho");
-		m_Variables["GlobalRmsEVM"].Value = (double) GetDoubleFromBebop("globalRmsEVM");
-		m_Variables["GlobalPeakEVM"].Value = (double) GetDoubleFromBebop("globalPeakEVM");
+		m_Variables["GlobalRho"].Value = GetDoubleFromBebop("globalRho");
+		m_Variables["GlobalRmsEVM"].Value = GetDoubleFromBebop("globalRmsEVM");
+		m_Variables["GlobalPeakEVM"].Value = GetDoubleFromBebop("globalPeakEVM");
 		// In single-burst mode there is only one burst, so the slot-averaged peak EVM equals the
 		// peak EVM.
-		m_Variables["GlobalPeakEVMSlotAvg"].Value = (double) GetDoubleFromBebop("globalPeakEVM");
-		m_Variables["GlobalRmsMagnitudeError"].Value = (double) GetDoubleFromBebop("globalRmsMagnitudeError");
-		m_Variables["GlobalPeakMagnitudeError"].Value = (double) GetDoubleFromBebop("globalPeakMagnitudeError");
-		m_Variables["GlobalRmsPhaseError"].Value = (double) GetDoubleFromBebop("globalRmsPhaseError");
-		m_Variables["GlobalPeakPhaseError"].Value = (double) GetDoubleFromBebop("globalPeakPhaseError");
-		m_Variables["GlobalRmsFrequencyError"].Value = (double) GetDoubleFromBebop("globalRmsFrequencyError");
-		m_Variables["GlobalIQOffset"].Value = (double) GetDoubleFromBebop("globalIQOffset");
+		m_Variables["GlobalPeakEVMSlotAvg"].Value = GetDoubleFromBebop("globalPeakEVM");
+		m_Variables["GlobalRmsMagnitudeError"].Value = GetDoubleFromBebop("globalRmsMagnitudeError");
+		m_Variables["GlobalPeakMagnitudeError"].Value = GetDoubleFromBebop("globalPeakMagnitudeError");
+		m_Variables["GlobalRmsPhaseError"].Value = GetDoubleFromBebop("globalRmsPhaseError");
+		m_Variables["GlobalPeakPhaseError"].Value = GetDoubleFromBebop("globalPeakPhaseError");
+		m_Variables["GlobalRmsFrequencyError"].Value = GetDoubleFromBebop("globalRmsFrequencyError");
+		m_Variables["GlobalIQOffset"].Value = GetDoubleFromBebop("globalIQOffset");
 		m_Variables["GlobalIqQuadratureSkewInDegs"].Value = (double) GetFloatFromBebop("globalIqQuadratureSkewInDegs");
 		m_Variables["GlobalIqGainImbalanceInDb"].Value = (double) GetFloatFromBebop("globalIqGainImbalanceInDb");
 		m_Variables["PeakCdeValue"].Value = (double) GetFloatFromBebop("peakCdeValue");
-		m_Variables["PeakCdeCodeLevel"].Value = (int) GetIntFromBebop("peakCdeCodeLevel");
-		m_Variables["PeakCdeCodeIndex"].Value = (int) GetIntFromBebop("peakCdeCodeIndex");
+		m_Variables["PeakCdeCodeLevel"].Value = GetIntFromBebop("peakCdeCodeLevel");
+		m_Variables["PeakCdeCodeIndex"].Value = GetIntFromBebop("peakCdeCodeIndex");
 		m_Variables["PeakActiveCdeValue"].Value = (double) GetFloatFromBebop("peakActiveCdeValue");
-		m_Variables["PeakActiveCdeCodeLevel"].Value = (int) GetIntFromBebop("peakActiveCdeCodeLevel");
-		m_Variables["PeakActiveCdeCodeIndex"].Value = (int) GetIntFromBebop("peakActiveCdeCodeIndex");
+		m_Variables["PeakActiveCdeCodeLevel"].Value = GetIntFromBebop("peakActiveCdeCodeLevel");
+		m_Variables["PeakActiveCdeCodeIndex"].Value = GetIntFromBebop("peakActiveCdeCodeIndex");
 		PutBebopVectorIntoVariable("TdscdmaSubFrameRoughTimingV","tdscdmaSubFrameRoughTimingV");
 		PutBebopVectorIntoVariable("TdscdmaAbsSubFrameRoughTimingV","tdscdmaAbsSubFrameRoughTimingV");
 		PutBebopVectorIntoVariable("ActiveSlotIndicatorV","activeSlotIndicatorV");
@@ -648,28 +648,28 @@ public class LseqTdscdmaEvmBebopHandler : LseqTdscdmaBebopHandler
 						// put bebop results into hashtable observable variables
 						lock(m_lock)
 						{
-							m_Variables["TdscdmaFailedFlowId"].Value = (int) GetIntFromBebop("tdscdmaFailedFlowID");
+							m_Variables["TdscdmaFailedFlowId"].Value = GetIntFromBebop("tdscdmaFailedFlowID");
 
 							// fill only success results, so that zero's may be left in global results.. they are probably correct
 							if (m_passFlag)
 							{
-								allRho[sln] = (double) GetDoubleFromBebop("globalRho");
-								allRmsEVM[sln] = (double) GetDoubleFromBebop("globalRmsEVM");
-								allPeakEVM[sln] = (double) GetDoubleFromBebop("globalPeakEVM");
-								allRmsMagnitudeError[sln] = (double) GetDoubleFromBebop("globalRmsMagnitudeError");
-								allPeakMagnitudeError[sln] = (double) GetDoubleFromBebop("globalPeakMagnitudeError");
-								allRmsPhaseError[sln] = (double) GetDoubleFromBebop("globalRmsPhaseError");
-								allPeakPhaseError[sln] = (double) GetDoubleFromBebop("globalPeakPhaseError");
-								allRmsFrequencyError[sln] = (double) GetDoubleFromBebop("globalRmsFrequencyError");
-								allIQOffset[sln] = (double) GetDoubleFromBebop("globalIQOffset");
-								allIqQuadratureSkewInDegs[sln] = (double) GetFloatFromBebop("globalIqQuadratureSkewInDegs");
-								allIqGainImbalanceInDb[sln] = (double) GetFloatFromBebop("globalIqGainImbalanceInDb");
-								allPeakCdeValue[sln] = (double) GetFloatFromBebop("peakCdeValue");
-								allPeakCdeCodeLevel[sln] = (int) GetIntFromBebop("peakCdeCodeLevel");
-								allPeakCdeCodeIndex[sln] = (int) GetIntFromBebop("peakCdeCodeIndex");
-								allPeakActiveCdeValue[sln] = (double) GetFloatFromBebop("peakActiveCdeValue");
-								allPeakActiveCdeCodeLevel[sln] = (int) GetIntFromBebop("peakActiveCdeCodeLevel");
-								allPeakActiveCdeCodeIndex[sln] = (int) GetIntFromBebop("peakActiveCdeCodeIndex");
+								allRho[sln] = GetDoubleFromBebop("globalRho");
+								allRmsEVM[sln] = GetDoubleFromBebop("globalRmsEVM");
+								allPeakEVM[sln] = GetDoubleFromBebop("globalPeakEVM");
+								allRmsMagnitudeError[sln] = GetDoubleFromBebop("globalRmsMagnitudeError");
+								allPeakMagnitudeError[sln] = GetDoubleFromBebop("globalPeakMagnitudeError");
+								allRmsPhaseError[sln] = GetDoubleFromBebop("globalRmsPhaseError");
+								allPeakPhaseError[sln] = GetDoubleFromBebop("globalPeakPhaseError");
+								allRmsFrequencyError[sln] = GetDoubleFromBebop("globalRmsFrequencyError");
+								allIQOffset[sln] = GetDoubleFromBebop("globalIQOffset");
+								allIqQuadratureSkewInDegs[sln] = GetFloatFromBebop("globalIqQuadratureSkewInDegs");
+								allIqGainImbalanceInDb[sln] = GetFloatFromBebop("globalIqGainImbalanceInDb");
+								allPeakCdeValue[sln] = GetFloatFromBebop("peakCdeValue");
+								allPeakCdeCodeLevel[sln] = GetIntFromBebop("peakCdeCodeLevel");
+								allPeakCdeCodeIndex[sln] = GetIntFromBebop("peakCdeCodeIndex");
+								allPeakActiveCdeValue[sln] = GetFloatFromBebop("peakActiveCdeValue");
+								allPeakActiveCdeCodeLevel[sln] = GetIntFromBebop("peakActiveCdeCodeLevel");
+								allPeakActiveCdeCodeIndex[sln] = GetIntFromBebop("peakActiveCdeCodeIndex");
 							} // only successful
 						} // lock
 					} // no errors

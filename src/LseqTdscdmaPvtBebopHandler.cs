@@ -1208,7 +1208,7 @@ namespace Agilent	.SA	.MAC				{
 			// The same empty array is shared by both vector variables.
 			float[] dataInit = new float[0];	
 			m_Variables[ "TdscdmaAbsSubFrameRoughTimingV"] .Value = dataInit;							
-			m_Variables[ "TS1Timing"] .Value = (float) 0.0f;
+			m_Variables[ "TS1Timing"] .Value = 0.0f;
 			m_Variables[ "tdscdmaFilteredResampledV"] .Value = dataInit;
 			m_Variables[ "tdscdmaFilteredResampledVDelay"] .Value = 0.0;
 		}  
@@ -1237,7 +1237,7 @@ namespace Agilent	.SA	.MAC				{
 			m_noError = BebopInterface.setMeasurement( "SOA");
 
 			if (!m_noError) {
-				m_Variables[ "Bebop Error ID"] .Value = (int) 10001;
+				m_Variables[ "Bebop Error ID"] .Value = 10001;
 				int err = BebopInterface.reportError();
 				System.Diagnostics.Trace.WriteLineIf(TraceSwitch.TraceInfo, "Apply", "LseqTdPvtBebopHandler");
 			}		
@@ -1249,7 +1249,7 @@ namespace Agilent	.SA	.MAC				{
 			m_noError = BebopInterface.getParameterData( m_parameterData, true);
 		
 			if (!m_noError) {
-				m_Variables[ "Bebop Error ID"] .Value = (int) 10002;
+				m_Variables[ "Bebop Error ID"] .Value = 10002;
 				int err = BebopInterface.reportError();
 				System.Diagnostics.Trace.WriteLineIf(TraceSwitch.TraceInfo, "Apply", "LseqTdPvtBebopHandler");
 			}	
@@ -1311,7 +1311,7 @@ namespace Agilent	.SA	.MAC				{
 					m_parameterData[ "tdscdmaSubFrameNumberUnderTest"] = m_Variables[ "TdscdmaSubFrameNumberUnderTest"].Value;
 					// The sync mode is always sent as 2. The FrameTriggerOn setting is passed on
 					// separately as frameTriggerOn and does not change this value.
-					m_parameterData[ "syncMode"] = (int) 2;
+					m_parameterData[ "syncMode"] = 2;
 					m_parameterData[ "tdscdmaULPilotID"] = m_Variables[ "TdscdmaULPilotID"].Value;
 					m_parameterData[ "tdscdmaMaxUserNum1"] = m_Variables[ "TdscdmaMaxUserNum1"].Value;
 					m_parameterData[ "noPilot"] = m_Variables[ "NoPilot"].Value;
@@ -1361,7 +1361,7 @@ namespace Agilent	.SA	.MAC				{
 						m_noError = BebopInterface.setParameterData( m_parameterData);
 
 						if (!m_noError) {
-							m_Variables[ "Bebop Error ID"] .Value = (int) 10003;
+							m_Variables[ "Bebop Error ID"] .Value = 10003;
 							int err = BebopInterface.reportError();
 							System.Diagnostics.Trace.WriteLineIf(TraceSwitch.TraceInfo,"Apply", "LseqTdPvtBebopHandler");
 						}
@@ -1380,7 +1380,7 @@ namespace Agilent	.SA	.MAC				{
 				// initialization
 				m_noError = BebopInterface.init();
 				if (!m_noError) {
-					m_Variables[ "Bebop Error ID"] .Value = (int) 10004;
+					m_Variables[ "Bebop Error ID"] .Value = 10004;
 					int err = BebopInterface.reportError();
 					System.Diagnostics.Trace.WriteLineIf(TraceSwitch.TraceInfo, "Apply", "LseqTdPvtBebopHandler");
 				}
@@ -1420,7 +1420,7 @@ namespace Agilent	.SA	.MAC				{
 				m_noError = BebopInterface.setMeasurement( "SOA");
 				if( !m_noError) { 	
 					System.Diagnostics.Trace.WriteLineIf(TraceSwitch.TraceInfo, "ExecuteTask set cdei error", "LseqTdPvtBebopHandler");
-					m_Variables[ "Bebop Error ID"] .Value = (int) 10001;
+					m_Variables[ "Bebop Error ID"] .Value = 10001;
 					int err = BebopInterface.reportError();
 					m_Variables[ "PassFail"] .Value = false;
 					ClearAllResults();
@@ -1460,7 +1460,7 @@ namespace Agilent	.SA	.MAC				{
 				}
 				else if( !m_noError) { 	// Bebop failure
 					System.Diagnostics.Trace.WriteLineIf(TraceSwitch.TraceInfo, "ExecuteTask failed in CDE", "LseqTdPvtBebopHandler");
-					m_Variables[ "Bebop Error ID"] .Value = (int) 10005;
+					m_Variables[ "Bebop Error ID"] .Value = 10005;
 					int err = BebopInterface.reportError(); 
 					m_Variables[ "PassFail"] .Value = false;
 					ClearAllResults();
@@ -1555,7 +1555,7 @@ namespace Agilent	.SA	.MAC				{
 					floatVec = (float[]) managedVector.Data;
 				}
 				for (int i = 0; i < v.Length; i++) {
-					floatVec[i] = (float) v[i];
+					floatVec[i] = v[i];
 				}
 				managedVector.Data = floatVec;
 				managedVector.Length = floatVec.Length;
@@ -1740,7 +1740,7 @@ namespace Agilent	.SA	.MAC				{
 				// records error 10000, but Initialize then resets m_noError to true.
 				m_noError = BebopInterface.setMediator( "TDSCDMA");
 				if (!m_noError) {
-					m_Variables[ "Bebop Error ID"] .Value = (int) 10000;
+					m_Variables[ "Bebop Error ID"] .Value = 10000;
 					int err = BebopInterface.reportError();
 					System.Diagnostics.Trace.WriteLineIf(TraceSwitch.TraceInfo, "Initialize", "LseqTdPvtBebopHandler");
 				}		

@@ -1010,7 +1010,7 @@ namespace Agilent.SA.MAC
 			ArrayManager<float> initArrayF = new ArrayManager<float>(dummyFloat);
 			initArrayF.AllocSegment(initArraySegF, dummyFloat.Length);
 
-			m_Variables.Add("3gppUplinkLongScramblingCodeNumber", (int)0);
+			m_Variables.Add("3gppUplinkLongScramblingCodeNumber", 0);
 			m_Variables.Add("activeFlagUserEntryV", dummyFloat);
 			m_Variables.Add("activeIDMode", WcdmaDemodCommon.ActiveIDModeType.FULL_AUTO);
 			m_Variables.Add("TestModelId", WcdmaTestModelEntry.TestModelIdOf3gpp.NO_MODEL);
@@ -1292,73 +1292,73 @@ namespace Agilent.SA.MAC
 			ArrayManager<float> initArrayF = new ArrayManager<float>(dummyFloat);
 			initArrayF.AllocSegment(initArraySegF, dummyFloat.Length);
 
-			m_Variables["3gppDownlinkPrimaryScramblingCodeNumber"].Value = (int)0;
-			m_Variables["3gppUplinkLongScramblingCodeNumber"].Value = (int)0;
-			m_Variables["scramblerAutoDetectionFlag"].Value = (bool)false;
-			m_Variables["IorQBurst"].Value = (int)0;
-			m_Variables["activeFlagUserEntryV"].Value = (float[])dummyFloat;
+			m_Variables["3gppDownlinkPrimaryScramblingCodeNumber"].Value = 0;
+			m_Variables["3gppUplinkLongScramblingCodeNumber"].Value = 0;
+			m_Variables["scramblerAutoDetectionFlag"].Value = false;
+			m_Variables["IorQBurst"].Value = 0;
+			m_Variables["activeFlagUserEntryV"].Value = dummyFloat;
 			m_Variables["activeIDMode"].Value = WcdmaDemodCommon.ActiveIDModeType.FULL_AUTO;
 			m_Variables["TestModelId"].Value = WcdmaTestModelEntry.TestModelIdOf3gpp.NO_MODEL;
-			m_Variables["activeIDPowerThresholdInDB"].Value = (float)0.0f;
-			m_Variables["alpha"].Value = (float)0.22f;
-			m_Variables["skipRxFilter"].Value = (bool)false;
+			m_Variables["activeIDPowerThresholdInDB"].Value = 0.0f;
+			m_Variables["alpha"].Value = 0.22f;
+			m_Variables["skipRxFilter"].Value = false;
 			m_Variables["analysisMode"].Value = WcdmaDemodCommon.AnalysisModeEnum.FREE_RUN;
-			m_Variables["calculateEVMWithoutHeadAndTail"].Value = (bool)false;
-			m_Variables["codeLevelForPkCDE"].Value = (int)8;
-			m_Variables["codeWordLength"].Value = (int)2;
-			m_Variables["compensateIQImpairments"].Value = (bool)false;
-			m_Variables["demodAnalysisCodeIndex"].Value = (int)0;
-			m_Variables["demodAnalysisCodeLevel"].Value = (int)8;
+			m_Variables["calculateEVMWithoutHeadAndTail"].Value = false;
+			m_Variables["codeLevelForPkCDE"].Value = 8;
+			m_Variables["codeWordLength"].Value = 2;
+			m_Variables["compensateIQImpairments"].Value = false;
+			m_Variables["demodAnalysisCodeIndex"].Value = 0;
+			m_Variables["demodAnalysisCodeLevel"].Value = 8;
 			m_Variables["demodAnalysisIQPart"].Value = "Q_PART";
-			m_Variables["demodAnalysisPCGInterval"].Value = (int)1;
-			m_Variables["demodAnalysisPCGOffset"].Value = (int)0;
-			m_Variables["desiredSlotIndex"].Value = (int)0;
-			m_Variables["disableSlotBySlotFreqCompen"].Value = (bool)false;
-			m_Variables["doPreFrequencyEstimationFlag"].Value = (bool)false;
-			m_Variables["enableDemodOnlyMode"].Value = (bool)false;
-			m_Variables["enableHSDPAFeatures"].Value = (bool)true;
-      m_Variables["enableEHSPAFeatures"].Value = (bool)true;
-			m_Variables["enableMultiChannelTimingCompensation"].Value = (bool)false;
-			m_Variables["estimateIQImpairments"].Value = (bool)false;
-			m_Variables["evmIncludingIQOffset"].Value = (bool)true;
-			m_Variables["iqVectorRatio"].Value = (float)1.0f;
-			m_Variables["HSDPCCHBurst"].Value = (int)0;
-			m_Variables["maximumCodeLevel"].Value = (int)9;
-			m_Variables["minimumCodeLevelDownlink"].Value = (int)2;
-			m_Variables["minimumCodeLevelUplink"].Value = (int)2;
-			m_Variables["modFormatIDMode"].Value = (int)0;
-			m_Variables["modFormatUserEntryV"].Value = (float[])dummyFloat;
-			m_Variables["modFormatIDModeChannel"].Value = (int)0;
-			m_Variables["multiCarrierFilter"].Value = (bool)true;
-			m_Variables["powerBurst"].Value = (int)0;
-			m_Variables["preambleSignature"].Value = (int)0;
-			m_Variables["samplingFrequency"].Value = (double)7.5e6;
-			m_Variables["signalChipRate"].Value = (float)3.84e6f;
-			m_Variables["spectralInversion"].Value = (bool)false;
-			m_Variables["suppressSCHFlag"].Value = (bool)true;
-			m_Variables["symbolBasedSyncCodeIndex"].Value = (int)0;
-			m_Variables["symbolBasedSyncCodeLevel"].Value = (int)9;
+			m_Variables["demodAnalysisPCGInterval"].Value = 1;
+			m_Variables["demodAnalysisPCGOffset"].Value = 0;
+			m_Variables["desiredSlotIndex"].Value = 0;
+			m_Variables["disableSlotBySlotFreqCompen"].Value = false;
+			m_Variables["doPreFrequencyEstimationFlag"].Value = false;
+			m_Variables["enableDemodOnlyMode"].Value = false;
+			m_Variables["enableHSDPAFeatures"].Value = true;
+      m_Variables["enableEHSPAFeatures"].Value = true;
+			m_Variables["enableMultiChannelTimingCompensation"].Value = false;
+			m_Variables["estimateIQImpairments"].Value = false;
+			m_Variables["evmIncludingIQOffset"].Value = true;
+			m_Variables["iqVectorRatio"].Value = 1.0f;
+			m_Variables["HSDPCCHBurst"].Value = 0;
+			m_Variables["maximumCodeLevel"].Value = 9;
+			m_Variables["minimumCodeLevelDownlink"].Value = 2;
+			m_Variables["minimumCodeLevelUplink"].Value = 2;
+			m_Variables["modFormatIDMode"].Value = 0;
+			m_Variables["modFormatUserEntryV"].Value = dummyFloat;
+			m_Variables["modFormatIDModeChannel"].Value = 0;
+			m_Variables["multiCarrierFilter"].Value = true;
+			m_Variables["powerBurst"].Value = 0;
+			m_Variables["preambleSignature"].Value = 0;
+			m_Variables["samplingFrequency"].Value = 7.5e6;
+			m_Variables["signalChipRate"].Value = 3.84e6f;
+			m_Variables["spectralInversion"].Value = false;
+			m_Variables["suppressSCHFlag"].Value = true;
+			m_Variables["symbolBasedSyncCodeIndex"].Value = 0;
+			m_Variables["symbolBasedSyncCodeLevel"].Value = 9;
 			m_Variables["syncModeSelectionDownlink"].Value = WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH_SYNCFLOW;
 			m_Variables["syncModeSelectionUplink"].Value = WcdmaDemodCommon.NextBopSyncModeUplinkType.DPCCH_SYNC;
 			m_Variables["syncSlotFormat"].Value = "0";
-			m_Variables["syncWithInvertedSCH"].Value = (bool)true;
+			m_Variables["syncWithInvertedSCH"].Value = true;
 			// The reset count is 16 slots, but ConstructVariables starts with 46. Callers relying
 			// on either default should set TotalNumSlots explicitly.
-			m_Variables["totalNumSlots"].Value = (int)16;
+			m_Variables["totalNumSlots"].Value = 16;
 			m_Variables["txDiversityMode"].Value = WcdmaDemodCommon.WCDMATxDiversityModeType.DISABLED;
-			m_Variables["useMultiChannelEstimator"].Value = (bool)false;
-			m_Variables["SCCPCHCodeIndex"].Value = (int)3;
-			m_Variables["SCCPCHCodeLevel"].Value = (int)8;
-			m_Variables["syncConfig"].Value = (int)1;
-			m_Variables["adaptiveSyncConfig"].Value = (int)4;
-			m_Variables["fineTimingFlag"].Value = (bool)false;
+			m_Variables["useMultiChannelEstimator"].Value = false;
+			m_Variables["SCCPCHCodeIndex"].Value = 3;
+			m_Variables["SCCPCHCodeLevel"].Value = 8;
+			m_Variables["syncConfig"].Value = 1;
+			m_Variables["adaptiveSyncConfig"].Value = 4;
+			m_Variables["fineTimingFlag"].Value = false;
 
 
 			// After a reset, Data holds null, so capture data must be set again before the next
 			// analysis.
 			m_Variables["Data"].Value = null;
-			m_Variables["detectedPreambleSignature"].Value = (int)0;
-			m_Variables["firstPcgIndex"].Value = (int)0;
+			m_Variables["detectedPreambleSignature"].Value = 0;
+			m_Variables["firstPcgIndex"].Value = 0;
 			m_Variables["globalIQOffset"].Value = 0.0;
 			m_Variables["IOffset"].Value = 0.0;
 			m_Variables["QOffset"].Value = 0.0;
@@ -1369,17 +1369,17 @@ namespace Agilent.SA.MAC
 			m_Variables["globalRmsMagnitudeError"].Value = 0.0;
 			m_Variables["globalRmsPhaseError"].Value = 0.0;
 			m_Variables["normalizedCDPV"].Value = initArraySegF;
-			m_Variables["numActiveChannels"].Value = (int)0;
-			m_Variables["peakCdeValue"].Value = (float)0.0f;
-			m_Variables["syncSlotFormatUsed"].Value = (int)0;
+			m_Variables["numActiveChannels"].Value = 0;
+			m_Variables["peakCdeValue"].Value = 0.0f;
+			m_Variables["syncSlotFormatUsed"].Value = 0;
 			m_Variables["timeOffset"].Value = (double)0.0f;
-			m_Variables["totalPowerFullLengthInDBm"].Value =   (float)0.0f;
-			m_Variables["totalPowerInThisSlotInDBm"].Value =   (float)0.0f;
+			m_Variables["totalPowerFullLengthInDBm"].Value = 0.0f;
+			m_Variables["totalPowerInThisSlotInDBm"].Value = 0.0f;
 			m_Variables["unnormalizedCDEV"].Value = initArraySegF;
 			m_Variables["unnormalizedCDPV"].Value = initArraySegF;
-			m_Variables["unnormalizedPSCHPowerInDBm"].Value =  (float)0.0f;
-			m_Variables["unnormalizedSSCHPowerInDBm"].Value =  (float)0.0f;
-			m_Variables["syncSlotFormatUsed"].Value = (int)0;
+			m_Variables["unnormalizedPSCHPowerInDBm"].Value = 0.0f;
+			m_Variables["unnormalizedSSCHPowerInDBm"].Value = 0.0f;
+			m_Variables["syncSlotFormatUsed"].Value = 0;
 		}
 
 		protected void ResizeArraysToOne(ArraySegmentEx<float>[] arrays)
@@ -1520,8 +1520,8 @@ namespace Agilent.SA.MAC
                             // rather than the caller's arrays.
                             for (int index = 0; index < 1024 - 4; index++)
                             {
-                                m_activeFlagUserEntryVector[index] = (float)activeFlagUserEntry[index];
-                                m_modFormatUserEntryVector[index] = (float)modFormatUserEntry[index];
+                                m_activeFlagUserEntryVector[index] = activeFlagUserEntry[index];
+                                m_modFormatUserEntryVector[index] = modFormatUserEntry[index];
                             }
 
                             // An entry missing from the parameter table, as after
@@ -1553,7 +1553,7 @@ namespace Agilent.SA.MAC
  
                             for (int index = 0; index < 1024 - 4; index++)
                             {
-                                m_activeFlagUserEntryVector[index] = (float)activeFlagUserEntry[index];
+                                m_activeFlagUserEntryVector[index] = activeFlagUserEntry[index];
                             }
 
                             ManagedVector activeFlagUserEntryV = GetParameterVector("activeFlagUserEntryV");
@@ -1645,39 +1645,39 @@ namespace Agilent.SA.MAC
                 // Other downlink modes are sent 1 and uplink is sent 4. adaptiveSyncConfig is
                 // always sent as 0, so the AdaptiveSyncConfig property never reaches the engine
                 // from here.
-                if ((int)syncModeSelection == (int)WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH_SYNCFLOW ||
+                if (syncModeSelection == (int)WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH_SYNCFLOW ||
                     syncModeSelection == WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH2_SYNCFLOW)
                 {
                     m_parameterDataCde["syncConfig"] = m_Variables["syncConfig"].Value;
                 }
                 else
                 {
-                    m_parameterDataCde["syncConfig"] = (int)1;
+                    m_parameterDataCde["syncConfig"] = 1;
                 }
             }
             else
             {
-                m_parameterDataCde["syncConfig"] = (int)4;
+                m_parameterDataCde["syncConfig"] = 4;
             }
-			m_parameterDataCde["adaptiveSyncConfig"] = (int)0;
+			m_parameterDataCde["adaptiveSyncConfig"] = 0;
 
             if (RadioLink == "WCDMADownlink")
             {
                 // Fine timing is honoured only under the same CPICH sync-flow condition. In every
                 // other case it is sent as false.
-                if ((int)syncModeSelection == (int)WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH_SYNCFLOW ||
+                if (syncModeSelection == (int)WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH_SYNCFLOW ||
                     syncModeSelection == WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH2_SYNCFLOW)
                 {
                     m_parameterDataCde["fineTimingFlag"] = m_Variables["fineTimingFlag"].Value;
                 }
                 else
                 {
-                    m_parameterDataCde["fineTimingFlag"] = (bool)false;
+                    m_parameterDataCde["fineTimingFlag"] = false;
                 }
             }
             else
             {
-                m_parameterDataCde["fineTimingFlag"] = (bool)false;
+                m_parameterDataCde["fineTimingFlag"] = false;
             }
 
 			m_parameterDataCde["evmOffsetInChips"] = 0;
@@ -1889,39 +1889,39 @@ namespace Agilent.SA.MAC
 			handlerBase.BebopInterface.getParameterData(parameterData, true);
 
 			parameterData["modFormatIDMode"]                    = 0;
-			parameterData["useDefaultGrayCodeWords"]            = (bool)false;
+			parameterData["useDefaultGrayCodeWords"]            = false;
 			parameterData["preambleSignature"]                  = 0;
-			parameterData["spectralInversion"]                  = (bool)false;
+			parameterData["spectralInversion"]                  = false;
 			parameterData["mAryModemPhaseOffset"]               = 0.0;
 			parameterData["starQAMThirdVsFirstRatio"]           = 3.0;
-			parameterData["evmIncludingIQOffset"]               = (bool)false;
-			parameterData["enableDemodOnlyMode"]                = (bool)false;
-			parameterData["useMultiChannelEstimator"]           = (bool)false;
-			parameterData["skipRxFilter"]                       = (bool)false;
-			parameterData["fineTimingFlag"]                     = (bool)false;
+			parameterData["evmIncludingIQOffset"]               = false;
+			parameterData["enableDemodOnlyMode"]                = false;
+			parameterData["useMultiChannelEstimator"]           = false;
+			parameterData["skipRxFilter"]                       = false;
+			parameterData["fineTimingFlag"]                     = false;
 			parameterData["qofFunction"]                        = 0;
 			parameterData["adaptiveSyncConfig"]                 = 0;
-			parameterData["useOldLongCode"]                     = (bool)false;
+			parameterData["useOldLongCode"]                     = false;
 			parameterData["3gppUplinkLongScramblingCodeNumber"] = 0;
 			parameterData["starQAMSecondVsFirstRatio"]          = 2.0;
 			parameterData["samplingFrequency"]                  = 7.5e6;
 			parameterData["evmOffsetInChips"]                   = 0;
-			parameterData["enableMultiChannelTimingCompensation"] = (bool)false;
-			parameterData["useClientCodeWords"]                 = (bool)false;
-			parameterData["disableSlotBySlotFreqCompen"]        = (bool)false;
-			parameterData["estimateIQImpairments"]              = (bool)false;
+			parameterData["enableMultiChannelTimingCompensation"] = false;
+			parameterData["useClientCodeWords"]                 = false;
+			parameterData["disableSlotBySlotFreqCompen"]        = false;
+			parameterData["estimateIQImpairments"]              = false;
 			parameterData["syncSlotFormat"]                     = "0";
 			parameterData["activeIDPowerThresholdInDB"]         = 0.0;
-			parameterData["bCompensateMIMOChannel"]             = (bool)false;
+			parameterData["bCompensateMIMOChannel"]             = false;
 			parameterData["pnOffset"]                           =  0;
 			parameterData["minimumCodeLevel"]                   =  2;
 			parameterData["evmLengthInChips"]                   = -1;
 			parameterData["iqVectorRatio"]                      =  1.0;
 			parameterData["syncModeSelection"]                  =  0;
-			parameterData["compensateIQImpairments"]            = (bool)false;
-			parameterData["doPreFrequencyEstimationFlag"]       = (bool)false;
+			parameterData["compensateIQImpairments"]            = false;
+			parameterData["doPreFrequencyEstimationFlag"]       = false;
 			parameterData["activeIDMode"]                       =  0;
-			parameterData["leastSignificantBitFirst"]           = (bool)false;
+			parameterData["leastSignificantBitFirst"]           = false;
 			parameterData["signalChipRate"]                     =  3.84e6;
 			parameterData["symbolBasedSyncCodeLevel"]           =  8;
 			parameterData["HSDPCCHBurst"]                       =  0;
@@ -1930,16 +1930,16 @@ namespace Agilent.SA.MAC
 			parameterData["syncConfig"]                         =  1;
 			parameterData["codeLevelForPkCDE"]                  =  2;
 			parameterData["CPM_H_Indices"]                      =  0;
-			parameterData["enableEHSPAFeatures"]                = (bool)false;
+			parameterData["enableEHSPAFeatures"]                = false;
 			parameterData["desiredSlotIndex"]                   =  0;
 			parameterData["maximumCodeLevel"]                   =  2;
-			parameterData["derivedSpecFlag"]                    = (bool)false;
-			parameterData["doChannelAnalysisAfterCDE"]          = (bool)false;
-			parameterData["bHSPAMIMOModeON"]                    = (bool)false;
+			parameterData["derivedSpecFlag"]                    = false;
+			parameterData["doChannelAnalysisAfterCDE"]          = false;
+			parameterData["bHSPAMIMOModeON"]                    = false;
 			parameterData["codeWordLength"]                     =  2;
 			parameterData["symbolBasedSyncCodeIndex"]           =  0;
 			parameterData["eFreqOffsetModel"]                   =  0;
-			parameterData["calculateEVMWithoutHeadAndTail"]     = (bool)false;
+			parameterData["calculateEVMWithoutHeadAndTail"]     = false;
 			parameterData["eTimingDelayModel"]                  =  0;
 			parameterData["totalNumSlots"]                      =  1;
 			parameterData["starQAMFourthVsFirstRatio"]          = 4.0;

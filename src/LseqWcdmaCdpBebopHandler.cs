@@ -97,16 +97,16 @@ namespace Agilent.SA.MAC
 
 			// This list gets a fresh vector that is not tied to any handler segment.
 			outputData.Add("activeChannelListV", new Bebop.ManagedVector());
-			outputData.Add("firstPcgIndex", (int)0);
+			outputData.Add("firstPcgIndex", 0);
 			outputData.Add("normalizedCDEV", normalizedCDEV);
 			outputData.Add("normalizedCDPV", normalizedCDPV);
-			outputData.Add("numActiveChannels", (int)0);
+			outputData.Add("numActiveChannels", 0);
 			outputData.Add("unnormalizedCDEV", unnormalizedCDEV);
 			outputData.Add("unnormalizedCDPV", unnormalizedCDPV);
 			outputData.Add("totalPowerInThisSlotInDBm", (float)0);
-			outputData.Add("detectedPreambleSignature", (int)0);
+			outputData.Add("detectedPreambleSignature", 0);
 			// This key is the sync-slot name, but it also carries the non-sync option value.
-			outputData.Add("syncSlotFormatUsed", (int)0);  // iOpt for non-sync, used here
+			outputData.Add("syncSlotFormatUsed", 0);  // iOpt for non-sync, used here
 			outputData.Add("unnormalizedPSCHPowerInDBm", (float)0);
 			outputData.Add("unnormalizedSSCHPowerInDBm", (float)0);
 			}
@@ -129,15 +129,15 @@ namespace Agilent.SA.MAC
 			arrMgr.AllocSegment(this.initArraySegF, temp.Length);
 
 			m_Variables.Add("activeChannelListV", temp);
-			m_Variables.Add("firstPcgIndex", (int)0);
+			m_Variables.Add("firstPcgIndex", 0);
 			m_Variables.Add("normalizedCDEV", this.initArraySegF);
 			m_Variables.Add("normalizedCDPV", this.initArraySegF);
-			m_Variables.Add("numActiveChannels", (int)0);
+			m_Variables.Add("numActiveChannels", 0);
 			m_Variables.Add("unnormalizedCDEV", this.initArraySegF);
 			m_Variables.Add("unnormalizedCDPV", this.initArraySegF);
 			m_Variables.Add("totalPowerInThisSlotInDBm", (float)0);
-			m_Variables.Add("detectedPreambleSignature", (int)0);
-			m_Variables.Add("syncSlotFormatUsed", (int)0);
+			m_Variables.Add("detectedPreambleSignature", 0);
+			m_Variables.Add("syncSlotFormatUsed", 0);
 			m_Variables.Add("unnormalizedPSCHPowerInDBm", (float)0);
 			m_Variables.Add("unnormalizedSSCHPowerInDBm", (float)0);
 

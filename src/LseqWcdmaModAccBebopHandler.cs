@@ -829,7 +829,7 @@ namespace Agilent.SA.MAC
 				}
 				if (count != 0)
 				{
-					return sum / (double)count;
+					return sum / count;
 				}
 				return 0.0;
 			}

@@ -121,7 +121,7 @@ namespace Agilent.SA.MAC
         protected override void ConstructVariables()
         {
             //Put variable into hashtable
-            m_Variables.Add("WlanBebopModeName", (WlanModAccuracyBebopHandler.ModeName)WlanModAccuracyBebopHandler.ModeName.OFDM);
+            m_Variables.Add("WlanBebopModeName", WlanModAccuracyBebopHandler.ModeName.OFDM);
             m_Variables.Add("InputData", new float[1]);
             m_Variables.Add("AcquisitionPoints", 0);
             m_Variables.Add("InputDataSegm2", false);
@@ -612,7 +612,7 @@ namespace Agilent.SA.MAC
                     double smpFreq = Convert.ToDouble(m_Variables["fofdmSmpFreq"].Value);
                     // Search length is in seconds: points divided by sample rate. For example
                     // 40000 points at 40 MHz gives 0.001 s.
-                    double srchLen = (double)acqLen / (double)smpFreq;
+                    double srchLen = acqLen / (double)smpFreq;
 
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSmpFreq", smpFreq);
                     m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "fofdmSrchLen", srchLen);
@@ -667,7 +667,7 @@ namespace Agilent.SA.MAC
             m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "ofdm11acInChans", (int)m_Variables["ofdm11acInChans"].Value);
 
             m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "ofdm11acStreams", (int)m_Variables["ofdm11acStreams"].Value);
-            m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "ofdm11acStreamsSel", (int)2);
+            m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "ofdm11acStreamsSel", 2);
             m_parameterChanged |= ApplyBebopParameter(m_parameterData11n, "ofdm11acMatrixType", (int)m_Variables["ofdm11acMatrixType"].Value);
             
         }

@@ -771,10 +771,10 @@ namespace Agilent.SA.MAC
                     numRBsHigher = numRBs[carrierIndexHigher];
                     // Both carriers are placed relative to the lower carrier's center, so only
                     // their offsets differ.
-                    double lowerCarrierStart = fCenterLower + fOffsetLower - (double)numRBsLower * RBW / 2;
-                    double lowerCarrierEnd = fCenterLower + fOffsetLower + (double)numRBsLower * RBW / 2;
-                    double higherCarrierStart = fCenterLower + fOffsetHigher - (double)numRBsHigher * RBW / 2;
-                    double higherCarrierEnd = fCenterLower + fOffsetHigher + (double)numRBsHigher * RBW / 2;
+                    double lowerCarrierStart = fCenterLower + fOffsetLower - numRBsLower * RBW / 2;
+                    double lowerCarrierEnd = fCenterLower + fOffsetLower + numRBsLower * RBW / 2;
+                    double higherCarrierStart = fCenterLower + fOffsetHigher - numRBsHigher * RBW / 2;
+                    double higherCarrierEnd = fCenterLower + fOffsetHigher + numRBsHigher * RBW / 2;
                     // Gap between the two carriers in RB units. For example, two 50-RB carriers at
                     // offsets 0 and 20 MHz: the lower one ends at 4.5 MHz and the higher one
                     // starts at 15.5 MHz, so the gap is 11 MHz / 180 kHz = 61.1, rounded up to 62
@@ -977,7 +977,7 @@ namespace Agilent.SA.MAC
             }
             else if (_postProcessCompleteCount > 0) // skip reporting progress from initial alignment
             {
-                this.ProgressPercentage = (double)_postProcessCompleteCount / (double)_postProcessNumber * 100.0;
+                this.ProgressPercentage = _postProcessCompleteCount / (double)_postProcessNumber * 100.0;
                 // Add a property to indicate which CC it is, then the LTEAdv measurement can know
                 EventHelper.SafeInvokeEvent(ProgressChanged, this, new ProgressChangedEventArgs(index));
             }

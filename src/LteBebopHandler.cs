@@ -417,7 +417,7 @@ namespace Agilent.SA.MAC
                             pass = false;
                         }
                     }
-                    else if ((double)scIdx < (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] || (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] == -1)
+                    else if (scIdx < (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] || (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] == -1)
                     {
                         if ((double)eEqPerSlotTempMagnitude[slotIdx * numOfSC + scIdx] > (double)eSpectrumFlatnessLimits[startIdxOfSL + 3])
                         {
@@ -447,7 +447,7 @@ namespace Agilent.SA.MAC
                     int startIdxOfSL = 6 * slotIdx + 0;
                     for (scIdx = 0; scIdx < numOfSC; scIdx++)
                     {
-                        if ((double)scIdx < (double)eSpectrumFlatnessLimits[startIdxOfSL + 2] || (double)eSpectrumFlatnessLimits[startIdxOfSL + 2] == -1)
+                        if (scIdx < (double)eSpectrumFlatnessLimits[startIdxOfSL + 2] || (double)eSpectrumFlatnessLimits[startIdxOfSL + 2] == -1)
                         {
                             // Only the first range seeds the margin when it is zero. If range 1 is
                             // empty for a slot, ranges 2 and 3 can only lower a margin that is
@@ -468,7 +468,7 @@ namespace Agilent.SA.MAC
                                 marginAtSlot = slotIdx + analysisStart + measOffset;
                             }
                         }
-                        else if ((double)scIdx < (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] || (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] == -1)
+                        else if (scIdx < (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] || (double)eSpectrumFlatnessLimits[startIdxOfSL + 4] == -1)
                         {
                             if (20.0 * Math.Log10(eSpectrumFlatnessLimits[startIdxOfSL + 3] / eEqPerSlotTempMagnitude[slotIdx * numOfSC + scIdx]) < marginInDB)
                             {

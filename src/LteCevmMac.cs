@@ -92,8 +92,8 @@ namespace Agilent.SA.MAC
 		{
 			base.ConstructVariables();
 
-			m_Variables["AcquisitionTime"].Value = (double)0.01;  //Override the Default value
-			m_Variables["IFBW"].Value = (double)8e6;
+			m_Variables["AcquisitionTime"].Value = 0.01;  //Override the Default value
+			m_Variables["IFBW"].Value = 8e6;
 
 			m_Variables.Add("BebopServer", null);
 			m_Variables.Add("EnableHardbop", false);
@@ -102,31 +102,31 @@ namespace Agilent.SA.MAC
 			m_Variables.Add("ResTimeOffset", 0.0);
 
 			// ----  BER parameters
-			m_Variables.Add("EnableBer", (bool)false);
-			m_Variables.Add("BerOperation", (BerOperationType)BerOperationType.SEPARATED);
-			m_Variables.Add("BerOpLength", (int)14400);
-			m_Variables.Add("BerInitialSyncAuto", (bool)true);
-			m_Variables.Add("BerPNData", (BerPNDataType)BerPNDataType.PN9);
-			m_Variables.Add("BerPNSyncAuto", (bool)true);
-			m_Variables.Add("BerPNSyncInitState", (int)511);
-			m_Variables.Add("BerDecoderEnable", (bool)false);
-			m_Variables.Add("BerDecoderModulation", (BerModFormatType)BerModFormatType.QPSK);
-			m_Variables.Add("BerDecoderNRB", (int)25);
-			m_Variables.Add("BerDecoderTBS", (int)5);
-			m_Variables.Add("BerDecoderIter", (int)5);
-			m_Variables.Add("BerOsr", (int)2);
-			m_Variables.Add("BerFilePath", (string)"C:\\temp");
-			m_Variables.Add("BerFilename", (string)"iqSequence.txt");
-			m_Variables.Add("BerFilenameQ", (string)"qSequence.txt");
-			m_Variables.Add("BerFileIQSeparated", (bool)false);
-			m_Variables.Add("BerFileFormat", (BerFileFormatType)BerFileFormatType.ASCII);
-			m_Variables.Add("BerEvmEnable", (bool)false);
-			m_Variables.Add("BerTotalTestBits", (int)0);
-			m_Variables.Add("BerErrorBits", (int)0);
-			m_Variables.Add("BerTotalBlocks", (int)0);
-			m_Variables.Add("BerBlockErrors", (int)0);
-			m_Variables.Add("BerNumOfResync", (int)0);
-			m_Variables.Add("BerFirstSyncLoc", (int)0);
+			m_Variables.Add("EnableBer", false);
+			m_Variables.Add("BerOperation", BerOperationType.SEPARATED);
+			m_Variables.Add("BerOpLength", 14400);
+			m_Variables.Add("BerInitialSyncAuto", true);
+			m_Variables.Add("BerPNData", BerPNDataType.PN9);
+			m_Variables.Add("BerPNSyncAuto", true);
+			m_Variables.Add("BerPNSyncInitState", 511);
+			m_Variables.Add("BerDecoderEnable", false);
+			m_Variables.Add("BerDecoderModulation", BerModFormatType.QPSK);
+			m_Variables.Add("BerDecoderNRB", 25);
+			m_Variables.Add("BerDecoderTBS", 5);
+			m_Variables.Add("BerDecoderIter", 5);
+			m_Variables.Add("BerOsr", 2);
+			m_Variables.Add("BerFilePath", "C:\\temp");
+			m_Variables.Add("BerFilename", "iqSequence.txt");
+			m_Variables.Add("BerFilenameQ", "qSequence.txt");
+			m_Variables.Add("BerFileIQSeparated", false);
+			m_Variables.Add("BerFileFormat", BerFileFormatType.ASCII);
+			m_Variables.Add("BerEvmEnable", false);
+			m_Variables.Add("BerTotalTestBits", 0);
+			m_Variables.Add("BerErrorBits", 0);
+			m_Variables.Add("BerTotalBlocks", 0);
+			m_Variables.Add("BerBlockErrors", 0);
+			m_Variables.Add("BerNumOfResync", 0);
+			m_Variables.Add("BerFirstSyncLoc", 0);
 			m_Variables.Add("BerEvm", INVALID_RESULT_VALUE);
 			m_Variables.Add("BerFreqErr", INVALID_RESULT_VALUE);
 		}
@@ -516,7 +516,7 @@ namespace Agilent.SA.MAC
             // may change its input.
             m_RawIqDataFloat.CopyTo(m_IqAcqDataBebop, 0, 0, m_RawIqDataFloat.Length, true);
 			m_Bebop.Variables["InputData"].Value = m_IqAcqDataBebop;
-			m_Bebop.Variables["AcquisitionPoints"].Value = (int)ActualAcquisitionPoints;
+			m_Bebop.Variables["AcquisitionPoints"].Value = ActualAcquisitionPoints;
 			m_Bebop.CheckSyncNotFound = true;
 			double sampRate = (double)(1.0/SampleInterval);
 			m_Bebop.Variables["fofdmSmpFreq"].Value = sampRate;
@@ -780,7 +780,7 @@ namespace Agilent.SA.MAC
 					{
 						m_Bebop.Execute();
 
-						m_Variables["BerEvm"].Value = (double)m_Bebop.FofdmEVM;
+						m_Variables["BerEvm"].Value = m_Bebop.FofdmEVM;
 						// After the EVM pass the handler is switched to BER mode and set up again,
 						// because SetupBebop chose EVM when BerEvmEnable is set.
 						m_Bebop.LteMeas = BebopLteHandler.LteMeasType.BER;
@@ -793,7 +793,7 @@ namespace Agilent.SA.MAC
 				{
 					//--- set Bebop option below, before heavy demod process
 					m_Bebop.Variables["lteEVMMinimization"].Value = 4;
-					m_Bebop.Variables["ltePUSCHBitVectorSelect"].Value = (int)2;
+					m_Bebop.Variables["ltePUSCHBitVectorSelect"].Value = 2;
 					m_Bebop.Variables["lteResamplingRate"].Value = bwFactor;
 					
 					bool isSoftDecoding = false;	// specify soft/hard decoding	
@@ -818,7 +818,7 @@ namespace Agilent.SA.MAC
 						m_Bebop.Execute();
 
 						//--- store the results; display it on dlg
-						m_Variables["BerFreqErr"].Value = (double)m_Bebop.FofdmFreqErr;
+						m_Variables["BerFreqErr"].Value = m_Bebop.FofdmFreqErr;
 
 						//--- decoder init
 						if (decodeOn)

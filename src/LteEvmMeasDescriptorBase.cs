@@ -150,7 +150,7 @@ namespace Agilent.SA.MAC
                     formattedResult = (NotAvailable(m_EVM) ? "--- %" : string.Format(EngFormatter, "{0:A4}%", m_EVM));
                     break;
                 case ListSequencerLteEvmResults.ResSymTimeAdjust:
-                    formattedResult = (NotAvailable(m_ResSymTimeAdjust) ? "--- " : ResSymTimeAdjustToString((int) m_ResSymTimeAdjust));
+                    formattedResult = (NotAvailable(m_ResSymTimeAdjust) ? "--- " : ResSymTimeAdjustToString(m_ResSymTimeAdjust));
                     break;
                 case ListSequencerLteEvmResults.EVMPk:
                     formattedResult = (NotAvailable(m_EVMPk) ? "--- %" : string.Format(EngFormatter, "{0:A4}%", m_EVMPk));
@@ -189,7 +189,7 @@ namespace Agilent.SA.MAC
                     formattedResult = (NotAvailable(m_SyncCorr) ? "--- %" : string.Format(EngFormatter, "{0:A4}%", m_SyncCorr));
                     break;
                 case ListSequencerLteEvmResults.ResSyncType:
-                    formattedResult = (NotAvailable(m_ResSyncType) ? "--- " : SyncTypeToStrig((int) m_ResSyncType));
+                    formattedResult = (NotAvailable(m_ResSyncType) ? "--- " : SyncTypeToStrig(m_ResSyncType));
                     break;
                 case ListSequencerLteEvmResults.CommonTrackingError:
                     formattedResult = (NotAvailable(m_CommonTrackingError) ? "--- %" : string.Format(EngFormatter, "{0:A4}%", m_CommonTrackingError));
@@ -213,7 +213,7 @@ namespace Agilent.SA.MAC
                     formattedResult = (NotAvailable(m_IQTimingSkew) ? "--- s" : string.Format(EngFormatter, "{0:A4}s", m_IQTimingSkew));
                     break;
                 case ListSequencerLteEvmResults.ResCpLengthMode:
-                    formattedResult = (NotAvailable(m_ResCpLengthMode) ? "--- " : CPLengthModeToString((int) m_ResCpLengthMode));
+                    formattedResult = (NotAvailable(m_ResCpLengthMode) ? "--- " : CPLengthModeToString(m_ResCpLengthMode));
                     break;
                 case ListSequencerLteEvmResults.ResCellIdGroSec:
                     formattedResult = (NotAvailable(m_ResCellIdGroSec) ? "--- " : ResCellIdGroSecToString(m_ResCellIdGroSec));
@@ -222,7 +222,7 @@ namespace Agilent.SA.MAC
                     formattedResult = (NotAvailable(m_ResCellId) ? "--- " : m_ResCellId.ToString());
                     break;
                 case ListSequencerLteEvmResults.ResPilotPRS:
-                    formattedResult = (NotAvailable(m_ResPilotPRS) ? "--- %" : ResPilotPRSToString((int) m_ResPilotPRS));
+                    formattedResult = (NotAvailable(m_ResPilotPRS) ? "--- %" : ResPilotPRSToString(m_ResPilotPRS));
                     break;
                 case ListSequencerLteEvmResults.RefRxPower:
                     formattedResult = (NotAvailable(m_RefRxPower) ? "--- dBm" : string.Format(EngFormatter, "{0:A4}dBm", m_RefRxPower));
@@ -271,7 +271,7 @@ namespace Agilent.SA.MAC
         {
             string strResult = null;
 
-            switch ((int) resPilotPRS)
+            switch (resPilotPRS)
             {
                 case 1:
                     strResult = "3GPP";
@@ -299,7 +299,7 @@ namespace Agilent.SA.MAC
         private string ResSymTimeAdjustToString(int resSymTimeAdjust)
         {
             string strResult = null;
-            switch ((int) resSymTimeAdjust)
+            switch (resSymTimeAdjust)
             {
                 case 1:
                     strResult = "Start";
@@ -325,7 +325,7 @@ namespace Agilent.SA.MAC
         {
             string strResult = null;
 
-            switch ((int)syncType)
+            switch (syncType)
             {
                 case 1: strResult = "P-SS"; break;
                 case 2: strResult = "PUSCH-DMRS"; break;
@@ -346,7 +346,7 @@ namespace Agilent.SA.MAC
         {
             string strResult = null;
 
-            switch ((int)mode)
+            switch (mode)
             {
                 case (int)EvmCyclicPrefixMode.NORMAL: strResult = "Normal"; break;
                 case (int)EvmCyclicPrefixMode.EXTENDED: strResult = "Extended"; break;
@@ -1409,7 +1409,7 @@ namespace Agilent.SA.MAC
         {
             // this is for special forcing of MeasInterval to be an exact intiger that supported and not overclock it
             // this will not be needed once measurement interval is passed with slot number not time
-            var measInterval = (int)lteCevmInterface.BebopHandler.LteMeasIntInSlots;
+            var measInterval = lteCevmInterface.BebopHandler.LteMeasIntInSlots;
             if (measInterval > MAX_SUPPORTED_SLOTS)
             {
                 lteCevmInterface.BebopHandler.LteMeasIntInSlots = MAX_SUPPORTED_SLOTS - 0;

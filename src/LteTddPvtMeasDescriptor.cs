@@ -90,7 +90,7 @@ namespace Agilent.SA.MAC
         //properties
         public double DecimatedAcquisitionTime
         {
-            get { return (double)mDecimatedAcquisitionTime; }
+            get { return mDecimatedAcquisitionTime; }
             set { mDecimatedAcquisitionTime = value; }
         }
         public int DecimatedAcquisitionPoints
@@ -100,7 +100,7 @@ namespace Agilent.SA.MAC
         }
         public double DecimatedSampleInterval
         {
-            get { return (double)mDecimatedSampleInterval; }
+            get { return mDecimatedSampleInterval; }
             set { mDecimatedSampleInterval = value; }
         }
         public double LatestDisplayStartTime
@@ -114,53 +114,53 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (double)mFinalTriggerDelay;
+                return mFinalTriggerDelay;
             }
         }
         public double TriggerDiffTime
         {
-            get { return (double)mTriggerDiffTime; }
+            get { return mTriggerDiffTime; }
             set { mTriggerDiffTime = value; }
         }
         public double MeanPower
         {
-            get { return (double)mMeanPower; }
+            get { return mMeanPower; }
             set { mMeanPower = value; }
         }
 
         public double RampUpStartTime
         {
-            get { return (double)mRampUpStartTime; }
+            get { return mRampUpStartTime; }
             set { mRampUpStartTime = value; }
         }
 
         public double RampUpStopTime
         {
-            get { return (double)mRampUpStopTime; }
+            get { return mRampUpStopTime; }
             set { mRampUpStopTime = value; }
         }
 
         public double RampUpTime
         {
-            get { return (double)mRampUpTime; }
+            get { return mRampUpTime; }
             set { mRampUpTime = value; }
         }
 
         public double RampDownStartTime
         {
-            get { return (double)mRampDownStartTime; }
+            get { return mRampDownStartTime; }
             set { mRampDownStartTime = value; }
         }
 
         public double RampDownStopTime
         {
-            get { return (double)mRampDownStopTime; }
+            get { return mRampDownStopTime; }
             set { mRampDownStopTime = value; }
         }
 
         public double RampDownTime
         {
-            get { return (double)mRampDownTime; }
+            get { return mRampDownTime; }
             set { mRampDownTime = value; }
         }
 

@@ -407,7 +407,7 @@ namespace Agilent.SA.MAC
             // Add this MAC-specific I/O settings object to the replicate list in the ListSeqAcqHandler I/O Settings so that the handler will
             // apply the MAC settings, rather than the ones built into the handler itself.  If this isn't done, then we wouldn't be able to
             // select port 2 for USB.
-            m_IoSettings.AddToReplicateList((ISAInputOutputProperties)m_LseqAcqHandler.SAInputOutputs);
+            m_IoSettings.AddToReplicateList(m_LseqAcqHandler.SAInputOutputs);
 
             // Apply our MacLseqMeasBase SAInputOutputSettings to the replicate list (m_LseqAcqHandler.SAInputOutputs).
             ApplySAInputOutputSettings();

@@ -126,7 +126,7 @@ namespace Agilent.SA.MAC
             {
                 // The stored value is unboxed as Int32, so this key must always hold an int.
                 // Storing a long or a double would make the cast throw.
-                return (int)(Int32)m_Variables["DataAmount"].Value;
+                return (Int32)m_Variables["DataAmount"].Value;
             }
             set
             {
@@ -1093,7 +1093,7 @@ namespace Agilent.SA.MAC
             // The handler's arrays are reported to this measurement's array manager observer,
             // which the noise corrections helper also receives.
             m_AcqHandler.AddParentArrayManagerObserver(ArrayManagerObserver);
-            ((ISAInputOutput)m_AcqHandler).SAInputOutputs.DebugName = GetType().Name + "SweepAcq"; //debug name that will show up in debugger
+            m_AcqHandler.SAInputOutputs.DebugName = GetType().Name + "SweepAcq"; //debug name that will show up in debugger
             // append default input/output settings to replicate list
             IoSettings.ApplySettings(((ISAInputOutput)m_AcqHandler).SAInputOutputs);
             // Default settings are applied to the handler's IO settings once. They are then kept
@@ -1105,11 +1105,11 @@ namespace Agilent.SA.MAC
             // copy from system onsetup flag will be kept at this class and will NOT be propagated.
             if (m_CopyFromSystemOnSetup == CopyFromSystemOnSetupType.UserEvent)
             {
-                ((ISAInputOutput)m_AcqHandler).CopyFromSystemOnSetup = CopyFromSystemOnSetupType.ProcessCopy;
+                m_AcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.ProcessCopy;
             }
             else
             {
-                ((ISAInputOutput)m_AcqHandler).CopyFromSystemOnSetup = CopyFromSystemOnSetupType.NoChange;
+                m_AcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.NoChange;
             }
             //Updating of the Platform database before initialization of the handler
 
@@ -1401,7 +1401,7 @@ namespace Agilent.SA.MAC
             // null, but this default is stored without that check.
             m_Variables.Add("PlatformDatabase", IoUtils.SystemPlatformDatabase);
             m_Variables.Add("EmcStandard", EmcStandard.EmiMilStd4462);
-            m_Variables.Add("UncompensatedRBW", (double)1.0e+6);
+            m_Variables.Add("UncompensatedRBW", 1.0e+6);
 			m_Variables.Add("BandLimitExtension", false);
 
         }
@@ -1410,7 +1410,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         protected virtual void SetPhysicsParams()
         {
-            m_AcqHandler.DataAmount = (int)(Int32)m_Variables["DataAmount"].Value;
+            m_AcqHandler.DataAmount = (Int32)m_Variables["DataAmount"].Value;
             m_AcqHandler.SweepTime = (double)m_Variables["SweepTime"].Value;
             m_AcqHandler.CenterFrequency = (double)m_Variables["CenterFrequency"].Value;
             m_AcqHandler.Span = (double)m_Variables["Span"].Value;
@@ -1568,11 +1568,11 @@ namespace Agilent.SA.MAC
                 m_CopyFromSystemOnSetup = value;
                 if (m_CopyFromSystemOnSetup == CopyFromSystemOnSetupType.UserEvent)
                 {
-                    ((ISAInputOutput)m_AcqHandler).CopyFromSystemOnSetup = value;
+                    m_AcqHandler.CopyFromSystemOnSetup = value;
                 }
                 else
                 {
-                    ((ISAInputOutput)m_AcqHandler).CopyFromSystemOnSetup = CopyFromSystemOnSetupType.NoChange;
+                    m_AcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.NoChange;
                 }
             }
         }

@@ -403,7 +403,7 @@ namespace Agilent.SA.MAC
             double tmpStop = CenterFrequency + Span / 2;
             // Width of one bucket. For example, an 8 MHz span over 800 points gives 10 kHz per
             // bucket. NumberOfPoints must not be zero.
-            double tmpSpan = Span / (double)NumberOfPoints;
+            double tmpSpan = Span / NumberOfPoints;
             int iTmp;
             // -999 is a floor that any real trace level beats. With a search range of zero the
             // loop runs no times, and the level stays at -999.

@@ -57,7 +57,7 @@ namespace Agilent.SA.MAC
             }
 
             // This will return null if the ValType can't be converted to a T.
-            return ((IVariables)m_variablesCollection[variablesKey]).SafeGetValue<T>(itemKey);
+            return m_variablesCollection[variablesKey].SafeGetValue<T>(itemKey);
         }
         
         /// <summary>
@@ -124,7 +124,7 @@ namespace Agilent.SA.MAC
             // object is updated, not replaced.
             foreach (IMacMeasVariables variables in m_variablesCollection.Values)
             {
-                if (((IDictionary)variables).Contains(itemKey))
+                if (variables.Contains(itemKey))
                 {
                     IValObject valObj = ((IDictionary)variables)[itemKey] as IValObject;
 

@@ -103,7 +103,7 @@ namespace Agilent.SA.MAC
                 MeasIntegrity = this.mMeasurementIntegrity
             };
             this.CooperationType = this.mAnalysisStep.CooperationType;
-            this.PrimaryCooperator = (ILseqCooperated)null;
+            this.PrimaryCooperator = null;
             this.mSupportedCooperationMethod = CooperationMethod.NONE;
             this.mRemainedCooperatedCount = 0;
             this.mMaxCooperatedCount = 0;
@@ -130,12 +130,12 @@ namespace Agilent.SA.MAC
                 if (this.mAnalysisStep != null)
                     this.RemoveParentArrayManagerObserver(this.mAnalysisStep.LseqArrayManagerObserver);
             }
-            this.mMeasCompletedArg = (MeasurementCompletedEventArgs)null;
-            this.mMeasEngine = (MeasEngineBase)null;
-            this.m_Variables = (Variables)null;
-            this.mMeasurementName = (string)null;
-            this.mAnalysisStep = (IAnalysisStepCompletion)null;
-            this.PrimaryCooperator = (ILseqCooperated)null;
+            this.mMeasCompletedArg = null;
+            this.mMeasEngine = null;
+            this.m_Variables = null;
+            this.mMeasurementName = null;
+            this.mAnalysisStep = null;
+            this.PrimaryCooperator = null;
             this.mRemainedCooperatedCount = 0;
             base.Dispose(disposing);
             this.m_disposed = true;
@@ -169,7 +169,7 @@ namespace Agilent.SA.MAC
 
         public virtual float[] GetMeasurementResultArray(int resultNumber)
         {
-            return (float[])null;
+            return null;
         }
 
         /// <summary>
@@ -460,7 +460,7 @@ namespace Agilent.SA.MAC
         {
             this.mMeasCompletedArg.LimitFailed = this.mLimitCheckFail;
             this.mMeasCompletedArg.MeasIntegrity = this.mMeasurementIntegrity;
-            this.SafeInvokeCompletedEvent((object)this, this.mMeasCompletedArg);
+            this.SafeInvokeCompletedEvent(this, this.mMeasCompletedArg);
         }
 
         /// <summary>
@@ -696,7 +696,7 @@ namespace Agilent.SA.MAC
 
         public override string ToString()
         {
-            string str = string.Format((IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "                {0} \r\n", (object)this.mMeasurementName);
+            string str = string.Format(System.Globalization.CultureInfo.InvariantCulture, "                {0} \r\n", mMeasurementName);
             return str + "                    SETTINGS:\r\n" + this.ListOneType(StepPropertyType.BaseSetting, 24) + this.ListOneType(StepPropertyType.Setting, 24) + "                    RESULTS:\r\n" + this.ListOneType(StepPropertyType.BaseResult, 24) + this.ListOneType(StepPropertyType.Result, 24) + "\r\n";
         }
 
@@ -722,7 +722,7 @@ namespace Agilent.SA.MAC
                         object[] objArray = propertyInfo.GetCustomAttributes(typeof(ResultAveragingMethod), true);
                         if (1 == objArray.Length)
                             str1 = ((ResultAveragingMethod)objArray[0]).AveragingMethod.ToString();
-                        string str2 = "".PadLeft(indentation, ' ') + propertyInfo.Name.PadRight(25, '.') + propertyInfo.GetValue((object)this, new object[0]).GetType().ToString().PadRight(20, '.') + str1.PadRight(20, '.') + propertyInfo.GetValue((object)this, new object[0]).ToString() + "\r\n";
+                        string str2 = "".PadLeft(indentation, ' ') + propertyInfo.Name.PadRight(25, '.') + propertyInfo.GetValue(this, new object[0]).GetType().ToString().PadRight(20, '.') + str1.PadRight(20, '.') + propertyInfo.GetValue(this, new object[0]).ToString() + "\r\n";
                         empty += str2;
                     }
                 }

@@ -365,7 +365,7 @@ namespace Agilent.SA.MAC
             // *****************************************************************
             if (!PlatformUtils.LOCanSweep(acpVariables.PlatformDatabase))
             {
-                ((ISweepFftConfig) acquisitionHandler).SweepAllowFft = true;
+                acquisitionHandler.SweepAllowFft = true;
                 acquisitionHandler.SweepMode = SweepMode.FFT;
                 acquisitionHandler.GateLengthFftForced = true;
             }
@@ -388,7 +388,7 @@ namespace Agilent.SA.MAC
             acquisitionHandler.ActiveTraceTypes = acpVariables.ActiveTraceType;
 
             // Change primary state before subsequent changes are applied.
-            ((IMac) acquisitionHandler).Setup();
+            acquisitionHandler.Setup();
         }
 
         public void SetupNoiseCorrectionEngine(IAcpVariables acpVariables, INoiseCorrectionEngine noiseCorrectionEngine, IUtilitiesWrapper utilitiesWrapper)
@@ -514,7 +514,7 @@ namespace Agilent.SA.MAC
             gateSyncTraceAcquisitionHandler.LoMode = utilitiesWrapper.GetLoMode(acpVariables.LOMode, acpVariables.PhaseNoiseOpt, acpVariables.Span, 0, acpVariables.PlatformDatabase);
 
             // Change primary state before subsequent changes are applied.
-            ((IMac) gateSyncTraceAcquisitionHandler).Setup();
+            gateSyncTraceAcquisitionHandler.Setup();
         }
 
         public void SetupGateViewTraceAcquisitionHandler(IAcpVariables acpVariables, ISASweepAcqHandler gateViewTraceAcquisitionHandler, IUtilitiesWrapper utilitiesWrapper)
@@ -587,7 +587,7 @@ namespace Agilent.SA.MAC
             gateViewTraceAcquisitionHandler.LoMode = utilitiesWrapper.GetLoMode(acpVariables.LOMode, acpVariables.PhaseNoiseOpt, acpVariables.Span, 0, acpVariables.PlatformDatabase);
 
             // Change primary state before subsequent changes are applied.
-            ((IMac) gateViewTraceAcquisitionHandler).Setup();
+            gateViewTraceAcquisitionHandler.Setup();
         }
 
         /// <summary>
@@ -705,11 +705,11 @@ namespace Agilent.SA.MAC
             // execute is called the 2nd time with this.AcpVariables.NeedSyncTrace == false
             if (AcpVariables.NeedSyncTrace)
             {
-                ((IMac)(GateSyncTraceAcquisitionHandler)).Execute();
+                GateSyncTraceAcquisitionHandler.Execute();
             }
             else
             {
-                ((IMac)(AcquisitionHandler)).Execute();
+                AcquisitionHandler.Execute();
             }
         }
 
@@ -787,7 +787,7 @@ namespace Agilent.SA.MAC
 
             if (IsAborted) return;
 
-            ((IMac)(AcpCalcEngine)).Execute();
+            AcpCalcEngine.Execute();
 
             // ********************************************************************
             // * Results are copied to storage varialbes
@@ -883,7 +883,7 @@ namespace Agilent.SA.MAC
             // **********************************************************************
             SetupAssistant.SetupAclrEngineIbwMethod(true);
 
-            ((IMac)(AcpCalcEngine)).Execute();
+            AcpCalcEngine.Execute();
 
             // ********************************************************************
             // * Results are copied to storage varialbes
@@ -957,7 +957,7 @@ namespace Agilent.SA.MAC
             // Execute normal acquisition for IBW speed
             if (AcquisitionHandler != null)
             {
-                ((IMac)(AcquisitionHandler)).Execute();
+                AcquisitionHandler.Execute();
             }
 
             #endregion
@@ -991,7 +991,7 @@ namespace Agilent.SA.MAC
             if (IsAborted) return;
             if (AcpVariables.NeedZeroSpanTrace)
             {
-                ((IMac)(GateViewTraceAcquisitionHandler)).Execute();
+                GateViewTraceAcquisitionHandler.Execute();
             }
             else
             {
@@ -1223,7 +1223,7 @@ namespace Agilent.SA.MAC
                         AcquisitionHandler.ResolutionBWType = "Gaussian";
                         break;
                 }
-                ((IMac) AcquisitionHandler).Setup();
+                AcquisitionHandler.Setup();
 
                 if (IsAborted) return;
 
@@ -1289,12 +1289,12 @@ namespace Agilent.SA.MAC
                 dataAmount = 5001;
             }
             AcquisitionHandler.DataAmount = dataAmount;
-            
+
 
             // Change primary state before subsequent changes are applied.
-            ((IMac) AcquisitionHandler).Setup();
+            AcquisitionHandler.Setup();
 
-            ((IMac)AcquisitionHandler).Execute();
+            AcquisitionHandler.Execute();
 
         }
 

@@ -611,7 +611,7 @@ namespace Agilent.SA.MAC
                         // In finite repeat-first mode, once the counter passes the average number
                         // the weight stays at AverageNumber, so new data keeps averaging on top of
                         // the last set instead of using a growing counter.
-                        if ((int)AcpVariables.AverageMode == (int)AverageMode.FiniteRepeatFirst &&
+                        if (AcpVariables.AverageMode == (int)AverageMode.FiniteRepeatFirst &&
                             AcpVariables.AverageCounter > AcpVariables.AverageNumber)
                         {
                             // Once counter exceeds number of averages, for Finite Repeat Start state the 

@@ -386,27 +386,27 @@ namespace Agilent.SA.MAC
             //Inputs
             m_Variables["chipRate"].Value = 5.55e6;
             m_Variables["samplingFrequency"].Value = 1.51e7;
-            m_Variables["WID"].Value = (int)16;
-            m_Variables["LID"].Value = (int)16;
-            m_Variables["wideDataLength"].Value = (int)291;
-            m_Variables["localDataLength"].Value = (int)0;
+            m_Variables["WID"].Value = 16;
+            m_Variables["LID"].Value = 16;
+            m_Variables["wideDataLength"].Value = 291;
+            m_Variables["localDataLength"].Value = 0;
 
             // set outputs here
-            m_Variables["FrequencyError"].Value = (double)0.0;
-            m_Variables["rmsEVM"].Value = (double)0.0;
-            m_Variables["peakEVM"].Value = (double)0.0;
+            m_Variables["FrequencyError"].Value = 0.0;
+            m_Variables["rmsEVM"].Value = 0.0;
+            m_Variables["peakEVM"].Value = 0.0;
             m_Variables["peakEVMIndex"].Value = 0;
-            m_Variables["rmsMER"].Value = (double)0.0;
-            m_Variables["peakMER"].Value = (double)0.0;
+            m_Variables["rmsMER"].Value = 0.0;
+            m_Variables["peakMER"].Value = 0.0;
             m_Variables["peakMERIndex"].Value = 0;
-            m_Variables["rmsMagError"].Value = (double)0.0;
-            m_Variables["peakMagError"].Value = (double)0.0;
+            m_Variables["rmsMagError"].Value = 0.0;
+            m_Variables["peakMagError"].Value = 0.0;
             m_Variables["peakMagErrorIndex"].Value = 0;
-            m_Variables["rmsPhaseError"].Value = (double)0.0;
-            m_Variables["peakPhaseError"].Value = (double)0.0;
+            m_Variables["rmsPhaseError"].Value = 0.0;
+            m_Variables["peakPhaseError"].Value = 0.0;
             m_Variables["peakPhaseErrorIndex"].Value = 0;
-            m_Variables["AI"].Value = (double)0.0;
-            m_Variables["QE"].Value = (double)0.0;
+            m_Variables["AI"].Value = 0.0;
+            m_Variables["QE"].Value = 0.0;
         }
 
         public void Apply()
@@ -496,7 +496,7 @@ namespace Agilent.SA.MAC
             m_inputDataVector.Type = "Complex";
             int numAcqPts = (int)m_Variables["AcquisitionPoints"].Value;
             m_inputDataVector.Length = numAcqPts * 2;
-            object objVector = (object)m_inputDataVector;
+            object objVector = m_inputDataVector;
             m_noError = BebopInterface.setInputData(NameStrings.VariableSampledV, objVector);
         }
 

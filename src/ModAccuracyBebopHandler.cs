@@ -1562,152 +1562,152 @@ namespace Agilent.SA.MAC
         public bool DataModeAuto
         {
             get { return ((bool)m_Variables["ofdmDataModAuto"].Value); }
-            set { m_Variables["ofdmDataModAuto"].Value = ((bool)value); }
+            set { m_Variables["ofdmDataModAuto"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DataModeFmtIn
         {
             get { return ((int)m_Variables["ofdmDataModFmtIn"].Value); }
-            set { m_Variables["ofdmDataModFmtIn"].Value = ((int)value); }
+            set { m_Variables["ofdmDataModFmtIn"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool DoBurstSearching
         {
             get { return ((bool)m_Variables["ofdmDoBurstSearching"].Value); }
-            set { m_Variables["ofdmDoBurstSearching"].Value = ((bool)value); }
+            set { m_Variables["ofdmDoBurstSearching"].Value = value; }
         }        
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int EqTraining
         {
             get { return ((int)m_Variables["ofdmEqTraining"].Value); }
-            set { m_Variables["ofdmEqTraining"].Value = ((int)value); }
+            set { m_Variables["ofdmEqTraining"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public double GuardIntervalLength
         {
             get { return ((double)m_Variables["ofdmGuardIntervalLength"].Value); }
-            set { m_Variables["ofdmGuardIntervalLength"].Value = ((double)value); }
+            set { m_Variables["ofdmGuardIntervalLength"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int MaximumResultLength
         {
             get { return ((int)m_Variables["ofdmMaximumResultLength"].Value); }
-            set { m_Variables["ofdmMaximumResultLength"].Value = ((int)value); }
+            set { m_Variables["ofdmMaximumResultLength"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int MeasInterval
         {
             get { return ((int)m_Variables["ofdmMeasInt"].Value); }
-            set { m_Variables["ofdmMeasInt"].Value = ((int)value); }
+            set { m_Variables["ofdmMeasInt"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int MeasOffset
         {
             get { return ((int)m_Variables["ofdmMeasOffset"].Value); }
-            set { m_Variables["ofdmMeasOffset"].Value = ((int)value); }
+            set { m_Variables["ofdmMeasOffset"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool MirrorFreq
         {
             get { return ((bool)m_Variables["ofdmMirrorFreq"].Value); }
-            set { m_Variables["ofdmMirrorFreq"].Value = ((bool)value); }
+            set { m_Variables["ofdmMirrorFreq"].Value = value; }
         }
         
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool ResultLengthAuto
         {
             get { return ((bool)m_Variables["ofdmResultLengthAuto"].Value); }
-            set { m_Variables["ofdmResultLengthAuto"].Value = ((bool)value); }
+            set { m_Variables["ofdmResultLengthAuto"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int ResLenIn
         {
             get { return ((int)m_Variables["ofdmResultLengthIn"].Value); }
-            set { m_Variables["ofdmResultLengthIn"].Value = ((int)value); }
+            set { m_Variables["ofdmResultLengthIn"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public double SampleFreq
         {
             get { return ((double)m_Variables["ofdmSamplingFrequency"].Value); }
-            set { m_Variables["ofdmSamplingFrequency"].Value = ((double)value); }
+            set { m_Variables["ofdmSamplingFrequency"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int OFDMStandard
         {
             get { return ((int)m_Variables["ofdmStd"].Value); }
-            set { m_Variables["ofdmStd"].Value = ((int)value); }
+            set { m_Variables["ofdmStd"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int SubcarrierIndex
         {
             get { return ((int)m_Variables["ofdmSubcarrierIndex"].Value); }
-            set { m_Variables["ofdmSubcarrierIndex"].Value = ((int)value); }
+            set { m_Variables["ofdmSubcarrierIndex"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int SubcarrierSel
         {
             get { return ((int)m_Variables["ofdmSubcarrierSelect"].Value); }
-            set { m_Variables["ofdmSubcarrierSelect"].Value = ((int)value); }
+            set { m_Variables["ofdmSubcarrierSelect"].Value = value; }
         }             
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public double SubcarrierSpacing
         {
             get { return ((double)m_Variables["ofdmSubcarrierSpacing"].Value); }
-            set { m_Variables["ofdmSubcarrierSpacing"].Value = ((double)value); }
+            set { m_Variables["ofdmSubcarrierSpacing"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public double SymTimeAdj
         {
             get { return ((double)m_Variables["ofdmSymbolTimeAdjust"].Value); }
-            set { m_Variables["ofdmSymbolTimeAdjust"].Value = ((double)value); }
+            set { m_Variables["ofdmSymbolTimeAdjust"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int SyncTyp
         {
             get { return ((int)m_Variables["ofdmSyncType"].Value); }
-            set { m_Variables["ofdmSyncType"].Value = ((int)value); }
+            set { m_Variables["ofdmSyncType"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool TrkAmp
         {
             get { return ((bool)m_Variables["ofdmTrkAmp"].Value); }
-            set { m_Variables["ofdmTrkAmp"].Value = ((bool)value); }
+            set { m_Variables["ofdmTrkAmp"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool TrkPhase
         {
             get { return ((bool)m_Variables["ofdmTrkPhase"].Value); }
-            set { m_Variables["ofdmTrkPhase"].Value = ((bool)value); }
+            set { m_Variables["ofdmTrkPhase"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool TrkTiming
         {
             get { return ((bool)m_Variables["ofdmTrkTiming"].Value); }
-            set { m_Variables["ofdmTrkTiming"].Value = ((bool)value); }
+            set { m_Variables["ofdmTrkTiming"].Value = value; }
         } 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool UndoEq
         {
             get { return ((bool)m_Variables["ofdmUndoEq"].Value); }
-            set { m_Variables["ofdmUndoEq"].Value = ((bool)value); }
+            set { m_Variables["ofdmUndoEq"].Value = value; }
         }
         #endregion
 
@@ -1716,7 +1716,7 @@ namespace Agilent.SA.MAC
         public int FFTLength
         {
             get { return ((int)m_Variables["ofdm11nFFTLen"].Value); }
-            set { m_Variables["ofdm11nFFTLen"].Value = ((int)value); }
+            set { m_Variables["ofdm11nFFTLen"].Value = value; }
         }
         #endregion
         #region DSSS
@@ -1724,122 +1724,122 @@ namespace Agilent.SA.MAC
         public double DSSSChipRate
         {
             get { return ((double)m_Variables["DsssChipRate"].Value); }
-            set { m_Variables["DsssChipRate"].Value = ((double)value); }
+            set { m_Variables["DsssChipRate"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public double DSSSClockAdjust
         {
             get { return ((double)m_Variables["DsssClockAdjust"].Value); }
-            set { m_Variables["DsssClockAdjust"].Value = ((double)value); }
+            set { m_Variables["DsssClockAdjust"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool DSSSDataModAuto
         {
             get { return ((bool)m_Variables["DsssDataModAuto"].Value); }
-            set { m_Variables["DsssDataModAuto"].Value = ((bool)value); }
+            set { m_Variables["DsssDataModAuto"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSDataModFmtIn
         {
             get { return ((int)m_Variables["DsssDataModFmtIn"].Value); }
-            set { m_Variables["DsssDataModFmtIn"].Value = ((int)value); }
+            set { m_Variables["DsssDataModFmtIn"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSDescramble
         {
             get { return ((int)m_Variables["DsssDescramble"].Value); }
-            set { m_Variables["DsssDescramble"].Value = ((int)value); }
+            set { m_Variables["DsssDescramble"].Value = value; }
         }
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool DSSSEqFilt
         {
             get { return ((bool)m_Variables["DsssEqFilter"].Value); }
-            set { m_Variables["DsssEqFilter"].Value = ((bool)value); }
+            set { m_Variables["DsssEqFilter"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSEqFiltLen
         {
             get { return ((int)m_Variables["DsssEqFiltLen"].Value); }
-            set { m_Variables["DsssEqFiltLen"].Value = ((int)value); }
+            set { m_Variables["DsssEqFiltLen"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public double DSSSEqFiltAlpha
         {
             get { return ((double)m_Variables["DsssEqFiltAlpha"].Value); }
-            set { m_Variables["DsssEqFiltAlpha"].Value = ((double)value); }
+            set { m_Variables["DsssEqFiltAlpha"].Value = value; }
         }
         
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSMeasFilter
         {
             get { return ((int)m_Variables["DsssMeasFilter"].Value); }
-            set { m_Variables["DsssMeasFilter"].Value = ((int)value); }
+            set { m_Variables["DsssMeasFilter"].Value = value; }
         }       
 
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSMeasInterval
         {
             get { return ((int)m_Variables["DsssMeasInterval"].Value); }
-            set { m_Variables["DsssMeasInterval"].Value = ((int)value); }
+            set { m_Variables["DsssMeasInterval"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSMeasOffset
         {
             get { return ((int)m_Variables["DsssMeasOffset"].Value); }
-            set { m_Variables["DsssMeasOffset"].Value = ((int)value); }
+            set { m_Variables["DsssMeasOffset"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool DSSSMirrorFreq
         {
             get { return ((bool)m_Variables["DsssMirrorFreq"].Value); }
-            set { m_Variables["DsssMirrorFreq"].Value = ((bool)value); }
+            set { m_Variables["DsssMirrorFreq"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSRefFilter
         {
             get { return ((int)m_Variables["DsssRefFilter"].Value); }
-            set { m_Variables["DsssRefFilter"].Value = ((int)value); }
+            set { m_Variables["DsssRefFilter"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSResLenIn
         {
             get { return ((int)m_Variables["DsssResLenIn"].Value); }
-            set { m_Variables["DsssResLenIn"].Value = ((int)value); }
+            set { m_Variables["DsssResLenIn"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool DSSSResultLengthAuto
         {
             get { return ((bool)m_Variables["DsssResultLengthAuto"].Value); }
-            set { m_Variables["DsssResultLengthAuto"].Value = ((bool)value); }
+            set { m_Variables["DsssResultLengthAuto"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSResLenMax
         {
             get { return ((int)m_Variables["DsssResLenMax"].Value); }
-            set { m_Variables["DsssResLenMax"].Value = ((int)value); }
+            set { m_Variables["DsssResLenMax"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public double DSSSSmpFreq
         {
             get { return ((double)m_Variables["DsssSmpFreq"].Value); }
-            set { m_Variables["DsssSmpFreq"].Value = ((double)value); }
+            set { m_Variables["DsssSmpFreq"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public bool DSSSTrkPhase
         {
             get { return ((bool)m_Variables["DsssTrkPhase"].Value); }
-            set { m_Variables["DsssTrkPhase"].Value = ((bool)value); }
+            set { m_Variables["DsssTrkPhase"].Value = value; }
         }
         [Category("Bebop CWlan ModAccuracy Handler Settings")]
         public int DSSSTrkPhaseLen
         {
             get { return ((int)m_Variables["DsssTrkPhaseLen"].Value); }
-            set { m_Variables["DsssTrkPhaseLen"].Value = ((int)value); }
+            set { m_Variables["DsssTrkPhaseLen"].Value = value; }
         }
         #endregion
 

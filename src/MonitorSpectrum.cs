@@ -138,7 +138,7 @@ namespace Agilent.SA.MAC
             // Enabled before the handler is initialized, and that initialization is given no
             // parent engine.
             m_AcqHandler.UseArraySegmentEx = true;
-            ((IMacEngine)m_AcqHandler).Initialize(null);
+            m_AcqHandler.Initialize(null);
         }
 
         private void InitializePhysicsParams()
@@ -176,7 +176,7 @@ namespace Agilent.SA.MAC
             motherTable.Add("DataSourceLocationType", m_Variables["DataSourceLocationType"].Value);
             motherTable.Add("DataSourceSimulationType", m_Variables["DataSourceSimulationType"].Value);
 
-            ((Variables)((IMacEngine)m_AcqHandler).Variables).Table = motherTable;
+            ((Variables)m_AcqHandler.Variables).Table = motherTable;
         }
 
         /// <Summary>
@@ -277,7 +277,7 @@ namespace Agilent.SA.MAC
             // gate length.
             if (!PlatformUtils.LOCanSweep(PlatformDatabase))
             {
-                ((ISweepFftConfig)m_AcqHandler).SweepAllowFft = true;
+                m_AcqHandler.SweepAllowFft = true;
                 m_AcqHandler.SweepMode = MAC.PhysicsEnums.SweepMode.FFT;
                 m_AcqHandler.GateLengthFftForced = true;
             }
@@ -291,7 +291,7 @@ namespace Agilent.SA.MAC
                 if (SignalPathOptMode == SignalPathOptimizationMode.Auto)
                 {
                     //Picking up the deafult value
-                    m_AcqHandler.SignalPathOptimizationMode = (Agilent.Physics.SignalPathOptimizationMode)0;
+                    m_AcqHandler.SignalPathOptimizationMode = 0;
                 }
                 else if (SignalPathOptMode == SignalPathOptimizationMode.SingleHighSide)
                 {

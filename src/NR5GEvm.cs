@@ -221,7 +221,7 @@ namespace Agilent.SA.MAC
 			if (this._acqConfigCount < this.AcqConfigs.Count)
 			{
 				this._curAcqConfigIndex = this._acqConfigCount;
-				IQAcqConfigWithAtten thisConfig = (IQAcqConfigWithAtten)this.AcqConfigs[this._acqConfigCount];
+				IQAcqConfigWithAtten thisConfig = this.AcqConfigs[this._acqConfigCount];
 				thisConfig.RunCount++;
 				if (thisConfig.RunCount >= thisConfig.RunNumber)
 				{

@@ -31,7 +31,7 @@ namespace Agilent.SA.MAC
             // A span of zero makes this a zero-span sweep; IFGain starts at 0.0 and is registered
             // so it can be set with the other sweep variables.
             Span = (double)0.0;
-            m_Variables.Add("IFGain", (double)0.0);
+            m_Variables.Add("IFGain", 0.0);
 
         }
 

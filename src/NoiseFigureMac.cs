@@ -1389,9 +1389,9 @@ namespace Agilent.SA.MAC
         void ProcessManualModeResults()
         {
             double[] result = new double[]
-            { 
-                (double)m_HotPowerCollection[CenterFrequency].GetPower(MechanicalAttenuation), 
-                (double)m_ColdPowerCollection[CenterFrequency].GetPower(MechanicalAttenuation),
+            {
+                m_HotPowerCollection[CenterFrequency].GetPower(MechanicalAttenuation),
+                m_ColdPowerCollection[CenterFrequency].GetPower(MechanicalAttenuation),
             };
 
             if (!m_Aborted)

@@ -368,7 +368,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("TrackPhase", true);
             m_Variables.Add("TrackTiming", false);
             m_Variables.Add("SrchLen", 0.0048);
-            m_Variables.Add("ModBW", (Double)(1E7));
+            m_Variables.Add("ModBW", 1E7);
             m_Variables.Add("BWRatio", 1.0);
             m_Variables.Add("ModFormat", DataModFmtType.BPSK);
             m_Variables.Add("DataModSel", BurstInfoSelType.AUTO);
@@ -380,7 +380,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ResLenSel", BurstInfoSelType.DECODE);
             m_Variables.Add("ResLen", 60);
             m_Variables.Add("ResLenMax", 60);
-            m_Variables.Add("SmpFreq", (Double)(22500000d));
+            m_Variables.Add("SmpFreq", 22500000d);
             m_Variables.Add("SubcarSel", SubCarSelTyp.ALL);
             m_Variables.Add("SubcarNum", 1);
             m_Variables.Add("SubchanIdx", 16);
@@ -424,7 +424,7 @@ namespace Agilent.SA.MAC
             }
             if (!m_parameterDataLastlook.ContainsKey("ModBW"))
             {
-                m_parameterDataLastlook.Add("ModBW", (Double)(1E7));
+                m_parameterDataLastlook.Add("ModBW", 1E7);
             }
             if (!m_parameterDataLastlook.ContainsKey("BWRatio"))
             {
@@ -472,7 +472,7 @@ namespace Agilent.SA.MAC
             }
             if (!m_parameterDataLastlook.ContainsKey("SmpFreq"))
             {
-                m_parameterDataLastlook.Add("SmpFreq", (Double)(22500000d));
+                m_parameterDataLastlook.Add("SmpFreq", 22500000d);
             }
             if (!m_parameterDataLastlook.ContainsKey("SubcarSel"))
             {
@@ -773,12 +773,12 @@ namespace Agilent.SA.MAC
         {
             Single[] constEmpty = new Single[1];
 
-            m_Variables["fofdmSymClkErr"].Value = (Double)0.0;
-            m_Variables["fofdmFreqErr"].Value = (Double)0.0;
-            m_Variables["fofdmPilotEVM"].Value = (Double)0.0;
-            m_Variables["fofdmEVM"].Value = (Double)0.0;
-            m_Variables["fofdmNormFactor"].Value = (Double)1.0;
-            m_Variables["fofdmSyncCorr"].Value = (Double)1.0;
+            m_Variables["fofdmSymClkErr"].Value = 0.0;
+            m_Variables["fofdmFreqErr"].Value = 0.0;
+            m_Variables["fofdmPilotEVM"].Value = 0.0;
+            m_Variables["fofdmEVM"].Value = 0.0;
+            m_Variables["fofdmNormFactor"].Value = 1.0;
+            m_Variables["fofdmSyncCorr"].Value = 1.0;
             m_Variables["fofdmIQOffset"].Value = 0.0d;
         }
         /// <summary>

@@ -456,7 +456,7 @@ namespace Agilent.SA.MAC {
             if (Mode != MacMode.CalcOnly) { // ie AcqOnly or All
                 base.Initialize(handler);
 
-                ((IMacEngine)m_AcqHandler).Initialize(null);
+                m_AcqHandler.Initialize(null);
                 m_AcqHandler.UseArraySegmentEx = true;
                 SyncTraceAcqHandler.UseArraySegmentEx = true;
                 ZeroSpanAcqHandler.UseArraySegmentEx = true;
@@ -559,7 +559,7 @@ namespace Agilent.SA.MAC {
             // Analyzers whose LO cannot sweep are forced to FFT mode with gate length held to the
             // sweep time.
             if (!PlatformUtils.LOCanSweep(PlatformDatabase)) {
-                ((ISweepFftConfig)m_AcqHandler).SweepAllowFft = true;
+                m_AcqHandler.SweepAllowFft = true;
                 m_AcqHandler.SweepMode = PhysicsEnums.SweepMode.FFT;    // Only mechanically tuned analyzers can sweep PXI
                 m_AcqHandler.GateLengthFftForced = true;                // Force to sweep time
                 m_AcqHandler.TriggerHoldoffType = (TriggerHoldoffType)m_Variables["TriggerHoldoffType"].Value;

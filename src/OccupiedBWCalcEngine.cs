@@ -336,7 +336,7 @@ namespace Agilent.SA.MAC
 				// A TraceDataLength of -1 or less means the whole array is used. A value of zero
 				// or more limits the number of points read, so it must not exceed the array
 				// length.
-				nrSweepPoints = (m_TraceDataLength >= 0) ? (int)m_TraceDataLength : m_TraceData.Length;
+				nrSweepPoints = (m_TraceDataLength >= 0) ? m_TraceDataLength : m_TraceData.Length;
 			}
 			else // (dataType.Equals(typeof(ArraySegmentEx<float>)))
 			{

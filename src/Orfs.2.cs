@@ -756,7 +756,7 @@ namespace Agilent.SA.MAC
             // SampleRate, IqData, SampleInterval, ActualSweepTime and SweptData are backed by
             // fields, not m_Variables. They are not part of the keyed variable set, and reads and
             // writes skip the unboxing cast.
-            get { return (double)m_sampleRate; }
+            get { return m_sampleRate; }
             set { m_sampleRate = value; }
         }
 
@@ -854,7 +854,7 @@ namespace Agilent.SA.MAC
         [Category("12) I/Q Params & Results")]
         public double SampleInterval
         {
-            get { return (double)m_sampleInterval; }
+            get { return m_sampleInterval; }
             set { m_sampleInterval = value; }
         }
 

@@ -654,7 +654,7 @@ namespace Agilent.SA.MAC
 
             // Find mod start
             m_modStart2 = (int)(t0 + (FMsearch * modPeriod) + 0.5);
-            m_modWidth = (int)((double)psStart * modPeriod + 0.5);
+            m_modWidth = (int)(psStart * modPeriod + 0.5);
             m_modStart1 = (int)(t0 - (FMsearch * modPeriod) - 0.5) - m_modWidth;
         }
 
@@ -662,7 +662,7 @@ namespace Agilent.SA.MAC
         {
             // The custom swept filter is used only for the exact 30 kHz and 100 kHz RBWs, because
             // those are the only widths with fixed group delays in CalcGroupDelay.
-            if ((rbw == (double)30000 || rbw == (double)100000) && m_customRBWTypeSupported)
+            if ((rbw == 30000 || rbw == 100000) && m_customRBWTypeSupported)
             {
                 ResolutionBWType = "Custom";
                 m_currentFilterType = FilterType.RealSyncTuned5;

@@ -91,7 +91,7 @@ namespace Agilent.SA.MAC
                 {
                     // The frequency is negated, so the first pair stored belongs to
                     // +filterSingleSide*delta_f and the last to -filterSingleSide*delta_f.
-                    double filterFreq = (double)-n * delta_f;
+                    double filterFreq = -n * delta_f;
                     m_syncTunedFilterMop.Operate(filterFreq);
                     double real = m_syncTunedFilterMop.Real;
                     double imag = m_syncTunedFilterMop.Imag;

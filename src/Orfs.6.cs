@@ -58,7 +58,7 @@ namespace Agilent.SA.MAC
             int index = destinationTrace.InnerLowerBound;
             for (int count = 0; count < destinationTrace.Length; count++)
             {
-                dstArray[index++] = (float)(sourceTrace[negPos,count]);
+                dstArray[index++] = sourceTrace[negPos, count];
             }
         }
 

@@ -675,7 +675,7 @@ namespace Agilent.SA.MAC
                     //  Trigger T0 occured at middle of current taper
                     //  Step back 1/2 taper towards beginning of available samples
                     //  Step back 1/2 time slot
-                    bestT0 = (float)gsmT0[bestSlotIndex];
+                    bestT0 = gsmT0[bestSlotIndex];
                     m_syncFailed = false;
                     // The frame reference time is the sample index of the chosen slot times the
                     // sample interval, minus the taper time, minus half a time slot. For example,

@@ -295,7 +295,7 @@ namespace Agilent.SA.MAC
                     {
                         // Note that while the other results are not accurately stored for GFSK, 
                         // because we do not support GFSK, it doesn't matter.
-                        double res = (double)mModSwitchOffsets[1];  // 2nd Modulation Offset
+                        double res = mModSwitchOffsets[1];  // 2nd Modulation Offset
                         retStr = (double.IsNaN(res)) ? "---" : string.Format(ifp, "{0:A4}", res);
                         break;
                     }
@@ -330,7 +330,7 @@ namespace Agilent.SA.MAC
                     // Integer division comes before the multiply. An enum distance of 0 to 2 gives
                     // index 0, 3 to 5 gives 2, 6 to 8 gives 4, and so on. This mapping depends on
                     // how the ListSequencerOrfsResults values are spaced.
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Abs) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Abs) / 3 * 2;
                     // For an enum distance of 3, index is 2, so this reads slot 7.
                     double absRes = mModSwitchOffsets[index + absCOffset];
                     retStr = (double.IsNaN(absRes)) ? "---" : string.Format(ifp, "{0:A4} dBm", absRes);
@@ -363,7 +363,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Modulation_Offset13_Pos_Rel:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Neg_Rel:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Pos_Rel:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Rel) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Rel) / 3 * 2;
                     double relRes = mModSwitchOffsets[index + relCOffset];
                     retStr = (double.IsNaN(relRes)) ? "---" : string.Format(ifp, "{0:A4} dB", relRes);
                     break;
@@ -381,7 +381,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Modulation_Offset12_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset13_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Neg_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_DeltaLim) / 3 * 2;
                     // This reads the limits array at the same position as the relative power, for
                     // example slot 4 when index is 0.
                     double modNegDeltaLim = mModSwitchTestLimits[index + relCOffset];
@@ -401,7 +401,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Modulation_Offset12_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset13_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Pos_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Pos_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Pos_DeltaLim) / 3 * 2;
                     // The +1 selects the slot just after the one read by the Neg case, for example
                     // slot 5 when index is 0.
                     double modPosDeltaLim = mModSwitchTestLimits[index + relCOffset + 1];
@@ -443,7 +443,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Pos_Abs:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Neg_Abs:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Pos_Abs:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Abs) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Abs) / 3 * 2;
                     // Adding 60 moves to the switching block. For an enum distance of 0 this reads
                     // slot 65.
                     double absSwRes = mModSwitchOffsets[index + 60 + absCOffset];
@@ -477,7 +477,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Pos_Rel:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Neg_Rel:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Pos_Rel:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Rel) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Rel) / 3 * 2;
                     double relSwRes = mModSwitchOffsets[index + 60 + relCOffset];
                     retStr = (double.IsNaN(relSwRes)) ? "---" : string.Format(ifp, "{0:A4} dB", relSwRes);
                     break;
@@ -495,7 +495,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset12_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Neg_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_DeltaLim) / 3 * 2;
                     // Adding 60 moves to the switching half of the limits array.
                     double swNegDeltaLim = mModSwitchTestLimits[index + 60 + relCOffset];
                     retStr = (double.IsNaN(swNegDeltaLim)) ? "---" : string.Format(ifp, "{0:A4} dB", swNegDeltaLim);
@@ -514,7 +514,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset12_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Pos_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Pos_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Pos_DeltaLim) / 3 * 2;
                     double swPosDeltaLim = mModSwitchTestLimits[index + 60 + relCOffset + 1];
                     retStr = (double.IsNaN(swPosDeltaLim)) ? "---" : string.Format(ifp, "{0:A4} dB", swPosDeltaLim);
                     break;
@@ -553,7 +553,7 @@ namespace Agilent.SA.MAC
                     res = mPowerControlLevel;
                     break;
                 case (int)ListSequencerOrfsResults.Modulation_Carrier:
-                    res = (double)mModSwitchOffsets[1];  // 2nd Modulation Offset
+                    res = mModSwitchOffsets[1];  // 2nd Modulation Offset
                     break;
                 case (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Abs:
                 case (int)ListSequencerOrfsResults.Modulation_Offset1_Pos_Abs:
@@ -585,7 +585,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Pos_Abs:
                     // Same integer-division mapping as in GetFormattedMeasurementResult. Both
                     // getters must stay in step.
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Abs) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Abs) / 3 * 2;
                     res = mModSwitchOffsets[index + absCOffset];
                     break;
                 case (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Rel:
@@ -616,7 +616,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Modulation_Offset13_Pos_Rel:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Neg_Rel:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Pos_Rel:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Rel) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_Rel) / 3 * 2;
                     res = mModSwitchOffsets[index + relCOffset];
                     break;
                 case (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_DeltaLim:
@@ -633,7 +633,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Modulation_Offset12_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset13_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Neg_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Neg_DeltaLim) / 3 * 2;
                     res = mModSwitchTestLimits[index + relCOffset];
                     break;
                 case (int)ListSequencerOrfsResults.Modulation_Offset1_Pos_DeltaLim:
@@ -650,7 +650,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Modulation_Offset12_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset13_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Modulation_Offset14_Pos_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Pos_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Modulation_Offset1_Pos_DeltaLim) / 3 * 2;
                     res = mModSwitchTestLimits[index + relCOffset + 1];
                     break;
                 case (int)ListSequencerOrfsResults.Switching_Carrier:
@@ -685,7 +685,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Pos_Abs:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Neg_Abs:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Pos_Abs:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Abs) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Abs) / 3 * 2;
                     res = mModSwitchOffsets[index + 60 + absCOffset];
                     break;
                 case (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Rel:
@@ -716,7 +716,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Pos_Rel:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Neg_Rel:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Pos_Rel:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Rel) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_Rel) / 3 * 2;
                     res = mModSwitchOffsets[index + 60 + relCOffset];
                     break;
                 case (int)ListSequencerOrfsResults.Switching_Offset1_Neg_DeltaLim:
@@ -733,7 +733,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset12_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Neg_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Neg_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Neg_DeltaLim) / 3 * 2;
                     res = mModSwitchTestLimits[index + 60 + relCOffset];
                     break;
                 case (int)ListSequencerOrfsResults.Switching_Offset1_Pos_DeltaLim:
@@ -750,7 +750,7 @@ namespace Agilent.SA.MAC
                 case (int)ListSequencerOrfsResults.Switching_Offset12_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset13_Pos_DeltaLim:
                 case (int)ListSequencerOrfsResults.Switching_Offset14_Pos_DeltaLim:
-                    index = (int)(resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Pos_DeltaLim) / 3 * 2;
+                    index = (resultNumber - (int)ListSequencerOrfsResults.Switching_Offset1_Pos_DeltaLim) / 3 * 2;
                     res = mModSwitchTestLimits[index + 60 + relCOffset + 1];
                     break;
                 default:

@@ -472,15 +472,15 @@ namespace Agilent.SA.MAC
             for (int i = 0; i < count; ++i)
             {
                 x += i;
-                xx += (double)i * (double)i;
+                xx += i * (double)i;
                 y += inVec[i];
                 xy += i * inVec[i];
             }
 
             // This is an ordinary least-squares fit over x = 0..count-1; with fewer than two
             // points the denominator is zero and the result is NaN or infinite.
-            slope = ((double)count * xy - x * y) / ((double)count * xx - x * x);
-            intercept = (xx * y - xy * x) / ((double)count * xx - x * x);
+            slope = (count * xy - x * y) / (count * xx - x * x);
+            intercept = (xx * y - xy * x) / (count * xx - x * x);
         }
 
         #endregion

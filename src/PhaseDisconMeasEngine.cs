@@ -618,8 +618,8 @@ namespace Agilent.SA.MAC
 
             // Counts whole PCGs after the slot offset. For example, 0.02 s with offset 0 and
             // PCGLength 2560 at 3.84 Mchip/s gives 30, capped at TotalNumSlots.
-            int slotNums = (int)((acquisitionTime - (this.SlotOffset / (double)m_chipRate)) 
-                                / (this.PCGLength / (double)m_chipRate));
+            int slotNums = (int)((acquisitionTime - (this.SlotOffset / m_chipRate)) 
+                                / (this.PCGLength / m_chipRate));
 
             if (slotNums > this.TotalNumSlots)
             {

@@ -40,7 +40,7 @@ namespace Agilent.SA.MAC
         {
             get
             {
-                return (double)m_Adjustment;
+                return m_Adjustment;
             }
             set
             {

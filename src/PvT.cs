@@ -1282,7 +1282,7 @@ namespace Agilent.SA.MAC
             AssertUtil.DebugAssert(Name, 4 <= srcIq.Length);
 
             int srcLength = srcMagSqr.Length;
-            double ratio = (double)srcLength / (double)newNumOfPoints;
+            double ratio = srcLength / (double)newNumOfPoints;
 
             // When no reduction is needed the source is copied through unchanged and
             // newNumOfPoints is lowered to srcLength. The returned ratio is then 1 or less, so
@@ -1434,7 +1434,7 @@ namespace Agilent.SA.MAC
                 // and searching continues.
                 if (i == 0)
                 {
-                    if ((int)m_burstSearchMop.R_error != 0)
+                    if (m_burstSearchMop.R_error != 0)
                     {
                         break;
                     }
@@ -1451,7 +1451,7 @@ namespace Agilent.SA.MAC
                 {
                     // R_error could be 1.
                     // it indicates burst search start point of other bursts before display/temporal trigger delay the display/temporal trigger.
-                    match = (int)m_burstSearchMop.R_error == 0 && expected_start < m_burstSearchMop.R_start && m_burstSearchMop.R_start < expected_end;
+                    match = m_burstSearchMop.R_error == 0 && expected_start < m_burstSearchMop.R_start && m_burstSearchMop.R_start < expected_end;
                     if (!match)
                     {
                         continue;

@@ -1239,8 +1239,8 @@ namespace Agilent.SA.MAC
 
 			// IQ is interleaved, so the offset and length are doubled here but not for the power
 			// trace.
-			this.CopyArray(m_IQAcqHandler.DataFloat, (int)(2 * timeSlotOffsetPoints), (int)(2 * displayPointsPerTimeslot), m_AroundBurstIqAcqData);
-			this.CopyArray(m_EntireMagSqr, (int)timeSlotOffsetPoints, (int)(displayPointsPerTimeslot), m_AroundBurstMagSqr);
+			this.CopyArray(m_IQAcqHandler.DataFloat, 2 * timeSlotOffsetPoints, 2 * displayPointsPerTimeslot, m_AroundBurstIqAcqData);
+			this.CopyArray(m_EntireMagSqr, timeSlotOffsetPoints, displayPointsPerTimeslot, m_AroundBurstMagSqr);
 
 			bool burstFound_Debug;
 			int numOfBurstsFound_Debug;
@@ -1387,7 +1387,7 @@ namespace Agilent.SA.MAC
 				this.m_BurstStartPoint[i] -= m_LatestDisplayStartPoint;
 
 				this.m_BurstStartTime[i] = this.m_BurstStartPoint[i] * m_IQAcqHandler.SampleInterval;
-				this.m_BurstWidthTime[i] = (double)this.m_BurstWidthPoint[i] * m_IQAcqHandler.SampleInterval;
+				this.m_BurstWidthTime[i] = this.m_BurstWidthPoint[i] * m_IQAcqHandler.SampleInterval;
 			}
 		}
 
@@ -1602,12 +1602,12 @@ namespace Agilent.SA.MAC
 				// The leading outer window is [tmp, margin − tmp). The middle window is [margin +
 				// tmp, margin + width − tmp). The trailing outer window is [margin + width + tmp,
 				// 2·margin + width − tmp). All bounds are then clamped to [0, points].
-				startPoints = (int)idleSlotMeanRange + idleSlotMeanRangeTmp;
-				stopPoints = (int)idleSlotMeanRange + burstSlotMeanRange - idleSlotMeanRangeTmp;
+				startPoints = idleSlotMeanRange + idleSlotMeanRangeTmp;
+				stopPoints = idleSlotMeanRange + burstSlotMeanRange - idleSlotMeanRangeTmp;
 				int startPoints2 = idleSlotMeanRangeTmp;
 				int stopPoints2 = idleSlotMeanRange - idleSlotMeanRangeTmp;
-				int startPoints3 = (int)idleSlotMeanRange + (int)burstSlotMeanRange + idleSlotMeanRangeTmp;
-				int stopPoints3 = (int)idleSlotMeanRange + (int)burstSlotMeanRange + (int)idleSlotMeanRange - idleSlotMeanRangeTmp;
+				int startPoints3 = idleSlotMeanRange + burstSlotMeanRange + idleSlotMeanRangeTmp;
+				int stopPoints3 = idleSlotMeanRange + burstSlotMeanRange + idleSlotMeanRange - idleSlotMeanRangeTmp;
 				if ( startPoints < 0 ) startPoints = 0;
 				if ( startPoints > points ) startPoints = points;
 				if ( stopPoints < 0 ) stopPoints = 0;
@@ -1634,14 +1634,14 @@ namespace Agilent.SA.MAC
 				}
 				// The two outer windows are averaged together in linear power before converting to
 				// dBm. The divisor is their combined sample count.
-				noiseFloorMean = noiseFloorMean / (double)(stopPoints2 - startPoints2 + stopPoints3 - startPoints3);
+				noiseFloorMean = noiseFloorMean / (stopPoints2 - startPoints2 + stopPoints3 - startPoints3);
 
 				noiseFloorMean = m_slopeMop.magSqTodBm(noiseFloorMean, PvT1xev.LIMIT_LEVEL);
 				for ( i = startPoints; i < stopPoints; i++ )
 				{
 					idleSlotMean += magSqArray[i];
 				}
-				idleSlotMean = idleSlotMean / (double)(stopPoints - startPoints);
+				idleSlotMean = idleSlotMean / (stopPoints - startPoints);
 				idleSlotMean = m_slopeMop.magSqTodBm(idleSlotMean, PvT1xev.LIMIT_LEVEL);
 				// This is the outer mean minus the middle mean, in dB. With the default threshold
 				// of −7, a middle region at least 7 dB above the outer regions sets idleSlotFound.
@@ -1670,8 +1670,8 @@ namespace Agilent.SA.MAC
 							this.m_burstSearchMop.Offset = idleSlotMeanRange / 2;
 							m_burstSearchMop.operate(magSqArray, entireCaptureTime);
 
-							int startPointOffsetMin = (int)idleSlotMeanRange - idleSlotMeanRangeInterval;
-							int startPointOffsetMax = (int)idleSlotMeanRange + idleSlotMeanRangeInterval;
+							int startPointOffsetMin = idleSlotMeanRange - idleSlotMeanRangeInterval;
+							int startPointOffsetMax = idleSlotMeanRange + idleSlotMeanRangeInterval;
 							if ( i == 0 )
 							{
 								// A search error on the first attempt ends the loop with no
@@ -1716,8 +1716,8 @@ namespace Agilent.SA.MAC
 						// With no sync, one burst is reported at the expected position: it starts
 						// after the leading margin and spans the expected width. The −999
 						// threshold marks it as not measured.
-						this.m_BurstStartPoint[0] = (int)idleSlotMeanRange;
-						this.m_BurstWidthPoint[0] = (int)burstSlotMeanRange;
+						this.m_BurstStartPoint[0] = idleSlotMeanRange;
+						this.m_BurstWidthPoint[0] = burstSlotMeanRange;
 						this.m_BurstThresholdResult[0] = -999;
 						numOfBurstsFound = 1;
 						break;

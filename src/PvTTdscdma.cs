@@ -1970,9 +1970,9 @@ namespace Agilent.SA.MAC
             _FilterBgn = 0;
             for (_InputExtBgn = 0; _InputExtBgn < _Len; _InputExtBgn += _InputExtRatio + 1)
             {
-                float _Tmp = (float)m_IQAcqHandler.DataFloat[_DataIdx++];
+                float _Tmp = m_IQAcqHandler.DataFloat[_DataIdx++];
                 m_dspV_meas.ArraySegmentFloat[_FilterBgn++] = _Tmp;
-                _Tmp = (float)m_IQAcqHandler.DataFloat[_DataIdx++];
+                _Tmp = m_IQAcqHandler.DataFloat[_DataIdx++];
                 m_dspV_meas.ArraySegmentFloat[_FilterBgn++] = _Tmp;
             }
             m_dspV_result.DigFilter_SymFir(m_dspV_meas, m_dspV_dif, true, false, m_dspV_state);

@@ -491,7 +491,7 @@ namespace Agilent.SA.MAC
             Entire_AcquisitionPoints = m_IQAcqHandler.ActualAcquisitionPoints;
             m_Variables["StatusBits"].Value = m_IQAcqHandler.StatusBits;
 
-            int TotalPoints = (int)m_IQAcqHandler.ActualAcquisitionPoints;
+            int TotalPoints = m_IQAcqHandler.ActualAcquisitionPoints;
 
             // Check for abort request
             if (m_IQAcqHandler.ActualAcquisitionPoints == 0 || m_Aborted)
@@ -695,7 +695,7 @@ namespace Agilent.SA.MAC
                 String.Format("Too early: start={0}", m_LatestDisplayStartPoint));
 
 
-            IQ_Data_MagSqr = (ArraySegmentEx<float>)m_EntireMagSqr;
+            IQ_Data_MagSqr = m_EntireMagSqr;
 
             // InvokeCompletedEvent
             if (!m_Aborted)
@@ -983,7 +983,7 @@ namespace Agilent.SA.MAC
 
             int angleStart = 0;
             int iqTraceAngleLen = srcMagSqr.Length - angleStart;
-            double timeSkip = (double)iqTraceAngleLen / (double)newNumOfPoints;
+            double timeSkip = iqTraceAngleLen / (double)newNumOfPoints;
             if (newNumOfPoints >= iqTraceAngleLen)
             {
                 newNumOfPoints = iqTraceAngleLen;
@@ -1106,7 +1106,7 @@ namespace Agilent.SA.MAC
 
             int angleStart = 0;
             int iqTraceAngleLen = srcMagSqr.Length - angleStart;
-            double timeSkip = (double)iqTraceAngleLen / (double)newNumOfPoints;
+            double timeSkip = iqTraceAngleLen / (double)newNumOfPoints;
             // When no reduction is needed, the trace is copied one-to-one and newNumOfPoints is
             // lowered to the source length.
             if (newNumOfPoints >= iqTraceAngleLen)

@@ -705,7 +705,7 @@ namespace Agilent.SA.MAC
             // The analysis engine is set up only after the acquisition settings are final.
             m_Bebop.Setup();
 
-            ((SAInputOutputPropertiesBase)this.m_IoSettings).Dirty = false;
+            m_IoSettings.Dirty = false;
             this.m_ExceedMaxPoints = false;
         }
 

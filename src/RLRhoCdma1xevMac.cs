@@ -1046,7 +1046,7 @@ namespace Agilent.SA.MAC
             {
                 m_Bebop.Completed -= m_BebopCompletedEventHandler;
             }
-            m_BebopCompletedEventHandler = (System.EventHandler)EventHandlerFactory.Create(new System.EventHandler(this.OnBebopDone), true);
+            m_BebopCompletedEventHandler = EventHandlerFactory.Create(new System.EventHandler(this.OnBebopDone), true);
             m_Bebop.Completed += m_BebopCompletedEventHandler;
 
             // Parameters are sent to the engine before the variables are coupled. After that,
@@ -1209,7 +1209,7 @@ namespace Agilent.SA.MAC
             m_Bebop.Variables["totalNumSlots"].Value = ((int)m_Variables["totalNumSlots"].Value) * 2;
 
             // MeasOffset for SupPLC.
-            m_Bebop.Variables["MeasOffset"].Value = (int)((float)(m_Variables["MeasOffset"].Value) * ((float)2));
+            m_Bebop.Variables["MeasOffset"].Value = (int)((float)(m_Variables["MeasOffset"].Value) * 2);
 
             // These are plain pass-through copies. Only the slot count and MeasOffset above are
             // rescaled for single-chip analysis.
@@ -1250,7 +1250,7 @@ namespace Agilent.SA.MAC
             // Acquisition length is (TotalNumSlots + 5 + NUM_OF_MERGIN_SLOTS) slot periods of
             // 1/600 s each. For example, 16 slots gives (16 + 5 + 4) / 600 = 25 / 600, about
             // 0.0417 s.
-            double tempAcquisitionTime = ((double)(TotalNumSlots + 5 + NUM_OF_MERGIN_SLOTS) * 0.0016666666666666668);
+            double tempAcquisitionTime = ((TotalNumSlots + 5 + NUM_OF_MERGIN_SLOTS) * 0.0016666666666666668);
             if (AnalysisMode == 1)
             {
                 // When analysis mode is 1, another 16 slot periods (16/600 s, about 0.0267 s) are
@@ -1343,7 +1343,7 @@ namespace Agilent.SA.MAC
                     {
                         // The engine expects the offset in single-chip slots. It is doubled and
                         // truncated the same way as in TransferParameterVariablesToBebop.
-                        m_Bebop.Variables["MeasOffset"].Value = (int)((float)(m_Variables["MeasOffset"].Value) * ((float)2));
+                        m_Bebop.Variables["MeasOffset"].Value = (int)((float)(m_Variables["MeasOffset"].Value) * 2);
 
                         // The slot offset update must finish before CalculatingResults reads the
                         // per-slot traces from the engine.
@@ -1713,8 +1713,8 @@ namespace Agilent.SA.MAC
             m_Bebop.Variables["Data"].Value = this.m_iqRawDataVr;
             // The capture buffer holds interleaved I/Q floats, so its length halved gives the
             // number of acquisition points.
-            m_Bebop.Variables["AcquisitionPoints"].Value = ((NativeArray<float>)this.CaptureBuffer).Length / 2;
-            m_Bebop.Variables["samplingFrequency"].Value = ((double)this.SamplingFrequency);
+            m_Bebop.Variables["AcquisitionPoints"].Value = CaptureBuffer.Length / 2;
+            m_Bebop.Variables["samplingFrequency"].Value = SamplingFrequency;
 
             if (!this.m_Aborted)
             {

@@ -98,7 +98,7 @@ namespace Agilent.SA.MAC
             if (disposing)
             {
                 if (m_zeroSpanAcqHandler != null)
-                    ((IDisposable)m_zeroSpanAcqHandler).Dispose();
+                    m_zeroSpanAcqHandler.Dispose();
             }
 
             this.m_zeroSpanAcqHandler = null;

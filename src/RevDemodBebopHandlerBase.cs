@@ -161,7 +161,7 @@ namespace Agilent.SA.MAC
 
 
             m_Variables.Add("activeFlagUserEntryV", defArrayF);
-            m_Variables.Add("activeIDPowerThresholdInDB", (float)0.0f); 
+            m_Variables.Add("activeIDPowerThresholdInDB", 0.0f); 
             m_Variables.Add("desiredSlotIndex", 0);
             m_Variables.Add("doPreFrequencyEstimationFlag", false);
             m_Variables.Add("enableMultiChannelTimingCompensation", false);
@@ -170,7 +170,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("modFormatIDMode",0);
             m_Variables.Add("modFormatUserEntryV", defArrayF);
             // The default is 7.5e6 here, while the MAC base registers 3.75e6 under the same name.
-            m_Variables.Add("samplingFrequency", (double)7.5e6);
+            m_Variables.Add("samplingFrequency", 7.5e6);
             // This value is about 1000 times smaller than the 1.2288e6 the MAC base uses; any
             // ratio of sampling frequency to chip rate depends on which default is in effect.
             m_Variables.Add("signalChipRate",  (float)1.2288);
@@ -192,24 +192,24 @@ namespace Agilent.SA.MAC
             m_Variables.Add("globalEVMPointsPerDecision", 1);
             m_Variables.Add("globalEVMV", initArraySegF);
             m_Variables.Add("globalErrorV", initArraySegF);
-            m_Variables.Add("globalGainImbalance", (double)0.0);
-            m_Variables.Add("globalIQOffset", (double)0.0);
+            m_Variables.Add("globalGainImbalance", 0.0);
+            m_Variables.Add("globalIQOffset", 0.0);
             m_Variables.Add("globalMagnitudeErrorV",initArraySegF);
-            m_Variables.Add("globalPeakEVM", (double)0.0);
+            m_Variables.Add("globalPeakEVM", 0.0);
             m_Variables.Add("globalPeakEVMIndex", 0);
             m_Variables.Add("globalPeakMagErrorIndex", 0);
-            m_Variables.Add("globalPeakMagnitudeError", (double)0.0);
-            m_Variables.Add("globalPeakPhaseError", (double)0.0);
+            m_Variables.Add("globalPeakMagnitudeError", 0.0);
+            m_Variables.Add("globalPeakPhaseError", 0.0);
             m_Variables.Add("globalPeakPhaseErrorIndex", 0);
             m_Variables.Add("globalPhaseErrorV",initArraySegF);
-            m_Variables.Add("globalPhaseOffsetInDegs", (double)0.0);
-            m_Variables.Add("globalQuadratureError",(double)0.0);
+            m_Variables.Add("globalPhaseOffsetInDegs", 0.0);
+            m_Variables.Add("globalQuadratureError", 0.0);
             m_Variables.Add("globalReferenceV",initArraySegF);
-            m_Variables.Add("globalRho",(double)0.0);
-            m_Variables.Add("globalRmsEVM",(double)0.0);
-            m_Variables.Add("globalRmsFrequencyError",(double)0.0);
-            m_Variables.Add("globalRmsMagnitudeError",(double)0.0);
-            m_Variables.Add("globalRmsPhaseError",(double)0.0);
+            m_Variables.Add("globalRho", 0.0);
+            m_Variables.Add("globalRmsEVM", 0.0);
+            m_Variables.Add("globalRmsFrequencyError", 0.0);
+            m_Variables.Add("globalRmsMagnitudeError", 0.0);
+            m_Variables.Add("globalRmsPhaseError", 0.0);
             m_Variables.Add("modFormatListV",defArrayF);
             m_Variables.Add("normalizedCDEV",initArraySegF);
             m_Variables.Add("normalizedCDPV",initArraySegF);
@@ -218,10 +218,10 @@ namespace Agilent.SA.MAC
             m_Variables.Add("peakCdeCodeLevel",0);
             m_Variables.Add("peakCdeIQPart",Agilent.SA.MAC.EVDO.DemodIQPartType.DemodQPart);
             m_Variables.Add("peakCdeValue",(float)0);
-            m_Variables.Add("syncFrequencyErrorInHz",(double)0.0);
-            m_Variables.Add("timeOffset",(double)0.0);
+            m_Variables.Add("syncFrequencyErrorInHz", 0.0);
+            m_Variables.Add("timeOffset", 0.0);
             m_Variables.Add("totalPowerFullLengthInDBm",(float)0);
-            m_Variables.Add("totalPowerInThisSlotInDBm", (float)0.0f);
+            m_Variables.Add("totalPowerInThisSlotInDBm", 0.0f);
             m_Variables.Add("unnormalizedCDEV",initArraySegF);
             m_Variables.Add("unnormalizedCDPV",initArraySegF);
         }

@@ -217,7 +217,7 @@ namespace Agilent.SA.MAC
 
             m_Variables["StatusBits"].Value = m_emptyTable;
             m_Variables["IqRawDataVr"].Value = m_iqRawDataVr;
-            m_Variables["SampleRateSr"].Value = (double)SamplingFrequency;
+            m_Variables["SampleRateSr"].Value = SamplingFrequency;
             m_Variables["ActualAcquisitionPointsSr"].Value = (int)CaptureBuffer.Length / 2;
             if (symbolLenInSample > (int)CaptureBuffer.Length / 2)
             {

@@ -681,7 +681,7 @@ namespace Agilent.SA.MAC
 				// returns a null that came through this setter.
 				if (value != null)
 				{
-					m_Variables["PlatformDatabase"].Value = (object)value;
+					m_Variables["PlatformDatabase"].Value = value;
 				}
 				else
 				{

@@ -1169,8 +1169,8 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void SetBoolForBothRfAndBb(string parameterName, bool value)
         {
-            m_BbVariables[parameterName].Value = (bool)value;
-            m_RfVariables[parameterName].Value = (bool)value;
+            m_BbVariables[parameterName].Value = value;
+            m_RfVariables[parameterName].Value = value;
         }
 
         private double GetDoubleForActiveInput(string parameterName)
@@ -1225,13 +1225,13 @@ namespace Agilent.SA.MAC
         private void SetDoubleForActiveInput(string parameterName, double value)
         {
             if (IsApd)
-                m_ApdVariables[parameterName].Value = (double)value;
+                m_ApdVariables[parameterName].Value = value;
             if (ActiveInput.BasebandIsActive)
             {
-                m_BbVariables[parameterName].Value = (double)value;
+                m_BbVariables[parameterName].Value = value;
             }
             else
-                m_RfVariables[parameterName].Value = (double)value;
+                m_RfVariables[parameterName].Value = value;
         }
 
         /// <summary>
@@ -1242,7 +1242,7 @@ namespace Agilent.SA.MAC
         private void SetDoubleForActiveInputChA(string parameterName, double value)
         {
             if (IsApd)
-                m_ApdVariables[parameterName].Value = (double)value;
+                m_ApdVariables[parameterName].Value = value;
             if (ActiveInput.BasebandIsActive)
             {
                 double[] valuesArr = (double[])m_BbVariables[parameterName].Value;
@@ -1250,13 +1250,13 @@ namespace Agilent.SA.MAC
                 m_BbVariables[parameterName].Value = valuesArr;
             }
             else
-                m_RfVariables[parameterName].Value = (double)value;
+                m_RfVariables[parameterName].Value = value;
         }
 
         private void SetDoubleForBothRfAndBb(string parameterName, double value)
         {
-            m_BbVariables[parameterName].Value = (double)value;
-            m_RfVariables[parameterName].Value = (double)value;
+            m_BbVariables[parameterName].Value = value;
+            m_RfVariables[parameterName].Value = value;
         }
 
         /// <summary>
@@ -1269,7 +1269,7 @@ namespace Agilent.SA.MAC
             valuesArr[0] = value;
             m_BbVariables[parameterName].Value = valuesArr;
 
-            m_RfVariables[parameterName].Value = (double)value;
+            m_RfVariables[parameterName].Value = value;
         }
 
         private void SetDoubleForBbChA(string parameterName, double value)
@@ -1335,13 +1335,13 @@ namespace Agilent.SA.MAC
         private void SetIntForActiveInput(string parameterName, int value)
         {
             if (IsApd)
-                m_ApdVariables[parameterName].Value = (int)value;
+                m_ApdVariables[parameterName].Value = value;
             if (ActiveInput.BasebandIsActive)
             {
-                m_BbVariables[parameterName].Value = (int)value;
+                m_BbVariables[parameterName].Value = value;
             }
             else
-                m_RfVariables[parameterName].Value = (int)value;
+                m_RfVariables[parameterName].Value = value;
         }
         #endregion
     }

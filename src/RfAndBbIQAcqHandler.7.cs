@@ -188,9 +188,9 @@ private void SetBbChBwAndSampleRateByTime()
 {
   double sampleRate = 0.0;
   double chanFilterBW = 1.0;
-  if ((double)this.m_BbIFBW == 0.0f)
+  if (m_BbIFBW == 0.0f)
   {
-    if ((double)this.m_BbSampleTime != 0.0f)
+    if (m_BbSampleTime != 0.0f)
     {
       sampleRate = 1/this.m_BbSampleTime;
     }
@@ -208,7 +208,7 @@ private void SetBbChBwAndSampleRateByTime()
     // sample rate.
     m_BbIfbwToSampleRateFactor = IsDualChannelInput() ? 1:2;
     chanFilterBW = GetChFilterBwForFilterShape(this.m_BbAcqHandler.ChannelFilterShape[0]);
-    sampleRate = m_BbIfbwToSampleRateFactor * (double)this.m_BbIFBW / chanFilterBW;
+    sampleRate = m_BbIfbwToSampleRateFactor * m_BbIFBW / chanFilterBW;
   }
   this.ValidateAndSetBbSampleRateAndChanFilterBW(sampleRate, chanFilterBW);
   // Point count is recomputed from the last requested time, because a new sample rate changes how
@@ -225,9 +225,9 @@ private void SetBbChBwAndSampleRateByPoints()
   m_BbIfbwToSampleRateFactor = IsDualChannelInput() ? 1:2;
   double chanFilterBW = 0.8;
   double sampleRate = 0.0;
-  if ((double)this.m_BbIFBW == 0.0f)
+  if (m_BbIFBW == 0.0f)
   {
-    if ((double)this.m_BbSampleTime != 0.0f)
+    if (m_BbSampleTime != 0.0f)
     {
       sampleRate = 1/this.m_BbSampleTime;
     }
@@ -244,7 +244,7 @@ private void SetBbChBwAndSampleRateByPoints()
     {
       chanFilterBW = GetChFilterBwForFilterShape(this.m_BbAcqHandler.ChannelFilterShape[0]);
     }
-    sampleRate = m_BbIfbwToSampleRateFactor * (double)this.m_BbIFBW / chanFilterBW;
+    sampleRate = m_BbIfbwToSampleRateFactor * m_BbIFBW / chanFilterBW;
   }
   this.ValidateAndSetBbSampleRateAndChanFilterBW(sampleRate, chanFilterBW);
 }
@@ -282,7 +282,7 @@ private void ValidateAndSetBbSampleRateAndChanFilterBW(double sampleRate, double
 private void ComputeAuxChannelBandwidth()
 {
   double chanFilterBW = GetChFilterBwForFilterShape(PhysicsEnums.ChannelFilterShapeEnum.None);
-  double auxBW = m_BbIfbwToSampleRateFactor * (double)m_BbAuxIFBW / chanFilterBW;
+  double auxBW = m_BbIfbwToSampleRateFactor * m_BbAuxIFBW / chanFilterBW;
   double primaryPlusAux = GetDoubleForBbChA("SampleRate") + auxBW;
   // Limit Aux channel SampleRate to 100 MHz, maximum allowed HW limit
   if (primaryPlusAux > 1e8)
@@ -325,7 +325,7 @@ private void SetBBAuxChannelCfAndBw()
   {
     this.SetDoubleForBbChB("CenterFrequency", this.m_BbAuxCF);
     // Channel B's rate uses the IFBW times the factor, without dividing by a filter ratio.
-    this.SetDoubleForBbChB("SampleRate", this.m_BbAuxIFBW * (double)m_BbIfbwToSampleRateFactor);
+    this.SetDoubleForBbChB("SampleRate", this.m_BbAuxIFBW * m_BbIfbwToSampleRateFactor);
     BBIQAcqHandler.InputModeEnum[] value = (BBIQAcqHandler.InputModeEnum[])m_BbVariables["InputMode"].Value;
     value[1] = value[0];
     m_BbVariables["InputMode"].Value = value;

@@ -1414,7 +1414,7 @@ namespace Agilent.SA.MAC
         /// </summary>
         protected override void ConstructVariables()
         {
-            ((IDictionary)m_Variables).Clear();
+            m_Variables.Clear();
             // One array instance per type is shared by many entries. Writing into an element of
             // one of these defaults changes all of them. Each entry must be replaced by
             // assignment, not filled in place.
@@ -2568,7 +2568,7 @@ namespace Agilent.SA.MAC
             m_Bebop.Variables["Data"].Value = m_iqRawDataVr;
             // The capture buffer also stores interleaved I/Q, so its float length is halved to
             // give a point count.
-            m_Bebop.Variables["AcquisitionPoints"].Value = ((NativeArray<float>)CaptureBuffer).Length / 2;
+            m_Bebop.Variables["AcquisitionPoints"].Value = CaptureBuffer.Length / 2;
             m_Bebop.Variables["samplingFrequency"].Value = SamplingFrequency;
             if (!m_Aborted)
             {

@@ -119,7 +119,7 @@ namespace Agilent.SA.MAC
 
             // 16.0 additions
             m_Variables.Add("IsActive", false);
-            m_Variables.Add("ErrorCompositeAnalysis", (int)0);
+            m_Variables.Add("ErrorCompositeAnalysis", 0);
 
             m_Variables.Add("BebopServer", null);
             m_Variables.Add("DataSource", CaptureBufferEnums.DataSourceType.Inputs);
@@ -248,7 +248,7 @@ namespace Agilent.SA.MAC
         {
             // Only CONSTRUCTION mode runs the base initialization. Other modes re-initialize the
             // engine without repeating it.
-            if ((Cdma2kDemodCommon.InitializeModeType)InitializeMode == Cdma2kDemodCommon.InitializeModeType.CONSTRUCTION)
+            if (InitializeMode == Cdma2kDemodCommon.InitializeModeType.CONSTRUCTION)
                 base.Initialize(handler);
 
             ResetTracesAndScalarResults();
@@ -262,7 +262,7 @@ namespace Agilent.SA.MAC
 
             // The Completed handler is attached only in CONSTRUCTION mode, so repeated Initialize
             // calls in other modes do not add it again.
-            if ((Cdma2kDemodCommon.InitializeModeType)InitializeMode == Cdma2kDemodCommon.InitializeModeType.CONSTRUCTION)
+            if (InitializeMode == Cdma2kDemodCommon.InitializeModeType.CONSTRUCTION)
             {
                 m_BebopCompletedEventHandler = EventHandlerFactory.Create(OnBebopDone, true);
                 m_Bebop.Completed += m_BebopCompletedEventHandler;

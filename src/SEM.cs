@@ -577,7 +577,7 @@ namespace Agilent.SA.MAC
                 if (!isAnalyzerPreSelectorOnly)
                 {
                     // Required for shorter sweep time.
-                    ((ISweepFftConfig)m_AcqHandler).SweepAllowFft = true;
+                    m_AcqHandler.SweepAllowFft = true;
                     m_AcqHandler.SweepMode = SweepMode.FFT;
                     m_AcqHandler.TriggerHoldoffType = (TriggerHoldoffType)m_Variables["TriggerHoldoffType"].Value;
                 }
@@ -694,13 +694,13 @@ namespace Agilent.SA.MAC
                 if (NeedSyncTrace)
                 {
                     SetSyncPhysicsParameters();
-                    ((IMac)SyncTraceAcqHandler).Setup();
+                    SyncTraceAcqHandler.Setup();
                 }
 
                 if (NeedZeroSpanTrace)
                 {
                     SetZeroSpanPhysicsParameters();
-                    ((IMac)ZeroSpanAcqHandler).Setup();
+                    ZeroSpanAcqHandler.Setup();
                 }
 
                 Utilities.SteppedBucketParameterSetup(m_AcqHandler, m_Variables);
@@ -899,7 +899,7 @@ namespace Agilent.SA.MAC
             }
 
             // Fire sending commands to Analyzer (MAC Event)
-            ((IMac)m_AcqHandler).Execute();
+            m_AcqHandler.Execute();
         }
 
         /// <summary>
@@ -913,7 +913,7 @@ namespace Agilent.SA.MAC
                 return;
             }
 
-            ((IMac)m_AcqHandler).Execute();
+            m_AcqHandler.Execute();
         }
 
         // Data Analysis / Fire Events
@@ -2348,7 +2348,7 @@ namespace Agilent.SA.MAC
                 m_AcqHandler.LoMode = temp.LoMode;
             }
 
-            ((IMac)m_AcqHandler).Setup();
+            m_AcqHandler.Setup();
             // Noise correction traces depend on the sweep settings, so they are rebuilt after
             // every reprogramming.
             if (NoiseCorrections)
@@ -3511,10 +3511,10 @@ namespace Agilent.SA.MAC
                 if (ZeroSpanAcqHandler.LoMode != m_AcqHandler.LoMode)
                 {
                     ZeroSpanAcqHandler.LoMode = m_AcqHandler.LoMode;
-                    ((IMac)ZeroSpanAcqHandler).Setup();
+                    ZeroSpanAcqHandler.Setup();
                 }
 
-                ((IMac)ZeroSpanAcqHandler).Execute();
+                ZeroSpanAcqHandler.Execute();
             }
             else
             {
@@ -3751,7 +3751,7 @@ namespace Agilent.SA.MAC
             }
             else
             {
-                AveragePercentage = ((double)AverageCounter / (double)AverageNumber) * 100;
+                AveragePercentage = (AverageCounter / (double)AverageNumber) * 100;
             }
         }
         #endregion

@@ -586,7 +586,7 @@ namespace Agilent.SA.MAC
                 // floor(count/2) blocks of 3000 plus one end point are needed. For example 4
                 // cooperated sweeps give 3000*2+1 = 6001 points.
                 int traceLength
-                    = (int)((((3000.0 * Math.Floor((double)mMaxCooperatedCount / 2.0)) + 1.0)));
+                    = (int)((((3000.0 * Math.Floor(mMaxCooperatedCount / 2.0)) + 1.0)));
                 AllocSegment(m_AcqTrace, traceLength).Resize(0);
             }
 
@@ -1289,7 +1289,7 @@ namespace Agilent.SA.MAC
                     // non-overlapped cooperated sweeps, or overlapped ones. Any other length
                     // leaves the WLAN trace unchanged.
                     if (
-                        (resultTemp.Length != (3000.0 * Math.Floor((double)mMaxCooperatedCount / 2.0)) + 1.0)
+                        (resultTemp.Length != (3000.0 * Math.Floor(mMaxCooperatedCount / 2.0)) + 1.0)
                         && (resultTemp.Length != 3001 * mMaxCooperatedCount)
                         && (resultTemp.Length != 3001)
                         )
@@ -1324,7 +1324,7 @@ namespace Agilent.SA.MAC
                     else
                     {
                         int overLappedLength
-                            = (int)(Math.Floor((double)mMaxCooperatedCount / 2.0));
+                            = (int)(Math.Floor(mMaxCooperatedCount / 2.0));
                         for (int i = 0; i < 3001; i++)
                         {
                             // With overlap, the trace is sampled every floor(count/2) points. For

@@ -86,14 +86,14 @@ namespace Agilent.SA.MAC
                 {
                     if (this.table.ContainsKey(key))
                     {
-                        return (IValObject)base[key];
+                        return base[key];
                     }
 
                     foreach (var sec in m_variableSections.Values)
                     {
                         if (sec.Contains(key))
                         {
-                            return (IValObject)sec[key];
+                            return sec[key];
                         }
                     }
 

@@ -55,7 +55,7 @@ namespace Agilent.SA.MAC
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object)(this));
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>

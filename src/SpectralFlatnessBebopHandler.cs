@@ -418,7 +418,7 @@ namespace Agilent.SA.MAC
           maxResLen = 1;
 
         // Search length in seconds, covering the whole capture: pointCount / smpFreq.
-        double acSearchLen = (double)pointCount / smpFreq;
+        double acSearchLen = pointCount / smpFreq;
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataN, OfdmNameStrings.AcSearchLen, (double)acSearchLen);
         // 2 selects manual result length, so the computed maxResLen below is what the engine uses.
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataN, OfdmNameStrings.AcResultLengthAuto, 2);
@@ -498,7 +498,7 @@ namespace Agilent.SA.MAC
         int maxResLen = (int)(captureTime * subcarSpacing / (1 + guardInt) / 1.17) - 12 - 1; // 12 symbols capture time for short training field.
         if (maxResLen <= 0)
           maxResLen = 1;
-        double acSearchLen = (double)pointCount / smpFreq;
+        double acSearchLen = pointCount / smpFreq;
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataAX, OfdmNameStrings.AcSearchLen, (double)acSearchLen);
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataAX, OfdmNameStrings.AcResultLengthAuto, 2);
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataAX, OfdmNameStrings.AcMaximumResultLength, maxResLen);
@@ -566,7 +566,7 @@ namespace Agilent.SA.MAC
         int maxResLen = (int)(captureTime * subcarSpacing / (1 + guardInt) / 1.17) - 12 - 1; // 12 symbols capture time for short training field.
         if (maxResLen <= 0)
           maxResLen = 1;
-        double acSearchLen = (double)pointCount / smpFreq;
+        double acSearchLen = pointCount / smpFreq;
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataAH, OfdmNameStrings.AcSearchLen, (double)acSearchLen);
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataAH, OfdmNameStrings.AcResultLengthAuto, 2);
         m_parameterChanged |= ApplyBebopParameter(this.m_parameterDataAH, OfdmNameStrings.AcMaximumResultLength, maxResLen);

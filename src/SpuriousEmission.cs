@@ -119,8 +119,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add("DataSourceSimulationType", m_PhysicsSimulationType);
             m_Variables.Add("PhysicsServerLocation", m_PhysicsServerLocation);
             m_Variables.Add("ResourceLock", m_ResourceLock);
-            m_Variables.Add("ReferenceLevel", (double)0.0);
-            m_Variables.Add("ScalePerDiv", (double)10.0);
+            m_Variables.Add("ReferenceLevel", 0.0);
+            m_Variables.Add("ScalePerDiv", 10.0);
 
             m_Variables.Add("Noise Corrections", m_NoiseCorrections);
 			m_Variables.Add("NoiseCorrectionsAdaptive", m_noiseCorrectionsAdaptive);
@@ -133,36 +133,36 @@ namespace Agilent.SA.MAC
             
 
             m_Variables.Add("TriggerSource", PhysicsEnums.TriggerSource.Free);
-            m_Variables.Add("TriggerLevel", (double)2.0);
+            m_Variables.Add("TriggerLevel", 2.0);
             m_Variables.Add("TriggerSlope", PhysicsEnums.TriggerSlope.Positive);
-            m_Variables.Add("TriggerDelay", (double)0.0);
+            m_Variables.Add("TriggerDelay", 0.0);
             m_Variables.Add("TriggerDelayState", false);
             m_Variables.Add("AutoTriggerTime", 0.1);
             m_Variables.Add("AutoTrigger", false);
-            m_Variables.Add("TriggerHoldoff", (double)0.0);
+            m_Variables.Add("TriggerHoldoff", 0.0);
             m_Variables.Add("TriggerHoldoffMode", false);
-            m_Variables.Add("FrameTriggerPeriod", (double)0.020);
-            m_Variables.Add("FrameTrigOffsetOnce", (double)0.0);
+            m_Variables.Add("FrameTriggerPeriod", 0.020);
+            m_Variables.Add("FrameTrigOffsetOnce", 0.0);
             m_Variables.Add("FrameTriggerSync", PhysicsEnums.PeriodTrigSyncSource.None);
             m_Variables.Add("RfBurstTriggerLevelType", RfBurstTriggerLevelType.Relative);
             m_Variables.Add("RfBurstTriggerBandwidth", RfBurstTriggerBandwidth.Wide);
 
             m_Variables.Add("NeedZeroSpanTrace", false);
-            m_Variables.Add("ZeroSpanSweepTime", (double)0.0008);
-            m_Variables.Add("ZeroSpanStartTime", (double)0.0);
+            m_Variables.Add("ZeroSpanSweepTime", 0.0008);
+            m_Variables.Add("ZeroSpanStartTime", 0.0);
             m_Variables.Add("GateState", false);
             m_Variables.Add("GateMethod", PhysicsEnums.GateMethod.LO);
             m_Variables.Add("GateSource", PhysicsEnums.GateSource.ExtRear);
             m_Variables.Add("GateControl", PhysicsEnums.GateControl.Edge);
             m_Variables.Add("GatePolarity", PhysicsEnums.GatePolarity.Positive);
-            m_Variables.Add("GateDelay", (double)0.0577e-3);
-            m_Variables.Add("GateDuration", (double)0.4616e-3);
-            m_Variables.Add("GateLevel", (double)1.2);
-            m_Variables.Add("GateHoldoff", (double)0.15e-3);
+            m_Variables.Add("GateDelay", 0.0577e-3);
+            m_Variables.Add("GateDuration", 0.4616e-3);
+            m_Variables.Add("GateLevel", 1.2);
+            m_Variables.Add("GateHoldoff", 0.15e-3);
             m_Variables.Add("GateHoldoffAuto", true);
             m_Variables.Add("FrameTrigSyncGlichMaskLo", (double)0);
             m_Variables.Add("GateDelayCompensation", PhysicsEnums.PhysicsGateDelayCompensation.Off);
-            m_Variables.Add("CenterFrequency", (double)1e9);
+            m_Variables.Add("CenterFrequency", 1e9);
             m_Variables.Add("MechAttenuation", (double)10);
             m_Variables.Add("ElecAttenuation", (double)0);
             m_Variables.Add("SecondInputAttenuation", (double)20);

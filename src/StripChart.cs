@@ -375,7 +375,7 @@ namespace Agilent.SA.MAC
         public override void Initialize(IMac handler)
         {
             base.Initialize(handler);
-            ((IMacEngine)this.m_AcqHandler).Initialize(null);
+            m_AcqHandler.Initialize(null);
         }
 
         protected override void OnAllocateArraySegments(object sender, EventArgs args)
@@ -594,7 +594,7 @@ namespace Agilent.SA.MAC
                 // Auto is turned off so the three explicit averaging types set above are the ones
                 // used.
                 this.m_AcqHandler.VbwAvgTypeAuto = false;
-                ((Agilent.SA.MAC.IMac)this.m_AcqHandler).Setup();
+                m_AcqHandler.Setup();
               
             }
             // IO settings count as applied once setup has pushed them to the handler.

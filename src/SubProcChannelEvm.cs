@@ -286,7 +286,7 @@ namespace Agilent.SA.MAC
 		/// </summary>
 		private static void ResizeArrayVector(int requiredLength, IVariables variables, string key) 
 		{
-			if( ((IDictionary)variables).Contains( key ) ) 
+			if(variables.Contains( key ) ) 
 			{
 				ArraySegmentEx<float> variableToResize = variables[key].Value as ArraySegmentEx<float>;
 				if (variableToResize != null) 

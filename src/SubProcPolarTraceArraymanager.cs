@@ -320,9 +320,9 @@ namespace Agilent.SA.MAC
 			// must be done separately from setting here
 			m_pointsPerChip = m_numOfInterpolationPoints + 1;
 			//do offset display point
-			m_offsetPoints = (int)(m_offsetPoints) * m_pointsPerChip;
+			m_offsetPoints = m_offsetPoints * m_pointsPerChip;
 			//trace length =ini*m_pointsPerChip+1 
-			m_pointsDisplay = ((int)(m_pointsDisplay) - 1) * m_pointsPerChip + 1;	
+			m_pointsDisplay = (m_pointsDisplay - 1) * m_pointsPerChip + 1;	
 
 			// Make sure there are enough points available for display; IQPoints 0 (the default)
 			// displays all of them

@@ -89,7 +89,7 @@ namespace Agilent.SA.MAC
             if (Rbw == 0) return;
             // For n identical cascaded poles the total response is 3 dB down when each pole is 3/n
             // dB down. For n = 1 this gives Rbw/2; for n = 4 it gives about 1.15 * Rbw.
-            Freq3dB = Rbw / 2.0 / (Math.Sqrt(Math.Pow(2.0, 1.0 / (double)NumberOfPoles) - 1.0));
+            Freq3dB = Rbw / 2.0 / (Math.Sqrt(Math.Pow(2.0, 1.0 / NumberOfPoles) - 1.0));
             Calc3dBFlag = true;
         }
         #endregion
@@ -102,7 +102,7 @@ namespace Agilent.SA.MAC
             // Freq3dB must already be set; if it is zero, the ratio is infinite or NaN. At deltaF
             // = 0, Mag is 1 and Phase is 0, and each pole contributes 1/sqrt(2) at deltaF =
             // Freq3dB.
-            Mag = Math.Pow(1.0 / Math.Sqrt(Math.Pow((deltaF) / Freq3dB,2.0) + 1),(double)NumberOfPoles);
+            Mag = Math.Pow(1.0 / Math.Sqrt(Math.Pow((deltaF) / Freq3dB,2.0) + 1), NumberOfPoles);
             // Each pole adds atan(deltaF/Freq3dB), so the phase scales with the pole count.
             Phase = NumberOfPoles * Math.Atan2(deltaF, Freq3dB);
             Real = Mag * Math.Cos(Phase);

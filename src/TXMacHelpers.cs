@@ -132,12 +132,12 @@ namespace Agilent.SA.MAC
                 AddVariable(macVariables, "PacketTypeInput", PacketTypeEnum.AutoDetect);
                 AddVariable(macVariables, "IQCompensation", true);
                 AddVariable(macVariables, "BurstSyncType", BurstSyncType.Preamble);
-                AddVariable(macVariables, "Payload", (int)-1);
-                AddVariable(macVariables, "PayloadLength", (int)-1);
+                AddVariable(macVariables, "Payload", -1);
+                AddVariable(macVariables, "PayloadLength", -1);
                 AddVariable(macVariables, "GFSKAvgPower", double.NaN);
                 AddVariable(macVariables, "DPSKAvgPower", double.NaN);
-                AddVariable(macVariables, "MeasuredBits", (int)-1);
-                AddVariable(macVariables, "ErrorBits", (int)-1);
+                AddVariable(macVariables, "MeasuredBits", -1);
+                AddVariable(macVariables, "ErrorBits", -1);
                 AddVariable(macVariables, "BER", double.NaN);
                 AddVariable(macVariables, "HeaderFreqOffset", double.NaN);
                 AddVariable(macVariables, "MaxPosBlockFreqError", double.NaN);
@@ -147,15 +147,15 @@ namespace Agilent.SA.MAC
                 AddVariable(macVariables, "NinetyNinthPercentileDEVM", double.NaN);
                 AddVariable(macVariables, "DEVM99PassPercent", double.NaN);
                 AddVariable(macVariables, "GuardInterval", double.NaN);
-                AddVariable(macVariables, "BlocksIterated", (int)(-1));
+                AddVariable(macVariables, "BlocksIterated", -1);
                 AddVariable(macVariables, "PeakPower", double.NaN);
                 AddVariable(macVariables, "AvgPower", double.NaN);
                 AddVariable(macVariables, "CarrierFreq", double.NaN);
                 AddVariable(macVariables, "DeltaF1Avg", double.NaN);
-                AddVariable(macVariables, "DeltaF1Groups", (int)-1);
+                AddVariable(macVariables, "DeltaF1Groups", -1);
                 AddVariable(macVariables, "DeltaF2Avg", double.NaN);
                 AddVariable(macVariables, "DeltaF2Passes", double.NaN);
-                AddVariable(macVariables, "DeltaF2Groups", (int)-1);
+                AddVariable(macVariables, "DeltaF2Groups", -1);
                 AddVariable(macVariables, "MaxDF1Max", double.NaN);
                 AddVariable(macVariables, "MaxDF2Max", double.NaN);
                 AddVariable(macVariables, "MinDF1Max", double.NaN);
@@ -214,7 +214,7 @@ namespace Agilent.SA.MAC
                 // This rounds the window length up to the next power of two, so 1000 becomes 1024,
                 // while 1024 stays 1024.
                 int FftLengthInPoints = (int)Math.Pow(2, Math.Ceiling(Math.Log(WindowLengthInPoints, 2)));
-                fftConductor.WindowShape = (WindowType)windowType;
+                fftConductor.WindowShape = windowType;
                 fftConductor.RawDataInterval = SampleInterval;
                 fftConductor.WindowLengthInPoints = WindowLengthInPoints;
                 fftConductor.FftLengthInPoints = FftLengthInPoints;
@@ -291,13 +291,13 @@ namespace Agilent.SA.MAC
         {
             lock (macVariables.SyncRoot)
             {
-                AddVariable(macVariables, "ActualAcquisitionPoints", (int)0);
+                AddVariable(macVariables, "ActualAcquisitionPoints", 0);
                 AddVariable(macVariables, "SampleInterval", (double)0);
-                AddVariable(macVariables, "Used_WindowLengthInPoints", (int)0);
-                AddVariable(macVariables, "Used_FftLengthInPoints", (int)1024);
+                AddVariable(macVariables, "Used_WindowLengthInPoints", 0);
+                AddVariable(macVariables, "Used_FftLengthInPoints", 1024);
                 AddVariable(macVariables, "AvailableFftData_Volts_Trace", null);
                 AddVariable(macVariables, "FftData_MagSqrLog_Trace", null);
-                AddVariable(macVariables, "FftDataUsed", (int)0);
+                AddVariable(macVariables, "FftDataUsed", 0);
                 AddVariable(macVariables, "ActualRfSpectrumRBW", 100000.0);
             }
         }
@@ -335,7 +335,7 @@ namespace Agilent.SA.MAC
                 AddVariable(macVariables, "IQ_MagSqrLog_Trace", null);
                 AddVariable(macVariables, "SampleRate", (double)0);
                 AddVariable(macVariables, "Span", (double)1000000);
-                AddVariable(macVariables, "ActualAcquisitionPoints", (int)0);
+                AddVariable(macVariables, "ActualAcquisitionPoints", 0);
                 AddVariable(macVariables, "SampleInterval", (double)0);
                 AddVariable(macVariables, "MaxRfEnvPower", double.NaN);
             }
@@ -363,7 +363,7 @@ namespace Agilent.SA.MAC
             obwEngine.Setup();
             // On an empty spectrum trace, Execute is skipped and OccupiedBW is whatever the engine
             // already held.
-            if (((IArraySegmentEx<float>)obwEngine.TraceDataArraySegmentFloat).Length > 0)
+            if (obwEngine.TraceDataArraySegmentFloat.Length > 0)
                 obwEngine.Execute(typeof(ArraySegmentEx<float>));
             //if OBW is wider than 98% for the span, then set OBW to 0
             if (obwEngine.OccupiedBW > (span * 0.98))
@@ -372,7 +372,7 @@ namespace Agilent.SA.MAC
             }
             else
             {
-                macVariables["OccupiedBW"].Value = (double)obwEngine.OccupiedBW;
+                macVariables["OccupiedBW"].Value = obwEngine.OccupiedBW;
             }
         }
 

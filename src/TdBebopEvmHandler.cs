@@ -1635,7 +1635,7 @@ namespace Agilent.SA.MAC
                 }
 
                 for (int index = 0; index < managedVectorData.Length; ++index)
-                    dataBufferV[index] = (float)(managedVectorData[index]);
+                    dataBufferV[index] = managedVectorData[index];
 
                 paramEUCCHLengthV.Data = dataBufferV;
                 paramEUCCHLengthV.Length = dataBufferV.Length;

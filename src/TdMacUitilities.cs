@@ -193,7 +193,7 @@ namespace Agilent.SA.MAC
                         }
                         for (int i = 0; i < srcArray.Length; ++i)
                         {
-                            dstArray[i] = (double)srcArray[i];
+                            dstArray[i] = srcArray[i];
                         }
                     }
                     else 

@@ -1024,7 +1024,7 @@ namespace Agilent.SA.MAC
                 }
 
                 // Calc Unc_i2
-                Unc_i2 = errStd_dB / Math.Sqrt((double)Unc_i) / accuracyModeFact;
+                Unc_i2 = errStd_dB / Math.Sqrt(Unc_i) / accuracyModeFact;
 
                 x = (Unc_i2 > accuracyModeThresh) ? Unc_i2 : accuracyModeThresh;
 
@@ -1065,7 +1065,7 @@ namespace Agilent.SA.MAC
             _trackingTrfMultipleAcqNumber = GetTtrfMultipleAcqNumber();
             // Each tracking group is three tuned acquisitions, so the count is divided by 3 and
             // rounded up. For example, 10 becomes 4.
-            _trackingTrfMultipleAcqNumber = (int)Math.Ceiling((double)(_trackingTrfMultipleAcqNumber) / 3.0);
+            _trackingTrfMultipleAcqNumber = (int)Math.Ceiling(_trackingTrfMultipleAcqNumber / 3.0);
             _avgPwrArray = new double[_trackingTrfMultipleAcqNumber];
             _snrArray = new double[_trackingTrfMultipleAcqNumber];
             _bandPwrArray = new double[TTRFL_TUNING_LOOP_NUMBER];
@@ -1888,7 +1888,7 @@ namespace Agilent.SA.MAC
             double tempBinFreq = m_IQAcqHandler.CenterFrequency;
             // Integer division places the centre bin at (n-1)/2, so odd lengths are exactly
             // centred on the acquisition centre frequency.
-            double tempBinNo = (double)((peakLen - 1) / 2);
+            double tempBinNo = (peakLen - 1) / 2;
 
             double tempV = tempBinFreq - tempBinNo * _fftBinWidth;
             return (tempV + (peakIndex * _fftBinWidth));

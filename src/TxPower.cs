@@ -1186,7 +1186,7 @@ namespace Agilent.SA.MAC {
 					float t;
 					t = m_IQAcqHandler.DataFloat[j++];
 					m_dspV_state.ArraySegmentFloat[k++] = t;
-					t = (float)m_IQAcqHandler.DataFloat[j++];
+					t = m_IQAcqHandler.DataFloat[j++];
 					m_dspV_state.ArraySegmentFloat[k++] = t;
 				}
 
@@ -1200,9 +1200,9 @@ namespace Agilent.SA.MAC {
 				for (i = 0; i < actualAcquisitionPointsForFiltering; i++)
 				{
 					float t;
-					t = (float)m_IQAcqHandler.DataFloat[j++];
+					t = m_IQAcqHandler.DataFloat[j++];
 					m_dspV_meas.ArraySegmentFloat[k++] = t;
-					t = (float)m_IQAcqHandler.DataFloat[j++];
+					t = m_IQAcqHandler.DataFloat[j++];
 					m_dspV_meas.ArraySegmentFloat[k++] = t;
 				}		// End of for loop	
 

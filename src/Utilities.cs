@@ -162,7 +162,7 @@ namespace Agilent.SA.MAC
             // unchanged.
             for (int i = 0; i < countDestination; i++)
             {
-                dArray[i] = (double)fArray[i];
+                dArray[i] = fArray[i];
             }
         }
 

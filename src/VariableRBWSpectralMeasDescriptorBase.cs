@@ -346,13 +346,13 @@ namespace Agilent.SA.MAC
                         iSourceStartIndex = 0;
                         // The last slice contributes its lower half, source points 0 to 1500. With
                         // N=4 and index 3, it starts at 1500*2 = 3000.
-                        iDestinationStartIndex = ((int)1500 * (cooperatedMeas.CooperatedIndex - 1));
+                        iDestinationStartIndex = (1500 * (cooperatedMeas.CooperatedIndex - 1));
                         iSourceStopIndex = 1501;
                     }
                     else
                     {   // Meas(i) : source data [0, 3000]
                         iSourceStartIndex = 0;
-                        iDestinationStartIndex = ((int)1500 * (cooperatedMeas.CooperatedIndex - 1));
+                        iDestinationStartIndex = (1500 * (cooperatedMeas.CooperatedIndex - 1));
                         // Middle slices copy all 3001 points starting at 1500*(index-1). For index
                         // 1 that covers destination 0 to 3000, which overlaps slice 0.
                         iSourceStopIndex = 3001;

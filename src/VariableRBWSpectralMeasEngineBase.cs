@@ -172,8 +172,8 @@ namespace Agilent.SA.MAC
                 // With overlap only every second segment adds width; 5 cooperators gives
                 // floor(5/2)=2 spans and 3000*2+1 = 6001 points, because neighbours share their
                 // edge point.
-                mCooperationSpan = mSweepParams.Span * Math.Floor((double)mMaxCooperatedCount / 2d);
-                mCooperationSpectrumfPoints = (int)(3000 * Math.Floor((double)mMaxCooperatedCount / 2d) + 1);
+                mCooperationSpan = mSweepParams.Span * Math.Floor(mMaxCooperatedCount / 2d);
+                mCooperationSpectrumfPoints = (int)(3000 * Math.Floor(mMaxCooperatedCount / 2d) + 1);
             }
 
             ConfigureRbw();

@@ -2358,7 +2358,7 @@ namespace Agilent.SA.MAC {
             if (RadioLink == "WCDMADownlink") {
                 // The user's sync configuration is sent only for the two CPICH sync modes; every
                 // other sync mode and the uplink always get 1.
-                if (syncModeSelectionDownlink == (WcdmaDemodCommon.NextBopSyncModeDownlinkType)0 || // CPICH_SYNCFLOW
+                if (syncModeSelectionDownlink == 0 || // CPICH_SYNCFLOW
                     syncModeSelectionDownlink == WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH2_SYNCFLOW) {
                     m_parameterDataCde["syncConfig"] = m_Variables[NameStrings.SyncConfig].Value;
                 }
@@ -2374,7 +2374,7 @@ namespace Agilent.SA.MAC {
             // Fine timing follows the same rule: it is honoured only for the CPICH sync modes on
             // the downlink.
             if (RadioLink == "WCDMADownlink") {
-                if (syncModeSelectionDownlink == (WcdmaDemodCommon.NextBopSyncModeDownlinkType)0 || // CPICH_SYNCFLOW
+                if (syncModeSelectionDownlink == 0 || // CPICH_SYNCFLOW
                     syncModeSelectionDownlink == WcdmaDemodCommon.NextBopSyncModeDownlinkType.CPICH2_SYNCFLOW) {
                     m_parameterDataCde["fineTimingFlag"] = m_Variables[NameStrings.FineTimingFlag].Value;
                 }

@@ -394,7 +394,7 @@ namespace Agilent.SA.MAC
         /// This is the sampling rate expressed in samples per chip. It is computed once, when the
         /// class is first initialised.
         /// </summary>
-        public readonly static double DEFAULT_NORMALIZED_SAMPLING_RATE = (double)DEFAULT_SAMPLING_RATE / DEFAULT_CHIP_RATE;
+        public readonly static double DEFAULT_NORMALIZED_SAMPLING_RATE = DEFAULT_SAMPLING_RATE / DEFAULT_CHIP_RATE;
 
         public const double DEFAULT_IFBW = 6.0E+6;
         public const double DEFAULT_PREFILTER_BW = 7E+6;

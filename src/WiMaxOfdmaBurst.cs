@@ -190,7 +190,7 @@ namespace Agilent.SA.MAC
                 int subchOffset_left = this.SubchOffset % subbands_per_zone;
                 // Example: Type2_3, SymOffset 0, SymInterval 9, SubchOffset 1: ceil((3 + 1) / 2) *
                 // 3 - 1 = 5, so symbols 0..5.
-                nMaxSym = SymOffset + (int) (Math.Ceiling((double) ((SymInterval / symPerSubband) + subchOffset_left) / (double) subbands_per_zone) * symPerSubband) - 1;
+                nMaxSym = SymOffset + (int) (Math.Ceiling(((SymInterval / symPerSubband) + subchOffset_left) / (double) subbands_per_zone) * symPerSubband) - 1;
 
                 // Past the last whole subband the burst wraps, so the whole trimmed zone from the
                 // gap is reported.

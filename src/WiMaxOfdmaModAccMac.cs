@@ -741,7 +741,7 @@ namespace Agilent.SA.MAC
 				m_WavResultConductor.AverageState = false;
 				// Averaging of the waveform is always off. The trace length is in complex points,
 				// which is half the float count.
-				m_WavResultConductor.Go(m_myFArray, iqDataInterval, (int)m_ResultLength/2);
+				m_WavResultConductor.Go(m_myFArray, iqDataInterval, m_ResultLength / 2);
 			}
             
 			// Selects the measured region of the record as FFT input. An empty region leaves the
@@ -888,7 +888,7 @@ namespace Agilent.SA.MAC
 			{
 				fftLengthInPoints *= 2;
 			}
-			m_FftConductor.FftLengthInPoints = (int)fftLengthInPoints;
+			m_FftConductor.FftLengthInPoints = fftLengthInPoints;
 			m_FftConductor.RawData = m_PartialIqData;
         }
 		#endregion
@@ -1524,13 +1524,13 @@ namespace Agilent.SA.MAC
 			m_Variables[NameStrings.UseBandFilter].Setter += useBandFilter_Setter;
 
 			//Results: [Out]
-			m_Variables.Add(NameStrings.BitsPerSym, (int)0);				
+			m_Variables.Add(NameStrings.BitsPerSym, 0);				
 			m_Variables.Add(NameStrings.CPE, (double)0);					
 			
 			m_Variables.Add(NameStrings.EVM, (double)0);					
 			m_Variables.Add(NameStrings.EVMPk, (double)0);					
-			m_Variables.Add(NameStrings.EVMPkIdx, (int)0);					
-			m_Variables.Add(NameStrings.EVMPkSubcarIdx, (int)0);				
+			m_Variables.Add(NameStrings.EVMPkIdx, 0);					
+			m_Variables.Add(NameStrings.EVMPkSubcarIdx, 0);				
 			m_Variables.Add(NameStrings.FreqErr, (double)0);				
 			m_Variables.Add(NameStrings.IQGainImb, (double)0);				
 			m_Variables.Add(NameStrings.IQOffset, (double)0);				
@@ -1544,20 +1544,20 @@ namespace Agilent.SA.MAC
 			m_Variables.Add(NameStrings.SyncCorr, (double)0);				
 			m_Variables.Add(NameStrings.DataEVM, (double)0);				
 			m_Variables.Add(NameStrings.DataEVMPk, (double)0);				
-			m_Variables.Add(NameStrings.DataEVMPkIdx, (int)0);				
-			m_Variables.Add(NameStrings.DataEVMPkSubcarIdx, (int)0);				
+			m_Variables.Add(NameStrings.DataEVMPkIdx, 0);				
+			m_Variables.Add(NameStrings.DataEVMPkSubcarIdx, 0);				
 			
 			m_Variables.Add(NameStrings.NonUniquePrbsSeed, false);				
-			m_Variables.Add(NameStrings.PrbsSeed, (int)0);				
+			m_Variables.Add(NameStrings.PrbsSeed, 0);				
 			m_Variables.Add(NameStrings.PrbsSeedDetected, false);				
 			m_Variables.Add(NameStrings.Rssi, (double)0);				
 			m_Variables.Add(NameStrings.UnmodEVM, (double)0);				
 			
-			m_Variables.Add(NameStrings.IqEstimationPoints, (int)0);				
-			m_Variables.Add(NameStrings.NumDataBursts, (int)0);				
+			m_Variables.Add(NameStrings.IqEstimationPoints, 0);				
+			m_Variables.Add(NameStrings.NumDataBursts, 0);				
 			m_Variables.Add(NameStrings.PrbsMismatch, false);				
 			m_Variables.Add(NameStrings.PulseSearchFailed, false);				
-			m_Variables.Add(NameStrings.TruncSearchPoints, (int)0);					
+			m_Variables.Add(NameStrings.TruncSearchPoints, 0);					
 			
 			// A single empty array is shared as the default for all vector results. Each is
 			// replaced when Bebop publishes.
@@ -1600,7 +1600,7 @@ namespace Agilent.SA.MAC
 			m_Variables.Add(NameStrings.PmblCINR_R3, (double)0);						
 			m_Variables.Add(NameStrings.PmblEVM, (double)0);						
 			m_Variables.Add(NameStrings.PmblBoosting, (double)0);						
-			m_Variables.Add(NameStrings.PmblNumErrs, (int)0);						
+			m_Variables.Add(NameStrings.PmblNumErrs, 0);						
 
 			// DL/UL-MAP and FCH related variables ----
 			// strings

@@ -31,7 +31,7 @@ namespace Agilent.SA.MAC
             vars.Add("wmanBW", 10.0E6);
             // Default ratio is 8/7, computed in double so it is about 1.142857 rather than integer
             // division giving 1.
-            vars.Add("wmanBWRatio", (double)8 / (double)7);
+            vars.Add("wmanBWRatio", 8 / (double)7);
             vars.Add("wmanOfdmaUseDataBurstAnalysis", true);
             vars.Add("wmanDataMod256QAM", false);
             vars.Add("fofdmDataModSel", true);

@@ -105,9 +105,9 @@ namespace Agilent.SA.MAC
 
             // These defaults are copied into the engine's parameter table by
             // ApplyAutoDetectionInputs on each pass.
-            m_Variables.Add("fofdmRadioAutoDet", (bool)true);
-            m_Variables.Add("fofdmDoBurstSearch", (bool)true);
-            m_Variables.Add("fofdmMirrorFreq", (bool)false);          // Spectrum inverting
+            m_Variables.Add("fofdmRadioAutoDet", true);
+            m_Variables.Add("fofdmDoBurstSearch", true);
+            m_Variables.Add("fofdmMirrorFreq", false);          // Spectrum inverting
             m_Variables.Add("fofdmSmpFreq", (float)20e6);             // Sample rate of the input signal 20MHz
             
             // Standard detection parameters
@@ -406,10 +406,10 @@ namespace Agilent.SA.MAC
         {
             // Hashtable.Add throws on a duplicate key, so the table must be empty before this is
             // called. Initialize clears it first.
-            outputData.Add("fofdmDetFftLen", (int)64);
-            outputData.Add("fofdmDetSubcarSpacing", (double)321500.0);
+            outputData.Add("fofdmDetFftLen", 64);
+            outputData.Add("fofdmDetSubcarSpacing", 321500.0);
             outputData.Add("ofdm11axDetected11AXMode", false);
-            outputData.Add("fofdmSyncCorr", (double)0.0);
+            outputData.Add("fofdmSyncCorr", 0.0);
             outputData.Add("ofdm11acStdMode", null);
         }
 

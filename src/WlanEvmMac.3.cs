@@ -315,7 +315,7 @@ namespace Agilent.SA.MAC
                 ModScalerReslutsTableSegm2[11] = INVALID_RESULT_VALUE;           
 
             iValue = (int)m_bebop.Variables["ScalerMcsIndex"].Value;
-            double tmpval = (double)iValue;
+            double tmpval = iValue;
             ModScalerReslutsTableSegm2[19] = tmpval;
 
             m_acturalResultLen = (int)m_bebop.Variables["ScalerAcActutalResultLen"].Value;

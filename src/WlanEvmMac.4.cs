@@ -665,12 +665,12 @@ namespace Agilent.SA.MAC
                         MaxInSegA = m_specFlatnessVr[j];
                         // Indices are reported as signed subcarrier numbers, not array positions,
                         // by removing the compensation again.
-                        MaxIndexInSegA = (int) (j - SubCarrierIndexCompensation[temp]);
+                        MaxIndexInSegA = j - SubCarrierIndexCompensation[temp];
                     }
                     if (m_specFlatnessVr[j] < MinInSegA)
                     {
                         MinInSegA = m_specFlatnessVr[j];
-                        MinIndexInSegA = (int)(j - SubCarrierIndexCompensation[temp]);
+                        MinIndexInSegA = j - SubCarrierIndexCompensation[temp];
                     }
                     
                     m_flatnessUpperLimit[j] = (float) UpperLimitSegmentA;
@@ -700,12 +700,12 @@ namespace Agilent.SA.MAC
                     if (m_specFlatnessVr[j] > MaxInSegB)
                     {
                         MaxInSegB = m_specFlatnessVr[j];
-                        MaxIndexInSegB = (int)(j - SubCarrierIndexCompensation[temp]);
+                        MaxIndexInSegB = j - SubCarrierIndexCompensation[temp];
                     }
                     if (m_specFlatnessVr[j] < MinInSegB)
                     {
                         MinInSegB = m_specFlatnessVr[j];
-                        MinIndexInSegB = (int)(j - SubCarrierIndexCompensation[temp]);
+                        MinIndexInSegB = j - SubCarrierIndexCompensation[temp];
                     }
                     m_flatnessUpperLimit[j] = (float)UpperLimitSegmentB;
                     m_flatnessLowerLimit[j] = (float)LowerLimitSegmentB;

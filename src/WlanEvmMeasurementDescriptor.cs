@@ -1991,7 +1991,7 @@ namespace Agilent.SA.MAC
             WlanModAccuracyBebopHandler.Ofdm11nStd Ofdm11acStd = theMeasEngine.Ofdm11acStd;
             if (radioStd == ListSequencerRadioStandard.N_AC_20 || radioStd == ListSequencerRadioStandard.N_AC_40)
             {
-                if (0 == (int)Ofdm11acStd || Ofdm11acStd == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211n40DL)
+                if (0 == Ofdm11acStd || Ofdm11acStd == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211n40DL)
                 {
                     myLimit = 0;
                 }
@@ -2046,7 +2046,7 @@ namespace Agilent.SA.MAC
             else if (Ofdm11acStd == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211ac160DL ||
                         Ofdm11acStd == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211ac80DL ||
                         Ofdm11acStd == WlanModAccuracyBebopHandler.Ofdm11nStd.Std80211n40DL ||
-                        0 == (int)Ofdm11acStd)
+                        0 == Ofdm11acStd)
             {
                 myLimit = 0;
             }

@@ -676,7 +676,7 @@ namespace Agilent.SA.MAC
                                   else if (Need10LogNoMinusValue(strRt))
                                       _streamResultSet[i1++] = (float)(10 * Math.Log10(_tempFA[k]));
                                   else
-                                      _streamResultSet[i1++] = (float)(_tempFA[k]);
+                                      _streamResultSet[i1++] = _tempFA[k];
                               }
                               else
                                   i1++;
@@ -786,7 +786,7 @@ namespace Agilent.SA.MAC
                                       else if (Need10LogPlus10Value(strRt))
                                           _streamResultSet[i1++] = (float)(10 * Math.Log10(_tempFA[j]) + 10.0);
                                       else
-                                          _streamResultSet[i1++] = (float)(_tempFA[j]);
+                                          _streamResultSet[i1++] = _tempFA[j];
                                   }
                                   else
                                       i1++;
@@ -898,16 +898,16 @@ namespace Agilent.SA.MAC
           // stream selection is fixed at 2.
           if (mode == ModeName.OFDM11N_AC)
           {
-              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11n, "ofdm11acInChans", (int)ChannelNumber);
-              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11n, "ofdm11acStreams", (int)StreamNumber);
+              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11n, "ofdm11acInChans", ChannelNumber);
+              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11n, "ofdm11acStreams", StreamNumber);
               m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11n, "ofdm11acStreamsSel", 2);
               m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11n, "ofdm11acMatrixType", (int)m_Variables[WlanEvmMimoBebopHandlerNameStrings.Ofdm11acMatrixType].Value);
               m_parameterChanged |= ApplyBebopParameter<double>(m_parameterData11n, "fofdmActAntThreshHold", (double)m_Variables[WlanEvmMimoBebopHandlerNameStrings.fofdmActAntThreshHold].Value);
           }
           else if (mode == ModeName.OFDM11AX)
           {
-              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11ax, "ofdm11acInChans", (int)ChannelNumber);
-              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11ax, "ofdm11acStreams", (int)StreamNumber);
+              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11ax, "ofdm11acInChans", ChannelNumber);
+              m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11ax, "ofdm11acStreams", StreamNumber);
               m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11ax, "ofdm11acStreamsSel", 2);
               m_parameterChanged |= ApplyBebopParameter<int>(m_parameterData11ax, "ofdm11acMatrixType", (int)m_Variables[WlanEvmMimoBebopHandlerNameStrings.Ofdm11acMatrixType].Value);
               m_parameterChanged |= ApplyBebopParameter<double>(m_parameterData11ax, "fofdmActAntThreshHold", (double)m_Variables[WlanEvmMimoBebopHandlerNameStrings.fofdmActAntThreshHold].Value);

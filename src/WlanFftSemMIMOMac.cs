@@ -271,7 +271,7 @@ namespace Agilent.SA.MAC
                 {
                     for (int j = 0; j < this.lenPerAcq; j++)
                     {
-                        tdy = (float)System.Math.Pow(10.0, ((SpectrumCollection)m_traceSegments[0]).Y[j] / 10.0);
+                        tdy = (float)System.Math.Pow(10.0, m_traceSegments[0].Y[j] / 10.0);
                         avgMimoChanSeg[j] = (float)AveragingRemove.DoAverage(tdy, avgMimoChanSeg[j], this.AverageCounter, AveragingMethod.Linear);
                     }
                 }
@@ -280,7 +280,7 @@ namespace Agilent.SA.MAC
                     int specLen = this.lenPerAcq / 5;
                     for (int seg600 = 0; seg600 < specLen; seg600++)
                     {
-                        tdy = (float)System.Math.Pow(10.0, ((SpectrumCollection)m_traceSegments[0]).Y[seg600*5] / 10.0);
+                        tdy = (float)System.Math.Pow(10.0, m_traceSegments[0].Y[seg600*5] / 10.0);
                         avgMimoChanSeg[seg600] = (float)AveragingRemove.DoAverage(tdy, avgMimoChanSeg[seg600], this.AverageCounter, AveragingMethod.Linear);
                     }
                 }

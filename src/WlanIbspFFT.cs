@@ -446,7 +446,7 @@ namespace Agilent.SA.MAC
                 // floats. There are n = ceil(len / (2*hop)) blocks. The last offset is clamped to
                 // len - 2*hop so the final block stays inside the data and overlaps the previous
                 // one. Example: len 10000 and hop 3000 give n = 2 and offsets 0 and 4000.
-                int n = (int)Math.Ceiling((double)len / ((double)hop * 2));
+                int n = (int)Math.Ceiling(len / ((double)hop * 2));
                 int lastPoint = len - 2 * hop;
                 for (int i = 0; i < n; i++)
                 {
@@ -519,7 +519,7 @@ namespace Agilent.SA.MAC
             int fftLength = (int)(IFBW / ResolutionBW);
             // FftWidth is widened by N/(N-1) so that N bins cover exactly IFBW. Example: N = 4000
             // gives a ratio of 0.99975, and an IFBW of 40 MHz gives about 40.01 MHz.
-            double fftRollOffCoefficientFirstBin = (double)(fftLength - 1) / (double)fftLength;
+            double fftRollOffCoefficientFirstBin = (fftLength - 1) / (double)fftLength;
             m_sweepParams.FftWidth = m_freqSpanPerAcq / fftRollOffCoefficientFirstBin;
             m_sweepParams.Span = m_freqSpanPerAcq;
 

@@ -594,20 +594,20 @@ namespace Agilent.SA.MAC
 			// The end is extended by half a window only when the IQ buffer has room, where the
 			// buffer counts two floats per sample.
 			if ((m_BurstFallingEdgeEnd*2 + fftIqDataLen) < m_IQV.Length) {
-				m_BurstFallingEdgeEnd += (int)(fftIqDataLen/2);  //50% overlap.
+				m_BurstFallingEdgeEnd += fftIqDataLen / 2;  //50% overlap.
 			}
 			int burstValidLength = m_BurstFallingEdgeEnd - m_GuardIntervalStart + 1 ;
 			// Example: 10000 samples, a 3820-sample window and overlap 0.8 give step fraction 0.2,
 			// and ceil(10000 / 3820 / 0.2) - 1 = 13 slots.
-			int slots = (int)Math.Ceiling((double)burstValidLength / (double)fftIqDataLen / overlapLap)-1;
+			int slots = (int)Math.Ceiling(burstValidLength / (double)fftIqDataLen / overlapLap)-1;
 			if (slots - 2*INTERPOLAT_WINDOW_NUM < 2)
 			{
 				m_ErrorStatus = WlanIbspEnums.ErrorStatus.AcqTimeTooShort;
 				return;
 			}
-			int fftWindowLength = (int) fftIqDataLen;
+			int fftWindowLength = fftIqDataLen;
 			int fftLength;
-			int nextPow2 = (int) Math.Ceiling(Math.Log((double)fftWindowLength, 2));
+			int nextPow2 = (int) Math.Ceiling(Math.Log(fftWindowLength, 2));
 			fftLength = (int) Math.Pow(2, nextPow2);
 			m_FftConductor.RawDataInterval = 1 / m_SampleRate;
 			m_FftConductor.WindowLengthInPoints = fftWindowLength;

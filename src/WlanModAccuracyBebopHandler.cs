@@ -3487,7 +3487,7 @@ namespace Agilent.SA.MAC
 					traceData.Resize(length);
 					for (int i = 0; i < length; i++)
 					{
-						float aData = (float)arrayData[i];
+						float aData = arrayData[i];
 						traceData[i] = aData;
 					}
 				}

@@ -268,7 +268,7 @@ namespace Agilent.SA.MAC
                     // length, so repeated runs of the same length reuse the segment.
                     if (pointsAveraged == 1)
                     {
-                        if ((object)m_flatnessTraceV == null || m_flatnessTraceV.MaxLength != measurement.FlatnessIqTraceV.Length)
+                        if (m_flatnessTraceV == null || m_flatnessTraceV.MaxLength != measurement.FlatnessIqTraceV.Length)
                         {
                             m_flatnessTraceV = new ArraySegmentFloatRef();
 
@@ -458,7 +458,7 @@ namespace Agilent.SA.MAC
                                 }
                                 else
                                 {
-                                    mUserInfo[i] = (float)measurement.mUserInfo[i];
+                                    mUserInfo[i] = measurement.mUserInfo[i];
                                 }
                             }
                         }
@@ -476,12 +476,12 @@ namespace Agilent.SA.MAC
 
                         for (int i = 0; i < measurement.m_ofdm11axSigBBit1.Length; i++)
                         {
-                            m_ofdm11axSigBBit1[i] = (float)measurement.m_ofdm11axSigBBit1[i];
+                            m_ofdm11axSigBBit1[i] = measurement.m_ofdm11axSigBBit1[i];
                         }
 
                         for (int i = 0; i < measurement.m_ofdm11axSigBBit2.Length; i++)
                         {
-                            m_ofdm11axSigBBit2[i] = (float)measurement.m_ofdm11axSigBBit2[i];
+                            m_ofdm11axSigBBit2[i] = measurement.m_ofdm11axSigBBit2[i];
                         }
 
                     }

@@ -823,7 +823,7 @@ namespace Agilent.SA.MAC
             // The merged trace is analysed only when none of the integrity bits in this mask are
             // set. Either way the merged buffer is released afterwards, so it never outlives one
             // cooperation cycle.
-            if ( (this.mMeasurementIntegrity & (IntegrityResult)8189) == (IntegrityResult)0)
+            if ( (this.mMeasurementIntegrity & (IntegrityResult)8189) == 0)
             {
                 // The engine must receive the merged buffer before the cooperated calculation
                 // runs, because it reads the data through its own field.
@@ -1189,7 +1189,7 @@ namespace Agilent.SA.MAC
                         // selects the modulation. For example, MCS 13 gives remainder 5, which
                         // selects the 64QAM 2/3 limit. MCS 32 is handled on its own and uses the
                         // BPSK 1/2 limit.
-                        int q = (int)Math.DivRem(mcsIndex, 8, out a);
+                        int q = Math.DivRem(mcsIndex, 8, out a);
                         if (a == 0)
                         {
                             limit = m_limitBpskR1B2RmsEvm;

@@ -1035,7 +1035,7 @@ namespace Agilent.SA.MAC
             else
                 m_acqHandler.Data.CopyTo(localTraceData, 0);
                 
-            m_Variables["NumValidBuckets"].Value = (int)m_acqHandler.NumValidBuckets;
+            m_Variables["NumValidBuckets"].Value = m_acqHandler.NumValidBuckets;
         }
 
         private void PreExecuteTask()
@@ -1067,7 +1067,7 @@ namespace Agilent.SA.MAC
             if (localTraceData == null || localTraceData.Length == 0)
             {
                 m_Variables["Power"].Value = -999.0;
-                m_Variables["PowerCalcPeriod"].Value = (int)0;
+                m_Variables["PowerCalcPeriod"].Value = 0;
                 return;
             }
             // Starting at double.MinValue means any real sample replaces it. The trace is known to
@@ -1097,7 +1097,7 @@ namespace Agilent.SA.MAC
 
             if (y > 0)
             {
-                pww /= (double)y;
+                pww /= y;
                 m_Variables["Power"].Value = 10.0 * System.Math.Log10(pww);
             }
             else
@@ -1107,7 +1107,7 @@ namespace Agilent.SA.MAC
 
             // PowerCalcPeriod records how many points passed the threshold. CalcAvgPower treats 0
             // as meaning there is no valid result.
-            m_Variables["PowerCalcPeriod"].Value = (int)y;
+            m_Variables["PowerCalcPeriod"].Value = y;
         }
         /// <summary>
         /// Calc the Peak Power
@@ -1159,7 +1159,7 @@ namespace Agilent.SA.MAC
             // results have been counted; before that, and always in Repeat mode, m_averageCount is
             // the weight. m_averageCount is never changed inside this class, so the caller must
             // keep it current through AverageCount.
-            if (((AverageModeSelection)AverageMode == AverageModeSelection.Expornential) && (m_averageCount > this.AverageNumber))
+            if ((AverageMode == AverageModeSelection.Expornential) && (m_averageCount > this.AverageNumber))
                 post = (double)Agilent.SA.MathLib.Averaging.NumericAverage(current, last, AverageNumber);
             else
                 post = (double)Agilent.SA.MathLib.Averaging.NumericAverage(current, last, m_averageCount);

@@ -241,7 +241,7 @@ namespace Agilent.SA.MAC.CombinedFixWimaxMac
                 m_zeroPaddedDataLength = m_dspVector.Points * 2;
 
                 //Figure out the window zero pad ratio.
-                m_windowZeroPadRatio = (double)(actualNumberOfPoints / m_zeroPaddedDataLength);
+                m_windowZeroPadRatio = actualNumberOfPoints / m_zeroPaddedDataLength;
 
                 // Get the count of the number of complex numbers.
                 int arrayLength = (int)(m_zeroPaddedDataLength / 2);

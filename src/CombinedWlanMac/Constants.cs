@@ -11,7 +11,7 @@ namespace Agilent.SA.MAC.CombinedWlanMac
         /// <summary>
         /// 16384 * 2 = 32768 complex points; the FFT and volts buffers hold twice this many floats.
         /// </summary>
-        public const int MAX_FFT_POINTS = 16384*(int) 2;
+        public const int MAX_FFT_POINTS = 16384* 2;
 
         public Constants()
         {

@@ -319,7 +319,7 @@ namespace Agilent.SA.MAC.EtcTimingMAC
                     symIndex = (i - 1) % samplesPerSymbol;
                     // Crossing position as a fraction of a symbol, in [0, 1). Example: 8 samples
                     // per symbol, symIndex 3 and xOffset 0.25 give 3.25 / 8 = 0.40625.
-                    xOut = ((double)(symIndex) + xOffset) / (double)samplesPerSymbol;
+                    xOut = (symIndex + xOffset) / samplesPerSymbol;
 
 
                     // Even and odd symbols are tracked apart; each keeps the earliest and latest
@@ -342,12 +342,12 @@ namespace Agilent.SA.MAC.EtcTimingMAC
 
             // Converts symbol fractions back to samples; the odd-symbol bounds get one symbol
             // added because they lie in the following symbol.
-            xExIfLt0 *= (double)samplesPerSymbol;
-            xInIfGt0 *= (double)samplesPerSymbol;
-            xInIfLt0 *= (double)samplesPerSymbol;
-            xInIfLt0 += (double)samplesPerSymbol;
-            xExIfGt0 *= (double)samplesPerSymbol;
-            xExIfGt0 += (double)samplesPerSymbol;
+            xExIfLt0 *= samplesPerSymbol;
+            xInIfGt0 *= samplesPerSymbol;
+            xInIfLt0 *= samplesPerSymbol;
+            xInIfLt0 += samplesPerSymbol;
+            xExIfGt0 *= samplesPerSymbol;
+            xExIfGt0 += samplesPerSymbol;
 
             double tInner = xInIfLt0 - xExIfLt0;
             double tOuter = xExIfGt0 - xInIfGt0;

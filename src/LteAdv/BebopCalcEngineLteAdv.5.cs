@@ -318,7 +318,7 @@ namespace Agilent.SA.MAC.LteAdv
                 CalcEngineOutputData["fofdmPreDemodStartInst"] = preDemodStartTime;
                 // The capture margin is subtracted only for a non-zero trigger source. With
                 // trigger source 0 the averaged start keeps the margin.
-                if ((int)this.TriggerSource != 0)
+                if (TriggerSource != 0)
                 {
                     preDemodStartTime -= this.CaptureMargin;
                 }

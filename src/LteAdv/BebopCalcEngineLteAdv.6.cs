@@ -198,7 +198,7 @@ namespace Agilent.SA.MAC.LteAdv
             // pre-demod time trace.
             foreach (var iCalcEngine in this.CalcEngineList)
             {
-                var customBebopCalcEngineLte = (BebopCalcEngineLteAdv)iCalcEngine;
+                var customBebopCalcEngineLte = iCalcEngine;
 
                 var calcEngineOutputData = customBebopCalcEngineLte.CalcEngineOutputData;
                 calcEngineOutputData["ltePreDemodTimeV"] = this.RawMainTimeV;
@@ -209,7 +209,7 @@ namespace Agilent.SA.MAC.LteAdv
             var hasAnySpectrumInst = false;
             foreach (var iCalcEngine in this.CalcEngineList)
             {
-                var engine = (BebopCalcEngineLteAdv)iCalcEngine;
+                var engine = iCalcEngine;
                 if (engine.IsPreDemodSpectrumInstActive)
                 {
                     hasAnySpectrumInst = true;
@@ -220,7 +220,7 @@ namespace Agilent.SA.MAC.LteAdv
             var hasAnySpectrum = false;
             foreach (var iCalcEngine in this.CalcEngineList)
             {
-                var engine = (BebopCalcEngineLteAdv)iCalcEngine;
+                var engine = iCalcEngine;
                 if (engine.IsPreDemodSpectrumActive)
                 {
                     hasAnySpectrum = true;
@@ -265,7 +265,7 @@ namespace Agilent.SA.MAC.LteAdv
             // the traces it has active, and they all share the same vector instances.
             foreach (var iCalcEngine in this.CalcEngineList)
             {
-                var calcEngLte = (BebopCalcEngineLteAdv)iCalcEngine;
+                var calcEngLte = iCalcEngine;
 
                 var index = calcEngLte.CalcEngineOutputData;
 
@@ -495,7 +495,7 @@ namespace Agilent.SA.MAC.LteAdv
                 // next block's codes.
                 for (iaArrayIdx = 0; iaArrayIdx < iArrLen; iaArrayIdx++)
                 {
-                    bool bShowLocalSymbol = enableAll || (float)localSyms2Ant.GetValue(iaArrayIdx) == (float)1;
+                    bool bShowLocalSymbol = enableAll || (float)localSyms2Ant.GetValue(iaArrayIdx) == 1;
                     ib = (short)(200 + iaArrayIdx);
                     this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
                     ib = (short)(251 + iaArrayIdx);
@@ -642,7 +642,7 @@ namespace Agilent.SA.MAC.LteAdv
                 }
                 else
                 {
-                    bShowDataBurst = enableAll || (float)localSyms2Rb.GetValue(iDataBurstIdx) == (float)1;
+                    bShowDataBurst = enableAll || (float)localSyms2Rb.GetValue(iDataBurstIdx) == 1;
                 }
 
                 ib = (short)(100 + (short)iDataBurstIdx);//DataBust array
@@ -661,7 +661,7 @@ namespace Agilent.SA.MAC.LteAdv
                 }
                 else
                 {
-                    if ((short)arrayResultIqValue <= LOCAL_TYPE_RANGE)
+                    if (arrayResultIqValue <= LOCAL_TYPE_RANGE)
                     {
                         iqMeas[i] = (float)9;//Default value assigned
                     }
@@ -864,12 +864,12 @@ namespace Agilent.SA.MAC.LteAdv
                 }
                 else
                 {
-                    bEnableAccNBLocOn = enableAll || (float)arrayEnableAccNBLoc.GetValue(iaArrayIdx) == (float)1;
+                    bEnableAccNBLocOn = enableAll || (float)arrayEnableAccNBLoc.GetValue(iaArrayIdx) == 1;
                 }
 
                 // NB-IoT burst i is coded as 1100+i. It is coloured 33+i only when NPBCH is
                 // included, otherwise 0.
-                ib = (short)(1100 + (short)iaArrayIdx);
+                ib = (short)(1100 + iaArrayIdx);
 
                 this.ChannelTypeLookUpTable[ib] = bEnableAccNBLocOn && NPBCHEnable ? 33 + iaArrayIdx : 0f;
             }

@@ -53,7 +53,7 @@ namespace Agilent.SA.MAC.LteAdv
             // The pass/fail results start at 1, not 0, so a measurement that never fills them
             // reports whatever 1 means to the reader of this table rather than the zero default
             // the other scalars get.
-            bebopOutputData.Add("InBandEmissionPassFail", (int)1);           // result of the in-band emission test
+            bebopOutputData.Add("InBandEmissionPassFail", 1);           // result of the in-band emission test
             //lint -e437
             bebopOutputData.Add("InBandEmissionMargin", 0.0);               // in-band emission margin (negative means pass, positive means fail)
             //lint +e437
@@ -62,7 +62,7 @@ namespace Agilent.SA.MAC.LteAdv
             
             // Seeded to 1 for the same reason as InBandEmissionPassFail; the margin, slot and
             // subcarrier slots below start at 0.
-            bebopOutputData.Add("SpectralFlatnessPassFail", (int)1);     // result of the spectral flatness test
+            bebopOutputData.Add("SpectralFlatnessPassFail", 1);     // result of the spectral flatness test
             //lint -e437
             bebopOutputData.Add("SpectralFlatnessMargin", 0.0);             // spectral flatness margin (negative means pass, positive means fail)
             //lint +e437

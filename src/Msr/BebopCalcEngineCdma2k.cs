@@ -150,7 +150,7 @@ namespace Agilent.SA.MAC.Msr
 				this.CalcEngineOutputData["globalRho"] = AveragingRemove.DoAverage(newRho, (double)this.CalcEngineOutputData["globalRho"], averageCountIn, AveragingMethod.Linear);
 
 				this.CalcEngineOutputData["peakCdeValue"] = AveragingRemove.DoAverage(newCdeValue, (double)this.CalcEngineOutputData["peakCdeValue"], averageCountIn, AveragingMethod.MaxHold);
-				this.CalcEngineOutputData["peakCdeCodeIndex"] = ((double)this.CalcEngineOutputData["peakCdeValue"] == newCdeValue) ? (double)newCdeCodeIndex : (double)this.CalcEngineOutputData["peakCdeCodeIndex"];
+				this.CalcEngineOutputData["peakCdeCodeIndex"] = ((double)this.CalcEngineOutputData["peakCdeValue"] == newCdeValue) ? newCdeCodeIndex : (double)this.CalcEngineOutputData["peakCdeCodeIndex"];
 				this.CalcEngineOutputData["numActiveChannels"] = AveragingRemove.DoAverage(newActiveChannels, (double)this.CalcEngineOutputData["numActiveChannels"], averageCountIn, AveragingMethod.NotApplicable);
 
 				this.CalcEngineOutputData["timeOffset"] = AveragingRemove.DoAverage(timeOffset, (double)this.CalcEngineOutputData["timeOffset"], averageCountIn, AveragingMethod.Linear);

@@ -1664,7 +1664,7 @@ namespace Agilent.SA.MAC.Msr
             {
                 if (i < 16)
                 {
-                    pBV[i] = (float)modNum;
+                    pBV[i] = modNum;
                 }
                 else
                 {

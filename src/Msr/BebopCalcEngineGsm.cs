@@ -47,7 +47,7 @@ namespace Agilent.SA.MAC.Msr
         /// Copy constructor
         /// </summary>
         protected BebopCalcEngineGsm(BebopCalcEngineGsm original)
-            : base( (BebopCalcEngine)original )
+            : base(original)
         {
             SampleInterval = original.SampleInterval;          
             _burstSync = original._burstSync;
@@ -185,7 +185,7 @@ namespace Agilent.SA.MAC.Msr
                 // With one slot the EVM vector is in batches of 10 symbols: index 57 maps to batch
                 // 5, and 142 symbols become 15 batches.
                 peakEvmSymbol = symbolPeakEvmIndex / symbolsPerBatch;  //integer divide (symbol batches = 10)
-                symbolLength = (int)Math.Ceiling((double)symbolLength / (double)symbolsPerBatch);  // round up to nearest integer
+                symbolLength = (int)Math.Ceiling(symbolLength / (double)symbolsPerBatch);  // round up to nearest integer
             }
             else
             {
@@ -198,9 +198,9 @@ namespace Agilent.SA.MAC.Msr
             if ((modFormat == "NB GMSK") || (modFormat == "SYNC GMSK") || (modFormat == "RACH GMSK"))
             {
                 // GMSK formats divide the batch index by 10 again; other formats keep it unscaled.
-                symbolBatchScale = (double)symbolsPerBatch;
+                symbolBatchScale = symbolsPerBatch;
             }
-            double peakEvmSymbolNonNyq = (double)peakEvmSymbol / symbolBatchScale;
+            double peakEvmSymbolNonNyq = peakEvmSymbol / symbolBatchScale;
 
             // Droop rate is scaled by the length from above, so it is in batches when maxSlotIndex
             // is 1.
@@ -299,7 +299,7 @@ namespace Agilent.SA.MAC.Msr
 
             // Any error resets every result to NaN so a failed burst never blends into the running
             // averages.
-            if ((int)bebopError != (int)ErrorStatusBits.NoError)
+            if (bebopError != (int)ErrorStatusBits.NoError)
             {
                 // reset the averages
                 CalcEngineOutputData["SresEvm95th"] = double.NaN; 

@@ -339,7 +339,7 @@ namespace Agilent.SA.MAC.Msr
                 // Hardbop is off; with Hardbop the handler applies its own offset instead.
                 newDataValue = newDataValue * SampleInterval;
                 newDataValue = newDataValue - this.TriggerInterpolatorTime;
-                if ((int)TriggerSource != (int)TriggerSourceType.Immediate && !EnableHardbop)
+                if (TriggerSource != (int)TriggerSourceType.Immediate && !EnableHardbop)
                 {
                     newDataValue = newDataValue - CaptureMargin;
                 }

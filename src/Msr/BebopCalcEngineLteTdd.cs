@@ -618,7 +618,7 @@ namespace Agilent.SA.MAC.Msr
 		/// <returns>A cloned instance of this instance</returns>
 		public override object Clone()
         {
-            return (BebopCalcEngineLteTdd)new BebopCalcEngineLteTdd(this);
+            return new BebopCalcEngineLteTdd(this);
         }
     }
 }

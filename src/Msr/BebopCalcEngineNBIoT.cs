@@ -55,7 +55,7 @@ namespace Agilent.SA.MAC.Msr
         /// <returns>A cloned instance of this instance</returns>
         public override object Clone()
         {
-            return (BebopCalcEngineNBIoT)new BebopCalcEngineNBIoT(this);
+            return new BebopCalcEngineNBIoT(this);
         }
     }
 }

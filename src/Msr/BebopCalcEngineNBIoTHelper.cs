@@ -237,7 +237,7 @@ namespace Agilent.SA.MAC.Msr
                 fofdmPreDemodStart = fofdmPreDemodStart * CalcEngine.SampleInterval - CalcEngine.TriggerInterpolatorTime;
                 // With any trigger source other than none, the capture margin before the trigger
                 // is also removed, so the time is referenced to the trigger.
-                if ((int)CalcEngine.TriggerSource != 0/*None*/)
+                if (CalcEngine.TriggerSource != 0/*None*/)
                 {
                     fofdmPreDemodStart -= CalcEngine.CaptureMargin;
                 }

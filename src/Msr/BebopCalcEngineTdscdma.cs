@@ -338,13 +338,13 @@ namespace Agilent.SA.MAC.Msr
                 bool peakCdeHeld = (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdeMax] == peakCde;
                 bool peakActiveCdeHeld = (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdeMax] == peakActiveCde;
                 CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeLength] = peakCdeHeld ?
-                    (double)_calculatedPeakCdeCodeLevel : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeLength];
+                    _calculatedPeakCdeCodeLevel : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeLength];
                 CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeIndex] = peakCdeHeld ?
-                    (double)peakCdeCodeIndex : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeIndex];
+                    peakCdeCodeIndex : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakCdePosCodeIndex];
                 CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeLength] = peakActiveCdeHeld ?
-                    (double)_calculatedPeakActiveCdeCodeLevel : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeLength];
+                    _calculatedPeakActiveCdeCodeLevel : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeLength];
                 CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeIndex] = peakActiveCdeHeld ?
-                    (double)peakActiveCdeCodeIndex : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeIndex];
+                    peakActiveCdeCodeIndex : (double)CalcEngineOutputData[ScalarResultsNameStrings.PeakActiveCdePosCodeIndex];
                 // The channel count is averaged linearly, so the published count can be
                 // fractional.
                 CalcEngineOutputData[ScalarResultsNameStrings.NumberOfActiveChannels] =

@@ -184,15 +184,15 @@ namespace Agilent.SA.MAC.Msr
 			// only by a larger dB value; a NaN never replaces it, because the comparison is false.
 			if ((avgCount <= 0) || (((double)this.CalcEngineOutputData["peakCdeValue"]) < peakCdeValue))
 			{
-				this.CalcEngineOutputData["peakCdeValue"] = (double)peakCdeValue;
-				this.CalcEngineOutputData["peakCdeCodeIndex"] = (double)peakCdeCodeIndex;
+				this.CalcEngineOutputData["peakCdeValue"] = peakCdeValue;
+				this.CalcEngineOutputData["peakCdeCodeIndex"] = peakCdeCodeIndex;
 			}
 			this.DoAverage("numActiveChannels", avgCount, activeChannels);
 			this.DoAverage("timeOffset", avgCount, timeOffset);
 			this.DoAverage("totalPowerInThisSlotInDBm", avgCount, totalPower);
 			// firstPcgIndex is not averaged; each call replaces it with the value from the
 			// MeasOffset slot.
-			this.CalcEngineOutputData["firstPcgIndex"] = (double)firstPcgIndex;
+			this.CalcEngineOutputData["firstPcgIndex"] = firstPcgIndex;
 			this.CalcEngineOutputData[NameStringsWcdma.PeakSlotRmsEvmSr] = peakSlotRmsEvm;
 			this.DoAverage(NameStringsWcdma.IQGainImbalanceAvgSr, avgCount, iqGainImbalanceAvg);
 			this.DoAbsMaxHold(NameStringsWcdma.IQGainImbalancePeakSr, avgCount, iqGainImbalancePeak);
@@ -379,8 +379,8 @@ namespace Agilent.SA.MAC.Msr
 			output["globalIQOffset"] = avgIQOffset;
 			output["globalRmsFrequencyError"] = avgFreqErr;
 			output["globalRho"] = avgRho;
-			output["peakCdeValue"] = (double)peakCdeValue;
-			output["peakCdeCodeIndex"] = (double)peakCdeCodeIndex;
+			output["peakCdeValue"] = peakCdeValue;
+			output["peakCdeCodeIndex"] = peakCdeCodeIndex;
 			output["numActiveChannels"] = activeChannels;
 			output["timeOffset"] = timeOffset;
 			output["totalPowerInThisSlotInDBm"] = totalPower;

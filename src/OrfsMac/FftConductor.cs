@@ -131,7 +131,7 @@ namespace Agilent.SA.MAC.OrfsMac
 
                 _zeroPaddedDataLength = _dspVector.Points * 2;
 
-                WindowZeroPadRatio = rawDataCount / (double)_zeroPaddedDataLength;
+                WindowZeroPadRatio = rawDataCount / _zeroPaddedDataLength;
                 var zeroPaddedDataComplexLength = (int)(_zeroPaddedDataLength / 2);
                 // Power of two uses the FFT and other lengths use the DFT: 1000 points take the
                 // DFT and 1024 points take the FFT.

@@ -152,7 +152,7 @@ namespace Agilent.SA.MAC.OrfsMac
 
                 // Fraction of the transformed length that holds real samples, for example 1000
                 // floats padded to 2048 gives about 0.488.
-                WindowZeroPadRatio = rawDataCount / (double)_zeroPaddedDataLength;
+                WindowZeroPadRatio = rawDataCount / _zeroPaddedDataLength;
                 var zeroPaddedDataComplexLength = (int)(_zeroPaddedDataLength / 2);
                 // Tests for a power of two: 1000 points round up to 1024 and differ, so the DFT
                 // branch runs; 1024 points match, so the FFT runs.

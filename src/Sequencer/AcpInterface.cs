@@ -82,7 +82,7 @@ namespace Agilent.SA.MAC.Sequencer
 		TypedValueObj<String>	  m_ResolutionBWType = new TypedValueObj<String>("ResolutionBWType", "Gaussian");
 		TypedValueObj<double>	  m_NoiseBandwidthRatio = new TypedValueObj<double>(ListSequencerMac.NameStrings.ACP.NoiseBandwidthRatio, 1.0);
 		TypedValueObj<AclrMeasurementType> m_MeasurementType = new TypedValueObj<AclrMeasurementType>(ListSequencerMac.NameStrings.ACP.MeasurementType, AclrMeasurementType.TPRef);
-		TypedValueObj<PowerSpectralDensityUnit> m_PsdUnit = new TypedValueObj<PowerSpectralDensityUnit>(ListSequencerMac.NameStrings.ACP.PsdUnit, (PowerSpectralDensityUnit)0);
+		TypedValueObj<PowerSpectralDensityUnit> m_PsdUnit = new TypedValueObj<PowerSpectralDensityUnit>(ListSequencerMac.NameStrings.ACP.PsdUnit, 0);
 		TypedValueObj<bool>       m_LimitTest = new TypedValueObj<bool>(ListSequencerMac.NameStrings.ACP.LimitTest, false);
 		/// <summary>
 		/// Every limit array starts null. The MS and BS variants are held independently, and

@@ -1128,24 +1128,24 @@ namespace Agilent.SA.MAC.Sequencer
             switch (rs)
             {
                 case ListSequencerRadioStandard.CDMA2000:
-                    mSampleIntervalRequired = (double)(1.0 / (1.55e6 * 1.25));
-                    mIFBWRequired = (double)(1.55e6);
+                    mSampleIntervalRequired = 1.0 / (1.55e6 * 1.25);
+                    mIFBWRequired = 1.55e6;
                     mIFBWNoise = mIFBWRequired;
                     break;
                 case ListSequencerRadioStandard.ONEXEVDO:
-                    mSampleIntervalRequired = (double)(1.0 / (1.55e6 * 1.25));
-                    mIFBWRequired = (double)(1.55e6);
+                    mSampleIntervalRequired = 1.0 / (1.55e6 * 1.25);
+                    mIFBWRequired = 1.55e6;
                     mIFBWNoise = mIFBWRequired;
                     break;
                 case ListSequencerRadioStandard.W_CDMA:
-                    mSampleIntervalRequired = (double)(1.0 / (5e6 * 1.25));
-                    mIFBWRequired = (double)(5e6);
+                    mSampleIntervalRequired = 1.0 / (5e6 * 1.25);
+                    mIFBWRequired = 5e6;
                     mIFBWNoise = mIFBWRequired;
                     break;
                 case ListSequencerRadioStandard.GSM_EDGE:
                 case ListSequencerRadioStandard.EDGE_EVOLUTION:
-                    mSampleIntervalRequired = (double)(1.0 / (510e3 * 1.25));
-                    mIFBWRequired = (double)(510e3);
+                    mSampleIntervalRequired = 1.0 / (510e3 * 1.25);
+                    mIFBWRequired = 510e3;
                     mIFBWNoise = mIFBWRequired;
                     break;
                 case ListSequencerRadioStandard.LTE_FDD:
@@ -1169,18 +1169,18 @@ namespace Agilent.SA.MAC.Sequencer
                     mSampleIntervalRequired = 1e0 / (mIFBWRequired * 2 * 5.0 / 8.0);
                     break;
                 case ListSequencerRadioStandard.TD_SCDMA:
-                    mSampleIntervalRequired = (double)(1.0 / (1.5e6 * 1.25));
-                    mIFBWRequired = (double)(1.5 * 1e6);
+                    mSampleIntervalRequired = 1.0 / (1.5e6 * 1.25);
+                    mIFBWRequired = 1.5 * 1e6;
                     mIFBWNoise = mIFBWRequired;
                     break;
                 case ListSequencerRadioStandard.WLAN:
                     mIFBWRequired = getWlanIFBW();
-                    mSampleIntervalRequired = (double)(1.0 / (mIFBWRequired * 2 * 5.0 / 8.0));
+                    mSampleIntervalRequired = 1.0 / (mIFBWRequired * 2 * 5.0 / 8.0);
                     mIFBWNoise = mIFBWRequired;
                     break;
                 case ListSequencerRadioStandard.ONEEV_DX:
-                    mSampleIntervalRequired = (double)(1.0 / (3.0e6 * 2 * 5.0 / 8.0));
-                    mIFBWRequired = (double)(3e6);
+                    mSampleIntervalRequired = 1.0 / (3.0e6 * 2 * 5.0 / 8.0);
+                    mIFBWRequired = 3e6;
                     mIFBWNoise = mIFBWRequired;
                     break;
                 default:
@@ -1198,7 +1198,7 @@ namespace Agilent.SA.MAC.Sequencer
                             mIFBWRequired = mPwrChFilterBW;
                         }
                         mIFBWNoise = mIFBWRequired;
-                        mSampleIntervalRequired = (double)(1.0 / (mIFBWRequired * 2 * 5.0 / 8.0));
+                        mSampleIntervalRequired = 1.0 / (mIFBWRequired * 2 * 5.0 / 8.0);
                     }
                     else
                     {
@@ -1221,21 +1221,21 @@ namespace Agilent.SA.MAC.Sequencer
             switch (rs)
             {
                 case ListSequencerRadioStandard.CDMA2000:
-                    mPwrChSampleIntervalRequired = (double)(1.0 / (1.55e6 * 1.25));
+                    mPwrChSampleIntervalRequired = 1.0 / (1.55e6 * 1.25);
                     mPwrChIFBWRequired = (double)m_Variables["Basic TxPower Cdma2000 Digital IF BW"].Value;
                     mPwrChFilterType = (ListSequencerBandwidthFilterType)m_Variables["Basic TxPower Cdma2000 Filter Type"].Value;
                     mPwrChFilterBW = (double)m_Variables["Basic TxPower Cdma2000 Filter BW"].Value;
                     mPwrChFilterAlpha = (double)m_Variables["Basic TxPower Cdma2000 Filter Alpha"].Value;
                     break;
                 case ListSequencerRadioStandard.ONEXEVDO:
-                    mPwrChSampleIntervalRequired = (double)(1.0 / (1.55e6 * 1.25));
+                    mPwrChSampleIntervalRequired = 1.0 / (1.55e6 * 1.25);
                     mPwrChIFBWRequired = (double)m_Variables["Basic TxPower OnexEvdo Digital IF BW"].Value;
                     mPwrChFilterType = (ListSequencerBandwidthFilterType)m_Variables["Basic TxPower OnexEvdo Filter Type"].Value;
                     mPwrChFilterBW = (double)m_Variables["Basic TxPower OnexEvdo Filter BW"].Value;
                     mPwrChFilterAlpha = (double)m_Variables["Basic TxPower OnexEvdo Filter Alpha"].Value;
                     break;
                 case ListSequencerRadioStandard.W_CDMA:
-                    mPwrChSampleIntervalRequired = (double)(1.0 / (5e6 * 1.25));
+                    mPwrChSampleIntervalRequired = 1.0 / (5e6 * 1.25);
                     mPwrChIFBWRequired = (double)m_Variables["Basic TxPower WcdmaHspa Digital IF BW"].Value;
                     mPwrChFilterType = (bool)m_Variables["Basic TxPower WcdmaHspa RRC Filter State"].Value ? ListSequencerBandwidthFilterType.RRC : ListSequencerBandwidthFilterType.EXTERNAL;
                     mPwrChFilterBW = (double)m_Variables["Basic TxPower WcdmaHspa Filter BW"].Value;
@@ -1243,7 +1243,7 @@ namespace Agilent.SA.MAC.Sequencer
                     break;
                 case ListSequencerRadioStandard.GSM_EDGE:
                 case ListSequencerRadioStandard.EDGE_EVOLUTION:
-                    mPwrChSampleIntervalRequired = (double)(1.0 / (510e3 * 1.25));
+                    mPwrChSampleIntervalRequired = 1.0 / (510e3 * 1.25);
                     mPwrChIFBWRequired = (double)m_Variables["Basic TxPower GsmEdge Digital IF BW"].Value;
                     mPwrChFilterType = (ListSequencerBandwidthFilterType)m_Variables["Basic TxPower GsmEdge Filter Type"].Value;
                     mPwrChFilterBW = (double)m_Variables["Basic TxPower GsmEdge Filter BW"].Value;
@@ -1260,7 +1260,7 @@ namespace Agilent.SA.MAC.Sequencer
                     mPwrChIFBWRequired = mPwrChFilterBW * 1.6;
                     mPwrChFilterType = ListSequencerBandwidthFilterType.FIXED_LTE;
                     mPwrChSampleIntervalRequired = 1e0 / (mPwrChIFBWRequired * 2 * 5.0 / 8.0);           // 5/8 = 0.625
-                    mPwrChFilterAlpha = (double)0.1;
+                    mPwrChFilterAlpha = 0.1;
                     break;
                 case ListSequencerRadioStandard.LTE_TDD:
                     LteTddInterface lteTddInterface = this.AcqModeInterface as LteTddInterface;
@@ -1270,28 +1270,28 @@ namespace Agilent.SA.MAC.Sequencer
                     mPwrChIFBWRequired = mPwrChFilterBW * 1.6;
                     mPwrChFilterType = ListSequencerBandwidthFilterType.FIXED_LTE;
                     mPwrChSampleIntervalRequired = 1e0 / (mPwrChIFBWRequired * 2 * 5.0 / 8.0);
-                    mPwrChFilterAlpha = (double)0.1;
+                    mPwrChFilterAlpha = 0.1;
                     break;
                 case ListSequencerRadioStandard.TD_SCDMA:
-                    mPwrChSampleIntervalRequired = (double)(1.0 / (1.5e6 * 1.25));
+                    mPwrChSampleIntervalRequired = 1.0 / (1.5e6 * 1.25);
                     mPwrChIFBWRequired = (double)m_Variables["Basic TxPower Tdscdma Digital IF BW"].Value;
                     mPwrChFilterType = (bool)m_Variables["Basic TxPower Tdscdma RRC Filter State"].Value ? ListSequencerBandwidthFilterType.RRC : ListSequencerBandwidthFilterType.EXTERNAL;
                     mPwrChFilterBW = (double)m_Variables["Basic TxPower Tdscdma Filter BW"].Value;
                     mPwrChFilterAlpha = (double)m_Variables["Basic TxPower Tdscdma Filter Alpha"].Value;
                     break;
                 case ListSequencerRadioStandard.ONEEV_DX:
-                    mPwrChSampleIntervalRequired = (double)(1.0 / (3.0e6 * 2 * 5.0 / 8.0));
-                    mPwrChIFBWRequired = (double)(3e6);
+                    mPwrChSampleIntervalRequired = 1.0 / (3.0e6 * 2 * 5.0 / 8.0);
+                    mPwrChIFBWRequired = 3e6;
                     mPwrChFilterType = (ListSequencerBandwidthFilterType)ListSequencerBandwidthFilterType.EXTERNAL;
                     mPwrChFilterBW = mPwrChIFBWRequired;
-                    mPwrChFilterAlpha = (double)0.22;
+                    mPwrChFilterAlpha = 0.22;
                     break;
                 case ListSequencerRadioStandard.WLAN:
                     mPwrChFilterBW = getWlanIFBW();
                     mPwrChIFBWRequired = mPwrChFilterBW;
                     mPwrChFilterType = ListSequencerBandwidthFilterType.EXTERNAL;
                     mPwrChSampleIntervalRequired = 1e0 / (mPwrChIFBWRequired * 2 * 5.0 / 8.0);           // 5/8 = 0.625
-                    mPwrChFilterAlpha = (double)0.22;
+                    mPwrChFilterAlpha = 0.22;
                     break;
                 default:
                     mPwrChSampleIntervalRequired = 0.8e-6;    // 1.25MHz
@@ -1349,7 +1349,7 @@ namespace Agilent.SA.MAC.Sequencer
         private double getWlanIFBW()
         {
             WlanInterface wlanInterface = this.AcqModeInterface as WlanInterface;
-            WLANRadioStandard wlanBw = (WLANRadioStandard)wlanInterface.WlanEvm.RadioStandard;
+            WLANRadioStandard wlanBw = wlanInterface.WlanEvm.RadioStandard;
 
             double chanIFBW = 0;
 

@@ -33,22 +33,22 @@ namespace Agilent.SA.MAC.Sequencer
             // int stored where a float is read fails at run time.
             Add("activeIDPowerThresholdInDB", (float)0);
             Add("alpha", (float)0.15);
-            Add("codeLevelForPkCDE", (int)7);
-            Add("codeWordLength", (int)2);
-            Add("demodAnalysisPCGInterval", (int)1);
-            Add("demodAnalysisPCGOffset", (int)0);
+            Add("codeLevelForPkCDE", 7);
+            Add("codeWordLength", 2);
+            Add("demodAnalysisPCGInterval", 1);
+            Add("demodAnalysisPCGOffset", 0);
             Add("doPreFrequencyEstimationFlag", true);
             Add("enableHSDPAFeatures", true);
             Add("evmIncludingIQOffset", true);
-            Add("maximumCodeLevel", (int)9);
-            Add("minimumCodeLevelDownlink", (int)2);
-            Add("minimumCodeLevelUplink", (int)2);
-            Add("pnOffset", (int)0);
+            Add("maximumCodeLevel", 9);
+            Add("minimumCodeLevelDownlink", 2);
+            Add("minimumCodeLevelUplink", 2);
+            Add("pnOffset", 0);
             // Stored as float, matching the float cast in CdmaRhoSignalChipRate.
             Add("signalChipRate", (float)1.2288e6);
             Add("spectralInversion", false);
             Add("syncModeSelectionDownlink", Cdma2kDemodCommon.C2kSyncModeDownlinkType.F_PICH);
-            Add("totalNumSlots", (int)15);
+            Add("totalNumSlots", 15);
             Add("useMultiChannelEstimator", false);
             // The trailing space is part of the name and is repeated in CdmaRhoRc1Rc2State.
             Add("Rc1 & Rc2 ", false);

@@ -299,10 +299,10 @@ namespace Agilent.SA.MAC.Sequencer
 
             // The loopback mode defaults to 2, while every other integer mode here defaults to 0.
             Add("loopbackMode", 2);
-            ((Variables)this).Add("bitPatternID1", (object)null);
-            ((Variables)this).Add("bitPatternID2", (object)null);
-            ((Variables)this).Add("bitPatternID3", (object)null);
-            ((Variables)this).Add("bitPatternID4", (object)null);
+            ((Variables)this).Add("bitPatternID1", null);
+            ((Variables)this).Add("bitPatternID2", null);
+            ((Variables)this).Add("bitPatternID3", null);
+            ((Variables)this).Add("bitPatternID4", null);
 
             // These three keys must match the property indexers character for character, including
             // the mixed "GSM" and "Gsm" casing and the spelling "Threashold". Changing a key on

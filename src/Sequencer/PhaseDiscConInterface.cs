@@ -179,11 +179,11 @@ namespace Agilent.SA.MAC.Sequencer
         /// </summary>
         protected override void DoConstructVariables()
         {
-            Add("3gppUplinkLongScramblingCodeNumber", (int)0);
+            Add("3gppUplinkLongScramblingCodeNumber", 0);
             Add("signalChipRate", (float)(3.84e6));
             Add("activeIDMode", BebopPowerStepHandler.ActiveIDModeType.FULL_AUTO);
             Add("activeFlagUserEntryV", new float[1]);
-            Add("evmLengthInChips", (int)(2560));
+            Add("evmLengthInChips", 2560);
             Add("calculateEVMWithoutHeadAndTail", true);
             // Roll-off factor of 0.22, stored as a double to match the RRCFilterAlpha getter.
             Add("RRCFilterAlpha", (double).22);
@@ -200,7 +200,7 @@ namespace Agilent.SA.MAC.Sequencer
             Add("MeasDelay", (double)96);
             Add("MeasInterval", (double)2368);
             Add("PCGLength", (double)2560);
-            Add("PreambleSignature", (int)0);
+            Add("PreambleSignature", 0);
             Add("PreambleLength", (double)4096);
             Add("MessageLength", (double).02);
             Add("MeasOffset", (double)96);

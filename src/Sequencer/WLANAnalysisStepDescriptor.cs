@@ -12,7 +12,7 @@ namespace Agilent.SA.MAC.Sequencer
                                         int measurementBitmap, int analysisStepNumber,
                                         double measurementOffsetInSeconds, double measurementIntervalInSeconds,
                                         double expectedPower)
-            : base((AcquisitionDescriptor)ad, measurementBitmap, analysisStepNumber, measurementOffsetInSeconds, measurementIntervalInSeconds, expectedPower)
+            : base(ad, measurementBitmap, analysisStepNumber, measurementOffsetInSeconds, measurementIntervalInSeconds, expectedPower)
         {
         }
         #endregion

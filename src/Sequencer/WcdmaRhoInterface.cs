@@ -495,7 +495,7 @@ namespace Agilent.SA.MAC.Sequencer
             this.Add<int>("IorQBurst", 0);
             this.Add<float[]>("activeFlagUserEntryV", floatarray);
             this.Add<WcdmaDemodCommon.ActiveIDModeType>("activeIDMode", WcdmaDemodCommon.ActiveIDModeType.FULL_AUTO);
-            this.Add<float>("activeIDPowerThresholdInDB", (float)0);
+            this.Add<float>("activeIDPowerThresholdInDB", 0);
             this.Add<float>("alpha", 0.22f);
             this.Add<bool>("skipRxFilter", false);
             this.Add<WcdmaDemodCommon.AnalysisModeEnum>("analysisMode", WcdmaDemodCommon.AnalysisModeEnum.FREE_RUN);

@@ -20,13 +20,13 @@ namespace Agilent.SA.MAC.Sequencer
             // The getter unboxes the stored object, so the value stored under the key must be a
             // boxed WLANRadioStandard or another type that can be unboxed to it.
             get { return (Agilent.SA.Types.WLANRadioStandard)this["WlanRadioStandard"].Value; }
-            set { this["WlanRadioStandard"].Value = (object)value; }
+            set { this["WlanRadioStandard"].Value = value; }
         }
 
         public bool OFDMDataModAuto
         {
             get { return (bool)this["ofdmDataModAuto"].Value; }
-            set { this["ofdmDataModAuto"].Value = (object)value; }
+            set { this["ofdmDataModAuto"].Value = value; }
         }
 
         public int OFDMDataModFmtIn
@@ -36,7 +36,7 @@ namespace Agilent.SA.MAC.Sequencer
             // that enum's underlying type stays int. After the setter runs, the slot holds a plain
             // boxed int instead.
             get { return (int)this["ofdmDataModFmtIn"].Value; }
-            set { this["ofdmDataModFmtIn"].Value = (object)value; }
+            set { this["ofdmDataModFmtIn"].Value = value; }
         }
 
         public int OFDMDataModFmtSel
@@ -44,19 +44,19 @@ namespace Agilent.SA.MAC.Sequencer
             // The key is "fofdmDataModSel", not "ofdmDataModSel"; it must stay identical to the
             // Add call or the lookup will not find the default.
             get { return (int)this["fofdmDataModSel"].Value; }
-            set { this["fofdmDataModSel"].Value = (object)value; }
+            set { this["fofdmDataModSel"].Value = value; }
         }
 
         public bool DoBurstSearching
         {
             get { return (bool)this["DoBurstSearching"].Value; }
-            set { this["DoBurstSearching"].Value = (object)value; }
+            set { this["DoBurstSearching"].Value = value; }
         }
 
         public int OFDMEqTraining
         {
             get { return (int)this["ofdmEqTraining"].Value; }
-            set { this["ofdmEqTraining"].Value = (object)value; }
+            set { this["ofdmEqTraining"].Value = value; }
         }
 
         public float OFDMGuardIntervalLength
@@ -65,37 +65,37 @@ namespace Agilent.SA.MAC.Sequencer
             // holds a boxed double or int. Every float default must therefore be written with an f
             // suffix, as 0.25f is.
             get { return (float)this["ofdmGuardIntervalLength"].Value; }
-            set { this["ofdmGuardIntervalLength"].Value = (object)value; }
+            set { this["ofdmGuardIntervalLength"].Value = value; }
         }
 
         public int OFDMMaximumResultLength
         {
             get { return (int)this["ofdmMaximumResultLength"].Value; }
-            set { this["ofdmMaximumResultLength"].Value = (object)value; }
+            set { this["ofdmMaximumResultLength"].Value = value; }
         }
 
         public int OFDMMeasInterval
         {
             get { return (int)this["ofdmMeasInt"].Value; }
-            set { this["ofdmMeasInt"].Value = (object)value; }
+            set { this["ofdmMeasInt"].Value = value; }
         }
 
         public int OFDMMeasOffset
         {
             get { return (int)this["ofdmMeasOffset"].Value; }
-            set { this["ofdmMeasOffset"].Value = (object)value; }
+            set { this["ofdmMeasOffset"].Value = value; }
         }
 
         public bool OFDMMirrorFreq
         {
             get { return (bool)this["ofdmMirrorFreq"].Value; }
-            set { this["ofdmMirrorFreq"].Value = (object)value; }
+            set { this["ofdmMirrorFreq"].Value = value; }
         }
 
         public bool OFDMResultLengthAuto
         {
             get { return (bool)this["ofdmResultLengthAuto"].Value; }
-            set { this["ofdmResultLengthAuto"].Value = (object)value; }
+            set { this["ofdmResultLengthAuto"].Value = value; }
         }
 
         public int OFDMResLenIn
@@ -103,25 +103,25 @@ namespace Agilent.SA.MAC.Sequencer
             // The property name says ResLenIn but the key is "ofdmResultLengthIn"; keep the key as
             // written.
             get { return (int)this["ofdmResultLengthIn"].Value; }
-            set { this["ofdmResultLengthIn"].Value = (object)value; }
+            set { this["ofdmResultLengthIn"].Value = value; }
         }
 
         public int OFDMStd
         {
             get { return (int)this["ofdmStd"].Value; }
-            set { this["ofdmStd"].Value = (object)value; }
+            set { this["ofdmStd"].Value = value; }
         }
 
         public int OFDMSubcarrierIndex
         {
             get { return (int)this["ofdmSubcarrierIndex"].Value; }
-            set { this["ofdmSubcarrierIndex"].Value = (object)value; }
+            set { this["ofdmSubcarrierIndex"].Value = value; }
         }
 
         public int OFDMSubcarrierSel
         {
             get { return (int)this["ofdmSubcarrierSelect"].Value; }
-            set { this["ofdmSubcarrierSelect"].Value = (object)value; }
+            set { this["ofdmSubcarrierSelect"].Value = value; }
         }
 
         public float OFDMSubcarrierSpacing
@@ -129,7 +129,7 @@ namespace Agilent.SA.MAC.Sequencer
             // With the default spacing of 312500 and the default FFT length of 64, the spacing
             // times the FFT length is 312500 × 64 = 20,000,000.
             get { return (float)this["ofdmSubcarrierSpacing"].Value; }
-            set { this["ofdmSubcarrierSpacing"].Value = (object)value; }
+            set { this["ofdmSubcarrierSpacing"].Value = value; }
         }
 
         public float OFDMSymTimeAdj
@@ -137,116 +137,116 @@ namespace Agilent.SA.MAC.Sequencer
             // The default is -3.125f, so it must be stored as a float; an int or double literal
             // would break this unbox.
             get { return (float)this["ofdmSymbolTimeAdjust"].Value; }
-            set { this["ofdmSymbolTimeAdjust"].Value = (object)value; }
+            set { this["ofdmSymbolTimeAdjust"].Value = value; }
         }
 
         public int OFDMSymTimeAdjSel
         {
             get { return (int)this["ofdmSymbolTimeAdjustSel"].Value; }
-            set { this["ofdmSymbolTimeAdjustSel"].Value = (object)value; }
+            set { this["ofdmSymbolTimeAdjustSel"].Value = value; }
         }
 
         public int OFDMSyncType
         {
             get { return (int)this["ofdmSyncType"].Value; }
-            set { this["ofdmSyncType"].Value = (object)value; }
+            set { this["ofdmSyncType"].Value = value; }
         }
 
         public bool OFDMTrkAmp
         {
             get { return (bool)this["ofdmTrkAmp"].Value; }
-            set { this["ofdmTrkAmp"].Value = (object)value; }
+            set { this["ofdmTrkAmp"].Value = value; }
         }
 
         public bool OFDMTrkPhase
         {
             get { return (bool)this["ofdmTrkPhase"].Value; }
-            set { this["ofdmTrkPhase"].Value = (object)value; }
+            set { this["ofdmTrkPhase"].Value = value; }
         }
 
         public bool OFDMTrkTiming
         {
             get { return (bool)this["ofdmTrkTiming"].Value; }
-            set { this["ofdmTrkTiming"].Value = (object)value; }
+            set { this["ofdmTrkTiming"].Value = value; }
         }
 
         public int OFDM11AcTrkMode
         {
             // The property is named OFDM11AcTrkMode but reads the key "ofdm11acTrkMIMOType".
             get { return (int)this["ofdm11acTrkMIMOType"].Value; }
-            set { this["ofdm11acTrkMIMOType"].Value = (object)value; }
+            set { this["ofdm11acTrkMIMOType"].Value = value; }
         }
 
         public bool OFDMUndoEq
         {
             get { return (bool)this["ofdmUndoEq"].Value; }
-            set { this["ofdmUndoEq"].Value = (object)value; }
+            set { this["ofdmUndoEq"].Value = value; }
         }
 
         public int OFDMFFTLength
         {
             get { return (int)this["ofdmFFTLength"].Value; }
-            set { this["ofdmFFTLength"].Value = (object)value; }
+            set { this["ofdmFFTLength"].Value = value; }
         }
 
         public bool OFDMIQNormalize
         {
             get { return (bool)this["ofdmIQNormalize"].Value; }
-            set { this["ofdmIQNormalize"].Value = (object)value; }
+            set { this["ofdmIQNormalize"].Value = value; }
         }
 
         public bool OFDMIQCompensation
         {
             get { return (bool)this["ofdmIQCompensation"].Value; }
-            set { this["ofdmIQCompensation"].Value = (object)value; }
+            set { this["ofdmIQCompensation"].Value = value; }
         }
 
         public bool OFDMFromHTSIG
         {
             get { return (bool)this["ofdmFromHTSIG"].Value; }
-            set { this["ofdmFromHTSIG"].Value = (object)value; }
+            set { this["ofdmFromHTSIG"].Value = value; }
         }
 
         public int OFDMGuardIntervalSel
         {
             get { return (int)this["ofdmGuardIntervalSel"].Value; }
-            set { this["ofdmGuardIntervalSel"].Value = (object)value; }
+            set { this["ofdmGuardIntervalSel"].Value = value; }
         }
 
         public int MimoMatrixType
         {
             get { return (int)this["MimoMatrixType"].Value; }
-            set { this["MimoMatrixType"].Value = (object)value; }
+            set { this["MimoMatrixType"].Value = value; }
         }
 
         public int OFDM11acFreqSync
         {
             get { return (int)this["ofdm11acFreqSync"].Value; }
-            set { this["ofdm11acFreqSync"].Value = (object)value; }
+            set { this["ofdm11acFreqSync"].Value = value; }
         }
 
         public int OFDM11acUserSel
         {
             get { return (int)this["ofdm11acUserSel"].Value; }
-            set { this["ofdm11acUserSel"].Value = (object)value; }
+            set { this["ofdm11acUserSel"].Value = value; }
         }
 
         public float DSSSChipRate
         {
             get { return (float)this["DsssChipRate"].Value; }
-            set { this["DsssChipRate"].Value = (object)value; }
+            set { this["DsssChipRate"].Value = value; }
         }
 
         public float DSSSClockAdjust
         {
             get { return (float)this["DsssClockAdjust"].Value; }
-            set { this["DsssClockAdjust"].Value = (object)value; }
+            set { this["DsssClockAdjust"].Value = value; }
         }
 
         public bool DSSSDataModAuto
         {
             get { return (bool)this["DsssDataModAuto"].Value; }
-            set { this["DsssDataModAuto"].Value = (object)value; }
+            set { this["DsssDataModAuto"].Value = value; }
         }
 
         public ModAccuracyBebopHandler.DSSSDataModFormat DSSSDataModFmtIn
@@ -254,31 +254,31 @@ namespace Agilent.SA.MAC.Sequencer
             // The getter unboxes to ModAccuracyBebopHandler.DSSSDataModFormat, so whatever is
             // stored under "DsssDataModFmtIn" must be unboxable to that type.
             get { return (ModAccuracyBebopHandler.DSSSDataModFormat)this["DsssDataModFmtIn"].Value; }
-            set { this["DsssDataModFmtIn"].Value = (object)value; }
+            set { this["DsssDataModFmtIn"].Value = value; }
         }
 
         public WlanModAccuracyBebopHandler.DescrType DSSSDescramble
         {
             get { return (WlanModAccuracyBebopHandler.DescrType)this["DsssDescramble"].Value; }
-            set { this["DsssDescramble"].Value = (object)value; }
+            set { this["DsssDescramble"].Value = value; }
         }
 
         public bool DSSSEqFilt
         {
             get { return (bool)this["DsssEqFilter"].Value; }
-            set { this["DsssEqFilter"].Value = (object)value; }
+            set { this["DsssEqFilter"].Value = value; }
         }
 
         public int DSSSEqFiltLen
         {
             get { return (int)this["DsssEqFiltLen"].Value; }
-            set { this["DsssEqFiltLen"].Value = (object)value; }
+            set { this["DsssEqFiltLen"].Value = value; }
         }
 
         public float DSSSEqFiltAlpha
         {
             get { return (float)this["DsssEqFiltAlpha"].Value; }
-            set { this["DsssEqFiltAlpha"].Value = (object)value; }
+            set { this["DsssEqFiltAlpha"].Value = value; }
         }
 
         public WlanModAccuracyBebopHandler.MeasFilterType DSSSMeasFilter
@@ -287,25 +287,25 @@ namespace Agilent.SA.MAC.Sequencer
             // The setter stores the enum as a boxed int, not as the enum. Unboxing it back to the
             // enum in the getter still works because unboxing to an enum whose underlying type is
             // int is allowed.
-            set { this["DsssMeasFilter"].Value = (object)((int)value); }
+            set { this["DsssMeasFilter"].Value = (int)value; }
         }
 
         public int DSSSMeasInterval
         {
             get { return (int)this["DsssMeasInterval"].Value; }
-            set { this["DsssMeasInterval"].Value = (object)value; }
+            set { this["DsssMeasInterval"].Value = value; }
         }
 
         public int DSSSMeasOffset
         {
             get { return (int)this["DsssMeasOffset"].Value; }
-            set { this["DsssMeasOffset"].Value = (object)value; }
+            set { this["DsssMeasOffset"].Value = value; }
         }
 
         public bool DSSSMirrorFreq
         {
             get { return (bool)this["DsssMirrorFreq"].Value; }
-            set { this["DsssMirrorFreq"].Value = (object)value; }
+            set { this["DsssMirrorFreq"].Value = value; }
         }
 
         public WlanModAccuracyBebopHandler.RefFilterType DSSSRefFilter
@@ -313,218 +313,218 @@ namespace Agilent.SA.MAC.Sequencer
             get { return (WlanModAccuracyBebopHandler.RefFilterType)this["DsssRefFilter"].Value; }
             // Stored as a boxed int for the same reason as DSSSMeasFilter; the getter converts it
             // back to the enum on read.
-            set { this["DsssRefFilter"].Value = (object)((int)value); }
+            set { this["DsssRefFilter"].Value = (int)value; }
         }
 
         public int DSSSResLenIn
         {
             get { return (int)this["DsssResLenIn"].Value; }
-            set { this["DsssResLenIn"].Value = (object)value; }
+            set { this["DsssResLenIn"].Value = value; }
         }
 
         public bool DSSSResultLengthAuto
         {
             get { return (bool)this["DsssResultLengthAuto"].Value; }
-            set { this["DsssResultLengthAuto"].Value = (object)value; }
+            set { this["DsssResultLengthAuto"].Value = value; }
         }
 
         public int DSSSResLenMax
         {
             get { return (int)this["DsssResLenMax"].Value; }
-            set { this["DsssResLenMax"].Value = (object)value; }
+            set { this["DsssResLenMax"].Value = value; }
         }
 
         public float DSSSSmpFreq
         {
             get { return (float)this["DsssSmpFreq"].Value; }
-            set { this["DsssSmpFreq"].Value = (object)value; }
+            set { this["DsssSmpFreq"].Value = value; }
         }
 
         public bool DSSSTrkPhase
         {
             get { return (bool)this["DsssTrkPhase"].Value; }
-            set { this["DsssTrkPhase"].Value = (object)value; }
+            set { this["DsssTrkPhase"].Value = value; }
         }
 
         public int DSSSTrkPhaseLen
         {
             get { return (int)this["DsssTrkPhaseLen"].Value; }
-            set { this["DsssTrkPhaseLen"].Value = (object)value; }
+            set { this["DsssTrkPhaseLen"].Value = value; }
         }
 
         public bool DSSSIQNormalize
         {
             get { return (bool)this["DsssIQNormalize"].Value; }
-            set { this["DsssIQNormalize"].Value = (object)value; }
+            set { this["DsssIQNormalize"].Value = value; }
         }
 
         public float LimitOFDMRmsEvm
         {
             get { return (float)this["LimitOFDMRmsEvm"].Value; }
-            set { this["LimitOFDMRmsEvm"].Value = (object)value; }
+            set { this["LimitOFDMRmsEvm"].Value = value; }
         }
 
         public float Limit6MRmsEvm
         {
             get { return (float)this["Limit6MRmsEvm"].Value; }
-            set { this["Limit6MRmsEvm"].Value = (object)value; }
+            set { this["Limit6MRmsEvm"].Value = value; }
         }
 
         public float Limit9MRmsEvm
         {
             get { return (float)this["Limit9MRmsEvm"].Value; }
-            set { this["Limit9MRmsEvm"].Value = (object)value; }
+            set { this["Limit9MRmsEvm"].Value = value; }
         }
 
         public float Limit12MRmsEvm
         {
             get { return (float)this["Limit12MRmsEvm"].Value; }
-            set { this["Limit12MRmsEvm"].Value = (object)value; }
+            set { this["Limit12MRmsEvm"].Value = value; }
         }
 
         public float Limit18MRmsEvm
         {
             get { return (float)this["Limit18MRmsEvm"].Value; }
-            set { this["Limit18MRmsEvm"].Value = (object)value; }
+            set { this["Limit18MRmsEvm"].Value = value; }
         }
 
         public float Limit24MRmsEvm
         {
             get { return (float)this["Limit24MRmsEvm"].Value; }
-            set { this["Limit24MRmsEvm"].Value = (object)value; }
+            set { this["Limit24MRmsEvm"].Value = value; }
         }
 
         public float Limit36MRmsEvm
         {
             get { return (float)this["Limit36MRmsEvm"].Value; }
-            set { this["Limit36MRmsEvm"].Value = (object)value; }
+            set { this["Limit36MRmsEvm"].Value = value; }
         }
 
         public float Limit48MRmsEvm
         {
             get { return (float)this["Limit48MRmsEvm"].Value; }
-            set { this["Limit48MRmsEvm"].Value = (object)value; }
+            set { this["Limit48MRmsEvm"].Value = value; }
         }
 
         public float Limit54MRmsEvm
         {
             get { return (float)this["Limit54MRmsEvm"].Value; }
-            set { this["Limit54MRmsEvm"].Value = (object)value; }
+            set { this["Limit54MRmsEvm"].Value = value; }
         }
 
         public float LimitFreqError
         {
             get { return (float)this["LimitFreqError"].Value; }
-            set { this["LimitFreqError"].Value = (object)value; }
+            set { this["LimitFreqError"].Value = value; }
         }
 
         public float LimitIQOffset
         {
             get { return (float)this["LimitIQOffset"].Value; }
-            set { this["LimitIQOffset"].Value = (object)value; }
+            set { this["LimitIQOffset"].Value = value; }
         }
 
         public float LimitBpskR1B2RmsEvm
         {
             get { return (float)this["LimitBpskR1B2RmsEvm"].Value; }
-            set { this["LimitBpskR1B2RmsEvm"].Value = (object)value; }
+            set { this["LimitBpskR1B2RmsEvm"].Value = value; }
         }
 
         public float LimitQpskR1B2RmsEvm
         {
             get { return (float)this["LimitQpskR1B2RmsEvm"].Value; }
-            set { this["LimitQpskR1B2RmsEvm"].Value = (object)value; }
+            set { this["LimitQpskR1B2RmsEvm"].Value = value; }
         }
 
         public float LimitQpskR3B4RmsEvm
         {
             get { return (float)this["LimitQpskR3B4RmsEvm"].Value; }
-            set { this["LimitQpskR3B4RmsEvm"].Value = (object)value; }
+            set { this["LimitQpskR3B4RmsEvm"].Value = value; }
         }
 
         public float Limit16QamR1B2RmsEvm
         {
             get { return (float)this["Limit16QamR1B2RmsEvm"].Value; }
-            set { this["Limit16QamR1B2RmsEvm"].Value = (object)value; }
+            set { this["Limit16QamR1B2RmsEvm"].Value = value; }
         }
 
         public float Limit16QamR3B4RmsEvm
         {
             get { return (float)this["Limit16QamR3B4RmsEvm"].Value; }
-            set { this["Limit16QamR3B4RmsEvm"].Value = (object)value; }
+            set { this["Limit16QamR3B4RmsEvm"].Value = value; }
         }
 
         public float Limit64QamR2B3RmsEvm
         {
             get { return (float)this["Limit64QamR2B3RmsEvm"].Value; }
-            set { this["Limit64QamR2B3RmsEvm"].Value = (object)value; }
+            set { this["Limit64QamR2B3RmsEvm"].Value = value; }
         }
 
         public float Limit64QamR3B4RmsEvm
         {
             get { return (float)this["Limit64QamR3B4RmsEvm"].Value; }
-            set { this["Limit64QamR3B4RmsEvm"].Value = (object)value; }
+            set { this["Limit64QamR3B4RmsEvm"].Value = value; }
         }
 
         public float Limit64QamR5B6RmsEvm
         {
             get { return (float)this["Limit64QamR5B6RmsEvm"].Value; }
-            set { this["Limit64QamR5B6RmsEvm"].Value = (object)value; }
+            set { this["Limit64QamR5B6RmsEvm"].Value = value; }
         }
 
         public float Limit256QamR3B4RmsEvm
         {
             get { return (float)this["Limit256QamR3B4RmsEvm"].Value; }
-            set { this["Limit256QamR3B4RmsEvm"].Value = (object)value; }
+            set { this["Limit256QamR3B4RmsEvm"].Value = value; }
         }
 
         public float Limit256QamR5B6RmsEvm
         {
             get { return (float)this["Limit256QamR5B6RmsEvm"].Value; }
-            set { this["Limit256QamR5B6RmsEvm"].Value = (object)value; }
+            set { this["Limit256QamR5B6RmsEvm"].Value = value; }
         }
 
         public float UpperLimitA
         {
             get { return (float)this["UpperLimitA"].Value; }
-            set { this["UpperLimitA"].Value = (object)value; }
+            set { this["UpperLimitA"].Value = value; }
         }
 
         public float UpperLimitB
         {
             get { return (float)this["UpperLimitB"].Value; }
-            set { this["UpperLimitB"].Value = (object)value; }
+            set { this["UpperLimitB"].Value = value; }
         }
 
         public float LowerLimitA
         {
             get { return (float)this["LowerLimitA"].Value; }
-            set { this["LowerLimitA"].Value = (object)value; }
+            set { this["LowerLimitA"].Value = value; }
         }
 
         public float LowerLimitB
         {
             get { return (float)this["LowerLimitB"].Value; }
-            set { this["LowerLimitB"].Value = (object)value; }
+            set { this["LowerLimitB"].Value = value; }
         }
 
         public float LimitRmsEvm
         {
             get { return (float)this["LimitRmsEvm"].Value; }
-            set { this["LimitRmsEvm"].Value = (object)value; }
+            set { this["LimitRmsEvm"].Value = value; }
         }
 
         public float LimitChipsEvm
         {
             // The property is LimitChipsEvm but the key is "Limit1000ChipsEvm".
             get { return (float)this["Limit1000ChipsEvm"].Value; }
-            set { this["Limit1000ChipsEvm"].Value = (object)value; }
+            set { this["Limit1000ChipsEvm"].Value = value; }
         }
 
         public float LimitRfCarrSuppress
         {
             get { return (float)this["LimitRfCarrSuppress"].Value; }
-            set { this["LimitRfCarrSuppress"].Value = (object)value; }
+            set { this["LimitRfCarrSuppress"].Value = value; }
         }
 
         public bool WLANEvmLimitOn
@@ -532,19 +532,19 @@ namespace Agilent.SA.MAC.Sequencer
             // The key contains spaces ("WLAN EVM limit on"), unlike the other keys; lookups must
             // use exactly this text.
             get { return (bool)this["WLAN EVM limit on"].Value; }
-            set { this["WLAN EVM limit on"].Value = (object)value; }
+            set { this["WLAN EVM limit on"].Value = value; }
         }
 
         public float LimitSymbolClockError
         {
             get { return (float)this["LimitSymbolClockError"].Value; }
-            set { this["LimitSymbolClockError"].Value = (object)value; }
+            set { this["LimitSymbolClockError"].Value = value; }
         }
 
         public float LimitChipClockError
         {
             get { return (float)this["LimitChipClockError"].Value; }
-            set { this["LimitChipClockError"].Value = (object)value; }
+            set { this["LimitChipClockError"].Value = value; }
         }
 
         /// <summary>

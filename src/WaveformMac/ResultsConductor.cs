@@ -457,17 +457,17 @@ namespace Agilent.SA.MAC.WaveformMac
 
             if (numPoints > 0 && meanPwrCurmW > 0.0)
             {
-                meanPwrCurdBm = 10.0 * Math.Log10(meanPwrCurmW / (double)numPoints) + voltsSqToDbm;
+                meanPwrCurdBm = 10.0 * Math.Log10(meanPwrCurmW / numPoints) + voltsSqToDbm;
             }
             else
             {
                 meanPwrCurdBm = -999.0;
             }
 
-            if (minPwrCurmW < (double)float.Epsilon)
-                minPwrCurmW = (double)float.Epsilon;
-            if (maxPwrCurmW < (double)float.Epsilon)
-                maxPwrCurmW = (double)float.Epsilon;
+            if (minPwrCurmW < float.Epsilon)
+                minPwrCurmW = float.Epsilon;
+            if (maxPwrCurmW < float.Epsilon)
+                maxPwrCurmW = float.Epsilon;
 
             minPwrCurdBm = 10.0 * Math.Log10(minPwrCurmW) + voltsSqToDbm;
             maxPwrCurdBm = 10.0 * Math.Log10(maxPwrCurmW) + voltsSqToDbm;
@@ -527,8 +527,8 @@ namespace Agilent.SA.MAC.WaveformMac
         {
             AssertUtil.DebugAssert("WaveformMac.ResultsConductor.GetMeanOfTrace()", (inputArray.Length > 0), "", "", null);
             double meanArray = Keysight.NativeMemory.Arrays.NativeArray.Mean(inputArray, 0, inputArray.Length);
-            if (meanArray < (double)float.Epsilon || Double.IsNaN(meanArray))     // According to ConvertMagSqrTodBm function
-                meanArray = (double)float.Epsilon;
+            if (meanArray < float.Epsilon || Double.IsNaN(meanArray))     // According to ConvertMagSqrTodBm function
+                meanArray = float.Epsilon;
             double meanOfTrace;
 
             if (isVolt)

@@ -93,7 +93,7 @@ namespace Agilent.SA.MAC.WlanIbsp
 
         public double RfEnvelopeRbw
         {
-            get { return (double) m_RfEnvelopeRbw; }
+            get { return m_RfEnvelopeRbw; }
             set { m_RfEnvelopeRbw = value; }
         }
 
@@ -102,13 +102,13 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// 
         public bool GateView
         {
-            get { return (bool) m_gateView; }
+            get { return m_gateView; }
             set { m_gateView = value; }
         }
 
         public double GateViewSweepTime
         {
-            get { return (double) m_gateViewSweepTime; }
+            get { return m_gateViewSweepTime; }
             set { m_gateViewSweepTime = value; }
         }
 
@@ -117,7 +117,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// 
         public int TotalChannel
         {
-            get { return (int) m_totalChannel; }
+            get { return m_totalChannel; }
             set { m_totalChannel = value; }
         }
 
@@ -126,7 +126,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// 
         public int IndexToExecute
         {
-            get { return (int) m_indexToExecute; }
+            get { return m_indexToExecute; }
             set { m_indexToExecute = value; }
         }
 
@@ -135,7 +135,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// 
         public int AverageCount
         {
-            get { return (int) m_averageCount; }
+            get { return m_averageCount; }
             set { m_averageCount = value; }
         }
 
@@ -144,7 +144,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// 
         public int AverageNumber
         {
-            get { return (int) m_averageNumber; }
+            get { return m_averageNumber; }
             set { m_averageNumber = value; }
         }
 
@@ -153,7 +153,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// 
         public AverageModeSelection AverageMode
         {
-            get { return (AverageModeSelection) m_averageMode; }
+            get { return m_averageMode; }
             set { m_averageMode = value; }
         }
    
@@ -162,7 +162,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// 
         public AverageTypeSelection AverageType
         {
-            get { return (AverageTypeSelection) m_averageType; }
+            get { return m_averageType; }
             set { m_averageType = value; }
         }
    
@@ -172,23 +172,23 @@ namespace Agilent.SA.MAC.WlanIbsp
         ///
         public double SweepResolutionBW
         {
-            get { return (double) m_rbw; }
+            get { return m_rbw; }
             set { m_rbw = value; }
         }
         public double ChanBW
         {
-            get { return (double) m_chanBW; }
+            get { return m_chanBW; }
             set { m_chanBW = value; }
         }
 
         public string SweepResolutionBWType
         {
-            get { return (string) m_resolutionBWType; }
+            get { return m_resolutionBWType; }
             set { m_resolutionBWType = value; }
         }
         public DetectorMode SweepDetectorMode
         {
-            get { return (DetectorMode) m_detectorMode; }
+            get { return m_detectorMode; }
             set { m_detectorMode = value; }
         }
 
@@ -432,14 +432,14 @@ namespace Agilent.SA.MAC.WlanIbsp
 
             m_AcqHandler.ADCDither = true;
 
-            ((IMac)m_AcqHandler).Setup();
+            m_AcqHandler.Setup();
 
             // Integer division truncates: 8e6 / 10e3 gives 800 bins; an RBW that does not divide
             // the channel width drops the remainder.
             IntegBinNum = (int)(m_chanBW / m_rbw);
             if (null != SpecTraceOut)
             {
-                if (SpecTraceOut.Count != (int)(m_totalChannel * IntegBinNum))
+                if (SpecTraceOut.Count != m_totalChannel * IntegBinNum)
                 {
                     SpecTraceOut.Resize(((int)(m_totalChannel * IntegBinNum)));
                 }
@@ -457,7 +457,7 @@ namespace Agilent.SA.MAC.WlanIbsp
                 // The 9 extra points let the last channel measure 9 bins beyond its edge, so
                 // CalculatePowers can form a full 10-bin sum at every output point: 40 * 800 + 9 =
                 // 32009.
-                if (SpecTrace10khz.Count != (int)(m_totalChannel * IntegBinNum + 9))  // IntegBinNum * m_totalChannel + 9
+                if (SpecTrace10khz.Count != m_totalChannel * IntegBinNum + 9)  // IntegBinNum * m_totalChannel + 9
                 {
                     SpecTrace10khz.Resize(((int)(m_totalChannel * IntegBinNum + 9)));
                 }
@@ -584,7 +584,7 @@ namespace Agilent.SA.MAC.WlanIbsp
                 return;
             }
 
-            m_Variables["StatusBits"].Value = ((IMacEngine)m_AcqHandler).Variables["StatusBits"].Value;
+            m_Variables["StatusBits"].Value = m_AcqHandler.Variables["StatusBits"].Value;
 
             // The first acquisition of the first channel captures the RF envelope.
             if (m_indexToExecute == 0 && m_RfEnvelopeFlag)
@@ -609,7 +609,7 @@ namespace Agilent.SA.MAC.WlanIbsp
                 m_AcqHandler.ResolutionBW = SweepResolutionBW;
                 m_AcqHandler.ResolutionBWType = SweepResolutionBWType;
                 m_AcqHandler.DetectorMode = SweepDetectorMode;
-                ((IMac)m_AcqHandler).Setup();
+                m_AcqHandler.Setup();
                 base.ExecuteTask();
                 return;
             }
@@ -648,7 +648,7 @@ namespace Agilent.SA.MAC.WlanIbsp
                     m_IntegBinNum++;
                     m_MaxHoldNum = 0;
                     m_AcqHandler.CenterFrequency = StartFrequency + ChanBW * m_indexToExecute + ResolutionBW * m_IntegBinNum;
-                    ((IMac)m_AcqHandler).Setup();
+                    m_AcqHandler.Setup();
                     base.ExecuteTask();
                 }
             }

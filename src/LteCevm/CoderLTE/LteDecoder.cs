@@ -325,7 +325,7 @@ namespace Agilent.SA.MAC.LteCevm.CoderLTE {
         private void de_rateMatching(int r) {
             float[] e        = _e_data[r];
             int bitNormal    = _param.D[r];
-            int tcSubblock   = (int)Math.Ceiling((double)bitNormal / (double)_C_tc_subblock);
+            int tcSubblock   = (int)Math.Ceiling(bitNormal / (double)_C_tc_subblock);
             Array.Copy(_ir_buf_ini[r], _ir_buf[r], _ir_buf[r].Length);
             float[]  circularBuf;
             int cnt;
@@ -337,7 +337,7 @@ namespace Agilent.SA.MAC.LteCevm.CoderLTE {
             // Starting position for the redundancy version. Example: Ncb = 3 * 32 * 10 = 960 and
             // tcSubblock 10 give ceil(960/80) = 12, so RV 1 starts at k0 = 10 * (2 * 12 * 1 + 2) =
             // 260.
-            int k0 = tcSubblock*(2*(int)Math.Ceiling((double)(Ncb)/(8d*tcSubblock))*_param.RV_Index+2);
+            int k0 = tcSubblock*(2*(int)Math.Ceiling(Ncb / (8d*tcSubblock))*_param.RV_Index+2);
             int v = 0;
             int k;
             cnt = 0;
@@ -408,7 +408,7 @@ namespace Agilent.SA.MAC.LteCevm.CoderLTE {
                 d_tc[i] = float.MinValue;
             }
             for (int i = nullSlots; i < d_tc.Length; i++) {
-                d_tc[i] = (float)0;
+                d_tc[i] = 0;
             }
 
             int index = 0;

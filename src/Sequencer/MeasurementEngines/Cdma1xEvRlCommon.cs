@@ -100,7 +100,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             int  l = WidthOfData;
             // The first and last blocks map to themselves, so only blocks 1 to n-2 are visited.
             int numOfBitReverseData = numOfData - 2;
-            float tempValue = (float)0;
+            float tempValue = 0;
 
             for (int i = 1; i <= numOfBitReverseData; i++)
             {
@@ -147,7 +147,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             int WidthOfData = numOfData / 2;
             int l = WidthOfData;
             int numOfBitReverseData = numOfData - 2;
-            double tempValue = (double)0;
+            double tempValue = 0;
 
             for (int i = 1; i <= numOfBitReverseData; i++)
             {

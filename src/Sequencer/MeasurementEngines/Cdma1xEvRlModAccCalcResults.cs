@@ -157,7 +157,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             invalidVector = new float[length];
             for (int j = 0; j < length; j++)
             {
-                invalidVector[j] = (float)0;
+                invalidVector[j] = 0;
                 m_calcData[suffix + variableKey].Value = invalidVector;
             }
         }
@@ -322,7 +322,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             codeDomainErrorV[i] = cdm_cde_t;
                             symbolRateV[i] = baseSymbolRate;
                             symbolWidthV[i] = baseSymbolWidth;
-                            activeStateV[i] = (double)activeStateValue;
+                            activeStateV[i] = activeStateValue;
 
                         }
                         else
@@ -336,9 +336,9 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             symbolRateV[2 * i + 1] = baseSymbolRate;	
                             symbolWidthV[2 * i] = baseSymbolWidth;		
                             symbolWidthV[2 * i + 1] = baseSymbolWidth;	
-                            activeStateV[2 * i] = (double)activeStateValue;
+                            activeStateV[2 * i] = activeStateValue;
 
-                            activeStateV[2 * i + 1] = (double)activeStateValue;
+                            activeStateV[2 * i + 1] = activeStateValue;
                         }
             }//--------------------------------------------------------------
 
@@ -353,7 +353,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
                 int symbolRate = Cdma1xEvRlCommon.GetSymbolRate(levelNumber);
                 int symbolWidth = Cdma1xEvRlCommon.GetSymbolWidth(baseCodeLevel, levelNumber);
-                int numCodesAtLevelN = (int)Math.Pow(2.0, (double)levelNumber);
+                int numCodesAtLevelN = (int)Math.Pow(2.0, levelNumber);
                 offset = 2 * Cdma1xEvRlCommon.GetLevelOffset(minCodeLevel, levelNumber);
 
                 double cdm_cdp_channel_i_dbl = double.NaN;
@@ -413,7 +413,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             codeDomainErrorV[2 * kcount] = cdm_cde_channel_i_dbl;
                             symbolRateV[2 * kcount] = symbolRateValue;
                             symbolWidthV[2 * kcount] = symbolWidth;
-                            activeStateV[2 * kcount] = (double)(activeStateValueI);
+                            activeStateV[2 * kcount] = activeStateValueI;
 
                         }
                         else if (iqType == 1)
@@ -424,7 +424,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             symbolRateV[2 * kcount + 1] = symbolRateValue;
                             symbolWidthV[2 * kcount + 1] = symbolWidth;
 
-                            activeStateV[2 * kcount + 1] = (double)(activeStateValueQ);
+                            activeStateV[2 * kcount + 1] = activeStateValueQ;
                         }
                         else // i.e. (iqType == (int)rfPilotChannelType::rfIQ_chl)
                         {
@@ -432,12 +432,12 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             codeDomainErrorV[2 * kcount] = cdm_cde_channel_i_dbl;
                             symbolRateV[2 * kcount] = symbolRateValue;
                             symbolWidthV[2 * kcount] = symbolWidth;
-                            activeStateV[2 * kcount] = (double)(activeStateValueI);
+                            activeStateV[2 * kcount] = activeStateValueI;
                             codeDomainPowerV[2 * kcount + 1] = cdm_cdp_channel_q_dbl;
                             codeDomainErrorV[2 * kcount + 1] = cdm_cde_channel_q_dbl;
                             symbolRateV[2 * kcount + 1] = symbolRateValue;
                             symbolWidthV[2 * kcount + 1] = symbolWidth;
-                            activeStateV[2 * kcount + 1] = (double)(activeStateValueQ);
+                            activeStateV[2 * kcount + 1] = activeStateValueQ;
                         }
                     }
                     else
@@ -446,7 +446,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         codeDomainErrorV[kcount] = cdm_cde_channel_t_dbl;
                         symbolRateV[kcount] = symbolRateValue;
                         symbolWidthV[kcount] = symbolWidth;
-                        activeStateV[kcount] = (double)(activeStateValueIQcomb);
+                        activeStateV[kcount] = activeStateValueIQcomb;
                     }
                 }
             }//-- End active-channel ---------
@@ -484,10 +484,10 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             {
                 maxCodeLevel = 8;
             }
-            int numCodesAtSelectedCodeLevel = (int)Math.Pow(2.0, (double)maxCodeLevel);
+            int numCodesAtSelectedCodeLevel = (int)Math.Pow(2.0, maxCodeLevel);
             int symbolRate = Cdma1xEvRlCommon.GetSymbolRate(maxCodeLevel);
             int symbolWidth = Cdma1xEvRlCommon.GetSymbolWidth(baseCodeLevel, maxCodeLevel);
-            int numCodesAtLevelN = (int)Math.Pow(2.0, (double)baseCodeLevel);
+            int numCodesAtLevelN = (int)Math.Pow(2.0, baseCodeLevel);
 
             int offset = 2 * Cdma1xEvRlCommon.GetLevelOffset(minCodeLevel, maxCodeLevel);
 
@@ -539,7 +539,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         codeDomainErrorV[i] = cdm_cde_t;
                         symbolRateV[i] = symbolRate;
                         symbolWidthV[i] = symbolWidth;
-                        activeStateV[i] = (double)0;
+                        activeStateV[i] = 0;
                         
                     }
                     else
@@ -553,8 +553,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         symbolRateV[2 * i + 1] = symbolRate;
                         symbolWidthV[2 * i] = symbolWidth;
                         symbolWidthV[2 * i + 1] = symbolWidth;
-                        activeStateV[2 * i] = (double)0;
-                        activeStateV[2 * i + 1] = (double)0;
+                        activeStateV[2 * i] = 0;
+                        activeStateV[2 * i + 1] = 0;
                     }
                 }
             }
@@ -562,14 +562,14 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             double activeStateValue = 1.0;
             for (int code_channel_count = 0; code_channel_count < numActiveChannels; code_channel_count++)
             {
-                int levelNumber = activeChannelsList[(int)(code_channel_count * 3)];
-                int levelIndex = activeChannelsList[(int)(code_channel_count * 3 + 1)];
-                int iqType = activeChannelsList[(int)(code_channel_count * 3 + 2)];
+                int levelNumber = activeChannelsList[code_channel_count * 3];
+                int levelIndex = activeChannelsList[code_channel_count * 3 + 1];
+                int iqType = activeChannelsList[code_channel_count * 3 + 2];
                 
                 int symbolRate_a = Cdma1xEvRlCommon.GetSymbolRate(levelNumber);
 
                 int symbolWidth_a = Cdma1xEvRlCommon.GetSymbolWidth(baseCodeLevel, levelNumber);
-                int numCodesAtLevelN_a = (int)Math.Pow(2.0, (double)levelNumber);
+                int numCodesAtLevelN_a = (int)Math.Pow(2.0, levelNumber);
                 
                 double symbolRateValue = symbolRate_a;
                 int iqTypeAdjusted = iqType > 0 ? 1 : 0;
@@ -647,14 +647,14 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             float[] verifierActiveChannelList = (float[])m_calcData["activeChannelListV"].Value;
             AssertUtil.DebugAssert(this.Name, verifierActiveChannelList != null, "updateActiveChannelStatus 1 fail");
             AssertUtil.DebugAssert(this.Name, verifierActiveChannelList.Length % 3 == 0, "updateActiveChannelStatus 2 fail");
-            m_numActiveChannels = (int)verifierActiveChannelList.Length / 3;
+            m_numActiveChannels = verifierActiveChannelList.Length / 3;
             m_numActiveChannelsReal = 0;
             m_numActiveChannelsImag = 0;
 
             float[] verifierModFormatList = (float[])m_calcData["modFormatListV"].Value;
             int numCodesInVref = 0;
             for (int l = minCodeL; l <= maxCodeL; l++)
-                numCodesInVref += (int)Math.Pow(2.0, (double)l);
+                numCodesInVref += (int)Math.Pow(2.0, l);
             numCodesInVref *= 2; // for I and Q
 
             AssertUtil.DebugAssert(this.Name, verifierModFormatList != null, "updateActiveChannelStatus 3 fail");
@@ -669,11 +669,11 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 int temp = vActiveChIQMod[i * 4 + 0];
                 int index = vActiveChIQMod[i * 4 + 1];
                 AssertUtil.DebugAssert(this.Name, temp >= minCodeL && temp <= maxCodeL, "updateActiveChannelStatus 4 fail");
-                AssertUtil.DebugAssert(this.Name, index >= 0 && index < (int)Math.Pow(2.0, (double)temp), "updateActiveChannelStatus 5 fail");
+                AssertUtil.DebugAssert(this.Name, index >= 0 && index < (int)Math.Pow(2.0, temp), "updateActiveChannelStatus 5 fail");
                 int numCodesFromLevelZero = 0;
                 for (int nc = minCodeL; nc < temp; nc++)
                 {
-                    int numCodesAtLevelN = (int)Math.Pow(2.0, (double)nc);
+                    int numCodesAtLevelN = (int)Math.Pow(2.0, nc);
                     numCodesFromLevelZero += numCodesAtLevelN;
                 }
                 int offsetCDP = 2 * numCodesFromLevelZero;

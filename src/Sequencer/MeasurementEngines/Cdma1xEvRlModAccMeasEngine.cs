@@ -1731,8 +1731,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
                 // A code at a lower level covers 2^(max-level) leaf codes spaced 2^level apart;
                 // e.g. level 4, index 4, with max level 5 marks leaves 4 and 20.
-                int levelScale = (int)(Math.Pow(2, (int)(maxCodeLevel - channelCodeLevel)));
-                int codeScale = (int)(Math.Pow(2, (int)(channelCodeLevel)));
+                int levelScale = (int)(Math.Pow(2, maxCodeLevel - channelCodeLevel));
+                int codeScale = (int)(Math.Pow(2, channelCodeLevel));
 
                 for (int j = 0; j < levelScale; j++)
                 {

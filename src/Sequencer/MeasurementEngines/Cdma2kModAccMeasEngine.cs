@@ -238,13 +238,13 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             m_Variables.Add("demodAnalysisPCGOffset", 0);
             m_Variables.Add("doPreFrequencyEstimationFlag", true);
             m_Variables.Add("evmIncludingIQOffset", true);
-            m_Variables.Add("maximumCodeLevel", (int)7);
-            m_Variables.Add("minimumCodeLevelUplink", (int)1);
-            m_Variables.Add("pnOffset", (int)0);
+            m_Variables.Add("maximumCodeLevel", 7);
+            m_Variables.Add("minimumCodeLevelUplink", 1);
+            m_Variables.Add("pnOffset", 0);
             m_Variables.Add("Rc1 & Rc2 ", false);
             m_Variables.Add("signalChipRate", (float)1228800.0);
             m_Variables.Add("spectralInversion", false);
-            m_Variables.Add("totalNumSlots", (int)1);
+            m_Variables.Add("totalNumSlots", 1);
             m_Variables.Add("useMultiChannelEstimator", false);
         }
         #endregion
@@ -306,7 +306,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // The peak code-domain error comes back as linear power and is reported in dB.
                 m_peakCde = MathUtilities.LinearPowerToDb(m_Cdma2kModAccBebopHandler.PeakCdeValue);
                 m_peakCdeChannelNumber = m_Cdma2kModAccBebopHandler.PeakCdeCodeIndex;
-                m_numActiveChannels = (double)m_Cdma2kModAccBebopHandler.NumActiveChannels;
+                m_numActiveChannels = m_Cdma2kModAccBebopHandler.NumActiveChannels;
             }
 
             // Without a time reference there is no trigger to measure from, so the offset is

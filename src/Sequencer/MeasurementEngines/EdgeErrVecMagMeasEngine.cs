@@ -737,11 +737,11 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         HighSymbolRateModeFlag, (int)Agilent.SA.Types.GsmBurstType.Normal, out iTsc,
                         out m_modFormat, out burstType, out slotPhase, out phaseOffset);
 
-                mDetectedTSC = (double)iTsc;
+                mDetectedTSC = iTsc;
                 m_modFormatDouble = UpdateModScheme();
 
                 // Amplitude droop is reported over 142 symbols.
-                m_AmpDroop = (double)m_TotalNumSymbols * m_EdgeEvmBebopHandler.SymbolDroopRate;
+                m_AmpDroop = m_TotalNumSymbols * m_EdgeEvmBebopHandler.SymbolDroopRate;
                 // The skew is in symbols. Dividing by SymbolRate converts it to seconds, so
                 // SymbolRate must be non-zero.
                 m_AMPMOffset = m_EdgeEvmBebopHandler.AmpmTimeSkewInSymbols / SymbolRate;

@@ -380,7 +380,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
         private static bool Has(GsmBurstMode mode, GsmBurstMode flag)
         {
-            return (int)flag != 0 && ((int)mode & (int)flag) == (int)flag;
+            return flag != 0 && ((int)mode & (int)flag) == (int)flag;
         }
 
         /// <summary>The same tests, in the same order, as the results generator uses on a burst mode.</summary>

@@ -47,9 +47,9 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines {
       int t = sync == PvT.BurstSyncType.Symbol ? 0 : sync == PvT.BurstSyncType.Preamble ? 1 : 2;
       // With six entries each row holds three burst types, so Preamble with burst value 1 gives n
       // = 3*1 + 1 = 4.
-      int n = (int)BurstToleranceTimes.Length / 2 * t + (int)burst;
+      int n = BurstToleranceTimes.Length / 2 * t + (int)burst;
       // The bound works out to 6, so row 2 (n >= 6) always takes the fallback.
-      if (n < 2*(int)BurstToleranceTimes.Length / 2)
+      if (n < 2* BurstToleranceTimes.Length / 2)
       {
         return BurstToleranceTimes[n];
       }

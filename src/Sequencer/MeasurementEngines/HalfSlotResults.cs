@@ -108,7 +108,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             peakCdeValue = double.NaN;
             peakCdeCodeIndex = 0;
             peakCdeCodeLevel = 0;
-            peakCdeIqPart = (int)0;
+            peakCdeIqPart = 0;
 
             totalPowerVSqr = double.NaN;
             totalPowerDb = double.NaN;
@@ -150,7 +150,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             maxInactiveChanPower = double.NaN;
             maxInactiveChanCodeLevel = 0;
             maxInactiveChanCodeIndex = 0;
-            maxInactiveChanCodeIqPart = (int)0;
+            maxInactiveChanCodeIqPart = 0;
 
             // AuxPilot
             auxPilotPresent = false;

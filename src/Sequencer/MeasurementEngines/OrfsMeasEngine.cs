@@ -1126,7 +1126,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 case Orfs.FilterType.SyncTuned5:
                 default:
                     //calc filter function
-                    m_syncTunedFilterMop.NumberOfPoles = (int)(5);
+                    m_syncTunedFilterMop.NumberOfPoles = 5;
                     m_syncTunedFilterMop.Rbw = rbw;
                     m_syncTunedFilterMop.CalcFreq3dB();
                     // Span for the five-pole filter, widened from its 3 dB frequency by
@@ -1320,7 +1320,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             double temp1 = 0;
             // The log-average mode already yields dB, so only power averaging (mode 0) is
             // converted here.
-            if (infoT.ModSel && infoT.Rbw == measuredRbw && (int)ModulationAverage == 0)
+            if (infoT.ModSel && infoT.Rbw == measuredRbw && ModulationAverage == 0)
             {
                 temp1 = infoT.ModPwr[negPosIndex];
                 infoT.ModPwr[negPosIndex] = 10.0 * Math.Log10(temp1) + ActiveInput.GetVoltsSqToDbm();
@@ -2423,8 +2423,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             // standard's own tables are used.
             if (standard == Agilent.SA.Types.ListSequencerRadioStandard.GSM)
             {
-                limitSegment = m_SpecTable[(int)GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Relative];
-                specLimitSegment = m_SpecTable[(int)GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Absolute];
+                limitSegment = m_SpecTable[GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Relative];
+                specLimitSegment = m_SpecTable[GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Absolute];
             }
             else if (m_burstType == Agilent.SA.Types.GsmBurstType.Hsr)
             {
@@ -2451,8 +2451,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             }
             else
             {
-                limitSegment = m_SpecTable[(int)GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Relative];
-                specLimitSegment = m_SpecTable[(int)GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Absolute];
+                limitSegment = m_SpecTable[GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Relative];
+                specLimitSegment = m_SpecTable[GetMeasModeIndex(standard), limitTableStandard, (int)measType, (int)limitTableDevice, (int)LimitTableValueType.Absolute];
             }
 
             // Get the offset row in the table
@@ -2587,7 +2587,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             if (specLimitSegment[0, 0] < 0)
             {
                 if (numOfCarries > 1)
-                    outputLimit[(int)LimitTableValueType.Absolute] = specLimitSegment[0, 1] + (10.0 * Math.Log10((double)numOfCarries));
+                    outputLimit[(int)LimitTableValueType.Absolute] = specLimitSegment[0, 1] + (10.0 * Math.Log10(numOfCarries));
                 else
                     outputLimit[(int)LimitTableValueType.Absolute] = specLimitSegment[0, 1];
             }
@@ -2621,7 +2621,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     if (power == specLimitSegment[powerColumn, (int)LimitTableStandard.GSM900])
                     {
                         if (numOfCarries > 1)
-                            outputLimit[(int)LimitTableValueType.Absolute] = specLimitSegment[powerColumn, offsetRow + 1] + (10.0 * Math.Log10((double)numOfCarries));
+                            outputLimit[(int)LimitTableValueType.Absolute] = specLimitSegment[powerColumn, offsetRow + 1] + (10.0 * Math.Log10(numOfCarries));
                         else
                             outputLimit[(int)LimitTableValueType.Absolute] = specLimitSegment[powerColumn, offsetRow + 1];
                     }
@@ -2633,7 +2633,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         double measValue_2 = specLimitSegment[powerColumn + 1, offsetRow + 1];  // measured value for second power
                         double slope = (measValue_2 - measValue_1) / (powerValue_2 - powerValue_1);
                         if (numOfCarries > 1)
-                            outputLimit[(int)LimitTableValueType.Absolute] = measValue_1 + (slope * (power - powerValue_1)) + (10.0 * Math.Log10((double)numOfCarries));
+                            outputLimit[(int)LimitTableValueType.Absolute] = measValue_1 + (slope * (power - powerValue_1)) + (10.0 * Math.Log10(numOfCarries));
                         else
                             outputLimit[(int)LimitTableValueType.Absolute] = measValue_1 + (slope * (power - powerValue_1));
                     }
@@ -2657,7 +2657,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     if (power == specLimitSegment[powerColumn, (int)LimitTableStandard.GSM900])
                     {
                         if (numOfCarries > 1)
-                            outputLimit[(int)LimitTableValueType.Absolute] = holdOutPositionValue + (10.0 * Math.Log10((double)numOfCarries));
+                            outputLimit[(int)LimitTableValueType.Absolute] = holdOutPositionValue + (10.0 * Math.Log10(numOfCarries));
                         else
                             outputLimit[(int)LimitTableValueType.Absolute] = holdOutPositionValue;
                     }
@@ -2684,7 +2684,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         double measValue_2 = holdOutNegativeValue;  // measured value for second power
                         double slope = (measValue_2 - measValue_1) / (powerValue_2 - powerValue_1);
                         if (numOfCarries > 1)
-                            outputLimit[(int)LimitTableValueType.Absolute] = measValue_1 + (slope * (power - powerValue_1)) + (10.0 * Math.Log10((double)numOfCarries));
+                            outputLimit[(int)LimitTableValueType.Absolute] = measValue_1 + (slope * (power - powerValue_1)) + (10.0 * Math.Log10(numOfCarries));
                         else
                             outputLimit[(int)LimitTableValueType.Absolute] = measValue_1 + (slope * (power - powerValue_1));
                     }		// end find the limit

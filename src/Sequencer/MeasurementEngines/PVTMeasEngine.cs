@@ -1524,7 +1524,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 m_EdgeEvmBebopHandler.Data.GetHashCode() != iqSamples.GetHashCode())
             {
                 Array unManagedMemoryArr = m_EdgeEvmBebopHandler.Data.StdArray;
-                GCHandle _gcHandle = GCHandle.Alloc((object)unManagedMemoryArr, GCHandleType.Pinned);
+                GCHandle _gcHandle = GCHandle.Alloc(unManagedMemoryArr, GCHandleType.Pinned);
                 m_EdgeEvmBebopHandler.ExecuteTask();
                 _gcHandle.Free();
             }
@@ -1733,7 +1733,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 m_EdgeEvmBebopHandler.CodeWordLength = CodeWordLength;
                 m_EdgeEvmBebopHandler.SlotSyncMode = SlotSyncMode;
                 m_EdgeEvmBebopHandler.SpectralInversionFlag = SpectralInversionFlag;
-                m_EdgeEvmBebopHandler.ManualTscIndex = (int)ManualTscIndex;
+                m_EdgeEvmBebopHandler.ManualTscIndex = ManualTscIndex;
                 m_EdgeEvmBebopHandler.UseClientCodeWords = UseClientCodeWords;
                 m_EdgeEvmBebopHandler.DerivedSpecFlag = DerivedSpecFlag;
                 m_EdgeEvmBebopHandler.SyncMode = SyncMode;
@@ -2463,7 +2463,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             double avgBurstMaqSqr = CalculateAvgMagSqrOfUsefulPart(magSqArray, m_GsmBurstStartPointArray[j], m_GsmBurstStopPointArray[j]);
                             // The burst centre is the integer midpoint of its start and stop
                             // points.
-                            int burstT0forGsm1stBurstWidthTime = (int)((m_GsmBurstStartPointArray[j] + m_GsmBurstStopPointArray[j]) / 2);
+                            int burstT0forGsm1stBurstWidthTime = (m_GsmBurstStartPointArray[j] + m_GsmBurstStopPointArray[j]) / 2;
                             int searchRangePt = Convert.ToInt32((ExpectedBurstSlotTime) / m_SampleInterval);
                             double gsmFirstBurstWidthTime = CalculateGsmFirstBurstWidthTime(magSqArray, burstT0forGsm1stBurstWidthTime, searchRangePt, avgBurstMaqSqr);
 
@@ -3568,7 +3568,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 mDetectedTSC = detectedTsc;
                 m_modFormatDouble = UpdateModScheme();
                 // Droop is the per-symbol rate scaled to the full 142-symbol span.
-                m_AmpDroop = (double)m_TotalNumSymbols * m_EdgeEvmBebopHandler.SymbolDroopRate;
+                m_AmpDroop = m_TotalNumSymbols * m_EdgeEvmBebopHandler.SymbolDroopRate;
                 // A skew in symbols divided by the symbol rate gives seconds.
                 m_AMPMOffset = m_EdgeEvmBebopHandler.AmpmTimeSkewInSymbols / SymbolRate;
                 // T0 converted to seconds.

@@ -903,39 +903,39 @@ public class PVTResultsGenerator : ArrayManagementBase {
                     m_PowerRefArray = new int[m_BurstModeArray.Length];
                     for (int i = 0; i < m_BurstModeArray.Length; i++) {
                         if (m_BurstModeArray[i] == (int)GsmBurstMode.EDGE) {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetEdgePowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetEdgePowerRefRegion(radioBand, radioDevice);
                             }
                         else if ((m_BurstModeArray[i] & (int)GsmBurstMode.MOD_GMSK) == (int)GsmBurstMode.MOD_GMSK ||
                                  (m_BurstModeArray[i] & (int)GsmBurstMode.PACKET_GMSK) == (int)GsmBurstMode.PACKET_GMSK)
                         {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);
                         }
                         else if ((m_BurstModeArray[i] & (int)GsmBurstMode.ACCESS) == (int)GsmBurstMode.ACCESS)
                         {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetAccessPowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetAccessPowerRefRegion(radioBand, radioDevice);
                         }
                         else if ((m_BurstModeArray[i] & (int)GsmBurstMode.QAM_16_NORMAL) == (int)GsmBurstMode.QAM_16_NORMAL ||
                                  (m_BurstModeArray[i] & (int)GsmBurstMode.QAM_16_NORMAL_AS) == (int)GsmBurstMode.QAM_16_NORMAL_AS)
                         {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetQam16NormalPowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetQam16NormalPowerRefRegion(radioBand, radioDevice);
                         }
                         else if ((m_BurstModeArray[i] & (int)GsmBurstMode.QAM_32_NORMAL) == (int)GsmBurstMode.QAM_32_NORMAL)
                         {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetQam32NormalPowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetQam32NormalPowerRefRegion(radioBand, radioDevice);
                         }
                         else if ((m_BurstModeArray[i] & (int)GsmBurstMode.QPSK) == (int)GsmBurstMode.QPSK)
                         {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetQpskPowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetQpskPowerRefRegion(radioBand, radioDevice);
                         }
                         else if ((m_BurstModeArray[i] & (int)GsmBurstMode.QAM_16_HSR) == (int)GsmBurstMode.QAM_16_HSR) {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetQam16HsrPowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetQam16HsrPowerRefRegion(radioBand, radioDevice);
                         }
                         else if ((m_BurstModeArray[i] & (int)GsmBurstMode.QAM_32_HSR) == (int)GsmBurstMode.QAM_32_HSR) {
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetQam32HsrPowerRefRegion(radioBand, radioDevice);
+                            m_PowerRefArray[i] = GsmLimitMask.GetQam32HsrPowerRefRegion(radioBand, radioDevice);
                         }
                         else {
                             // An unknown burst mode uses the GMSK reference region.
-                            m_PowerRefArray[i] = (int)GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);  // Actually unknown = GMSK
+                            m_PowerRefArray[i] = GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);  // Actually unknown = GMSK
                         }
                     }
                 }
@@ -946,42 +946,42 @@ public class PVTResultsGenerator : ArrayManagementBase {
                 case GmskEdgePvT.MeasModeEnum.GMSK:
                     if (((int) burstMode & (int) GsmBurstMode.MOD_GMSK) == (int) GsmBurstMode.MOD_GMSK ||
                         ((int) burstMode & (int) GsmBurstMode.PACKET_GMSK) == (int) GsmBurstMode.PACKET_GMSK) {
-                        m_PowerRef = (int) GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.ACCESS) == (int) GsmBurstMode.ACCESS) {
-                        m_PowerRef = (int) GsmLimitMask.GetAccessPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetAccessPowerRefRegion(radioBand, radioDevice);
                     }
                     break;
                 case GmskEdgePvT.MeasModeEnum.EDGE:
                     if (burstMode == GsmBurstMode.EDGE)	{		
-                        m_PowerRef = (int) GsmLimitMask.GetEdgePowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetEdgePowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.MOD_GMSK) == (int) GsmBurstMode.MOD_GMSK ||
                              ((int) burstMode & (int) GsmBurstMode.PACKET_GMSK) == (int) GsmBurstMode.PACKET_GMSK) {
-                        m_PowerRef = (int) GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetGmskPowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.ACCESS) == (int) GsmBurstMode.ACCESS) {
-                        m_PowerRef = (int) GsmLimitMask.GetAccessPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetAccessPowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.QAM_16_NORMAL) == (int) GsmBurstMode.QAM_16_NORMAL ||
                              ((int) burstMode & (int) GsmBurstMode.QAM_16_NORMAL_AS) == (int) GsmBurstMode.QAM_16_NORMAL_AS) {
-                        m_PowerRef = (int) GsmLimitMask.GetQam16NormalPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetQam16NormalPowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.QAM_32_NORMAL) == (int) GsmBurstMode.QAM_32_NORMAL) {
-                        m_PowerRef = (int) GsmLimitMask.GetQam32NormalPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetQam32NormalPowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.QPSK) == (int) GsmBurstMode.QPSK) {
-                        m_PowerRef = (int) GsmLimitMask.GetQpskPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetQpskPowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.QAM_16_HSR) == (int) GsmBurstMode.QAM_16_HSR) {
-                        m_PowerRef = (int) GsmLimitMask.GetQam16HsrPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetQam16HsrPowerRefRegion(radioBand, radioDevice);
                     }
                     else if (((int) burstMode & (int) GsmBurstMode.QAM_32_HSR) == (int) GsmBurstMode.QAM_32_HSR) {
-                        m_PowerRef = (int) GsmLimitMask.GetQam32HsrPowerRefRegion(radioBand, radioDevice);
+                        m_PowerRef = GsmLimitMask.GetQam32HsrPowerRefRegion(radioBand, radioDevice);
                     }
                     else {
                         // In EDGE mode, an unknown burst mode uses the EDGE reference region.
-                        m_PowerRef = (int) GsmLimitMask.GetEdgePowerRefRegion(radioBand, radioDevice); // Actually unknown = EDGE
+                        m_PowerRef = GsmLimitMask.GetEdgePowerRefRegion(radioBand, radioDevice); // Actually unknown = EDGE
                     }
                     break;
                 default:
@@ -1041,7 +1041,7 @@ public class PVTResultsGenerator : ArrayManagementBase {
             // it's Burst Mode directly in TS mode
             GsmBurstMode burstMode;
             if (m_BurstSyncType == PvT.BurstSyncType.Symbol && m_BurstModeArray != null) {
-                int i = (int) m_BurstFoundIndexMap[(int) nBurstIndex];
+                int i = (int) m_BurstFoundIndexMap[nBurstIndex];
                 burstMode = (GsmBurstMode) m_BurstModeArray[i];
             }
             else {
@@ -1078,7 +1078,7 @@ public class PVTResultsGenerator : ArrayManagementBase {
             }
 
             if (refPowerType == GsmMaskRefPowerType.ESTIMATED) { 
-                int i = (int) m_BurstFoundIndexMap[(int) nBurstIndex];
+                int i = (int) m_BurstFoundIndexMap[nBurstIndex];
                 // The estimated magnitude is read by slot index and turned into dBm with the same
                 // offset and AmpCorr as the full-slot power.
                 m_EstimatedCarrierPwrAvgArray[i] = m_EstimatedMagSqArray[i];
@@ -1473,7 +1473,7 @@ public class PVTResultsGenerator : ArrayManagementBase {
                 double refPower;
                 
                 if (m_LimitMaskAutoScaling == true) {
-                    int i = (int) m_BurstFoundIndexMap[(int) bIndex];
+                    int i = (int) m_BurstFoundIndexMap[bIndex];
                     if (m_BurstModeArray[i] == (int) GsmBurstMode.GMSK ||
                         (m_BurstModeArray[i] & (int) GsmBurstMode.ACCESS) == (int) GsmBurstMode.ACCESS ||
                         (m_BurstModeArray[i] & (int) GsmBurstMode.PACKET_GMSK) == (int) GsmBurstMode.PACKET_GMSK)

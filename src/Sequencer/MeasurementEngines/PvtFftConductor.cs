@@ -171,7 +171,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				// Takes the ceiling of log2 and compares it back, which only matches for exact
 				// powers of two; 512 gives n = 9, while 500 gives n = 9 and 2^9 = 512, so the DFT
 				// is used.
-				int n = (Int32)Math.Ceiling(Math.Log((double)fftLen, 2.0));
+				int n = (Int32)Math.Ceiling(Math.Log(fftLen, 2.0));
 				if (fftLen == (Int32)Math.Pow(2.0, n))
 				{
 					// Use the FFT algorithm

@@ -101,46 +101,46 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             float[] floatDefaultValue = new float[]{};
             double[] doubleDefaultValue = new double[]{};
 
-            m_Variables.Add("TdscdmaSubFrameNumberUnderTest", (object)0);
+            m_Variables.Add("TdscdmaSubFrameNumberUnderTest", 0);
             m_Variables.Add("PhaseRotateCodeChannelEntryV", floatDefaultValue);
-            m_Variables.Add("TdscdmaRelativeTimingReference", (object)0);
+            m_Variables.Add("TdscdmaRelativeTimingReference", 0);
             
-            m_Variables.Add("TdscdmaMaxUserNum0", (object)0);
-            m_Variables.Add("TdscdmaMaxUserNum1", (object)0);
-            m_Variables.Add("TdscdmaMaxUserNum2", (object)0);
-            m_Variables.Add("TdscdmaMaxUserNum3", (object)0);
-            m_Variables.Add("TdscdmaMaxUserNum4", (object)0);
-            m_Variables.Add("TdscdmaMaxUserNum5", (object)0);
-            m_Variables.Add("TdscdmaMaxUserNum6", (object)0);
+            m_Variables.Add("TdscdmaMaxUserNum0", 0);
+            m_Variables.Add("TdscdmaMaxUserNum1", 0);
+            m_Variables.Add("TdscdmaMaxUserNum2", 0);
+            m_Variables.Add("TdscdmaMaxUserNum3", 0);
+            m_Variables.Add("TdscdmaMaxUserNum4", 0);
+            m_Variables.Add("TdscdmaMaxUserNum5", 0);
+            m_Variables.Add("TdscdmaMaxUserNum6", 0);
 
-            m_Variables.Add("MBDFlag", (object)true);
+            m_Variables.Add("MBDFlag", true);
 
             // Negative infinity (and int.MinValue for integers) marks a result that has not been
             // measured. The result getters return these until a run fills them.
-            m_Variables.Add("GlobalRho", (object)double.NegativeInfinity);
-            m_Variables.Add("GlobalRmsEVM", (object)double.NegativeInfinity);
-            m_Variables.Add("GlobalPeakEVM", (object)double.NegativeInfinity);
-			m_Variables.Add("GlobalPeakEVMSlotAvg", (object)double.NegativeInfinity);
-            m_Variables.Add("GlobalRmsMagnitudeError", (object)double.NegativeInfinity);
-            m_Variables.Add("GlobalPeakMagnitudeError", (object)double.NegativeInfinity);
-            m_Variables.Add("GlobalRmsPhaseError", (object)double.NegativeInfinity);
-            m_Variables.Add("GlobalPeakPhaseError", (object)double.NegativeInfinity);
-            m_Variables.Add("GlobalRmsFrequencyError", (object)double.NegativeInfinity);
+            m_Variables.Add("GlobalRho", double.NegativeInfinity);
+            m_Variables.Add("GlobalRmsEVM", double.NegativeInfinity);
+            m_Variables.Add("GlobalPeakEVM", double.NegativeInfinity);
+			m_Variables.Add("GlobalPeakEVMSlotAvg", double.NegativeInfinity);
+            m_Variables.Add("GlobalRmsMagnitudeError", double.NegativeInfinity);
+            m_Variables.Add("GlobalPeakMagnitudeError", double.NegativeInfinity);
+            m_Variables.Add("GlobalRmsPhaseError", double.NegativeInfinity);
+            m_Variables.Add("GlobalPeakPhaseError", double.NegativeInfinity);
+            m_Variables.Add("GlobalRmsFrequencyError", double.NegativeInfinity);
 
-            m_Variables.Add("GlobalIQOffset", (object)double.NegativeInfinity);
+            m_Variables.Add("GlobalIQOffset", double.NegativeInfinity);
             // Stored as a float, while its getter casts to double. Unboxing a boxed float as
             // double throws, so the value is only readable once the coupled engine writes a
             // double.
-            m_Variables.Add("GlobalIqQuadratureSkewInDegs", (object)float.NegativeInfinity);
-            m_Variables.Add("GlobalIqGainImbalanceInDb", (object)double.NegativeInfinity);
+            m_Variables.Add("GlobalIqQuadratureSkewInDegs", float.NegativeInfinity);
+            m_Variables.Add("GlobalIqGainImbalanceInDb", double.NegativeInfinity);
 
-            m_Variables.Add("PeakCdeValue", (object)double.NegativeInfinity);
-            m_Variables.Add("PeakCdeCodeLevel", (object)int.MinValue);
-            m_Variables.Add("PeakCdeCodeIndex", (object)int.MinValue);
+            m_Variables.Add("PeakCdeValue", double.NegativeInfinity);
+            m_Variables.Add("PeakCdeCodeLevel", int.MinValue);
+            m_Variables.Add("PeakCdeCodeIndex", int.MinValue);
 
-            m_Variables.Add("PeakActiveCdeValue", (object)double.NegativeInfinity);
-            m_Variables.Add("PeakActiveCdeCodeLevel", (object)int.MinValue);
-            m_Variables.Add("PeakActiveCdeCodeIndex", (object)int.MinValue);
+            m_Variables.Add("PeakActiveCdeValue", double.NegativeInfinity);
+            m_Variables.Add("PeakActiveCdeCodeLevel", int.MinValue);
+            m_Variables.Add("PeakActiveCdeCodeIndex", int.MinValue);
 
 
             m_Variables.Add("TdscdmaSubFrameRoughTimingV", floatDefaultValue);
@@ -148,20 +148,20 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
             m_Variables.Add("ActiveSlotIndicatorV", floatDefaultValue);
 
-            m_Variables.Add("SampleRate", (object)0.0);
+            m_Variables.Add("SampleRate", 0.0);
 
-            m_Variables.Add("AnalysisSubFrame", (object)0);
-            m_Variables.Add("TdTimeSlot", (object)0);
+            m_Variables.Add("AnalysisSubFrame", 0);
+            m_Variables.Add("TdTimeSlot", 0);
 
-            m_Variables.Add("Normalize", (object)true);
-            m_Variables.Add("SpreadCodeLen", (object)16);
-            m_Variables.Add("CodeChannel", (object)0);
+            m_Variables.Add("Normalize", true);
+            m_Variables.Add("SpreadCodeLen", 16);
+            m_Variables.Add("CodeChannel", 0);
 
             // One entry per timeslot (9). Entries are preset to their "not measured" values so
             // slots that are never filled stay marked as invalid.
-            m_Variables.Add("CalculatedTimeOffsetV", (object)new double [TIMESLOT_NUMBER]);
-            m_Variables.Add("CalculatedTimeOffsetAbsV", (object)new double [TIMESLOT_NUMBER]);
-            m_Variables.Add("CalculatedActiveSlotFlagV", (object)new int[TIMESLOT_NUMBER]);
+            m_Variables.Add("CalculatedTimeOffsetV", new double[TIMESLOT_NUMBER]);
+            m_Variables.Add("CalculatedTimeOffsetAbsV", new double[TIMESLOT_NUMBER]);
+            m_Variables.Add("CalculatedActiveSlotFlagV", new int[TIMESLOT_NUMBER]);
             
             double[] dArray = (double[])m_Variables["CalculatedTimeOffsetV"].Value;
             for (int slotIndex = 0; slotIndex < TIMESLOT_NUMBER; slotIndex++)
@@ -181,18 +181,18 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 iArray[slotIndex] = int.MinValue;
             }
 
-            m_Variables.Add("CalculatedDwptsActiveFlag", (object)false);
-            m_Variables.Add("CalculatedUpptsActiveFlag", (object)false);
-            m_Variables.Add("CalculatedTimeSlotIndex", (object)int.MinValue);
-            m_Variables.Add("CalculatedPeakCdeCodeLevel", (object)int.MinValue);
-            m_Variables.Add("CalculatedPeakActiveCdeCodeLevel", (object)int.MinValue);
-            m_Variables.Add("CalculatedSlotTimeOffset", (object)double.NegativeInfinity);
+            m_Variables.Add("CalculatedDwptsActiveFlag", false);
+            m_Variables.Add("CalculatedUpptsActiveFlag", false);
+            m_Variables.Add("CalculatedTimeSlotIndex", int.MinValue);
+            m_Variables.Add("CalculatedPeakCdeCodeLevel", int.MinValue);
+            m_Variables.Add("CalculatedPeakActiveCdeCodeLevel", int.MinValue);
+            m_Variables.Add("CalculatedSlotTimeOffset", double.NegativeInfinity);
 
-            m_Variables.Add("CalculatedError", (object)0);
+            m_Variables.Add("CalculatedError", 0);
 
             m_Variables.Add("TriggerSource", (object)ListSequencerTriggerInput.Immediate);
-            m_Variables.Add("TriggerDelayState", (object)false);
-            m_Variables.Add("TriggerDelay", (object)double.NegativeInfinity);
+            m_Variables.Add("TriggerDelayState", false);
+            m_Variables.Add("TriggerDelay", double.NegativeInfinity);
         }
 
         void ConstructRelations()

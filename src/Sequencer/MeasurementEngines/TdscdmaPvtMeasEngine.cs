@@ -959,7 +959,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             // The factor is recomputed from the lengths. For example, 10000 source points for 6400
             // outputs gives 1.5625, so each output averages the source points in the range
             // [i*1.5625, (i+1)*1.5625), one or two points.
-            double decimationFactor = (double)srcNumOfPoints / (double)newNumOfPoints;     //calc decimationFactor again
+            double decimationFactor = srcNumOfPoints / (double)newNumOfPoints;     //calc decimationFactor again
             // The output must be cleared first, because the loop adds into it.
             dstMagSqr.Clear();
             for (int i = 0; i < newNumOfPoints; i++)
@@ -1024,7 +1024,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 }
                 // If the window is empty, num is 0 and the result is 10*log10(0/0), which is not a
                 // number.
-                mOffPower = 10 * Math.Log10(sum / ((double)(num))) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mOffPower = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
@@ -1062,7 +1062,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     sum += m_combinedMagSqrDataAvg[i];
                     num++;
                 }
-                mOffPowerBefore = 10 * Math.Log10(sum / ((double)(num))) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mOffPowerBefore = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
@@ -1082,7 +1082,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     sum += m_combinedMagSqrDataAvg[i];
                     num++;
                 }
-                mNeg50dBmPower = 10 * Math.Log10(sum / ((double)(num))) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mNeg50dBmPower = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
@@ -1109,7 +1109,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     sum += m_combinedMagSqrDataAvg[i];
                     num++;
                 }
-                mOffPowerAfter = 10 * Math.Log10(sum / ((double)(num))) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mOffPowerAfter = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
@@ -1167,8 +1167,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 m_upperLimitMaskDecimated[i] = -65;
             // The slot points are moved into the decimated grid by dividing by the decimation
             // factor. The chip offsets are converted using the decimated interval.
-            start_point = (int)Math.Ceiling(((double)m_slotStartPoint / decimationFactor) - 13 * chip_time / mDecimatedSampleInterval);
-            end_point = (int)Math.Ceiling(((double)(m_slotStartPoint + m_slotWidthPoint) / decimationFactor) + 12 * chip_time / mDecimatedSampleInterval);
+            start_point = (int)Math.Ceiling((m_slotStartPoint / decimationFactor) - 13 * chip_time / mDecimatedSampleInterval);
+            end_point = (int)Math.Ceiling(((m_slotStartPoint + m_slotWidthPoint) / decimationFactor) + 12 * chip_time / mDecimatedSampleInterval);
             if (end_point > mDecimatedAcquisitionPoints)
             {
                 end_point = mDecimatedAcquisitionPoints;
@@ -1220,7 +1220,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // Each segment uses the higher of two levels: the absolute limit, or the mean
                 // power minus the relative limit. Entry 0 fills the whole trace, and entries 1 to
                 // 3 overwrite the time ranges [t0,t1), [t1,t2) and [t2,t3).
-                if (((double)CustomLowMaskAbs[0] > (mMeanPower - (double)CustomLowMaskRel[0])))
+                if ((CustomLowMaskAbs[0] > (mMeanPower - CustomLowMaskRel[0])))
                 {
                     for (int j = 0; j < mDecimatedAcquisitionPoints; j++)
                     {
@@ -1239,8 +1239,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 {
                     // The times are converted to decimated points, rounded up, and limited to the
                     // trace length. Times are measured from the start of the capture.
-                    StartPoints = (int)Math.Ceiling((double)CustomLowMaskTime[i] / mDecimatedSampleInterval);
-                    EndPoints = (int)Math.Ceiling((double)CustomLowMaskTime[i + 1] / mDecimatedSampleInterval);
+                    StartPoints = (int)Math.Ceiling(CustomLowMaskTime[i] / mDecimatedSampleInterval);
+                    EndPoints = (int)Math.Ceiling(CustomLowMaskTime[i + 1] / mDecimatedSampleInterval);
                     if (StartPoints > mDecimatedAcquisitionPoints)
                     {
                         StartPoints = mDecimatedAcquisitionPoints;
@@ -1251,7 +1251,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         EndPoints = mDecimatedAcquisitionPoints;
                     }
 
-                    if ((double)CustomLowMaskAbs[i + 1] > (mMeanPower - (double)CustomLowMaskRel[i + 1]))
+                    if (CustomLowMaskAbs[i + 1] > (mMeanPower - CustomLowMaskRel[i + 1]))
                     {
                         for (int j = StartPoints; j < EndPoints; j++)
                         {
@@ -1272,7 +1272,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             if (CustomUpMaskAbs.Length == 4 && CustomUpMaskRel.Length == 4 && CustomUpMaskTime.Length == 4)
             {
 
-                if (((double)CustomUpMaskAbs[0] > (mMeanPower - (double)CustomUpMaskRel[0])))
+                if ((CustomUpMaskAbs[0] > (mMeanPower - CustomUpMaskRel[0])))
                 {
                     for (int j = 0; j < mDecimatedAcquisitionPoints; j++)
                     {
@@ -1288,8 +1288,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 }
                 for (int i = 0; i < 3; i++)
                 {
-                    StartPoints = (int)Math.Ceiling((double)CustomUpMaskTime[i] / mDecimatedSampleInterval);
-                    EndPoints = (int)Math.Ceiling((double)CustomUpMaskTime[i + 1] / mDecimatedSampleInterval);
+                    StartPoints = (int)Math.Ceiling(CustomUpMaskTime[i] / mDecimatedSampleInterval);
+                    EndPoints = (int)Math.Ceiling(CustomUpMaskTime[i + 1] / mDecimatedSampleInterval);
                     if (StartPoints > mDecimatedAcquisitionPoints)
                     {
                         StartPoints = mDecimatedAcquisitionPoints;
@@ -1299,7 +1299,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     {
                         EndPoints = mDecimatedAcquisitionPoints;
                     }
-                    if ((double)CustomUpMaskAbs[i + 1] > (mMeanPower - (double)CustomUpMaskRel[i + 1]))
+                    if (CustomUpMaskAbs[i + 1] > (mMeanPower - CustomUpMaskRel[i + 1]))
                     {
                         for (int j = StartPoints; j < EndPoints; j++)
                         {

@@ -1034,7 +1034,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				m_wlanEvmBebopHandler.Variables["fofdmDoBurstSearch"].Value = AcBurstMode;
 				m_wlanEvmBebopHandler.Variables["ExternalBurstDetect"].Value = false;
 				m_wlanEvmBebopHandler.Variables["fofdmEqTraining"].Value = AcEqTraining;
-				m_wlanEvmBebopHandler.Variables["fofdmGuardInt"].Value = (float)AcGuardInterval;
+				m_wlanEvmBebopHandler.Variables["fofdmGuardInt"].Value = AcGuardInterval;
 				m_wlanEvmBebopHandler.Variables["ofdm11acGuardIntervalSel"].Value = AcGuardIntervalSel;
 				m_wlanEvmBebopHandler.Variables["fofdmResLenMax"].Value = AcMaximumResultLength;
 				m_wlanEvmBebopHandler.Variables["fofdmMeasInt"].Value = AcMeasInterval;
@@ -1049,8 +1049,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				m_wlanEvmBebopHandler.Variables["ofdm11acFFTLen"].Value = AcFftLength;
 				m_wlanEvmBebopHandler.Variables["fofdmSubcarNum"].Value = AcSubcarrierNum;
 				m_wlanEvmBebopHandler.Variables["fofdmSubcarSel"].Value = AcSubcarrierSel;
-				m_wlanEvmBebopHandler.Variables["fofdmSubcarSpacing"].Value = (float)AcSubcarrierSpacing;
-				m_wlanEvmBebopHandler.Variables["fofdmSymTimeAdj"].Value = (float)AcSymTimeAdj;
+				m_wlanEvmBebopHandler.Variables["fofdmSubcarSpacing"].Value = AcSubcarrierSpacing;
+				m_wlanEvmBebopHandler.Variables["fofdmSymTimeAdj"].Value = AcSymTimeAdj;
 				m_wlanEvmBebopHandler.Variables["fofdmSymTimeAdjSel"].Value = AcSymTimeAdjSel;
 				m_wlanEvmBebopHandler.Variables["fofdmTrkAmp"].Value = AcTrkAmp;
 				m_wlanEvmBebopHandler.Variables["fofdmTrkPhase"].Value = AcTrkPhase;
@@ -1075,7 +1075,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				m_wlanEvmBebopHandler.Variables["fofdmDoBurstSearch"].Value = AcBurstMode;
 				m_wlanEvmBebopHandler.Variables["ExternalBurstDetect"].Value = false;
 				m_wlanEvmBebopHandler.Variables["fofdmEqTraining"].Value = AcEqTraining;
-				m_wlanEvmBebopHandler.Variables["fofdmGuardInt"].Value = (float)AcGuardInterval;
+				m_wlanEvmBebopHandler.Variables["fofdmGuardInt"].Value = AcGuardInterval;
 				m_wlanEvmBebopHandler.Variables["ofdm11acGuardIntervalSel"].Value = AcGuardIntervalSel;
 				m_wlanEvmBebopHandler.Variables["fofdmResLenMax"].Value = AcMaximumResultLength;
 				m_wlanEvmBebopHandler.Variables["fofdmMeasInt"].Value = AcMeasInterval;
@@ -1088,8 +1088,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				m_wlanEvmBebopHandler.Variables["ofdm11acFFTLen"].Value = AcFftLength;
 				m_wlanEvmBebopHandler.Variables["fofdmSubcarNum"].Value = AcSubcarrierNum;
 				m_wlanEvmBebopHandler.Variables["fofdmSubcarSel"].Value = AcSubcarrierSel;
-				m_wlanEvmBebopHandler.Variables["fofdmSubcarSpacing"].Value = (float)AcSubcarrierSpacing;
-				m_wlanEvmBebopHandler.Variables["fofdmSymTimeAdj"].Value = (float)AcSymTimeAdj;
+				m_wlanEvmBebopHandler.Variables["fofdmSubcarSpacing"].Value = AcSubcarrierSpacing;
+				m_wlanEvmBebopHandler.Variables["fofdmSymTimeAdj"].Value = AcSymTimeAdj;
 				m_wlanEvmBebopHandler.Variables["fofdmSymTimeAdjSel"].Value = AcSymTimeAdjSel;
 				m_wlanEvmBebopHandler.Variables["fofdmTrkAmp"].Value = AcTrkAmp;
 				m_wlanEvmBebopHandler.Variables["fofdmTrkPhase"].Value = AcTrkPhase;
@@ -1569,7 +1569,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 					// sqrt(mse*1e4/N) is the RMS EVM in percent, and 20*log10 minus 40 turns it
 					// into dB of the ratio. For example, a mean power of 0.01 gives 10% and -20
 					// dB.
-					EVMrms = (float)Math.Sqrt(meanSquareError * 10000f / (float)numSubcarriersExclDC);
+					EVMrms = (float)Math.Sqrt(meanSquareError * 10000f / numSubcarriersExclDC);
 					EVMrms = (float)(20 * Math.Log10(EVMrms) - 40);
 					aseEVS[loop1] = EVMrms;
 				}

@@ -25,7 +25,7 @@ namespace Shared.SA.KArray
             // it at event time, so growth done in Resize is respected. The handler is never
             // removed.
             _maxLength = innerArray.MaxLength;
-            ((IArrayManagerObserver)_parentObserver).AllocateArraySegments +=
+            _parentObserver.AllocateArraySegments +=
                 (sender, args) => AllocSegment(innerArray, _maxLength);
         }
 

@@ -226,7 +226,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
             for (int i = 0; i < corrLen; i++)
                 corrTrace[i] = m_spectrum.Y[startindex + i];
 
-            double[] tmpPtr = new double[(int)inTrace.Length];
+            double[] tmpPtr = new double[inTrace.Length];
 
             ReassignAmplitudeCorrectionArray(corrTrace, corrStartFreq, corrStopFreq,
                 tmpPtr, corrStartFreq, corrStopFreq);

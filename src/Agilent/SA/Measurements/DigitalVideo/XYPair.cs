@@ -40,7 +40,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
 					XYPair r = (XYPair)b;
 					// The result is negated, so sorting with this comparer gives descending Y. A
 					// null on either side counts as equal.
-					return -((IComparable)l.Y).CompareTo((object)r.Y);
+					return -l.Y.CompareTo((object)r.Y);
 				}
 				else return 0;
 			}
@@ -52,7 +52,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
 			{
 				XYPair l = (XYPair)a;
 				XYPair r = (XYPair)b;
-				return ((IComparable)l.X).CompareTo((object)r.X);
+				return l.X.CompareTo((object)r.X);
 			}
 		}
 
