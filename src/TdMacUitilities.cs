@@ -6,7 +6,7 @@ using Bebop;
 
 namespace Agilent.SA.MAC
 {
-    // TdErrorLevel is declared in MeasScience.2.cs.
+    // TdErrorLevel is declared in MeasScience.EnumsAndNames.cs.
 
     public class TdMacUitilities
     {
