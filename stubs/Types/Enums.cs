@@ -1015,7 +1015,7 @@ namespace Agilent.SA.Types
         FAIL = 1,
     }
 
-    // Numbers as PhysicsEnums/PhysicsEnums.2.cs where the names match.
+    // Numbers as PhysicsEnums/PhysicsEnums.InputTriggerAndSweep.cs where the names match.
     public enum PeriodTrigSyncSource
     {
         Pxi = 4,
@@ -1174,7 +1174,7 @@ namespace Agilent.SA.Types
         XO = 12,
     }
 
-    // Numbers as PhysicsEnums/PhysicsEnums.2.cs where the names match.
+    // Numbers as PhysicsEnums/PhysicsEnums.InputTriggerAndSweep.cs where the names match.
     public enum Slope
     {
         LowToHigh = 2,
@@ -1204,7 +1204,7 @@ namespace Agilent.SA.Types
         TdscdmaMidambleTiming = 0,
     }
 
-    // Numbers as PhysicsEnums/PhysicsEnums.2.cs where the names match.
+    // Numbers as PhysicsEnums/PhysicsEnums.InputTriggerAndSweep.cs where the names match.
     public enum TrigOutMode
     {
         Gate = 4,
@@ -1243,7 +1243,7 @@ namespace Agilent.SA.Types
         Standard = 14,
     }
 
-    // Numbers as PhysicsEnums/PhysicsEnums.2.cs where the names match.
+    // Numbers as PhysicsEnums/PhysicsEnums.InputTriggerAndSweep.cs where the names match.
     public enum TriggerSource
     {
         Auto = 53,
