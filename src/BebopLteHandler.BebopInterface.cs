@@ -14,7 +14,7 @@ namespace Agilent.SA.MAC
 
     public partial class BebopLteHandler : Agilent.SA.MAC.BebopHandlerBase, System.IDisposable
     {
-#if REPEATED_DECLARATIONS // repeat of LteMeasType in BebopLteHandler.12.cs: left out of the build
+#if REPEATED_DECLARATIONS // repeat of LteMeasType in BebopLteHandler.NBIoTNameStringsAndEnums.cs: left out of the build
         enum LteMeasType : int { EVM = 0, BER, };
 #endif
 

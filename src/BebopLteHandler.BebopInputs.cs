@@ -9,7 +9,7 @@ namespace Agilent.SA.MAC
     /// </summary>
     public partial class BebopLteHandler : BebopHandlerBase, IDisposable
     {
-#if REPEATED_DECLARATIONS // repeat of members declared in BebopLteHandler.cs, .7, .9 and .10: left out of the build
+#if REPEATED_DECLARATIONS // repeat of members declared in BebopLteHandler.cs, .CalculationsAndParameters.cs, .ChannelParameters.cs and .Results.cs: left out of the build
         // Private variables
 
         /// <summary>
