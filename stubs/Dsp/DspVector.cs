@@ -143,7 +143,7 @@ namespace Agilent.SA.BackusDsp
             {
                 if (m_store == null)
                 {
-                    m_store = m_double ? (Store)new DoubleSegment(new ArraySegmentEx<double>())
+                    m_store = m_double ? new DoubleSegment(new ArraySegmentEx<double>())
                                        : new FloatSegment(new ArraySegmentEx<float>());
                 }
                 return m_store;
