@@ -221,8 +221,8 @@ namespace MacHost
         static void HandOver(IMac meas, IVariables variables, string name, object value)
         {
             PropertyInfo property = meas.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-            if (variables.Contains(name) && ((IValObject)variables[name]).Value == null)
-                ((IValObject)variables[name]).Value = value;
+            if (variables.Contains(name) && variables[name].Value == null)
+                variables[name].Value = value;
             else if (!variables.Contains(name) && property != null && property.CanWrite && (!property.CanRead || property.GetGetMethod().Invoke(meas, null) == null))
                 property.SetValue(meas, value, null);
         }
