@@ -89,9 +89,9 @@ namespace Mac.Tests
         {
             MacSyncWrapper meas = (MacSyncWrapper)new MacFactory().CreateSyncMeasurement("Agilent.SA.MAC.Obw", "Obw", typeof(MacFactory).Assembly);
             meas.AddParentArrayManagerObserver(new ArrayManagerObserver());
-            IValObject source = (IValObject)meas.Variables["DataSourceLocationType"];
+            IValObject source = meas.Variables["DataSourceLocationType"];
             source.Value = Enum.Parse(source.Value.GetType(), "File");
-            ((IValObject)meas.Variables["DataSourceLocation"]).Value = IqFile.Tone(0.1, 100e3);
+            meas.Variables["DataSourceLocation"].Value = IqFile.Tone(0.1, 100e3);
             MeasServer server = new MeasServer();
             int id = server.Add(meas);
             bool completed = false;
