@@ -263,11 +263,11 @@ namespace Agilent.Physics
             {
                 return null;
             }
-            string text;
-            IqFileData data = IqFileSource.Read(DataSourceLocation, out text);
+            string message;
+            IqFileData data = IqFileSource.Read(DataSourceLocation, out message);
             if (data == null)
             {
-                error = IqFileSource.FileError(DataSourceLocation, text);
+                error = IqFileSource.FileError(DataSourceLocation, message);
             }
             return data;
         }
