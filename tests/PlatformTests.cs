@@ -44,7 +44,7 @@ namespace Mac.Tests
             return handler;
         }
 
-        // Issues 3, 4, 5: the IQ path reads the file (src's LocationType File reaches physics as File), into segments.
+        // The IQ path reads the file (src's LocationType File reaches physics as File), into segments.
         [Fact]
         public void IqAcquisitionReturnsFileSamplesInSegments()
         {
@@ -92,7 +92,7 @@ namespace Mac.Tests
             Assert.Equal(1000, handler.Histogram.Sum());
         }
 
-        // Issue 6: a swept acquisition gives the tone as the peak at its frequency, at its power.
+        // A swept acquisition gives the tone as the peak at its frequency, at its power.
         [Fact]
         public void SweptAcquisitionFindsToneAtItsFrequencyAndPower()
         {
@@ -113,7 +113,7 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), trace[peak], 0);
         }
 
-        // Issues 3, 8: src's FFT conductor, on segments from the memory chain, finds a tone's bin and level
+        // src's FFT conductor, on segments from the memory chain, finds a tone's bin and level
         // through a Hann window with its amplitude correction, and the window's noise bandwidth.
         [Fact]
         public void FftConductorFindsToneBinLevelAndWindowEnbw()
@@ -143,7 +143,7 @@ namespace Mac.Tests
             Assert.Equal(1.5, fft.ENBW, 2);
         }
 
-        // Issue 9: the sequence analyzer's licence is refused for both radio devices.
+        // The sequence analyzer's licence is refused for both radio devices.
         [Fact]
         public void SequenceAnalyzerLicenceIsRefused()
         {
