@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Mac.Tests
 {
-    /// <summary>Faults seen from MacHost by use (issue 25): results stored in one type or place and read in another.</summary>
+    /// <summary>Faults seen from MacHost by use: results stored in one type or place and read in another.</summary>
     public class MeasurementFaultTests
     {
         /// <summary>Result getters that threw on every read (the stored type differed from the getter's cast) give a value.</summary>
