@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Mac.Tests
 {
-    /// <summary>Jobs whose first-commit behaviour came back (issue 24).</summary>
+    /// <summary>Jobs whose first-commit behaviour came back.</summary>
     public class FirstCommitBehaviourTests
     {
         /// <summary>A tone 400 kHz off the carrier (offset 3 of the default list): the offset's side that holds it
