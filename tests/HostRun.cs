@@ -24,14 +24,20 @@ namespace Mac.Tests
             StringWriter output = new StringWriter();
             List<string> args = new List<string> { type, "--iq", iqFile };
             args.AddRange(settings);
-            HostRun run = new HostRun { ExitCode = MacHost.Program.Run(args, output, prepare) };
-            foreach (string line in output.ToString().Split('\n'))
+            return new HostRun { ExitCode = MacHost.Program.Run(args, output, prepare), Results = ParseResults(output.ToString()) };
+        }
+
+        /// <summary>The results MacHost printed, one "Name = value" a line.</summary>
+        internal static Dictionary<string, string> ParseResults(string output)
+        {
+            var results = new Dictionary<string, string>();
+            foreach (string line in output.Split('\n'))
             {
                 int eq = line.IndexOf(" = ");
                 if (eq > 0)
-                    run.Results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
+                    results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
             }
-            return run;
+            return results;
         }
 
         public double Number(string name)

@@ -20,14 +20,7 @@ namespace Mac.Tests
         {
             StringWriter output = new StringWriter();
             exitCode = MacHost.Program.Sequence(new List<string>(args), output, prepare);
-            var results = new Dictionary<string, string>();
-            foreach (string line in output.ToString().Split('\n'))
-            {
-                int eq = line.IndexOf(" = ");
-                if (eq > 0)
-                    results[line.Substring(0, eq)] = line.Substring(eq + 3).Trim();
-            }
-            return results;
+            return HostRun.ParseResults(output.ToString());
         }
 
         /// <summary>A 10 kHz tone at 0.1 V for the first half of the points, then at 0.05 V.</summary>
