@@ -37,10 +37,10 @@ namespace Agilent.SA.MAC
 		/// Offsets are in chips within one slot. The idle sections are at 400 to 624 and 1424 to
 		/// 1648, and the data parts fill the remaining spans.
 		/// </summary>
-		private float[] m_idlePartStartX = new float[2];
-		private float[] m_idlePartRangeX = new float[2];
-		private float[] m_dataPartStartX = new float[4];
-		private float[] m_dataPartRangeX = new float[4];
+		private float[] m_idlePartStartX = new float[NUM_IDLE_PART];
+		private float[] m_idlePartRangeX = new float[NUM_IDLE_PART];
+		private float[] m_dataPartStartX = new float[NUM_DATA_PART];
+		private float[] m_dataPartRangeX = new float[NUM_DATA_PART];
 
 
         public EVDOFwdSlotTypeExaminer()
@@ -87,13 +87,11 @@ namespace Agilent.SA.MAC
 		}
 		public EVDOFwdSlotTypeExaminer.SlotTypeID ExamineThisSlot(int slotIndex)
 		{
-			EVDOFwdSlotTypeExaminer.SlotTypeID result = this.ExamineThisSlot(slotIndex, false);
-			return result;
+			return this.ExamineThisSlot(slotIndex, false);
 		}
 		public EVDOFwdSlotTypeExaminer.SlotTypeID ExamineThisHalfSlot(int halfSlotIndex)
 		{
-			EVDOFwdSlotTypeExaminer.SlotTypeID result = this.ExamineThisSlot(halfSlotIndex, true);
-			return result;
+			return this.ExamineThisSlot(halfSlotIndex, true);
 		}
 		private float CalculatePointIndex(float chips)
 		{
@@ -103,21 +101,20 @@ namespace Agilent.SA.MAC
 		}
 		protected EVDOFwdSlotTypeExaminer.SlotTypeID ExamineThisSlot(int slotIndex, bool examineHalfSlot)
 		{
-			EVDOFwdSlotTypeExaminer.SlotTypeID result = EVDOFwdSlotTypeExaminer.SlotTypeID.SlotIDLE;
-			float num;
-			float num2;
+			float startChips;
+			float endChips;
 			if (examineHalfSlot)
 			{
-				num = slotIndex * 1024 * 2;
-				num2 = (slotIndex + 1) * 1024 * 2;
+				startChips = slotIndex * HALF_SLOT_LENGTH_IN_CHIPS * 2;
+				endChips = (slotIndex + 1) * HALF_SLOT_LENGTH_IN_CHIPS * 2;
 			}
 			else
 			{
-				num = slotIndex * 2048 * 2;
-				num2 = (slotIndex + 1) * 2048 * 2;
+				startChips = slotIndex * 2048 * 2;
+				endChips = (slotIndex + 1) * 2048 * 2;
 			}
-			this.m_FirstSampleIndex = (int)Math.Floor((double)this.CalculatePointIndex(num));
-			this.m_LastSampleIndex = (int)Math.Ceiling((double)this.CalculatePointIndex(num2));
+			this.m_FirstSampleIndex = (int)Math.Floor((double)this.CalculatePointIndex(startChips));
+			this.m_LastSampleIndex = (int)Math.Ceiling((double)this.CalculatePointIndex(endChips));
 			if (this.m_FirstSampleIndex < 0)
 			{
 				this.m_FirstSampleIndex = 0;
@@ -132,45 +129,44 @@ namespace Agilent.SA.MAC
 			{
 				this.m_LastSampleIndex = this.m_iqCapturedData.Count - 1;
 			}
-			result = this.ExamineThisSlot(examineHalfSlot);
-			return result;
+			return this.ExamineThisSlot(examineHalfSlot);
 		}
         protected EVDOFwdSlotTypeExaminer.SlotTypeID ExamineThisSlot(bool halfSlotExam)
 		{
 			EVDOFwdSlotTypeExaminer.SlotTypeID result = EVDOFwdSlotTypeExaminer.SlotTypeID.SlotIDLE;
-			int num = (this.m_LastSampleIndex - this.m_FirstSampleIndex + 1) / 2;
+			int sampleCount = (this.m_LastSampleIndex - this.m_FirstSampleIndex + 1) / 2;
 			// A window shorter than about one slot (2047 samples) or half-slot (1023 samples),
 			// scaled by oversampling, is reported as SlotExamFail instead of being measured.
-			if ((!halfSlotExam && num < 2047.0 * this.m_overSampleRate) || (halfSlotExam && num < 1023.0 * this.m_overSampleRate))
+			if ((!halfSlotExam && sampleCount < 2047.0 * this.m_overSampleRate) || (halfSlotExam && sampleCount < 1023.0 * this.m_overSampleRate))
 			{
 				result = EVDOFwdSlotTypeExaminer.SlotTypeID.SlotExamFail;
 				return result;
 			}
-			float num2 = 0f;
-			float num3 = 0f;
-			float num4 = 0f;
-			float num5 = 0f;
-			int numParts;
-			int numParts2;
+			float idlePower = 0f;
+			float dataPower = 0f;
+			float idlePowerDb = 0f;
+			float dataPowerDb = 0f;
+			int numIdleParts;
+			int numDataParts;
 			if (halfSlotExam)
 			{
 				// A half-slot measures only the first idle part and the first two data parts, all
 				// of which lie within the first 1024 chips.
-				numParts = 1;
-				numParts2 = 2;
+				numIdleParts = 1;
+				numDataParts = 2;
 			}
 			else
 			{
-				numParts = 2;
-				numParts2 = 4;
+				numIdleParts = NUM_IDLE_PART;
+				numDataParts = NUM_DATA_PART;
 			}
-			num2 = (float)this.ExecPowerCalc(this.m_idlePartStartX, this.m_idlePartRangeX, numParts);
-			num3 = (float)this.ExecPowerCalc(this.m_dataPartStartX, this.m_dataPartRangeX, numParts2);
-			num4 = (float)(10.0 * Math.Log10((double)num2));
-			num5 = (float)(10.0 * Math.Log10((double)num3));
+			idlePower = (float)this.ExecPowerCalc(this.m_idlePartStartX, this.m_idlePartRangeX, numIdleParts);
+			dataPower = (float)this.ExecPowerCalc(this.m_dataPartStartX, this.m_dataPartRangeX, numDataParts);
+			idlePowerDb = (float)(10.0 * Math.Log10((double)idlePower));
+			dataPowerDb = (float)(10.0 * Math.Log10((double)dataPower));
 			// The slot is active when data power, relative to idle power, is above the threshold
 			// in dB. The default threshold is -7.
-			if (num5 - num4 > this.m_thresholdInDB_idleToData)
+			if (dataPowerDb - idlePowerDb > this.m_thresholdInDB_idleToData)
 			{
 				result = EVDOFwdSlotTypeExaminer.SlotTypeID.SlotACTIVE;
 			}
@@ -183,40 +179,40 @@ namespace Agilent.SA.MAC
 		private double ExecPowerCalc(float[] pStartX, float[] pRangeX, int numParts)
 		{
 			double result = 0.0;
-			double num = 0.0;
-			double num2 = 0.0;
-			int num3 = (this.m_LastSampleIndex - this.m_FirstSampleIndex + 1) / 2;
-			float[] array = new float[num3];
-			for (int i = 0; i < num3; i++)
+			double totalPower = 0.0;
+			double partPower = 0.0;
+			int sampleCount = (this.m_LastSampleIndex - this.m_FirstSampleIndex + 1) / 2;
+			float[] samplePowers = new float[sampleCount];
+			for (int i = 0; i < sampleCount; i++)
 			{
-				int num4 = 2 * i + this.m_FirstSampleIndex;
-				array[i] = this.m_iqCapturedData[num4] * this.m_iqCapturedData[num4] + this.m_iqCapturedData[num4 + 1] * this.m_iqCapturedData[num4 + 1];
+				int iqIndex = 2 * i + this.m_FirstSampleIndex;
+				samplePowers[i] = this.m_iqCapturedData[iqIndex] * this.m_iqCapturedData[iqIndex] + this.m_iqCapturedData[iqIndex + 1] * this.m_iqCapturedData[iqIndex + 1];
 			}
-			float num5 = 0f;
+			float totalPointCount = 0f;
 			for (int j = 0; j < numParts; j++)
 			{
 				// Each part is shrunk by the margin on both sides to stay clear of burst edges.
 				// With a margin of 1, idle part 0 starts at chip 401 and spans 222 chips.
-				float num6 = (float)(pStartX[j] + this.m_marginInChips);
-				float num7 = (float)(pRangeX[j] - this.m_marginInChips * 2.0);
-				float num8 = (float)((double)num6 * this.m_overSampleRate);
-				float pointIndexFloat = (float)((double)num7 * this.m_overSampleRate);
-				int num9 = this.IndexRound(num8);
-				int num10 = this.IndexRound(pointIndexFloat);
-				num2 = 0.0;
-				for (int k = 0; k < num10; k++)
+				float partStartChips = (float)(pStartX[j] + this.m_marginInChips);
+				float partRangeChips = (float)(pRangeX[j] - this.m_marginInChips * 2.0);
+				float partStartPointFloat = (float)((double)partStartChips * this.m_overSampleRate);
+				float partRangePointFloat = (float)((double)partRangeChips * this.m_overSampleRate);
+				int partStartPoint = this.IndexRound(partStartPointFloat);
+				int partPointCount = this.IndexRound(partRangePointFloat);
+				partPower = 0.0;
+				for (int k = 0; k < partPointCount; k++)
 				{
 					// Part positions are relative to the window start, since the array begins at
 					// m_FirstSampleIndex.
-					num2 += array[k + num9];
+					partPower += samplePowers[k + partStartPoint];
 				}
-				num += num2;
-				num5 += num10;
+				totalPower += partPower;
+				totalPointCount += partPointCount;
 			}
 			// When no samples were summed, return zero power instead of dividing by zero.
-			if ((double)num5 > 1E-30)
+			if ((double)totalPointCount > 1E-30)
 			{
-				result = num / (double)num5;
+				result = totalPower / (double)totalPointCount;
 			}
 			else
 			{
@@ -230,14 +226,14 @@ namespace Agilent.SA.MAC
 		private int IndexRound(float pointIndexFloat)
 		{
 			int result;
-			float num = (float)Math.Floor((double)pointIndexFloat);
-			if ((double)(pointIndexFloat - num) < 0.5)
+			float floorValue = (float)Math.Floor((double)pointIndexFloat);
+			if ((double)(pointIndexFloat - floorValue) < 0.5)
 			{
-				result = (int)num;
+				result = (int)floorValue;
 			}
 			else
 			{
-				result = (int)num + 1;
+				result = (int)floorValue + 1;
 			}
 			return result;
 		}
