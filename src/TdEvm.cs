@@ -2341,9 +2341,9 @@ namespace Agilent.SA.MAC
                 // are reset to their "no result" sentinels and Completed is raised.
                 if (m_IQAcqHandler.ErrorsAndWarnings.Count != 0)
                 {
-                    int num1 = m_IQAcqHandler.ActualAcquisitionPoints * 2;
-                    if (num1 > m_iqRawDataArray.MaxLength)
-                        num1 = m_iqRawDataArray.MaxLength;
+                    int copyLength = m_IQAcqHandler.ActualAcquisitionPoints * 2;
+                    if (copyLength > m_iqRawDataArray.MaxLength)
+                        copyLength = m_iqRawDataArray.MaxLength;
 
                     if (m_IQAcqHandler == null || m_IQAcqHandler.DataFloat == null)
                     {
@@ -2356,8 +2356,8 @@ namespace Agilent.SA.MAC
                     }
 
 
-                    m_iqRawDataArray.Resize(num1);
-                    m_iqRawDataArray.CopyFrom(m_IQAcqHandler.DataFloat, 0, 0, num1, true);
+                    m_iqRawDataArray.Resize(copyLength);
+                    m_iqRawDataArray.CopyFrom(m_IQAcqHandler.DataFloat, 0, 0, copyLength, true);
 
                     double sampleRate = 1.0 / m_IQAcqHandler.SampleInterval;
                     m_Variables["SampleRate"].Value = sampleRate;
@@ -2399,9 +2399,9 @@ namespace Agilent.SA.MAC
                 // The whole copy-and-demodulate sequence runs under m_Lock. Setters of the
                 // postprocessing properties and ReprocessResults therefore wait until the engine
                 // has been handed this capture.
-                int num1 = m_IQAcqHandler.ActualAcquisitionPoints * 2;
-                if (num1 > m_iqRawDataArray.MaxLength)
-                    num1 = m_iqRawDataArray.MaxLength;
+                int copyLength = m_IQAcqHandler.ActualAcquisitionPoints * 2;
+                if (copyLength > m_iqRawDataArray.MaxLength)
+                    copyLength = m_iqRawDataArray.MaxLength;
 
                 // Check for null iq data
                 if (m_IQAcqHandler == null || m_IQAcqHandler.DataFloat == null)
@@ -2416,8 +2416,8 @@ namespace Agilent.SA.MAC
 
 
                 // Copy acquired iq data
-                m_iqRawDataArray.Resize(num1);
-                m_iqRawDataArray.CopyFrom(m_IQAcqHandler.DataFloat, 0, 0, num1, true);
+                m_iqRawDataArray.Resize(copyLength);
+                m_iqRawDataArray.CopyFrom(m_IQAcqHandler.DataFloat, 0, 0, copyLength, true);
 
                 double sampleRate = 1.0 / m_IQAcqHandler.SampleInterval;
                 m_Variables["SampleRate"].Value = sampleRate;
@@ -2458,13 +2458,13 @@ namespace Agilent.SA.MAC
 
             // The buffer is copied element by element with a cast to float, and is capped at the
             // raw buffer's capacity.
-            int num1 = CaptureBuffer.Length;
-            if (num1 > m_iqRawDataArray.MaxLength)
-                num1 = m_iqRawDataArray.MaxLength;
+            int copyLength = CaptureBuffer.Length;
+            if (copyLength > m_iqRawDataArray.MaxLength)
+                copyLength = m_iqRawDataArray.MaxLength;
 
-            m_iqRawDataArray.Resize(num1);
+            m_iqRawDataArray.Resize(copyLength);
 
-            for (int i = 0; i < num1; i++)
+            for (int i = 0; i < copyLength; i++)
             {
                 m_iqRawDataArray[i] = (float)CaptureBuffer[i];
             }
