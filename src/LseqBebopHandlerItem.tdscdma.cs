@@ -1139,61 +1139,61 @@ namespace Agilent.SA.MAC
             // skipped without notice.
             if (m_Variables[variableKey].Value is int[])
             {
-                int[] array = (int[])m_Variables[variableKey].Value;
+                int[] values = (int[])m_Variables[variableKey].Value;
                 // Only vectors the engine reported through getParameterData are filled. An unknown
                 // key is skipped silently, so GetBebopParameterHashtable must have run first.
-                ManagedVector result = (ManagedVector)m_parameterData[bebopString];
-                if (result == null)
+                ManagedVector vector = (ManagedVector)m_parameterData[bebopString];
+                if (vector == null)
                 {
                     return;
                 }
                 float[] data;
                 // The engine's buffer is reused when the lengths match and replaced otherwise. The
                 // values are converted to float because the vector carries float data.
-                if ((result.Data == null) || (result.Length != array.Length))
+                if ((vector.Data == null) || (vector.Length != values.Length))
                 {
-                    data = new float[array.Length];
+                    data = new float[values.Length];
                 }
                 else
                 {
-                    data = (float[])result.Data;
+                    data = (float[])vector.Data;
                 }
                 // An empty source array gives a zero-length vector.
-                for (int index = 0; index < array.Length; ++index)
+                for (int index = 0; index < values.Length; ++index)
                 {
-                    data[index] = array[index];
+                    data[index] = values[index];
                 }
 
-                result.Data = data;
-                result.Length = data.Length;
-                result.DataStartIndex = 0;
+                vector.Data = data;
+                vector.Length = data.Length;
+                vector.DataStartIndex = 0;
             }
             else if (m_Variables[variableKey].Value is float[])
             {
-                float[] array = (float[])m_Variables[variableKey].Value;
-                ManagedVector result = (ManagedVector)m_parameterData[bebopString];
+                float[] values = (float[])m_Variables[variableKey].Value;
+                ManagedVector vector = (ManagedVector)m_parameterData[bebopString];
                 
-                if (result == null)
+                if (vector == null)
                 {
                     return;
                 }
                 float[] data;
-                if ((result.Data == null) || (result.Length != array.Length))
+                if ((vector.Data == null) || (vector.Length != values.Length))
                 {
-                    data = new float[array.Length];
+                    data = new float[values.Length];
                 }
                 else
                 {
-                    data = (float[])result.Data;
+                    data = (float[])vector.Data;
                 }
-                for (int index = 0; index < array.Length; ++index)
+                for (int index = 0; index < values.Length; ++index)
                 {
-                    data[index] = array[index];
+                    data[index] = values[index];
                 }
 
-                result.Data = data;
-                result.Length = data.Length;
-                result.DataStartIndex = 0;
+                vector.Data = data;
+                vector.Length = data.Length;
+                vector.DataStartIndex = 0;
             }
         }
 
@@ -1245,7 +1245,7 @@ namespace Agilent.SA.MAC
                     result.Resize(len);
                     for (int i = 0; i < len; i++)
                     {
-                        result[i] = (float)newData[i];
+                        result[i] = newData[i];
                     }
                 }
                 else
