@@ -1134,31 +1134,31 @@ namespace Agilent.SA.MAC.Sequencer
         /// </summary>
         protected override void DoConstructVariables()
         {
-            double num = 2500000.0;
+            double defaultSamplingFrequency = 2500000.0;
             // The default symbol rate is 270,833.335 symbols per second. With the default of 4
             // samples per symbol, that gives about 1,083,333.34 samples per second.
-            double num2 = 270833.335;
-            int num3 = 4;
+            double defaultSymbolRate = 270833.335;
+            int defaultSamplesPerSymbol = 4;
             // The default burst threshold is -30 dB.
-            double num4 = -30.0;
-            // Both curve fit orders default to 7. num5 feeds the AM/PM order and num6 feeds the
+            double defaultBurstThresholdInDB = -30.0;
+            // Both curve fit orders default to 7. defaultAmpmCurveFitOrder feeds the AM/PM order and defaultAmamCurveFitOrder feeds the
             // AM/AM order.
-            int num5 = 7;
-            int num6 = 7;
+            int defaultAmpmCurveFitOrder = 7;
+            int defaultAmamCurveFitOrder = 7;
             // The default code word vector has exactly one element, set to false.
-            bool[] value = new bool[1];
-            base.Add<double>("symbolRate", num2);
-            base.Add<int>("samplesPerSymbol", num3);
+            bool[] defaultCodeWordBits = new bool[1];
+            base.Add<double>("symbolRate", defaultSymbolRate);
+            base.Add<int>("samplesPerSymbol", defaultSamplesPerSymbol);
             // This default is the one-element array built above, not a copy sized from
             // "codeWordLength".
-            base.Add<bool[]>("stateCodeWordBitV", value);
+            base.Add<bool[]>("stateCodeWordBitV", defaultCodeWordBits);
             base.Add<bool>("multiCarrierTolerantFilterOnFlag", false);
             base.Add<bool>("useDefaultGrayCodeWords", false);
             // "samplingFrequency" is registered but has no typed property in this class. Its
             // default of 2,500,000 Hz is about 9.23 times the 270,833.335 symbol rate. That is not
             // a whole number, so it differs from the 4 samples per symbol registered next to it.
-            base.Add<double>("samplingFrequency", num);
-            base.Add<int>("ampmCurveFitOrder", num5);
+            base.Add<double>("samplingFrequency", defaultSamplingFrequency);
+            base.Add<int>("ampmCurveFitOrder", defaultAmpmCurveFitOrder);
             base.Add<bool>("gatedAnalysisFlag", false);
             // The default code word length is 2. The default "stateCodeWordBitV" above has a
             // length of 1.
@@ -1176,8 +1176,8 @@ namespace Agilent.SA.MAC.Sequencer
             // The TSC sync mode defaults to 2, while syncMode and slotSyncMode default to 0.
             base.Add<int>("tscSyncMode", 2);
             base.Add<double>("mAryModemPhaseOffset", 0.0);
-            base.Add<int>("amamCurveFitOrder", num6);
-            base.Add<double>("burstThresholdInDB", num4);
+            base.Add<int>("amamCurveFitOrder", defaultAmamCurveFitOrder);
+            base.Add<double>("burstThresholdInDB", defaultBurstThresholdInDB);
             base.Add<bool>("leastSignificantBitFirst", false);
             // This is registered as float through Add<float>, and the IqVectorRatio getter unboxes
             // with (float). Registering a double here instead would make that getter throw
