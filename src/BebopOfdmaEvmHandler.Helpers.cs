@@ -240,10 +240,10 @@ namespace Agilent.SA.MAC
         {
             if (bebopResults[key] is ManagedVector)
             {
-                var obj = ((ManagedVector)bebopResults[key]).Data;
+                var data = ((ManagedVector)bebopResults[key]).Data;
                 // Only float[] data is passed through; double[] or segment data, and any
                 // non-vector result, leave the variable as an empty float array.
-                if (obj is float[])
+                if (data is float[])
                 {
                     m_Variables[key].Value = ((ManagedVector)bebopResults[key]).Data;
                 }
@@ -298,27 +298,27 @@ namespace Agilent.SA.MAC
         {
             if (target is ManagedVector)
             {
-                var obj = ((ManagedVector)target).Data;
-                if (obj is float[] || obj is double[])
+                var data = ((ManagedVector)target).Data;
+                if (data is float[] || data is double[])
                 {
                     // Hashtable.Add throws on a duplicate key, so the table must be cleared before
                     // each fill. A ManagedVector or ManagedBitVector whose data matches none of
                     // the types checked adds nothing, so its key is absent from the table.
                     m_BebopResultTable.Add(key, ((ManagedVector)target).Data);
                 }
-                else if (obj is ArraySegmentEx<float>)
+                else if (data is ArraySegmentEx<float>)
                 {
                     m_BebopResultTable.Add(key, (ArraySegmentEx<float>)((ManagedVector)target).Data);
                 }
             }
             else if (target is ManagedBitVector)
             {
-                var obj = ((ManagedBitVector)target).Data;
-                if (obj is bool[] || obj is int[])
+                var data = ((ManagedBitVector)target).Data;
+                if (data is bool[] || data is int[])
                 {
                     m_BebopResultTable.Add(key, ((ManagedBitVector)target).Data);
                 }
-                else if (obj is ArraySegmentEx<bool>)
+                else if (data is ArraySegmentEx<bool>)
                 {
                     m_BebopResultTable.Add(key, ((ManagedBitVector)target).Data);
                 }
