@@ -390,27 +390,27 @@ namespace Agilent.SA.MAC
         /// true/false is downlink only, false/true is uplink only, and false/false is in neither
         /// list. A duplicate name throws on the first Add, before any snapshot entry is made.
         /// </summary>
-        private void AddVariableAndDataSnapshot(string name, object obj, bool isDL, bool isUL)
+        private void AddVariableAndDataSnapshot(string name, object defaultValue, bool isDL, bool isUL)
         {
 
-            m_Variables.Add(name, obj);
+            m_Variables.Add(name, defaultValue);
 
             // Only float[] is copied, because an array is a reference. If the snapshot held the
             // same array as m_Variables, an in-place edit of the live value would also change the
             // snapshot, and a later comparison would never see a difference. Boxed numbers, bools
             // and enums are not shared this way, so they are stored as they are. The exact type
             // test means other array types are not copied.
-            if (obj.GetType() == typeof(float[]))
+            if (defaultValue.GetType() == typeof(float[]))
             {
                 // The copy has the same length as the source, so a one-element default gives a
                 // one-element snapshot and an empty array gives an empty snapshot.
-                float[] objCloneArray = new float[((float[])obj).Length];
-                System.Array.Copy((float[])obj, objCloneArray, objCloneArray.Length);
+                float[] objCloneArray = new float[((float[])defaultValue).Length];
+                System.Array.Copy((float[])defaultValue, objCloneArray, objCloneArray.Length);
                 m_parameterDataSnapshot.Add(name, objCloneArray);
             }
             else
             {
-                m_parameterDataSnapshot.Add(name, obj);
+                m_parameterDataSnapshot.Add(name, defaultValue);
             }
 
             if (isDL)
