@@ -333,7 +333,7 @@ namespace Agilent.SA.MAC
         {
             double referenceImpedanceOhms = 50.0;
             double powerRefOffsetd = -20 * Utilities.Log10(Math.Pow(referenceImpedanceOhms * 1 * 0.001 * 2, 0.5));
-            double powerRefOffsetdAvgChanPower = -10 * Utilities.Log10((double)referenceImpedanceOhms / 50.0);
+            double powerRefOffsetdAvgChanPower = -10 * Utilities.Log10(referenceImpedanceOhms / 50.0);
 
             // calc the output of the symbolPowerVr = psd[chan][symbol] times averageChanPower_dB
             // calc the output of the "AvgChanPowerSr" = psd[chan] averaged over slot
@@ -489,7 +489,7 @@ namespace Agilent.SA.MAC
             Utilities.AllocateArray(ref TotalslotBitLengthTemp, totalNumSlots);
             int[] WordCodeLengthTemp = (int[])calcEnvironment[NameInternal.WordcodeLength];
             Utilities.AllocateArray(ref WordCodeLengthTemp, totalNumSlots);
-            int x1Counter = 0;
+            int packedWordIndex = 0;
             // The reported modulation scheme is taken from the first slot in the analysis window.
             calcData["ModSchemeSr"].Value = (int)ModSchemeSlot[PCGOffset];
             for (int i = 0; i < totalNumSlots; i++)
@@ -552,7 +552,7 @@ namespace Agilent.SA.MAC
             {
                 allLength += TotalslotBitLengthTemp[i];
             }
-            int sum2 = 0;
+            int bitOffset = 0;
             int startIndex = 0;
             // This running start is overwritten in the loop below without being read.
             for (int i = 0; i < PCGOffset; i++)
@@ -576,26 +576,26 @@ namespace Agilent.SA.MAC
                         {
                             if (iqPart == "I_PART") //real
                             {
-                                DemodBitsVr[sum2 + j] = (((QPSKDemodSyms[startIndex + 2 * j]) == true) ? (float)1 : (float)0);
+                                DemodBitsVr[bitOffset + j] = (((QPSKDemodSyms[startIndex + 2 * j]) == true) ? (float)1 : (float)0);
                             }
 
                             else if (iqPart == "Q_PART")
                             {
-                                DemodBitsVr[sum2 + j] = (((QPSKDemodSyms[startIndex + 2 * j + 1]) == true) ? (float)1 : (float)0);
+                                DemodBitsVr[bitOffset + j] = (((QPSKDemodSyms[startIndex + 2 * j + 1]) == true) ? (float)1 : (float)0);
                             }
 
                             else
                             {
-                                DemodBitsVr[sum2 + j] = (((QPSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
+                                DemodBitsVr[bitOffset + j] = (((QPSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
                             }
                         }
                         else if (ModSchemeSlot[i + PCGOffset] == 1f)
                         {
-                            DemodBitsVr[sum2 + j] = (((QPSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
+                            DemodBitsVr[bitOffset + j] = (((QPSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
                         }
                         else
                         {
-                            DemodBitsVr[sum2 + j] = (((PSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
+                            DemodBitsVr[bitOffset + j] = (((PSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
                         }
                     }
                 }
@@ -603,11 +603,11 @@ namespace Agilent.SA.MAC
                 {
                     for (int j = 0; j < SlotBitLengthTemp[i + PCGOffset]; j++)
                     {
-                        DemodBitsVr[sum2 + j] = -1;
+                        DemodBitsVr[bitOffset + j] = -1;
                     }
                 }
-                int x1 = 0;
-                int y1 = 0;
+                int demodBit = 0;
+                int packedWord = 0;
                 startIndex = 0;
                 startIndex = TotalslotBitLengthTemp[i + PCGOffset] * PCGOffset + TotalslotBitLengthTemp[i + PCGOffset] * i;
                 for (int j = 0; j < SlotBitLengthTemp[i + PCGOffset]; j++)
@@ -616,25 +616,25 @@ namespace Agilent.SA.MAC
                     {
                         if (iqPart == "I_PART") //real
                         {
-                            x1 = (QPSKDemodSyms[startIndex + 2 * j] == true) ? 1 : 0;
+                            demodBit = (QPSKDemodSyms[startIndex + 2 * j] == true) ? 1 : 0;
                         }
                         else if (iqPart == "Q_PART")
                         {
-                            x1 = (QPSKDemodSyms[startIndex + 2 * j + 1] == true) ? 1 : 0;
+                            demodBit = (QPSKDemodSyms[startIndex + 2 * j + 1] == true) ? 1 : 0;
                         }
                         else
                         {
-                            x1 = (QPSKDemodSyms[startIndex + j] == true) ? 1 : 0;
+                            demodBit = (QPSKDemodSyms[startIndex + j] == true) ? 1 : 0;
                         }
                     }
                     else if (ModSchemeSlot[i + PCGOffset] == 1f)//4PSK No 4
                     {
-                        x1 = (QPSKDemodSyms[startIndex + j] == true) ? 1 : 0;
+                        demodBit = (QPSKDemodSyms[startIndex + j] == true) ? 1 : 0;
                     }
 
                     else//8PSK , including 2,3
                     {
-                        x1 = (PSKDemodSyms[startIndex + j] == true) ? 1 : 0;
+                        demodBit = (PSKDemodSyms[startIndex + j] == true) ? 1 : 0;
                     }
 
                     // Bits are packed into symbol words, most significant first. Each word starts
@@ -644,26 +644,26 @@ namespace Agilent.SA.MAC
                     {
                         if (ActiveState[i + PCGOffset] == 0f)
                         {
-                            y1 = 1;
+                            packedWord = 1;
                         }
                         else
                         {
-                            y1 = 0;
+                            packedWord = 0;
                         }
                     }
-                    y1 = y1 << 1;
-                    y1 += x1;
-                    // The word is stored once its last bit is in. x1Counter runs across slots, so
+                    packedWord = packedWord << 1;
+                    packedWord += demodBit;
+                    // The word is stored once its last bit is in. packedWordIndex runs across slots, so
                     // the packed words follow on from one slot to the next.
                     if ((j % WordCodeLengthTemp[i + PCGOffset]) == WordCodeLengthTemp[i + PCGOffset] - 1)
                     {
-                        DemodBitsPackedVr[x1Counter] = y1;
-                        x1Counter = x1Counter + 1;
+                        DemodBitsPackedVr[packedWordIndex] = packedWord;
+                        packedWordIndex = packedWordIndex + 1;
                     }
                 }
-                sum2 = sum2 + SlotBitLengthTemp[i + PCGOffset];
+                bitOffset = bitOffset + SlotBitLengthTemp[i + PCGOffset];
             }
-            sum2 = 0;
+            bitOffset = 0;
             startIndex = 0;
             DemodBitsAllVr.Resize(allLength);
             // The all-slots output always takes the full bit length per slot, whichever branch was
@@ -677,11 +677,11 @@ namespace Agilent.SA.MAC
                     {
                         if (ModSchemeSlot[i] == 0f || ModSchemeSlot[i] == 1f)//in slot QPSK
                         {
-                            DemodBitsAllVr[sum2 + j] = (((QPSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
+                            DemodBitsAllVr[bitOffset + j] = (((QPSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
                         }
                         else
                         {
-                            DemodBitsAllVr[sum2 + j] = (((PSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
+                            DemodBitsAllVr[bitOffset + j] = (((PSKDemodSyms[startIndex + j]) == true) ? (float)1 : (float)0);
                         }
                     }
                 }
@@ -689,10 +689,10 @@ namespace Agilent.SA.MAC
                 {
                     for (int j = 0; j < TotalslotBitLengthTemp[i]; j++)
                     {
-                        DemodBitsAllVr[sum2 + j] = -1;
+                        DemodBitsAllVr[bitOffset + j] = -1;
                     }
                 }
-                sum2 = sum2 + TotalslotBitLengthTemp[i];
+                bitOffset = bitOffset + TotalslotBitLengthTemp[i];
             }
             calcData["ChanDemodBitLength"].Value = FinialSlotBitLengthTemp;
         }
@@ -851,7 +851,7 @@ namespace Agilent.SA.MAC
                 im_e_dB = Utilities.TranslateVoltSqrToDb(im_e, isRelative, dbOffset, configPower);
                 cx_e_dB = Utilities.TranslateVoltSqrToDb((re_e + im_e), isRelative, dbOffset, configPower);
                 cx_p_dB = Utilities.TranslateVoltSqrToDb((re_p + im_p), isRelative, dbOffset, configPower);
-                double symbolRateTmp = (double)symRate;
+                double symbolRateTmp = symRate;
                 // A channel at a lower level than the base level covers symbolWidth base codes,
                 // spaced every 2^level. Example: level 2, index 1 and width 4 give base codes 1,
                 // 5, 9 and 13.
@@ -1449,16 +1449,16 @@ namespace Agilent.SA.MAC
             int inactPowerOffset = 2 * EVDOMacUitilities.GetLevelOffset(minCodeLevel, baseCodeLevel);
             for (int i = 0; i < symbolWidth; ++i)
             {
-                double check = activeStateTemp[ArrayMult * i];
-                if (check == 0 || isComposite == false)
+                double iActiveState = activeStateTemp[ArrayMult * i];
+                if (iActiveState == 0 || isComposite == false)
                 {
                     double Re_P = cdpVectorData[inactPowerOffset + 2 * i];
                     iAvgInactCdpPLin += Re_P;
                     iMaxInactCdpPLin = Math.Max(iMaxInactCdpPLin, Re_P);
                     iInactCount += 1;
                 }
-                double check1 = activeStateTemp[ArrayMult * i + (ArrayMult - 1)];
-                if (check1 == 0 || isComposite == false)
+                double qActiveState = activeStateTemp[ArrayMult * i + (ArrayMult - 1)];
+                if (qActiveState == 0 || isComposite == false)
                 {
                     double Im_P = cdpVectorData[inactPowerOffset + 2 * i + 1];
                     qAvgInactCdpPLin += Im_P;
