@@ -2451,8 +2451,8 @@ namespace Agilent.SA.MAC
 			ManagedBitVector vOfdm11bHdrDemodBits = new ManagedBitVector() { Data = m_dsssHeaderDemodBitsV };
 			ManagedBitVector vOfdm11bDataDemodBits = new ManagedBitVector() { Data = m_dsssDataUnitDemodBitsV };
 			// These keys take an array with one vector. The 2D helper reads such entries by index.
-			ManagedVector[] temp = new ManagedVector[] { new ManagedVector() { Data = m_ofdmMeasureDataV } };
-			ManagedVector[] temp1 = new ManagedVector[] { new ManagedVector() { Data = m_ofdmEvmIqV } };
+			ManagedVector[] vOfdmMeasured = new ManagedVector[] { new ManagedVector() { Data = m_ofdmMeasureDataV } };
+			ManagedVector[] vOfdmEvmIq = new ManagedVector[] { new ManagedVector() { Data = m_ofdmEvmIqV } };
 			ManagedBitVector vOfdmDemodBits = new ManagedBitVector() { Data = m_ofdmDemodBitsV };
 			ManagedBitVector vHtSigBIts = new ManagedBitVector() { Data = m_ofdm11nHtSigBitV };
 			ManagedBitVector vVhtSigABits = new ManagedBitVector() { Data = m_ofdm11acVhtSigABitV };
@@ -2506,8 +2506,8 @@ namespace Agilent.SA.MAC
 			m_ofdm11axUnusedToneEvmV.Resize(0);
 
 			outputData.Add("fofdmPmblFreqErrV", vOfdmFreqErr);
-			outputData.Add("fofdmMeasV", temp);
-			outputData.Add("fofdmErrVectV", temp1);
+			outputData.Add("fofdmMeasV", vOfdmMeasured);
+			outputData.Add("fofdmErrVectV", vOfdmEvmIq);
 			outputData.Add("fofdmSymBV", vOfdmDemodBits);
 			outputData.Add("fofdmEqChanFreqV", vOfdm11nEqFreq);
 			outputData.Add("fofdmIQGainImbSc", vOfdm11acIqImbalance);
