@@ -1710,8 +1710,8 @@ namespace Agilent.SA.MAC
 
                 if (buf is float[])
                 {
-                    float[] buf1 = buf as float[];
-                        int length = buf1.Length;
+                    float[] floatBuf = buf as float[];
+                        int length = floatBuf.Length;
                         if (length > arrSegment.MaxLength)
                         {
                             length = arrSegment.MaxLength;
@@ -1719,7 +1719,7 @@ namespace Agilent.SA.MAC
 
                         arrSegment.Resize(length);
                         for (int i = 0; i < length; ++i)
-                            arrSegment[i] = buf1[i];
+                            arrSegment[i] = floatBuf[i];
 
                 }
                 else
