@@ -2116,9 +2116,9 @@ namespace Agilent.SA.MAC
             m_regionAvailable[region] = true;
             if (!m_Aborted)
             {
-                foreach (bool flag in m_regionAvailable)
+                foreach (bool available in m_regionAvailable)
                 {
-                    if (!flag)
+                    if (!available)
                     {
                         EventHelper.SafeInvokeEvent(Newdata, this, new LogPlotNewDataEventArgs(m_startIndex, m_stopIndex));
                         return;
@@ -2193,13 +2193,11 @@ namespace Agilent.SA.MAC
         /// </summary>
         private double MixerLevelForFft()
         {
-            double ret = CarrierPower - m_carrierTrackingEngine.ElecAttenForFFT - m_carrierTrackingEngine.MechAttenForFFT;
-            return ret;
+            return CarrierPower - m_carrierTrackingEngine.ElecAttenForFFT - m_carrierTrackingEngine.MechAttenForFFT;
         }
         private double MixerLevelForSweep()
         {
-            double ret = CarrierPower - m_carrierTrackingEngine.ElecAttenForSweep - m_carrierTrackingEngine.MechAttenForSweep;
-            return ret;
+            return CarrierPower - m_carrierTrackingEngine.ElecAttenForSweep - m_carrierTrackingEngine.MechAttenForSweep;
         }
         /// <summary>
         /// Maps a fractional bucket index onto a log-spaced offset axis, so bucket 0 is StartOffset
@@ -3257,10 +3255,10 @@ namespace Agilent.SA.MAC
             // Children are always set to ask the analyzer for options.
             set
             {
-                CopyFromSystemOnSetupType value2 = value;
-                if (value2 == CopyFromSystemOnSetupType.OnceAndAskSAToOverrideOptions)
-                    value2 = CopyFromSystemOnSetupType.OnceAndUseLocalOptions;
-                m_CopyFromSystemOnSetup = value2;
+                CopyFromSystemOnSetupType storedValue = value;
+                if (storedValue == CopyFromSystemOnSetupType.OnceAndAskSAToOverrideOptions)
+                    storedValue = CopyFromSystemOnSetupType.OnceAndUseLocalOptions;
+                m_CopyFromSystemOnSetup = storedValue;
                 if (m_iqAcqHandler != null)
                 {
                     m_iqAcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.OnceAndAskSAForOptions;
