@@ -326,11 +326,11 @@ namespace Agilent.SA.MAC
                         // The real part of conj(model) times the residual (sample minus model)
                         // drives the amplitude and slope corrections, and the imaginary part
                         // drives the phase and frequency corrections.
-                        double num = (iqSample.Real * realmod) + (iqSample.Imaginary * imgmod) - den;
+                        double numreal = (iqSample.Real * realmod) + (iqSample.Imaginary * imgmod) - den;
                         double numimg = iqSample.Imaginary * realmod - iqSample.Real * imgmod;
-                        AComplexLinearSystem.b[0].Real += time * num;
+                        AComplexLinearSystem.b[0].Real += time * numreal;
                         AComplexLinearSystem.b[0].Imaginary += time * numimg;
-                        AComplexLinearSystem.b[1].Real += num;
+                        AComplexLinearSystem.b[1].Real += numreal;
                         AComplexLinearSystem.b[1].Imaginary += numimg;
                     }
                     // Fills in the symmetric entry; it is accumulated only once above.
