@@ -239,8 +239,8 @@ namespace Agilent.SA.MAC
         {
             // Values without a case leave the request's IFType unchanged, yet the value is still
             // returned and stored.
-            PhysicsEnums.IFTypes num = (PhysicsEnums.IFTypes)nval;
-            switch (num)
+            PhysicsEnums.IFTypes ifType = (PhysicsEnums.IFTypes)nval;
+            switch (ifType)
             {
                 case PhysicsEnums.IFTypes.Auto:
                     m_ListSeqReq.IFType = Agilent.Physics.IFTypes.AUTO;
@@ -1202,9 +1202,9 @@ namespace Agilent.SA.MAC
         #endregion
 
         #region Physics Event Handlers
-        private void OnAbortCompleted(object sender, object args1)
+        private void OnAbortCompleted(object sender, object args)
         {
-            PhysicsResultEventArgs result = (PhysicsResultEventArgs) args1;
+            PhysicsResultEventArgs result = (PhysicsResultEventArgs) args;
             // Only the first result entry is checked, and 100 is treated as the success code. An
             // empty ResultInformation array throws here.
             if (result.ResultInformation[0].Number != 100)
@@ -1328,7 +1328,7 @@ namespace Agilent.SA.MAC
             SafeInvokeTriggeredEvent(this, EventArgs.Empty);
         }
 
-        private void OnWaitingForTrigger(object sender, object args1)
+        private void OnWaitingForTrigger(object sender, object args)
         {
             Trace.WriteLineIf(DiagHelper.TimeStampEnabled, DiagHelper.DateTimeNowString() + ": [Handler] OnWaitingForTrigger() ", "LSEQ Time Stamp");
             // Setting armed here releases WaitForArmed callers once physics waits for a trigger.
