@@ -3035,14 +3035,14 @@ private void CopyVariable( IVariables sourceVariables, string sourceKeyName, IVa
   destVariables[destKeyName].Value = sourceVariables[sourceKeyName].Value;
 }
 
-private void CopyVector(float[] vec1, float[] vec2)
+private void CopyVector(float[] dest, float[] source)
 {
   // Only the overlapping prefix is copied, and destination elements past the source length are
   // left as they were.
-  int len = Math.Min(vec1.Length, vec2.Length);
+  int len = Math.Min(dest.Length, source.Length);
   for (int i = 0; i < len; i++)
   {
-    vec1[i] = vec2[i];
+    dest[i] = source[i];
   }
 }
 
@@ -3878,7 +3878,7 @@ private bool IsParameterChangedForCalcResults()
         // first check is that the slot count covers offset plus interval. The second is that the
         // stored capture holds strictly more samples than the slots need. If either check fails,
         // PostProcessData does no work and reports IsPassOnPostProcess as false.
-        bool ret = true;
+        bool inconsistent = true;
     double currentSamplingFrequency = (double)m_Variables["SampleRateSr"].Value;
     int currentAcquisitionPoints = (int)m_Variables["ActualAcquisitionPointsSr"].Value;
     int newTotalNumSlots         = (int)m_Variables["totalNumSlots"].Value;
@@ -3906,10 +3906,10 @@ private bool IsParameterChangedForCalcResults()
 
       if (currentSamplingFrequency > 0 && currentAcquisitionPoints > numOfChipInTargetSlots)
       {
-        ret = false;
+        inconsistent = false;
       }
     }
-    return ret;
+    return inconsistent;
   }
 
   /// <summary>
