@@ -844,9 +844,9 @@ namespace Agilent.SA.MAC
                             break;
                         }
 
-                        ArraySegmentEx<float> demodbitv1 = (ArraySegmentEx<float>)demodbitv[indexSlot];
+                        ArraySegmentEx<float> slotDemodBits = (ArraySegmentEx<float>)demodbitv[indexSlot];
                         // due to arryarray size limitation, we need to record and check it's validility per slot
-                        if (demodbitv1.Length < (symbolInSlot * wordCodeLength))
+                        if (slotDemodBits.Length < (symbolInSlot * wordCodeLength))
                         {
                             if (burstType != "Preamble")
                             {
@@ -862,11 +862,11 @@ namespace Agilent.SA.MAC
                             {
                                 if (burstType == "Data")
                                 {
-                                    demodbits[iindex + startpoint + m] = demodbitv1[index * wordCodeLength * symbolInSlot + startpointsymble + m];
+                                    demodbits[iindex + startpoint + m] = slotDemodBits[index * wordCodeLength * symbolInSlot + startpointsymble + m];
                                 }
                                 else
                                 {
-                                    demodbits[iindex + startpoint + m] = demodbitv1[2 * index * wordCodeLength * symbolInSlot + 2 * startpointsymble + 2 * m + q + symbolIncrement];
+                                    demodbits[iindex + startpoint + m] = slotDemodBits[2 * index * wordCodeLength * symbolInSlot + 2 * startpointsymble + 2 * m + q + symbolIncrement];
                                 }
                             }
                         }
@@ -2006,8 +2006,8 @@ namespace Agilent.SA.MAC
         /// <returns>true for I phase, false otherwise</returns>
         private static bool IsIPhase(IVariables calcData)
         {
-            IQBranch xx = (IQBranch)(calcData["IQBranch"].Value);
-            if (xx == IQBranch.IPH)
+            IQBranch iqBranch = (IQBranch)(calcData["IQBranch"].Value);
+            if (iqBranch == IQBranch.IPH)
             {
                 return true;
             }
@@ -2293,8 +2293,7 @@ namespace Agilent.SA.MAC
         /// <param name="calcData">IVariables (pointer) object containing the input quantities required for this calculation</param>
         private static bool IsBitTriState(IVariables calcData)
         {
-            bool xx = (bool)(calcData["DemodBitsTriState"].Value);
-            return xx;
+            return (bool)(calcData["DemodBitsTriState"].Value);
         }
 
         /// <summary>
@@ -2579,9 +2578,9 @@ namespace Agilent.SA.MAC
 
             int maxSymbolLevel = maxCodeLevel;
             int maxSymbolrate = (int) System.Math.Pow(2, maxSymbolLevel);
-            double xx = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(maxSymbolLevel);
-            double yy = xx;
-            double zz = xx;
+            double iSymbolRate = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(maxSymbolLevel);
+            double qSymbolRate = iSymbolRate;
+            double iqSymbolRate = iSymbolRate;
 
             int symbolWidth = EVDOMacUitilities.GetSymbolWidth(baseCodeLevel, maxSymbolLevel);
             int measOffsetInList = 2 * EVDOMacUitilities.GetLevelOffset(minCodeLevel, maxCodeLevel);
@@ -2767,8 +2766,8 @@ namespace Agilent.SA.MAC
                     codeDomainErrorVr[2 * i] = iCde;
                     codeDomainErrorVr[2 * i + 1] = qCde;
 
-                    symbolRateVr[2 * i] = xx;
-                    symbolRateVr[2 * i + 1] = yy;
+                    symbolRateVr[2 * i] = iSymbolRate;
+                    symbolRateVr[2 * i + 1] = qSymbolRate;
 
                     activeStateData[2 * i] = cdpReserved;
                     activeStateData[2 * i + 1] = cdpReserved;
@@ -2781,7 +2780,7 @@ namespace Agilent.SA.MAC
                     codeDomainIQPowerVr[i] = iqVolt;
                     codeDomainErrorVr[i] = iqCde;
 
-                    symbolRateVr[i] = zz;
+                    symbolRateVr[i] = iqSymbolRate;
                     activeStateData[i] = cdpReserved;
 
                     symbolWidthVr[i] = symbolWidth;
@@ -2948,8 +2947,8 @@ namespace Agilent.SA.MAC
             }
 
             double totalPower = 0;
-            double xx;
-            double yy;
+            double powerDb;
+            double powerLinear;
             int nIndex;
             int numAllocatedCodes;
 
@@ -2965,9 +2964,9 @@ namespace Agilent.SA.MAC
 
             if ((measType == MeasResultsType.AbsoluteLinear) || (measType == MeasResultsType.RelativeLinear))
             {
-                xx = Utilities.TranslateVoltSqrToDb(totalPower, false, dbOffset);
-                yy = Math.Pow(10, xx / 10);
-                calcData["TotalPower"].Value = yy;
+                powerDb = Utilities.TranslateVoltSqrToDb(totalPower, false, dbOffset);
+                powerLinear = Math.Pow(10, powerDb / 10);
+                calcData["TotalPower"].Value = powerLinear;
             }
             else if ((measType == MeasResultsType.AbsoluteLog) ||
                 (measType == MeasResultsType.RelativeLog))
@@ -3007,12 +3006,12 @@ namespace Agilent.SA.MAC
 
                     if (measType == MeasResultsType.AbsoluteLinear)
                     {
-                        xx = Utilities.TranslateVoltSqrToDb(
+                        powerDb = Utilities.TranslateVoltSqrToDb(
                             totalCodeActive,
                             false,
                             dbOffset);
-                        yy = Math.Pow(10, xx / 10);
-                        calcData["TotalActivePow"].Value = yy;
+                        powerLinear = Math.Pow(10, powerDb / 10);
+                        calcData["TotalActivePow"].Value = powerLinear;
                     }
                     else if (measType == MeasResultsType.AbsoluteLog)
                     {
@@ -3115,9 +3114,9 @@ namespace Agilent.SA.MAC
                 }
                 else
                 {
-                    xx = Utilities.TranslateVoltSqrToDb(iCdPower / iNumAlloc, false, dbOffset);
-                    yy = System.Math.Pow(10, xx / 10);
-                    calcData["IAvgActivePow"].Value = yy;
+                    powerDb = Utilities.TranslateVoltSqrToDb(iCdPower / iNumAlloc, false, dbOffset);
+                    powerLinear = System.Math.Pow(10, powerDb / 10);
+                    calcData["IAvgActivePow"].Value = powerLinear;
                 }
                 if (qNumAlloc == 0)
                 {
@@ -3125,9 +3124,9 @@ namespace Agilent.SA.MAC
                 }
                 else
                 {
-                    xx = Utilities.TranslateVoltSqrToDb(qCdPower / qNumAlloc, false, dbOffset);
-                    yy = System.Math.Pow(10, xx / 10);
-                    calcData["QAvgActivePow"].Value = yy;
+                    powerDb = Utilities.TranslateVoltSqrToDb(qCdPower / qNumAlloc, false, dbOffset);
+                    powerLinear = System.Math.Pow(10, powerDb / 10);
+                    calcData["QAvgActivePow"].Value = powerLinear;
                 }
                 if (numActiveChannelsActiveInact == 0)
                 {
@@ -3135,10 +3134,10 @@ namespace Agilent.SA.MAC
                 }
                 else
                 {
-                    xx = Utilities.TranslateVoltSqrToDb(
+                    powerDb = Utilities.TranslateVoltSqrToDb(
                         totalCodeActive / numActiveChannelsActiveInact, false, dbOffset);
-                    yy = Math.Pow(10, xx / 10);
-                    calcData["AvgactivePow"].Value = yy;
+                    powerLinear = Math.Pow(10, powerDb / 10);
+                    calcData["AvgactivePow"].Value = powerLinear;
                 }
             }
             else if ((measType == MeasResultsType.AbsoluteLog))
@@ -3360,10 +3359,10 @@ namespace Agilent.SA.MAC
                     }
                     else
                     {
-                        xx = Utilities.TranslateVoltSqrToDb(
+                        powerDb = Utilities.TranslateVoltSqrToDb(
                             (totalPower - totalCodeActive) / numAllocCodesInact, false, dbOffset);
-                        yy = Math.Pow(10, xx / 10);
-                        calcData["AvgInactivePow"].Value = yy;
+                        powerLinear = Math.Pow(10, powerDb / 10);
+                        calcData["AvgInactivePow"].Value = powerLinear;
                     }
                 }
                 else if ((measType == MeasResultsType.AbsoluteLog))
