@@ -2797,9 +2797,9 @@ namespace Agilent.SA.MAC
                 int codeIndex = (int)activeChannelsList[i * 3 + 1];
                 int phase = (int)activeChannelsList[i * 3 + 2];
 
-                double x = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(code);
-                double y = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(code);
-                double z = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(code);
+                double iChannelSymbolRate = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(code);
+                double qChannelSymbolRate = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(code);
+                double iqChannelSymbolRate = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(code);
 
                 int symbolWidthP = EVDOMacUitilities.GetSymbolWidth(baseCodeLevel, code);
 
@@ -2840,30 +2840,30 @@ namespace Agilent.SA.MAC
                     {
                         if (phase == (int)Phase.I)
                         {
-                            symbolRateVr[2 * codingIndex] = x;
+                            symbolRateVr[2 * codingIndex] = iChannelSymbolRate;
                             activeStateData[2 * codingIndex] = iActiveFlag;
                             symbolWidthVr[2 * codingIndex] = symbolWidthP;
                         }
                         else if (phase == (int)Phase.Q)
                         {
-                            symbolRateVr[(2 * codingIndex) + 1] = y;
+                            symbolRateVr[(2 * codingIndex) + 1] = qChannelSymbolRate;
                             activeStateData[(2 * codingIndex) + 1] = qActiveFlag;
                             symbolWidthVr[(2 * codingIndex) + 1] = symbolWidthP;
                         }
                         else if (phase == (int)Phase.IQ)
                         {
-                            symbolRateVr[2 * codingIndex] = x;
+                            symbolRateVr[2 * codingIndex] = iChannelSymbolRate;
                             activeStateData[2 * codingIndex] = iActiveFlag;
                             symbolWidthVr[2 * codingIndex] = symbolWidthP;
 
-                            symbolRateVr[(2 * codingIndex) + 1] = y;
+                            symbolRateVr[(2 * codingIndex) + 1] = qChannelSymbolRate;
                             activeStateData[(2 * codingIndex) + 1] = qActiveFlag;
                             symbolWidthVr[(2 * codingIndex) + 1] = symbolWidthP;
                         }
                     }
                     else
                     {
-                        symbolRateVr[codingIndex] = z;
+                        symbolRateVr[codingIndex] = iqChannelSymbolRate;
                         activeStateData[codingIndex] = iqActiveFlag;
                         symbolWidthVr[codingIndex] = symbolWidthP;
                     }
