@@ -139,9 +139,7 @@ namespace Agilent.SA.MAC
         {
             // This measurement exposes only the array result, so every single-value request
             // returns NaN.
-            double result = double.NaN;
-
-            return result;
+            return double.NaN;
         }
 
         /// <summary>
