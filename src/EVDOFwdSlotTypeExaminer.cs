@@ -139,8 +139,7 @@ namespace Agilent.SA.MAC
 			// scaled by oversampling, is reported as SlotExamFail instead of being measured.
 			if ((!halfSlotExam && sampleCount < 2047.0 * this.m_overSampleRate) || (halfSlotExam && sampleCount < 1023.0 * this.m_overSampleRate))
 			{
-				result = EVDOFwdSlotTypeExaminer.SlotTypeID.SlotExamFail;
-				return result;
+				return EVDOFwdSlotTypeExaminer.SlotTypeID.SlotExamFail;
 			}
 			float idlePower = 0f;
 			float dataPower = 0f;
