@@ -685,10 +685,10 @@ namespace Agilent.SA.MAC
             
             if ((ActiveIDModeType)m_parameterDataCde["activeIDMode"] == ActiveIDModeType.USER_ENTRY)
             {
-                float[] Value = (float[])m_Variables["activeFlagUserEntryV"].Value;
+                float[] activeFlags = (float[])m_Variables["activeFlagUserEntryV"].Value;
 
                 ManagedVector activeflag = (ManagedVector)m_parameterDataCde["activeFlagUserEntryV"];
-                activeflag.Data = Value;
+                activeflag.Data = activeFlags;
                 m_parameterDataCde["activeFlagUserEntryV"] = activeflag;
 
                 m_parameterDataCde["modFormatIDMode"] = Convert.ToInt32(ModFormatIDModeType.FULL_AUTO);
@@ -700,8 +700,8 @@ namespace Agilent.SA.MAC
             
             m_parameterDataCde["activeIDPowerThresholdInDB"] = -45F;
             
-            double Value3 = (double)m_Variables["RRCFilterAlpha"].Value;
-            m_parameterDataCde["alpha"] = (float)Value3;
+            double rrcFilterAlpha = (double)m_Variables["RRCFilterAlpha"].Value;
+            m_parameterDataCde["alpha"] = (float)rrcFilterAlpha;
             m_parameterDataCde["skipRxFilter"] = m_Variables["skipRxFilter"].Value;
             
             m_parameterDataCde["codeLevelForPkCDE"] = 8;
@@ -711,15 +711,15 @@ namespace Agilent.SA.MAC
             m_parameterDataCde["samplingFrequency"] = m_Variables["samplingFrequency"].Value;
             m_parameterDataCde["signalChipRate"] = m_Variables["signalChipRate"].Value;
             m_parameterDataCde["spectralInversion"] = m_Variables["spectralInversion"].Value;
-            int Value13 = (int)m_Variables["totalNumSlots"].Value;
+            int totalNumSlots = (int)m_Variables["totalNumSlots"].Value;
             m_parameterDataCde["totalNumSlots"] = m_Variables["totalNumSlots"].Value;
             m_parameterDataCde["useMultiChannelEstimator"] = false;
 
 
 
 
-            int Value14 = (int)m_Variables["AnalysisMode"].Value;
-            m_parameterDataCde["analysisMode"] = Value14;
+            int analysisMode = (int)m_Variables["AnalysisMode"].Value;
+            m_parameterDataCde["analysisMode"] = analysisMode;
             m_parameterDataCde["desiredSlotIndex"] = m_Variables["SyncStartSlot"].Value;
             if (!UtilPowerStep.IsHalfslotMode(EvmLengthInChips))
             {
