@@ -366,10 +366,10 @@ namespace Agilent.SA.MAC
             }
             else
             {
-                object outputData1 = m_outputData["resampledV"];
-                if (outputData1 is System.Single[])
+                object bareOutputData = m_outputData["resampledV"];
+                if (bareOutputData is System.Single[])
                 {
-                    System.Single[] rv = outputData1 as System.Single[];
+                    System.Single[] rv = bareOutputData as System.Single[];
 
                     this.ResampledV.Resize(rv.Length);
                     for (int i = 0; i < rv.Length; i++)
