@@ -92,7 +92,7 @@ namespace Agilent.SA.MAC
             // limit, so a stale callback cannot write into SpecTraceOut.
             if (base.m_Aborted)
             {
-                this.m_IntegBinNum = 10;
+                this.m_IntegBinNum = IntegBinNum;
                 this.m_holdNum = this.MaxHoldNum;
             }
             else if (base.m_AcqHandler.Data != null)
@@ -134,7 +134,7 @@ namespace Agilent.SA.MAC
                 }
                 else
                 {
-                    if (this.m_IntegBinNum < 10)
+                    if (this.m_IntegBinNum < IntegBinNum)
                     {
                         if (this.m_holdNum < this.MaxHoldNum)
                         {
@@ -142,7 +142,7 @@ namespace Agilent.SA.MAC
                             // Writes the accumulated value back into the slot it was read from, so
                             // SpecTraceOut carries the running average or hold across the
                             // MaxHoldNum acquisitions of one sub-bin.
-                            this.SpecTraceOut[(this.m_indexToExecute * 10) + this.m_IntegBinNum] = this.AverageMaxBinPower(this.SpecTraceOut);
+                            this.SpecTraceOut[(this.m_indexToExecute * IntegBinNum) + this.m_IntegBinNum] = this.AverageMaxBinPower(this.SpecTraceOut);
                             this.m_holdNum++;
                             // After MaxHoldNum acquisitions the sub-bin is final, so the analyzer
                             // is retuned 100 kHz higher for the next one.
@@ -165,7 +165,7 @@ namespace Agilent.SA.MAC
                     }
                     // Checked again after the increment: once the tenth sub-bin is done the count
                     // reaches 10, and the channel is finished instead of sweeping again.
-                    if (this.m_IntegBinNum < 10)
+                    if (this.m_IntegBinNum < IntegBinNum)
                     {
                         base.ExecuteTask();
                     }
@@ -216,50 +216,50 @@ namespace Agilent.SA.MAC
             // branch fall through to the plain band-power case.
             if ((base.m_AcqHandler.CenterFrequency - 550000.0) == this.TxFrequency)
             {
-                double num = 0.0;
-                for (int i = 0; i < 10; i++)
+                double txBandPower = 0.0;
+                for (int i = 0; i < IntegBinNum; i++)
                 {
-                    num += this.SpecTraceOut[(this.m_indexToExecute * 10) + i];
+                    txBandPower += this.SpecTraceOut[(this.m_indexToExecute * IntegBinNum) + i];
                 }
                 // Each bin was stored as 10^((dBm-10)/10), so 10*log10(sum)+10 gives the total in
                 // dBm. A sum of zero would give -Infinity, but SetupTask seeds every bin with
                 // 1e-22, so the sum is at least 10 times that value.
-                num = (10.0 * Math.Log10(num)) + 10.0;
-                this.BandPowers[this.m_indexToExecute] = (float)num;
-                this.MaxRfEnvPower = num;
-                this.TxRefPower = num;
+                txBandPower = (10.0 * Math.Log10(txBandPower)) + 10.0;
+                this.BandPowers[this.m_indexToExecute] = (float)txBandPower;
+                this.MaxRfEnvPower = txBandPower;
+                this.TxRefPower = txBandPower;
             }
             else if ((base.m_AcqHandler.CenterFrequency - 550000.0) == (this.TxFrequency - 1000000.0))
             {
-                double num4 = 0.0;
-                for (int j = 0; j < 10; j++)
+                double lowerBandPower = 0.0;
+                for (int j = 0; j < IntegBinNum; j++)
                 {
-                    num4 += this.SpecTraceOut[(this.m_indexToExecute * 10) + j];
+                    lowerBandPower += this.SpecTraceOut[(this.m_indexToExecute * IntegBinNum) + j];
                 }
-                num4 = (10.0 * Math.Log10(num4)) + 10.0;
-                this.BandPowers[this.m_indexToExecute] = (float)num4;
-                this.Neg1MHzTxPower = num4;
+                lowerBandPower = (10.0 * Math.Log10(lowerBandPower)) + 10.0;
+                this.BandPowers[this.m_indexToExecute] = (float)lowerBandPower;
+                this.Neg1MHzTxPower = lowerBandPower;
             }
             else if ((base.m_AcqHandler.CenterFrequency - 550000.0) == (this.TxFrequency + 1000000.0))
             {
-                double num6 = 0.0;
-                for (int k = 0; k < 10; k++)
+                double upperBandPower = 0.0;
+                for (int k = 0; k < IntegBinNum; k++)
                 {
-                    num6 += this.SpecTraceOut[(this.m_indexToExecute * 10) + k];
+                    upperBandPower += this.SpecTraceOut[(this.m_indexToExecute * IntegBinNum) + k];
                 }
-                num6 = (10.0 * Math.Log10(num6)) + 10.0;
-                this.BandPowers[this.m_indexToExecute] = (float)num6;
-                this.Pos1MHzTxPower = num6;
+                upperBandPower = (10.0 * Math.Log10(upperBandPower)) + 10.0;
+                this.BandPowers[this.m_indexToExecute] = (float)upperBandPower;
+                this.Pos1MHzTxPower = upperBandPower;
             }
             else
             {
-                double num8 = 0.0;
-                for (int m = 0; m < 10; m++)
+                double bandPower = 0.0;
+                for (int m = 0; m < IntegBinNum; m++)
                 {
-                    num8 += this.SpecTraceOut[(this.m_indexToExecute * 10) + m];
+                    bandPower += this.SpecTraceOut[(this.m_indexToExecute * IntegBinNum) + m];
                 }
-                num8 = (10.0 * Math.Log10(num8)) + 10.0;
-                this.BandPowers[this.m_indexToExecute] = (float)num8;
+                bandPower = (10.0 * Math.Log10(bandPower)) + 10.0;
+                this.BandPowers[this.m_indexToExecute] = (float)bandPower;
             }
         }
 
@@ -290,16 +290,15 @@ namespace Agilent.SA.MAC
         private float GetMaxBinPower()
         {
             int dataAmount = base.m_AcqHandler.DataAmount;
-            double num = -999.0;
+            double peakDbm = -999.0;
             for (int i = 0; i < dataAmount; i++)
             {
-                if (num < base.m_AcqHandler.Data[i])
+                if (peakDbm < base.m_AcqHandler.Data[i])
                 {
-                    num = base.m_AcqHandler.Data[i];
+                    peakDbm = base.m_AcqHandler.Data[i];
                 }
             }
-            num = Math.Pow(10.0, (num - 10.0) / 10.0);
-            return (float) num;
+            return (float) Math.Pow(10.0, (peakDbm - 10.0) / 10.0);
         }
 
         /// <summary>
@@ -316,10 +315,10 @@ namespace Agilent.SA.MAC
                 return this.m_currentBinPower;
             }
 
-            float num = magSqrTrace[(this.m_indexToExecute * 10) + this.m_IntegBinNum];
+            float binPower = magSqrTrace[(this.m_indexToExecute * IntegBinNum) + this.m_IntegBinNum];
             if (this.m_averageType == AverageTypeSelection.Average)
             {
-                num = (((this.m_averageCount - 1) * num) + this.m_currentBinPower) / this.m_averageCount;
+                binPower = (((this.m_averageCount - 1) * binPower) + this.m_currentBinPower) / this.m_averageCount;
             }
             else if (this.m_averageType == AverageTypeSelection.MaxHold)
             {
@@ -327,24 +326,24 @@ namespace Agilent.SA.MAC
                 {
                     // On the first acquisition the 1e-22 seed is discarded, so the hold starts
                     // from the first real reading.
-                    num = float.MinValue;
+                    binPower = float.MinValue;
                 }
-                num = Math.Max(num, this.m_currentBinPower);
+                binPower = Math.Max(binPower, this.m_currentBinPower);
             }
             else if (this.m_averageType == AverageTypeSelection.MinHold)
             {
                 if (this.m_averageCount == 1)
                 {
                     // Without this reset, the min hold would never rise above the 1e-22 seed.
-                    num = float.MaxValue;
+                    binPower = float.MaxValue;
                 }
-                num = Math.Min(num, this.m_currentBinPower);
+                binPower = Math.Min(binPower, this.m_currentBinPower);
             }
             else
             {
-                num = this.m_currentBinPower;
+                binPower = this.m_currentBinPower;
             }
-            return num;
+            return binPower;
         }
 
         protected override void ConstructVariables()
@@ -541,9 +540,9 @@ namespace Agilent.SA.MAC
             m_AcqHandler.Setup();
             if (this.SpecTraceOut != null)
             {
-                if (this.SpecTraceOut.Count != (this.m_totalChannel * 10))
+                if (this.SpecTraceOut.Count != (this.m_totalChannel * IntegBinNum))
                 {
-                    this.SpecTraceOut.Resize(this.m_totalChannel * 10);
+                    this.SpecTraceOut.Resize(this.m_totalChannel * IntegBinNum);
                 }
                 for (int i = 0; i < this.SpecTraceOut.Length; i++)
                 {
@@ -574,7 +573,7 @@ namespace Agilent.SA.MAC
         {
             // Floor-based remainder; with a negative x the result keeps the sign of y, unlike the
             // % operator. For example, x=-1, y=3 gives 2.
-            return (x - (Math.Floor((double) (x / y)) * y));
+            return (x - (Math.Floor(x / y) * y));
         }
 
         public double GateViewSweepTime
