@@ -761,15 +761,14 @@ namespace Agilent.SA.MAC.Msr
                 {
                     if (bebopOutputData.ContainsKey("nbiotIncludeInactivePaths"))
                     {
-                        bool temp = (bool)bebopOutputData["nbiotIncludeInactivePaths"];
-                        ce.NBIoTIncludeInactivePaths = temp;
+                        ce.NBIoTIncludeInactivePaths = (bool)bebopOutputData["nbiotIncludeInactivePaths"];
                         ce.CalcEngineOutputData["nbiotIncludeInactivePaths"] = ce.NBIoTIncludeInactivePaths;
                     }
 
                     if (bebopOutputData.ContainsKey("nbiotDetAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotDetAntennaV"]).Data;
-                        ce.AverageVectorLinear(1, array, ce.DetAntennaV, int.MaxValue, float.NaN);
+                        System.Array detAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotDetAntennaV"]).Data;
+                        ce.AverageVectorLinear(1, detAntenna, ce.DetAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotDetAntennaV"] = ce.DetAntennaV;//Type DAv
                     }
                 }
@@ -777,50 +776,49 @@ namespace Agilent.SA.MAC.Msr
                 {
                     if (bebopOutputData.ContainsKey("lteReportEvmInDb"))
                     {
-                        bool temp = (bool)bebopOutputData["lteReportEvmInDb"];
-                        ce.ReportEvmInDb = temp;
+                        ce.ReportEvmInDb = (bool)bebopOutputData["lteReportEvmInDb"];
                         ce.CalcEngineOutputData["lteReportEvmInDb"] = ce.ReportEvmInDb;
                     }
                     if (bebopOutputData.ContainsKey("nbiotPowerPerAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotPowerPerAntennaV"]).Data;
-                        ce.AverageVectorLinear(avgCountOneBased, array, ce.PowerPerAntennaV, int.MaxValue, float.NaN);
+                        System.Array powerPerAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotPowerPerAntennaV"]).Data;
+                        ce.AverageVectorLinear(avgCountOneBased, powerPerAntenna, ce.PowerPerAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotPowerPerAntennaV"] = ce.PowerPerAntennaV;//Type PAv
                     }
                     if (bebopOutputData.ContainsKey("nbiotTimingOffsetPerAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotTimingOffsetPerAntennaV"]).Data;
-                        ce.AverageVectorLinear(avgCountOneBased, array, ce.TimingOffsetPerAntennaV, int.MaxValue, float.NaN);
+                        System.Array timingOffsetPerAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotTimingOffsetPerAntennaV"]).Data;
+                        ce.AverageVectorLinear(avgCountOneBased, timingOffsetPerAntenna, ce.TimingOffsetPerAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotTimingOffsetPerAntennaV"] = ce.TimingOffsetPerAntennaV;//Type TAv
                     }
                     if (bebopOutputData.ContainsKey("nbiotPhaseOffsetPerAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotPhaseOffsetPerAntennaV"]).Data;
-                        ce.AverageVectorLinear(avgCountOneBased, array, ce.PhaseOffsetPerAntennaV, int.MaxValue, float.NaN);
+                        System.Array phaseOffsetPerAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotPhaseOffsetPerAntennaV"]).Data;
+                        ce.AverageVectorLinear(avgCountOneBased, phaseOffsetPerAntenna, ce.PhaseOffsetPerAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotPhaseOffsetPerAntennaV"] = ce.PhaseOffsetPerAntennaV;//Type TAv
                     }
                     if (bebopOutputData.ContainsKey("nbiotFreqOffsetPerAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotFreqOffsetPerAntennaV"]).Data;
-                        ce.AverageVectorLinear(avgCountOneBased, array, ce.FreqOffsetPerAntennaV, int.MaxValue, float.NaN);
+                        System.Array freqOffsetPerAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotFreqOffsetPerAntennaV"]).Data;
+                        ce.AverageVectorLinear(avgCountOneBased, freqOffsetPerAntenna, ce.FreqOffsetPerAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotFreqOffsetPerAntennaV"] = ce.FreqOffsetPerAntennaV;//Type FAv
                     }
                     if (bebopOutputData.ContainsKey("nbiotSymClkOffsetPerAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotSymClkOffsetPerAntennaV"]).Data;
-                        ce.AverageVectorLinear(avgCountOneBased, array, ce.SymClkOffsetPerAntennaV, int.MaxValue, float.NaN);
+                        System.Array symClkOffsetPerAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotSymClkOffsetPerAntennaV"]).Data;
+                        ce.AverageVectorLinear(avgCountOneBased, symClkOffsetPerAntenna, ce.SymClkOffsetPerAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotSymClkOffsetPerAntennaV"] = ce.SymClkOffsetPerAntennaV;//Type CAv
                     }
                     if (bebopOutputData.ContainsKey("nbiotRSEvmPerAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotRSEvmPerAntennaV"]).Data;
-                        ce.AverageVectorLinear(avgCountOneBased, array, ce.RSEvmPerAntennaV, int.MaxValue, float.NaN);
+                        System.Array rsEvmPerAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotRSEvmPerAntennaV"]).Data;
+                        ce.AverageVectorLinear(avgCountOneBased, rsEvmPerAntenna, ce.RSEvmPerAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotRSEvmPerAntennaV"] = ce.RSEvmPerAntennaV;//Type RERv
                     }
                     if (bebopOutputData.ContainsKey("nbiotCpePerAntennaV"))
                     {
-                        System.Array array = (System.Array)((ManagedVector)bebopOutputData["nbiotCpePerAntennaV"]).Data;
-                        ce.AverageVectorLinear(avgCountOneBased, array, ce.CpePerAntennaV, int.MaxValue, float.NaN);
+                        System.Array cpePerAntenna = (System.Array)((ManagedVector)bebopOutputData["nbiotCpePerAntennaV"]).Data;
+                        ce.AverageVectorLinear(avgCountOneBased, cpePerAntenna, ce.CpePerAntennaV, int.MaxValue, float.NaN);
                         ce.CalcEngineOutputData["nbiotCpePerAntennaV"] = ce.CpePerAntennaV;//Type CPEv
                     }
                 }
@@ -1062,20 +1060,20 @@ namespace Agilent.SA.MAC.Msr
                         ce.AccumulateVector(avgCountOneBased, numRbPerUser, ce.NumRbPerUserV);
                         ce.CalcEngineOutputData["nbiotNumRbPerUserV"] = ce.NumRbPerUserV;
                     }
-                    double num = (double)bebopOutputData["nbiotInactiveEVM"];
-                    AveragingLinearWithDouble("nbiotInactiveEVM", ce.CalcEngineOutputData, num, avgCountOneBased);
+                    double scalarResult = (double)bebopOutputData["nbiotInactiveEVM"];
+                    AveragingLinearWithDouble("nbiotInactiveEVM", ce.CalcEngineOutputData, scalarResult, avgCountOneBased);
 
-                    num = (double)bebopOutputData["nbiotNprachEVM"];
-                    AveragingLinearWithDouble("nbiotNprachEVM", ce.CalcEngineOutputData, num, avgCountOneBased);
+                    scalarResult = (double)bebopOutputData["nbiotNprachEVM"];
+                    AveragingLinearWithDouble("nbiotNprachEVM", ce.CalcEngineOutputData, scalarResult, avgCountOneBased);
 
-                    num = (double)bebopOutputData["nbiotRSPower"];
-                    AveragingLinearWithDouble("nbiotRSPower", ce.CalcEngineOutputData, num, avgCountOneBased);
+                    scalarResult = (double)bebopOutputData["nbiotRSPower"];
+                    AveragingLinearWithDouble("nbiotRSPower", ce.CalcEngineOutputData, scalarResult, avgCountOneBased);
 
-                    num = (double)bebopOutputData["nbiotRefPower"];
-                    AveragingLinearWithDouble("nbiotRefPower", ce.CalcEngineOutputData, num, avgCountOneBased);
+                    scalarResult = (double)bebopOutputData["nbiotRefPower"];
+                    AveragingLinearWithDouble("nbiotRefPower", ce.CalcEngineOutputData, scalarResult, avgCountOneBased);
 
-                    num = (double)bebopOutputData["nbiotNprachPower"];
-                    AveragingLinearWithDouble("nbiotNprachPower", ce.CalcEngineOutputData, num, avgCountOneBased);
+                    scalarResult = (double)bebopOutputData["nbiotNprachPower"];
+                    AveragingLinearWithDouble("nbiotNprachPower", ce.CalcEngineOutputData, scalarResult, avgCountOneBased);
 
                     ce.AccumulateSub("nbiotRSNumRb", ce.CalcEngineOutputData, bebopOutputData, avgCountOneBased);
                     ce.AccumulateSub("nbiotPRACHNumRb", ce.CalcEngineOutputData, bebopOutputData, avgCountOneBased);
@@ -1102,11 +1100,11 @@ namespace Agilent.SA.MAC.Msr
                     // are averaged here only when it is off.
                     if (!ce.IsFrameSummaryTraceActive)
                     {
-                        double num = (double)bebopOutputData["nbiotRSPower"];
-                        AveragingLinearWithDouble("nbiotRSPower", ce.CalcEngineOutputData, num, avgCountOneBased);
+                        double power = (double)bebopOutputData["nbiotRSPower"];
+                        AveragingLinearWithDouble("nbiotRSPower", ce.CalcEngineOutputData, power, avgCountOneBased);
                         ce.AccumulateSub("nbiotRSNumRb", ce.CalcEngineOutputData, bebopOutputData, avgCountOneBased);
-                        num = (double)bebopOutputData["nbiotRefPower"];
-                        AveragingLinearWithDouble("nbiotRefPower", ce.CalcEngineOutputData, num, avgCountOneBased);
+                        power = (double)bebopOutputData["nbiotRefPower"];
+                        AveragingLinearWithDouble("nbiotRefPower", ce.CalcEngineOutputData, power, avgCountOneBased);
                     }
                 }
 
