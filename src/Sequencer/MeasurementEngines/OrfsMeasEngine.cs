@@ -661,14 +661,14 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 
             #region Filling up the Offset info vector - the structure that actually specifies how we have to calculate
 
-            // i1 counts the filled entries of m_offsetInfo. Entry 0 is the carrier at 0 Hz using
+            // offsetCount counts the filled entries of m_offsetInfo. Entry 0 is the carrier at 0 Hz using
             // the first switching RBW and is always measured as a transient, because its power is
             // the TXP and the relative reference.
-            int i1 = 0;
+            int offsetCount = 0;
             m_offsetInfo[0].FreqOffset = 0;
             m_offsetInfo[0].Rbw = SwitchingOffsetsRbwList[0];
             m_offsetInfo[0].TransSel = true;
-            i1++;  // "i" starts at 1 since we have already set the carrier offset info
+            offsetCount++;  // "i" starts at 1 since we have already set the carrier offset info
 
             if ((MeasType == Orfs.MeasType.Modulation) || (MeasType == Orfs.MeasType.ModAndSwitch))
             {
@@ -678,7 +678,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     if (ModulationOffsetsStateList[j] == true)
                     {
                         int i;
-                        for (i = 0; i < i1; i++)
+                        for (i = 0; i < offsetCount; i++)
                         {
                             // Offsets with the same frequency and RBW share one entry, so a pair
                             // present in both lists is measured once and flagged for both ModSel
@@ -690,9 +690,9 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         }
                         // Only a new pair grows the table. ModSel and TransSel are never cleared
                         // here, so flags from earlier runs stay set on reused entries.
-                        if (i == i1)
+                        if (i == offsetCount)
                         {
-                            i = i1++;
+                            i = offsetCount++;
                         }
                         m_offsetInfo[i].FreqOffset = ModulationOffsetsFrequencyList[j];
                         m_offsetInfo[i].Rbw = ModulationOffsetsRbwList[j];
@@ -707,16 +707,16 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     if (SwitchingOffsetsStateList[j] == true)
                     {
                         int i;
-                        for (i = 0; i < i1; i++)
+                        for (i = 0; i < offsetCount; i++)
                         {
                             if (m_offsetInfo[i].FreqOffset == SwitchingOffsetsFrequencyList[j] && m_offsetInfo[i].Rbw == SwitchingOffsetsRbwList[j])
                             {
                                 break;
                             }
                         }
-                        if (i == i1)
+                        if (i == offsetCount)
                         {
-                            i = i1++;
+                            i = offsetCount++;
                         }
                         m_offsetInfo[i].FreqOffset = SwitchingOffsetsFrequencyList[j];
                         m_offsetInfo[i].Rbw = SwitchingOffsetsRbwList[j];
@@ -733,7 +733,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             // (5 MHz, or 2.5 MHz after taking every second sample).
             if(ModulationAverage == Orfs.ModAverage.LogPowerAverage && FastAlgorithm && Math.Abs(sampleInterval - 2e-7) < 1e-10)
             {
-                for (int i = 0; i < i1; i++)
+                for (int i = 0; i < offsetCount; i++)
                 {
                     for(int j=0;j<2;j++)
                     {
@@ -820,7 +820,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     double actualSweepTime = (validFftLength - 1) * sampleInterval * 0.75;
                     GetFFTRecord(fftLengthInPoints);
 
-                    for (int j3 = 0; j3 < i1; j3++)
+                    for (int j3 = 0; j3 < offsetCount; j3++)
                     {
                         for (int negposIndex = 0; negposIndex < 2; negposIndex++)
                         {
@@ -927,16 +927,16 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                         }
                         else
                         {
-                            double temp = m_modulationOffsetResults[i].NegAbsPower - m_modulationOffsetResults[i].AbsLimit;
-                            double temp1 = m_modulationOffsetResults[i].NegRelPower - m_modulationOffsetResults[i].RelLimit;
+                            double absDelta = m_modulationOffsetResults[i].NegAbsPower - m_modulationOffsetResults[i].AbsLimit;
+                            double relDelta = m_modulationOffsetResults[i].NegRelPower - m_modulationOffsetResults[i].RelLimit;
                             // The delta is the smaller margin of the two checks, so a result fails
                             // only when it exceeds both the absolute and the relative limit.
                             // Example: abs delta +3 dB and rel delta -2 dB give -2, which is a
                             // pass.
-                            m_modulationOffsetResults[i].NegDeltaFromLimit = (temp1 < temp) ? temp1 : temp;
-                            temp = m_modulationOffsetResults[i].PosAbsPower - m_modulationOffsetResults[i].AbsLimit;
-                            temp1 = m_modulationOffsetResults[i].PosRelPower - m_modulationOffsetResults[i].RelLimit;
-                            m_modulationOffsetResults[i].PosDeltaFromLimit = (temp1 < temp) ? temp1 : temp;
+                            m_modulationOffsetResults[i].NegDeltaFromLimit = (relDelta < absDelta) ? relDelta : absDelta;
+                            absDelta = m_modulationOffsetResults[i].PosAbsPower - m_modulationOffsetResults[i].AbsLimit;
+                            relDelta = m_modulationOffsetResults[i].PosRelPower - m_modulationOffsetResults[i].RelLimit;
+                            m_modulationOffsetResults[i].PosDeltaFromLimit = (relDelta < absDelta) ? relDelta : absDelta;
                             // A NaN delta makes the <= comparison false, so a missing limit or
                             // power yields a fail unless the frequency is 0.
                             if (m_modulationOffsetResults[i].NegDeltaFromLimit <= 0 && m_modulationOffsetResults[i].PosDeltaFromLimit <= 0)
@@ -990,7 +990,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                             }
                             else
                             {
-                                double temp;
+                                double absDelta;
                                 // THe results are compared against different limit depending on RadioDevice setting
                                 if (RadioDevice == Agilent.SA.Types.RadioDevice.UserEquipment)
                                 {
@@ -1001,24 +1001,24 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                                     this.m_switchingOffsetResults[i].NegRelPower = double.NaN;
                                     this.m_switchingOffsetResults[i].PosRelPower = double.NaN;
 
-                                    temp = m_switchingOffsetResults[i].NegAbsPower - m_switchingOffsetResults[i].AbsLimit;
-                                    this.m_switchingOffsetResults[i].NegDeltaFromLimit = temp;
+                                    absDelta = m_switchingOffsetResults[i].NegAbsPower - m_switchingOffsetResults[i].AbsLimit;
+                                    this.m_switchingOffsetResults[i].NegDeltaFromLimit = absDelta;
 
-                                    temp = m_switchingOffsetResults[i].PosAbsPower - m_switchingOffsetResults[i].AbsLimit;
-                                    this.m_switchingOffsetResults[i].PosDeltaFromLimit = temp;
+                                    absDelta = m_switchingOffsetResults[i].PosAbsPower - m_switchingOffsetResults[i].AbsLimit;
+                                    this.m_switchingOffsetResults[i].PosDeltaFromLimit = absDelta;
                                 }
                                 else
                                 {
                                     // Compare the absolute and relative components for the BTS device setting
 
                                     // Am I a lesser function of my absolute, or my relative position?
-                                    temp = m_switchingOffsetResults[i].NegAbsPower - m_switchingOffsetResults[i].AbsLimit;
-                                    double temp2 = m_switchingOffsetResults[i].NegRelPower - m_switchingOffsetResults[i].RelLimit;
-                                    m_switchingOffsetResults[i].NegDeltaFromLimit = (temp2 < temp) ? temp2 : temp;
+                                    absDelta = m_switchingOffsetResults[i].NegAbsPower - m_switchingOffsetResults[i].AbsLimit;
+                                    double relDelta = m_switchingOffsetResults[i].NegRelPower - m_switchingOffsetResults[i].RelLimit;
+                                    m_switchingOffsetResults[i].NegDeltaFromLimit = (relDelta < absDelta) ? relDelta : absDelta;
 
-                                    temp = m_switchingOffsetResults[i].PosAbsPower - m_switchingOffsetResults[i].AbsLimit;
-                                    temp2 = m_switchingOffsetResults[i].PosRelPower - m_switchingOffsetResults[i].RelLimit;
-                                    m_switchingOffsetResults[i].PosDeltaFromLimit = (temp2 < temp) ? temp2 : temp;
+                                    absDelta = m_switchingOffsetResults[i].PosAbsPower - m_switchingOffsetResults[i].AbsLimit;
+                                    relDelta = m_switchingOffsetResults[i].PosRelPower - m_switchingOffsetResults[i].RelLimit;
+                                    m_switchingOffsetResults[i].PosDeltaFromLimit = (relDelta < absDelta) ? relDelta : absDelta;
                                 }
 
                                 if (m_switchingOffsetResults[i].NegDeltaFromLimit <= 0 && m_switchingOffsetResults[i].PosDeltaFromLimit <= 0)
@@ -1317,13 +1317,13 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             AvgResults (timeVec,
                     infoT, negPosIndex, measuredRbw, actualSweepTime);
 
-            double temp1 = 0;
+            double linearPower = 0;
             // The log-average mode already yields dB, so only power averaging (mode 0) is
             // converted here.
             if (infoT.ModSel && infoT.Rbw == measuredRbw && ModulationAverage == 0)
             {
-                temp1 = infoT.ModPwr[negPosIndex];
-                infoT.ModPwr[negPosIndex] = 10.0 * Math.Log10(temp1) + ActiveInput.GetVoltsSqToDbm();
+                linearPower = infoT.ModPwr[negPosIndex];
+                infoT.ModPwr[negPosIndex] = 10.0 * Math.Log10(linearPower) + ActiveInput.GetVoltsSqToDbm();
             }
             if (infoT.TransSel && infoT.Rbw == measuredRbw)
             {
@@ -1331,8 +1331,8 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // them again would shift them.
                 if (infoT.FreqOffset == 0)
                 {
-                temp1 = infoT.TransPwr[negPosIndex]; 
-                infoT.TransPwr[negPosIndex] = 10.0 * Math.Log10(temp1) + ActiveInput.GetVoltsSqToDbm();
+                linearPower = infoT.TransPwr[negPosIndex]; 
+                infoT.TransPwr[negPosIndex] = 10.0 * Math.Log10(linearPower) + ActiveInput.GetVoltsSqToDbm();
                 }
             }
         }
@@ -2912,10 +2912,10 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // dBm once at the end.
                 for (int i = filterStart; i < filterEnd; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 transPwr = 10 * Math.Log10(transPwr) + ActiveInput.GetVoltsSqToDbm();
@@ -2939,22 +2939,22 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 // FastAverage is set.
                 for (int i = filterStart; i < burstStartDly; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 if (FastAverage == true)
                 {
                     for (int i = burstStartDly; i <= burstModStart; i = i + decFactor)
                     {
-                        double tempIQ = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                        modPwr0 = modPwr0 + Math.Log10(tempIQ);
+                        double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                        modPwr0 = modPwr0 + Math.Log10(samplePower);
                         number++;
-                        if (transPwr < tempIQ)
+                        if (transPwr < samplePower)
                         {
-                            transPwr = tempIQ;
+                            transPwr = samplePower;
                         }
                     }
                     modPwr0 = 10 * modPwr0 / number + ActiveInput.GetVoltsSqToDbm();
@@ -2963,30 +2963,30 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 {
                     for (int i = burstStartDly; i <= burstModStart; i = i + decFactor)
                     {
-                        double tempIQ = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                        if (transPwr < tempIQ)
+                        double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                        if (transPwr < samplePower)
                         {
-                            transPwr = tempIQ;
+                            transPwr = samplePower;
                         }
                     }
                 }
                 for (int i = burstModStart + 1; i < burstModEnd; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 number = 0;
                 for (int i = burstModEnd; i <= burstEndDly; i = i + decFactor)
                 {
-                    double tempIQ = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    modPwr = modPwr + Math.Log10(tempIQ);
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    modPwr = modPwr + Math.Log10(samplePower);
                     number++;
-                    if (transPwr < tempIQ)
+                    if (transPwr < samplePower)
                     {
-                        transPwr = tempIQ;
+                        transPwr = samplePower;
                     }
                 }
                 modPwr = 10 * modPwr / number + ActiveInput.GetVoltsSqToDbm();
@@ -2996,10 +2996,10 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 }
                 for (int i = burstEndDly + 1; i < filterEnd; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 transPwr = 10 * Math.Log10(transPwr) + ActiveInput.GetVoltsSqToDbm();
@@ -3053,10 +3053,10 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 transPwr = INVALID_RESULT_VALUE;
                 for (int i = filterStart; i < filterEnd; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 transPwr = 10 * Math.Log10(transPwr) + ActiveInput.GetVoltsSqToDbm();
@@ -3075,22 +3075,22 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 int burstEndDly = burstStart + (int)(132 * decFactor2);
                 for (int i = filterStart; i < burstStartDly; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 if (FastAverage == true)
                 {
                     for (int i = burstStartDly; i <= burstModStart; i = i + decFactor)
                     {
-                        double tempIQ = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                        modPwr0 = modPwr0 + Math.Log10(tempIQ);
+                        double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                        modPwr0 = modPwr0 + Math.Log10(samplePower);
                         number++;
-                        if (transPwr < tempIQ)
+                        if (transPwr < samplePower)
                         {
-                            transPwr = tempIQ;
+                            transPwr = samplePower;
                         }
                     }
                     modPwr0 = 10 * modPwr0 / number + ActiveInput.GetVoltsSqToDbm();
@@ -3099,30 +3099,30 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 {
                     for (int i = burstStartDly; i <= burstModStart; i = i + decFactor)
                     {
-                        double tempIQ = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                        if (transPwr < tempIQ)
+                        double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                        if (transPwr < samplePower)
                         {
-                            transPwr = tempIQ;
+                            transPwr = samplePower;
                         }
                     }
                 }
                 for (int i = burstModStart + 1; i < burstModEnd; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 number = 0;
                 for (int i = burstModEnd; i <= burstEndDly; i = i + decFactor)
                 {
-                    double tempIQ = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    modPwr = modPwr + Math.Log10(tempIQ);
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    modPwr = modPwr + Math.Log10(samplePower);
                     number++;
-                    if (transPwr < tempIQ)
+                    if (transPwr < samplePower)
                     {
-                        transPwr = tempIQ;
+                        transPwr = samplePower;
                     }
                 }
                 modPwr = 10 * modPwr / number + ActiveInput.GetVoltsSqToDbm();
@@ -3132,10 +3132,10 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                 }
                 for (int i = burstEndDly + 1; i < filterEnd; i = i + decFactor)
                 {
-                    double temp = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
-                    if (transPwr < temp)
+                    double samplePower = m_filteredRe[i] * m_filteredRe[i] + m_filteredIm[i] * m_filteredIm[i];
+                    if (transPwr < samplePower)
                     {
-                        transPwr = temp;
+                        transPwr = samplePower;
                     }
                 }
                 transPwr = 10 * Math.Log10(transPwr) + ActiveInput.GetVoltsSqToDbm();
