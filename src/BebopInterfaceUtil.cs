@@ -13,36 +13,36 @@ namespace Agilent.SA.MAC
 		public static double GetOutputDataInDouble(ManagedBebopInterfaceWrapper bebopInterface, string name)
 		{
 			double result = 0;
-			object obj = result;
-			bebopInterface.getOutputData(name, ref obj);
-			result = (double)obj;
+			object boxedValue = result;
+			bebopInterface.getOutputData(name, ref boxedValue);
+			result = (double)boxedValue;
 			return result;
 		}
 
 		public static float GetOutputDataInFloat(ManagedBebopInterfaceWrapper bebopInterface, string name)
 		{
 			float result = 0;
-			object obj = result;
-			bebopInterface.getOutputData(name, ref obj);
-			result = (float)obj;
+			object boxedValue = result;
+			bebopInterface.getOutputData(name, ref boxedValue);
+			result = (float)boxedValue;
 			return result;
 		}
 
 		public static int GetOutputDataInInt(ManagedBebopInterfaceWrapper bebopInterface, string name)
 		{
 			int result = 0;
-			object obj = result;
-			bebopInterface.getOutputData(name, ref obj);
-			result = (int)obj;
+			object boxedValue = result;
+			bebopInterface.getOutputData(name, ref boxedValue);
+			result = (int)boxedValue;
 			return result;
 		}
 
 		public static bool GetOutputDataInBool(ManagedBebopInterfaceWrapper bebopInterface, string name)
 		{
 			bool result = false;
-			object obj = result;
-			bebopInterface.getOutputData(name, ref obj);
-			result = (bool)obj;
+			object boxedValue = result;
+			bebopInterface.getOutputData(name, ref boxedValue);
+			result = (bool)boxedValue;
 			return result;
 		}
 
@@ -52,10 +52,9 @@ namespace Agilent.SA.MAC
 		/// </summary>
 		public static float[] GetOutputDataInArray(ManagedBebopInterfaceWrapper bebopInterface, string name, ref ManagedVector vector)
 		{
-			object obj = vector;
-			bebopInterface.getOutputData(name, ref obj);
-			float[] result = (float[])vector.Data;
-			return result;
+			object boxedValue = vector;
+			bebopInterface.getOutputData(name, ref boxedValue);
+			return (float[])vector.Data;
 		}
 
 
