@@ -1252,11 +1252,11 @@ namespace Agilent.SA.MAC
                 return;
             }
 
-            float[] array = _metricsAccumulationCalcBuffer.InnerArray();
+            float[] accumulatedValues = _metricsAccumulationCalcBuffer.InnerArray();
             int startIndex = _metricsAccumulationCalcBuffer.InnerLowerBound;
             // The sort covers only the valid range of the inner array, starting at the segment's
             // lower bound. Any data outside that range is left alone.
-            Array.Sort(array, startIndex, totalLength);
+            Array.Sort(accumulatedValues, startIndex, totalLength);
             bool isOddNumber = (totalLength % 2 == 1);
             // For example, with totalLength = 4 the middle lower index is start + 2, and the
             // median is the mean of the elements at start + 1 and start + 2. With totalLength = 5
@@ -1266,11 +1266,11 @@ namespace Agilent.SA.MAC
             float median;
             if (isOddNumber)
             {
-                median = array[middleLowerIndex];
+                median = accumulatedValues[middleLowerIndex];
             }
             else
             {
-                median = (array[middleLowerIndex - 1] + array[middleLowerIndex]) / 2;
+                median = (accumulatedValues[middleLowerIndex - 1] + accumulatedValues[middleLowerIndex]) / 2;
             }
 
             DemodOutputData[name + MEDIAN] = median;
@@ -1869,12 +1869,12 @@ namespace Agilent.SA.MAC
 
         private double[][] SquareMatrix(int dimension)
         {
-            var array = new double[dimension][];
+            var matrix = new double[dimension][];
             for (var i = 0; i < dimension; i++)
             {
-                array[i] = new double[dimension];
+                matrix[i] = new double[dimension];
             }
-            return array;
+            return matrix;
         }
 
         /// <summary>
