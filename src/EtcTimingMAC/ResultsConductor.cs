@@ -599,13 +599,13 @@ namespace Agilent.SA.MAC.EtcTimingMAC
             max = 0;
 
             int dataLen = data.Length;
-            double temp;
+            double value;
 
             for (int i = 0; i < dataLen; i++)
             {
-                temp = data[i];
-                if (temp < min) min = temp;
-                if (temp > max) max = temp;
+                value = data[i];
+                if (value < min) min = value;
+                if (value > max) max = value;
             }
         }
 
@@ -618,14 +618,14 @@ namespace Agilent.SA.MAC.EtcTimingMAC
             mags.Resize(numSamples);
             double real;
             double imag;
-            double temp;
+            double magnitude;
             int interleavedArrayIndex = 0; // index in the interleaved array where current sample is stored
             for (int i = 0; i < numSamples; i++)
             {
                 real = realImag[interleavedArrayIndex++];
                 imag = realImag[interleavedArrayIndex++];
-                temp = Math.Sqrt(real * real + imag * imag);
-                mags[i] = temp;
+                magnitude = Math.Sqrt(real * real + imag * imag);
+                mags[i] = magnitude;
 
             }
         }
