@@ -477,8 +477,8 @@ namespace Agilent.SA.MAC
                 // turns them into array indexes. Example: iqSize 53 puts offset 0 at 26 and offset
                 // -1 at 25.
                 int iqSizeBy2 = (iqSize - 1) / 2;
-                foreach (int temp in this.GetDCArray()) {
-                    aseEVC[temp + iqSizeBy2] = INVALID_RESULT_FVALUE;
+                foreach (int dcOffset in this.GetDCArray()) {
+                    aseEVC[dcOffset + iqSizeBy2] = INVALID_RESULT_FVALUE;
                 }
             }
         }
@@ -501,7 +501,7 @@ namespace Agilent.SA.MAC
                 return;
             }
 
-            float[] temp = new float[iqSize];
+            float[] carrierEvm = new float[iqSize];
             int resizeLen = m_Ofdm11axSubcarTypeVr.Length;
             if ((aseEVC.Length != resizeLen) && (iqSize > 0))
                 aseEVC.Resize(resizeLen);
@@ -524,11 +524,11 @@ namespace Agilent.SA.MAC
                 if (evmTemp > 0) {
                     evmCurrTemp = (float)System.Math.Sqrt(evmTemp * 10000 / resuldLen);
                     evmCurrTemp = (float)(20.0f * System.Math.Log10(evmCurrTemp) - 40);
-                    temp[j] = evmCurrTemp;
+                    carrierEvm[j] = evmCurrTemp;
                 }
                 else {
                     evmCurrTemp = INVALID_RESULT_FVALUE;
-                    temp[j] = evmCurrTemp;
+                    carrierEvm[j] = evmCurrTemp;
                 }
             }
 
@@ -537,7 +537,7 @@ namespace Agilent.SA.MAC
                 // Only tones whose type is at or above EmptyToneRU take the next computed EVM in
                 // order. All other tones are marked invalid.
                 if (m_Ofdm11axSubcarTypeVr[i] >= (int)WlanModAccuracyBebopHandler.Ofdm11axSubcarType.EmptyToneRU && k < iqSize) {
-                    aseEVC[i] = temp[k];
+                    aseEVC[i] = carrierEvm[k];
                     k = k + 1;
                 }
                 else {
@@ -857,10 +857,10 @@ namespace Agilent.SA.MAC
                     m_dsssTotalDemodBitsVr[index] = DsssHeaderDemodBitsV[i];
                     index++;
                 }
-                int index2 = preLen + interLen;
+                int dataIndex = preLen + interLen;
                 for (int i = 0; i < dataLen; i++) {
-                    m_dsssTotalDemodBitsVr[index2] = DsssDataUnitDemodBitsV[i];
-                    index2++;
+                    m_dsssTotalDemodBitsVr[dataIndex] = DsssDataUnitDemodBitsV[i];
+                    dataIndex++;
                 }
             } else {
                 m_dsssTotalDemodBitsVr.Resize(0);
