@@ -350,12 +350,12 @@ namespace Agilent.SA.MAC
             {
                 // The falling edge is checked first, because a failed search also leaves it at -1
                 // when neither edge was found.
-                if (m_BurstFallingEdge == -1)
+                if (m_BurstFallingEdge == MARKER_INVALID)
                 {
                     m_ErrorStatus = IbspEnums.ErrorStatus.PowerBurstFallingEdgeEndNotCaptured;
                     return;
                 }
-                else if (m_BurstRisingEdge1 == m_BurstFallingEdge || m_BurstRisingEdge1 == -1)
+                else if (m_BurstRisingEdge1 == m_BurstFallingEdge || m_BurstRisingEdge1 == MARKER_INVALID)
                 {
                     m_ErrorStatus = IbspEnums.ErrorStatus.PowerBurstNotFound;
                     return;
@@ -394,7 +394,7 @@ namespace Agilent.SA.MAC
 
             m_GuardIntervalStart = FindGuardIntervalStart(m_EdrSync, m_oversampling);
             m_BurstFallingEdgeEnd = m_BurstFallingEdge;
-            if (m_BurstFallingEdgeEnd == -1)
+            if (m_BurstFallingEdgeEnd == MARKER_INVALID)
             {
                 m_ErrorStatus = IbspEnums.ErrorStatus.PowerBurstFallingEdgeEndNotCaptured;
                 return;
@@ -737,12 +737,12 @@ namespace Agilent.SA.MAC
 
             #region Calculate FFT
             int fftWindowLength = fftLengthPts;
-            int fftLengthNextPow2, temp;
+            int fftLengthNextPow2, fftLengthLog2;
 
             // Rounds the FFT length up to the next power of two; for example, 380 becomes 512. The
             // window keeps its own length and the FFT zero-pads the rest.
-            temp = (int)Math.Ceiling(Math.Log(fftWindowLength, 2));
-            fftLengthNextPow2 = (int)(Math.Pow(2, temp));
+            fftLengthLog2 = (int)Math.Ceiling(Math.Log(fftWindowLength, 2));
+            fftLengthNextPow2 = (int)(Math.Pow(2, fftLengthLog2));
 
             m_FftConductor.RawDataInterval = 1 / m_SampleRate;
             m_FftConductor.WindowLengthInPoints = fftWindowLength;
@@ -1015,15 +1015,15 @@ namespace Agilent.SA.MAC
         /// <param name="output2">Peak of the logged magnitude.</param>
         private void ConvertToMagStdevAndPeak(ArraySegmentEx<float> input, ArraySegmentEx<float> average, ArraySegmentEx<float> output1, ArraySegmentEx<float> output2)
         {
-            float temp;
+            float magnitudeDb;
             for (int index = 0; index < output1.Length; index++)
             {
-                temp = input[2 * index] * input[2 * index] + input[2 * index + 1] * input[2 * index + 1];
-                temp = (float)(10 * Math.Log10((double)temp));
-                output1[index] += (temp - average[index]) * (temp - average[index]);
-                if (temp > output2[index])
+                magnitudeDb = input[2 * index] * input[2 * index] + input[2 * index + 1] * input[2 * index + 1];
+                magnitudeDb = (float)(10 * Math.Log10((double)magnitudeDb));
+                output1[index] += (magnitudeDb - average[index]) * (magnitudeDb - average[index]);
+                if (magnitudeDb > output2[index])
                 {
-                    output2[index] = temp;
+                    output2[index] = magnitudeDb;
                 }
 
             }
