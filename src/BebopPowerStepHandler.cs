@@ -535,19 +535,19 @@ namespace Agilent.SA.MAC
         private void AddElementsOutputData()
         {
             m_outputDataPvt.Clear();
-            Bebop.ManagedVector outputVector1 = new Bebop.ManagedVector();
-            Bebop.ManagedVector outputVector2 = new Bebop.ManagedVector();
-            outputVector1.Data = m_descrambledChipV;
+            Bebop.ManagedVector descrambledChipVector = new Bebop.ManagedVector();
+            Bebop.ManagedVector globalPhaseErrorVector = new Bebop.ManagedVector();
+            descrambledChipVector.Data = m_descrambledChipV;
             // The single-slot PvT analysis writes into the buffer for slot 0.
-            outputVector2.Data = m_globalPhaseErrorV[0];
+            globalPhaseErrorVector.Data = m_globalPhaseErrorV[0];
 
-            m_outputDataPvt.Add("descrambledChipV", outputVector1);
+            m_outputDataPvt.Add("descrambledChipV", descrambledChipVector);
             m_outputDataPvt.Add("detectedPreambleSignature", 0);
             m_outputDataPvt.Add("firstPcgIndex", 0);
             m_outputDataPvt.Add("numActiveChannels", 0);
             m_outputDataPvt.Add("syncFrequencyErrorInHz", 0.0);
             m_outputDataPvt.Add("syncSlotFormatUsed", 0);
-            m_outputDataPvt.Add("globalPhaseErrorV", outputVector2);
+            m_outputDataPvt.Add("globalPhaseErrorV", globalPhaseErrorVector);
             m_outputDataPvt.Add("globalPhaseOffsetInDegs", 0.0);
             m_outputDataPvt.Add("globalRmsEVM", 0.0);
             m_outputDataPvt.Add("globalRmsFrequencyError", 0.0);
@@ -573,18 +573,18 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void ConstructOutputDataSlot(Hashtable outputData,int slotIndex, bool isCaptureLengthTraceRequired)
         {
-            Bebop.ManagedVector outputVector7 = new Bebop.ManagedVector();
-            Bebop.ManagedVector outputVector33 = new Bebop.ManagedVector();
+            Bebop.ManagedVector globalPhaseErrorVector = new Bebop.ManagedVector();
+            Bebop.ManagedVector normalizedCdpVector = new Bebop.ManagedVector();
 
-            outputVector7.Data = m_globalPhaseErrorV[slotIndex];
-            outputVector33.Data = m_normalizedCdpV[slotIndex];
+            globalPhaseErrorVector.Data = m_globalPhaseErrorV[slotIndex];
+            normalizedCdpVector.Data = m_normalizedCdpV[slotIndex];
 
             outputData.Add("detectedPreambleSignature", 0);
             outputData.Add("firstPcgIndex", 0);
             outputData.Add("numActiveChannels", 0);
             outputData.Add("syncFrequencyErrorInHz", 0.0);
             outputData.Add("syncSlotFormatUsed", 0);
-            outputData.Add("globalPhaseErrorV", outputVector7);
+            outputData.Add("globalPhaseErrorV", globalPhaseErrorVector);
             outputData.Add("globalPhaseOffsetInDegs", 0.0);
             outputData.Add("globalRmsEVM", 0.0);
             outputData.Add("globalRmsFrequencyError", 0.0);
@@ -594,13 +594,13 @@ namespace Agilent.SA.MAC
             // Starts with no backing data, so the engine supplies the buffer for the
             // active-channel list.
             outputData.Add("activeChannelListV", new Bebop.ManagedVector());
-            outputData.Add("normalizedCDPV", outputVector33);
+            outputData.Add("normalizedCDPV", normalizedCdpVector);
 
             if (isCaptureLengthTraceRequired)
             {
-                Bebop.ManagedVector outputVector40 = new Bebop.ManagedVector();
-                outputVector40.Data = m_descrambledChipV;
-                outputData.Add("descrambledChipV", outputVector40);
+                Bebop.ManagedVector descrambledChipVector = new Bebop.ManagedVector();
+                descrambledChipVector.Data = m_descrambledChipV;
+                outputData.Add("descrambledChipV", descrambledChipVector);
             }
         }
 
@@ -847,9 +847,9 @@ namespace Agilent.SA.MAC
             // flags, so the object type the engine expects is kept.
             if ( (ActiveIDModeType)m_parameterDataCde[ "activeIDMode" ] == ActiveIDModeType.USER_ENTRY )
             {
-                float[] temp = (float[])( m_Variables[ "activeFlagUserEntryV" ].Value );
+                float[] userActiveFlags = (float[])( m_Variables[ "activeFlagUserEntryV" ].Value );
                 Bebop.ManagedVector flagEntry = (Bebop.ManagedVector)( m_parameterDataCde[ "activeFlagUserEntryV" ] );
-                flagEntry.Data = temp;
+                flagEntry.Data = userActiveFlags;
                 m_parameterDataCde[ "activeFlagUserEntryV" ] = flagEntry;
                 m_parameterDataCde[ "modFormatIDMode" ] = 0; //ENUM: NextBopModFormat
             }
@@ -958,9 +958,9 @@ namespace Agilent.SA.MAC
             m_parameterDataPvt[ "activeIDMode" ] = m_Variables[ "activeIDMode" ].Value;
             if ( (ActiveIDModeType)m_parameterDataPvt[ "activeIDMode" ] == ActiveIDModeType.USER_ENTRY )
             {
-                float[] temp = (float[])( m_Variables[ "activeFlagUserEntryV" ].Value );
+                float[] userActiveFlags = (float[])( m_Variables[ "activeFlagUserEntryV" ].Value );
                 Bebop.ManagedVector flagEntry = (Bebop.ManagedVector)( m_parameterDataPvt[ "activeFlagUserEntryV" ] );
-                flagEntry.Data = temp;
+                flagEntry.Data = userActiveFlags;
                 m_parameterDataPvt[ "activeFlagUserEntryV" ] = flagEntry;
                 m_parameterDataPvt[ "modFormatIDMode" ] = 0; //ENUM: NextBopModFormat
             }
