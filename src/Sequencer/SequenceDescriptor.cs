@@ -371,19 +371,19 @@ namespace Agilent.SA.MAC.Sequencer
 
         public override string ToString()
         {
-            string text = null;
-            text = string.Format(CultureInfo.InvariantCulture,
+            string description = null;
+            description = string.Format(CultureInfo.InvariantCulture,
                                  "Sequence contains {0} acquisitions.\r\n    (Identifer: {1})\r\n",
                                  NumberOfAcquisitions, mUniqueIdentifier);
             if (mAcquisitions != null)
             {
-                text += "\r\nACQUISITION LIST\r\n";
+                description += "\r\nACQUISITION LIST\r\n";
                 foreach (AcquisitionDescriptor acq in mAcquisitions)
                 {
-                    text += acq.ToString();
+                    description += acq.ToString();
                 }
             }
-            return text;
+            return description;
         }
 
         /// <summary>
