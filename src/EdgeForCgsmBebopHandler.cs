@@ -674,8 +674,8 @@ namespace Agilent.SA.MAC
 			// the number of complex points. For example, 1000 acquisition points give a length of
 			// 2000.
 			m_inputDataVector.Length           = acquisitionPoints*2; // re-im pair array
-			Object obj                         = m_inputDataVector;
-			m_noError = BebopInterface.setInputData("variableSampledV", obj);
+			Object inputVector                 = m_inputDataVector;
+			m_noError = BebopInterface.setInputData("variableSampledV", inputVector);
 		}
 		
 		private void SetOutputData(Hashtable outputData)
@@ -1996,7 +1996,7 @@ namespace Agilent.SA.MAC
         {
             int cntSym, cntBit, tempInt;
             int stringIndx;
-            Char char1 = '1';
+            Char setBitChar = '1';
 
 			for (cntSym = 0; cntSym < symbolLen; cntSym++)
 			{
@@ -2014,7 +2014,7 @@ namespace Agilent.SA.MAC
                     // n*codeWordLen through n*codeWordLen + codeWordLen - 1, so for 16QAM the
                     // second symbol reads characters 4 to 7.
                     stringIndx = cntSym * codeWordLen + cntBit;
-                    if (inStr[stringIndx] == char1)
+                    if (inStr[stringIndx] == setBitChar)
                     {
                         tempSymbol = tempSymbol + offset;
                     }
