@@ -619,9 +619,9 @@ namespace Agilent.SA.MAC.Sequencer
             // One zero-length instance is stored under several int[] names. No element can be
             // written into a zero-length array, so nothing leaks between those entries. Setters
             // replace the stored reference rather than filling this array.
-            var intArr0 = new int[] { };
-            var floatArr0 = new float[] { };
-            var doubleArr0 = new double[] { };
+            var emptyIntArray = new int[] { };
+            var emptyFloatArray = new float[] { };
+            var emptyDoubleArray = new double[] { };
 
             Add("DisableFilterDelayTruncation", true);
             // Stored as float (0.22f) because the Alpha getter unboxes to float.
@@ -635,7 +635,7 @@ namespace Agilent.SA.MAC.Sequencer
             Add("Enable8PSKFeatures", false);
             Add("EnableHSDPAFeatures", true);
             Add("ModFormatIDMode", 0);
-            Add("ModFormatUserEntryV", intArr0);
+            Add("ModFormatUserEntryV", emptyIntArray);
             Add("TdscdmaSubFrameNumberUnderTest", 1);
             Add("TdscdmaSubFrameUnderTest", 0);
             // The slot under test is kept as text, not a number. The getter casts to string, so a
@@ -655,10 +655,10 @@ namespace Agilent.SA.MAC.Sequencer
             Add("EvmIncludingIQOffset", true);
             Add("UseMultiChannelEstimator", true);
             Add("ActiveIDMode", 0);
-            Add("ActiveStatusV", intArr0);
+            Add("ActiveStatusV", emptyIntArray);
             Add("MidambleShiftPowerMode", 0);
-            Add("MidambleShiftsCodeChannelEntryV", intArr0);
-            Add("PhaseRotateCodeChannelEntryV", floatArr0);
+            Add("MidambleShiftsCodeChannelEntryV", emptyIntArray);
+            Add("PhaseRotateCodeChannelEntryV", emptyFloatArray);
             Add("TdscdmaMidAmbleDerivationDirection", false);
             Add("TdscdmaSubFrameBoundaryStart", 0);
             Add("TdscdmaSubFrameOffset", 0);
@@ -677,7 +677,7 @@ namespace Agilent.SA.MAC.Sequencer
             Add("NoPilot", false);
             Add("TdscdmaMultiCarrierFilterOn", true);
             Add("MidambleShiftMode", 0);
-            Add("MidambleShiftsUserEntryV", intArr0);
+            Add("MidambleShiftsUserEntryV", emptyIntArray);
             Add("FrameTriggerOn", false);
             // The 0.0f suffix keeps this value a float to match FrequencyReference's neighbour
             // getter FrameTriggerDelayInSeconds, which unboxes to float.
@@ -706,7 +706,7 @@ namespace Agilent.SA.MAC.Sequencer
 
             // One shared zero-length array is the default for all six custom mask vectors.
             // Assigning a mask through a setter stores a new array and leaves the others empty.
-            var doubleArray0 = new double[] { };
+            var emptyMaskArray = new double[] { };
             Add("TDSCDMA PVT BebopDemod", true);
             Add("TDSCDMA PVT Decimation", true);
             Add("TDSCDMA PVT 8960 Criterion", true);
@@ -718,14 +718,14 @@ namespace Agilent.SA.MAC.Sequencer
             // Stored as a LimitMaskType so that the MaskSelection getter's cast succeeds.
             // Replacing it with an int loses that guarantee.
             Add("TDSCDMA PVT MaskSelection", LimitMaskType.CustHCP10);
-            Add("TDSCDMA PVT Custom Lower Absolute Mask", doubleArray0);
-            Add("TDSCDMA PVT Custom Lower Ralative Mask", doubleArray0);
-            Add("TDSCDMA PVT Custom Lower Mask Time", doubleArray0);
+            Add("TDSCDMA PVT Custom Lower Absolute Mask", emptyMaskArray);
+            Add("TDSCDMA PVT Custom Lower Ralative Mask", emptyMaskArray);
+            Add("TDSCDMA PVT Custom Lower Mask Time", emptyMaskArray);
             // Both custom masks default to 4 points while their vectors start empty.
             Add("TDSCDMA PVT Custom Lower Mask Points", 4);
-            Add("TDSCDMA PVT Custom Upper Absolute Mask", doubleArray0);
-            Add("TDSCDMA PVT Custom Upper Relative Mask", doubleArray0);
-            Add("TDSCDMA PVT Custom Upper Mask Time", doubleArray0);
+            Add("TDSCDMA PVT Custom Upper Absolute Mask", emptyMaskArray);
+            Add("TDSCDMA PVT Custom Upper Relative Mask", emptyMaskArray);
+            Add("TDSCDMA PVT Custom Upper Mask Time", emptyMaskArray);
             Add("TDSCDMA PVT Custom Upper Mask Points", 4);
         
             #endregion
