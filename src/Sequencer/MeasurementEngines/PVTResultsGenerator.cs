@@ -2224,9 +2224,9 @@ public class PVTResultsGenerator : ArrayManagementBase {
                     m_MinLimitMargin = 999;
                     for (int offsetstep = 0; offsetstep < 12; offsetstep ++) {
                         actualOffsetTimes[offsetstep] = burstStart + m_MacMeas.TimeOffsets[offsetstep];
-                        double result2 = refPoint + actualOffsetTimes[offsetstep];
+                        double absoluteOffsetTime = refPoint + actualOffsetTimes[offsetstep];
                         // Use FIR filter to get new IQs 
-                        offsetStartPoints[offsetstep] = (int)(Math.Round(result2 * (adjSampleRate) + 1)); //Point
+                        offsetStartPoints[offsetstep] = (int)(Math.Round(absoluteOffsetTime * (adjSampleRate) + 1)); //Point
                         float istemp = 0;
                         float qstemp = 0;
                         // 13-tap filter
