@@ -110,9 +110,9 @@ namespace Agilent.SA.MAC.Msr
 						ParameterData[key] = mv;
 					} 
 
-					float[] temp = (float[])value;
-					mv.Data = temp;
-					mv.Length = temp.Length;
+					float[] floatValues = (float[])value;
+					mv.Data = floatValues;
+					mv.Length = floatValues.Length;
 					mv.DataStartIndex = 0;
 					return;
 				}
@@ -127,9 +127,9 @@ namespace Agilent.SA.MAC.Msr
 						ParameterData[key] = mbv;
 					} 
 
-					bool[] temp = (bool[])value;
-					mbv.Data = temp;
-					mbv.Length = temp.Length;
+					bool[] boolValues = (bool[])value;
+					mbv.Data = boolValues;
+					mbv.Length = boolValues.Length;
 					mbv.CodeWordLength = 1;
 					return;
 				}
