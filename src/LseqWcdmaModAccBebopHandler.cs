@@ -810,10 +810,10 @@ namespace Agilent.SA.MAC
 		}
 
 		/// <summary>
-		/// Averages src over the slots flagged true. flag must be at least as long as src. Returns
+		/// Averages src over the slots flagged true. isActiveSlot must be at least as long as src. Returns
 		/// 0 when numOfActiveSlots is 0 or less, or when no slot is flagged.
 		/// </summary>
-		private double CalcMeanInActiveSlots(bool[] flag, double[] src, int numOfActiveSlots)
+		private double CalcMeanInActiveSlots(bool[] isActiveSlot, double[] src, int numOfActiveSlots)
 		{
 			if (numOfActiveSlots > 0)
 			{
@@ -821,7 +821,7 @@ namespace Agilent.SA.MAC
 				double sum = 0.0;
 				for (int i = 0; i < src.Length; i++)
 				{
-					if (flag[i])
+					if (isActiveSlot[i])
 					{
 						sum += src[i];
 						count++;
