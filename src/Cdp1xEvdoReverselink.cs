@@ -929,8 +929,8 @@ namespace Agilent.SA.MAC
         /// </summary>
         private void CopyBoolVector(bool[] vec1, bool[] vec2)
         {
-            var num = Math.Min(vec1.Length, vec2.Length);
-            for (var i = 0; i < num; i++)
+            var count = Math.Min(vec1.Length, vec2.Length);
+            for (var i = 0; i < count; i++)
             {
                 vec1[i] = vec2[i];
             }
