@@ -229,9 +229,9 @@ namespace Agilent.SA.MAC
                 assem = Assembly.GetExecutingAssembly();
 
             Type classType = assem.GetType(type);
-            object obj = Activator.CreateInstance(classType, BindingFlags.OptionalParamBinding, null, args, null);
-            Utils.AssertUtil.DebugAssert("MacFactory.CreateIMacMeas()", obj != null, "failed to create MAC instance", " assem=" + assem.ToString() + ", type=" + type);
-            return (IMac)obj;
+            object macInstance = Activator.CreateInstance(classType, BindingFlags.OptionalParamBinding, null, args, null);
+            Utils.AssertUtil.DebugAssert("MacFactory.CreateIMacMeas()", macInstance != null, "failed to create MAC instance", " assem=" + assem.ToString() + ", type=" + type);
+            return (IMac)macInstance;
         }
 
         private readonly object m_lockValue = new object();
