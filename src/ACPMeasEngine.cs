@@ -229,8 +229,7 @@ namespace Agilent.SA.MAC
             {
                 // Alpha is scaled down as the RBW nears that bandwidth: ratio 0.5 keeps 1 - 0.0625
                 // = 93.75% of alpha.
-                var num = channelParameters.RrcFilterAlpha * (1 - Math.Pow(mSweepParams.ResolutionBW / bandwidthAt75PercentPower, 4));
-                rollOff = num;
+                rollOff = channelParameters.RrcFilterAlpha * (1 - Math.Pow(mSweepParams.ResolutionBW / bandwidthAt75PercentPower, 4));
             }
             else
             {
