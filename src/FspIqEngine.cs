@@ -1307,8 +1307,8 @@ namespace Agilent.SA.MAC
                     meanPwrCurdBm = -999;
                 }
                 // Calculate min/max of CurTrace
-                minPwrCurdBm = TEN_PERCENT * Math.Log10((double)minPwrCur) + voltsSqToDbm;
-                maxPwrCurdBm = TEN_PERCENT * Math.Log10((double)maxPwrCur) + voltsSqToDbm;
+                minPwrCurdBm = TEN_PERCENT * Math.Log10(minPwrCur) + voltsSqToDbm;
+                maxPwrCurdBm = TEN_PERCENT * Math.Log10(maxPwrCur) + voltsSqToDbm;
             }
         }
 
