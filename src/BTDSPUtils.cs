@@ -613,7 +613,7 @@ namespace Agilent.SA.MAC {
                     }
                     // The falling-edge search starts from the average of the window that begins at
                     // the rising edge.
-                    lastAvg = (double)sum / w_size;
+                    lastAvg = sum / w_size;
 
                     int j = risingEdge + w_size;
                     // The window slides one sample at a time. The first average at or below the
