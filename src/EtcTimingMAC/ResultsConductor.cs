@@ -360,7 +360,7 @@ namespace Agilent.SA.MAC.EtcTimingMAC
 
             // -----------------------------------
             // Determine the amplitude bounding by extrapolating to the clock
-            double symClock = ((double)xInIfLt0 + (double)xExIfLt0) / 2;
+            double symClock = (xInIfLt0 + xExIfLt0) / 2;
             // Index of the first sample after the clock instant, so magnitudes[symClockIndex - 1]
             // and magnitudes[symClockIndex] bracket it and symClockFrac lies in [0, 1). Example:
             // symClock 3.4 gives index 4 and fraction 0.4.
