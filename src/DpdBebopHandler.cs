@@ -413,7 +413,7 @@ namespace Agilent.SA.MAC
             int dataLength = (int)this.m_Variables["AcquisitionPoints"].Value;
             // AcquisitionPoints must not exceed half the floats held in the measured buffer, or
             // the engine is told to read past its data.
-            _inputVectorMeasured.Length = (int)dataLength * 2;
+            _inputVectorMeasured.Length = dataLength * 2;
             _inputVectorMeasured.DataStartIndex = 0;
 
             object inputObj = _inputVectorMeasured;
