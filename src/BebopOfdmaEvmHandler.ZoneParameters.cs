@@ -472,8 +472,8 @@ namespace Agilent.SA.MAC
                     switch (amcType)
                     {
                         case WiMaxVsaOFDMAAmcType.Type1_6:
-                            changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2);
-                            changedParams |= IsValueChanged((float)subchOffset, m_SubchArray, allocIndexForBebop2);
+                            changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2);
+                            changedParams |= IsValueChanged(subchOffset, m_SubchArray, allocIndexForBebop2);
                             ++valueAddedCount;
                             // we'll provide direct memory translation.
                             ++allocIndexForBebop2;
@@ -483,20 +483,20 @@ namespace Agilent.SA.MAC
                         // two adjacent subchannels, e.g. subch 3 gives cells 6 and 7 on the same
                         // symbol.
                         default:
-                            changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2);
-                            changedParams |= IsValueChanged((float)(subchOffset * 2), m_SubchArray, allocIndexForBebop2);
-                            changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2 + 1);
-                            changedParams |= IsValueChanged((float)(subchOffset * 2 + 1), m_SubchArray, allocIndexForBebop2 + 1);
+                            changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2);
+                            changedParams |= IsValueChanged(subchOffset * 2, m_SubchArray, allocIndexForBebop2);
+                            changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2 + 1);
+                            changedParams |= IsValueChanged(subchOffset * 2 + 1, m_SubchArray, allocIndexForBebop2 + 1);
                             valueAddedCount += 2;
                             allocIndexForBebop2 += 2;
                             break;
                         case WiMaxVsaOFDMAAmcType.Type3_2:
-                            changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2);
-                            changedParams |= IsValueChanged((float)(subchOffset * 3), m_SubchArray, allocIndexForBebop2);
-                            changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2 + 1);
-                            changedParams |= IsValueChanged((float)(subchOffset * 3 + 1), m_SubchArray, allocIndexForBebop2 + 1);
-                            changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2 + 2);
-                            changedParams |= IsValueChanged((float)(subchOffset * 3 + 2), m_SubchArray, allocIndexForBebop2 + 2);
+                            changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2);
+                            changedParams |= IsValueChanged(subchOffset * 3, m_SubchArray, allocIndexForBebop2);
+                            changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2 + 1);
+                            changedParams |= IsValueChanged(subchOffset * 3 + 1, m_SubchArray, allocIndexForBebop2 + 1);
+                            changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2 + 2);
+                            changedParams |= IsValueChanged(subchOffset * 3 + 2, m_SubchArray, allocIndexForBebop2 + 2);
                             valueAddedCount += 3;
                             allocIndexForBebop2 += 3;
                             break;
@@ -506,14 +506,14 @@ namespace Agilent.SA.MAC
                             // shrinks; the vector is trimmed below after the loop.
                             if ((symOffset % 3.0) != 1)
                             {
-                                changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2);
-                                changedParams |= IsValueChanged((float)(subchOffset * 4), m_SubchArray, allocIndexForBebop2);
-                                changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2 + 1);
-                                changedParams |= IsValueChanged((float)(subchOffset * 4 + 1), m_SubchArray, allocIndexForBebop2 + 1);
-                                changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2 + 2);
-                                changedParams |= IsValueChanged((float)(subchOffset * 4 + 2), m_SubchArray, allocIndexForBebop2 + 2);
-                                changedParams |= IsValueChanged((float)symOffset, m_SymArray, allocIndexForBebop2 + 3);
-                                changedParams |= IsValueChanged((float)(subchOffset * 4 + 3), m_SubchArray, allocIndexForBebop2 + 3);
+                                changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2);
+                                changedParams |= IsValueChanged(subchOffset * 4, m_SubchArray, allocIndexForBebop2);
+                                changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2 + 1);
+                                changedParams |= IsValueChanged(subchOffset * 4 + 1, m_SubchArray, allocIndexForBebop2 + 1);
+                                changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2 + 2);
+                                changedParams |= IsValueChanged(subchOffset * 4 + 2, m_SubchArray, allocIndexForBebop2 + 2);
+                                changedParams |= IsValueChanged(symOffset, m_SymArray, allocIndexForBebop2 + 3);
+                                changedParams |= IsValueChanged(subchOffset * 4 + 3, m_SubchArray, allocIndexForBebop2 + 3);
 
                                 // For a symbol offset of 0 mod 3 the extra two cells sit one
                                 // symbol later on the same subchannel pair; for 2 mod 3 they sit
@@ -525,10 +525,10 @@ namespace Agilent.SA.MAC
                                     denumerator = -1;
                                     offsetDiff = 2;
                                 }
-                                changedParams |= IsValueChanged((float)(symOffset + denumerator), m_SymArray, allocIndexForBebop2 + 4);
-                                changedParams |= IsValueChanged((float)(subchOffset * 4 + offsetDiff), m_SubchArray, allocIndexForBebop2 + 4);
-                                changedParams |= IsValueChanged((float)(symOffset + denumerator), m_SymArray, allocIndexForBebop2 + 5);
-                                changedParams |= IsValueChanged((float)(subchOffset * 4 + 1 + offsetDiff), m_SubchArray, allocIndexForBebop2 + 5);
+                                changedParams |= IsValueChanged(symOffset + denumerator, m_SymArray, allocIndexForBebop2 + 4);
+                                changedParams |= IsValueChanged(subchOffset * 4 + offsetDiff, m_SubchArray, allocIndexForBebop2 + 4);
+                                changedParams |= IsValueChanged(symOffset + denumerator, m_SymArray, allocIndexForBebop2 + 5);
+                                changedParams |= IsValueChanged(subchOffset * 4 + 1 + offsetDiff, m_SubchArray, allocIndexForBebop2 + 5);
                                 valueAddedCount += 6;
                                 allocIndexForBebop2 += 6;
                             }
