@@ -14,7 +14,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
         /// Kept sorted by X in ascending order; FindX, YatX and Add all depend on that order, and
         /// equal X values may repeat.
         /// </summary>
-        private List<XYPair> array;
+        private List<XYPair> points;
         private double defaultValue;
 
         /// <summary>
@@ -23,21 +23,21 @@ namespace Agilent.SA.Measurements.DigitalVideo
         /// </summary>
         public XYList(double defaultValue)
         {
-            array = new List<XYPair>();
+            points = new List<XYPair>();
             DefaultValue = defaultValue;
         }
         public int Length
         {
             get
             {
-                return array.Count;
+                return points.Count;
             }
         }
         public XYPair this[int index]
         {
             get
             {
-                return array[index];
+                return points[index];
             }
         }
         /// <summary>
@@ -47,7 +47,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
         {
             get
             {
-                return this[array.Count - 1].X;
+                return this[points.Count - 1].X;
             }
         }
 
@@ -63,7 +63,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
             }
             set
             {
-                for (int i = 0; i < array.Count; i++)
+                for (int i = 0; i < points.Count; i++)
                 {
                     if (this[i].Y == defaultValue)
                     {
@@ -103,7 +103,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
         // be above the last point.  If you're equal to the last point you get back Length-2.
         private int FindX(double x)
         {
-            int len = array.Count;
+            int len = points.Count;
 
             // Out of range at either end gives -1, and the caller then falls back to the default
             // value.
@@ -147,15 +147,15 @@ namespace Agilent.SA.Measurements.DigitalVideo
         {
             // Appending is the fast path for data arriving in X order. A duplicate of the last X
             // goes after the existing points.
-            if (array.Count == 0 || val.X >= LastX)
+            if (points.Count == 0 || val.X >= LastX)
             {
-                array.Add(val);
+                points.Add(val);
                 return;
             }
             int insert = FindX(val.X);
             // The new point goes just after the segment that contains its X, which keeps the list
             // sorted.
-            array.Insert(insert + 1, val);
+            points.Insert(insert + 1, val);
         }
         public void Remove(XYPair val)
         {
@@ -177,7 +177,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
             }
             if (this[i].X == val.X && this[i].Y == val.Y)
             {
-                array.RemoveAt(i);
+                points.RemoveAt(i);
             }
         }
 
@@ -191,8 +191,8 @@ namespace Agilent.SA.Measurements.DigitalVideo
             y = new double[Length];
             for (int i = 0; i < Length; i++)
             {
-                x[i] = array[i].X;
-                y[i] = array[i].Y;
+                x[i] = points[i].X;
+                y[i] = points[i].Y;
             }
         }
 
@@ -202,7 +202,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
         /// </summary>
         public string export()
         {
-            StringBuilder result = new StringBuilder(20 * array.Count);
+            StringBuilder result = new StringBuilder(20 * points.Count);
 
             foreach (XYPair pair in this)
             {
@@ -249,7 +249,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
             // There is one vertex at the midpoint between each pair of neighbouring samples, plus
             // the two trace ends, so there are NumValidPoints + 1 vertices.
             int vertices = trace.NumValidPoints + 1;
-            array.Clear();
+            points.Clear();
 
             // The later code reads yvalues[1] and lvalues[1], so in practice the trace needs at
             // least three valid points.
@@ -310,8 +310,8 @@ namespace Agilent.SA.Measurements.DigitalVideo
             // If the fit has no solution, a straight line between the two ends is the whole hull.
             if (lin.Degenerate)
             {
-                array.Add(new XYPair(xvalues[0], yvalues[0]));
-                array.Add(new XYPair(xvalues[xvalues.Length - 1], yvalues[xvalues.Length - 1]));
+                points.Add(new XYPair(xvalues[0], yvalues[0]));
+                points.Add(new XYPair(xvalues[xvalues.Length - 1], yvalues[xvalues.Length - 1]));
                 return;
             }
             // The slope is capped at 1 dB per dB, so variation never grows faster than the level
@@ -345,7 +345,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
                 double correction = 0;
                 int seek = index + 1;
 
-                array.Add(before);
+                points.Add(before);
 
                 double loSlope = (yvalues[seek] - before.Y) / (xvalues[seek] - before.X);
                 double width = sensitivity[seek] * (xvalues[seek] - before.X);
@@ -500,7 +500,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
                 // We've reached the end of the trace, so add the last point and leave.
                 if (seek == vertices)
                 {
-                    array.Add(new XYPair(
+                    points.Add(new XYPair(
                         xvalues[vertices - 1],
                         yvalues[vertices - 1]));
                     return;
@@ -542,7 +542,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
             double idealDynamicRange = 200;
             double vertexDropVariation = 1;
             int vertices = trace.NumValidPoints + 1;
-            array.Clear();
+            points.Clear();
 
             if (vertices < 2)
             {
@@ -593,8 +593,8 @@ namespace Agilent.SA.Measurements.DigitalVideo
 
             if (lin.Degenerate)
             {
-                array.Add(new XYPair(xvalues[0], yvalues[0]));
-                array.Add(new XYPair(xvalues[xvalues.Length - 1], yvalues[xvalues.Length - 1]));
+                points.Add(new XYPair(xvalues[0], yvalues[0]));
+                points.Add(new XYPair(xvalues[xvalues.Length - 1], yvalues[xvalues.Length - 1]));
                 return;
             }
             if (lin.Slope > 1)
@@ -686,8 +686,8 @@ namespace Agilent.SA.Measurements.DigitalVideo
 
                 if (index <= seek)
                 {
-                    array.Add(new XYPair(xvalues[index], startY));
-                    array.Add(new XYPair(xvalues[seek], startY));
+                    points.Add(new XYPair(xvalues[index], startY));
+                    points.Add(new XYPair(xvalues[seek], startY));
                 }
                 index = seek + 1;
             }
@@ -711,7 +711,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
             // samples give 401 vertices and a budget of about 200.
             double pointsWithDifferential = 10 * Math.Sqrt(N);
 
-            array.Clear();
+            points.Clear();
 
             if (N < 2)
                 return;
@@ -761,8 +761,8 @@ namespace Agilent.SA.Measurements.DigitalVideo
 
             if (lin.Degenerate)
             {
-                array.Add(new XYPair(xvalues[0], yvalues[0]));
-                array.Add(new XYPair(xvalues[xvalues.Length - 1], yvalues[xvalues.Length - 1]));
+                points.Add(new XYPair(xvalues[0], yvalues[0]));
+                points.Add(new XYPair(xvalues[xvalues.Length - 1], yvalues[xvalues.Length - 1]));
                 return;
             }
             if (lin.Slope > 1)
@@ -953,7 +953,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
              * 
              * */
             // Add the initial point
-            array.Add(new XYPair(xvalues[0], plateau[0]));
+            points.Add(new XYPair(xvalues[0], plateau[0]));
 
             // Create the line output (at plateau boundaries) as a series of vertical segments.
             for (int i = 1; i < N - 1; i++)
@@ -963,17 +963,17 @@ namespace Agilent.SA.Measurements.DigitalVideo
                     // The vertical edge goes on the side of the higher plateau (or the lower one
                     // for the lower hull), so the step does not cut into the trace.
                     double use = upper ^ (plateau[i - 1] > plateau[i]) ? xvalues[i - 1] : xvalues[i];
-                    array.Add(new XYPair(use, plateau[i - 1]));
-                    array.Add(new XYPair(use, plateau[i]));
+                    points.Add(new XYPair(use, plateau[i - 1]));
+                    points.Add(new XYPair(use, plateau[i]));
                 }
             }
             // Add the final point.
-            array.Add(new XYPair(xvalues[N - 1], plateau[N - 1]));
+            points.Add(new XYPair(xvalues[N - 1], plateau[N - 1]));
         }	// End of Build4.
 
         public IEnumerator GetEnumerator()
         {
-            return array.GetEnumerator();
+            return points.GetEnumerator();
         }
 
         // ///////////////////inner class///////////////////// XYList
