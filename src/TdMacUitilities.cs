@@ -237,29 +237,29 @@ namespace Agilent.SA.MAC
         /// </summary>
         public static int SpreadCodeLengthToCodeLevel(int length)
         {
-            int someCode;
+            int codeLevel;
             switch (length)
             {
                 case 1:
-                    someCode = 0;
+                    codeLevel = 0;
                     break;
                 case 2:
-                    someCode = 1;
+                    codeLevel = 1;
                     break;
                 case 4:
-                    someCode = 2;
+                    codeLevel = 2;
                     break;
                 case 8:
-                    someCode = 3;
+                    codeLevel = 3;
                     break;
                 case 16:
-                    someCode = 4;
+                    codeLevel = 4;
                     break;
                 default:
-                    someCode = 1;
+                    codeLevel = 1;
                     break;
             }
-            return someCode;
+            return codeLevel;
         }
 
         // Function to make time domain data and calculate peak at the same time
