@@ -214,18 +214,18 @@ namespace Agilent.SA.MAC
                             i = 0;
                             while (i < length)
                             {
-                                double num = this.m_sr.GetNextValue();
-                                if (double.IsNaN(num))
+                                double iValue = this.m_sr.GetNextValue();
+                                if (double.IsNaN(iValue))
                                 {
                                     break;
                                 }
-                                double num2 = this.m_sr.GetNextValue();
-                                if (double.IsNaN(num2))
+                                double qValue = this.m_sr.GetNextValue();
+                                if (double.IsNaN(qValue))
                                 {
                                     break;
                                 }
-                                output[outputOffset++] = (float)num;
-                                output[outputOffset++] = (float)num2;
+                                output[outputOffset++] = (float)iValue;
+                                output[outputOffset++] = (float)qValue;
                                 i++;                           
                             }
                         }
@@ -234,18 +234,18 @@ namespace Agilent.SA.MAC
                             i = 0;
                             while (i < length )
                             {
-                                double num = this.m_sr.GetNextValue();
-                                if (double.IsNaN(num))
+                                double iValue = this.m_sr.GetNextValue();
+                                if (double.IsNaN(iValue))
                                 {
                                     break;
                                 }
-                                double num2 = this.m_srQ.GetNextValue();
-                                if (double.IsNaN(num2))
+                                double qValue = this.m_srQ.GetNextValue();
+                                if (double.IsNaN(qValue))
                                 {
                                     break;
                                 }
-                                output[outputOffset++] = (float)num;
-                                output[outputOffset++] = (float)num2;
+                                output[outputOffset++] = (float)iValue;
+                                output[outputOffset++] = (float)qValue;
                                 i++;
                             }
                         }
@@ -360,13 +360,13 @@ namespace Agilent.SA.MAC
                         {
                             for (i = 0L; i < length; i += 1L)
                             {
-                                double num = this.m_sr.GetNextValue();
-                                if (double.IsNaN(num))
+                                double sample = this.m_sr.GetNextValue();
+                                if (double.IsNaN(sample))
                                 {
                                     break;
                                 }
-                                num = this.m_sr.GetNextValue();
-                                if (double.IsNaN(num))
+                                sample = this.m_sr.GetNextValue();
+                                if (double.IsNaN(sample))
                                 {
                                     break;
                                 }
@@ -376,13 +376,13 @@ namespace Agilent.SA.MAC
                         {
                             for (i = 0L; i < length; i += 1L)
                             {
-                                double num = this.m_sr.GetNextValue();
-                                if (double.IsNaN(num))
+                                double sample = this.m_sr.GetNextValue();
+                                if (double.IsNaN(sample))
                                 {
                                     break;
                                 }
-                                num = this.m_srQ.GetNextValue();
-                                if (double.IsNaN(num))
+                                sample = this.m_srQ.GetNextValue();
+                                if (double.IsNaN(sample))
                                 {
                                     break;
                                 }
