@@ -1006,7 +1006,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
         private void CalcPowerResult()
         {
             double sum = 0.0;
-            int num = 0;
+            int sampleCount = 0;
             int start_point = 0;
             int end_point = 0;
             double chip_time = CHIP_TIME;
@@ -1016,15 +1016,15 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             end_point = (int)Math.Ceiling((m_slotStartTime - 16 * chip_time) / mActualSampleInterval);
             if (end_point != 0)
             {
-                num = 0;
+                sampleCount = 0;
                 for (int i = start_point; i < end_point; i++)
                 {
                     sum += m_combinedMagSqrDataAvg[i];
-                    num++;
+                    sampleCount++;
                 }
-                // If the window is empty, num is 0 and the result is 10*log10(0/0), which is not a
+                // If the window is empty, sampleCount is 0 and the result is 10*log10(0/0), which is not a
                 // number.
-                mOffPower = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mOffPower = 10 * Math.Log10(sum / sampleCount) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
@@ -1055,14 +1055,14 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             end_point = (int)Math.Floor((m_slotStartTime - 33 * chip_time) / mActualSampleInterval);
             if (end_point > 0 && end_point < mActualAcquisitionPoints)
             {
-                num = 0;
+                sampleCount = 0;
                 sum = 0;
                 for (int i = 0; i < end_point; i++)
                 {
                     sum += m_combinedMagSqrDataAvg[i];
-                    num++;
+                    sampleCount++;
                 }
-                mOffPowerBefore = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mOffPowerBefore = 10 * Math.Log10(sum / sampleCount) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
@@ -1075,14 +1075,14 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             end_point = (int)Math.Floor((m_slotStartTime - 13 * chip_time) / mActualSampleInterval);
             if (end_point != 0)
             {
-                num = 0;
+                sampleCount = 0;
                 sum = 0;
                 for (int i = start_point; i < end_point; i++)
                 {
                     sum += m_combinedMagSqrDataAvg[i];
-                    num++;
+                    sampleCount++;
                 }
-                mNeg50dBmPower = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mNeg50dBmPower = 10 * Math.Log10(sum / sampleCount) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
@@ -1102,14 +1102,14 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             }
             if (start_point < mActualAcquisitionPoints)
             {
-                num = 0;
+                sampleCount = 0;
                 sum = 0;
                 for (int i = start_point; i < mActualAcquisitionPoints; i++)
                 {
                     sum += m_combinedMagSqrDataAvg[i];
-                    num++;
+                    sampleCount++;
                 }
-                mOffPowerAfter = 10 * Math.Log10(sum / num) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
+                mOffPowerAfter = 10 * Math.Log10(sum / sampleCount) + IoUtils.GetVoltsSqToDbmForInput() + AmpCorr;
             }
             else
             {
