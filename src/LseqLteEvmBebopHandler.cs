@@ -460,25 +460,25 @@ namespace Agilent.SA.MAC
 
         /// <summary>
         /// Adds the live variable and its last-look snapshot, and lists the name under the
-        /// directions whose changes should trigger a re-init. obj must not be null, because
+        /// directions whose changes should trigger a re-init. initialValue must not be null, because
         /// GetType() is called on it. A duplicate name throws from Hashtable.Add.
         /// </summary>
-        private void AddVariableAndDataLastlook(string name, object obj, bool isDL, bool isUL)
+        private void AddVariableAndDataLastlook(string name, object initialValue, bool isDL, bool isUL)
         {
-            m_Variables.Add(name, obj);
+            m_Variables.Add(name, initialValue);
 
             // A float[] is copied rather than stored by reference. Otherwise the snapshot and the
             // live value would be the same array, and in-place edits would never be seen as
             // changes.
-            if (obj.GetType() == typeof(float[]))
+            if (initialValue.GetType() == typeof(float[]))
             {
-                float[] tmpArray = new float[((float[])obj).Length];
-                Array.Copy(((float[])obj), tmpArray, tmpArray.Length);
-                m_parameterDataLastlook.Add(name, tmpArray);
+                float[] snapshotCopy = new float[((float[])initialValue).Length];
+                Array.Copy(((float[])initialValue), snapshotCopy, snapshotCopy.Length);
+                m_parameterDataLastlook.Add(name, snapshotCopy);
             }
             else
             {
-                m_parameterDataLastlook.Add(name, obj);
+                m_parameterDataLastlook.Add(name, initialValue);
             }
             if (isDL)
             {
