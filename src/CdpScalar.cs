@@ -87,21 +87,21 @@ namespace Agilent.SA.MAC
 			get
 			{
 				// return Int32.MinValue if m_outputData doesn't contain this value
-				int num = 0;
+				int activeChannelCount = 0;
 				if (m_outputData["numberOfActiveChannels"] == null)
 				{
 					// Int32.MinValue is the "no result" marker for integer outputs, matching what
 					// ClearAll writes for the same fields.
-					num = Int32.MinValue;
+					activeChannelCount = Int32.MinValue;
 				}
 				else
 				{
 					// The stored value must be a boxed int; any other boxed type makes this cast
 					// throw.
-					num = (int)m_outputData["numberOfActiveChannels"];
+					activeChannelCount = (int)m_outputData["numberOfActiveChannels"];
 				}
 
-				return num;
+				return activeChannelCount;
 			}
 		}
 
@@ -268,15 +268,15 @@ namespace Agilent.SA.MAC
 
 			// Key format example: level 2, index 1 gives
 			// "normalizedCDPV.ChannelLevel-2.ChannelIndex-1.".
-			String str = "ChannelLevel-"+level+".ChannelIndex-"+index+".";
+			String channelSuffix = "ChannelLevel-"+level+".ChannelIndex-"+index+".";
 			String key;
 			if (normalize)
 			{
-				key = "normalizedCDPV." + str;
+				key = "normalizedCDPV." + channelSuffix;
 			}
 			else
 			{
-				key = "unnormalizedCDPV." + str;
+				key = "unnormalizedCDPV." + channelSuffix;
 			}
 			TdMacUitilities.PutBebopVectorIntoArray(m_outputData, ref cdpV, key);
 
@@ -316,16 +316,16 @@ namespace Agilent.SA.MAC
 			float[] cdeV = new float[0];
 			double cdeVal = 0.0;
 
-			String str = "ChannelLevel-"+level+".ChannelIndex-"+index+".";
+			String channelSuffix = "ChannelLevel-"+level+".ChannelIndex-"+index+".";
 			// Translate to db and return that value
 			String key;
 			if (normalize)
 			{
-				key = "normalizedCDEV." + str;
+				key = "normalizedCDEV." + channelSuffix;
 			}
 			else
 			{
-				key = "unnormalizedCDEV." + str;
+				key = "unnormalizedCDEV." + channelSuffix;
 			}
 
 			TdMacUitilities.PutBebopVectorIntoArray(m_outputData, ref cdeV, key);
@@ -359,10 +359,10 @@ namespace Agilent.SA.MAC
 		public bool GetStatus(int level, int index)
 		{
 			bool[] activeBitV = new bool[0];
-			bool flag = false;
+			bool isActive = false;
 
-			String str = "ChannelLevel-"+level+".ChannelIndex-"+index+".";
-			String key = "activeFlagBV."+str;
+			String channelSuffix = "ChannelLevel-"+level+".ChannelIndex-"+index+".";
+			String key = "activeFlagBV."+channelSuffix;
 
 			TdMacUitilities.PutBebopBitVectorIntoArray(m_outputData, ref activeBitV, key);
 
@@ -371,11 +371,11 @@ namespace Agilent.SA.MAC
 			{  
 				if (activeBitV[0] == true)
 				{
-					flag = true;
+					isActive = true;
 				}
 			}
 
-			return flag;
+			return isActive;
 		}
 		/// <summary>				
 		/// This function retrieves the measured total signal power measured at a time slot for a subframe in the case of handover measurement.
@@ -388,60 +388,60 @@ namespace Agilent.SA.MAC
 		/// </returns>
 		public double GetTotalSignalPower(int timeslot)
 		{
-			float[] pptr = new float[0];
-			double dval = 0.0;
-			int itmp;
+			float[] totalPowerV = new float[0];
+			double totalPower = 0.0;
+			int slotPosition;
 			// Maps a time slot to its position within a subframe's block of 9 power entries. Slots
 			// 0 and 7 to 8 sit at positions 0 to 2 and slots 1 to 6 at positions 3 to 8; any other
 			// slot falls back to position 0.
 			switch (timeslot)
 			{
 				case 0:
-					itmp = 0;
+					slotPosition = 0;
 				break;
 				case 1:
-					itmp = 3;
+					slotPosition = 3;
 				break;
 				case 2:
-					itmp = 4;
+					slotPosition = 4;
 				break;
 				case 3:
-					itmp = 5;
+					slotPosition = 5;
 				break;
 				case 4:
-					itmp = 6;
+					slotPosition = 6;
 				break;
 				case 5:
-					itmp = 7;
+					slotPosition = 7;
 				break;
 				case 6:
-					itmp = 8;
+					slotPosition = 8;
 				break;
 				case 7:
-					itmp = 1;
+					slotPosition = 1;
 				break;
 				case 8:
-					itmp = 2;
+					slotPosition = 2;
 				break;
 				default:
-					itmp = 0;
+					slotPosition = 0;
 				break;
 			}
-			TdMacUitilities.PutBebopVectorIntoArray(m_outputData, ref pptr, "totalSignalPowerInDBmV");
+			TdMacUitilities.PutBebopVectorIntoArray(m_outputData, ref totalPowerV, "totalSignalPowerInDBmV");
 
 			// return double.NegativeInfinity if m_outputData doesn't contain this vector
-			if (pptr == null || pptr.Length <= itmp + m_subFrameIndex*9)
+			if (totalPowerV == null || totalPowerV.Length <= slotPosition + m_subFrameIndex*9)
 			{
-				dval = Double.NegativeInfinity;
+				totalPower = Double.NegativeInfinity;
 			}
 			else
 			{
 				// The vector is already in dBm, so unlike the per-channel values no conversion is
 				// applied.
-				dval = pptr[itmp + m_subFrameIndex * 9];
+				totalPower = totalPowerV[slotPosition + m_subFrameIndex * 9];
 			}
 
-			return dval;
+			return totalPower;
 		}
 
 		/// <summary>				
@@ -456,21 +456,21 @@ namespace Agilent.SA.MAC
 		public int GetNumUser(int timeslot)
 		{
 			float[] numUserV = new float[0];
-			int num = 0;
+			int userCount = 0;
 
 			TdMacUitilities.PutBebopVectorIntoArray(m_outputData, ref numUserV, "trafficSlotNumMidAmbleShiftV");
 
 			// return Int32.MinValue if m_outputData doesn't contain this vector
 			if (numUserV == null || numUserV.Length <= timeslot + m_subFrameIndex*7)
 			{
-				num = Int32.MinValue;
+				userCount = Int32.MinValue;
 			}
 			else
 			{
-				num = (int)numUserV[timeslot + m_subFrameIndex*7];
+				userCount = (int)numUserV[timeslot + m_subFrameIndex*7];
 			}
 
-			return num;
+			return userCount;
 			
 		}
 
