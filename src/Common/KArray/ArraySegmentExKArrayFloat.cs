@@ -17,13 +17,13 @@ namespace Common.KArray
         {
             get
             {
-                ArraySegmentEx<float> array = (ArraySegmentEx<float>)InnerArray;
-                return array.InnerArray()[array.InnerLowerBound + index];
+                ArraySegmentEx<float> segment = (ArraySegmentEx<float>)InnerArray;
+                return segment.InnerArray()[segment.InnerLowerBound + index];
             }
             set
             {
-                ArraySegmentEx<float> array = (ArraySegmentEx<float>)InnerArray;
-                array.InnerArray()[array.InnerLowerBound + index] = value;
+                ArraySegmentEx<float> segment = (ArraySegmentEx<float>)InnerArray;
+                segment.InnerArray()[segment.InnerLowerBound + index] = value;
             }
         }
 
@@ -40,8 +40,8 @@ namespace Common.KArray
 
         public override void Resize(int count)
         {
-            var array = (ArraySegmentEx<float>)InnerArray;
-            array.Resize(count);
+            var segment = (ArraySegmentEx<float>)InnerArray;
+            segment.Resize(count);
         }
     }
 }
