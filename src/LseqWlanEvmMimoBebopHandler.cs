@@ -697,9 +697,9 @@ namespace Agilent.SA.MAC
             int mod = 0;
             if (isN == true)
             {
-                WlanModAccuracyBebopHandler.DataModFmt tmp = (WlanModAccuracyBebopHandler.DataModFmt)m_Variables["fofdmDataModFmt"].Value;
+                WlanModAccuracyBebopHandler.DataModFmt dataModFmt = (WlanModAccuracyBebopHandler.DataModFmt)m_Variables["fofdmDataModFmt"].Value;
                 mod = 0;
-                switch (tmp)
+                switch (dataModFmt)
                 {
                     case WlanModAccuracyBebopHandler.DataModFmt.QPSK:
                         mod = 1;
