@@ -879,24 +879,24 @@ namespace Agilent.SA.MAC
             else
             {   // Only check 4 MHz RBW limit if sample rate is sufficient
                 // Check if 4 MHz RBW limit would be violated when Offset Tuning is ON
-                double[] offsetsVar = (double[])m_Variables["ModulationOffsetFrequency"].Value;
-                double[] offsets = ( double [] )m_Variables["SwitchingOffsetFrequency"].Value;
-                bool[] offsetState = (bool[])m_Variables[ListSequencerMac.NameStrings.EORFS.ModulationOffsetState].Value;
-                bool[] offsetState2 = (bool[])m_Variables[ListSequencerMac.NameStrings.EORFS.SwitchingOffsetState].Value;
+                double[] modOffsetFreqs = (double[])m_Variables["ModulationOffsetFrequency"].Value;
+                double[] swOffsetFreqs = ( double [] )m_Variables["SwitchingOffsetFrequency"].Value;
+                bool[] modOffsetState = (bool[])m_Variables[ListSequencerMac.NameStrings.EORFS.ModulationOffsetState].Value;
+                bool[] swOffsetState = (bool[])m_Variables[ListSequencerMac.NameStrings.EORFS.SwitchingOffsetState].Value;
                 bool validRBW = true;
                 // This checks that each offset's state array is at least as long as its frequency
                 // array. The loop stops at the first enabled offset above 2 MHz.
-                for (int i = 0; (validRBW == true) && (i < offsetsVar.Length); i++)
+                for (int i = 0; (validRBW == true) && (i < modOffsetFreqs.Length); i++)
                 {
                     // Offsets that are turned off may be above 2 MHz without failing the check.
-                    if(offsetsVar[i] > 2.0E6 && offsetState[i])
+                    if(modOffsetFreqs[i] > 2.0E6 && modOffsetState[i])
                     {
                         validRBW = false;
                     }
                 }
-                for (int i = 0; (validRBW == true) && (i < offsets.Length); i++)
+                for (int i = 0; (validRBW == true) && (i < swOffsetFreqs.Length); i++)
                 {
-                    if ( offsets[ i ] > 2.0E6 && offsetState2[i])
+                    if ( swOffsetFreqs[ i ] > 2.0E6 && swOffsetState[i])
                     {
                         validRBW = false;
                     }
@@ -913,13 +913,13 @@ namespace Agilent.SA.MAC
                     parent.ModulationAverage = (Orfs.ModAverage)m_Variables["ModulationAverageMethod"].Value;
                     parent.BurstThresholdInDB = (double)m_Variables["burstThresholdInDB"].Value;
                     parent.ModulationOffsetsStateList = (bool[])m_Variables[ListSequencerMac.NameStrings.EORFS.ModulationOffsetState].Value;
-                    parent.ModulationOffsetsFrequencyList = offsetsVar;
+                    parent.ModulationOffsetsFrequencyList = modOffsetFreqs;
                     parent.ModulationOffsetsRbwList = (double[])m_Variables["ModulationOffsetRbw"].Value;
                     parent.ModulationOffsetsAbsLimitDeltaList = (double[])m_Variables[ListSequencerMac.NameStrings.EORFS.ModulationOffsetAbsLimitDelta].Value;
                     parent.ModulationOffsetsRelLimitDeltaList = (double[])m_Variables[ListSequencerMac.NameStrings.EORFS.ModulationOffsetRelLimitDelta].Value;
                     parent.ModulationApplyLevelOffsetList = (ApplyLimitDelta[])m_Variables[ListSequencerMac.NameStrings.EORFS.ModulationOffsetApplyLimitDelta].Value;
                     parent.SwitchingOffsetsStateList = (bool[])m_Variables[ListSequencerMac.NameStrings.EORFS.SwitchingOffsetState].Value;
-                    parent.SwitchingOffsetsFrequencyList = offsets;
+                    parent.SwitchingOffsetsFrequencyList = swOffsetFreqs;
                     parent.SwitchingOffsetsRbwList = (double[])m_Variables["SwitchingOffsetRbw"].Value;
                     parent.SwitchingOffsetsAbsLimitDeltaList = (double[])m_Variables[ListSequencerMac.NameStrings.EORFS.SwitchingOffsetAbsLimitDelta].Value;
                     parent.SwitchingOffsetsRelLimitDeltaList = (double[])m_Variables[ListSequencerMac.NameStrings.EORFS.SwitchingOffsetRelLimitDelta].Value;
