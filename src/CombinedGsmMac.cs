@@ -2946,8 +2946,8 @@ namespace Agilent.SA.MAC
                 {
                     if (Math.Abs(m_info[sweepIndex][jj].FreqOffset) > MAX_FREQ_USING_FFT) dtdForCapBwFlag = true;
                     // Two-sided span plus filter skirt; see RBW_BW_FACTOR.
-                    double tmp = m_info[sweepIndex][jj].FreqOffset * 2 + m_info[sweepIndex][jj].Rbw * RBW_BW_FACTOR;
-                    if (maxFreqOffSetValue < tmp) maxFreqOffSetValue = tmp;
+                    double requiredIfBw = m_info[sweepIndex][jj].FreqOffset * 2 + m_info[sweepIndex][jj].Rbw * RBW_BW_FACTOR;
+                    if (maxFreqOffSetValue < requiredIfBw) maxFreqOffSetValue = requiredIfBw;
                 }
             }
 
@@ -3406,19 +3406,19 @@ namespace Agilent.SA.MAC
                 {
                     // Each frequency gets 60 slots: 30 for modulation pairs, then 30 for switching
                     // pairs, each pair negative then positive.
-                    int tempn = 60 * sweepIndex;
-                    int tempp = tempn + 30;
+                    int modWriteIndex = 60 * sweepIndex;
+                    int transWriteIndex = modWriteIndex + 30;
                     for (int ii = 0; ii < m_info[sweepIndex].Length; ii++) // m_info[][] are results for each loop 
                     {
                         if (m_info[sweepIndex][ii].ModSel) // Mod
                         {
-                            m_MultiOffsetResults[tempn++] = m_info[sweepIndex][ii].ModPwr[0];
-                            m_MultiOffsetResults[tempn++] = m_info[sweepIndex][ii].ModPwr[1];
+                            m_MultiOffsetResults[modWriteIndex++] = m_info[sweepIndex][ii].ModPwr[0];
+                            m_MultiOffsetResults[modWriteIndex++] = m_info[sweepIndex][ii].ModPwr[1];
                         }
                         if (m_info[sweepIndex][ii].TransSel)  // Trans
                         {
-                            m_MultiOffsetResults[tempp++] = m_info[sweepIndex][ii].TransPwr[0];
-                            m_MultiOffsetResults[tempp++] = m_info[sweepIndex][ii].TransPwr[1];
+                            m_MultiOffsetResults[transWriteIndex++] = m_info[sweepIndex][ii].TransPwr[0];
+                            m_MultiOffsetResults[transWriteIndex++] = m_info[sweepIndex][ii].TransPwr[1];
                         }
                     }
                 }
@@ -3596,12 +3596,12 @@ namespace Agilent.SA.MAC
             int filterLength = (filterSingleSide * 2 + 1) * 2;
             //check cache and calc if required.
             float[] filterCoeffs = null;
-            foreach (var temp in m_filterCoef)
+            foreach (var cachedFilter in m_filterCoef)
             {
-                if (temp.Rbw == rbw && temp.OrfsFilterType == orfsFilterType
-                    && temp.Coeffs != null && temp.Coeffs.Length == filterLength)
+                if (cachedFilter.Rbw == rbw && cachedFilter.OrfsFilterType == orfsFilterType
+                    && cachedFilter.Coeffs != null && cachedFilter.Coeffs.Length == filterLength)
                 {  //remember that [re, img, re, img, re, img].
-                    filterCoeffs = temp.Coeffs;
+                    filterCoeffs = cachedFilter.Coeffs;
                 }
             }
             if (filterCoeffs == null)
@@ -4137,14 +4137,12 @@ namespace Agilent.SA.MAC
 
         private double ConvertDbmToLinear(double input)
         {
-            double result = Math.Pow(10, input / 10.0);
-            return result;
+            return Math.Pow(10, input / 10.0);
         }
 
         private double ConvertLinearToDbm(double input)
         {
-            double result = 10 * Math.Log10(input);
-            return result;
+            return 10 * Math.Log10(input);
         }
 
         private void ConfigureVariables<T>(string name, ref T[] localArray, int arraySize)
