@@ -235,8 +235,7 @@ namespace Agilent.SA.MAC
         public const int MAX_NUM_OF_FREQUENCY = 8;
         public const int MAX_NUM_OF_FREQ_LIST = 16;
         /// <summary>
-        /// Also the stride of the per-burst arrays (the literal 16 in readIndex). Changing it means
-        /// changing every "* 16" in the measurement loops.
+        /// Also the stride of the per-burst arrays (readIndex in the measurement loops).
         /// </summary>
         public const int MAX_NUM_OF_BURSTS = 16;
         public const double MARGIN_R = 4000.0 / 10000.0;
@@ -1345,7 +1344,7 @@ namespace Agilent.SA.MAC
                 for (int burstIndex = 0; burstIndex < numOfBursts; burstIndex++)
                 {
                     // Stride 16 is MAX_NUM_OF_BURSTS.
-                    int readIndex = sweepIndex * 16 + burstIndex;
+                    int readIndex = sweepIndex * MAX_NUM_OF_BURSTS + burstIndex;
                     if ((tempMeasBurst & (1 << (burstIndex))) != 0)
                     {
                         // Burst centre as an absolute sample index: slice start plus T0 inside the
@@ -1381,7 +1380,7 @@ namespace Agilent.SA.MAC
             //it's no need to think about averaging.
             for (int burstIndex = 0; burstIndex < numOfBursts; burstIndex++)
             {
-                int readIndex = freqIndex * 16 + burstIndex + burstOffsetIndex;
+                int readIndex = freqIndex * MAX_NUM_OF_BURSTS + burstIndex + burstOffsetIndex;
                 // Bursts come in groups of NumOfContBursts adjacent timeslots; the groups repeat
                 // every BurstInterval.
                 double tempBurstMeasStart = (tempMeasStartOffset + (burstIndex / NumOfContBursts) * burstInterval
@@ -1489,7 +1488,7 @@ namespace Agilent.SA.MAC
             int bitPattern = 1;
             for (int burstIndex = 0; burstIndex < numOfBursts; burstIndex++)
             {
-                int readIndex = sweepIndex * 16 + burstIndex;
+                int readIndex = sweepIndex * MAX_NUM_OF_BURSTS + burstIndex;
                 if ((tempPferMeasBurst & bitPattern) != 0)
                 {
                     //note that sliced data is stored in the top portion of iqAcqeDataFloat at GetPhysicsResults,
@@ -1612,7 +1611,7 @@ namespace Agilent.SA.MAC
                 {
                     if ((onlyPferBurst & 1) != 0)
                     {
-                        int readIndex = sweepIndex * 16 + burstIndex;
+                        int readIndex = sweepIndex * MAX_NUM_OF_BURSTS + burstIndex;
                         m_IqAcqDataFloat.CopyTo(m_IqAcqDataBebop, m_EachBurstMeasStart[readIndex] * 2, 0, m_BurstLengthInSample * 2, true);
                         m_EachDataValid[burstIndex] = DoBebopProcessPfer(true);
                         if (m_EachDataValid[burstIndex])
@@ -1654,7 +1653,7 @@ namespace Agilent.SA.MAC
                 {
                     if (m_EachDataValid[burstIndex] == false)
                     {
-                        int readIndex = sweepIndex * 16 + burstIndex;
+                        int readIndex = sweepIndex * MAX_NUM_OF_BURSTS + burstIndex;
                         m_EachT0OffsetRaw[readIndex] = tempT0;
                     }
                 }
@@ -1895,7 +1894,7 @@ namespace Agilent.SA.MAC
             int bitPattern = 1;
             for (int burstIndex = 0; burstIndex < numOfBursts; burstIndex++)
             {
-                int readIndex = sweepIndex * 16 + burstIndex;
+                int readIndex = sweepIndex * MAX_NUM_OF_BURSTS + burstIndex;
                 if ((tempEdgeMeasBurst & bitPattern) != 0)
                 {
                     //note that sliced data is stored in the top portion of iqAcqeDataFloat at GetPhysicsResults,
@@ -2046,7 +2045,7 @@ namespace Agilent.SA.MAC
                 {
                     if ((onlyEdgeBurst & 1) != 0)
                     {
-                        int readIndex = sweepIndex * 16 + burstIndex;
+                        int readIndex = sweepIndex * MAX_NUM_OF_BURSTS + burstIndex;
                         m_IqAcqDataFloat.CopyTo(m_IqAcqDataBebop, m_EachBurstMeasStart[readIndex] * 2, 0, m_BurstLengthInSample * 2, true);
                         m_EachDataValid[burstIndex] = DoBebopProcessEdge(true);
                         if (m_EachDataValid[burstIndex])
@@ -2085,7 +2084,7 @@ namespace Agilent.SA.MAC
                 {
                     if (m_EachDataValid[burstIndex] == false)
                     {
-                        int readIndex = sweepIndex * 16 + burstIndex;
+                        int readIndex = sweepIndex * MAX_NUM_OF_BURSTS + burstIndex;
                         m_EachT0OffsetRaw[readIndex] = tempT0;
                     }
                 }
@@ -2326,7 +2325,7 @@ namespace Agilent.SA.MAC
 
             //sampling times lies here.
             double tempRFEnvelopePower = CalculateAvgMagSqrOfUsefulPart(m_EntireMagSqr, tempStartPoint, tempStopPoint);
-            m_EachUsefulPartPwr[sweepIndex * 16 + burstIndex] = tempRFEnvelopePower;
+            m_EachUsefulPartPwr[sweepIndex * MAX_NUM_OF_BURSTS + burstIndex] = tempRFEnvelopePower;
         }
         /// <summary>
         /// Averages samples start..stop inclusive. A start below 0 or a stop past the end is
@@ -3133,7 +3132,7 @@ namespace Agilent.SA.MAC
             // Next power of two. For example, 9615 samples gives a 16384-point FFT.
             int fftLengthInPoints = 1 << Convert.ToInt32(Math.Ceiling(Math.Log(sampleLength, 2)));
             m_resultsConductor.CalculateSampleRate(m_sampleInterval, m_actualIFBw);
-            m_GsmT0Bebop = m_EachT0OffsetRaw[sweepIndex * 16 + burstIndex] * m_sampleInterval;
+            m_GsmT0Bebop = m_EachT0OffsetRaw[sweepIndex * MAX_NUM_OF_BURSTS + burstIndex] * m_sampleInterval;
             GetFFTRecord(fftLengthInPoints);
             for (int offsetIndex = 0; offsetIndex < m_numberOfOffsets[sweepIndex]; offsetIndex++)
             {
