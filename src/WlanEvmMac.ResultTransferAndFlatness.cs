@@ -374,14 +374,14 @@ namespace Agilent.SA.MAC
                 {
                     // 11ac debug signal
                     Ofdm11acTXBFGain = (double)m_bebop.Variables["ofdm11acTXBFGain"].Value;
-                    Agilent.Common.MemoryManager.ArraySegmentEx<float> temp = (ArraySegmentEx<float>)m_bebop.Variables["ofdm11acTXBFCalAngleV"].Value;
+                    Agilent.Common.MemoryManager.ArraySegmentEx<float> calAngleV = (ArraySegmentEx<float>)m_bebop.Variables["ofdm11acTXBFCalAngleV"].Value;
                     // The beamforming vectors are resized and copied rather than assigned, so the
                     // members keep their own storage after the analysis reuses its buffers.
-                    m_txBFAngleVr.Resize(temp.Length);
-                    ((IArraySegmentEx<float>)temp).CopyTo((IArraySegmentEx<float>)m_txBFAngleVr);
-                    Agilent.Common.MemoryManager.ArraySegmentEx<float> temp2 = (ArraySegmentEx<float>)m_bebop.Variables["ofdm11acTXBFCalMagV"].Value;
-                    m_txBFMagV.Resize(temp2.Length);
-                    ((IArraySegmentEx<float>)temp2).CopyTo((IArraySegmentEx<float>)m_txBFMagV);
+                    m_txBFAngleVr.Resize(calAngleV.Length);
+                    ((IArraySegmentEx<float>)calAngleV).CopyTo((IArraySegmentEx<float>)m_txBFAngleVr);
+                    Agilent.Common.MemoryManager.ArraySegmentEx<float> calMagV = (ArraySegmentEx<float>)m_bebop.Variables["ofdm11acTXBFCalMagV"].Value;
+                    m_txBFMagV.Resize(calMagV.Length);
+                    ((IArraySegmentEx<float>)calMagV).CopyTo((IArraySegmentEx<float>)m_txBFMagV);
                 }
                 Ofdm11acSubcarTypeV = (ArraySegmentEx<float>)m_bebop.Variables["ofdm11acSubcarType"].Value;
 
@@ -580,7 +580,7 @@ namespace Agilent.SA.MAC
         private bool CalculateSpectralFlatness()
         {
             DoAverageTrace();
-            int temp =  GetRadioInfo();
+            int radioFormatType =  GetRadioInfo();
             MaxInSegA = INVALID_RESULT_VALUE;
             MaxToUpperInSegA = INVALID_RESULT_VALUE;
             MaxIndexInSegA = 0;
@@ -602,7 +602,7 @@ namespace Agilent.SA.MAC
             // The trace holds interleaved I/Q pairs for every subcarrier from -N to +N, so its
             // length must be (2N+1)*2; with N = 28 that is 114 floats. Any other length clears the
             // vectors and fails.
-            if (Len != ((SubCarrierIndexCompensation[temp] * 2 + 1) * 2)) //divide 2 because complex numbers
+            if (Len != ((SubCarrierIndexCompensation[radioFormatType] * 2 + 1) * 2)) //divide 2 because complex numbers
             {
                 ClearVectors();
                 return false;
@@ -629,15 +629,15 @@ namespace Agilent.SA.MAC
 
             double sum = 0;
             int count = 0;
-            int SubCarrierInSegmentALength = SubCarrierInSegmentA[temp].Length;
+            int SubCarrierInSegmentALength = SubCarrierInSegmentA[radioFormatType].Length;
 
             for (int i = 0; i < SubCarrierInSegmentALength; i+=2)
             {
                 // Table entries are signed subcarrier numbers in begin/end pairs; adding the
                 // compensation maps subcarrier -N to array index 0. The end of each pair is
                 // inclusive.
-                int ibegin = SubCarrierInSegmentA[temp][i] + SubCarrierIndexCompensation[temp];
-                int iEnd = SubCarrierInSegmentA[temp][i + 1] + SubCarrierIndexCompensation[temp];
+                int ibegin = SubCarrierInSegmentA[radioFormatType][i] + SubCarrierIndexCompensation[radioFormatType];
+                int iEnd = SubCarrierInSegmentA[radioFormatType][i + 1] + SubCarrierIndexCompensation[radioFormatType];
                 for (int j = ibegin; j < iEnd + 1; j++)
                 {
                     sum += m_flatnessLevelVr[j];
@@ -656,8 +656,8 @@ namespace Agilent.SA.MAC
 
             for (int i = 0; i < SubCarrierInSegmentALength; i += 2)
             {
-                int ibegin = SubCarrierInSegmentA[temp][i] + SubCarrierIndexCompensation[temp];
-                int iEnd = SubCarrierInSegmentA[temp][i + 1] + SubCarrierIndexCompensation[temp];
+                int ibegin = SubCarrierInSegmentA[radioFormatType][i] + SubCarrierIndexCompensation[radioFormatType];
+                int iEnd = SubCarrierInSegmentA[radioFormatType][i + 1] + SubCarrierIndexCompensation[radioFormatType];
                 for (int j = ibegin; j < iEnd + 1; j++)
                 {
                     if (m_specFlatnessVr[j] > MaxInSegA)
@@ -665,12 +665,12 @@ namespace Agilent.SA.MAC
                         MaxInSegA = m_specFlatnessVr[j];
                         // Indices are reported as signed subcarrier numbers, not array positions,
                         // by removing the compensation again.
-                        MaxIndexInSegA = j - SubCarrierIndexCompensation[temp];
+                        MaxIndexInSegA = j - SubCarrierIndexCompensation[radioFormatType];
                     }
                     if (m_specFlatnessVr[j] < MinInSegA)
                     {
                         MinInSegA = m_specFlatnessVr[j];
-                        MinIndexInSegA = j - SubCarrierIndexCompensation[temp];
+                        MinIndexInSegA = j - SubCarrierIndexCompensation[radioFormatType];
                     }
                     
                     m_flatnessUpperLimit[j] = (float) UpperLimitSegmentA;
@@ -689,23 +689,23 @@ namespace Agilent.SA.MAC
             MinToLowerInSegA = MinInSegA - LowerLimitSegmentA;
 
            
-            int SubCarrierInSegmentBLength = SubCarrierInSegmentB[temp].Length;
+            int SubCarrierInSegmentBLength = SubCarrierInSegmentB[radioFormatType].Length;
 
             for (int i = 0; i < SubCarrierInSegmentBLength; i += 2)
             {
-                int ibegin = SubCarrierInSegmentB[temp][i] + SubCarrierIndexCompensation[temp];
-                int iEnd = SubCarrierInSegmentB[temp][i + 1] + SubCarrierIndexCompensation[temp];
+                int ibegin = SubCarrierInSegmentB[radioFormatType][i] + SubCarrierIndexCompensation[radioFormatType];
+                int iEnd = SubCarrierInSegmentB[radioFormatType][i + 1] + SubCarrierIndexCompensation[radioFormatType];
                 for (int j = ibegin; j < iEnd + 1; j++)
                 {
                     if (m_specFlatnessVr[j] > MaxInSegB)
                     {
                         MaxInSegB = m_specFlatnessVr[j];
-                        MaxIndexInSegB = j - SubCarrierIndexCompensation[temp];
+                        MaxIndexInSegB = j - SubCarrierIndexCompensation[radioFormatType];
                     }
                     if (m_specFlatnessVr[j] < MinInSegB)
                     {
                         MinInSegB = m_specFlatnessVr[j];
-                        MinIndexInSegB = j - SubCarrierIndexCompensation[temp];
+                        MinIndexInSegB = j - SubCarrierIndexCompensation[radioFormatType];
                     }
                     m_flatnessUpperLimit[j] = (float)UpperLimitSegmentB;
                     m_flatnessLowerLimit[j] = (float)LowerLimitSegmentB;
