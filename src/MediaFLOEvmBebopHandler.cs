@@ -536,8 +536,8 @@ namespace Agilent.SA.MAC
             // empty array rather than null, so readers always get an array.
             if (m_outputData[bebopString] != null && m_outputData[bebopString] is ManagedVector)
             {
-                object var = ((ManagedVector)m_outputData[bebopString]).Data;
-                if (var is float[])
+                object data = ((ManagedVector)m_outputData[bebopString]).Data;
+                if (data is float[])
                     m_Variables[variableKey].Value = ((ManagedVector)m_outputData[bebopString]).Data;
                 else
                     m_Variables[variableKey].Value = new float[0];
