@@ -1320,8 +1320,8 @@ namespace Agilent.SA.MAC
         /// </summary>
         private object SetIFTypeAutomation(object nval)
         {
-            var nvalType = (MiscEnums.IFAutomationType)nval;
-            m_Inputs.ArbitrarySampleRate |= nvalType != MiscEnums.IFAutomationType.None;
+            var ifAutomation = (MiscEnums.IFAutomationType)nval;
+            m_Inputs.ArbitrarySampleRate |= ifAutomation != MiscEnums.IFAutomationType.None;
             return nval;
         }
         /// <summary>
