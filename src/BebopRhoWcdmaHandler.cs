@@ -197,10 +197,10 @@ namespace Agilent.SA.MAC
         /// </summary>
         protected void DestructSlotTraces()
         {
-            int num = m_TracesSlot.Count;
-            if (num == 0) return;
+            int slotCount = m_TracesSlot.Count;
+            if (slotCount == 0) return;
 
-            for (int index = 0; index < num; index++)
+            for (int index = 0; index < slotCount; index++)
             {
                 ((Variables)m_TracesSlot[index]).Clear();
             }
