@@ -35,10 +35,10 @@ namespace Agilent.SA.MathLib
                     // Running mean: new = (x + old*(n-1))/n. With n=1 the old value drops out, so
                     // the first sweep seeds the average. For example, old 4, x 10, n 3 gives
                     // (10+8)/3 = 6.
-                    double num = ((double)inputTrace.GetValue(i) 
+                    double weightedSum = ((double)inputTrace.GetValue(i) 
                         + ((double)averagedTrace.GetValue(i) * (currentCount - 1)));
                     
-                    averagedTrace.SetValue(num / currentCount, i);
+                    averagedTrace.SetValue(weightedSum / currentCount, i);
                 }
             }
         }
@@ -60,10 +60,10 @@ namespace Agilent.SA.MathLib
 
                 // The inputs must be boxed doubles; a boxed int or float throws
                 // InvalidCastException on unboxing.
-                double avg = ((double)input + ((double)averagedVal
+                double weightedSum = ((double)input + ((double)averagedVal
                                     * (currentCount - 1)));
 
-                return avg / currentCount;
+                return weightedSum / currentCount;
             }
         }
 
