@@ -1035,9 +1035,9 @@ namespace Agilent.SA.MAC
                 m_parameterDataN["fofdmResLen"] = m_Variables["fofdmResLen"].Value;
 
                 // Convert into double
-                double m_smpFreq = Convert.ToDouble(m_Variables["fofdmSmpFreq"].Value);
+                double smpFreq = Convert.ToDouble(m_Variables["fofdmSmpFreq"].Value);
                 // fSmpFreq must be set to 40E6 all the time in Bebop because Bebop hard code to allow only 40Mhz
-                m_parameterDataN["fofdmSmpFreq"] = m_smpFreq;
+                m_parameterDataN["fofdmSmpFreq"] = smpFreq;
 
                 // Input user selection of FFTLength into Bebop
                 m_parameterDataN["ofdm11nFFTLen"] = m_Variables["ofdm11nFFTLen"].Value;
@@ -1045,14 +1045,14 @@ namespace Agilent.SA.MAC
                 m_parameterDataN["fofdmSubcarNum"] = m_Variables["fofdmSubcarNum"].Value;
                 m_parameterDataN["fofdmSubcarSel"] = m_Variables["fofdmSubcarSel"].Value;
                 // Convert into double
-                double m_subcarrierSpacing = Convert.ToDouble(m_Variables["fofdmSubcarSpacing"].Value);
+                double subcarrierSpacing = Convert.ToDouble(m_Variables["fofdmSubcarSpacing"].Value);
                 // fSubcarrierSpacing must be set to 312.5E3 in Bebop all the time because Bebop hard code to allow only 312.5 kHz
-                m_parameterDataN["fofdmSubcarSpacing"] = m_subcarrierSpacing;
+                m_parameterDataN["fofdmSubcarSpacing"] = subcarrierSpacing;
 
 
                 // Convert into double
-                double m_fSymTimeAdj = (double)(m_Variables["fofdmSymTimeAdj"].Value);
-                m_parameterDataN["fofdmSymTimeAdj"] = m_fSymTimeAdj;
+                double symTimeAdj = (double)(m_Variables["fofdmSymTimeAdj"].Value);
+                m_parameterDataN["fofdmSymTimeAdj"] = symTimeAdj;
                 m_parameterDataN["fofdmTrkAmp"] = m_Variables["fofdmTrkAmp"].Value;
                 m_parameterDataN["fofdmTrkPhase"] = m_Variables["fofdmTrkPhase"].Value;
                 m_parameterDataN["fofdmTrkTiming"] = m_Variables["fofdmTrkTiming"].Value;
