@@ -371,8 +371,7 @@ namespace Agilent.SA.MAC
 
       virtual public object Clone()
 			{
-				RangeParameters obj = new RangeParameters(this);
-				return obj;
+				return new RangeParameters(this);
 			}
 		}
 
@@ -2085,42 +2084,42 @@ namespace Agilent.SA.MAC
 				_rangeParametersTable.Clear();
 				for(int i=0; i < rangeParametersTemp.Count; i++)
 				{
-					RangeParameters temp = (RangeParameters)rangeParametersTemp[i];
+					RangeParameters sourceRange = (RangeParameters)rangeParametersTemp[i];
 
 					RangeParameters newRange = new RangeParameters();
-					newRange.RangeNumber = temp.RangeNumber;
-					newRange.StartFrequency = temp.StartFrequency;
-					newRange.StopFrequency = temp.StopFrequency;
-					newRange.Points = temp.Points;
-					newRange.ResolutionBW = temp.ResolutionBW;
-					newRange.ResolutionBWMode = temp.ResolutionBWMode;
-					newRange.ResolutionBWX = temp.ResolutionBWX;
-					newRange.VideoBandwidth = temp.VideoBandwidth;
-					newRange.SweepTime = temp.SweepTime;
-					newRange.MechAttenuation = temp.MechAttenuation;
-					newRange.AutoPreampMode = temp.AutoPreampMode;
-					newRange.PreAmpMode = temp.PreAmpMode;
-					newRange.SignalInput = temp.SignalInput;
+					newRange.RangeNumber = sourceRange.RangeNumber;
+					newRange.StartFrequency = sourceRange.StartFrequency;
+					newRange.StopFrequency = sourceRange.StopFrequency;
+					newRange.Points = sourceRange.Points;
+					newRange.ResolutionBW = sourceRange.ResolutionBW;
+					newRange.ResolutionBWMode = sourceRange.ResolutionBWMode;
+					newRange.ResolutionBWX = sourceRange.ResolutionBWX;
+					newRange.VideoBandwidth = sourceRange.VideoBandwidth;
+					newRange.SweepTime = sourceRange.SweepTime;
+					newRange.MechAttenuation = sourceRange.MechAttenuation;
+					newRange.AutoPreampMode = sourceRange.AutoPreampMode;
+					newRange.PreAmpMode = sourceRange.PreAmpMode;
+					newRange.SignalInput = sourceRange.SignalInput;
 
-					newRange.StepSize = temp.StepSize;
-					newRange.StepSizeMode = temp.StepSizeMode;
-					newRange.AutoPreampMode = temp.AutoPreampMode;
-					newRange.StepMeasTime = temp.StepMeasTime;
-					newRange.MeasTimeMode = temp.MeasTimeMode;
+					newRange.StepSize = sourceRange.StepSize;
+					newRange.StepSizeMode = sourceRange.StepSizeMode;
+					newRange.AutoPreampMode = sourceRange.AutoPreampMode;
+					newRange.StepMeasTime = sourceRange.StepMeasTime;
+					newRange.MeasTimeMode = sourceRange.MeasTimeMode;
 					
-					newRange.StepAutoRules= temp.StepAutoRules;
-					newRange.RangeLogPercent = temp.RangeLogPercent;
-					newRange.ScanPointsMode = temp.ScanPointsMode;
-					newRange.ScanTimeMode = temp.ScanTimeMode;
-					newRange.DetectorMode = temp.DetectorMode;
-					newRange.Detector2Mode = temp.Detector2Mode;	
-					newRange.Detector3Mode = temp.Detector3Mode;	
-					newRange.SimultaneousTraces = temp.SimultaneousTraces;	
-					newRange.VbwAvgType = temp.VbwAvgType;
-					newRange.VbwAvgType2 = temp.VbwAvgType2;
-					newRange.VbwAvgType3 = temp.VbwAvgType3;
-					newRange.SubrangeCount = temp.SubrangeCount;
-					newRange.SteppedType = temp.SteppedType;
+					newRange.StepAutoRules= sourceRange.StepAutoRules;
+					newRange.RangeLogPercent = sourceRange.RangeLogPercent;
+					newRange.ScanPointsMode = sourceRange.ScanPointsMode;
+					newRange.ScanTimeMode = sourceRange.ScanTimeMode;
+					newRange.DetectorMode = sourceRange.DetectorMode;
+					newRange.Detector2Mode = sourceRange.Detector2Mode;	
+					newRange.Detector3Mode = sourceRange.Detector3Mode;	
+					newRange.SimultaneousTraces = sourceRange.SimultaneousTraces;	
+					newRange.VbwAvgType = sourceRange.VbwAvgType;
+					newRange.VbwAvgType2 = sourceRange.VbwAvgType2;
+					newRange.VbwAvgType3 = sourceRange.VbwAvgType3;
+					newRange.SubrangeCount = sourceRange.SubrangeCount;
+					newRange.SteppedType = sourceRange.SteppedType;
 
 					_rangeParametersTable.Add(newRange);
 				}
