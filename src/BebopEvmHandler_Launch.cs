@@ -216,8 +216,8 @@ namespace Agilent.SA.MAC
             // Length counts floats, so AcquisitionPoints complex samples give twice as many: for
             // example 512 samples give 1024.
             m_inputVector.Type = "Complex";
-            int iTemp = (int)m_Variables[NameStrings.AcquisitionPoints].Value;
-            m_inputVector.Length = iTemp * 2;
+            int acquisitionPoints = (int)m_Variables[NameStrings.AcquisitionPoints].Value;
+            m_inputVector.Length = acquisitionPoints * 2;
             m_inputVector.DataStartIndex = 0;
             object tempVector = m_inputVector;
             m_noError = BebopInterface.setInputData("variableSampledV", tempVector);
