@@ -599,14 +599,14 @@ namespace Agilent.SA.MAC
                 indicies[i] = i;
             }
 
-            for (int num = 2; num <= numOfActiveCarr; num++)
+            for (int carrierCount = 2; carrierCount <= numOfActiveCarr; carrierCount++)
             {
                 // A product cannot mix more carriers than its order, because every carrier used
                 // has a coefficient of at least 1.
-                if (num <= order)
+                if (carrierCount <= order)
                 {
-                    List<int[]> combiOfAbsCoEfficient = GetCombiOfAbsCoEfficient(num, order);
-                    List<int[]> combiOfCoEfficient = GetCombiOfCoEfficients(combiOfAbsCoEfficient, num, numOfActiveCarr);
+                    List<int[]> combiOfAbsCoEfficient = GetCombiOfAbsCoEfficient(carrierCount, order);
+                    List<int[]> combiOfCoEfficient = GetCombiOfCoEfficients(combiOfAbsCoEfficient, carrierCount, numOfActiveCarr);
                     GetFreqList(numOfActiveCarr, carrFreqList, maxFreq, minFreq, result, combiOfCoEfficient, indicies);
                 }
             }
@@ -751,30 +751,30 @@ namespace Agilent.SA.MAC
                     for (int k = 0; k < length; k++)
                     {
                         _dataStruct data = new _dataStruct();
-                        int[] temp2 = new int[source[i][j].num];
+                        int[] signedValues = new int[source[i][j].num];
                         int sum = 0;
                         for (int m = 0; m < source[i][j].num; m++)
                         {
                             if (m > k - 1)
                             {
-                                temp2[m] = val;
+                                signedValues[m] = val;
                             }
                             else
                             {
-                                temp2[m] = -1 * val;
+                                signedValues[m] = -1 * val;
                             }
-                            sum += temp2[m];
+                            sum += signedValues[m];
                         }
                         data.sum = sum;
-                        data.data = temp2;
+                        data.data = signedValues;
                         second.Add(data);
                     }
                     first.Add(second.ToArray());
                 }
 
-                int num = 0;
+                int startSum = 0;
                 List<_dataStruct[]> dest = new List<_dataStruct[]>();
-                CheckSumAndSet(first, null, 0, num, dest);
+                CheckSumAndSet(first, null, 0, startSum, dest);
                 result.Add(dest.ToArray());
                 
             }
@@ -785,39 +785,39 @@ namespace Agilent.SA.MAC
         /// Recursively picks one sign pattern per run. A combination is kept only when all the
         /// signed coefficients add up to exactly 1, which produces products such as 2f1-f2.
         /// </summary>
-        internal static void CheckSumAndSet(List<_dataStruct[]> list1, List<_dataStruct> source, int index, int sum, List<_dataStruct[]> dest)
+        internal static void CheckSumAndSet(List<_dataStruct[]> signPatternsPerRun, List<_dataStruct> source, int index, int sum, List<_dataStruct[]> dest)
         {
-            List<_dataStruct> temp2 = source;
-            if (temp2 == null)
-                temp2 = new List<_dataStruct>();
+            List<_dataStruct> pickedPatterns = source;
+            if (pickedPatterns == null)
+                pickedPatterns = new List<_dataStruct>();
 
-            if (index == list1.Count - 1)
+            if (index == signPatternsPerRun.Count - 1)
             {
-                for (int i = 0; i < list1[index].Length; i++)
+                for (int i = 0; i < signPatternsPerRun[index].Length; i++)
                 {
-					if (sum + list1[index][i].sum == 1)
+					if (sum + signPatternsPerRun[index][i].sum == 1)
 					{
 
 						_dataStruct data = new _dataStruct();
-						data.sum = list1[index][i].sum;
-						data.data = list1[index][i].data;
+						data.sum = signPatternsPerRun[index][i].sum;
+						data.data = signPatternsPerRun[index][i].data;
 
-						temp2.Add(data);
-                        dest.Add(temp2.ToArray());
+						pickedPatterns.Add(data);
+                        dest.Add(pickedPatterns.ToArray());
 						// The same struct instance is removed again so the shared list can be
 						// reused by later branches of the recursion.
-						temp2.Remove(data);
+						pickedPatterns.Remove(data);
                         
 					}
                 }
                 return;
             }
 
-            for (int i = 0; i < list1[index].Length; i++)
+            for (int i = 0; i < signPatternsPerRun[index].Length; i++)
             {
-                temp2.Add(list1[index][i]);
-                CheckSumAndSet(list1, temp2, index + 1, (sum + list1[index][i].sum), dest);
-                temp2.Remove(list1[index][i]);
+                pickedPatterns.Add(signPatternsPerRun[index][i]);
+                CheckSumAndSet(signPatternsPerRun, pickedPatterns, index + 1, (sum + signPatternsPerRun[index][i].sum), dest);
+                pickedPatterns.Remove(signPatternsPerRun[index][i]);
 
                 
             }
@@ -828,70 +828,70 @@ namespace Agilent.SA.MAC
         /// becomes {1,2},{3,1}. The last element is handled separately so its run is closed. This
         /// returns null for an empty or null input.
         /// </summary>
-        internal static List<_absDataStruct[]> GetAbsDataStructList(List<int[]> pattern1)
+        internal static List<_absDataStruct[]> GetAbsDataStructList(List<int[]> absCoefficientVectors)
         {
-            if (pattern1 == null || pattern1.Count == 0)
+            if (absCoefficientVectors == null || absCoefficientVectors.Count == 0)
                 return null;
             int val = -1;
             
             List<_absDataStruct[]> result = new List<_absDataStruct[]>();
             
-            for (int i = 0; i < pattern1.Count; i++)
+            for (int i = 0; i < absCoefficientVectors.Count; i++)
             {
-                List<_absDataStruct> temp2 = new List<_absDataStruct>();
-                List<int> temp3 = new List<int>();
-                for (int j = 0; j < pattern1[i].Length; j++)
+                List<_absDataStruct> runs = new List<_absDataStruct>();
+                List<int> currentRun = new List<int>();
+                for (int j = 0; j < absCoefficientVectors[i].Length; j++)
                 {
                     if (j == 0)
                     {
-                        val = pattern1[i][j];
-                        temp3.Add(val);
+                        val = absCoefficientVectors[i][j];
+                        currentRun.Add(val);
                     }
                     else
                     {
-                        if (j != pattern1[i].Length - 1 && val == pattern1[i][j])
+                        if (j != absCoefficientVectors[i].Length - 1 && val == absCoefficientVectors[i][j])
                         {
-                            temp3.Add(val);
+                            currentRun.Add(val);
                         }
                         else
                         {
                             _absDataStruct item = new _absDataStruct();
-                            if (j == pattern1[i].Length - 1)
+                            if (j == absCoefficientVectors[i].Length - 1)
                             {
-                                if (val != pattern1[i][j])
+                                if (val != absCoefficientVectors[i][j])
                                 {
                                     item.val = val;
-                                    item.num = temp3.Count;
-                                    temp2.Add(item);
+                                    item.num = currentRun.Count;
+                                    runs.Add(item);
                                     item = new _absDataStruct();
-                                    item.val = pattern1[i][j];
+                                    item.val = absCoefficientVectors[i][j];
                                     item.num = 1;
-                                    temp2.Add(item);
-                                    temp3.Clear();
+                                    runs.Add(item);
+                                    currentRun.Clear();
                                 }
                                 else
                                 {
                                     item.val = val;
-                                    item.num = temp3.Count + 1;
-                                    temp2.Add(item);
-                                    temp3.Clear();
+                                    item.num = currentRun.Count + 1;
+                                    runs.Add(item);
+                                    currentRun.Clear();
                                 }
 
                             }
                             else
                             {
                                 item.val = val;
-                                item.num = temp3.Count;
-                                temp2.Add(item);
-                                temp3.Clear();
-                                val = pattern1[i][j];
-                                temp3.Add(val);
+                                item.num = currentRun.Count;
+                                runs.Add(item);
+                                currentRun.Clear();
+                                val = absCoefficientVectors[i][j];
+                                currentRun.Add(val);
                             }
 
                         }
                     }
                 }
-                result.Add(temp2.ToArray());
+                result.Add(runs.ToArray());
             }
 
             return result;
