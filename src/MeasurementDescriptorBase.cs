@@ -178,10 +178,10 @@ namespace Agilent.SA.MAC
         /// </summary>
         public bool ResultsIsArray(int resultNumber)
         {
-            bool flag = false;
+            bool isArray = false;
             if (this.GetMeasurementResultArray(resultNumber) != null)
-                flag = true;
-            return flag;
+                isArray = true;
+            return isArray;
         }
 
         /// <summary>
@@ -216,10 +216,10 @@ namespace Agilent.SA.MAC
         public virtual void RunMeasurement()
         {
             // A negative average index is treated as the first average.
-            int num = this.mAnalysisStep.AverageIndex >= 0 ? this.mAnalysisStep.AverageIndex : 0;
+            int averageIndex = this.mAnalysisStep.AverageIndex >= 0 ? this.mAnalysisStep.AverageIndex : 0;
             // Once all averages are done, or after an abort, completion is reported without
             // recalculating, so the previous results and integrity are kept.
-            if (this.m_Aborted || num >= this.mAverageNumber)
+            if (this.m_Aborted || averageIndex >= this.mAverageNumber)
             {
                 this.NotifyAnalysisStepCompelted();
             }
@@ -240,16 +240,16 @@ namespace Agilent.SA.MAC
                 {
                     this.mMeasurementIntegrity = IntegrityResult.INTEGRITY_OK;
                     this.mMeasEngine.Reset();
-                    // If the licence or radio-device check fails, setup is skipped and flag stays
+                    // If the licence or radio-device check fails, setup is skipped and setupSucceeded stays
                     // false. The results are then cleared further down.
-                    bool flag = false;
+                    bool setupSucceeded = false;
                     if (this.CheckRadioDevice())
-                        flag = this.SetupMeasEngine();
+                        setupSucceeded = this.SetupMeasEngine();
                     // OR-ed in after setup because SetupMeasEngine may reset the integrity to OK.
                     this.mMeasurementIntegrity |= inputIntegrity;
                     // Empty sample buffers, errors from the check or setup, and errors in the
                     // input all go to the clearing branch below.
-                    if (flag && (this.mMeasurementIntegrity & MeasurementErrorMask) == 0 && iqSamples.Length != 0)
+                    if (setupSucceeded && (this.mMeasurementIntegrity & MeasurementErrorMask) == 0 && iqSamples.Length != 0)
                     {
                         // A cooperating non-primary acquisition whose method isn't supported does
                         // nothing and only reports completion.
@@ -380,28 +380,28 @@ namespace Agilent.SA.MAC
         /// </summary>
         public virtual double GetBebopInternalSamplingFrequency(ListSequencerRadioStandard radioStandard)
         {
-            double num = 0.0;
+            double samplingFrequency = 0.0;
             if (this.mMeasEngine.Bebop != null && radioStandard != ListSequencerRadioStandard.WLAN_11B)
             {
                 switch (radioStandard)
                 {
                     case ListSequencerRadioStandard.CDMA2K_SYNC:
                     case ListSequencerRadioStandard.CDMA2K_REV:
-                        num = 2456700.0;
+                        samplingFrequency = 2456700.0;
                         break;
                     case ListSequencerRadioStandard.PHS_FWD:
                     case ListSequencerRadioStandard.PHS_REV:
-                        num = 1083333.3332;
+                        samplingFrequency = 1083333.3332;
                         break;
                     case ListSequencerRadioStandard.CDMA1_XEVDO_FWD:
-                        num = 3840000.0;
+                        samplingFrequency = 3840000.0;
                         break;
                     default:
-                        num = 0.0;
+                        samplingFrequency = 0.0;
                         break;
                 }
             }
-            return num;
+            return samplingFrequency;
         }
 
         /// <summary>
@@ -696,8 +696,8 @@ namespace Agilent.SA.MAC
 
         public override string ToString()
         {
-            string str = string.Format(System.Globalization.CultureInfo.InvariantCulture, "                {0} \r\n", mMeasurementName);
-            return str + "                    SETTINGS:\r\n" + this.ListOneType(StepPropertyType.BaseSetting, 24) + this.ListOneType(StepPropertyType.Setting, 24) + "                    RESULTS:\r\n" + this.ListOneType(StepPropertyType.BaseResult, 24) + this.ListOneType(StepPropertyType.Result, 24) + "\r\n";
+            string header = string.Format(System.Globalization.CultureInfo.InvariantCulture, "                {0} \r\n", mMeasurementName);
+            return header + "                    SETTINGS:\r\n" + this.ListOneType(StepPropertyType.BaseSetting, 24) + this.ListOneType(StepPropertyType.Setting, 24) + "                    RESULTS:\r\n" + this.ListOneType(StepPropertyType.BaseResult, 24) + this.ListOneType(StepPropertyType.Result, 24) + "\r\n";
         }
 
         /// <summary>
@@ -708,7 +708,7 @@ namespace Agilent.SA.MAC
         {
             System.Type type = this.GetType();
             System.Reflection.PropertyInfo[] properties = type.GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            string empty = string.Empty;
+            string listing = string.Empty;
             for (int index = 0; index < properties.Length; ++index)
             {
                 System.Reflection.PropertyInfo propertyInfo = (System.Reflection.PropertyInfo)properties.GetValue(index);
@@ -718,16 +718,15 @@ namespace Agilent.SA.MAC
                     StepPropertyType propertyType = ((StepPropertyTypeAttribute)customAttributes[0]).PropertyType;
                     if (propertyType == typeToShow)
                     {
-                        string str1 = "";
-                        object[] objArray = propertyInfo.GetCustomAttributes(typeof(ResultAveragingMethod), true);
-                        if (1 == objArray.Length)
-                            str1 = ((ResultAveragingMethod)objArray[0]).AveragingMethod.ToString();
-                        string str2 = "".PadLeft(indentation, ' ') + propertyInfo.Name.PadRight(25, '.') + propertyInfo.GetValue(this, new object[0]).GetType().ToString().PadRight(20, '.') + str1.PadRight(20, '.') + propertyInfo.GetValue(this, new object[0]).ToString() + "\r\n";
-                        empty += str2;
+                        string averagingMethod = "";
+                        object[] averagingAttributes = propertyInfo.GetCustomAttributes(typeof(ResultAveragingMethod), true);
+                        if (1 == averagingAttributes.Length)
+                            averagingMethod = ((ResultAveragingMethod)averagingAttributes[0]).AveragingMethod.ToString();
+                        listing += "".PadLeft(indentation, ' ') + propertyInfo.Name.PadRight(25, '.') + propertyInfo.GetValue(this, new object[0]).GetType().ToString().PadRight(20, '.') + averagingMethod.PadRight(20, '.') + propertyInfo.GetValue(this, new object[0]).ToString() + "\r\n";
                     }
                 }
             }
-            return empty;
+            return listing;
         }
 
         public int RemainedCooperatedCount => this.mRemainedCooperatedCount;
