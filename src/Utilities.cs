@@ -200,9 +200,9 @@ namespace Agilent.SA.MAC
         {
             //Assumes the arrays are previously allocated and contention issues handled
             //outside this method
-            int destinationIndex = boolArray.Length;
+            int arrayLength = boolArray.Length;
 
-            for (int i = 0; i < destinationIndex; i++)
+            for (int i = 0; i < arrayLength; i++)
             {
                 boolArray[i] = initValue;
             }
@@ -373,19 +373,19 @@ namespace Agilent.SA.MAC
             AssertUtil.DebugAssert("MAC.Utilities.TraceComplexVoltsToMagSq()", (src != null && dst != null && src.Length == dst.Length * 2),
                  "TraceComplexVoltsToMagSq src.Length to be twice dst.Length");
 
-            float[] imagArray = src.InnerArray();
-            int imagIndex = src.InnerLowerBound;
+            float[] iqArray = src.InnerArray();
+            int iqIndex = src.InnerLowerBound;
             float[] magSqvArray = dst.InnerArray();
-            int magSqIndex = dst.InnerUpperBound;
+            int dstUpperBound = dst.InnerUpperBound;
             float Re = 0.0f;
             float Im = 0.0f;
 
             // The loop runs up to the segment's inner upper bound, and the source index advances
             // two places for every destination point.
-            for (int i = dst.InnerLowerBound; i < magSqIndex; i++)
+            for (int i = dst.InnerLowerBound; i < dstUpperBound; i++)
             {
-                Re = imagArray[imagIndex++];
-                Im = imagArray[imagIndex++];
+                Re = iqArray[iqIndex++];
+                Im = iqArray[iqIndex++];
 
                 // calculate the mag-squared from the real and imaginary parts
                 magSqvArray[i] = (Re * Re) + (Im * Im);
@@ -397,17 +397,17 @@ namespace Agilent.SA.MAC
             AssertUtil.DebugAssert("MAC.Utilities.TraceComplexVoltsToMagSq()", (src != null && dst != null && src.Length == dst.Length * 2),
                  "TraceComplexVoltsToMagSq src.Length to be twice dst.Length");
 
-            double[] imagArray = src.InnerArray();
-            int imagIndex = src.InnerLowerBound;
+            double[] iqArray = src.InnerArray();
+            int iqIndex = src.InnerLowerBound;
             double[] magSqvArray = dst.InnerArray();
-            int magSqIndex = dst.InnerUpperBound;
+            int dstUpperBound = dst.InnerUpperBound;
             double Re = 0.0;
             double Im = 0.0;
 
-            for (int i = dst.InnerLowerBound; i < magSqIndex; i++)
+            for (int i = dst.InnerLowerBound; i < dstUpperBound; i++)
             {
-                Re = imagArray[imagIndex++];
-                Im = imagArray[imagIndex++];
+                Re = iqArray[iqIndex++];
+                Im = iqArray[iqIndex++];
 
                 // calculate the mag-squared from the real and imaginary parts
                 magSqvArray[i] = (Re * Re) + (Im * Im);
@@ -423,25 +423,25 @@ namespace Agilent.SA.MAC
             AssertUtil.DebugAssert("MAC.Utilities.TraceComplexVoltsToPhase()", (src != null && dst != null && src.Length == dst.Length * 2),
                  "TraceComplexVoltsToMagSq src.Length to be twice dst.Length");
 
-            float[] imagArray = src.InnerArray();
-            int imagIndex = src.InnerLowerBound;
-            float[] magSqvArray = dst.InnerArray();
-            int magSqIndex = dst.InnerUpperBound;
+            float[] iqArray = src.InnerArray();
+            int iqIndex = src.InnerLowerBound;
+            float[] phaseArray = dst.InnerArray();
+            int dstUpperBound = dst.InnerUpperBound;
             float Re = 0.0f;
             float Im = 0.0f;
 
-            for (int i = dst.InnerLowerBound; i < magSqIndex; i++)
+            for (int i = dst.InnerLowerBound; i < dstUpperBound; i++)
             {
-                Re = imagArray[imagIndex++];
-                Im = imagArray[imagIndex++];
+                Re = iqArray[iqIndex++];
+                Im = iqArray[iqIndex++];
 
                 // calculate the phase from the arctan of the real and imaginary parts
                 if (Re == 0.0f)
-                    magSqvArray[i] = 0.0f;
+                    phaseArray[i] = 0.0f;
                 else
                 {
                     // Perform the arctan calculation in double.
-                    magSqvArray[i] = (float)(System.Math.Atan2(Im, Re));
+                    phaseArray[i] = (float)(System.Math.Atan2(Im, Re));
                 }
             }
         }
@@ -451,24 +451,24 @@ namespace Agilent.SA.MAC
             AssertUtil.DebugAssert("MAC.Utilities.TraceComplexVoltsToPhase()", (src != null && dst != null && src.Length == dst.Length * 2),
                  "TraceComplexVoltsToMagSq src.Length to be twice dst.Length");
 
-            double[] imagArray = src.InnerArray();
-            int imagIndex = src.InnerLowerBound;
-            double[] magSqvArray = dst.InnerArray();
-            int magSqIndex = dst.InnerUpperBound;
+            double[] iqArray = src.InnerArray();
+            int iqIndex = src.InnerLowerBound;
+            double[] phaseArray = dst.InnerArray();
+            int dstUpperBound = dst.InnerUpperBound;
             double Re = 0.0;
             double Im = 0.0;
 
-            for (int i = dst.InnerLowerBound; i < magSqIndex; i++)
+            for (int i = dst.InnerLowerBound; i < dstUpperBound; i++)
             {
-                Re = imagArray[imagIndex++];
-                Im = imagArray[imagIndex++];
+                Re = iqArray[iqIndex++];
+                Im = iqArray[iqIndex++];
 
                 // calculate the phase from the arctan of the real and imaginary parts
                 if (Re == 0.0)
-                    magSqvArray[i] = 0.0;
+                    phaseArray[i] = 0.0;
                 else
                 {
-                    magSqvArray[i] = System.Math.Atan2(Im, Re);
+                    phaseArray[i] = System.Math.Atan2(Im, Re);
                 }
             }
         }
@@ -1126,10 +1126,10 @@ namespace Agilent.SA.MAC
                         // End of the scan window, half a bin past the last output point of the
                         // pair. For example, with an output start of 1000 Hz, a 10 Hz output bin,
                         // i = 4 and range = 2, the window ends at 1000 + 10 * 5.5 = 1055 Hz.
-                        double regionFraction = outputTraceStartFreq + outputTraceSampleSpanf * (i + range - 0.5);
+                        double windowStopFreq = outputTraceStartFreq + outputTraceSampleSpanf * (i + range - 0.5);
                         // ii carries over to the next pair, so consecutive windows meet with no
                         // gap and no overlap.
-                        ii = (int) System.Math.Round((regionFraction - traceStartFreq) / traceSampleSpan);
+                        ii = (int) System.Math.Round((windowStopFreq - traceStartFreq) / traceSampleSpan);
 
 
                         int startIndex = iStart;
@@ -1148,27 +1148,27 @@ namespace Agilent.SA.MAC
                         }
 
 
-                        float temp3 = traceData[startIndex];
-                        float temp2 = temp3;
+                        float windowMin = traceData[startIndex];
+                        float windowMax = windowMin;
 
                         for (int j = startIndex + 1; j <= endIndex; ++j)
                         {
                             float tempValue = traceData[j];
 
-                            if (temp3 > tempValue)
-                                temp3 = tempValue;
+                            if (windowMin > tempValue)
+                                windowMin = tempValue;
 
-                            if (temp2 < tempValue)
-                                temp2 = tempValue;
+                            if (windowMax < tempValue)
+                                windowMax = tempValue;
                         }
 
                         // The maximum goes into the first point of the pair, the minimum into the second.
-                        outputTraceData[i] = temp2;
+                        outputTraceData[i] = windowMax;
 
                         // Only a full pair writes its second point, and never past the end of the
                         // output trace.
                         if (((i < outputTraceLength - 1) && (2 - range == 0)))
-                            outputTraceData[i + 1] = temp3;
+                            outputTraceData[i + 1] = windowMin;
                     }
                 }
 
