@@ -1268,10 +1268,10 @@ namespace Agilent.SA.MAC
             }
 
             // The list holds two floats per code, one per IQ part. Continuing the example with
-            // code index 3: temp = 24, tempIndex = 30 and tempIndex1 = 31.
-            int temp = 2 * numOfEVMPoints;
-            int tempIndex = temp + (2 * demodAnalysisCodeIndex);
-            int tempIndex1 = temp + (2 * demodAnalysisCodeIndex) + 1;
+            // code index 3: levelOffset = 24, iPartIndex = 30 and qPartIndex = 31.
+            int levelOffset = 2 * numOfEVMPoints;
+            int iPartIndex = levelOffset + (2 * demodAnalysisCodeIndex);
+            int qPartIndex = levelOffset + (2 * demodAnalysisCodeIndex) + 1;
 
             // Each slot is first copied into the single engine-bound hashtable, so the lookups
             // below read that slot's stored traces and not the last engine run.
@@ -1279,11 +1279,11 @@ namespace Agilent.SA.MAC
             {
                 this.m_BebopOutputSlots[nSlot].CopyResultsToHashtable(this.m_OutputDataForOneSlot, nSlot == 0);
                 Hashtable bebopResult = this.m_OutputDataForOneSlot;
-                ManagedVector modFormatListV2 = (ManagedVector)bebopResult["modFormatListV"];
+                ManagedVector modFormatListVector = (ManagedVector)bebopResult["modFormatListV"];
                 ManagedVector unNormalizedCdpVector = (ManagedVector)bebopResult["unnormalizedCDPV"];
 
-                ArraySegmentEx<float> modFormatListV1 = (ArraySegmentEx<float>)modFormatListV2.Data;
-                ArraySegmentEx<float> unNormalizedCdpVector1 = unNormalizedCdpVector.Data as ArraySegmentEx<float>;
+                ArraySegmentEx<float> modFormatList = (ArraySegmentEx<float>)modFormatListVector.Data;
+                ArraySegmentEx<float> unNormalizedCdp = unNormalizedCdpVector.Data as ArraySegmentEx<float>;
 
                 int minCodeLength = (int)Math.Pow(2d, this.GetMinCodeLevel());
                 // Power is only accumulated for slots from offset to offset + interval - 1. For
@@ -1293,8 +1293,8 @@ namespace Agilent.SA.MAC
                     float totalPilotPower = 0.0f;
                     for (int code = 0; code < minCodeLength; ++code)
                     {
-                        totalPilotPower = totalPilotPower + unNormalizedCdpVector1[(2 * code)];
-                        totalPilotPower = totalPilotPower + unNormalizedCdpVector1[(2 * code) + 1];
+                        totalPilotPower = totalPilotPower + unNormalizedCdp[(2 * code)];
+                        totalPilotPower = totalPilotPower + unNormalizedCdp[(2 * code) + 1];
                     }
 
                     rfPower = rfPower + totalPilotPower;
@@ -1307,18 +1307,18 @@ namespace Agilent.SA.MAC
                 // for Type I_PART, Q_PART, need refilling, only 0 out of 0+1 is testable
                 if (demodAnalysisIQPart == "Q_PART")
                 {
-                    if ((int)modFormatListV1[tempIndex] == 0)
+                    if ((int)modFormatList[iPartIndex] == 0)
                     {
-                        modFormat = (int)modFormatListV1[tempIndex1];
+                        modFormat = (int)modFormatList[qPartIndex];
                     }
                     else
                     {
-                        modFormat = (int)modFormatListV1[tempIndex];
+                        modFormat = (int)modFormatList[iPartIndex];
                     }
                 }
                 else
                 {
-                    modFormat = (int)modFormatListV1[tempIndex];
+                    modFormat = (int)modFormatList[iPartIndex];
                 }
 
                 // A format value outside these cases leaves the slot's entry as it was after the
@@ -1439,15 +1439,15 @@ namespace Agilent.SA.MAC
                     numOfEVMPoints = numOfEVMPoints + (int)Math.Pow(2, c);
                 }
 
-                int temp = 2 * numOfEVMPoints;
-                int tempIndex = temp + (2 * codeindex);
-                int tempIndex1 = temp + (2 * codeindex) + 1;
+                int levelOffset = 2 * numOfEVMPoints;
+                int iPartIndex = levelOffset + (2 * codeindex);
+                int qPartIndex = levelOffset + (2 * codeindex) + 1;
 
-                modFormat = (int)modFormatList[tempIndex];
-                int modFormat1 = (int)modFormatList[tempIndex1];
+                modFormat = (int)modFormatList[iPartIndex];
+                int qModFormat = (int)modFormatList[qPartIndex];
 
-                int flag = (int)this.m_ActiveChannelListTemp[(4 * code) + 2];
-                switch (flag)
+                int iqPart = (int)this.m_ActiveChannelListTemp[(4 * code) + 2];
+                switch (iqPart)
                 {
                     case 0:
                     {
@@ -1464,7 +1464,7 @@ namespace Agilent.SA.MAC
 
                     case 1:
                     {
-                        this.m_ActiveChannelListTemp[(4 * code) + 3] = modFormat1;
+                        this.m_ActiveChannelListTemp[(4 * code) + 3] = qModFormat;
                         break;
                     }
 
@@ -1485,13 +1485,13 @@ namespace Agilent.SA.MAC
                 {
                     int length = (int)this.m_ActiveChannelListTemp[(4 * i) + 0];
                     int index = (int)this.m_ActiveChannelListTemp[(4 * i) + 1];
-                    int flag = (int)this.m_ActiveChannelListTemp[(4 * i) + 2];
-                    if (length == 4 && index == 4 && flag == 0)
+                    int iqPart = (int)this.m_ActiveChannelListTemp[(4 * i) + 2];
+                    if (length == 4 && index == 4 && iqPart == 0)
                     {
                         c4i4 = true;
                         c4i4Index = i;
                     }
-                    else if (length == 4 && index == 12 && flag == 0)
+                    else if (length == 4 && index == 12 && iqPart == 0)
                     {
                         c4q12 = true;
                         c4q12Index = i;
@@ -1519,38 +1519,38 @@ namespace Agilent.SA.MAC
                 {
                     int length = (int)this.m_ActiveChannelListTemp[(4 * i) + 0];
                     int index = (int)this.m_ActiveChannelListTemp[(4 * i) + 1];
-                    int flag = (int)this.m_ActiveChannelListTemp[(4 * i) + 2];
-                    if (length == 5 && index == 0 && flag == 0)
+                    int iqPart = (int)this.m_ActiveChannelListTemp[(4 * i) + 2];
+                    if (length == 5 && index == 0 && iqPart == 0)
                     {
                         c5i0 = true;
                         c5i0_index = i;
                     }
 
-                    if (length == 5 && index == 16 && flag == 0)
+                    if (length == 5 && index == 16 && iqPart == 0)
                     {
                         c5i16 = true;
                         c5i16_index = i;
                     }
 
-                    if (length == 5 && index == 8 && flag == 1)
+                    if (length == 5 && index == 8 && iqPart == 1)
                     {
                         c5q8 = true;
                         c5q8_index = i;
                     }
 
-                    if (length == 5 && index == 24 && flag == 1)
+                    if (length == 5 && index == 24 && iqPart == 1)
                     {
                         c5q24 = true;
                         c5q24_index = i;
                     }
 
-                    if (length == 5 && index == 4 && flag == 0)
+                    if (length == 5 && index == 4 && iqPart == 0)
                     {
                         c5i4 = true;
                         c5i4_index = i;
                     }
 
-                    if (length == 5 && index == 20 && flag == 0)
+                    if (length == 5 && index == 20 && iqPart == 0)
                     {
                         c5i20 = true;
                         c5i20_index = i;
