@@ -799,7 +799,7 @@ namespace Agilent.SA.MAC
 
         private void ExecutePowerMeasurement(ArraySegmentEx<float> input)
         {
-            float[] array = input.InnerArray();
+            float[] binVoltsSq = input.InnerArray();
             // Indexes below go straight into the backing array, so they must be offset by the
             // segment's lower bound.
             int inputStartIndex = input.InnerLowerBound;
@@ -851,41 +851,41 @@ namespace Agilent.SA.MAC
                 // their 1 MHz power.
                 if (Math.Abs(TxFrequency - outBucketFreq) > 1.0e+6)
                 {
-                    sumVoltsSq = array[inputIndex];
+                    sumVoltsSq = binVoltsSq[inputIndex];
                     for (int k = inputIndex + 1; k < inputIndex + IntegBinNum; k++)
                     {
-                        sumVoltsSq += array[k];
+                        sumVoltsSq += binVoltsSq[k];
                     }
                 }
                 else if (TxFrequency - outBucketFreq == 1.0e+6) // 500 kHz off to the left of TX frequency
                 {
-                    sumVoltsSq = array[inputIndex];
+                    sumVoltsSq = binVoltsSq[inputIndex];
                     for (int k = inputIndex + 1; k < inputIndex + 5; k++)
                     {
-                        sumVoltsSq += array[k];
+                        sumVoltsSq += binVoltsSq[k];
                     }
                     sumVoltsSq /= 5;
-                    Neg500kHzTxPower = (double)(10 * Math.Log10(sumVoltsSq) + ampCorrectionFactor);
+                    Neg500kHzTxPower = 10 * Math.Log10(sumVoltsSq) + ampCorrectionFactor;
                 }
                 else if (TxFrequency - outBucketFreq == 0.0) // TX Reference signal
                 {
                     TxRefIndex = i;
-                    sumVoltsSq = array[inputIndex];
+                    sumVoltsSq = binVoltsSq[inputIndex];
                     for (int k = inputIndex + 1; k < inputIndex + IntegBinNum; k++)
                     {
-                        if (array[k] > sumVoltsSq) sumVoltsSq = array[k];
+                        if (binVoltsSq[k] > sumVoltsSq) sumVoltsSq = binVoltsSq[k];
                     }
-                    TxRefPower = (double)(10 * Math.Log10(sumVoltsSq) + ampCorrectionFactor);
+                    TxRefPower = 10 * Math.Log10(sumVoltsSq) + ampCorrectionFactor;
                 }
                 else // 500 kHz to the right of TX frequency
                 {
-                    sumVoltsSq = array[inputIndex + 5];
+                    sumVoltsSq = binVoltsSq[inputIndex + 5];
                     for (int k = inputIndex + 6; k < inputIndex + IntegBinNum; k++)
                     {
-                        sumVoltsSq += array[k];
+                        sumVoltsSq += binVoltsSq[k];
                     }
                     sumVoltsSq /= 5;
-                    Pos500kHzTxPower = (double)(10 * Math.Log10(sumVoltsSq) + ampCorrectionFactor);
+                    Pos500kHzTxPower = 10 * Math.Log10(sumVoltsSq) + ampCorrectionFactor;
                 }
 
                 BandPowers[i] = (float)(10 * Math.Log10(sumVoltsSq) + ampCorrectionFactor);
