@@ -447,32 +447,32 @@ namespace Agilent.SA.MAC
 
             // Determine min and max TX channel indexes in the spectrum trace.
 
-            double temp0 = BTDSPUtils.DivRemainder(this.mSpecTraceBucketsStartFreq, 1e6);
+            double startRemainder = BTDSPUtils.DivRemainder(this.mSpecTraceBucketsStartFreq, 1e6);
             // The trace is cut into 1 MHz channels aligned to the 2.402 GHz grid, so each
             // channel's first bucket sits at a remainder of 0.55 MHz past a whole MHz.
-            double temp1 = 550e3; // (2.402e9-2.4e9) mod 1MHz + 0.5MHz
+            double firstBucketRemainder = 550e3; // (2.402e9-2.4e9) mod 1MHz + 0.5MHz
             // If the trace starts after that remainder, the first aligned channel begins in the
             // next MHz, so the target moves up by 1 MHz to keep the skip count non-negative.
-            if (temp0 > temp1)
-                temp1 += 1e6; // Need to cover the situation when temp0 is very close to 1e6
+            if (startRemainder > firstBucketRemainder)
+                firstBucketRemainder += 1e6; // Need to cover the situation when startRemainder is very close to 1e6
 
             // Count of 100 kHz buckets from the trace start up to the first bucket of the lowest
             // whole channel. Example: start remainder 300e3 gives (550e3-300e3)/0.1e6 = 2 buckets
             // skipped.
-            int lowStart      = (int)((temp1 - temp0) / 0.1e6); // no (-1), start index from 1
+            int lowStart      = (int)((firstBucketRemainder - startRemainder) / 0.1e6); // no (-1), start index from 1
             double leftOver = this.mSpecTraceBucketsStartFreq + lowStart * 0.1e6;
 
             // Stop Frequency
-            double temp2 = BTDSPUtils.DivRemainder(this.mSpecTraceBucketsStopFreq, 1e6);
-            double temp3 = 450e3; // (2.402e9-2.4e9) mod 1MHz - 0.5MHz
+            double stopRemainder = BTDSPUtils.DivRemainder(this.mSpecTraceBucketsStopFreq, 1e6);
+            double lastBucketRemainder = 450e3; // (2.402e9-2.4e9) mod 1MHz - 0.5MHz
             // If the trace stops before that remainder, the last aligned channel ended in the
             // previous MHz, so a full MHz is added to keep the difference non-negative.
-            if (temp2 < temp3)
-                temp2 += 1e6; // Need to cover the situation when temp2 is very close to 0
+            if (stopRemainder < lastBucketRemainder)
+                stopRemainder += 1e6; // Need to cover the situation when stopRemainder is very close to 0
 
             // Index of the last usable bucket, counting back from the end of the fixed-size input
             // array, not from the engine's bucket count.
-            int highStart = input.Length - (int)((temp2 - temp3) / 0.1e6) - 1;
+            int highStart = input.Length - (int)((stopRemainder - lastBucketRemainder) / 0.1e6) - 1;
 
             // Whole 1 MHz channels spanned by the buckets. The extra 0.1e6 counts the final
             // bucket's own width, so 791 buckets across 79 MHz give 79 channels.
@@ -551,9 +551,9 @@ namespace Agilent.SA.MAC
         {
             // Bluetooth channel number counted from 2.402 GHz in 1 MHz steps, rounded to the
             // nearest. Example: 2.4405 GHz gives 38.5, which rounds to 39.
-            double temp = (this.mTxFrequency - 2.402e9) / (1.0 * 1e6);
-            int result = (int)Math.Floor(temp);
-            if (temp - result >= 0.5)
+            double exactChannel = (this.mTxFrequency - 2.402e9) / (1.0 * 1e6);
+            int result = (int)Math.Floor(exactChannel);
+            if (exactChannel - result >= 0.5)
             {
                 result += 1;
             }
