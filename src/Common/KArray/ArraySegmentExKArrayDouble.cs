@@ -18,13 +18,13 @@ namespace Common.KArray
         {
             get
             {
-                var array = (ArraySegmentEx<double>)InnerArray;
-                return array.InnerArray()[array.InnerLowerBound + index];
+                var segment = (ArraySegmentEx<double>)InnerArray;
+                return segment.InnerArray()[segment.InnerLowerBound + index];
             }
             set
             {
-                var array = (ArraySegmentEx<double>)InnerArray;
-                array.InnerArray()[array.InnerLowerBound + index] = value;
+                var segment = (ArraySegmentEx<double>)InnerArray;
+                segment.InnerArray()[segment.InnerLowerBound + index] = value;
             }
         }
 
@@ -41,8 +41,8 @@ namespace Common.KArray
 
         public override void Resize(int count)
         {
-            var array = (ArraySegmentEx<double>)InnerArray;
-            array.Resize(count);
+            var segment = (ArraySegmentEx<double>)InnerArray;
+            segment.Resize(count);
         }
     }
 }
