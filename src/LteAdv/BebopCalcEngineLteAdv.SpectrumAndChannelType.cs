@@ -306,16 +306,16 @@ namespace Agilent.SA.MAC.LteAdv
             var bitCounter = 0;
             for (var i = 0; i < totalBitLen; i++)
             {
-                short val = 0;
+                short symbolValue = 0;
                 for (var j = nBitLen - 1; j >= 0; j--) // MSB first
                 {
                     if (data[bitCounter++])
                     {
-                        val += (short)(1 << j);
+                        symbolValue += (short)(1 << j);
                     }
                 }
 
-                symbols[i] = val;
+                symbols[i] = symbolValue;
             }
         }
 
@@ -386,7 +386,7 @@ namespace Agilent.SA.MAC.LteAdv
             bool enableAll, 
             bool? isIBE)
         {
-            short ib = 0;
+            short channelCode = 0;
             // The lookup table maps each resource element's channel code to a display colour. A
             // colour of 0 means the element is excluded from EVM display. Codes not in the table
             // fall back to 9 (code up to 249) or 15.
@@ -496,24 +496,24 @@ namespace Agilent.SA.MAC.LteAdv
                 for (iaArrayIdx = 0; iaArrayIdx < iArrLen; iaArrayIdx++)
                 {
                     bool bShowLocalSymbol = enableAll || (float)localSyms2Ant.GetValue(iaArrayIdx) == 1;
-                    ib = (short)(200 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(251 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(301 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(351 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(401 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(451 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(501 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(551 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
-                    ib = (short)(601 + iaArrayIdx);
-                    this.ChannelTypeLookUpTable[ib] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(200 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(251 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(301 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(351 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(401 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(451 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(501 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(551 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
+                    channelCode = (short)(601 + iaArrayIdx);
+                    this.ChannelTypeLookUpTable[channelCode] = bShowLocalSymbol ? 11f : 0f;
                 }
 
                 //PBCH
@@ -645,8 +645,8 @@ namespace Agilent.SA.MAC.LteAdv
                     bShowDataBurst = enableAll || (float)localSyms2Rb.GetValue(iDataBurstIdx) == 1;
                 }
 
-                ib = (short)(100 + (short)iDataBurstIdx);//DataBust array
-                this.ChannelTypeLookUpTable[ib] = bShowDataBurst && includePXSCH ? 33 + iDataBurstIdx : 0f;
+                channelCode = (short)(100 + (short)iDataBurstIdx);//DataBust array
+                this.ChannelTypeLookUpTable[channelCode] = bShowDataBurst && includePXSCH ? 33 + iDataBurstIdx : 0f;
             }
 
             // Input codes are stored as floats and truncated to short before lookup. The table
@@ -688,7 +688,7 @@ namespace Agilent.SA.MAC.LteAdv
             bool enableAll,
             bool? isIBE)
         {
-            short ib = 0;
+            short channelCode = 0;
             var nIsDownLink = (int)this.ParameterData["lteLinkDirection"] == 1; // 0-up, 1-down.
             var rbDetectMode = (int)this.ParameterData["nbiotRbAutoDetectMode"];
             var nCorrelationEnabled = rbDetectMode > 1;
@@ -869,9 +869,9 @@ namespace Agilent.SA.MAC.LteAdv
 
                 // NB-IoT burst i is coded as 1100+i. It is coloured 33+i only when NPBCH is
                 // included, otherwise 0.
-                ib = (short)(1100 + iaArrayIdx);
+                channelCode = (short)(1100 + iaArrayIdx);
 
-                this.ChannelTypeLookUpTable[ib] = bEnableAccNBLocOn && NPBCHEnable ? 33 + iaArrayIdx : 0f;
+                this.ChannelTypeLookUpTable[channelCode] = bEnableAccNBLocOn && NPBCHEnable ? 33 + iaArrayIdx : 0f;
             }
 
             for (int i = 0; i < length; i++)
