@@ -685,8 +685,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
 			double a = m_amp[i];
 			double b = m_amp[j];
 			double delta = b - a;
-			double val = a + delta * f;
-			return val;
+			return a + delta * f;
 
 		}
 		/// <summary>
