@@ -926,7 +926,7 @@ namespace Agilent.SA.MAC
 
                 if (m_burstSearchMop.R_error == 0)
                 {
-                    bool flag = true;
+                    bool burstValid = true;
                     if (SingleSlotTriggerSource())
                     {
                         // A width check alone is enough here. With a single-slot trigger the burst
@@ -934,7 +934,7 @@ namespace Agilent.SA.MAC
                         // is not checked.
                         if ((m_burstSearchMop.R_width * SampleInterval <= widthMin) || (m_burstSearchMop.R_width * SampleInterval >= widthMax))
                         {
-                            flag = false;
+                            burstValid = false;
                         }
                     }
                     else
@@ -945,10 +945,10 @@ namespace Agilent.SA.MAC
                         if ((m_burstSearchMop.R_width * SampleInterval <= widthMin) || (m_burstSearchMop.R_width * SampleInterval >= widthMax) ||
                             (m_burstSearchMop.R_start <= offsetMin) || (m_burstSearchMop.R_start >= offsetMax))
                         {
-                            flag = false;
+                            burstValid = false;
                         }
                     }
-                    if (!flag)
+                    if (!burstValid)
                     {
                         slotActiveState[i % MaxSlotNum] = false;
                     }
