@@ -261,21 +261,21 @@ namespace Agilent.SA.MAC.Sequencer
         {
             get
             {
-                bool ret = false;
+                bool isLast = false;
                 if (AcquisitionNumber == mSequence.NumberOfAcquisitions)
                 {
-                    ret = true;
+                    isLast = true;
                 }
                 else
                 {
-                    AcquisitionDescriptor ad = mSequence.Acquisition(AcquisitionNumber);
-                    if (ad.CooperationType == ListSequencerCooperationType.NONE
-                        || ad.CooperationType == ListSequencerCooperationType.PRIMARY)
+                    AcquisitionDescriptor nextAcquisition = mSequence.Acquisition(AcquisitionNumber);
+                    if (nextAcquisition.CooperationType == ListSequencerCooperationType.NONE
+                        || nextAcquisition.CooperationType == ListSequencerCooperationType.PRIMARY)
                     {
-                        ret = true;
+                        isLast = true;
                     }
                 }
-                return ret;
+                return isLast;
             }
         }
 
@@ -711,16 +711,16 @@ namespace Agilent.SA.MAC.Sequencer
                 if (!OverlappedSpectrum)
                 {
                     AcquisitionDescriptor acq = (AcquisitionDescriptor)PrimaryCooperator;
-                    int num = acq.GetLowerAcquisitionCount();
+                    int lowerCount = acq.GetLowerAcquisitionCount();
 
-                    Frequency = acq.Frequency - mIFBWRequired * (num - CooperatedIndex);
+                    Frequency = acq.Frequency - mIFBWRequired * (lowerCount - CooperatedIndex);
                 }
                 else
                 {
                     AcquisitionDescriptor acq = (AcquisitionDescriptor)PrimaryCooperator;
-                    int num = acq.GetLowerAcquisitionCount();
+                    int lowerCount = acq.GetLowerAcquisitionCount();
 
-                    Frequency = acq.Frequency - (mIFBWRequired / 2d) * (num - CooperatedIndex);
+                    Frequency = acq.Frequency - (mIFBWRequired / 2d) * (lowerCount - CooperatedIndex);
                 }
             }
             else if (CooperationType == ListSequencerCooperationType.OPT_UPPER_AUX)
@@ -774,14 +774,14 @@ namespace Agilent.SA.MAC.Sequencer
         private int GetLowerAcquisitionCount()
         {
             Agilent.SA.Utils.AssertUtil.DebugAssert(@"I must be primary", CooperationType == ListSequencerCooperationType.PRIMARY, "", "");
-            int ret = 0;
+            int lowerCount = 0;
 
             for (int i = this.AcquisitionNumber; i < mSequence.NumberOfAcquisitions; i++)
             {
                 ListSequencerCooperationType type = this.mSequence.Acquisition(i).CooperationType;
                 if (type == ListSequencerCooperationType.OPT_LOWER_PXA)
                 {
-                    ret += 1;
+                    lowerCount += 1;
                 }
                 else if (type == ListSequencerCooperationType.NONE
                     || type == ListSequencerCooperationType.PRIMARY)
@@ -790,8 +790,8 @@ namespace Agilent.SA.MAC.Sequencer
                 }
             }
 
-            Agilent.SA.Utils.AssertUtil.DebugAssert("Cannot find lower acquisition", ret > 0, "", "");
-            return ret;
+            Agilent.SA.Utils.AssertUtil.DebugAssert("Cannot find lower acquisition", lowerCount > 0, "", "");
+            return lowerCount;
         }
 
         /// <summary>
@@ -1389,7 +1389,7 @@ namespace Agilent.SA.MAC.Sequencer
         #region Misc
         public override string ToString()
         {
-            string tmp = String.Format(CultureInfo.InvariantCulture,
+            string description = String.Format(CultureInfo.InvariantCulture,
             @"
     Acquisition Descriptor ({0} total measurements)
         Unique Identifier {15}
@@ -1429,10 +1429,10 @@ namespace Agilent.SA.MAC.Sequencer
 
             foreach (AnalysisStepDescriptor asd in mAnalysisSteps)
             {
-                tmp += asd.ToString();
+                description += asd.ToString();
             }
 
-            return tmp;
+            return description;
         }
 
         public void ResortPhysicalAnalysisStep()
@@ -1649,15 +1649,15 @@ namespace Agilent.SA.MAC.Sequencer
         /// </summary>
         private AcquisitionDescriptor FindOutPrimaryAcquisition()
         {
-            AcquisitionDescriptor pc = null;
+            AcquisitionDescriptor primary = null;
 
             if (CooperationType == ListSequencerCooperationType.NONE)
             {
-                pc = null;
+                primary = null;
             }
             else if (CooperationType == ListSequencerCooperationType.PRIMARY)
             {
-                pc = this;
+                primary = this;
             }
             else
             {
@@ -1673,15 +1673,15 @@ namespace Agilent.SA.MAC.Sequencer
                     }
                     else if (mSequence.Acquisition(i).CooperationType == ListSequencerCooperationType.PRIMARY)
                     {
-                        pc = mSequence.Acquisition(i);
+                        primary = mSequence.Acquisition(i);
                         break;
                     }
                 }
 
-                Agilent.SA.Utils.AssertUtil.DebugAssert("Primary Acquisition is not found", (pc != null), "", "");
+                Agilent.SA.Utils.AssertUtil.DebugAssert("Primary Acquisition is not found", (primary != null), "", "");
             }
 
-            return pc;
+            return primary;
         }
 
         #endregion
