@@ -1608,33 +1608,33 @@ namespace Agilent	.SA	.MAC				{
 		/// For parameter data of bebop (Flag =0)
 		/// </summary>
 		private void PutBebopVectorIntoArraySegment( string variableKey, string bebopString) {
-			ArraySegmentEx<float> v = m_Variables[ variableKey].Value as ArraySegmentEx<float>;
-			if (v == null) {
+			ArraySegmentEx<float> segment = m_Variables[ variableKey].Value as ArraySegmentEx<float>;
+			if (segment == null) {
 				return;
 			}
 			
 			// output from bebop
 			if ((m_outputData[bebopString] != null) && (m_outputData[bebopString] is Bebop.ManagedVector)) {
 				if (((ManagedVector) m_outputData[ bebopString]).Data is float[]) {
-					float[] temp = ((ManagedVector) m_outputData[ bebopString]).Data as float[];
-					int length = temp.Length;
+					float[] engineData = ((ManagedVector) m_outputData[ bebopString]).Data as float[];
+					int length = engineData.Length;
 					// The copy is cut off at the segment's MaxLength, so a longer engine vector is
 					// truncated and does not overflow. For example, 600000 points into a 500000
 					// segment keep the first 500000.
-					if (length > v.MaxLength) {
-						length = v.MaxLength;
+					if (length > segment.MaxLength) {
+						length = segment.MaxLength;
 					}
-					v.Resize( length);
+					segment.Resize( length);
 					for (int i = 0; i < length; i++) {
-						v[i] = (float) temp[i];
+						segment[i] = engineData[i];
 					}
 				}
 				else {
-					v.Resize( 0);
+					segment.Resize( 0);
 				}
 			}
 			else {
-				v.Resize( 0);
+				segment.Resize( 0);
 			}
 		}	
 
