@@ -1620,8 +1620,7 @@ namespace Agilent.SA.MAC
             // acquired points.
             m_inputDataVector.Length = nToCapture * 2;
 
-            object o = m_inputDataVector;
-            m_noError = BebopInterface.setInputData( "variableSampledV", o );
+            m_noError = BebopInterface.setInputData( "variableSampledV", m_inputDataVector );
 
             if ( !m_noError )
             {
@@ -2756,7 +2755,7 @@ namespace Agilent.SA.MAC
             float[] magErrArray = (float[])((ManagedVector)m_outputsDataSlot_all1["globalMagnitudeErrorV"]).Data;
             float[] phaseErrArray = (float[])((ManagedVector)m_outputsDataSlot_all1["globalPhaseErrorV"]).Data;
             float[] iqArray = (float[])((ManagedVector)m_outputsDataSlot_all1["globalDecisionPointV"]).Data;
-            float[] iqArray2 = (float[])((ManagedVector)m_outputsDataSlot_all1["globalDescrambledDecisionPointV"]).Data;
+            float[] descrambledIqArray = (float[])((ManagedVector)m_outputsDataSlot_all1["globalDescrambledDecisionPointV"]).Data;
 
             // The buffers are resized only when their count differs, which keeps the storage set
             // aside in OnAllocateArraySegments. They were allocated with exactly 2048 and 4096
@@ -2795,8 +2794,8 @@ namespace Agilent.SA.MAC
                     m_NewAll1PhaseErrV[i] = phaseErrArray[i];
                     m_NewAll1MeasIqV[2 * i] = iqArray[2 * i];
                     m_NewAll1MeasIqV[2 * i + 1] = iqArray[2 * i + 1];
-                    m_NewAll1MeasIqV2[2 * i] = iqArray2[2 * i];
-                    m_NewAll1MeasIqV2[2 * i + 1] = iqArray2[2 * i + 1];
+                    m_NewAll1MeasIqV2[2 * i] = descrambledIqArray[2 * i];
+                    m_NewAll1MeasIqV2[2 * i + 1] = descrambledIqArray[2 * i + 1];
                 }
                 else
                 {
@@ -2825,7 +2824,7 @@ namespace Agilent.SA.MAC
             float[] magErrArray = (float[])((ManagedVector)m_outputsDataSlot_all2["globalMagnitudeErrorV"]).Data;
             float[] phaseErrArray = (float[])((ManagedVector)m_outputsDataSlot_all2["globalPhaseErrorV"]).Data;
             float[] iqArray = (float[])((ManagedVector)m_outputsDataSlot_all2["globalDecisionPointV"]).Data;
-            float[] iqArray2 = (float[])((ManagedVector)m_outputsDataSlot_all2["globalDescrambledDecisionPointV"]).Data;
+            float[] descrambledIqArray = (float[])((ManagedVector)m_outputsDataSlot_all2["globalDescrambledDecisionPointV"]).Data;
 
             if (m_NewAll2EvmV.Count != 2048)
             {
@@ -2860,8 +2859,8 @@ namespace Agilent.SA.MAC
                     m_NewAll2PhaseErrV[i] = phaseErrArray[i - 512];
                     m_NewAll2MeasIqV[2 * i] = iqArray[2 * (i - 512)];
                     m_NewAll2MeasIqV[2 * i + 1] = iqArray[2 * (i - 512) + 1];
-                    m_NewAll2MeasIqV2[2 * i] = iqArray2[2 * (i - 512)];
-                    m_NewAll2MeasIqV2[2 * i + 1] = iqArray2[2 * (i - 512) + 1];
+                    m_NewAll2MeasIqV2[2 * i] = descrambledIqArray[2 * (i - 512)];
+                    m_NewAll2MeasIqV2[2 * i + 1] = descrambledIqArray[2 * (i - 512) + 1];
                 }
                 else
                 {
