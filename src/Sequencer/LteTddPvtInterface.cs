@@ -113,10 +113,10 @@ namespace Agilent.SA.MAC.Sequencer
 
             // Two separate nine-element arrays, zero-filled by the runtime, so the expected start
             // and width entries never alias each other.
-            double[] dVals1 = new double[9];
-            double[] dVals2 = new double[9];
-            Add(PvTTdscdma.NameStrings.ExpectSlotStartTime, dVals1);
-            Add(PvTTdscdma.NameStrings.ExpectSlotWidthTime, dVals2);
+            double[] expectSlotStartTimes = new double[9];
+            double[] expectSlotWidthTimes = new double[9];
+            Add(PvTTdscdma.NameStrings.ExpectSlotStartTime, expectSlotStartTimes);
+            Add(PvTTdscdma.NameStrings.ExpectSlotWidthTime, expectSlotWidthTimes);
 
             // One empty vector is shared by all six custom mask entries. Replace mask data through
             // the setters rather than writing into this array.
