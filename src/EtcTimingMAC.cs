@@ -340,7 +340,7 @@ namespace Agilent.SA.MAC
         public bool GetStatus(int level, int index)
             {
             bool[] tmpData = new bool[0];
-            bool flag = false;
+            bool isActive = false;
             string hashLevel = "ChannelLevel-" + level + ".";
             string hashIndex = "ChannelIndex-" + index + ".";
             string hashArray = "activeFlagBV." + hashLevel + hashIndex;
@@ -349,10 +349,10 @@ namespace Agilent.SA.MAC
             TdMacUitilities.PutBebopBitVectorIntoArray(m_outputData, ref tmpData, hashArray);
             if (tmpData.Length != 0 && tmpData[0] == true)
                 {
-                flag = true;
+                isActive = true;
                 }
 
-            return flag;
+            return isActive;
             }
         }
 
