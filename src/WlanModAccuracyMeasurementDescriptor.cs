@@ -441,20 +441,20 @@ namespace Agilent.SA.MAC
                                     // field 18 as its max hold and field 19 as its min hold. For i
                                     // = 47, base_index is 2, so this reads element 50 and writes
                                     // elements 58 and 59.
-                                    float temp = 0;
+                                    float maxHold = 0;
                                     int base_index = (i / MAX_RU_CNT);
-                                    float tempUserInfoAvg = measurement.mUserInfo[base_index * MAX_RU_CNT + 10];
-                                    float mUserInfoHold = mUserInfo[base_index * MAX_RU_CNT + 18];
-                                    float mUserInfoSigMinusHold = mUserInfo[base_index * MAX_RU_CNT + 19];
+                                    float incomingValue = measurement.mUserInfo[base_index * MAX_RU_CNT + 10];
+                                    float previousMaxHold = mUserInfo[base_index * MAX_RU_CNT + 18];
+                                    float minHold = mUserInfo[base_index * MAX_RU_CNT + 19];
                                     // Because field 18 and field 19 each rebuild both holds, every
                                     // record updates them twice per measurement. With max and min
                                     // hold, the second pass repeats the first and leaves the
                                     // result unchanged.
-                                    temp = (float)AveragingRemove.DoAverage(tempUserInfoAvg, mUserInfoHold, pointsAveraged, AveragingMethod.MaxHold);
-                                    mUserInfoSigMinusHold = (float)AveragingRemove.DoAverage(tempUserInfoAvg, mUserInfoSigMinusHold, pointsAveraged, AveragingMethod.MinHold);
+                                    maxHold = (float)AveragingRemove.DoAverage(incomingValue, previousMaxHold, pointsAveraged, AveragingMethod.MaxHold);
+                                    minHold = (float)AveragingRemove.DoAverage(incomingValue, minHold, pointsAveraged, AveragingMethod.MinHold);
 
-                                    mUserInfo[base_index * MAX_RU_CNT + 18] = temp;
-                                    mUserInfo[base_index * MAX_RU_CNT + 19] = mUserInfoSigMinusHold;
+                                    mUserInfo[base_index * MAX_RU_CNT + 18] = maxHold;
+                                    mUserInfo[base_index * MAX_RU_CNT + 19] = minHold;
                                 }
                                 else
                                 {
