@@ -1711,20 +1711,20 @@ namespace Agilent.SA.MAC
             int _MarginPoint = Convert.ToInt32(DisplayMarginTime / m_IQAcqHandler.SampleInterval);
             int _HeadMarginPoint = Convert.ToInt32(ExtraHeadingCaptureTime / m_IQAcqHandler.SampleInterval);
 
-            bool[] _BoolArray = new bool[9];
-            double[] _DoubleArray1 = new double[9];
-            double[] _DoubleArray2 = new double[9];
+            bool[] _SlotActive = new bool[9];
+            double[] _SlotStartTimes = new double[9];
+            double[] _SlotWidthTimes = new double[9];
 
             numOfSlotsFound = 0;
-            double _TmpDouble1;
-            double _TmpDouble2;
+            double _MinWidthTime;
+            double _MaxWidthTime;
 
             // Expected positions are counted from the end of the display margin plus the heading
             // margin, which is where time zero of the frame sits in the capture.
             int _StartPt = _MarginPoint + _HeadMarginPoint;
             for (int k = 0; k < 9; k++)
             {
-                _BoolArray[k] = false;
+                _SlotActive[k] = false;
             }
 
             for (int i = StartSlot; i < StartSlot + _SlotNum; i++)
@@ -1741,8 +1741,8 @@ namespace Agilent.SA.MAC
                     _ExpMinStart = _ExpStart - Convert.ToInt32(sampleInterval * 16 / m_IQAcqHandler.SampleInterval);
                     _ExpMaxStart = _ExpStart + Convert.ToInt32(sampleInterval * 16 / m_IQAcqHandler.SampleInterval);
 
-                    _TmpDouble1 = expectWidthArray[StartSlot] - sampleInterval * minMarginLevelTime;
-                    _TmpDouble2 = expectWidthArray[StartSlot] + sampleInterval * maxMarginLevelTime;
+                    _MinWidthTime = expectWidthArray[StartSlot] - sampleInterval * minMarginLevelTime;
+                    _MaxWidthTime = expectWidthArray[StartSlot] + sampleInterval * maxMarginLevelTime;
                     m_burstSearchMop.Offset = 0;
                 }
                 else
@@ -1754,8 +1754,8 @@ namespace Agilent.SA.MAC
                     _ExpMinStart = _ExpStart - Convert.ToInt32(sampleInterval * 16 / m_IQAcqHandler.SampleInterval);
                     _ExpMaxStart = _ExpStart + Convert.ToInt32(sampleInterval * 16 / m_IQAcqHandler.SampleInterval);
 
-                    _TmpDouble1 = expectWidthArray[i % 9] - sampleInterval * minMarginLevelTime;
-                    _TmpDouble2 = expectWidthArray[i % 9] + sampleInterval * maxMarginLevelTime;
+                    _MinWidthTime = expectWidthArray[i % 9] - sampleInterval * minMarginLevelTime;
+                    _MaxWidthTime = expectWidthArray[i % 9] + sampleInterval * maxMarginLevelTime;
 
                     // The search starts slightly before the expected start so that the rising edge
                     // is inside the searched region.
@@ -1763,15 +1763,15 @@ namespace Agilent.SA.MAC
                 }
                 m_burstSearchMop.TrigDelta = 3;
                 m_burstSearchMop.EdgeTime = 10E-6;  //10us
-                m_burstSearchMop.MinOn = _TmpDouble1;
-                m_burstSearchMop.MaxOn = _TmpDouble2;
+                m_burstSearchMop.MinOn = _MinWidthTime;
+                m_burstSearchMop.MaxOn = _MaxWidthTime;
                 m_burstSearchMop.NoiseFloor = NoiseFloor;
                 m_burstSearchMop.Attempts = 9;
                 m_burstSearchMop.operateTDSCDMA(m_rawMagSqrData, entireCaptureTime);
 
                 if (BurstSearchMop.ErrorTypeEnum.BurstFound != m_burstSearchMop.R_error)
                 {
-                    _BoolArray[i % _SlotNum] = false;
+                    _SlotActive[i % _SlotNum] = false;
                     continue;
                 }//if
 
@@ -1782,15 +1782,15 @@ namespace Agilent.SA.MAC
                     // For burst triggers only width and position relative to the display margin
                     // are checked. Other sources must also start within ±16 units of the expected
                     // point.
-                    if (m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval < _TmpDouble1
-                        || m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval > _TmpDouble2
+                    if (m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval < _MinWidthTime
+                        || m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval > _MaxWidthTime
                         || m_burstSearchMop.R_start < _MarginPoint)
                     {
                         _IsSlotMatch = false;
                     }
                 }
-                else if (m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval < _TmpDouble1
-                         || m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval > _TmpDouble2
+                else if (m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval < _MinWidthTime
+                         || m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval > _MaxWidthTime
                          || m_burstSearchMop.R_start < _ExpMinStart
                          || m_burstSearchMop.R_start > _ExpMaxStart)
                 {
@@ -1798,14 +1798,14 @@ namespace Agilent.SA.MAC
                 }
                 if (!_IsSlotMatch)
                 {
-                    _BoolArray[i % _SlotNum] = false;
+                    _SlotActive[i % _SlotNum] = false;
                     continue;
                 }//if
 
                 if ((TriggerSource)m_Variables[NameStrings.TriggerSource].Value == TriggerSource.RFBurst
                     || (TriggerSource)m_Variables[NameStrings.TriggerSource].Value == TriggerSource.Video)
                 {
-                    _BoolArray[StartSlot] = true;
+                    _SlotActive[StartSlot] = true;
                     m_rfBurstStartPt = m_burstSearchMop.R_start;
                     m_rfBurstWidthPt = m_burstSearchMop.R_width;
                     // On the first sweep, the expected grid for all nine slots is shifted so that
@@ -1815,8 +1815,8 @@ namespace Agilent.SA.MAC
                     {
                         for (int k = 0; k < 9; k++)
                         {
-                            _DoubleArray1[k] = expectStartArray[k];
-                            _DoubleArray2[k] = expectWidthArray[k];
+                            _SlotStartTimes[k] = expectStartArray[k];
+                            _SlotWidthTimes[k] = expectWidthArray[k];
                             m_slotStartPoint[k] = Convert.ToInt32(expectStartArray[k] / m_IQAcqHandler.SampleInterval);
                             m_slotWidthPoint[k] = Convert.ToInt32(expectWidthArray[k] / m_IQAcqHandler.SampleInterval);
                         }
@@ -1824,14 +1824,14 @@ namespace Agilent.SA.MAC
                         _StartPt = m_burstSearchMop.R_start - Convert.ToInt32(expectStartArray[i % 9] / m_IQAcqHandler.SampleInterval);
                         for (int k = 0; k < 9; k++)
                         {
-                            _DoubleArray1[k % 9] += _StartPt * m_IQAcqHandler.SampleInterval;
+                            _SlotStartTimes[k % 9] += _StartPt * m_IQAcqHandler.SampleInterval;
                             m_slotStartPoint[k % 9] += _StartPt;
                         }
 
                         m_slotStartPoint[StartSlot] = m_rfBurstStartPt;
-                        _DoubleArray1[StartSlot] = m_rfBurstStartPt * m_IQAcqHandler.SampleInterval;
+                        _SlotStartTimes[StartSlot] = m_rfBurstStartPt * m_IQAcqHandler.SampleInterval;
                         m_slotWidthPoint[StartSlot] = m_rfBurstWidthPt;
-                        _DoubleArray2[StartSlot] = m_rfBurstWidthPt * m_IQAcqHandler.SampleInterval;
+                        _SlotWidthTimes[StartSlot] = m_rfBurstWidthPt * m_IQAcqHandler.SampleInterval;
                     }
                     ++numOfSlotsFound;
                 }
@@ -1843,8 +1843,8 @@ namespace Agilent.SA.MAC
                     {
                         for (int k = 0; k < 9; k++)
                         {
-                            _DoubleArray1[k] = expectStartArray[k];
-                            _DoubleArray2[k] = expectWidthArray[k];
+                            _SlotStartTimes[k] = expectStartArray[k];
+                            _SlotWidthTimes[k] = expectWidthArray[k];
 
                             m_slotStartPoint[k] = Convert.ToInt32(expectStartArray[k] / m_IQAcqHandler.SampleInterval);
                             m_slotWidthPoint[k] = Convert.ToInt32(expectWidthArray[k] / m_IQAcqHandler.SampleInterval);
@@ -1853,7 +1853,7 @@ namespace Agilent.SA.MAC
                         _StartPt = m_burstSearchMop.R_start - Convert.ToInt32(expectStartArray[i % 9] / m_IQAcqHandler.SampleInterval);
                         for (int k = 0; k < 9; k++)
                         {
-                            _DoubleArray1[k % 9] += _StartPt * m_IQAcqHandler.SampleInterval;
+                            _SlotStartTimes[k % 9] += _StartPt * m_IQAcqHandler.SampleInterval;
                             m_slotStartPoint[k % 9] += _StartPt;
                         }
                     }//if
@@ -1864,12 +1864,12 @@ namespace Agilent.SA.MAC
                     {
                         _TmpSlotNum = 9;
                     }
-                    _BoolArray[i % _TmpSlotNum] = true;
+                    _SlotActive[i % _TmpSlotNum] = true;
                     m_slotStartPoint[i % _TmpSlotNum] = m_burstSearchMop.R_start;
                     m_slotWidthPoint[i % _TmpSlotNum] = m_burstSearchMop.R_width;
 
-                    _DoubleArray1[i % _TmpSlotNum] = m_burstSearchMop.R_start * m_IQAcqHandler.SampleInterval;
-                    _DoubleArray2[i % _TmpSlotNum] = m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval;
+                    _SlotStartTimes[i % _TmpSlotNum] = m_burstSearchMop.R_start * m_IQAcqHandler.SampleInterval;
+                    _SlotWidthTimes[i % _TmpSlotNum] = m_burstSearchMop.R_width * m_IQAcqHandler.SampleInterval;
                     ++numOfSlotsFound;
                 }
             }//for
@@ -1881,9 +1881,9 @@ namespace Agilent.SA.MAC
                 if (numOfSlotsFound > 0)
                 {
                     slotFound = true;
-                    SlotActiveState = _BoolArray;
-                    SlotStartTime = _DoubleArray1;
-                    SlotWidthTime = _DoubleArray2;
+                    SlotActiveState = _SlotActive;
+                    SlotStartTime = _SlotStartTimes;
+                    SlotWidthTime = _SlotWidthTimes;
                 }
                 else
                 {
@@ -2248,7 +2248,7 @@ namespace Agilent.SA.MAC
         private void CalcSlotPower()
         {
             double[] _SlotPower = new double[9];
-            double _Tmp = 0.0;
+            double _MagSqSum = 0.0;
 
             // The volts-squared to dBm factor comes from the active input, so slot power reflects
             // the input correction.
@@ -2258,17 +2258,17 @@ namespace Agilent.SA.MAC
             {
                 if (SlotActiveState[j])
                 {
-                    _Tmp = 0.0;
+                    _MagSqSum = 0.0;
 
                     int _Start = m_slotStartPoint[j];
                     int _End = m_slotStartPoint[j] + m_slotWidthPoint[j];
                     for (int i = _Start; i < _End; ++i)
                     {
-                        _Tmp += m_combinedMagSqrDataAvg[i];
+                        _MagSqSum += m_combinedMagSqrDataAvg[i];
                     }
                     // Slot power is the mean magnitude squared over the slot width. An inactive
                     // slot reports -999.
-                    _SlotPower[j] = m_slopeMop.magSqTodBm(_Tmp / m_slotWidthPoint[j], LIMIT_LEVEL, _VoltSq2dBm);
+                    _SlotPower[j] = m_slopeMop.magSqTodBm(_MagSqSum / m_slotWidthPoint[j], LIMIT_LEVEL, _VoltSq2dBm);
                 }
                 else
                 {
@@ -2278,7 +2278,7 @@ namespace Agilent.SA.MAC
             SlotPower = _SlotPower;
 
             /* Calculate mean power */
-            _Tmp = 0.0;
+            _MagSqSum = 0.0;
             int _WdthSum = 0;
             // Mean power pools the samples of every active requested slot, with the index wrapping
             // modulo 9. It is set again after each slot, and -999 stands until some width has been
@@ -2291,14 +2291,14 @@ namespace Agilent.SA.MAC
                     int _End = m_slotStartPoint[i % 9] + m_slotWidthPoint[i % 9];
                     for (int j = _Start; j < _End; ++j)
                     {
-                        _Tmp += m_combinedMagSqrDataAvg[j];
+                        _MagSqSum += m_combinedMagSqrDataAvg[j];
                     }
                     _WdthSum += m_slotWidthPoint[i % 9];
                 }
 
                 if (_WdthSum > 0)
                 {
-                    MeanPower = m_slopeMop.magSqTodBm(_Tmp / (_WdthSum), LIMIT_LEVEL, _VoltSq2dBm);
+                    MeanPower = m_slopeMop.magSqTodBm(_MagSqSum / (_WdthSum), LIMIT_LEVEL, _VoltSq2dBm);
                 }
                 else
                 {
@@ -2324,8 +2324,8 @@ namespace Agilent.SA.MAC
                 {
                     int i = numSlots % 9;
                     //Reset the index to the last element of the array if i is equal to 0.
-                    int _Tmp = (0 == i) ? (8) : (i - 1);
-                    if (!SlotActiveState[_Tmp] && SlotActiveState[i])
+                    int _PrevSlot = (0 == i) ? (8) : (i - 1);
+                    if (!SlotActiveState[_PrevSlot] && SlotActiveState[i])
                     {
                         _RsngEdgeSlotNum = numSlots;
                     }
@@ -2334,8 +2334,8 @@ namespace Agilent.SA.MAC
                 {
                     int i = numSlots % 9;
                     //Reset the index to the first element of the array if i is equal to the last element of the array.
-                    int _Tmp = (8 == i) ? (0) : (i + 1);
-                    if (SlotActiveState[i] && !SlotActiveState[_Tmp])
+                    int _NextSlot = (8 == i) ? (0) : (i + 1);
+                    if (SlotActiveState[i] && !SlotActiveState[_NextSlot])
                     {
                         _FllngEdgeSlotNum = numSlots;
                     }
@@ -2488,7 +2488,7 @@ namespace Agilent.SA.MAC
 
             if (SlotFound)
             {
-                int _Tmp = m_slotStartPoint[StartSlot];
+                int _SlotStartPoint = m_slotStartPoint[StartSlot];
                 /* Calc difference between trigger time and predetect coef */
                 if ((TriggerSource)m_Variables[NameStrings.TriggerSource].Value == TriggerSource.RFBurst || (TriggerSource)m_Variables[NameStrings.TriggerSource].Value == TriggerSource.Video)
                 {
@@ -2506,12 +2506,12 @@ namespace Agilent.SA.MAC
                     // The trigger difference is the found slot start, minus the margins, converted
                     // to time, minus the expected start. Zero means the slot is exactly where it
                     // was predicted.
-                    TriggerDiffTime = (_Tmp - _MarginPoint - _HeadMarginPoint + _EffectiveDifFilterPoints)
+                    TriggerDiffTime = (_SlotStartPoint - _MarginPoint - _HeadMarginPoint + _EffectiveDifFilterPoints)
                                      * m_IQAcqHandler.SampleInterval - ExpectSlotStartTime[StartSlot];
                 }
                 // The display window starts one margin before StartSlot. Without a found slot, the
                 // previous start point is kept.
-                m_latestDisplayStartPoint = _Tmp - _MarginPoint;
+                m_latestDisplayStartPoint = _SlotStartPoint - _MarginPoint;
                 m_latestDisplayStartTime = m_latestDisplayStartPoint * m_IQAcqHandler.SampleInterval;
                 AssertUtil.DebugAssert(Name
                     , 0 <= m_latestDisplayStartPoint
