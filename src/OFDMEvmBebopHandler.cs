@@ -877,18 +877,18 @@ namespace Agilent.SA.MAC
             m_inputVector.Type = "Complex";
             m_inputVector.Length = ((Int32)m_Variables["AcquisitionPoints"].Value) * 2;
 
-            Object v0 = m_inputVector;
+            Object sampledInput = m_inputVector;
             // This is the doubled vector length, not the point count. For example, 1000
             // acquisition points send 2000.0 as fofdmBurstPts.
-            Double v1 = (Double)(m_inputVector.Length);
+            Double burstPoints = (Double)(m_inputVector.Length);
 
             //Set Bebop input data
             if (!m_aborted)
             {
                 // The input names "variableSampledV" and "fofdmBurstPts" are engine keys and must
                 // be spelled exactly.
-                m_noError = BebopInterface.setInputData("variableSampledV", v0);
-                m_noError = BebopInterface.setInputData("fofdmBurstPts", v1);
+                m_noError = BebopInterface.setInputData("variableSampledV", sampledInput);
+                m_noError = BebopInterface.setInputData("fofdmBurstPts", burstPoints);
             }
         }
 
