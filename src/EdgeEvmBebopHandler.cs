@@ -1711,8 +1711,7 @@ namespace Agilent.SA.MAC
 			int acquisitionPoints = (int)m_Variables["AcquisitionPoints"].Value;
 			m_inputDataVector.Length = acquisitionPoints * 2;
 
-			object o=m_inputDataVector;
-			m_noError=BebopInterface.setInputData("variableSampledV",o);
+			m_noError=BebopInterface.setInputData("variableSampledV",m_inputDataVector);
 		}
 		#endregion
 
