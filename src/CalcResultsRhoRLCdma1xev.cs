@@ -153,11 +153,11 @@ namespace Agilent.SA.MAC
             {
                 double voltsp = cdpVectorData[baseOffset + 2 * m];
                 double voltsq = cdpVectorData[baseOffset + 2 * m + 1];
-                double vv = voltsp + voltsq;
+                double voltspq = voltsp + voltsq;
                
                 double dbp = Utilities.TranslateVoltSqrToDb(voltsp, true, dbOffset, voltsSqToDbm);
                 double dbq = Utilities.TranslateVoltSqrToDb(voltsq, true, dbOffset, voltsSqToDbm);
-                double dbpq = Utilities.TranslateVoltSqrToDb(vv, true, dbOffset, voltsSqToDbm);
+                double dbpq = Utilities.TranslateVoltSqrToDb(voltspq, true, dbOffset, voltsSqToDbm);
 
                 double dbpErr, dbqErr, dbpqErr, errvoltsp, errvoltsq, errvv;
                 // Without active channels the error vector is not read. A fixed -999 dB marks the
@@ -217,25 +217,25 @@ namespace Agilent.SA.MAC
                 int symbolWidth = EVDOMacUitilities.GetSymbolWidth(baseCodeLevel, active_code_level);
                 int activeNumCodes = (int)Math.Pow(2, active_code_level);
 
-                double dataState1 = 0;
-                double dataState2 = 0;
-                double dataState3 = 0;
+                double iActiveState = 0;
+                double qActiveState = 0;
+                double iqActiveState = 0;
 
                 if (active_pn == 0)
                 {
-                    dataState1 = 1;
-                    dataState3 = 1;
+                    iActiveState = 1;
+                    iqActiveState = 1;
                 }
                 else if (active_pn == 1)
                 {
-                    dataState2 = 1;
-                    dataState3 = 1;
+                    qActiveState = 1;
+                    iqActiveState = 1;
                 }
                 else
                 {
-                    dataState1 = 1;
-                    dataState2 = 1;
-                    dataState3 = 1;
+                    iActiveState = 1;
+                    qActiveState = 1;
+                    iqActiveState = 1;
                 }
                 
                 // From the above, we could know that the active code on Ich/Qch channel appeared
@@ -261,14 +261,14 @@ namespace Agilent.SA.MAC
                
                 // The combined power and error are summed in linear units before conversion, as in
                 // the base loop.
-                double vp = Ipllp + Qpllq;
+                double voltspq = Ipllp + Qpllq;
                 double pqerrv = Iperr + Qperrq;
-                Ipq = Utilities.TranslateVoltSqrToDb(vp, true, dbOffset, voltsSqToDbm);
+                Ipq = Utilities.TranslateVoltSqrToDb(voltspq, true, dbOffset, voltsSqToDbm);
                 Ipqerr = Utilities.TranslateVoltSqrToDb(pqerrv, true, dbOffset, voltsSqToDbm);
                 #endregion
 
                 // Add this underlying code to data array to present it.
-                double symbolRate2 = (double)symbolRateDpdch;
+                double activeSymbolRate = symbolRateDpdch;
                 // A code at a shallower level covers several base-level columns, spaced by its own
                 // code count. For example, an active code of level 2 (4 codes) with number 1 and a
                 // symbolWidth of 4 lands on columns 1, 5, 9 and 13.
@@ -282,40 +282,40 @@ namespace Agilent.SA.MAC
                         {
                             CodeDomainPowerV[2 * activeCodeIndex] = Qp;
                             CodeDomainErrorV[2 * activeCodeIndex] = Qperr;
-                            SymbolRateV[2 * activeCodeIndex] = symbolRate2;
+                            SymbolRateV[2 * activeCodeIndex] = activeSymbolRate;
                             SymbolWidthV[2 * activeCodeIndex] = symbolWidth;
-                            ActiveStateV[2 * activeCodeIndex] = dataState1;
+                            ActiveStateV[2 * activeCodeIndex] = iActiveState;
                         }
                         else if (active_pn == 1)
                         {
                             CodeDomainPowerV[2 * activeCodeIndex + 1] = Ip;
                             CodeDomainErrorV[2 * activeCodeIndex + 1] = Iqerr;
-                            SymbolRateV[2 * activeCodeIndex + 1] = symbolRate2;
+                            SymbolRateV[2 * activeCodeIndex + 1] = activeSymbolRate;
                             SymbolWidthV[2 * activeCodeIndex + 1] = symbolWidth;
-                            ActiveStateV[2 * activeCodeIndex + 1] = dataState2;
+                            ActiveStateV[2 * activeCodeIndex + 1] = qActiveState;
                         }
                         else
                         {
                             CodeDomainPowerV[2 * activeCodeIndex] = Qp;
                             CodeDomainErrorV[2 * activeCodeIndex] = Qperr;
-                            SymbolRateV[2 * activeCodeIndex] = symbolRate2;
+                            SymbolRateV[2 * activeCodeIndex] = activeSymbolRate;
                             SymbolWidthV[2 * activeCodeIndex] = symbolWidth;
-                            ActiveStateV[2 * activeCodeIndex] = dataState1;
+                            ActiveStateV[2 * activeCodeIndex] = iActiveState;
 
                             CodeDomainPowerV[2 * activeCodeIndex + 1] = Ip;
                             CodeDomainErrorV[2 * activeCodeIndex + 1] = Iqerr;
-                            SymbolRateV[2 * activeCodeIndex + 1] = symbolRate2;
+                            SymbolRateV[2 * activeCodeIndex + 1] = activeSymbolRate;
                             SymbolWidthV[2 * activeCodeIndex + 1] = symbolWidth;
-                            ActiveStateV[2 * activeCodeIndex + 1] = dataState2;
+                            ActiveStateV[2 * activeCodeIndex + 1] = qActiveState;
                         }
                     }
                     else
                     {
                         CodeDomainPowerV[activeCodeIndex] = Ipq;
                         CodeDomainErrorV[activeCodeIndex] = Ipqerr;
-                        SymbolRateV[activeCodeIndex] = symbolRate2;
+                        SymbolRateV[activeCodeIndex] = activeSymbolRate;
                         SymbolWidthV[activeCodeIndex] = symbolWidth;
-                        ActiveStateV[activeCodeIndex] = dataState3;
+                        ActiveStateV[activeCodeIndex] = iqActiveState;
                     }
                 }
             }
@@ -354,8 +354,8 @@ namespace Agilent.SA.MAC
                 maxLperSF = 8;
             }
             int numCodes = (int)Math.Pow(2, maxLperSF);
-            double symbolRate1 = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(maxLperSF); // in kHz
-            int symbolWidth1 = EVDOMacUitilities.GetSymbolWidth(baseCodeLevel, maxLperSF);
+            double maxLevelSymbolRate = EVDOMacUitilities.SpreadingCodeLevelToSymbolRate(maxLperSF); // in kHz
+            int maxLevelSymbolWidth = EVDOMacUitilities.GetSymbolWidth(baseCodeLevel, maxLperSF);
             int codeCol = (int)Math.Pow(2, baseCodeLevel);
             // The read starts at the capped level's block in the CDP/CDE vectors, not at the block
             // of baseCodeLevel.
@@ -381,11 +381,11 @@ namespace Agilent.SA.MAC
             {
                 double voltsp = cdpVectorData[offset + 2 * symbolCounter + 0];
                 double voltsq = cdpVectorData[offset + 2 * symbolCounter + 1];
-                double vv = voltsp + voltsq;
+                double voltspq = voltsp + voltsq;
 
                 double dp = Utilities.TranslateVoltSqrToDb(voltsp, true, dbOffset, voltsSqToDbm);
                 double dq = Utilities.TranslateVoltSqrToDb(voltsq, true, dbOffset, voltsSqToDbm);
-                double dpq = Utilities.TranslateVoltSqrToDb(vv, true, dbOffset, voltsSqToDbm);
+                double dpq = Utilities.TranslateVoltSqrToDb(voltspq, true, dbOffset, voltsSqToDbm);
 
                 double dpErr, dqErr, dpqErr;
                 double errvoltsp, errvoltsq, errvv;
@@ -408,16 +408,16 @@ namespace Agilent.SA.MAC
                     dpqErr = -999;
                 }
 
-                double symbolRate = symbolRate1;
+                double symbolRate = maxLevelSymbolRate;
                 double activeState = 0;
-                for (int i = 0; i < symbolWidth1; i++)
+                for (int i = 0; i < maxLevelSymbolWidth; i++)
                 {
                     if (iqcombined)
                     {
                         CodeDomainPowerV[symbolCounter] = dpq;
                         CodeDomainErrorV[symbolCounter] = dpqErr;
                         SymbolRateV[symbolCounter] = symbolRate;
-                        SymbolWidthV[symbolCounter] = symbolWidth1;
+                        SymbolWidthV[symbolCounter] = maxLevelSymbolWidth;
                         ActiveStateV[symbolCounter] = activeState;
                     }
                     else
@@ -428,8 +428,8 @@ namespace Agilent.SA.MAC
                         CodeDomainErrorV[2 * symbolCounter + 1] = dqErr;
                         SymbolRateV[2 * symbolCounter] = symbolRate;
                         SymbolRateV[2 * symbolCounter + 1] = symbolRate;
-                        SymbolWidthV[2 * symbolCounter] = symbolWidth1;
-                        SymbolWidthV[2 * symbolCounter + 1] = symbolWidth1;
+                        SymbolWidthV[2 * symbolCounter] = maxLevelSymbolWidth;
+                        SymbolWidthV[2 * symbolCounter + 1] = maxLevelSymbolWidth;
                         ActiveStateV[2 * symbolCounter] = activeState;
                         ActiveStateV[2 * symbolCounter + 1] = activeState;
                     }
@@ -546,7 +546,7 @@ namespace Agilent.SA.MAC
             int minimumCodeLevel = (int)(calcData["minimumCodeLevel"].Value);
             int offset = EVDOMacUitilities.GetLevelOffset(minimumCodeLevel, depth);
 
-            int offset2 = 2 * offset;
+            int interleavedOffset = 2 * offset;
             ArraySegmentEx<float> powerData;
             if (requestCdp)
             {
@@ -568,13 +568,13 @@ namespace Agilent.SA.MAC
                 switch (axis)
                 {
                     case 0:
-                        power = powerData[offset2 + 2 * index];
+                        power = powerData[interleavedOffset + 2 * index];
                         break;
                     case 1:
-                        power = powerData[offset2 + 2 * index + 1];
+                        power = powerData[interleavedOffset + 2 * index + 1];
                         break;
                     case 2:
-                        power = powerData[offset2 + 2 * index] + powerData[offset2 + 2 * index + 1];
+                        power = powerData[interleavedOffset + 2 * index] + powerData[interleavedOffset + 2 * index + 1];
                         break;
                     default:
                         power = double.NaN;
