@@ -91,9 +91,9 @@ namespace Agilent.SA.MAC
       m_outputDataCau = new Hashtable();
       // The CAU output vector wraps the preallocated despread-symbol-power segment, so the engine
       // writes into that buffer.
-      var tmp4 = new Bebop.ManagedVector();
-      tmp4.Data = m_channelAnalysisDespreadSymbolPowerV;
-      m_outputDataCau.Add("channelAnalysisDespreadSymbolPowerV", tmp4);
+      var despreadSymbolPowerVector = new Bebop.ManagedVector();
+      despreadSymbolPowerVector.Data = m_channelAnalysisDespreadSymbolPowerV;
+      m_outputDataCau.Add("channelAnalysisDespreadSymbolPowerV", despreadSymbolPowerVector);
     }
 
     protected override void ConstructVariables()
@@ -236,32 +236,32 @@ namespace Agilent.SA.MAC
     protected void ConstructOutputDataSlot(Hashtable outputData, int slotIndex, bool isCaptureLengthTraceRequired)
     {
       
-      var tmpOutPut4 = new Bebop.ManagedVector();
-      var tmpOutPut6 = new Bebop.ManagedVector();
-      var tmpOutPut25 = new Bebop.ManagedVector();
-      var tmpOutPut27 = new Bebop.ManagedVector();
-      var tmpOutPut28 = new Bebop.ManagedVector();
-      var tmpOutPut30 = new Bebop.ManagedVector();
-      var tmpOutPut42 = new Bebop.ManagedVector();
-      var tmpOutPut52 = new Bebop.ManagedVector();
-      var tmpOutPut54 = new Bebop.ManagedVector();
-      var tmpOutPut55 = new Bebop.ManagedVector();
-      var tmpOutPut61 = new Bebop.ManagedVector();
+      var globalEvmVector = new Bebop.ManagedVector();
+      var magnitudeErrorVector = new Bebop.ManagedVector();
+      var phaseErrorVector = new Bebop.ManagedVector();
+      var decisionPointVector = new Bebop.ManagedVector();
+      var errorVector = new Bebop.ManagedVector();
+      var referenceVector = new Bebop.ManagedVector();
+      var normalizedCdpVector = new Bebop.ManagedVector();
+      var normalizedCdeVector = new Bebop.ManagedVector();
+      var unnormalizedCdpVector = new Bebop.ManagedVector();
+      var unnormalizedCdeVector = new Bebop.ManagedVector();
+      var scrambledChipVector = new Bebop.ManagedVector();
 
       {
         // These segments must already exist for slotIndex, so Initialize has to allocate the
         // arrays before this runs. Otherwise the indexing fails.
-        tmpOutPut4.Data = m_globalEVMV[slotIndex];
-        tmpOutPut6.Data = m_globalMagnitudeErrorV[slotIndex];
-        tmpOutPut25.Data = m_globalPhaseErrorV[slotIndex];
-        tmpOutPut27.Data = m_globalDecisionPointV[slotIndex];
-        tmpOutPut28.Data = m_globalErrorV[slotIndex];
-        tmpOutPut30.Data = m_globalReferenceV[slotIndex];
-        tmpOutPut61.Data = m_scrambledChipV[slotIndex];
-        tmpOutPut42.Data = m_normalizedCDPV[slotIndex];
-        tmpOutPut54.Data = m_unnormalizedCDPV[slotIndex];
-        tmpOutPut52.Data = m_normalizedCDEV[slotIndex];
-        tmpOutPut55.Data = m_unnormalizedCDEV[slotIndex];
+        globalEvmVector.Data = m_globalEVMV[slotIndex];
+        magnitudeErrorVector.Data = m_globalMagnitudeErrorV[slotIndex];
+        phaseErrorVector.Data = m_globalPhaseErrorV[slotIndex];
+        decisionPointVector.Data = m_globalDecisionPointV[slotIndex];
+        errorVector.Data = m_globalErrorV[slotIndex];
+        referenceVector.Data = m_globalReferenceV[slotIndex];
+        scrambledChipVector.Data = m_scrambledChipV[slotIndex];
+        normalizedCdpVector.Data = m_normalizedCDPV[slotIndex];
+        unnormalizedCdpVector.Data = m_unnormalizedCDPV[slotIndex];
+        normalizedCdeVector.Data = m_normalizedCDEV[slotIndex];
+        unnormalizedCdeVector.Data = m_unnormalizedCDEV[slotIndex];
       }
 
       outputData.Add("activeChannelListV", new Bebop.ManagedVector());
@@ -269,31 +269,31 @@ namespace Agilent.SA.MAC
       outputData.Add("activeChannelThetaV", new Bebop.ManagedVector());
       outputData.Add("activeFlagBV", new Bebop.ManagedVector());
       outputData.Add("firstPcgIndex", 0);
-      outputData.Add("globalDecisionPointV", tmpOutPut27);
+      outputData.Add("globalDecisionPointV", decisionPointVector);
       outputData.Add("globalEVMPointsPerDecision", 1);
-      outputData.Add("globalEVMV", tmpOutPut4);
-      outputData.Add("globalErrorV", tmpOutPut28);
+      outputData.Add("globalEVMV", globalEvmVector);
+      outputData.Add("globalErrorV", errorVector);
       outputData.Add("globalGainImbalance", 0.0);
       outputData.Add("globalIQOffset", 0.0);
-      outputData.Add("globalMagnitudeErrorV", tmpOutPut6);
+      outputData.Add("globalMagnitudeErrorV", magnitudeErrorVector);
       outputData.Add("globalPeakEVM", 0.0);
       outputData.Add("globalPeakEVMIndex", 0);
       outputData.Add("globalPeakMagErrorIndex", 0);
       outputData.Add("globalPeakMagnitudeError", 0.0);
       outputData.Add("globalPeakPhaseError", 0.0);
       outputData.Add("globalPeakPhaseErrorIndex", 0);
-      outputData.Add("globalPhaseErrorV", tmpOutPut25);
+      outputData.Add("globalPhaseErrorV", phaseErrorVector);
       outputData.Add("globalPhaseOffsetInDegs", 0.0);
       outputData.Add("globalQuadratureError", 0.0);
-      outputData.Add("globalReferenceV", tmpOutPut30);
+      outputData.Add("globalReferenceV", referenceVector);
       outputData.Add("globalRho", 0.0);
       outputData.Add("globalRmsEVM", 0.0);
       outputData.Add("globalRmsFrequencyError", 0.0);
       outputData.Add("globalRmsMagnitudeError", 0.0);
       outputData.Add("globalRmsPhaseError", 0.0);
       outputData.Add("modFormatListV", new Bebop.ManagedVector());
-      outputData.Add("normalizedCDEV", tmpOutPut52);
-      outputData.Add("normalizedCDPV", tmpOutPut42);
+      outputData.Add("normalizedCDEV", normalizedCdeVector);
+      outputData.Add("normalizedCDPV", normalizedCdpVector);
       outputData.Add("numActiveChannels", 0);
       outputData.Add("peakCdeCodeIndex", 0);
       outputData.Add("peakCdeCodeLevel", 0);
@@ -301,20 +301,20 @@ namespace Agilent.SA.MAC
       // for the trace set.
       outputData.Add("peakCdeIQPart", 1); // DemodQPart
       outputData.Add("peakCdeValue", 0.0f);
-      outputData.Add("scrambledChipV", tmpOutPut61);
+      outputData.Add("scrambledChipV", scrambledChipVector);
       outputData.Add("syncFrequencyErrorInHz", 0.0);
       outputData.Add("timeOffset", 0.0);
       outputData.Add("totalPowerFullLengthInDBm", 0.0f);
       outputData.Add("totalPowerInThisSlotInDBm", 0.0f);
-      outputData.Add("unnormalizedCDEV", tmpOutPut55);
-      outputData.Add("unnormalizedCDPV", tmpOutPut54);
+      outputData.Add("unnormalizedCDEV", unnormalizedCdeVector);
+      outputData.Add("unnormalizedCDPV", unnormalizedCdpVector);
 
       // Only slot 0 asks for this, and it supplies the whole-capture descrambled chip vector.
       if (isCaptureLengthTraceRequired)
       {
-        var tmpOutput0 = new Bebop.ManagedVector();
-        tmpOutput0.Data = m_descrambledChipV;
-        outputData.Add("descrambledChipV", tmpOutput0);
+        var descrambledChipVector = new Bebop.ManagedVector();
+        descrambledChipVector.Data = m_descrambledChipV;
+        outputData.Add("descrambledChipV", descrambledChipVector);
       }
 
     }
@@ -994,8 +994,8 @@ namespace Agilent.SA.MAC
 
     private bool IsCauAfterCdeNeeded()
     {
-      var sub = (int)m_Variables["EVDOUpSubtype"].Value;
-      if (sub != 0)
+      var subtype = (int)m_Variables["EVDOUpSubtype"].Value;
+      if (subtype != 0)
         return false;
 
       return true;
