@@ -325,26 +325,26 @@ namespace Agilent.SA.MAC
       // Each trace buffer is reserved at its largest size once and then shrunk to length 0, so the
       // engine fills it without reallocating per run. 13634 is two floats for each of 6817
       // carriers; 681700 is that figure for 50 symbols.
-      AllocSegment(m_DvbEQV, 13634);
+      AllocSegment(m_DvbEQV, IQ_8K_1SYMBOL_CARRIER_NUM);
       m_DvbEQV.Resize(0);
-      AllocSegment(m_DvbErrorV, 681700);
+      AllocSegment(m_DvbErrorV, IQ_8K_50SYMBOL_CARRIER_NUM);
       m_DvbErrorV.Resize(0);
-      AllocSegment(m_DvbDvbImpulseResponseV, 16384);
+      AllocSegment(m_DvbDvbImpulseResponseV, IQ_8K_1SYMBOL_FFT_CARRIER_NUM);
       m_DvbDvbImpulseResponseV.Resize(0);
-      AllocSegment(m_DvbImpulseResponseFromDecodeV, 16384);
+      AllocSegment(m_DvbImpulseResponseFromDecodeV, IQ_8K_1SYMBOL_FFT_CARRIER_NUM);
       m_DvbImpulseResponseFromDecodeV.Resize(0);
-      AllocSegment(m_DvbMeasuredV, 681700);
+      AllocSegment(m_DvbMeasuredV, IQ_8K_50SYMBOL_CARRIER_NUM);
       m_DvbMeasuredV.Resize(0);
-      AllocSegment(m_DvbReferenceV, 681700);
+      AllocSegment(m_DvbReferenceV, IQ_8K_50SYMBOL_CARRIER_NUM);
       m_DvbReferenceV.Resize(0);
-      AllocSegment(m_DvbSpectrumV, 16384);
+      AllocSegment(m_DvbSpectrumV, IQ_8K_1SYMBOL_FFT_CARRIER_NUM);
       m_DvbSpectrumV.Resize(0);
-      AllocSegment(m_DvbMERvsCarrier, 13634);
+      AllocSegment(m_DvbMERvsCarrier, IQ_8K_1SYMBOL_CARRIER_NUM);
       m_DvbMERvsCarrier.Resize(0);
       // 100 floats hold 50 complex central-carrier points.
       AllocSegment(m_DvbCentralCarrierV, 100);
       m_DvbCentralCarrierV.Resize(0);
-      AllocSegment(m_MERvsCarrierOneSym, 13634);
+      AllocSegment(m_MERvsCarrierOneSym, IQ_8K_1SYMBOL_CARRIER_NUM);
       m_MERvsCarrierOneSym.Resize(0);
       // Output vectors are rebuilt here so they point at the freshly allocated buffers rather than
       // any from an earlier enable.
