@@ -912,33 +912,33 @@ namespace Agilent.SA.MAC
             // read assuming they come with it.
             if (lteAveInbandEmissionResult != null)
             {
-                var tempMat = (float[])lteAveInbandEmissionResult.Data;
-                var tempMatTest = (float[])lteAveInbandEmissionTestResult.Data;
-                var tempMatActiveNum = (float[])lteActiveNumResult.Data;
+                var emissionPower = (float[])lteAveInbandEmissionResult.Data;
+                var emissionLimit = (float[])lteAveInbandEmissionTestResult.Data;
+                var activeCounts = (float[])lteActiveNumResult.Data;
                 AssertUtil.DebugAssert("LTE-FDD slots out of range", m_NumRBPerSlot <= MAX_NUMBER_OF_RB_PER_SLOT);
 
                 var minPwrMargin = double.MaxValue;
                 // Walks no more than the current bandwidth's RB count and never beyond the limit
                 // vector. Per-RB entries past this count keep the NaN they were cleared to.
-                var validCount = Math.Min(tempMatTest.Length, m_NumRBPerSlot);
-                var tempEvm = double.NaN;
+                var validCount = Math.Min(emissionLimit.Length, m_NumRBPerSlot);
+                var allocatedRbLimitDb = double.NaN;
 
 	            m_DetectedSlotsNum = 0;
                 for (var i = 0; i < validCount; i++)
                 {
-                    var Pwr_avg = tempMat[i];
+                    var Pwr_avg = emissionPower[i];
                     var Pwr_avg_dB = 10*Math.Log10(Pwr_avg) + PwrPerRBPye;
                     m_PwrPerRbAvg[i] = (float)Pwr_avg_dB;
-                    var PassFail = tempMatTest[i];
-                    var PassFail_dB = 10*Math.Log10(PassFail) + PwrPerRBPye;
+                    var limit = emissionLimit[i];
+                    var limitDb = 10*Math.Log10(limit) + PwrPerRBPye;
                     var PwrMarginTemp = double.NaN;
                     // An RB with no active allocation gets a margin of limit minus measured power,
                     // and the smallest margin's RB index is tracked. Allocated RBs keep a NaN
                     // margin; their limit in dB is kept as the allocated-RB result, and the
                     // largest active count is kept as the detected slot number.
-                    if (tempMatActiveNum[i] == 0)
+                    if (activeCounts[i] == 0)
                     {
-                        PwrMarginTemp = PassFail_dB - Pwr_avg_dB;
+                        PwrMarginTemp = limitDb - Pwr_avg_dB;
                         if (minPwrMargin > PwrMarginTemp)
                         {
                             minPwrMargin = PwrMarginTemp;
@@ -947,17 +947,17 @@ namespace Agilent.SA.MAC
                     }
                     else
                     {
-                        if (tempEvm != PassFail_dB)
+                        if (allocatedRbLimitDb != limitDb)
                         {
-                            tempEvm = PassFail_dB;
+                            allocatedRbLimitDb = limitDb;
                         }
 
-                        if(m_DetectedSlotsNum < tempMatActiveNum[i])
-                            m_DetectedSlotsNum = tempMatActiveNum[i];
+                        if(m_DetectedSlotsNum < activeCounts[i])
+                            m_DetectedSlotsNum = activeCounts[i];
                     }
                     m_PwrMarginPerRbAvg[i] = (float)PwrMarginTemp;
                 }
-                m_AllocatedRbPowerAverage = tempEvm;
+                m_AllocatedRbPowerAverage = allocatedRbLimitDb;
             }
         }
 
