@@ -547,16 +547,16 @@ namespace Agilent.SA.MAC
                         // Bin i is taken to cover i-0.5 to i+0.5 in index units. Whole bins run
                         // from the first centre above the band start to the last centre below its
                         // stop.
-                        var startIndexIsSplit = (ibwStartFreq - TraceStartFrequency) / traceStep;
-                        var stopIndexIsSplit = (ibwStopFreqeuncy - TraceStartFrequency) / traceStep;
+                        var startIndexDouble = (ibwStartFreq - TraceStartFrequency) / traceStep;
+                        var stopIndexDouble = (ibwStopFreqeuncy - TraceStartFrequency) / traceStep;
 
                         // Example: an edge at index 3.2 gives startIndex = ceil(3.7) = 4, and
                         // fraction 4 - 0.5 - 3.2 = 0.3 of bin 3.
-                        var startIndex = (int)Math.Ceiling(startIndexIsSplit + 0.5);
-                        var stopIndex = (int)Math.Floor(stopIndexIsSplit - 0.5);
+                        var startIndex = (int)Math.Ceiling(startIndexDouble + 0.5);
+                        var stopIndex = (int)Math.Floor(stopIndexDouble - 0.5);
 
-                        var firstFraction = startIndex - 0.5 - startIndexIsSplit;
-                        var lastFraction = stopIndexIsSplit - (stopIndex + 0.5);
+                        var firstFraction = startIndex - 0.5 - startIndexDouble;
+                        var lastFraction = stopIndexDouble - (stopIndex + 0.5);
 
                         if (firstFraction < 0 || firstFraction >= 1 || lastFraction < 0 || lastFraction >= 1)
                         {
@@ -638,7 +638,7 @@ namespace Agilent.SA.MAC
                             {
                                 // A single-point trace uses the band width in index units times
                                 // its only value.
-                                linearPower = (stopIndexIsSplit - startIndexIsSplit) * Math.Pow(10.0, localTraceData[0] / 10f);
+                                linearPower = (stopIndexDouble - startIndexDouble) * Math.Pow(10.0, localTraceData[0] / 10f);
                             }
 
                             // Same scaling as the main path, but with no IQ compensation offset.
