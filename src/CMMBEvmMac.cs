@@ -1238,11 +1238,11 @@ namespace Agilent.SA.MAC
 
 						if (EVMMeasType.Equals("Frame"))
 						{
-							int tempLen = 0;
+							int cumulativeLchLen = 0;
 							for (int i = 0; i < LCHLen.Length; i++)
 							{
-								tempLen = tempLen + (int)LCHLen[i];
-								if (tempLen == m_AcqSlotNum)
+								cumulativeLchLen = cumulativeLchLen + (int)LCHLen[i];
+								if (cumulativeLchLen == m_AcqSlotNum)
 								{
 									// In Frame mode, once the acquired count reaches the end of a
 									// logical channel, this records how many slots lie between
@@ -1707,24 +1707,24 @@ namespace Agilent.SA.MAC
 			float[] errPwr;
 			float[] refPwr;
 
-			double tmp1 = 0;
-			double tmp2 = 0;
-			double tmp3 = 0;
-			double tmp4 = 0;
-			double tmp5 = 0;
-			double tmp6 = 0;
-			int tmp7 = 0;
-			double tmp8 = 0;
-			double tmp9 = 0;
-			double tmp10 = 0;
-			double tmp11 = 999;
-			int tmp12 = 0;
-			double tmp13 = 0;
-			double tmp14 = 0;
-			int tmp15 = 0;
-			double tmp16 = 0;
-			double tmp17 = 0;
-			int tmp18 = 0;
+			double errPwrTotal = 0;
+			double refPwrTotal = 0;
+			double dataEvmAvg = 0;
+			double contPilotEvmAvg = 0;
+			double scatPilotEvmAvg = 0;
+			double peakEvm = 0;
+			int peakEvmIndex = 0;
+			double dataMerAvg = 0;
+			double contPilotMerAvg = 0;
+			double scatPilotMerAvg = 0;
+			double peakMer = 999;
+			int peakMerIndex = 0;
+			double magErrAvg = 0;
+			double peakMagErr = 0;
+			int peakMagErrIndex = 0;
+			double phaseErrAvg = 0;
+			double peakPhaseErr = 0;
+			int peakPhaseErrIndex = 0;
 
 			EVM = (float[])m_Variables["fofdmEVM"].Value;
 			DataEVM = (float[])m_Variables["fofdmDataEVM"].Value;
@@ -1790,43 +1790,43 @@ namespace Agilent.SA.MAC
 
 				// Error and reference power are summed, not averaged. EVM and MER are then
 				// computed from the power ratio rather than from averaged percentages.
-				tmp1 = tmp1 + errPwr[i];
-				tmp2 = tmp2 + refPwr[i];
-				tmp3 = tmp3 + DataEVM[i] / (double)NumSegments;
-				tmp4 = tmp4 + ContPilotEVM[i] / (double)NumSegments;
-				tmp5 = tmp5 + ScatPilotEVM[i] / (double)NumSegments;
-				if (tmp6 < EVMPk[i])
+				errPwrTotal = errPwrTotal + errPwr[i];
+				refPwrTotal = refPwrTotal + refPwr[i];
+				dataEvmAvg = dataEvmAvg + DataEVM[i] / (double)NumSegments;
+				contPilotEvmAvg = contPilotEvmAvg + ContPilotEVM[i] / (double)NumSegments;
+				scatPilotEvmAvg = scatPilotEvmAvg + ScatPilotEVM[i] / (double)NumSegments;
+				if (peakEvm < EVMPk[i])
 				{
-					tmp6 = EVMPk[i];
-					tmp7 = (int)EVMSubcarIndex[i];
+					peakEvm = EVMPk[i];
+					peakEvmIndex = (int)EVMSubcarIndex[i];
 				}
-				tmp8 = tmp8 + DataMER[i] / (double)NumSegments;
-				tmp9 = tmp9 + ContPilotMER[i] / (double)NumSegments;
-				tmp10 = tmp10 + ScatPilotMER[i] / (double)NumSegments;
+				dataMerAvg = dataMerAvg + DataMER[i] / (double)NumSegments;
+				contPilotMerAvg = contPilotMerAvg + ContPilotMER[i] / (double)NumSegments;
+				scatPilotMerAvg = scatPilotMerAvg + ScatPilotMER[i] / (double)NumSegments;
 				// Peak MER is the worst, or lowest, value. Its search starts at 999 so any real
 				// MER replaces it.
-				if (tmp11 > MERPk[i])
+				if (peakMer > MERPk[i])
 				{
-					tmp11 = MERPk[i];
-					tmp12 = (int)MERSubcarIndex[i];
+					peakMer = MERPk[i];
+					peakMerIndex = (int)MERSubcarIndex[i];
 				}
-				tmp13 = tmp13 + MagE[i] / (double)NumSegments;
-				if (tmp14 < PeakMagE[i])
+				magErrAvg = magErrAvg + MagE[i] / (double)NumSegments;
+				if (peakMagErr < PeakMagE[i])
 				{
-					tmp14 = PeakMagE[i];
-					tmp15 = (int)PeakMagEIndex[i];
+					peakMagErr = PeakMagE[i];
+					peakMagErrIndex = (int)PeakMagEIndex[i];
 				}
-				tmp16 = tmp16 + PhaseE[i] / (double)NumSegments;
-				if (Math.Abs(tmp17) < Math.Abs(PeakPhaseE[i]))
+				phaseErrAvg = phaseErrAvg + PhaseE[i] / (double)NumSegments;
+				if (Math.Abs(peakPhaseErr) < Math.Abs(PeakPhaseE[i]))
 				{
-					tmp17 = PeakPhaseE[i];
-					tmp18 = (int)PeakPhaseEIndex[i];
+					peakPhaseErr = PeakPhaseE[i];
+					peakPhaseErrIndex = (int)PeakPhaseEIndex[i];
 				}
 			}
 			// These running sums span all slots of one measurement. They are cleared only when the
 			// measurement completes or after a TS0 decode.
-			m_ErrPwrSum = m_ErrPwrSum + tmp1;
-			m_RefPwrSum = m_RefPwrSum + tmp2;
+			m_ErrPwrSum = m_ErrPwrSum + errPwrTotal;
+			m_RefPwrSum = m_RefPwrSum + refPwrTotal;
 
 			// For example, an error-to-reference ratio of 0.0001 gives an EVM of 100 * 0.01 = 1 %
 			// and a MER of 40 dB.
@@ -1847,22 +1847,22 @@ namespace Agilent.SA.MAC
 						ResAvgMERVsCarrV[i] = (float)((20 * Math.Log10(100.0 / ResAvgEVMVsCarrV[i])));
 
 					}
-					m_Variables[NameStrings.ResDataEVM].Value = (double)tmp3 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResContPilotEVM].Value = (double)tmp4 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResScatPilotEVM].Value = (double)tmp5 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakEVM].Value = tmp6;
-					m_Variables[NameStrings.ResPeakEVMIndex].Value = tmp7;
-					m_Variables[NameStrings.ResDataMER].Value = (double)tmp8 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResContPilotMER].Value = (double)tmp9 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResScatPilotMER].Value = (double)tmp10 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakMER].Value = tmp11;
-					m_Variables[NameStrings.ResPeakMERIndex].Value = tmp12;
-					m_Variables[NameStrings.ResMagErr].Value = (double)tmp13 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakMagErr].Value = tmp14;
-					m_Variables[NameStrings.ResPeakMagErrIndex].Value = tmp15;
-					m_Variables[NameStrings.ResPhaseErr].Value = (double)tmp16 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResPeakPhaseErr].Value = tmp17;
-					m_Variables[NameStrings.ResPeakPhaseErrIndex].Value = tmp18;
+					m_Variables[NameStrings.ResDataEVM].Value = dataEvmAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResContPilotEVM].Value = contPilotEvmAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResScatPilotEVM].Value = scatPilotEvmAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakEVM].Value = peakEvm;
+					m_Variables[NameStrings.ResPeakEVMIndex].Value = peakEvmIndex;
+					m_Variables[NameStrings.ResDataMER].Value = dataMerAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResContPilotMER].Value = contPilotMerAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResScatPilotMER].Value = scatPilotMerAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakMER].Value = peakMer;
+					m_Variables[NameStrings.ResPeakMERIndex].Value = peakMerIndex;
+					m_Variables[NameStrings.ResMagErr].Value = magErrAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakMagErr].Value = peakMagErr;
+					m_Variables[NameStrings.ResPeakMagErrIndex].Value = peakMagErrIndex;
+					m_Variables[NameStrings.ResPhaseErr].Value = phaseErrAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResPeakPhaseErr].Value = peakPhaseErr;
+					m_Variables[NameStrings.ResPeakPhaseErrIndex].Value = peakPhaseErrIndex;
 				}
 				else
 				{
@@ -1871,33 +1871,33 @@ namespace Agilent.SA.MAC
 						ResAvgEVMVsCarrV[i] = ResAvgEVMVsCarrV[i] + ResAvgEVMVsCarrTmpV[i] / m_TimeSlotLen;
 						ResAvgMERVsCarrV[i] = (float)((20 * Math.Log10(100.0 / ResAvgEVMVsCarrV[i])));
 					}
-					m_Variables[NameStrings.ResDataEVM].Value = (double)m_Variables[NameStrings.ResDataEVM].Value + (double)tmp3 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResContPilotEVM].Value = (double)m_Variables[NameStrings.ResContPilotEVM].Value + (double)tmp4 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResScatPilotEVM].Value = (double)m_Variables[NameStrings.ResScatPilotEVM].Value + (double)tmp5 / m_TimeSlotLen;
-					if ((double)m_Variables[NameStrings.ResPeakEVM].Value < tmp6)
+					m_Variables[NameStrings.ResDataEVM].Value = (double)m_Variables[NameStrings.ResDataEVM].Value + dataEvmAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResContPilotEVM].Value = (double)m_Variables[NameStrings.ResContPilotEVM].Value + contPilotEvmAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResScatPilotEVM].Value = (double)m_Variables[NameStrings.ResScatPilotEVM].Value + scatPilotEvmAvg / m_TimeSlotLen;
+					if ((double)m_Variables[NameStrings.ResPeakEVM].Value < peakEvm)
 					{
-						m_Variables[NameStrings.ResPeakEVM].Value = tmp6;
-						m_Variables[NameStrings.ResPeakEVMIndex].Value = tmp7;
+						m_Variables[NameStrings.ResPeakEVM].Value = peakEvm;
+						m_Variables[NameStrings.ResPeakEVMIndex].Value = peakEvmIndex;
 					}
-					m_Variables[NameStrings.ResDataMER].Value = (double)m_Variables[NameStrings.ResDataMER].Value + (double)tmp8 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResContPilotMER].Value = (double)m_Variables[NameStrings.ResContPilotMER].Value + (double)tmp9 / m_TimeSlotLen;
-					m_Variables[NameStrings.ResScatPilotMER].Value = (double)m_Variables[NameStrings.ResScatPilotMER].Value + (double)tmp10 / m_TimeSlotLen;
-					if ((double)m_Variables[NameStrings.ResPeakMER].Value > tmp11)
+					m_Variables[NameStrings.ResDataMER].Value = (double)m_Variables[NameStrings.ResDataMER].Value + dataMerAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResContPilotMER].Value = (double)m_Variables[NameStrings.ResContPilotMER].Value + contPilotMerAvg / m_TimeSlotLen;
+					m_Variables[NameStrings.ResScatPilotMER].Value = (double)m_Variables[NameStrings.ResScatPilotMER].Value + scatPilotMerAvg / m_TimeSlotLen;
+					if ((double)m_Variables[NameStrings.ResPeakMER].Value > peakMer)
 					{
-						m_Variables[NameStrings.ResPeakMER].Value = tmp11;
-						m_Variables[NameStrings.ResPeakMERIndex].Value = tmp12;
+						m_Variables[NameStrings.ResPeakMER].Value = peakMer;
+						m_Variables[NameStrings.ResPeakMERIndex].Value = peakMerIndex;
 					}
-					m_Variables[NameStrings.ResMagErr].Value = (double)m_Variables[NameStrings.ResMagErr].Value + (double)tmp13 / m_TimeSlotLen;
-					if ((double)m_Variables[NameStrings.ResPeakMagErr].Value < tmp14)
+					m_Variables[NameStrings.ResMagErr].Value = (double)m_Variables[NameStrings.ResMagErr].Value + magErrAvg / m_TimeSlotLen;
+					if ((double)m_Variables[NameStrings.ResPeakMagErr].Value < peakMagErr)
 					{
-						m_Variables[NameStrings.ResPeakMagErr].Value = tmp14;
-						m_Variables[NameStrings.ResPeakMagErrIndex].Value = tmp15;
+						m_Variables[NameStrings.ResPeakMagErr].Value = peakMagErr;
+						m_Variables[NameStrings.ResPeakMagErrIndex].Value = peakMagErrIndex;
 					}
-					m_Variables[NameStrings.ResPhaseErr].Value = (double)m_Variables[NameStrings.ResPhaseErr].Value + (double)tmp16 / m_TimeSlotLen;
-					if (Math.Abs((double)m_Variables[NameStrings.ResPeakPhaseErr].Value) < Math.Abs(tmp17))
+					m_Variables[NameStrings.ResPhaseErr].Value = (double)m_Variables[NameStrings.ResPhaseErr].Value + phaseErrAvg / m_TimeSlotLen;
+					if (Math.Abs((double)m_Variables[NameStrings.ResPeakPhaseErr].Value) < Math.Abs(peakPhaseErr))
 					{
-						m_Variables[NameStrings.ResPeakPhaseErr].Value = tmp17;
-						m_Variables[NameStrings.ResPeakPhaseErrIndex].Value = tmp18;
+						m_Variables[NameStrings.ResPeakPhaseErr].Value = peakPhaseErr;
+						m_Variables[NameStrings.ResPeakPhaseErrIndex].Value = peakPhaseErrIndex;
 					}
 
 				}
