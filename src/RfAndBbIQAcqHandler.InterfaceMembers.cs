@@ -42,9 +42,9 @@ private void SetIntForActiveInputChA(string parameterName, int value)
   {
     // Baseband variables hold one array per channel: index 0 is channel A and index 1 is channel
     // B. The array is assigned back so that the variable's setter runs.
-    int[] value2 = (int[])this.m_BbVariables[parameterName].Value;
-    value2[0] = value;
-    this.m_BbVariables[parameterName].Value = value2;
+    int[] channelValues = (int[])this.m_BbVariables[parameterName].Value;
+    channelValues[0] = value;
+    this.m_BbVariables[parameterName].Value = channelValues;
     return;
   }
   this.m_RfVariables[parameterName].Value = value;
@@ -58,24 +58,24 @@ private void SetIntForBothRfAndBb(string parameterName, int value)
 
 private void SetIntForBothRfAndBbChA(string parameterName, int value)
 {
-  int[] value2 = (int[])this.m_BbVariables[parameterName].Value;
-  value2[0] = value;
-  this.m_BbVariables[parameterName].Value = value2;
+  int[] channelValues = (int[])this.m_BbVariables[parameterName].Value;
+  channelValues[0] = value;
+  this.m_BbVariables[parameterName].Value = channelValues;
   this.m_RfVariables[parameterName].Value = value;
 }
 
 private void SetIntForBbChA(string parameterName, int value)
 {
-  int[] value2 = (int[])this.m_BbVariables[parameterName].Value;
-  value2[0] = value;
-  this.m_BbVariables[parameterName].Value = value2;
+  int[] channelValues = (int[])this.m_BbVariables[parameterName].Value;
+  channelValues[0] = value;
+  this.m_BbVariables[parameterName].Value = channelValues;
 }
 
 private void SetIntForBbChB(string parameterName, int value)
 {
-  int[] value2 = (int[])this.m_BbVariables[parameterName].Value;
-  value2[1] = value;
-  this.m_BbVariables[parameterName].Value = value2;
+  int[] channelValues = (int[])this.m_BbVariables[parameterName].Value;
+  channelValues[1] = value;
+  this.m_BbVariables[parameterName].Value = channelValues;
 }
 
 private string GetStringForActiveInput(string parameterName)
@@ -329,12 +329,12 @@ private void SetBBAuxChannelCfAndBw()
     BBIQAcqHandler.InputModeEnum[] value = (BBIQAcqHandler.InputModeEnum[])m_BbVariables["InputMode"].Value;
     value[1] = value[0];
     m_BbVariables["InputMode"].Value = value;
-    int[] value2 = (int[])m_BbVariables["BlocksPerCapture"].Value;
-    value2[1] = 0;
-    m_BbVariables["BlocksPerCapture"].Value = value2;
-    int[] value3 = (int[])m_BbVariables["BlockSize"].Value;
-    value3[1] = 0;
-    m_BbVariables["BlockSize"].Value = value3;
+    int[] blocksPerCapture = (int[])m_BbVariables["BlocksPerCapture"].Value;
+    blocksPerCapture[1] = 0;
+    m_BbVariables["BlocksPerCapture"].Value = blocksPerCapture;
+    int[] blockSize = (int[])m_BbVariables["BlockSize"].Value;
+    blockSize[1] = 0;
+    m_BbVariables["BlockSize"].Value = blockSize;
   }
   else
   {
@@ -343,12 +343,12 @@ private void SetBBAuxChannelCfAndBw()
     BBIQAcqHandler.InputModeEnum[] value = (BBIQAcqHandler.InputModeEnum[])m_BbVariables["InputMode"].Value;
     value[1] = BBIQAcqHandler.InputModeEnum.InputDisabled;
     m_BbVariables["InputMode"].Value = value;
-    int[] value2 = (int[])m_BbVariables["BlocksPerCapture"].Value;
-    value2[1] = this.m_DefaultAuxBlockCount;
-    m_BbVariables["BlocksPerCapture"].Value = value2;
-    int[] value3 = (int[])m_BbVariables["BlockSize"].Value;
-    value3[1] = this.m_DefaultAuxBlockSize;
-    m_BbVariables["BlockSize"].Value = value3;
+    int[] blocksPerCapture = (int[])m_BbVariables["BlocksPerCapture"].Value;
+    blocksPerCapture[1] = this.m_DefaultAuxBlockCount;
+    m_BbVariables["BlocksPerCapture"].Value = blocksPerCapture;
+    int[] blockSize = (int[])m_BbVariables["BlockSize"].Value;
+    blockSize[1] = this.m_DefaultAuxBlockSize;
+    m_BbVariables["BlockSize"].Value = blockSize;
   }
 }
 
