@@ -278,11 +278,9 @@ namespace Agilent.SA.MAC
 
       private string ComposeDisplayString(float fVal)
       {
-          string s = "";
           // The result is shown as percent followed by its dB value in parentheses, for example
           // "10(-20)".
-          s = fVal.ToString() + "(" + ConvertPercentTodB(fVal) + ")";
-          return s;
+          return fVal.ToString() + "(" + ConvertPercentTodB(fVal) + ")";
       }
 
       private float[] CalculateFreqResponse(float[] fa, string strListName)
@@ -646,7 +644,7 @@ namespace Agilent.SA.MAC
                   _streamResultSet[idx] = (float)(-999.0);
               }
 
-              int i1 = 0;
+              int slotIndex = 0;
 
               ManagedVector _tempMV = null;
               float[] _tempFA = null;
@@ -667,19 +665,19 @@ namespace Agilent.SA.MAC
                               {
                                   // Slots are laid out result-major: the value for stream k of
                                   // result r sits at r·StreamNumber + k. The else branch below
-                                  // still advances i1, so a short vector leaves −999 in place and
+                                  // still advances slotIndex, so a short vector leaves −999 in place and
                                   // the later results stay aligned.
                                   if (Need20LogValue(strRt))
-                                      _streamResultSet[i1++] = (float)(20 * Math.Log10(_tempFA[k]) - 40.0);
+                                      _streamResultSet[slotIndex++] = (float)(20 * Math.Log10(_tempFA[k]) - 40.0);
                                   else if (Need20LogNoMinusValue(strRt))
-                                      _streamResultSet[i1++] = (float)(20 * Math.Log10(_tempFA[k]));
+                                      _streamResultSet[slotIndex++] = (float)(20 * Math.Log10(_tempFA[k]));
                                   else if (Need10LogNoMinusValue(strRt))
-                                      _streamResultSet[i1++] = (float)(10 * Math.Log10(_tempFA[k]));
+                                      _streamResultSet[slotIndex++] = (float)(10 * Math.Log10(_tempFA[k]));
                                   else
-                                      _streamResultSet[i1++] = _tempFA[k];
+                                      _streamResultSet[slotIndex++] = _tempFA[k];
                               }
                               else
-                                  i1++;
+                                  slotIndex++;
                           }
                       }
 
@@ -699,7 +697,7 @@ namespace Agilent.SA.MAC
                   _streamResultSet[idx] = (float)(-999.0);
               }
 
-              i1 = 0;
+              slotIndex = 0;
 
               _tempMV = null;
               _tempFA = null;
@@ -708,12 +706,12 @@ namespace Agilent.SA.MAC
                   foreach (string strRt in _channelResultNames)
                   {
                       // Special cases take whole vectors or scalars from the engine. A `continue`
-                      // here skips the result; sync correlation first moves i1 past its slots.
+                      // here skips the result; sync correlation first moves slotIndex past its slots.
                       switch(strRt)
                       {
                           case "ofdm11acSyncCorrV":
                               if (m_outputData[strRt] == null)
-                                  { i1 += ChannelNumber; continue; }
+                                  { slotIndex += ChannelNumber; continue; }
 
                               _tempMV = (ManagedVector)m_outputData[strRt];
                               _tempFA = (float[])_tempMV.Data;
@@ -721,11 +719,11 @@ namespace Agilent.SA.MAC
                               // The vector is accepted only when it holds exactly one value per
                               // channel.
                               if (_tempFA == null || _tempFA.Length != ChannelNumber)
-                                  { i1 += ChannelNumber; continue; }
+                                  { slotIndex += ChannelNumber; continue; }
                               
                               for (int j = 0; j < ChannelNumber; j++)
                               {
-                                  _streamResultSet[i1++] = _tempFA[j];
+                                  _streamResultSet[slotIndex++] = _tempFA[j];
                               }
                               break;
 
@@ -734,7 +732,7 @@ namespace Agilent.SA.MAC
                               // is copied into every channel slot.
                               for (int j = 0; j < ChannelNumber; j++)
                               {
-                                  _streamResultSet[i1++] = (float)((double)m_outputData[strRt]);
+                                  _streamResultSet[slotIndex++] = (float)((double)m_outputData[strRt]);
                               }
                               break;
 
@@ -743,7 +741,7 @@ namespace Agilent.SA.MAC
                               {
                                   // The scalar clock error is scaled by 1e6 and copied to every
                                   // channel.
-                                  _streamResultSet[i1++] = (float)((double)m_outputData[strRt] * 1.0e6);
+                                  _streamResultSet[slotIndex++] = (float)((double)m_outputData[strRt] * 1.0e6);
                               }
                               break;
 
@@ -760,7 +758,7 @@ namespace Agilent.SA.MAC
 
                               for (int j = 0; j < ChannelNumber; j++)
                               {
-                                  _streamResultSet[i1++] = _tempFA[j] ;
+                                  _streamResultSet[slotIndex++] = _tempFA[j] ;
                               }
                               break;
 
@@ -778,18 +776,18 @@ namespace Agilent.SA.MAC
                                       // The same conversions as the stream table, plus the +10
                                       // case, which only the power results use.
                                       if (Need20LogValue(strRt))
-                                          _streamResultSet[i1++] = (float)(20 * Math.Log10(_tempFA[j]) - 40.0);
+                                          _streamResultSet[slotIndex++] = (float)(20 * Math.Log10(_tempFA[j]) - 40.0);
                                       else if (Need20LogNoMinusValue(strRt))
-                                          _streamResultSet[i1++] = (float)(20 * Math.Log10(_tempFA[j]));
+                                          _streamResultSet[slotIndex++] = (float)(20 * Math.Log10(_tempFA[j]));
                                       else if (Need10LogNoMinusValue(strRt))
-                                          _streamResultSet[i1++] = (float)(10 * Math.Log10(_tempFA[j]));
+                                          _streamResultSet[slotIndex++] = (float)(10 * Math.Log10(_tempFA[j]));
                                       else if (Need10LogPlus10Value(strRt))
-                                          _streamResultSet[i1++] = (float)(10 * Math.Log10(_tempFA[j]) + 10.0);
+                                          _streamResultSet[slotIndex++] = (float)(10 * Math.Log10(_tempFA[j]) + 10.0);
                                       else
-                                          _streamResultSet[i1++] = _tempFA[j];
+                                          _streamResultSet[slotIndex++] = _tempFA[j];
                                   }
                                   else
-                                      i1++;
+                                      slotIndex++;
                               }
                               break;
                       }
