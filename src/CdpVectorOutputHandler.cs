@@ -231,18 +231,18 @@ namespace Agilent.SA.MAC
 		/// <param name="index">
 		/// The index of the channel.
 		/// </param>
-		/// <param name="data1"> 
+		/// <param name="normalizedCdp"> 
 		/// The normalized CDP of the channel in log scale.
 		/// </param>
-		/// <param name="data2"> 
+		/// <param name="unnormalizedCdp"> 
 		/// The unnormalized CDP of the channel in micro-W.
 		/// </param>
-		public void SetCDP(int index, double data1, double data2) 
+		public void SetCDP(int index, double normalizedCdp, double unnormalizedCdp) 
 		{
 			// No bounds check: the index must lie in 0 to 15 for the 16-element arrays, or the
 			// call throws.
-			m_vresNormalizeCDP[index] = data1;
-			m_vresUnnormalizeCDP[index] = data2;
+			m_vresNormalizeCDP[index] = normalizedCdp;
+			m_vresUnnormalizeCDP[index] = unnormalizedCdp;
 		}
 		/// <summary>				
 		/// This function sets data to m_vresDispCDP.
@@ -263,16 +263,16 @@ namespace Agilent.SA.MAC
 		/// <param name="index">
 		/// The index of the channel.
 		/// </param> 
-		/// <param name="data1"> 
+		/// <param name="normalizedCde"> 
 		/// The normalized CDE of the channel in log scale.
 		/// </param>
-		/// <param name="data2"> 
+		/// <param name="unnormalizedCde"> 
 		/// The unnormalized CDE of the channel in micro-W.
 		/// </param>
-		public void SetCDE(int index, double data1, double data2) 
+		public void SetCDE(int index, double normalizedCde, double unnormalizedCde) 
 		{
-			m_vresNormalizeCDE[index] = data1;
-			m_vresUnnormalizeCDE[index] = data2;
+			m_vresNormalizeCDE[index] = normalizedCde;
+			m_vresUnnormalizeCDE[index] = unnormalizedCde;
 		}
 		/// <summary>				
 		/// This function sets data to m_vresDispCDE.
