@@ -1213,23 +1213,23 @@ namespace Agilent.SA.MAC
             float mid = (mx + mn) / 2;
 
             float prev = source[1];
-            int i2 = 1;
-            for (; i2 < limit; ++i2)
+            int crossingIndex = 1;
+            for (; crossingIndex < limit; ++crossingIndex)
             {
-                float val = source[i2];
+                float val = source[crossingIndex];
                 // The crossing must rise over two samples, which rejects single-sample noise
                 // crossings of the midpoint.
-                if (prev < mid && val > mid && i2 < limit - 1 && source[i2 + 1] > val)
+                if (prev < mid && val > mid && crossingIndex < limit - 1 && source[crossingIndex + 1] > val)
                     break;
                 prev = val;
             }
 
             // interpolate to try to align first value to zero
-            // we are safe here because i2 starts from 1
+            // we are safe here because crossingIndex starts from 1
 
-            float fulldelta = source[i2] - source[i2 - 1];
-            float lfrac = mid - source[i2 - 1];
-            float rfrac = source[i2] - mid;
+            float fulldelta = source[crossingIndex] - source[crossingIndex - 1];
+            float lfrac = mid - source[crossingIndex - 1];
+            float rfrac = source[crossingIndex] - mid;
 
             for (int i = 0; i < source.Length - 1; ++i)
             {
@@ -1241,7 +1241,7 @@ namespace Agilent.SA.MAC
 
             // One before the crossing, so the caller's own "minus one" puts the start two samples
             // before the crossing.
-            return i2 - 1;
+            return crossingIndex - 1;
         }
 
         /// <summary>
