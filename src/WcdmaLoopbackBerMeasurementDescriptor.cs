@@ -174,34 +174,34 @@ namespace Agilent.SA.MAC
         /// <returns>Requested measurement result.</returns>
         public override double GetMeasurementResult(int resultNumber, object extension = null)
         {
-            double result1 = Double.NaN;
+            double result = Double.NaN;
 
             switch ((ListSequencerLoopbackBerResults)resultNumber)
             {
                 case ListSequencerLoopbackBerResults.BER:
-                    result1 = mBER;
+                    result = mBER;
                     break;
                 case ListSequencerLoopbackBerResults.Total_Bits:
-                    result1 = mTotalBits;
+                    result = mTotalBits;
                     break;
                 case ListSequencerLoopbackBerResults.Failed_Bits:
-                    result1 = mFailedBits;
+                    result = mFailedBits;
                     break;
                 case ListSequencerLoopbackBerResults.Matched_PatternID:
                     if(mShowTFCIAndCRCFlag)
                     {
-                        result1 = mDTCHCRCFlag + mTFCIWordOutput;
+                        result = mDTCHCRCFlag + mTFCIWordOutput;
                     }
                     else
                     {
-                        result1 = -1.0f;
+                        result = -1.0f;
                     }
                     break;
                 default:
                     throw new System.ApplicationException(String.Format(CultureInfo.InvariantCulture, "Unexpected WcdmaLoopbackBerResultSelection value {0}", resultNumber));
             }
 
-            return result1;
+            return result;
         }
 
         /// <summary>
