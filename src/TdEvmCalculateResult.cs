@@ -494,8 +494,8 @@ namespace Agilent.SA.MAC
         private void CreateIqTrace()
         {
 
-            ArraySegmentEx<float> vec1;
-            ArraySegmentEx<float> vec2;
+            ArraySegmentEx<float> iTrace;
+            ArraySegmentEx<float> qTrace;
 
             var globalReferenceIq = m_variables["GlobalReferenceV"].Value as ArraySegmentEx<float>;
             var globalDecisionData = m_variables["GlobalDecisionPointV"].Value as ArraySegmentEx<float>;
@@ -554,17 +554,17 @@ namespace Agilent.SA.MAC
 
             if ((bool)(m_variables["Normalize"].Value))
             {
-                vec1 = normIFlat;
-                vec2 = normQFlat;
+                iTrace = normIFlat;
+                qTrace = normQFlat;
             }
             else
             {
-                vec1 = unnormIFlat;
-                vec2 = unnormQFlat;
+                iTrace = unnormIFlat;
+                qTrace = unnormQFlat;
             }
 
             // ... and create IQ Trace
-            SubProcPolarTraceArraymanager.CreateIqTrace(vec1, vec2,
+            SubProcPolarTraceArraymanager.CreateIqTrace(iTrace, qTrace,
                 m_variables);
             
 
