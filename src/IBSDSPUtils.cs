@@ -335,7 +335,7 @@ public class IBSDSPUtils {
 			// gives 3.2x.
 			int[] incrementV = {0, 1, 0, 0, 1, 0, 0, 1, 0, 0, 0, 1, 0, 0, 1, 0};		//the increments for  polyphase coefficient selection
 			outputV = null;				//resampled output sequence
-			return FIRRealRealResamp(inputV, inputLength, ms_resampCoeffs10to32V, incrementV, (double)3.2, out outputV);
+			return FIRRealRealResamp(inputV, inputLength, ms_resampCoeffs10to32V, incrementV, 3.2, out outputV);
 		}
 
 		/// <summary>
@@ -357,8 +357,8 @@ public class IBSDSPUtils {
 			}
 			double cosVal;
 			double sinVal;
-			double tmp0;
-			double tmp1;
+			double rotatedI;
+			double rotatedQ;
 			
 			for (int i=startIdx, j=0; i<=stopIdx; i+=2, j+=2) {
 				// j counts doubles, not pairs, so it is halved to give the sample index for the
@@ -366,10 +366,10 @@ public class IBSDSPUtils {
 				sinVal = Math.Sin(TWO_PI * freqOffs * (j>>1)/fs);
 				cosVal = Math.Cos(TWO_PI * freqOffs * (j>>1)/fs);
 				// Multiplies by e^(-jθ): I' = I·cos + Q·sin, Q' = Q·cos − I·sin.
-				tmp0 = (inputV[i] * cosVal) + (inputV[i+1] * sinVal);
-				tmp1 = (inputV[i+1] * cosVal) - (inputV[i] * sinVal);
-				outputV[j] = tmp0;
-				outputV[j+1] = tmp1;
+				rotatedI = (inputV[i] * cosVal) + (inputV[i+1] * sinVal);
+				rotatedQ = (inputV[i+1] * cosVal) - (inputV[i] * sinVal);
+				outputV[j] = rotatedI;
+				outputV[j+1] = rotatedQ;
 			}
 			return true;
 		}
