@@ -127,21 +127,20 @@ namespace Agilent.SA.MAC
 		{
 			// Each level below the base doubles the width, e.g. base 5, level 3 gives 4. A
 			// codeLevel above the base gives a fraction that the cast truncates to 0.
-			int symbolW = (int)Math.Pow( 2, baseCodeLevel - codeLevel );
-			return symbolW;
+			return (int)Math.Pow( 2, baseCodeLevel - codeLevel );
 		}
 
-		/// <summary>Copy values from vec2 to vec1.</summary>
-		/// <param name="vec1">destination vector</param>
-		/// <param name="vec2">source vector</param>
-		public static void CopyVector(float[] vec1, float[] vec2)
+		/// <summary>Copy values from source to destination.</summary>
+		/// <param name="destination">destination vector</param>
+		/// <param name="source">source vector</param>
+		public static void CopyVector(float[] destination, float[] source)
 		{
 			// Only the overlapping prefix is copied; extra destination entries keep their old
 			// values.
-			int n = Math.Min(vec1.Length,vec2.Length);
+			int n = Math.Min(destination.Length,source.Length);
 			for(int i = 0; i < n; i ++)
 			{
-				vec1[i] = vec2[i];
+				destination[i] = source[i];
 			}
 		}
 
