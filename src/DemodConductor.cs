@@ -1048,7 +1048,7 @@ namespace Agilent.SA.MAC
 
             var CORRECT_SYNDROME_1 = 12;
             var CORRECT_SYNDROME_2 = 3;
-            int[] temp = new int[37 * 2];
+            int[] codeBits = new int[37 * 2];
 
             for (int i = 0; i < _demodFecBlock1V.Length / 4; i++)
             {
@@ -1057,16 +1057,16 @@ namespace Agilent.SA.MAC
                 if (GetHammingDist(syndromeValue, CORRECT_SYNDROME_1, 4) >
                     GetHammingDist(syndromeValue, CORRECT_SYNDROME_2, 4))
                 {
-                    temp[i] = 0;
+                    codeBits[i] = 0;
                 }
                 else
                 {
-                    temp[i] = 1;
+                    codeBits[i] = 1;
                 }
             }
             // Viterbi decode FEC1
             ClearIntTrace(_deCodeFecBlock1V);
-            VitDecode(temp, temp.Length, _trellis, 20, _deCodeFecBlock1V);
+            VitDecode(codeBits, codeBits.Length, _trellis, 20, _deCodeFecBlock1V);
 
             // The last three decoded bits are the terminator and must be zero. Any other value
             // means the decode failed.
@@ -1094,9 +1094,9 @@ namespace Agilent.SA.MAC
 
             var CORRECT_SYNDROME_1 = 12;
             var CORRECT_SYNDROME_2 = 3;
-            int[] temp = new int[32];    // 8 octets
+            int[] codeBits = new int[32];    // 8 octets
 
-            // S2 reads 32 symbols and S8 reads 128. temp always holds 32 code bits, so the Viterbi
+            // S2 reads 32 symbols and S8 reads 128. codeBits always holds 32 code bits, so the Viterbi
             // output is always 16 header bits.
             for (int i = 0; i < 16 * (int)_codingScheme; i++)
             {
@@ -1112,11 +1112,11 @@ namespace Agilent.SA.MAC
                     if (GetHammingDist(syndromeValue, CORRECT_SYNDROME_1, 4) >
                         GetHammingDist(syndromeValue, CORRECT_SYNDROME_2, 4))
                     {
-                        temp[i] = 0;
+                        codeBits[i] = 0;
                     }
                     else
                     {
-                        temp[i] = 1;
+                        codeBits[i] = 1;
                     }
                 }
             }
@@ -1124,7 +1124,7 @@ namespace Agilent.SA.MAC
             {
                 for (int i = 0; i < 32; i++)
                 {
-                    temp[i] = _demodFecBlock2HeaderV[i];
+                    codeBits[i] = _demodFecBlock2HeaderV[i];
                 }
             }
 
@@ -1132,7 +1132,7 @@ namespace Agilent.SA.MAC
             ClearIntTrace(_decodeFecBlock2HeaderV);
             // A traceback of 16 equals the number of decoded steps, so decoding emits from the
             // last symbol and then flushes the rest.
-            VitDecode(temp, temp.Length, _trellis, 16, _decodeFecBlock2HeaderV);
+            VitDecode(codeBits, codeBits.Length, _trellis, 16, _decodeFecBlock2HeaderV);
 
             return true;
         }
@@ -2140,8 +2140,8 @@ namespace Agilent.SA.MAC
             int[] trace = new int[trellis.numStates * traceback];
             ClearIntTrace(trace);
 
-            int[] temp_state = new int[traceback + 1];
-            ClearIntTrace(temp_state);
+            int[] statePath = new int[traceback + 1];
+            ClearIntTrace(statePath);
 
             for (int i = 0; i < trellis.numStates; ++i)
             {
@@ -2151,25 +2151,25 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            int count1 = 0;
-            int count2 = 0;
-            while (count1 < codeLen)
+            int codePos = 0;
+            int step = 0;
+            while (codePos < codeLen)
             {
-                int receive = BTDSPUtils.Bin2Deci(code, trellis.n, count1);
+                int receive = BTDSPUtils.Bin2Deci(code, trellis.n, codePos);
                 int dist,
-                    state1,
-                    state2,
-                    stateTemp,
+                    pairMetric,
+                    minMetric,
+                    pairState,
                     stateMin;
-                int t1 = count2 % traceback;
+                int traceColumn = step % traceback;
                 for (int i = 0; i < trellis.numStates; i++)
                 {
                     for (int j = 0; j < trellis.numInputSymbols; j++)
                     {
                         // Decoding starts from state 0 only. Unreachable states keep the MAXINT
                         // metric and are skipped.
-                        if ((count1 == 0 && i == 0) ||
-                            (count1 != 0 && pm[i * 2] != MAXINT))
+                        if ((codePos == 0 && i == 0) ||
+                            (codePos != 0 && pm[i * 2] != MAXINT))
                         {
                             dist = GetHammingDist(trellis.outputs[i * trellis.numInputSymbols + j], receive, trellis.n);
                             if (pm[trellis.nextStates[i * trellis.numInputSymbols + j] * 2 + 1] >
@@ -2177,7 +2177,7 @@ namespace Agilent.SA.MAC
                             {
                                 pm[trellis.nextStates[i * trellis.numInputSymbols + j] * 2 + 1] =
                                     pm[i * 2] + dist;
-                                trace[trellis.nextStates[i * trellis.numInputSymbols + j] * traceback + t1] = i;
+                                trace[trellis.nextStates[i * trellis.numInputSymbols + j] * traceback + traceColumn] = i;
                             }
                         }
                     }
@@ -2189,11 +2189,11 @@ namespace Agilent.SA.MAC
                     pm[i * 2 + 1] = MAXINT;
                 }
 
-                if (count2 >= traceback - 1)
+                if (step >= traceback - 1)
                 {
-                    ClearIntTrace(temp_state);
+                    ClearIntTrace(statePath);
                     // traceback and Viterbi decoding
-                    state2 = MAXINT;
+                    minMetric = MAXINT;
                     stateMin = 0;
 
                     // The best end state is chosen by comparing states in pairs from both ends. On
@@ -2202,46 +2202,46 @@ namespace Agilent.SA.MAC
                     {
                         if (pm[i * 2] < pm[(trellis.numStates - 1 - i) * 2])
                         {
-                            state1 = pm[i * 2];
-                            stateTemp = i;
+                            pairMetric = pm[i * 2];
+                            pairState = i;
                         }
                         else
                         {
-                            state1 = pm[(trellis.numStates - 1 - i) * 2];
-                            stateTemp = trellis.numStates - 1 - i;
+                            pairMetric = pm[(trellis.numStates - 1 - i) * 2];
+                            pairState = trellis.numStates - 1 - i;
                         }
-                        if (state1 < state2)
+                        if (pairMetric < minMetric)
                         {
-                            state2 = state1;
-                            stateMin = stateTemp;
+                            minMetric = pairMetric;
+                            stateMin = pairState;
                         }
                     }
 
-                    temp_state[traceback] = stateMin;
+                    statePath[traceback] = stateMin;
 
                     for (int i = traceback; i > 0; i--)
                     {
-                        int t2 = i + (t1 - traceback);
-                        if (t2 < 0)
+                        int pathColumn = i + (traceColumn - traceback);
+                        if (pathColumn < 0)
                         {
-                            t2 += traceback;
+                            pathColumn += traceback;
                         }
-                        temp_state[i - 1] = trace[temp_state[i] * traceback + t2];
+                        statePath[i - 1] = trace[statePath[i] * traceback + pathColumn];
                     }
-                    BTDSPUtils.Deci2Bin(INPUTS[temp_state[0] * trellis.numStates + temp_state[1]],
-                        trellis.k, msg, trellis.k * (count2 - traceback + 1));
-                    if (count2 == codeLen / trellis.n - 1)
+                    BTDSPUtils.Deci2Bin(INPUTS[statePath[0] * trellis.numStates + statePath[1]],
+                        trellis.k, msg, trellis.k * (step - traceback + 1));
+                    if (step == codeLen / trellis.n - 1)
                     {
                         for (int i = 1; i < traceback; i++)
                         {
-                            BTDSPUtils.Deci2Bin(INPUTS[temp_state[i] *
-                                trellis.numStates + temp_state[i + 1]], trellis.k, msg,
-                                trellis.k * (count2 - traceback + 1 + i));
+                            BTDSPUtils.Deci2Bin(INPUTS[statePath[i] *
+                                trellis.numStates + statePath[i + 1]], trellis.k, msg,
+                                trellis.k * (step - traceback + 1 + i));
                         }
                     }
                 }
-                count1 += trellis.n;
-                count2++;
+                codePos += trellis.n;
+                step++;
             }
             return true;
         }
