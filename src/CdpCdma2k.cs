@@ -965,15 +965,15 @@ namespace Agilent.SA.MAC
         }
 
         /// <summary>
-        /// Copies only the overlapping length. Extra elements in vec1 keep their old values, and
-        /// extra elements in vec2 are dropped.
+        /// Copies only the overlapping length. Extra elements in destination keep their old values, and
+        /// extra elements in source are dropped.
         /// </summary>
-        private void CopyVector(float[] vec1, float[] vec2)
+        private void CopyVector(float[] destination, float[] source)
         {
-            int length = Math.Min(vec1.Length, vec2.Length);
+            int length = Math.Min(destination.Length, source.Length);
 
             for (int i = 0; i < length; i++)
-                vec1[i] = vec2[i];
+                destination[i] = source[i];
         }
 
         /// <summary>
