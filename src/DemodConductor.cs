@@ -800,16 +800,16 @@ namespace Agilent.SA.MAC
                 for (sampIdx = 0; sampIdx < cosCorrTargetV.Length; sampIdx++)
                 {
                     var normV = m_FreqModV[searchIdx + sampIdx] * symbolTime;
-                    double v2 = normV * cosCorrTargetV[sampIdx];
+                    double product = normV * cosCorrTargetV[sampIdx];
                     // Any single product below -0.2 rejects this offset at once. This also sets
                     // cosCorrMax back to -1e9 below, so a peak must build up again from a clean
                     // run.
-                    if (v2 < -0.2)
+                    if (product < -0.2)
                     {
                         dotProd = -1e9;
                         break;
                     }
-                    dotProd += v2;
+                    dotProd += product;
                 }
 
                 if (dotProd == -1e9)
@@ -864,9 +864,9 @@ namespace Agilent.SA.MAC
                     if ((m_Preamble + 64 * _overSampleRatio <= m_FreqModV.Length))
                     {
                         // need to check the packet type
-                        int checkSeq1 = GetDemodBits(0, 7 + _le2MOffset);
-                        int check_seq1 = _symbolRate > MIN_LE_BW ? 0xAAAA : 0x00AA;
-                        if (checkSeq1 == check_seq1)
+                        int preambleBits = GetDemodBits(0, 7 + _le2MOffset);
+                        int expectedPreamble = _symbolRate > MIN_LE_BW ? 0xAAAA : 0x00AA;
+                        if (preambleBits == expectedPreamble)
                         {
                             payloadAccessAddress = GetDemodBits(_le2MOffset + 8, _le2MOffset + 8 + 31);
                             // The LE test-mode (reference) access address. Bits 8..39 (or 16..47
@@ -885,8 +885,8 @@ namespace Agilent.SA.MAC
                         // address.
                         if (_symbolRate <= MIN_LE_BW)
                         {
-                            checkSeq1 = GetDemodBits(-1, 6);
-                            if (checkSeq1 == 0x55)
+                            preambleBits = GetDemodBits(-1, 6);
+                            if (preambleBits == 0x55)
                             {
                                 // startBit is greater than stopBit here, so bits are read in the
                                 // opposite order from the reference check above.
@@ -1835,22 +1835,22 @@ namespace Agilent.SA.MAC
 
                 case BTEnums.PacketTypeEnum.EDR3EV3:
                 case BTEnums.PacketTypeEnum.EDR3EV5:
-                    var burstLength1 = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
-                    edrPayloadLengthValue = (uint)Math.Max(3 * (burstLength1 - 148) / 8, 0);
+                    var burstLength3EV = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
+                    edrPayloadLengthValue = (uint)Math.Max(3 * (burstLength3EV - 148) / 8, 0);
                     break;
 
                 case BTEnums.PacketTypeEnum.EDR2DH1:
                 case BTEnums.PacketTypeEnum.EDR2DH3:
                 case BTEnums.PacketTypeEnum.EDR2DH5:
-                    var burstLength2 = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
-                    edrPayloadLengthValue = (uint)Math.Max((2 * (burstLength2 - 144) - 16 - 16) / 8, 0);
+                    var burstLength2DH = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
+                    edrPayloadLengthValue = (uint)Math.Max((2 * (burstLength2DH - 144) - 16 - 16) / 8, 0);
                     break;
 
                 case BTEnums.PacketTypeEnum.EDR3DH1:
                 case BTEnums.PacketTypeEnum.EDR3DH3:
                 case BTEnums.PacketTypeEnum.EDR3DH5:
-                    var burstLength3 = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
-                    edrPayloadLengthValue = (uint)Math.Max((3 * (burstLength3 - 144) - 16 - 16) / 8, 0);
+                    var burstLength3DH = (m_BurstFallingEdge - m_Preamble) / _overSampleRatio;
+                    edrPayloadLengthValue = (uint)Math.Max((3 * (burstLength3DH - 144) - 16 - 16) / 8, 0);
                     break;
 
                 default:
