@@ -1891,7 +1891,7 @@ namespace Agilent.SA.MAC
             {
                 // Extra acquisition time is inversely proportional to channel BW. For example, 200
                 // kHz adds about 0.36 ms.
-                neededRbw += (71.875 /*empirical numbers */ / channelBW); // for channelBW filter
+                neededRbw += (IfSpanSettlingFactor /*empirical numbers */ / channelBW); // for channelBW filter
             }
 
             // main acquisition
