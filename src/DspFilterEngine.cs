@@ -331,7 +331,7 @@ namespace Agilent.SA.MAC
                 double finalTargetLocation = target3dBIndex + (target3dB - mag1) / (mag2 - mag1);
 
                 // ratio of the target band edge to the measured -3 dB frequency
-                double Fc2 = Fc / (SampleRate / 2048 * finalTargetLocation);
+                double Fc2 = Fc / (SampleRate / ZERO_PAD_SIZE * finalTargetLocation);
                 // Raises the gain by the same factor as the cutoff, so DC gain stays near 1.
                 A = PassBand * Fc2 / (double)(SampleRate);
 
