@@ -59,13 +59,13 @@ namespace Agilent.SA.MAC
             this.m_dataPartStartX[0] = 400f;
             this.m_dataPartRangeX[0] = 224f;
             this.m_dataPartStartX[0] = 0f;
-            this.m_dataPartRangeX[0] = 400f;
+            this.m_dataPartRangeX[0] = ONE_BURST_CHIPS_DATA;
             this.m_dataPartStartX[1] = 624f;
-            this.m_dataPartRangeX[1] = 400f;
+            this.m_dataPartRangeX[1] = ONE_BURST_CHIPS_DATA;
             this.m_dataPartStartX[2] = 1024f;
-            this.m_dataPartRangeX[2] = 400f;
+            this.m_dataPartRangeX[2] = ONE_BURST_CHIPS_DATA;
             this.m_dataPartStartX[3] = 1648f;
-            this.m_dataPartRangeX[3] = 400f;
+            this.m_dataPartRangeX[3] = ONE_BURST_CHIPS_DATA;
         }
 		public void Initialize(double sampleRate, double chipRate, double marginInChips, double thresholdInDB_idleToData)
 		{
