@@ -868,7 +868,7 @@ namespace Agilent.SA.MAC
                             double dbm = CalcPower(magSq, voltsSqToDbm);
                             // Only levels in [-200, 100] dBm are binned. That keeps (dbm+200)/0.01
                             // inside 0..30000, within the TRACE_TEMP_SIZE of 30001 bins.
-                            if (!double.IsNaN(dbm) && !double.IsInfinity(dbm) && !(dbm < -200) && !(dbm > 100)) // exception control
+                            if (!double.IsNaN(dbm) && !double.IsInfinity(dbm) && !(dbm < -TRACE_TEMP_OFFS) && !(dbm > 100)) // exception control
                             {
                                 // calculate index
                                 int index = CalcIndex(dbm);
