@@ -46,7 +46,7 @@ namespace Agilent.SA.MAC
         /// <summary>
         /// Max memory allowed for power accumulation buffers
         /// </summary>
-        private int m_MaxPwrAccSamples = 16252928;
+        private int m_MaxPwrAccSamples = MAX_POWER_ACCUMULATION_SAMPLES;
 
         /// <summary>
         /// DANL Table length
