@@ -677,13 +677,13 @@ namespace Agilent.SA.MAC
 		public double ConvertUSecToChip(double usecValue)
 		{
 			// Converts microseconds to chips: 10 us at 3.84e6 chips/s gives 38.4 chips.
-			return usecValue * 1E-06 * SignalChipRate;
+			return usecValue * RATIO_USEC_TO_SEC * SignalChipRate;
 		}
 
 		public double ConvertChipToUSec(double chipValue)
 		{
 			// Inverse of ConvertUSecToChip: 38.4 chips at 3.84e6 chips/s gives 10 us.
-			return chipValue / (SignalChipRate / 1000000.0);
+			return chipValue / (SignalChipRate / RATIO_SEC_TO_USEC);
 		}
 
 		/// <summary>
