@@ -41,7 +41,7 @@ namespace Agilent.SA.MAC
         
         private int m_previousDataPoints = 0;
         
-        private double m_NoiseCorrectionAttenuation = 70;
+        private double m_NoiseCorrectionAttenuation = MaxAttenMXAEXA;
 
         private const double MaxAttenMXAEXA = 70;
         private const double MaxAttenCXA = 50;
