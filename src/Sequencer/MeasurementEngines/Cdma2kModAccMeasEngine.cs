@@ -242,7 +242,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             m_Variables.Add("minimumCodeLevelUplink", 1);
             m_Variables.Add("pnOffset", 0);
             m_Variables.Add("Rc1 & Rc2 ", false);
-            m_Variables.Add("signalChipRate", (float)1228800.0);
+            m_Variables.Add("signalChipRate", (float)DEFAULT_CHIP_RATE);
             m_Variables.Add("spectralInversion", false);
             m_Variables.Add("totalNumSlots", 1);
             m_Variables.Add("useMultiChannelEstimator", false);
