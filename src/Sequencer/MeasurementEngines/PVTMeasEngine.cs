@@ -98,7 +98,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
         /// therefore has unity gain at DC and adds a fixed delay of 6 samples without changing
         /// burst power.
         /// </summary>
-        public float[] FILTER_COEF = new float[13]   {0.010798233f, 0.024389600f, 0.047502880f, 0.079780820f, 0.115542110f, 0.144293030f, 0.155386660f, 0.144293030f, 0.115542110f, 0.079780820f, 0.047502880f, 0.024389600f, 0.010798233f};
+        public float[] FILTER_COEF = new float[FILTER_ORDER]   {0.010798233f, 0.024389600f, 0.047502880f, 0.079780820f, 0.115542110f, 0.144293030f, 0.155386660f, 0.144293030f, 0.115542110f, 0.079780820f, 0.047502880f, 0.024389600f, 0.010798233f};
         public const int FILTER_ORDER = 13;
         public const int Discarded_Points = 0;
         public int decimationFactor = 1;
