@@ -1262,17 +1262,17 @@ namespace Agilent.SA.MAC {
       m_specFlatnessVr.Resize(1);
       m_averagedTrace.Resize(1);
       // -999 marks a result as invalid for readers.
-      MaxValueInSegA = -999;
-      MaxDeltaToUpperInSegA = -999;
+      MaxValueInSegA = INVALID_RESULT_INTVALUE;
+      MaxDeltaToUpperInSegA = INVALID_RESULT_INTVALUE;
       MaxValueIndexSegA = 0;
-      MinValueInSegA = -999;
-      MinDeltaToLowerInSegA = -999;
+      MinValueInSegA = INVALID_RESULT_INTVALUE;
+      MinDeltaToLowerInSegA = INVALID_RESULT_INTVALUE;
       MinValueIndexInSegA = 0;
-      MaxValueInSegB = -999;
-      MaxDeltaToUpperInSegB = -999;
+      MaxValueInSegB = INVALID_RESULT_INTVALUE;
+      MaxDeltaToUpperInSegB = INVALID_RESULT_INTVALUE;
       MaxValueIndexSegB = 0;
-      MinValueInSegB = -999;
-      MinDeltaToLowerInSegB = -999;
+      MinValueInSegB = INVALID_RESULT_INTVALUE;
+      MinDeltaToLowerInSegB = INVALID_RESULT_INTVALUE;
       MinValueIndexInSegB = 0;
     }
 
