@@ -711,7 +711,7 @@ namespace Agilent.SA.MAC {
 
 				GetArrayManager<float>().AllocSegment(m_FilterStateArray, (ircValueMax + 10) * 2);
 				m_FilterStateArray.Resize(0);
-				GetArrayManager<float>().AllocSegment(m_tempFloatIqBuffer, 700000 * 2);
+				GetArrayManager<float>().AllocSegment(m_tempFloatIqBuffer, MaxFilterAcqPoint * 2);
 				m_tempFloatIqBuffer.Resize(0);	
 			}
 		}
