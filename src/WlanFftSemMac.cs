@@ -549,7 +549,7 @@ namespace Agilent.SA.MAC
             // segment and the first average. Later segments and averages accumulate into them.
             if ((m_acqCount == 0) && (AverageCounter == 1))
             {
-                totalLen = 5001;
+                totalLen = ENTIRE_SPECTRUM_POINTS;
                 lenPerAcq = CalculateSpecLength();
                 if (AcquisitionNumber <= 4)
                 {
