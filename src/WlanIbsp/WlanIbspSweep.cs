@@ -34,7 +34,7 @@ namespace Agilent.SA.MAC.WlanIbsp
         /// DoPostProcess; with 8 MHz and 10 kHz this gives 800, matching
         /// Constants.SWEEP_POINTS_PER_CHANNEL.
         /// </summary>
-        private int IntegBinNum = 800;
+        private int IntegBinNum = Constants.SWEEP_POINTS_PER_CHANNEL;
         /// <summary>
         /// Index of the bin being measured within the current channel; reset to zero after the
         /// envelope capture and after each channel finishes.
