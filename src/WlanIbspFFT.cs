@@ -236,7 +236,7 @@ namespace Agilent.SA.MAC
             // them later within these capacities.
             AllocSegment(m_acqData, 4000000).Resize(0);
             AllocSegment(m_avgMgrSqr, MAX_DFT_LEN_ACQ).Resize(0);
-            AllocSegment(m_integSpectrum, (32000 + 9)).Resize(0);
+            AllocSegment(m_integSpectrum, (ENTIRE_SPECTRUM_POINTS + 9)).Resize(0);
         }
 
         protected override void SetupTask()
