@@ -3450,7 +3450,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add(NameStrings.modSchemeSlotVr, initArraySegD);
 
             // Sized for the 15 slots of a frame. The rho engine indexes it by slot.
-            var isActivVr = new bool[15];
+            var isActivVr = new bool[NUM_OF_MAX_SLOTS_RHO];
             m_Variables.Add(NameStrings.IsActiveSlotVr, isActivVr);
             m_Variables.Add(NameStrings.symbolEvmRmsSr, -999.0);
             m_Variables.Add(NameStrings.symbolEvmPeakSr, -999.0);
