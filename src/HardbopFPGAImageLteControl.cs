@@ -160,16 +160,16 @@ namespace Agilent.SA.MAC
                 if (CurrentFPGAImageNumber != HardbopFPGAImageNumberHardbopDownlink)
                 {
                     LoadWBDifFpgaImage(HardbopFPGAImageNumberHardbopDownlink);
-                    return;
                 }
+                return;
             }
             else if (imageNumber == HardbopFPGAImageNumberHardbopUplink)
             {
                 if (CurrentFPGAImageNumber != HardbopFPGAImageNumberHardbopUplink)
                 {
                     LoadWBDifFpgaImage(HardbopFPGAImageNumberHardbopUplink);
-                    return;
                 }
+                return;
             }
 
             // Image 0 selects the digitizer's default image.
