@@ -910,12 +910,12 @@ namespace Agilent.SA.MAC
         {
             Trace.WriteLineIf(DiagHelper.TimeStampEnabled, DiagHelper.DateTimeNowString() + ": [Handler] AbortTask()", "LSEQ Time Stamp");
             base.AbortTask();
-            // Both branches abort m_ListSeqReq. The parallel batch request is not aborted
-            // directly.
+            // With the source included, the parallel batch runs both the source request and
+            // m_ListSeqReq, so the batch is aborted.
             if (m_IncludeSource == YesNo.No)
                 m_ListSeqReq.Abort();
             else
-                m_ListSeqReq.Abort();
+                m_ParallelBatchReq.Abort();
 
             m_WaitForResume.Set();
             // Armed and resume are both set so that threads blocked in WaitForArmed or
