@@ -1253,11 +1253,9 @@ namespace Agilent.SA.MAC
                 {
                     // new for BT has to do this initialization here before setting parameters
                     // because in BT the init function resets these parameters
-                    BebopInterface.setParameterData(m_parameterData);
-
-                    // Init has to follow setParameterData here; the code comment above says init
-                    // resets these parameters in this mode.
                     BebopInterface.init();
+
+                    BebopInterface.setParameterData(m_parameterData);
                     // The running DEVM99 total restarts whenever the engine is re-initialised, so
                     // the pass percentage only covers packets measured since this init.
                     m_totalDEVMLength = 0;
