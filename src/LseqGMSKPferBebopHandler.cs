@@ -88,16 +88,23 @@ namespace Agilent.SA.MAC
 			// missing from m_outputData the indexer returns null, and the typed property getters
 			// then throw.
 			base.ExecuteTask();
-			// extract output values
-			m_Variables["rmsPhase"].Value = m_outputData["rmsPhase"];
-			m_Variables["peakPhase"].Value = m_outputData["peakPhase"];
-			m_Variables["peakPhasePosition"].Value = m_outputData["peakPhasePosition"];
-			m_Variables["frequencyError"].Value = m_outputData["frequencyError"];
-			m_Variables["iqOffset"].Value = m_outputData["iqOffset"];
-			m_Variables["GSMT0"].Value = m_outputData["GSMT0"];
-			m_Variables["TSC"].Value = m_outputData["TSC"];
-			// Completion is signalled only after every result has been copied, so listeners never
-			// see a partial set.
+			if (m_error != 0)
+				{
+				ResetBebopTracesAndScalarResults();
+				}
+			else
+				{
+				// extract output values
+				m_Variables["rmsPhase"].Value = m_outputData["rmsPhase"];
+				m_Variables["peakPhase"].Value = m_outputData["peakPhase"];
+				m_Variables["peakPhasePosition"].Value = m_outputData["peakPhasePosition"];
+				m_Variables["frequencyError"].Value = m_outputData["frequencyError"];
+				m_Variables["iqOffset"].Value = m_outputData["iqOffset"];
+				m_Variables["GSMT0"].Value = m_outputData["GSMT0"];
+				m_Variables["TSC"].Value = m_outputData["TSC"];
+				}
+			// Completion is signalled only after every result has been copied or reset, so
+			// listeners never see a partial set.
 			OnCompleted();
 			}
 		/// <summary>
