@@ -535,14 +535,12 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                                                 double sampleInterval,
                                                 MeasurementDescriptorBase measDescriptor)
         {
-            // SetupBebopHandler copies SamplingFrequency before it is recalculated below, so it
-            // passes the previous run's value. Line 902 then overwrites it with the current rate,
-            // after the handler's Setup has already run.
-            SetupBebopHandler();
-
             // The interval must be non-zero. Zero gives an infinite rate here, and the T0
             // calculation later divides by this rate.
             SamplingFrequency = 1.0 / sampleInterval;
+
+            // SetupBebopHandler copies SamplingFrequency, so it runs after the rate is set above.
+            SetupBebopHandler();
 
             m_EdgeEvmBebopHandler.Data = iqSamples;
             // Interleaved I,Q floats, so there are half as many points as floats. With an odd
