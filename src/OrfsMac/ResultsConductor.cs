@@ -153,11 +153,11 @@ namespace Agilent.SA.MAC.OrfsMac
 
             int validNFFTDataPairs = (halfResolutionBandwidth + 1) * 2;
             // clamp - to make sure we don't go out of bounds (Since we got the calc_resl, we should be correct!)
-            if (fftData.Length <= validNFFTDataPairs)
+            if (fftData.Length < iStart + validNFFTDataPairs)
             {
-                // Clamps to the input length; an input of one float or fewer leaves the output as
-                // it was.
-                validNFFTDataPairs = (fftData.Length - 1);
+                // Clamps to the input length past the start; when that leaves nothing to copy, the
+                // output stays as it was.
+                validNFFTDataPairs = (fftData.Length - 1 - iStart);
                 if (validNFFTDataPairs <= 0)
                 {
                     return;

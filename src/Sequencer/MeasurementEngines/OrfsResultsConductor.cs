@@ -355,12 +355,12 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             dataLength2x = (index + 1) * 2;
 
             // The right most point may be > fftData.Length -1 therefore ensure the length is OK
-            if (fftData.Length <= dataLength2x)
+            if (fftData.Length < leftMostIndex + dataLength2x)
             {
-                // When the requested span is as wide as the data, the copy length is clamped to
-                // one less than the data length; an empty or one-point input leaves
-                // m_fftDataInVolts unchanged.
-                dataLength2x = fftData.Length - 1;
+                // When the requested span runs past the data, the copy length is clamped to one
+                // less than the points from the start offset to the end; when that leaves nothing
+                // to copy, m_fftDataInVolts is unchanged.
+                dataLength2x = fftData.Length - 1 - leftMostIndex;
 
                 if (dataLength2x <= 0)
                     return;
