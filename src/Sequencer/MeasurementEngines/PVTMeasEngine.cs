@@ -1192,14 +1192,13 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
             m_BurstFoundIndexMap = new Hashtable();
             m_BurstThresholdResult = new double[0];
 
-            // Reads the auto-detect flags as they stand before InitializeDemodFlags below
-            // recomputes them for this run.
+            InitializeDemodFlags();
+
+            // Reads the auto-detect flags that InitializeDemodFlags above computed for this run.
             if (BurstSync == PvT.BurstSyncType.Symbol)
             {
                 InitializeExpectedTscBoolV();
             }
-
-            InitializeDemodFlags();
 
             InitializeBurstSpec();
             InitializeArrays();
