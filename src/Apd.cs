@@ -160,7 +160,7 @@ namespace Agilent.SA.MAC
 		{
 			base.ConstructVariables ();
 
-			float[] temp = new float[0];
+			double[] temp = new double[0];
 			m_Variables.Add("histogramData",temp);
 			m_Variables.Add("ApdXTrace", temp);
 			m_Variables.Add("ApdYTrace", temp);

@@ -213,6 +213,16 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Numbers("ApdXTrace")[peak], 1);
         }
 
+        [Fact]
+        public void ApdTracesReadBeforeTheRunAreEmpty()
+        {
+            double[][] before = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.Apd", IqFile.Tone(0.1, 100e3, 12.5e6),
+                meas => before = new[] { ((Apd)meas).HistogramData, ((Apd)meas).ApdXTrace, ((Apd)meas).ApdYTrace });
+            Assert.Equal(0, run.ExitCode);
+            Assert.All(before, trace => Assert.Empty(trace));
+        }
+
         /// <summary>Power relative to the reference of the named channel, from the printed results table.</summary>
         private static double RelativePower(HostRun run, string channel)
         {
