@@ -303,11 +303,11 @@ namespace Agilent.SA.MAC
 		{
 			if (lockType == Agilent.Physics.ExternalReferenceLockBWType.Narrow)
 			{
-				return Types.ExtRefLockBwType.Wide;
+				return Types.ExtRefLockBwType.Narrow;
 			}
 			if (lockType == Agilent.Physics.ExternalReferenceLockBWType.Wide)
 			{
-				return Types.ExtRefLockBwType.Narrow;
+				return Types.ExtRefLockBwType.Wide;
 			}
 
 			return Types.ExtRefLockBwType.Wide;

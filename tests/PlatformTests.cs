@@ -67,6 +67,16 @@ namespace Mac.Tests
             Assert.NotEmpty(handler.ErrorsAndWarnings.Keys.Cast<object>());
         }
 
+        // A preview reads back from physics the external reference lock bandwidth it was given (Narrow).
+        [Fact]
+        public void IqPreviewKeepsExternalReferenceLockBandwidth()
+        {
+            IQAcqHandler handler = new IQAcqHandler("localhost");
+            handler.Initialize(null);
+            handler.PreviewSettings();
+            Assert.Equal(Agilent.SA.Types.ExtRefLockBwType.Narrow, handler.SAInputOutputs.ExternalReferenceFreqLockBW);
+        }
+
         // A normal APD acquisition after a fast capture uses the user's point count again.
         [Fact]
         public void ApdAcquisitionAfterFastCaptureUsesUserPoints()
