@@ -61,6 +61,7 @@ namespace Agilent.SA.MAC
         public ArraySegmentEx<double> Trace { get; private set; }
 
         bool _savedDcCoupledState;
+        bool _dcCouplingForced;
 
         /// <summary>
         ///     Enables or disables the measurement and prepares or releases its resources.
@@ -166,10 +167,12 @@ namespace Agilent.SA.MAC
             if (UsePowerMeter)
             {
                 // With a power meter, attenuation is fixed at 44 dB and DC coupling is forced; the
-                // previous coupling is saved to restore later.
+                // coupling before it was first forced is saved to restore later.
                 m_AcqHandler.DataSourceLocationType = LocationType.Simulation;
                 m_AcqHandler.MechAttenuation = 44.0;
-                _savedDcCoupledState = m_AcqHandler.SAInputOutputs.DCCoupled;
+                if (!_dcCouplingForced)
+                    _savedDcCoupledState = m_AcqHandler.SAInputOutputs.DCCoupled;
+                _dcCouplingForced = true;
                 m_AcqHandler.SAInputOutputs.DCCoupled = true;
                 m_AcqHandler.ApplySAInputOutputSettings();
                 m_AcqHandler.CopyFromSystemOnSetup = CopyFromSystemOnSetupType.All;
@@ -179,6 +182,7 @@ namespace Agilent.SA.MAC
                 // A file source (playback) is kept; otherwise the sweep reads the local input.
                 m_AcqHandler.DataSourceLocationType =
                     DataSourceLocationType == LocationType.File ? LocationType.File : LocationType.Local;
+                _dcCouplingForced = false;
                 // Coupling is restored and applied only if it differs from the saved state.
                 if (m_AcqHandler.SAInputOutputs.DCCoupled != _savedDcCoupledState)
                 {

@@ -1,3 +1,4 @@
+using Agilent.SA.MAC;
 using Xunit;
 
 namespace Mac.Tests
@@ -36,6 +37,23 @@ namespace Mac.Tests
             HostRun run = HostRun.Run("Agilent.SA.MAC.RfPower", IqFile.Tone(0.1, 100e3));
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TracePeak"), 1);
+        }
+
+        // Power meter mode set up twice, then turned off, gives back the coupling it found (AC).
+        [Fact]
+        public void RfPowerRestoresCouplingAfterPowerMeterMode()
+        {
+            RfPower meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.RfPower", IqFile.Tone(0.1, 100e3), m =>
+            {
+                meas = (RfPower)m;
+                meas.UsePowerMeter = true;
+                meas.Setup();
+                meas.Setup();
+                meas.UsePowerMeter = false;
+            });
+            Assert.Equal(0, run.ExitCode);
+            Assert.False(meas.AcqHandler.SAInputOutputs.DCCoupled);
         }
 
         [Fact]
