@@ -21,6 +21,7 @@ namespace Agilent.SA.Measurements.DigitalVideo
 		// true = log spaced frequencies, false = lin space frequencies.
 		bool m_freqLogType = false;
 		public SpectrumMetaData m_metaData;
+        [NonSerialized]
         private TraceSwitch m_debug;
         private string m_name = "GpsaSpectrum";
         #endregion
@@ -67,6 +68,14 @@ namespace Agilent.SA.Measurements.DigitalVideo
             SweepTime = 0;
             Span = 0;
             CenterFreq = 0;
+            m_debug = new TraceSwitch(m_name, m_name);
+        }
+        /// <summary>
+        /// The trace switch is not serialized; a deserialized instance makes its own.
+        /// </summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
             m_debug = new TraceSwitch(m_name, m_name);
         }
         /// <summary>
