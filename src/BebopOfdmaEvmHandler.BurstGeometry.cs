@@ -594,7 +594,7 @@ namespace Agilent.SA.MAC
                         addBurstError = true;
                     }
                     //Some data are exception burst and others are not exception burst
-                    else if (exclusionBurstSet.IndexOf(gridV[grid]) == -1)
+                    else if (exclusionBurstSet.IndexOf(gridAllV[grid]) == -1)
                     {
                         addBurstError = true;
                     }

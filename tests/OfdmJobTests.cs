@@ -229,6 +229,21 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("WiMAX-OFDMA Channel Power"), 1);
         }
 
+        /// <summary>An uplink burst wrapped by symbol passes over an inactive ranging region instead of colliding with it.</summary>
+        [Fact]
+        public void WiMaxOfdmaUplinkBurstWrapsPastInactiveRanging()
+        {
+            var zone = new Agilent.SA.MAC.WiMaxOfdmaUplinkZone { SymbolLength = 12, LastSymInFrame = 20, WrapType = Agilent.SA.MAC.WiMaxVsaOFDMAWrapType.vsaOFDMAWrapTypeSym };
+            zone.Add(new Agilent.SA.MAC.WiMaxOfdmaUplinkBurst { UplinkBurstType = Agilent.SA.MAC.WiMaxVsaOFDMAUplinkBurstType.vsaOFDMAUplinkBurstTypeCDMA, Active = false, SymInterval = 3, SubchInterval = 2 });
+            zone.Add(new Agilent.SA.MAC.WiMaxOfdmaUplinkBurst { AllocType = Agilent.SA.MAC.WiMaxVsaOFDMABurstAllocType.vsaOFDMABurstAllocTypeWrap, SymInterval = 12 });
+            zone.Update();
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WiMaxOfdmaModAccMac", IqFile.Tone(0.1, 100e3, 10e6),
+                m => ((Agilent.SA.MAC.IMacEngine)m).Variables["Uplink Zone Info (WiMaxUplinkZone class)"].Value = zone,
+                "AcquisitionTime=0.01", "wmanOfdmaLinkType=vsaOFDMASubFrameTypeUp", "Definition=vsaOFDMADefinitionMapFile");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("False", run.Results["ZoneCollision"]);
+        }
+
         [Fact]
         public void WlanFftSemMimoFileSpectrumIsTheLastChannels()
         {
