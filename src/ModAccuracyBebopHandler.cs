@@ -1172,6 +1172,7 @@ namespace Agilent.SA.MAC
             Bebop.ManagedVector managedVector = new Bebop.ManagedVector();
             managedVector.Data = m_equalizationFreqResponseV;
             m_equalizationFreqResponseV.Resize(0);
+            outputData.Add("ofdmEqualizationFrequencyResponseVector", managedVector);
 
         }
 
