@@ -1494,16 +1494,15 @@ namespace Agilent.SA.MAC
                                 float[] phaseShiftV = m_Variables[NameStrings.PhaseShiftV].Value as float[];
 
                                 // When the phase estimate is off, PhaseShiftV is forced to exactly
-                                // 31 zeros unless it already holds 31 values. Readers can
-                                // therefore rely on that length in this mode, and a value left
-                                // from an earlier run is kept if its length is 31.
+                                // 31 zeros. Readers can therefore rely on that length in this
+                                // mode; an array of 31 left from an earlier run is zeroed in place.
                                 if (phaseShiftV == null || phaseShiftV.Length != 31)
                                 {
                                     phaseShiftV = new float[31];
-                                    for (int i = 0; i < phaseShiftV.Length; i++)
-                                    {
-                                        phaseShiftV[i] = 0;
-                                    }
+                                }
+                                for (int i = 0; i < phaseShiftV.Length; i++)
+                                {
+                                    phaseShiftV[i] = 0;
                                 }
 
                                 m_Variables[NameStrings.PhaseShiftV].Value = phaseShiftV;
