@@ -911,15 +911,15 @@ namespace Agilent.SA.MAC
             {
                 float[] result = m_Variables[NameStrings.PhaseShiftV].Value as float[];
                 // When the phase is not estimated, the result always holds 31 zeros so readers see
-                // a fixed length. An existing 31-element array is kept as it is, even if it holds
-                // values from an earlier estimating run.
+                // a fixed length. An existing 31-element array from an earlier estimating run is
+                // zeroed in place.
                 if ((result == null) || (result.Length != 31))
                 {
                     result = new float[31];
-                    for (int i = 0; i < result.Length; ++i)
-                    {
-                        result[i] = 0.0f;
-                    }
+                }
+                for (int i = 0; i < result.Length; ++i)
+                {
+                    result[i] = 0.0f;
                 }
                 m_Variables[NameStrings.PhaseShiftV].Value = result;
             }

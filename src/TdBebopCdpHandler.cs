@@ -1696,15 +1696,15 @@ namespace Agilent.SA.MAC
                         {
                             float[] tempPhaseShift = m_Variables["PhaseShiftV"].Value as float[];
                             // Without engine estimation, PhaseShiftV is kept as a 31-element
-                            // array. Any other length, including the empty array from
+                            // array of zeros. Any other length, including the empty array from
                             // ConstructVariables or ClearAllResults, is replaced by 31 zeros. A
-                            // stored array that already has 31 elements is kept as it is.
+                            // stored array that already has 31 elements is zeroed in place.
                             if ((tempPhaseShift == null) || (tempPhaseShift.Length != 31))
                             {
                                 tempPhaseShift = new float[31];
-                                for (int i = 0; i < tempPhaseShift.Length; i++)
-                                    tempPhaseShift[i] = 0.0f;
                             }
+                            for (int i = 0; i < tempPhaseShift.Length; i++)
+                                tempPhaseShift[i] = 0.0f;
                             m_Variables["PhaseShiftV"].Value = tempPhaseShift;
                         }
                     }
