@@ -1603,6 +1603,10 @@ namespace Agilent.SA.MAC
 
             // The base setup runs only after the trigger variables above are final.
             base.SetupTask();
+            // The acquisition has taken the adjusted delay; the delay set is put back, so the next
+            // run leads the trigger by 100 microseconds again, not by another 100.
+            m_Variables["TriggerDelayState"].Value = trigDelayState;
+            m_Variables["TriggerDelay"].Value = trigDelay;
             System.Diagnostics.Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "SetupTask", "MacTdCdp");
 
             //IQ_Acquisition block.

@@ -1971,6 +1971,10 @@ namespace Agilent.SA.MAC
             /* End of compensation */
 
             base.SetupTask();
+            // The acquisition has taken the adjusted delay; the delay set is put back, so the next
+            // run leads the trigger by 100 microseconds again, not by another 100.
+            m_Variables["TriggerDelayState"].Value = triggerDelayState;
+            m_Variables["TriggerDelay"].Value = triggerDelay;
 
             Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "SetupTask", "MacTdevm"); 
 
