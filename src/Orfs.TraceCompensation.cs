@@ -307,7 +307,8 @@ namespace Agilent.SA.MAC {
 			int[] exceptionUpperStartPoint, int[] exceptionUpperStopPoint) {
 			if (exceptionUpperStartPoint != null) {
 				for (int i = 0; i < exceptionUpperStartPoint.Length; i++) {
-					if (carrFreqAllocation == GsmCarrFreqAllocation.Adjacent &&
+					if (GsmDefs.IsMultiCarrier(BtsClass, NumOfCarriers) &&
+						carrFreqAllocation == GsmCarrFreqAllocation.Adjacent &&
 						nonContiguousRegionSelection == NonContiguousRegion.Inner) {
 						//replace trace with narrowband excp. rbw corrected trace
 						for (int j = exceptionUpperStartPoint[i]; j >= exceptionUpperStopPoint[i]; j--) {
