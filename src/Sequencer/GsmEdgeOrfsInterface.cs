@@ -10,7 +10,7 @@ namespace Agilent.SA.MAC.Sequencer
         /// <summary>
         /// Constructor
         /// </summary>
-        public GsmEdgeOrfsInterface() : base(ListSequencerMeasBitMap.kAcpMask)
+        public GsmEdgeOrfsInterface() : base(ListSequencerMeasBitMap.Orfs)
         {
         }
 
