@@ -51,9 +51,7 @@ namespace Agilent.SA.MAC
             m_Variables.Add("ForceFrameTrigSync", GetForceFrameTrigSync());
             m_Variables.Add("FrameTrigOffsetOnce", GetFrameTrigOffsetOnce());
             m_Variables.Add("TriggerDelay", GetTriggerDelay());
-            // TriggerDelayState is the one trigger setting fixed to true here rather than read
-            // from a getter, so the trigger delay starts enabled whatever GetTriggerDelay returns.
-            m_Variables.Add("TriggerDelayState", true);
+            m_Variables.Add("TriggerDelayState", GetTriggerDelayState());
             m_Variables.Add("TriggerDelayPoints", GetTriggerDelayPoints());
             m_Variables.Add("TriggerHoldoff", GetTriggerHoldoff());
             // default() gives the enum member whose underlying value is zero, so the holdoff type
