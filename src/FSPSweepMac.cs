@@ -406,8 +406,8 @@ namespace Agilent.SA.MAC
                 m_Variables["ErrorStatus"].Value = m_AcqHandler.ErrorsAndWarnings;
             }     
        
-            // When no acquisition data arrives, a placeholder filled with -999 is built and then
-            // dropped, so the engine is not signalled for this sweep.
+            // When no acquisition data arrives, a placeholder filled with -999 is built and handed
+            // to the engine, so the sweep still completes.
             if (data == null)
             {
                 data = new double[this.DataAmount];
@@ -415,7 +415,6 @@ namespace Agilent.SA.MAC
                 {
                     data[loopCounter] = -999;
                 }
-                return;
             }
 
 			// The engine receives the acquired array itself, not a copy, so averaging overwrites

@@ -147,6 +147,16 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void FSPSweepWithNoTraceDataCompletesWithThePlaceholderTrace()
+        {
+            // A handler that publishes its trace only as a segment leaves Data empty: the sweep ends on -999s.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.FSPSweepMac", IqFile.Tone(0.1, 0), "AcqHandler.UseArraySegmentEx=true");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(601, run.Numbers("SpectrumTrace").Length);
+            Assert.All(run.Numbers("SpectrumTrace"), v => Assert.Equal(-999, v));
+        }
+
+        [Fact]
         public void HarmonicsReadsToneAtFundamental()
         {
             // The file sits at the fundamental: harmonic 1 reads the tone, the others nothing.
