@@ -7,8 +7,8 @@ using System.Collections;
 namespace Agilent.SA.MAC
 {
     /// <summary>
-    /// Computes channel power and power spectral density over the whole swept span, using a single
-    /// result trace.
+    /// Computes channel power and power spectral density over the integration bandwidth, at most the
+    /// swept span, using a single result trace.
     /// </summary>
     internal class TxPowerMeasEngine : VariableRBWSpectralMeasEngineBase
     {
@@ -122,8 +122,9 @@ namespace Agilent.SA.MAC
         }
 
         /// <summary>
-        /// The integration band is the whole span, centred on the sweep centre. For example, 1 GHz
-        /// centre and 20 MHz span give 990 to 1010 MHz, and a 20 MHz integration and PSD bandwidth.
+        /// The integration band is the one set, at most the span, centred on the sweep centre. For
+        /// example, 1 GHz centre, 20 MHz span and a 20 MHz integration bandwidth give 990 to 1010 MHz,
+        /// and a 20 MHz integration and PSD bandwidth.
         /// </summary>
         private void SetTxPowerEngineParams()
         {
@@ -131,8 +132,8 @@ namespace Agilent.SA.MAC
             double span = mSweepParams.Span;
             double rbw = mSweepParams.ResolutionBW;
 
-            //CarrierBw as IBW
-            this.IntegrationBW = span;
+            //IBW as set, at most the span
+            this.IntegrationBW = Math.Min(this.IntegrationBW, span);
             
             double noiseBWRatio = this.NoiseBWRatio;
 

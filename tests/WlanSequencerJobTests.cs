@@ -31,6 +31,17 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void TxPowerIntegratesOverTheIntegrationBandwidthSet()
+        {
+            // The 1 MHz tone lies outside a 1 MHz integration band about the carrier.
+            int exitCode;
+            var results = SequencerJobTests.Sequence(out exitCode, "--iq", Tone(), "--radio", "WlessLAN11a", "--meas", "TxPower",
+                "Duration=0.0002", "WLAN11AG.TxPower.IntegrationBW=1e6");
+            Assert.Equal(0, exitCode);
+            Assert.True(double.Parse(results["0.0.TxPower.0"], CultureInfo.InvariantCulture) < IqFile.ToneDbm(0.1) - 30);
+        }
+
+        [Fact]
         public void SpectrumPeaksAtTheTone()
         {
             int exitCode;
