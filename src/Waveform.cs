@@ -516,12 +516,8 @@ namespace Agilent.SA.MAC {
 
 			PipelinedAcqEnabled = true;
 
-			// The data is checked again after status is published because the status update must
+			// The data is checked only after status is published, because the status update must
 			// happen even when data is missing.
-			if (m_IQAcqHandler.DataFloat == null) {
-				return;
-			}
-
 			UpdateActualParametersAndErrors();
 
 			if (m_IQAcqHandler.ActualAcquisitionPoints == 0 || m_Aborted) {
