@@ -130,7 +130,7 @@ namespace Agilent.SA.MAC
             m_FchSubchAllV.Clear();
             m_FchBurstNumberAll.Clear();
 
-            for (int i = 0; i < burstNumber1; i++)
+            for (int i = 0; i < oZ.Count; i++)
             {
                 WiMaxOfdmaDownlinkBurst dlBurst = (WiMaxOfdmaDownlinkBurst)oZ[i];
                 dlBurst.Index = i;
@@ -172,7 +172,7 @@ namespace Agilent.SA.MAC
             m_DlmapSubchAllV.Clear();
             m_DlmapBurstNumberAll.Clear();
 
-            for (int i = 0; i < burstNumber1; i++)
+            for (int i = 0; i < oZ.Count; i++)
             {
                 WiMaxOfdmaDownlinkBurst dlBurst = (WiMaxOfdmaDownlinkBurst)oZ[i];
                 dlBurst.Index = i;
@@ -209,7 +209,7 @@ namespace Agilent.SA.MAC
 
 
 
-            for (int i = 0; i < burstNumber1; i++)
+            for (int i = 0; i < oZ.Count; i++)
             {
                 WiMaxOfdmaDownlinkBurst dlBurst = (WiMaxOfdmaDownlinkBurst)oZ[i];
                 dlBurst.Index = i;
@@ -345,7 +345,7 @@ namespace Agilent.SA.MAC
 
             int activeBurstIndex = 0;
 
-            for (int i = 0; i < burstNumber1; i++)
+            for (int i = 0; i < oZ.Count; i++)
             {
                 WiMaxOfdmaUplinkBurst ulBurst = (WiMaxOfdmaUplinkBurst)oZ[i];
                 ulBurst.Index = i;
@@ -368,7 +368,7 @@ namespace Agilent.SA.MAC
                 }
             }
 
-            for (int i = 0; i < burstNumber1; i++)
+            for (int i = 0; i < oZ.Count; i++)
             {
                 WiMaxOfdmaUplinkBurst ulBurst = (WiMaxOfdmaUplinkBurst)oZ[i];
                 ulBurst.Index = i;

@@ -244,6 +244,19 @@ namespace Mac.Tests
             Assert.Equal("False", run.Results["ZoneCollision"]);
         }
 
+        /// <summary>An uplink zone that holds no bursts yet is measured, with no active burst.</summary>
+        [Fact]
+        public void WiMaxOfdmaUplinkZoneWithoutBurstsRuns()
+        {
+            var zone = new Agilent.SA.MAC.WiMaxOfdmaUplinkZone { SymbolLength = 12, LastSymInFrame = 20 };
+            zone.Update();
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WiMaxOfdmaModAccMac", IqFile.Tone(0.1, 100e3, 10e6),
+                m => ((Agilent.SA.MAC.IMacEngine)m).Variables["Uplink Zone Info (WiMaxUplinkZone class)"].Value = zone,
+                "AcquisitionTime=0.01", "wmanOfdmaLinkType=vsaOFDMASubFrameTypeUp");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("False", run.Results["ActiveBurstExist"]);
+        }
+
         [Fact]
         public void WlanFftSemMimoFileSpectrumIsTheLastChannels()
         {
