@@ -2005,12 +2005,20 @@ namespace Agilent.SA.MAC
 				for (int segment = 0; segment < this.SegmentNum; segment++)
 				{
 					segType = SegVar[segment];
-					// The switch is on the point count, not the modulation code. A count of 8 (the
-					// default from GetRefLen) matches no case, so that segment writes nothing even
-					// though len reserved 8 points for it. Those slots stay zero and later
-					// segments shift forward.
+					// The switch is on the point count, not the modulation code.
 					switch(segType)
 					{
+						// DQPSK (code 0, the default): pi/4-shift points, eight on the unit circle
+						// 45 degrees apart, the first (1, 0).
+						case 8:
+							for(int i = 0; i < segType; i++)
+							{
+								DeciReference_AS[refIdx] = (float)Math.Cos(i * Math.PI / 4);
+								DeciReference_AS[refIdx+1] = (float)Math.Sin(i * Math.PI / 4);
+								refIdx += 2;
+							}
+							break;
+
 						// QPSK: levels ±1 scaled by sqrt(2) give unit average power. For example,
 						// the first point is (-1, 1)/1.414 = (-0.707, 0.707).
 						case 4:

@@ -43,6 +43,17 @@ namespace Mac.Tests
             Assert.Equal(0.1, run.Numbers("IqRawDataV")[0], 5);
         }
 
+        /// <summary>The ISDB-T reference holds each DQPSK segment's eight points, with the two 4/3 points last.</summary>
+        [Fact]
+        public void IsdbtReferenceHoldsTheDqpskPoints()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.ISDBTEvmMac", IqFile.Tone(0.1, 100e3, 10e6), "IFBW=8e6");
+            Assert.Equal(0, run.ExitCode);
+            double[] reference = run.Numbers("ReferenceV");
+            Assert.Equal(1.0, Math.Sqrt(reference[0] * reference[0] + reference[1] * reference[1]), 5);
+            Assert.Equal(-4.0 / 3.0, reference[reference.Length - 2], 5);
+        }
+
         // Bluetooth ACP and in-band emission integrate the FFT spectrum into 1 MHz channels; TxFrequency names the
         // channel at the centre (1 GHz) holding the tone; the zero-padded FFT reads it at its power. With a capture time
         // set, the RF envelope (allocated with the measurement's resources) peaks at the tone's power in V^2.
