@@ -1328,8 +1328,9 @@ namespace Agilent.SA.MAC
 
   #region Execute Method
         /// <summary>
-        /// This runs asynchronously: it signals the engine thread instead of running the work
-        /// inline. It does nothing while disabled or after an abort, until Setup clears m_aborted.
+        /// In async mode this signals the engine thread instead of running the work inline; in
+        /// sync mode it runs ExecuteTask here. It does nothing while disabled or after an abort,
+        /// until Setup clears m_aborted.
         /// </summary>
         public override void Execute()
         {
@@ -1338,7 +1339,10 @@ namespace Agilent.SA.MAC
 			if (m_aborted) return;
 
 			// m_thread exists only when the handler was constructed with isSync false.
-			m_thread.SignalEvent ("Execute");
+			if (m_isSyncMode)
+				ExecuteTask();
+			else
+				m_thread.SignalEvent ("Execute");
         }
 
         /// <summary>
@@ -1657,10 +1661,10 @@ namespace Agilent.SA.MAC
 
         #endregion Utility Method
 		/// <summary>
-		/// Runs on the engine thread when "Execute" is signalled. It applies the settings only
-		/// after a restart, feeds the samples, runs the engine, then copies outputs into
-		/// m_Variables under m_lock. OnCompleted is always raised unless the method returns early
-		/// on abort.
+		/// Runs on the engine thread when "Execute" is signalled, or in Execute in sync mode. It
+		/// applies the settings only after a restart, feeds the samples, runs the engine, then
+		/// copies outputs into m_Variables under m_lock. OnCompleted is always raised unless the
+		/// method returns early on abort.
 		/// </summary>
 		public void ExecuteTask()
         {
