@@ -565,9 +565,9 @@ namespace Agilent.SA.MAC
             for (int i = 0; i < m_SpecMagStdevVas.Length; i++)
             {
                 // Sample deviation, computed as sqrt((sum of x squared - n * mean squared) / (n -
-                // 1)), on linear power.
-                m_SpecMagStdevVas[i] = (float)Math.Sqrt((m_SpecMagStdevVas[i] -
-                    numSegmentsValid * m_SpecMagSquaredVas[i] * m_SpecMagSquaredVas[i]) / (numSegmentsValid - 1));
+                // 1)), on linear power. A steady bin's round-off below zero counts as no deviation.
+                m_SpecMagStdevVas[i] = (float)Math.Sqrt(Math.Max(0.0, (m_SpecMagStdevVas[i] -
+                    numSegmentsValid * m_SpecMagSquaredVas[i] * m_SpecMagSquaredVas[i]) / (numSegmentsValid - 1)));
             }
 
             meanValue = -999.900f;

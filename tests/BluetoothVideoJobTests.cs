@@ -78,6 +78,17 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TxRefPower"), 1);
         }
 
+        // The fast method reads a steady tone (52 windows of 478 points at 12.5 MHz) at its power: the windows' spread
+        // is nothing.
+        [Fact]
+        public void BTAcpFFTFastMethodReadsASteadyToneAtItsPower()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.BTAcpFFT", IqFile.Tone(0.1, 250e3, 12.5e6, 25000), "TxFrequency=1e9",
+                "AcquisitionTime=2e-3", "FftMeasMethod=Fast");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TxRefPower"), 1);
+        }
+
         // The swept forms sum ten 100 kHz zero-span buckets a channel; the file sits at TxFrequency (2402 MHz, --rf), so a
         // tone 950 kHz up lies in the +1 MHz channel (2402.5 to 2403.5 MHz). With an RBW well under the bucket spacing
         // only its own bucket sees it, and the channel holds the tone's power.
