@@ -34,7 +34,7 @@ namespace Agilent.SA.MAC
 
         private const double SPECTRUM_RBW = 100e3;      // Spectrum 100kHz buckets
 
-        private int INTERPOLAT_WINDOW_NUM;
+        private int INTERPOLAT_WINDOW_NUM = 8;
         // FftOffset defines the start point of window. FFT_START_END_OFFSET is used to compensate the FFT start and end balance.
         public const double FFT_START_END_OFFSET = 4.2;
         private const double INTERPOLAT_FACTOR = 0.89;  

@@ -89,6 +89,19 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("TxRefPower"), 1);
         }
 
+        // The fast method takes its statistics from the windows between the first and last eight, which it peak-holds: a
+        // burst over those middle windows, silent in the edge ones, reads at its power (its edges' splatter, peak-held,
+        // adds a little).
+        [Fact]
+        public void BTAcpFFTFastMethodReadsABurstOverTheMiddleWindowsAtItsPower()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.BTAcpFFT", IqFile.Signal(n => n >= 8 * 478 && n < 44 * 478
+                ? System.Numerics.Complex.FromPolarCoordinates(0.1, 2 * Math.PI * 250e3 * n / 12.5e6) : 0, 12.5e6, 25000),
+                "TxFrequency=1e9", "AcquisitionTime=2e-3", "FftMeasMethod=Fast");
+            Assert.Equal(0, run.ExitCode);
+            Assert.InRange(run.Number("TxRefPower"), IqFile.ToneDbm(0.1) - 0.5, IqFile.ToneDbm(0.1) + 0.5);
+        }
+
         // The swept forms sum ten 100 kHz zero-span buckets a channel; the file sits at TxFrequency (2402 MHz, --rf), so a
         // tone 950 kHz up lies in the +1 MHz channel (2402.5 to 2403.5 MHz). With an RBW well under the bucket spacing
         // only its own bucket sees it, and the channel holds the tone's power.
