@@ -514,6 +514,8 @@ namespace Agilent.SA.MAC
 					return Agilent.Physics.SignalInput.COMB322p5MHz;
 				case SignalInput.Fp4800MHzCW:
 					return Agilent.Physics.SignalInput.CW4800MHz;
+				case SignalInput.FpExternalIF:
+					return Agilent.Physics.SignalInput.ExternalIF;
 				default:
 					return Agilent.Physics.SignalInput.MainRf;
 			}
