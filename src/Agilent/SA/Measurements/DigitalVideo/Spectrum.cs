@@ -202,13 +202,15 @@ namespace Agilent.SA.Measurements.DigitalVideo
         /// <param name="size">NUmber of points the new data array will contain.</param>
         public void Resize(int size)
         {
-            // The same size keeps the existing data. Any other size gives zeroed arrays but leaves
-            // NumValidPoints unchanged.
+            // The same size keeps the existing data. Any other size gives zeroed amplitudes, with the
+            // time and frequency arrays filled again from the metadata, but leaves NumValidPoints unchanged.
             if (size == m_amp.Length)
             {
                 return;
             }
             Init(size);
+            FillTime();
+            FillFreq();
         }
         /// <summary>
         /// Returns a reference to the SpectrumMetaData 
