@@ -1364,10 +1364,7 @@ namespace Agilent.SA.MAC
                                                               = m_Variables["MaximumCodeLevelUplink"].Value;
             }
 
-            // pnOffset is stored in the composite parameter table, not the channel-analysis table,
-            // so this assignment does not affect the setParameterData call at the end of this
-            // method.
-            m_parameterDataCde["pnOffset"]
+            m_parameterDataCau["pnOffset"]
                   = m_Variables["pnOffset"].Value;
 
             int codeLevel = (int)m_Variables["demodAnalysisCodeLevel"].Value;
