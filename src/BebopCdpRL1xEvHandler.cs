@@ -1144,11 +1144,15 @@ namespace Agilent.SA.MAC
 
             float[] modformatList = new float[numOfEVMPoints];
 
-            // Mac 64 channel support
+            // Mac 64 channel support; positions 6, 8 and 10 (level 2) exist only where the maximum
+            // code level lies above the minimum.
             modformatList[2] = 20f;
-            modformatList[6] = 20f;
-            modformatList[8] = 20f;
-            modformatList[10] = 20f;
+            if (modformatList.Length > 10)
+            {
+                modformatList[6] = 20f;
+                modformatList[8] = 20f;
+                modformatList[10] = 20f;
+            }
 
             // Do the CAU again with QPSK modformat
             ((ManagedVector)this.m_parameterDataCau["modFormatUserEntryV"]).Data = modformatList;
@@ -1181,9 +1185,12 @@ namespace Agilent.SA.MAC
 
             // Get demod bits for 8PSK also
             modformatList[2] = 22f;    // For level 1 Code Index 2
-            modformatList[6] = 22f;    // For level 2 Code Index 2
-            modformatList[8] = 22f;    // For level 2 Code Index 4
-            modformatList[10] = 22f;   // For level 2 Code Index 6
+            if (modformatList.Length > 10)
+            {
+                modformatList[6] = 22f;    // For level 2 Code Index 2
+                modformatList[8] = 22f;    // For level 2 Code Index 4
+                modformatList[10] = 22f;   // For level 2 Code Index 6
+            }
 
             // Do the CAU again with PSK8 modformat
             ((ManagedVector)this.m_parameterDataCau["modFormatUserEntryV"]).Data = modformatList;
