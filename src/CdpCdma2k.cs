@@ -812,7 +812,8 @@ namespace Agilent.SA.MAC
 
             if (this.InitializeMode == Cdma2kDemodCommon.InitializeModeType.CONSTRUCTION)
             {
-                // Bebop completed event handlers.
+                // Bebop completed event handlers, in place of the one an earlier Initialize attached.
+                m_Bebop.Completed -= m_BebopCompletedEventHandler;
                 m_BebopCompletedEventHandler = EventHandlerFactory.Create(new System.EventHandler(OnBebopDone), true);
                 m_Bebop.Completed += m_BebopCompletedEventHandler;
 

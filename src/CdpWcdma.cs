@@ -2690,6 +2690,7 @@ public override void Initialize(IMac handler)
   // other mode from adding a second subscription that would calculate results twice.
   if (InitializeMode == (int)WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
   {
+      m_Bebop.Completed -= this.m_BebopCompletedEventHandler;   // the one an earlier Initialize attached
       m_BebopCompletedEventHandler = EventHandlerFactory.Create(
         new EventHandler( this.OnBebopDone), true);
     m_Bebop.Completed += this.m_BebopCompletedEventHandler;

@@ -264,6 +264,7 @@ namespace Agilent.SA.MAC
             // calls in other modes do not add it again.
             if (InitializeMode == Cdma2kDemodCommon.InitializeModeType.CONSTRUCTION)
             {
+                m_Bebop.Completed -= m_BebopCompletedEventHandler;   // the one an earlier Initialize attached
                 m_BebopCompletedEventHandler = EventHandlerFactory.Create(OnBebopDone, true);
                 m_Bebop.Completed += m_BebopCompletedEventHandler;
             }

@@ -1971,7 +1971,8 @@ namespace Agilent.SA.MAC
             // event never reaches OnBebopDone.
             if (InitializeMode == WcdmaDemodCommon.InitializeModeType.CONSTRUCTION)
             {
-                // create handler
+                // create handler, in place of the one an earlier Initialize attached
+                m_Bebop.Completed -= m_BebopCompletedEventHandler;
                 m_BebopCompletedEventHandler = EventHandlerFactory.Create(
                     new EventHandler(OnBebopDone), true);
 
