@@ -83,6 +83,12 @@ namespace Bebop
             {
                 flex.Parameters[name] = new ManagedVector { Data = new float[0], Length = 0, Type = "Real" };
             }
+            // The scalar EVM results (doubles), which the cdma2000 RC1/RC2 handler reads without asking for them.
+            foreach (string name in new[] { "symbolRmsEVM", "symbolPeakEVM", "symbolRmsMagnitudeError", "symbolRmsPhaseError",
+                "symbolRmsFrequencyError", "symbolIQOffset", "symbolRho", "timeOffset" })
+            {
+                flex.Outputs[name] = 0.0;
+            }
             mediators.Add("FlexDemod", flex);
 
             // GSM burst demodulation: the traces of the phase and frequency error measurement.
