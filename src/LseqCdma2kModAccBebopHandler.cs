@@ -951,10 +951,10 @@ namespace Agilent.SA.MAC
 
                 Hashtable outputData2 = (Hashtable)OutputDataSlot[indexShot];
 
-                // The retry window starts later in the capture, so 0.00125 is added to keep its
-                // time offset measured against the start of the capture. That value is in seconds,
-                // matching the 1e6 scaling applied later in RestoreTracesBySlotIndex.
-                outputData2["timeOffset"] = (double)outputData2["timeOffset"] + INTERVAL_PER_SLOT_IN_USEC;
+                // The retry window starts two slots later in the capture, so 2 x 0.00125 is added to
+                // keep its time offset measured against the start of the capture. That value is in
+                // seconds, matching the 1e6 scaling applied later in RestoreTracesBySlotIndex.
+                outputData2["timeOffset"] = (double)outputData2["timeOffset"] + INTERVAL_PER_SLOT_IN_USEC * 2;
 
                 // The retry wins ties. The first slot is kept only when the retry gives a strictly
                 // lower symbolRho.
