@@ -101,6 +101,10 @@ namespace Agilent.SA.MAC
             }
             set
             {
+                // The other analysis needs its own engine set up again (mediator, measurement and
+                // the type of the stored sampling frequency).
+                if ((bool)m_Variables["Rc1 & Rc2 "].Value != value)
+                    m_applyCompositeAnalysisNeeded = true;
                 m_Variables["Rc1 & Rc2 "].Value = value;
             }
         }
@@ -1067,9 +1071,8 @@ namespace Agilent.SA.MAC
                     {
                         // The stored value is a double on this path, because
                         // ApplyCompositeAnalysis and ApplyCompositeAnalysisShort store it
-                        // unconverted when RC1/RC2 is off. Switching RC1/RC2 without re-preparing
-                        // resources would leave a value of the other type, and the unboxing cast
-                        // would fail.
+                        // unconverted when RC1/RC2 is off. Switching RC1/RC2 asks for the full
+                        // setup above (see Rc1Rc2State), so no value of the other type is read here.
                         double SamplingFreqInParameterData = (double)m_parameterDataCde["samplingFrequency"];
                         double SamplingFreqInVariables = Convert.ToDouble(m_Variables["samplingFrequency"].Value);
 
