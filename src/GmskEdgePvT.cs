@@ -4562,12 +4562,12 @@ namespace Agilent.SA.MAC
                 // Check the 1st burst
                 int burstSlotIndex = (int)m_BurstFoundIndexMap[0];
                 // The first found burst may sit in slot k > 0, so the display start backs up to
-                // show earlier slots. Step i moves (i + 1) slots back from the already-moved
+                // show earlier slots. Each step moves one slot back from the already-moved
                 // start. A step that would land below the margin snaps to the margin and ends the
                 // loop. Example with slot number 1: 4900 - 2163 = 2737.
                 for (int i = 0; i < burstSlotIndex; i++)
                 {
-                    int shftPoint = latestDisplayStartPoint - (i + 1) * expectedBurstSlotPoints;
+                    int shftPoint = latestDisplayStartPoint - expectedBurstSlotPoints;
                     if (shftPoint < displayMarginPoints)
                     {
                         // Reset the shift point to the display margin

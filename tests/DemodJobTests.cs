@@ -68,6 +68,17 @@ namespace Mac.Tests
         }
 
         [Fact]
+        public void GmskEdgePvTStartsTheDisplayAtSlotZeroWhenTheFirstBurstIsInSlotTwo()
+        {
+            // One burst a frame, in time slot 2: the display backs up two slots (2 x 577 points) from it.
+            HostRun run = HostRun.Run("Agilent.SA.MAC.GmskEdgePvT", Bursts(1e6, 12000, 1454, 543, 4615), "NoiseFloor=-100",
+                "IFBW=8e5", "MaxNumOfBurstsToFind=8", "TimeSlot=2");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("True", run.Results["BurstFound"]);
+            Assert.Equal(2 * 577e-6, run.Numbers("BurstStartTime")[0], 9);
+        }
+
+        [Fact]
         public void PvT1xevFindsIdleSlotBurst()
         {
             // Pilot/MAC bursts of 182 us in the middle of each 833 us half slot.

@@ -3425,7 +3425,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
                     // Moves the display start back by one slot per empty slot before the first
                     // found burst. It stops at the display margin, so the window never starts
                     // inside the margin.
-                    int newLatestDisplayStart = displayStartPoint - (i + 1) * expectedBurstSpacingPoints;
+                    int newLatestDisplayStart = displayStartPoint - expectedBurstSpacingPoints;
                     if (newLatestDisplayStart < displayMarginPoints)
                     {
                         displayStartPoint = displayMarginPoints;
