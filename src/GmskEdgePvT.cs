@@ -2713,7 +2713,8 @@ namespace Agilent.SA.MAC
             InitializeVariables();
 
             // The demodulator handler is created once and kept across Initialize calls. Its
-            // completion handler is attached here and detached in Dispose.
+            // completion handler is attached here, in place of an earlier call's, and detached in
+            // Dispose.
             if (m_Edge2Bebop == null)
             {
                 bool isEdge = true;
@@ -2721,6 +2722,7 @@ namespace Agilent.SA.MAC
                 m_Edge2Bebop.AddParentArrayManagerObserver(this.ArrayManagerObserver);
             }
             (m_Edge2Bebop as IMacEngine).Initialize(null);
+            (m_Edge2Bebop as IMacEngine).Completed -= m_BebopCompletedEventHandler;
             m_BebopCompletedEventHandler = EventHandlerFactory.Create(new EventHandler(this.OnBebopEdge2DoneNew),true);
             (m_Edge2Bebop as IMacEngine).Completed += m_BebopCompletedEventHandler;
 
