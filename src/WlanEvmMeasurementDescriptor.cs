@@ -1669,6 +1669,7 @@ namespace Agilent.SA.MAC
                 theMeasEngine.DsssRefFilter = (WlanModAccuracyBebopHandler.RefFilterType)m_Variables["DsssRefFilter"].Value;
                 theMeasEngine.DsssEqFiltAlpha = (float)m_Variables["DsssEqFiltAlpha"].Value;
                 theMeasEngine.DsssMeasInterval = (int)m_Variables["DsssMeasInterval"].Value;
+                theMeasEngine.DsssMeasOffset = (int)m_Variables["DsssMeasOffset"].Value;
                 theMeasEngine.DsssMirrorFreq = (bool)m_Variables["DsssMirrorFreq"].Value;
                 theMeasEngine.DsssMeasFilter = (WlanModAccuracyBebopHandler.MeasFilterType)m_Variables["DsssMeasFilter"].Value;
                 theMeasEngine.DsssResLenIn = (int)m_Variables["DsssResLenIn"].Value;

@@ -1133,6 +1133,7 @@ namespace Agilent.SA.MAC.Sequencer.MeasurementEngines
 				m_wlanEvmBebopHandler.Variables["DsssEqFiltLen"].Value = DsssEqFiltLen;
 				m_wlanEvmBebopHandler.Variables["DsssEqFiltAlpha"].Value = (double)DsssEqFiltAlpha;
 				m_wlanEvmBebopHandler.Variables["DsssMeasInterval"].Value = DsssMeasInterval;
+				m_wlanEvmBebopHandler.Variables["DsssMeasOffset"].Value = DsssMeasOffset;
 				m_wlanEvmBebopHandler.Variables["DsssMirrorFreq"].Value = DsssMirrorFreq;
 				m_wlanEvmBebopHandler.Variables["DsssMeasFilter"].Value = DsssMeasFilter;
 				m_wlanEvmBebopHandler.Variables["DsssRefFilter"].Value = DsssRefFilter;
