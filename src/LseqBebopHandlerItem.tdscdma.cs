@@ -1355,7 +1355,10 @@ namespace Agilent.SA.MAC
                     }
                 }
 
-                SetInputData();     // grabs the data from the hardware's iq buffer
+                if (m_noError)
+                {
+                    SetInputData();     // grabs the data from the hardware's iq buffer
+                }
                 ExecuteTask();      // call Bebop and check for success
             }
         }

@@ -487,10 +487,10 @@ public class LseqTdscdmaEvmBebopHandler : LseqTdscdmaBebopHandler
 			ExecuteMultiBurstDetect();
 
 			int i;
-			if (m_applyBebopParamsNeeded == true)
+			if (m_applyBebopParamsNeeded == true || m_needInit)
 			{
-				// The first run after a parameter change does a full Apply and rebuilds the output
-				// table. Later runs only refresh the sampling frequency.
+				// The first run after a parameter change or a failed run does a full Apply and
+				// rebuilds the output table. Later runs only refresh the sampling frequency.
 				Apply();
 				PrepareOutputData();
 				m_applyBebopParamsNeeded = false;
@@ -569,7 +569,10 @@ public class LseqTdscdmaEvmBebopHandler : LseqTdscdmaBebopHandler
 				Data = m_resampledSlotV;
 				AcquisitionPoints = NUM_BURST_SAMPLES;
 
-				SetInputData();
+				if (sln > 0 || m_noError)
+				{
+					SetInputData();
+				}
 
 				m_passFlag = true;
 				
@@ -584,9 +587,9 @@ public class LseqTdscdmaEvmBebopHandler : LseqTdscdmaBebopHandler
 					return;
 				}
 
-				// m_noError carries the status of the last engine call from the previous slot or
-				// setup. If it failed, the whole run ends here with results cleared, and no
-				// aggregation happens.
+				// m_noError carries the status of the setup on the first slot, and of the input
+				// just set on later ones. If it failed, the whole run ends here with results
+				// cleared, and no aggregation happens.
 				if (!m_noError)
 				{
 					Trace.WriteLineIf(Diagnostics.TraceSwitch.TraceInfo, "ExecuteTask find error", "LseqTdBebopHandler");

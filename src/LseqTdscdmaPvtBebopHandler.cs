@@ -1709,7 +1709,9 @@ namespace Agilent	.SA	.MAC				{
 					}
 				}
 
-				SetInputData();
+				if (m_noError) {
+					SetInputData();
+				}
 				ExecuteTask();
 			}
 		} 
