@@ -1576,8 +1576,8 @@ namespace Agilent.SA.MAC
             m_Variables.Add("globalPhaseOffsetInDegs", 0.0);            // read only
             m_Variables.Add("globalQuadratureError", 0.0);              // read only
             m_Variables.Add("globalReferenceV", initArraySegF);        // read only
-            m_Variables.Add("globalRho", 0.0f);                         //read only
-            m_Variables.Add("globalRmsEVM", 0.0f);                      // read only
+            m_Variables.Add("globalRho", 0.0);                          //read only
+            m_Variables.Add("globalRmsEVM", 0.0);                       // read only
             m_Variables.Add("globalRmsFrequencyError", 0.0);            // read only
             m_Variables.Add("globalRmsMagnitudeError", 0.0);            // read only
             m_Variables.Add("globalRmsPhaseError", 0.0);                // read only
@@ -2188,8 +2188,8 @@ namespace Agilent.SA.MAC
             m_Variables["globalPhaseOffsetInDegs"].Value = 0.0;
             m_Variables["globalQuadratureError"].Value = 0.0;
             m_Variables["globalReferenceV"].Value = initArraySegF;
-            m_Variables["globalRho"].Value = 0.0f;
-            m_Variables["globalRmsEVM"].Value = 0.0f;
+            m_Variables["globalRho"].Value = 0.0;
+            m_Variables["globalRmsEVM"].Value = 0.0;
             m_Variables["globalRmsFrequencyError"].Value = 0.0;
             m_Variables["globalRmsMagnitudeError"].Value = 0.0;
             m_Variables["globalRmsPhaseError"].Value = 0.0;

@@ -10,7 +10,7 @@ namespace Mac.Tests
         /// <summary>Result getters that threw on every read (the stored type differed from the getter's cast) give a value.</summary>
         [Theory]
         [InlineData("Agilent.SA.MAC.RhoWcdmaMac", "TDpchSr", "NumOfActiveChannelsSr", "GlobalErrorV", "NormalizedCDPV",
-            "SymbolPeakEVMIndex", "TDPCHNumPilotBits")]
+            "SymbolPeakEVMIndex", "TDPCHNumPilotBits", "GlobalRho", "GlobalRmsEVM")]
         [InlineData("Agilent.SA.MAC.CdpWcdma", "GlobalErrorV", "SymbolErrorV", "UnnormalizedCDPV")]
         [InlineData("Agilent.SA.MAC.CombinedWcdma", "GlobalErrorV", "NormalizedCDPV", "TDPCHNumPilotBits", "NumOfActiveChannelsSr")]
         [InlineData("Agilent.SA.MAC.RLRhoCdma1xevMac", "GlobalErrorV", "UnnormalizedCDPV")]
