@@ -2582,7 +2582,7 @@ namespace Agilent.SA.MAC
                     (int)((  (totalNumSlots + 1 + extraSlots) * NUM_CHIP_PER_SLOT
                      * sampleRate / signalChipRate));
 
-                if (actualAcquisitionPoints > numRequiredPoints)
+                if (numRequiredPoints > 0 && actualAcquisitionPoints > numRequiredPoints)
                 {
                     //Too many points acquired for this item measurement
                     ret = false;
