@@ -141,9 +141,9 @@ namespace Agilent.SA.MAC
             set { m_radioLink = value; }
         }
         [System.ComponentModel.Category("Cdma2k Demod Handler Parameters")]
-        public float[] Data
+        public ArraySegmentEx<float> Data
         {
-            get { return (float[])m_Variables["Data"].Value; }
+            get { return m_Variables["Data"].Value as ArraySegmentEx<float>; }
             set { m_Variables["Data"].Value = value; }
         }
         [System.ComponentModel.Category("Cdma2k Demod Handler Parameters")]
