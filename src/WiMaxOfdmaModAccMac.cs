@@ -2136,9 +2136,9 @@ namespace Agilent.SA.MAC
 			var avgType = (AverageEnums.AverageType)m_Variables[NameStrings.AverageType].Value;
 			var termType = (AverageEnums.AverageTerm)m_Variables[NameStrings.AverageTermType].Value;
 
-			// Only the scalar average resizes the averaged buffer. The max, min and exponential
-			// paths index it up to the subcarrier count as it stands.
-			if (enabled && avgType == AverageEnums.AverageType.Scalar)
+			// Every averaging type resizes the averaged buffer to the subcarrier count, which its
+			// path then indexes up to.
+			if (enabled)
 			{
 				m_AveragedAbsSpecFlatnessAmp.Resize(interval);
 			}

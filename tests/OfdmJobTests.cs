@@ -229,6 +229,16 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("WiMAX-OFDMA Channel Power"), 1);
         }
 
+        /// <summary>Max-hold averaging of the first run holds the spectral flatness of every subcarrier.</summary>
+        [Fact]
+        public void WiMaxOfdmaMaxHoldFlatnessCoversTheSubcarriers()
+        {
+            HostRun run = HostRun.Run("Agilent.SA.MAC.WiMaxOfdmaModAccMac", IqFile.Tone(0.1, 100e3, 10e6),
+                "AcquisitionTime=0.01", "AvgStateOn=true", "AverageType=Maximum");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(run.Number("NumSubcarriers"), run.Numbers("Averaged ABS Spectral Flatness Amplitude").Length);
+        }
+
         /// <summary>An uplink burst wrapped by symbol passes over an inactive ranging region instead of colliding with it.</summary>
         [Fact]
         public void WiMaxOfdmaUplinkBurstWrapsPastInactiveRanging()
