@@ -2120,9 +2120,9 @@ namespace Agilent.SA.MAC
 
 			var spectralFlatness = (ArraySegmentEx<float>)m_Variables[NameStrings.EqChanFreqV].Value;
 			
-			// If the equalizer vector is missing or shorter than the subcarrier count, the raw
-			// values from the previous run are kept.
-			if (spectralFlatness != null && spectralFlatness.Length >= interval)
+			// If the equalizer vector is missing or holds fewer than a re/im pair per subcarrier,
+			// the raw values from the previous run are kept.
+			if (spectralFlatness != null && spectralFlatness.Length >= 2 * interval)
 			{
 				for (var i = 0; i < interval; i++)
 				{
