@@ -62,6 +62,7 @@ namespace Agilent.SA.MAC
 		/// mode checks must test it first.
 		/// </summary>
 		private BebopOfdmaEvmHandler m_Bebop;
+		private bool m_OwnsBebop;
 		private WiMaxModAccMode m_Mode;
 		/// <summary>
 		/// The mode the caller asked for. m_Mode is reloaded from this on Initialize and SetupTask,
@@ -209,6 +210,7 @@ namespace Agilent.SA.MAC
 
 			if (m_Mode != WiMaxModAccMode.IqAcqOnly) // TMV_Required m_Mode is available at this point. Only create a Bebop if the mac will be doing calcs.
 			{
+				m_OwnsBebop = !(handler is Agilent.SA.MAC.BebopOfdmaEvmHandler);
 				if (handler != null && handler is Agilent.SA.MAC.BebopOfdmaEvmHandler)
 				{
 					m_Bebop = (BebopOfdmaEvmHandler)handler;
@@ -452,9 +454,12 @@ namespace Agilent.SA.MAC
 					m_Bebop.Completed-=m_BebopCompletedEventHandler;
 					m_Bebop.Aborted-=m_BebopAbortedEventHandler;
 					// Disabled before disposal so that its buffers are released while it still has
-					// its state.
-					m_Bebop.Enabled = false;
-					m_Bebop.Dispose();
+					// its state. One passed to Initialize is left to its owner.
+					if (m_OwnsBebop)
+					{
+						m_Bebop.Enabled = false;
+						m_Bebop.Dispose();
+					}
 				}
 				if(m_ChpEngine != null) m_ChpEngine.Dispose();
 				if(m_ObwEngine != null)	m_ObwEngine.Dispose();

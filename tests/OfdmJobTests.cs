@@ -229,6 +229,19 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("WiMAX-OFDMA Channel Power"), 1);
         }
 
+        /// <summary>A demodulator handed to Initialize stays with its owner, enabled, when the measurement is disposed.</summary>
+        [Fact]
+        public void WiMaxOfdmaDisposeLeavesAGivenEngineToItsOwner()
+        {
+            var server = Agilent.SA.InstInterfaces.InstrumentServiceProvider.GetService<Agilent.SA.InstInterfaces.IBebopServer>();
+            var engine = new Agilent.SA.MAC.BebopOfdmaEvmHandler(server);
+            var meas = new Agilent.SA.MAC.WiMaxOfdmaModAccMac { BebopServer = server };
+            meas.Initialize(engine);
+            meas.Enabled = true;
+            meas.Dispose();
+            Assert.True(engine.Enabled);
+        }
+
         /// <summary>Max-hold averaging of the first run holds the spectral flatness of every subcarrier.</summary>
         [Fact]
         public void WiMaxOfdmaMaxHoldFlatnessCoversTheSubcarriers()
