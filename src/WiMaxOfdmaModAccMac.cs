@@ -571,6 +571,14 @@ namespace Agilent.SA.MAC
 			{
                 
                 m_Mode = m_ModeByUser;	// TMV_Required m_Mode is available at this point
+				// An instance initialized for acquisition only has no engine. A calculating mode set
+				// since makes it here as Initialize does, coupled and in this instance's enabled state.
+				if (m_Mode != WiMaxModAccMode.IqAcqOnly && m_Bebop == null)
+				{
+					InitializeBebopHandler(null);
+					ConstructCouplingRelations();
+					m_Bebop.Enabled = m_Enabled;
+				}
 				// Aborts are checked between steps so that a long setup stops at the next
 				// boundary.
 				if (m_Aborted) return;

@@ -229,6 +229,32 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), run.Number("WiMAX-OFDMA Channel Power"), 1);
         }
 
+        /// <summary>An instance made for acquisition only, switched to the full mode before Setup, runs it to its channel power.</summary>
+        [Fact]
+        public void WiMaxOfdmaAcquisitionOnlyInstanceRunsTheFullMode()
+        {
+            string iqFile = IqFile.Tone(0.1, 100e3, 10e6);
+            Agilent.Physics.InputSignal.Start(iqFile, double.NaN);
+            var meas = new Agilent.SA.MAC.WiMaxOfdmaModAccMac(Agilent.SA.MAC.WiMaxOfdmaModAccMac.WiMaxModAccMode.IqAcqOnly)
+            {
+                BebopServer = Agilent.SA.InstInterfaces.InstrumentServiceProvider.GetService<Agilent.SA.InstInterfaces.IBebopServer>()
+            };
+            meas.Initialize(null);
+            meas.AddParentArrayManagerObserver(new Agilent.SA.MAC.ArrayManagerObserver());
+            meas.DataSourceLocationType = Agilent.SA.MAC.PhysicsEnums.LocationType.File;
+            meas.DataSourceLocation = Path.GetFullPath(iqFile);
+            meas.AcquisitionTime = 0.01;
+            meas.Enabled = true;
+            meas.PrepareResources();
+            meas.Mode = Agilent.SA.MAC.WiMaxOfdmaModAccMac.WiMaxModAccMode.All;
+            var done = new System.Threading.ManualResetEvent(false);
+            meas.Completed += (s, e) => done.Set();
+            meas.Setup();
+            meas.Execute();
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
+            Assert.Equal(IqFile.ToneDbm(0.1), (double)meas.Variables["WiMAX-OFDMA Channel Power"].Value, 1);
+        }
+
         /// <summary>A demodulator handed to Initialize stays with its owner, enabled, when the measurement is disposed.</summary>
         [Fact]
         public void WiMaxOfdmaDisposeLeavesAGivenEngineToItsOwner()
