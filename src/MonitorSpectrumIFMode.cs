@@ -533,8 +533,6 @@ namespace Agilent.SA.MAC
 							break;
                     }
 
-                    // AutoTriggerTime is never set in the code shown, so it keeps its default of
-                    // 0.
                     m_AcqHandler.AutoTriggerTime = m_AutoTriggerTime;
                     m_AcqHandler.AutoTrigger = m_AutoTriggerMode;
 
@@ -888,6 +886,7 @@ namespace Agilent.SA.MAC
 			m_TriggerDelay = (double)m_Variables["TriggerDelay"].Value;
 			m_TriggerDelayMode = (bool)m_Variables["TriggerDelayState"].Value;
             m_AutoTriggerMode = (bool)m_Variables["AutoTrigger"].Value;
+            m_AutoTriggerTime = (double)m_Variables["AutoTriggerTime"].Value;
 			m_TriggerHoldoff = (double)m_Variables["TriggerHoldoff"].Value;
 			// The holdoff mode is read through a NameStrings key to keep support for the existing
 			// TriggerHoldoffMode variable.

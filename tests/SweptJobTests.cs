@@ -276,5 +276,17 @@ namespace Mac.Tests
             Assert.Equal(IqFile.ToneDbm(0.1), peak, 1);
             Assert.Equal(1200, System.Array.IndexOf(trace, peak));
         }
+
+        // The auto trigger time given reaches the acquisition handler with the auto trigger.
+        [Fact]
+        public void MonitorSpectrumIFModeHandsAutoTriggerTimeToHandler()
+        {
+            MonitorSpectrumIFMode meas = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.MonitorSpectrumIFMode", IqFile.Tone(0.1, 100e3),
+                m => meas = (MonitorSpectrumIFMode)m, "AutoTrigger=true", "AutoTriggerTime=0.5");
+            Assert.Equal(0, run.ExitCode);
+            Assert.True(meas.AcqHandler.AutoTrigger);
+            Assert.Equal(0.5, meas.AcqHandler.AutoTriggerTime);
+        }
     }
 }
