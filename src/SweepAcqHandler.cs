@@ -724,11 +724,11 @@ namespace Agilent.SA.MAC
         }
 
         [Category("SweepAcqHandler Parameters")]
-        public bool ImageShiftMixingLock
+        public ImageShiftMixingLockEnum ImageShiftMixingLock
         {
             get
             {
-                return (bool)m_Variables["ImageShiftMixingLock"].Value;
+                return (ImageShiftMixingLockEnum)m_Variables["ImageShiftMixingLock"].Value;
             }
             set
             {

@@ -288,5 +288,15 @@ namespace Mac.Tests
             Assert.True(meas.AcqHandler.AutoTrigger);
             Assert.Equal(0.5, meas.AcqHandler.AutoTriggerTime);
         }
+
+        // The swept handler's image shift mixing lock reads back as the lock it holds (Auto by default).
+        [Fact]
+        public void SweepAcqHandlerReadsImageShiftMixingLock()
+        {
+            SweepAcqHandler handler = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SweepAcqHandler", IqFile.Tone(0.1, 100e3), m => handler = (SweepAcqHandler)m);
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("Auto", handler.ImageShiftMixingLock.ToString());
+        }
     }
 }
