@@ -1694,7 +1694,7 @@ namespace Agilent.SA.MAC
         private object SetImageShiftType(object nval)
         {
             ImageShiftMixingLockEnum lockEnum = (ImageShiftMixingLockEnum)m_Variables["ImageShiftMixingLock"].Value;
-            m_Inputs.ImageShiftType = PhysicsTypeRules.ToPhysics((ImageShiftMixingLockEnum)nval, false);
+            m_Inputs.ImageShiftType = lockEnum == ImageShiftMixingLockEnum.Auto ? (ImageShiftFrequency)nval : PhysicsTypeRules.ToPhysics(lockEnum, false);
             return nval;
         }
 
@@ -2221,7 +2221,7 @@ namespace Agilent.SA.MAC
         /// This binds each variable to its setter, which updates the request and returns the value
         /// actually stored. Names added in AddParameters without a binding here, such as
         /// AutoTrigger, FrameTriggerPeriod or ImageShiftMixingLock, are stored but never sent by a
-        /// setter.
+        /// setter of their own (the lock is read when ImageShiftType is set).
         /// </summary>
         private void ConstructRelations()
         {

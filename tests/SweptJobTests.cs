@@ -298,5 +298,20 @@ namespace Mac.Tests
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("Auto", handler.ImageShiftMixingLock.ToString());
         }
+
+        // The image shift type given reaches the sweep request; a mixing lock other than Auto sets the shift it names.
+        [Fact]
+        public void SweepAcqHandlerSendsImageShiftType()
+        {
+            SweepAcqHandler handler = null;
+            HostRun run = HostRun.Run("Agilent.SA.MAC.SweepAcqHandler", IqFile.Tone(0.1, 100e3), m => handler = (SweepAcqHandler)m,
+                "ImageShiftType=PlusShift");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("PlusShift", ((Agilent.SAPhysics.SweptBuckets.SweptBucketsRequest)handler.Inputs).ImageShiftType.ToString());
+            run = HostRun.Run("Agilent.SA.MAC.SweepAcqHandler", IqFile.Tone(0.1, 100e3), m => handler = (SweepAcqHandler)m,
+                "ImageShiftMixingLock=OffsetMinus250MHz", "ImageShiftType=PlusShift");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("MinusShift", ((Agilent.SAPhysics.SweptBuckets.SweptBucketsRequest)handler.Inputs).ImageShiftType.ToString());
+        }
     }
 }
