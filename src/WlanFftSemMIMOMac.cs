@@ -704,8 +704,8 @@ namespace Agilent.SA.MAC
 
             int chanNum = MaxChanNum();
             lenPerAcq = CalculateSpecLength();
-            // Each channel's spectrum is computed in turn into the same buffers; nothing is
-            // averaged or merged on this path.
+            // Each channel's spectrum is computed in turn and kept in that channel's average,
+            // then merged into its per-channel result.
             for (int chan=0; chan<chanNum; chan++)
             {
                 m_acqData.Resize(m_acqPerChan[chan].Length);
@@ -714,7 +714,10 @@ namespace Agilent.SA.MAC
                     m_acqData[i] = m_acqPerChan[chan][i];
                 }
                 CalculateSpectrum();
+                m_avgMimoSegment[chan].Resize(this.AcquisitionNumber == 6 ? lenPerAcq / 5 : lenPerAcq);
+                AverageMimoTrace(chan);
             }
+            MergeMimoTrace(m_acqCount);
             base.OnFftSpectrumCompleted();
         }
 
