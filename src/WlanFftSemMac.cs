@@ -253,6 +253,7 @@ namespace Agilent.SA.MAC
             CalculateSpectrum();
 
             AverageTrace();
+            MergeTrace();
 
             if (!m_Aborted)
             {

@@ -78,12 +78,14 @@ namespace Mac.Tests
             Assert.Equal(4096, run.Number("ActualAcquisitionPoints"));
             // A constant I of 0.1 V is a tone at the centre: the middle of the 5001-point spectrum.
             Assert.Equal(IqFile.ToneDbm(0.1), meas.m_instSpectrum[2500], 1);
+            // The file's spectrum is the measurement's trace.
+            Assert.Equal(IqFile.ToneDbm(0.1), meas.SemSpectrumV[2500], 1);
         }
 
         [Fact]
         public void WlanFftSemFirstAveragedRunSeedsTheAverage()
         {
-            // With averaging on, the first run's capture starts the average (count 1): the tone's power, kept linear.
+            // With averaging on, the first run's capture starts the average (count 1): the trace is the tone's power.
             StringBuilder text = new StringBuilder("3.3333333333333335E-08\n");
             for (int n = 0; n < 4096; n++)
                 text.Append("0.1\n0\n");
@@ -93,7 +95,7 @@ namespace Mac.Tests
             HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMac", path, m => meas = (Agilent.SA.MAC.WlanFftSemMac)m,
                 "DataSourceSimulationType=Replay", "Average State=True", "Average Number=2");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(IqFile.ToneDbm(0.1), 10 * Math.Log10(meas.m_instSpectrum[2500]), 1);
+            Assert.Equal(IqFile.ToneDbm(0.1), meas.SemSpectrumV[2500], 1);
         }
 
         [Fact]
