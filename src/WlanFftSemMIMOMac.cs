@@ -680,8 +680,8 @@ namespace Agilent.SA.MAC
             // Copy RF results to local data
             m_Variables["ErrorsAndWarnings"].Value = m_IQAcqHandler.ErrorsAndWarnings;
             m_Variables["ActualIFBW"].Value = this.IFBW;
-            m_Variables["ActualAcqTime"].Value = m_IQAcqHandler.SampleInterval * m_acqData.Length/2;
-            m_Variables["ActualAcquisitionPoints"].Value = m_acqData.Length/2;
+            m_Variables["ActualAcqTime"].Value = m_IQAcqHandler.SampleInterval * m_acqPerChan[0].Length/2;
+            m_Variables["ActualAcquisitionPoints"].Value = m_acqPerChan[0].Length/2;
             m_Variables["StatusBits"].Value = m_IQAcqHandler.StatusBits;
 
             int spectrumResultLen = 5001;

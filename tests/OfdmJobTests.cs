@@ -341,6 +341,8 @@ namespace Mac.Tests
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), meas.SemSpectrumMIMOChanV[0][2500], 1);
             Assert.Equal(IqFile.ToneDbm(0.05), meas.SemSpectrumMIMOChanV[1][2500], 1);
+            // Each channel holds 4096 of the file's samples.
+            Assert.Equal(4096, run.Number("ActualAcquisitionPoints"));
         }
     }
 }
