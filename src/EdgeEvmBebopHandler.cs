@@ -1562,6 +1562,7 @@ namespace Agilent.SA.MAC
 			m_parameterData["spectralInversionFlag"] = m_Variables["spectralInversionFlag"].Value;
 			m_parameterData["manualTscIndex"] = m_Variables["manualTscIndex"].Value;
 			m_parameterData["useClientCodeWords"] = m_Variables["useClientCodeWords"].Value;
+			m_parameterData["stateCodeWordBitV"] = new Bebop.ManagedBitVector { Data = StateCodeWordBitV, Length = StateCodeWordBitV.Length / CodeWordLength, CodeWordLength = CodeWordLength };
 			m_parameterData["derivedSpecFlag"] = m_Variables["derivedSpecFlag"].Value;
 			m_parameterData["syncMode"] = m_Variables["syncMode"].Value;
 			m_parameterData["compensatePolarTimeSkew"] = m_Variables["compensatePolarTimeSkew"].Value;
