@@ -309,11 +309,12 @@ namespace Mac.Tests
         }
 
         [Fact]
-        public void WlanFftSemMimoFileSpectrumIsTheLastChannels()
+        public void WlanFftSemMimoFileSpectrumIsKeptPerChannel()
         {
             // Two channels (SemMIMOType Mimo) stored one after the other, one value a line: constant I of 0.1 V, then
             // 0.05 V (tones at the centre, the middle of the 5001-point spectrum). The file path computes each
-            // channel's spectrum in turn into the same trace, so the last channel's stays.
+            // channel's spectrum in turn into the same trace, so the last channel's stays there, and merges each
+            // channel's spectrum into its own result.
             StringBuilder text = new StringBuilder("5E-08\n");
             for (int n = 0; n < 8192; n++)
                 text.Append(n < 4096 ? "0.1\n0\n" : "0.05\n0\n");
@@ -324,21 +325,6 @@ namespace Mac.Tests
                 "SemMIMOType=Mimo", "DataSourceSimulationType=None");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.05), meas.m_traceSegments[0].Y[2500], 1);
-        }
-
-        [Fact]
-        public void WlanFftSemMimoFileSpectrumIsKeptPerChannel()
-        {
-            // The same two channels: each channel's spectrum is merged into its own result.
-            StringBuilder text = new StringBuilder("5E-08\n");
-            for (int n = 0; n < 8192; n++)
-                text.Append(n < 4096 ? "0.1\n0\n" : "0.05\n0\n");
-            string path = Path.Combine(Path.GetTempPath(), "mac-col-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(path, text.ToString());
-            Agilent.SA.MAC.WlanFftSemMIMOMac meas = null;
-            HostRun run = HostRun.Run("Agilent.SA.MAC.WlanFftSemMIMOMac", path, m => meas = (Agilent.SA.MAC.WlanFftSemMIMOMac)m,
-                "SemMIMOType=Mimo", "DataSourceSimulationType=None");
-            Assert.Equal(0, run.ExitCode);
             Assert.Equal(IqFile.ToneDbm(0.1), meas.SemSpectrumMIMOChanV[0][2500], 1);
             Assert.Equal(IqFile.ToneDbm(0.05), meas.SemSpectrumMIMOChanV[1][2500], 1);
             // Each channel holds 4096 of the file's samples.
